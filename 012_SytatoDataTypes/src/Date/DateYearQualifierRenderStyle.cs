@@ -1,0 +1,12 @@
+namespace Sytato.DataTypes.Date
+{
+    /// <summary>
+    /// RenderAll is 0 and therefore the default style.
+    /// </summary>
+    public enum DateYearQualifierRenderStyle
+    {
+        RenderAll,
+        RenderBc,
+        RenderNone
+    }
+}

@@ -1,0 +1,16 @@
+namespace Sytato.DataTypes.GrammarDriven
+{
+    /// <summary>
+    /// None is 0 and therefore the default style.
+    /// </summary>
+    public enum NumberStyle
+    {
+        None,
+        Arabic,
+        UpperRoman,
+        LowerRoman,
+        UpperLetter,
+        LowerLetter,
+        Other
+    }
+}

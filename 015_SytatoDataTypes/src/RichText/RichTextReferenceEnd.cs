@@ -1,0 +1,43 @@
+namespace Sytato.DataTypes.RichText
+{
+	using global::System;
+	using global::System.Collections.Generic;
+	using global::System.ComponentModel;
+	using global::System.Globalization;
+	using global::System.Xml;
+	using global::System.Xml.Serialization;
+	using global::Sytato.DataTypes;
+	using global::Sytato.RichText;
+	using global::System.Text;
+	using global::System.Collections.ObjectModel;
+	using global::Sytato.Utility;
+	using global::System.Linq;
+	[global::System.CodeDom.Compiler.GeneratedCode("Torbevex.RichTextCodeGen", "")]
+	public class RichTextReferenceEnd : RichTextInlineEnd
+	{
+		/// <summary>
+		/// Closing marker that pairs with a ReferenceStart.
+		/// </summary>
+		public RichTextReferenceEnd()
+		{
+		}
+
+		protected RichTextReferenceEnd(RichTextReferenceEnd elem)
+			: base(elem)
+		{
+		}
+
+		/// <summary>
+		/// Cloning copies only base state because this type adds no properties.
+		/// </summary>
+		protected override RichTextElement CloneCore()
+		{
+			return new RichTextReferenceEnd(this);
+		}
+
+		protected override string XmlName
+		{
+			get { return "ReferenceEnd"; }
+		}
+	}
+}

@@ -1,0 +1,14 @@
+#if NETFX_CORE
+
+using System;
+
+namespace System.ComponentModel
+{
+    sealed class BrowsableAttribute : Attribute
+    {
+        public BrowsableAttribute(bool browsable)
+        {
+        }
+    }
+}
+#endif

@@ -1,0 +1,15 @@
+namespace Sytato.DataTypes.Specific
+{
+    /// <summary>
+    /// A constraint used for label queries. Can be positive or negative.
+    /// </summary>
+    public abstract class LabelConstraint
+    {
+        /// <summary>
+        /// Protected so only derived constraint types can be created.
+        /// </summary>
+        protected LabelConstraint()
+        {
+        }
+    }
+}

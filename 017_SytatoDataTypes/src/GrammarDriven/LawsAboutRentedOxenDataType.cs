@@ -1,0 +1,75 @@
+using Sytato.DataTypes.Database;
+
+namespace Sytato.DataTypes.GrammarDriven
+{
+	#region Public Classes
+
+	/// <summary>
+	/// This class is used for the Laws About Rented Oxen data type. <see cref="GrammarDrivenDataTypeBase"/> 
+	/// for more details about this class.
+	/// </summary>
+	public sealed class LawsAboutRentedOxenDataType : GrammarDrivenDataTypeBase
+	{
+		#region Public Constructors
+
+		/// <summary>
+		/// This method serves as the, one-and-only, constructor for a new instance.
+		/// </summary>
+		/// <param name="strName">The name for the new instance.</param>
+		public LawsAboutRentedOxenDataType( string strName )
+			: base( strName ) { }
+
+		#endregion Public Constructors
+
+		#region Public Static Methods
+
+		/// <summary>
+		/// This method is used by the <see cref="DataTypeManager"/> to create new instances of this class.
+		/// </summary>
+		/// <param name="dtm">A <see cref="DataTypeManager"/> to create this instance for.</param>
+		/// <param name="strName">The name for the new instance.</param>
+		/// <returns>A fully constructed and initialized database access object.</returns>
+		public static DataType Create( DataTypeManager dtm, string strName )
+		{
+			// Create the new instance
+			LawsAboutRentedOxenDataType dt = new LawsAboutRentedOxenDataType( strName );
+
+			// Initialize it
+			dt.Initialize();
+
+			// Return it
+			return dt;
+		}
+
+		#endregion Public Static Methods
+
+		#region Public Properties
+
+		/// <summary>
+		/// A single level, with no string conversion overridden here, so the base class handles
+		/// parsing and display.
+		/// </summary>
+		protected override string[] StartHierarchy
+		{
+			get
+			{
+				return new[] { "start-field1" };
+			}
+		}
+
+		/// <summary>
+		/// The end hierarchy mirrors the start hierarchy.
+		/// </summary>
+		protected override string[] EndHierarchy
+		{
+			get
+			{
+				return new[] { "end-field1" };
+			}
+		}
+
+		#endregion Public Properties
+	}
+
+	#endregion Public Classes
+}

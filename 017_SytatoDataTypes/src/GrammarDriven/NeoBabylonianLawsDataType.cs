@@ -1,0 +1,27 @@
+using Sytato.Utility;
+using Sytato.DataTypes;
+
+namespace Sytato.DataTypes.GrammarDriven
+{
+	/// <summary>
+	/// Single-level format with no linked fields or custom rendering.
+	/// </summary>
+	public sealed class NeoBabylonianLawsDataType : GrammarDrivenDataTypeBase
+	{
+		public NeoBabylonianLawsDataType(string strName) : base(strName)
+		{
+		}
+
+		public static DataType Create(DataTypeManager dtm, string strName)
+		{
+			NeoBabylonianLawsDataType result = new NeoBabylonianLawsDataType(strName);
+			result.Initialize();
+
+			return result;
+		}
+
+		protected override string[] StartHierarchy => new string[] { "start-field1" };
+
+		protected override string[] EndHierarchy => new string[] { "end-field1" };
+	}
+}

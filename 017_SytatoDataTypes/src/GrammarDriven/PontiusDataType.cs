@@ -1,0 +1,47 @@
+namespace Sytato.DataTypes.GrammarDriven
+{
+	/// <summary>
+	/// A data type for the Pontius references. Reference format 
+	/// is identical to PhiloDataType.
+	/// </summary>
+	public sealed class PontiusDataType : GrammarDrivenDataTypeBase
+	{
+		/// <summary>
+		/// Same three levels as PhiloDataType, without the linked or consistent fields.
+		/// </summary>
+		public PontiusDataType (string strName) : base (strName) {}
+		
+		/// <summary>
+		/// Creates an instance of the same name with the specified type
+		/// manager.
+		/// </summary>
+		/// <param name="dtm">
+		/// The datatype manager to contain the new instance.
+		/// </param>
+		/// <param name="strName">
+		/// The name of the new instance.
+		/// </param>
+		/// <returns>
+		/// The new instance of <see cref="PontiusDataType" />.
+		/// </returns>
+		public static DataType Create(DataTypeManager dtm, string strName)
+		{
+			PontiusDataType dataType = new PontiusDataType(strName);
+			dataType.Initialize();
+			return dataType;
+		}
+
+		/// <inheritdoc />
+		protected override string[] StartHierarchy
+		{
+			// The end list must mirror these levels.
+			get { return new string[] { "start-field1", "start-field2", "start-field3" }; }
+		}
+
+		/// <inheritdoc />
+		protected override string[] EndHierarchy
+		{
+			get { return new string[] { "end-field1", "end-field2", "end-field3" }; }
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Sytato.DigitalLibrary
+{
+	/// <summary>
+	/// Only downloads are used here.
+	/// </summary>
+	enum BitsJobType
+	{
+		Download = 0
+	}
+}

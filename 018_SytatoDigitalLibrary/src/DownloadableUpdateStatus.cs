@@ -1,0 +1,48 @@
+namespace Sytato.DigitalLibrary
+{
+	/// <summary>
+	/// Represents the possible statuses of an application or resource update that can be installed.
+	/// </summary>
+	public enum DownloadableUpdateStatus
+	{
+		/// <summary>
+		/// The application or resource has been updated, and the update has not been queued.
+		/// </summary>
+		New,
+
+		/// <summary>
+		/// The user decided to wait before getting an update.
+		/// </summary>
+		Postponed,
+
+		/// <summary>
+		/// The update has been placed on the download queue, and is waiting to download.
+		/// </summary>
+		Queued,
+
+		/// <summary>
+		/// The update is being downloaded.
+		/// </summary>
+		Downloading,
+
+		/// <summary>
+		/// The update has been downloaded, and the application will exit and install it on the next app restart.
+		/// </summary>
+		WaitingToInstall,
+
+		/// <summary>
+		/// The update has been downloaded and installed.
+		/// </summary>
+		Installed,
+
+		/// <summary>
+		/// An error occurred while trying to download or install the update.
+		/// </summary>
+		Failed,
+
+		/// <summary>
+		/// A newer version is available for updating.
+		/// </summary>
+		Superseded
+	}
+}

@@ -1,0 +1,10 @@
+using Sytato.DigitalLibrary.LibApi.Models;
+
+namespace Sytato.DigitalLibrary.LibApi.Service {
+	/// <summary>
+	/// OK is the success payload selected by GetExpectedResult.
+	/// </summary>
+	internal sealed class UnownedResourceResponse : LibApiServiceResponse {
+		public ResourceDto OK { get; set; }
+	}
+}

@@ -1,0 +1,16 @@
+using Sytato.Utility;
+
+namespace Sytato.DigitalLibrary
+{
+    /// <summary>
+    /// Member names only; the shown code assigns no explicit values, so order sets them.
+    /// </summary>
+    public enum ObsoleteSyncState
+    {
+        None,
+        Requested,
+        Pending,
+        Synchronized,
+        Disabled
+    }
+}

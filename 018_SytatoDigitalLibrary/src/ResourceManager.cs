@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using Sytato.Utility;
+using Sytato.Utility.Threading;
+
+namespace Sytato.DigitalLibrary
+{
+	/// <summary>
+	/// Represents a Sytato Digital Library service.
+	/// </summary>
+	public abstract class ResourceManager : DisposableService
+	{
+		/// <summary>
+		/// Protected so only derived services, which supply the Core members, can be constructed.
+		/// </summary>
+		protected ResourceManager()
+		{
+		}
+
+		/// <summary>
+		/// Opens the resource with the specified ID. If the ID is null or empty, null is returned.
+		/// </summary>
+		/// <param name="strResourceId">The ID of the resource to open</param>
+		/// <returns>The retrieved resource.</returns>
+		public Resource OpenResource(string strResourceId)
+		{
+			// Checked before the ID test, so a disposed manager throws even when the ID is null or
+			// empty.
+			VerifyNotDisposed();
+			if (StringUtility.IsNullOrEmpty(strResourceId))
+				return null;
+			// Passes false for bScoped and discards the returned Scope; callers only receive the
+			// resource, which may be null if the implementation finds nothing.
+			OpenResourceCore(strResourceId, false, out Resource resource);
+			return resource;
+		}
+
+		protected abstract string GetResourceManagerIdCore();
+
+		/// <summary>
+		/// Gets the list of revisions.
+		/// </summary>
+		/// <param name="nOldestKnownRevision">Oldest known revision.</param>
+		/// <param name="nMaxRevisions">Maximum number of revisions to retrieve.</param>
+		/// <returns>A ReadOnlyCollection of revisions</returns>
+		protected abstract ReadOnlyCollection<ResourceManagerRevision>
+			GetRevisionsCore(long nOldestKnownRevision, int nMaxRevisions);
+
+		protected abstract long GetLatestRevisionNumberCore();
+
+		/// <summary>
+		/// When bScoped is true, implementations may return a Scope tied to the opened resource;
+		/// OpenResource never requests one.
+		/// </summary>
+		protected abstract Scope OpenResourceCore(string strResourceId, bool bScoped, out Resource resource);
+
+		/// <summary>
+		/// Gets the set of resource ids that are hidden
+		/// </summary>
+		/// <returns>The set of resource ids that are hidden</returns>
+		protected abstract HashSet<string> GetHiddenResourceIdsCore(IWorkState state);
+
+		/// <summary>
+		/// Gets the hidden resources in the system.
+		/// </summary>
+		/// <returns>The hidden resources</returns>
+		protected abstract ReadOnlyCollection<HiddenResourceInfo> GetHiddenResourcesCore(IWorkState state);
+
+		/// <summary>
+		/// Given a resource ID this will let you know if that resource
+		/// has been hidden or not.
+		/// </summary>
+		/// <param name="strResourceId">The resource ID to check</param>
+		/// <returns>True if the resource is hidden, false otherwise</returns>
+		protected abstract bool IsResourceHiddenCore(string strResourceId);
+	}
+}

@@ -1,0 +1,38 @@
+using JetBrains.Annotations;
+
+namespace Sytato.DigitalLibrary
+{
+    public static class ResourceManagerUtility
+    {
+        /// <summary>
+        /// The cast throws if the opened resource is not a TResource; a null result passes through
+        /// as null.
+        /// </summary>
+        [CanBeNull]
+        public static TResource OpenResource<TResource>(this ResourceManager manager, string strResourceId)
+            where TResource : Resource
+        {
+            return (TResource)manager.OpenResource(strResourceId);
+        }
+
+        /// <summary>
+        /// A missing info gives null instead of an exception.
+        /// </summary>
+        [CanBeNull]
+        public static TResource OpenResource<TResource>(this ResourceManager manager, ResourceInfo? info)
+            where TResource : Resource
+        {
+            if ( info == null )
+                return default(TResource);
+
+            return manager.OpenResource<TResource>( info.Value.ResourceId );
+        }
+
+        [CanBeNull]
+        public static TResource OpenResource<TResource>(this ResourceManager manager, ResourceInfo info)
+            where TResource : Resource
+        {
+            return manager.OpenResource<TResource>( info.ResourceId );
+        }
+    }
+}

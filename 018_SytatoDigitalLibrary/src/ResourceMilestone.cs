@@ -1,0 +1,23 @@
+using System;
+using Sytato.Utility;
+
+namespace Sytato.DigitalLibrary
+{
+	public enum ResourceMilestoneKind
+	{
+		Reference,
+		Headword
+	}
+
+	[Flags]
+	public enum ResourceMilestoneFallback
+	{
+		None = 0x00,
+		Before = 0x01,
+		After = 0x02,
+		/// <summary>
+		/// Any combines both bits, so Before and After each test true.
+		/// </summary>
+		Any = Before | After,
+	}
+}

@@ -1,0 +1,15 @@
+using Sytato.Utility;
+
+namespace Sytato.DigitalLibrary
+{
+	public enum ResourceRichTextInterlinearSetting
+	{
+		/// <summary>
+		/// Default is explicitly zero, the value of an uninitialized field.
+		/// </summary>
+		Default = 0,
+		TopLine,
+		DisplayedLines,
+		AllLines
+	}
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Data.SQLite;
+using Sytato.Utility.Data;
+
+namespace Sytato.DigitalLibrary
+{
+	public static class SQLiteUtility
+	{
+		/// <summary>
+		/// Timeout in seconds: 24 * 60 * 60 = 86400, one day.
+		/// </summary>
+		public static int DefaultTimeout { get { return 24 * 60 * 60; } }
+
+		/// <summary>
+		/// Write connections use a truncated journal and full synchronous writes.
+		/// </summary>
+		public static string CreateConnectionString(string strDataSource)
+		{
+			return DoCreateConnectionString(strDataSource,
+											"Journal Mode", "Truncate",
+											"Synchronous", "Full");
+		}
+
+		/// <summary>
+		/// Read-only connections keep the journal in memory, since they never write.
+		/// </summary>
+		public static string CreateReadOnlyConnectionString(string strDataSource)
+		{
+			return DoCreateConnectionString(strDataSource,
+										    "Journal Mode", "memory",
+											"Read Only", true);
+		}
+
+		public static SQLiteConnection CreateDefaultConnection(string strDataSource)
+		{
+			return new SQLiteConnection(CreateConnectionString(strDataSource));
+		}
+
+		public static SQLiteConnection CreateDefaultReadOnlyConnection(string strDataSource)
+		{
+			return new SQLiteConnection(CreateReadOnlyConnectionString(strDataSource));
+		}
+
+		/// <summary>
+		/// Arguments are name/value pairs in sequence. Extra pairs are appended after Data Source
+		/// and Default Timeout.
+		/// </summary>
+		private static string DoCreateConnectionString(
+			string dataSource,
+			params object[] additionalParameters)
+		{
+			// Default values.
+			object[] aoConnStrArgs = new object[]
+			                         	{
+			                         		"Data Source", dataSource,
+			                         		"Default Timeout", SQLiteUtility.DefaultTimeout
+			                         	};
+
+			// Need to add additional parameters?
+			if (additionalParameters != null && additionalParameters.Length > 0)
+			{
+				int iCurLength = aoConnStrArgs.Length;
+				Array.Resize(ref aoConnStrArgs, iCurLength + additionalParameters.Length);
+				Array.Copy(additionalParameters, 0, aoConnStrArgs, iCurLength, additionalParameters.Length);
+			}
+
+			return ConnectionUtility.CreateConnectionString(aoConnStrArgs);
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Sytato.DigitalLibrary
+{
+	public enum WatermarkRestriction
+	{
+		CopyrightWatermark,
+		NoWatermark,
+		CopyrightAndUserIdWatermark
+	}
+}

@@ -1,0 +1,10 @@
+namespace Sytato.DigitalLibrary.Documents.MemorizationUtility
+{
+	public enum MemorizationResult
+	{
+		Correct,
+		Incorrect,
+		Skipped,
+		AlreadyMemorized
+	}
+}

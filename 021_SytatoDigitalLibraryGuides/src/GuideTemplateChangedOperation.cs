@@ -1,0 +1,12 @@
+namespace Sytato.DigitalLibrary.Guides
+{
+    /// <summary>
+    /// Reported to listeners when a guide template changes.
+    /// </summary>
+    public enum GuideTemplateChangedOperation
+    {
+        Created,
+        Modified,
+        Deleted
+    }
+}

@@ -1,0 +1,11 @@
+namespace Sytato.DigitalLibrary.Guides.Sections
+{
+    /// <summary>
+    /// Selects whether word-by-word data comes from a standard or reverse interlinear resource.
+    /// </summary>
+    public enum WordByWordResourceType
+    {
+        StandardResource,
+        ReverseInterlinearResource
+    }
+}

@@ -1,0 +1,18 @@
+using Sytato.Utility;
+
+namespace Sytato.DigitalLibrary.Guides.Sections
+{
+    /// <summary>
+    /// A word's role in a Guide.
+    /// </summary>
+    [ObjectiveCVisible]
+    public enum WordUsage
+    {
+        /// <summary>
+        /// Exposed to Objective-C; keep member order stable.
+        /// </summary>
+        NormalWord,
+        RootWord,
+        StudiedWord
+    }
+}

@@ -1,0 +1,17 @@
+using Sytato.DataTypes;
+using Sytato.Utility;
+
+namespace Sytato.DigitalLibrary.Resources.People
+{
+	/// <summary>
+	/// Holds the criteria for a person search. Null optional fields leave that criterion unset.
+	/// </summary>
+	public sealed class PersonQuery
+	{
+		public string Text { get; set; }
+		public LanguageName? Language { get; set; }
+		public DataTypeReference Reference { get; set; }
+		public int? MaxResults { get; set; }
+		public bool WantMatchingText { get; set; }
+	}
+}

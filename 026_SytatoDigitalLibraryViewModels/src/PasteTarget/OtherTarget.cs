@@ -1,0 +1,61 @@
+using System;
+using Sytato.Utility;
+using Sytato.Utility.Threading;
+
+namespace Sytato.DigitalLibrary.ViewModels.PasteTarget
+{
+    /// <summary>
+    /// <see cref="PasteTarget"/> instances define their ability to consume rich text,
+    /// and they have specific copy options to export rich text data to them.
+    /// </summary>
+    public sealed class OtherTarget : PasteTarget
+    {
+        /// <summary>
+        /// Gets a value indicating whether the paste target can paste the data in the clipboard.
+        /// </summary>
+        public override bool CanPaste
+        {
+            // Copying only; CanPaste is always false, so Paste is not reached through a CanPaste
+            // check.
+            get { return false; }
+        }
+
+        /// <summary>
+        /// Attempts to paste using the standard system clipboard.
+        /// </summary>
+        /// <param name="state"> </param>
+        /// <exception cref="PasteFailureException">
+        /// A problem prevented the paste operation from succeeding.
+        /// </exception>
+        public override void Paste(IWorkState state)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// Gets the name of this object.
+        /// </summary>
+        public override string Name
+        {
+            // Lookup key for FindPasteTarget; keep it stable.
+            get { return "OtherTarget"; }
+        }
+
+        /// <summary>
+        /// Gets the title of this object.
+        /// </summary>
+        public override String Title
+        {
+            get { return OurResources.OtherTarget; }
+        }
+
+        /// <summary>
+        /// Gets the settings used to copy text for this object.
+        /// </summary>
+        public override CopyRichTextSettings CopySettings
+        {
+            // Every format is copied, since the receiving application is not known.
+            get { return CopyRichTextSettings.All; }
+        }
+    }
+}

@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.Windows;
+
+namespace Sytato.DigitalLibrary.ViewModels {
+	/// <summary>
+	/// The behavior for the selection state in the view when the view mode is switched.
+	/// </summary>
+	[Sytato.Utility.ObjectiveCVisibleAttribute()]
+	public enum LibraryCatalogViewSelectionBehavior {
+		/// <summary>
+		/// The selection persists without regard to the mode.
+		/// </summary>
+		Persist,
+		
+		/// <summary>
+		/// If a single item selected, that item is persisted as the selection.
+		/// </summary>
+		PersistSingle,
+		
+		/// <summary>
+		/// The selection is reset.
+		/// </summary>
+		Reset,
+	}
+    /// <summary>
+    /// The way items are represented in the catalog view.
+    /// </summary>
+    [Sytato.Utility.ObjectiveCVisibleAttribute()]
+	public enum LibraryCatalogViewMode {
+		/// <summary>
+		/// Items are represented with tiles.
+		/// </summary>
+		Tile,
+		
+		/// <summary>
+		/// Items are represented with details.
+		/// </summary>
+		Details,
+
+		/// <summary>
+		/// Items that happen to have covers are represented only with covers.
+		/// </summary>
+		Cover,
+	}
+	[Sytato.Utility.ObjectiveCVisibleAttribute()]
+	public enum TagCloudLayout {
+		/// <summary>
+		/// Oval is pinned to 0, so it is the value a default or uninitialized TagCloudLayout takes.
+		/// </summary>
+		Oval = 0,
+		Rectangle,
+		Capsule,
+	}
+
+	[Sytato.Utility.ObjectiveCVisibleAttribute()]
+	public enum TagCloudQuality {
+		/// <summary>
+		/// Values run from 1 to 5, so a zero or uninitialized TagCloudQuality matches no named
+		/// member; reordering or inserting here shifts the stored numbers.
+		/// </summary>
+		Fastest = 1,
+		Fast,
+		Normal,
+		Better,
+		Best,
+	}
+}
+
+namespace Sytato.DigitalLibrary.ViewModels.PasteTarget {
+	public enum CopyRichTextSettingsPreset {
+		All,
+		Html,
+		PlainText,
+	}
+}
+namespace Sytato.DigitalLibrary.ViewModels {
+	[Sytato.Utility.ObjectiveCVisibleAttribute()]
+	public interface ITagCloudMeasurer {
+		/// <summary>
+		/// The grid is filled as a sequence of asynchronous steps, so the caller must enumerate the
+		/// result for the work to proceed.
+		/// </summary>
+		IEnumerable<Sytato.Utility.Threading.AsyncAction> BuildBitGridFromWordRender(Sytato.Utility.BitGrid grid, string strText, string strFontFamily, int nSampleDensity, int nRenderWidth, int nRenderHeight, int nPadding);
+	}
+}

@@ -1,0 +1,87 @@
+using System.CodeDom.Compiler;
+using Sytato.Utility;
+
+namespace Sytato.RichText
+{
+	[GeneratedCode("Torbevex.RichTextCodeGen", "")]
+	[ObjectiveCVisible]
+	public class RichTextInlineStart : RichTextTaggedElement
+	{
+		public RichTextInlineStart()
+		{
+		}
+
+		public string Name { get; set; }
+
+		/// <summary>
+		/// <i>This property is false for all instances of this type.</i>
+		/// </summary>
+		public sealed override bool IsStart
+		{
+			get { return false; }
+		}
+
+		/// <summary>
+		/// <i>This property is true for all instances of this type.</i>
+		/// </summary>
+		public sealed override bool IsInline
+		{
+			get { return true; }
+		}
+
+		public sealed override bool Accept(IRichTextVisitor visitor)
+		{
+			return visitor.Visit(this);
+		}
+
+		/// <summary>
+		/// Inherits each property value that hasn't already been set.
+		/// </summary>
+		/// <param name="elem">The element from which this element should inherit.</param>
+		public override void InheritFrom(RichTextElement elem)
+		{
+			RichTextInlineStart inheritFrom = elem as RichTextInlineStart;
+			if (inheritFrom != null)
+				InheritInlineStartProperties(inheritFrom, this);
+			base.InheritFrom(elem);
+		}
+
+		/// <summary>
+		/// Initializes a new instance of <see cref="RichTextInlineStart"/> as a clone of an existing instance.
+		/// </summary>
+		/// <param name="elem">The existing instance that will be cloned.</param>
+		protected RichTextInlineStart(RichTextInlineStart elem)
+			: base(elem)
+		{
+			InheritInlineStartProperties(elem, this);
+		}
+
+		protected override RichTextElement CloneCore()
+		{
+			return new RichTextInlineStart(this);
+		}
+
+		protected override string XmlName
+		{
+			get { return "InlineStart"; }
+		}
+
+		protected override void WriteXmlAttributes(RichTextAttributeWriter writer, RichTextSerializer serializer)
+		{
+			base.WriteXmlAttributes(writer, serializer);
+			writer.WriteAttribute(RichTextAttributeName.Name, Name);
+		}
+
+		protected override void ReadXmlAttributes(RichTextAttributeReader reader, RichTextSerializer serializer, RichTextSerializationCache cache)
+		{
+			base.ReadXmlAttributes(reader, serializer, cache);
+			Name = cache.CacheString(reader.GetAttribute(RichTextAttributeName.Name));
+		}
+
+		private static void InheritInlineStartProperties(RichTextInlineStart from, RichTextInlineStart to)
+		{
+			if (to.Name == null)
+				to.Name = from.Name;
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+using System.CodeDom.Compiler;
+using Sytato.Utility;
+
+namespace Sytato.RichText
+{
+	/// <summary>Defines a list kind.</summary>
+	[GeneratedCode("Torbevex.RichTextCodeGen", "")]
+	[ObjectiveCVisible]
+	public enum RichTextListKind
+	{
+		/// <summary>Disc</summary>
+		Disc = 0,
+
+		/// <summary>Decimal</summary>
+		Decimal = 1,
+	}
+}

@@ -1,0 +1,53 @@
+namespace Sytato.SearchEngine
+{
+    /// <summary>
+    /// Indicates how the reference is matched.
+    /// </summary>
+    public enum DataTypeReferenceMatch
+    {
+        /// <summary>
+        /// The reference exactly matches the query reference.
+        /// </summary>
+        Equal,
+
+        /// <summary>
+        /// The reference intersects the query reference.
+        /// </summary>
+        Intersect,
+
+        /// <summary>
+        /// The reference intersects the query reference with respect to the highest semantic resolution.
+        /// </summary>
+        NarrowIntersect,
+
+        /// <summary>
+        /// The reference is a valid subset of the query reference.
+        /// </summary>
+        Subset,
+
+        /// <summary>
+        /// The reference is a valid superset of the query reference.
+        /// </summary>
+        Superset,
+
+        /// <summary>
+        /// LessThan
+        /// </summary>
+        LessThan,
+
+        /// <summary>
+        /// LessThanEqual
+        /// </summary>
+        LessThanEqual,
+
+        /// <summary>
+        /// GreaterThan
+        /// </summary>
+        GreaterThan,
+
+        /// <summary>
+        /// GreaterThanEqual
+        /// </summary>
+        GreaterThanEqual,
+    }
+}

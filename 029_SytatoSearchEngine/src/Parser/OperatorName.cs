@@ -1,0 +1,30 @@
+namespace Sytato.SearchEngine.Parser
+{
+	/// <summary>
+	/// Members are in alphabetical order, and the unary forms are kept apart from their binary
+	/// counterparts.
+	/// </summary>
+	internal enum OperatorName
+	{
+		After,
+		And,
+		AndEquals,
+		At,
+		Before,
+		Colon,
+		Comma,
+		Equal,
+		GreaterThan,
+		GreaterThanEqual,
+		Intersects,
+		LessThan,
+		LessThanEqual,
+		Near,
+		NotEquals,
+		Or,
+		UnaryAt,
+		UnaryMinus,
+		UnaryPlus,
+		Within,
+	}
+}

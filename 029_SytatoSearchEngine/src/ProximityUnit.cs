@@ -1,0 +1,12 @@
+namespace Sytato.SearchEngine
+{
+	/// <summary>
+	/// None is zero, meaning no unit has been given.
+	/// </summary>
+	public enum ProximityUnit
+	{
+		None = 0,
+		Character,
+		Word
+	}
+}

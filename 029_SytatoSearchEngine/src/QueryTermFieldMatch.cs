@@ -1,0 +1,13 @@
+namespace Sytato.SearchEngine
+{
+	/// <summary>
+	/// Require and Deny each come in an all-fields and an any-field form.
+	/// </summary>
+	public enum QueryTermFieldMatch
+	{
+		RequireAll = 0, // all fields must match
+		RequireAny, // any field must match
+		DenyAny, // any field must not match
+		DenyAll // all fields must not match
+	}
+}

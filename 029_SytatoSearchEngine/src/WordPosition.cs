@@ -1,0 +1,22 @@
+namespace Sytato.SearchEngine
+{
+	/// <summary>
+	/// Explicit numbers fix each position's value, so it stays the same if members are reordered.
+	/// </summary>
+	public enum WordPosition
+	{
+		Unknown = 0,
+
+		WordBeforePhrase = 1,
+
+		WordInPhrase = 2,
+
+		WordAdjoinsPhrase = 3,
+
+		SubWordAfterPhrase = 4,
+
+		WordAfterPhrase = 5,
+
+		CheckSubWord = 6
+	}
+}

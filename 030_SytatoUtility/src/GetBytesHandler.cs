@@ -1,0 +1,7 @@
+namespace Sytato.Utility
+{
+    /// <summary>
+    /// Receives a byte array and the offset at which to start.
+    /// </summary>
+    public delegate GetBytesResult GetBytesHandler(byte[] aby, int nOffset);
+}

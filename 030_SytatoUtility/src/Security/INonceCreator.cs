@@ -1,0 +1,10 @@
+namespace Sytato.Utility.Security
+{
+    /// <summary>
+    /// Produces a nonce as a string.
+    /// </summary>
+    public interface INonceCreator
+    {
+        string CreateNonce();
+    }
+}

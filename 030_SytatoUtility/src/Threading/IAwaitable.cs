@@ -1,0 +1,18 @@
+using System.Runtime.CompilerServices;
+
+namespace Sytato.Utility.Threading
+{
+	/// <summary>
+	/// Minimal await pattern so custom awaitables work with the await keyword.
+	/// </summary>
+	public interface IAwaitable
+	{
+		IAwaiter GetAwaiter();
+	}
+
+	public interface IAwaiter : INotifyCompletion
+	{
+		bool IsCompleted { get; }
+		void GetResult();
+	}
+}

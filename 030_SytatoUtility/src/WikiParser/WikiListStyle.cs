@@ -1,0 +1,12 @@
+namespace Sytato.Utility.WikiParser
+{
+	/// <summary>
+	/// None is the default value, meaning no list is in effect.
+	/// </summary>
+	public enum WikiListStyle
+	{
+		None,
+		Unordered,
+		Ordered
+	}
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Windows;
+
+namespace Sytato.Utility.Windows.Controls
+{
+    /// <summary>
+    /// Bit flags, so options can be combined with a bitwise OR, and None means no adjustments are
+    /// made.
+    /// </summary>
+    [Flags]
+    public enum TiledFrameLayoutSettingsOptions
+    {
+        None = 0,
+
+        /// <summary>
+        /// A full-height includes its borders,
+        /// so the right border will be directly
+        /// adjacent to the left border.  When set,
+        /// the borders are overlapped, so the
+        /// two for the convergence point end up
+        /// in the middle.
+        /// </summary>
+        CloseFullHeightHoles = 1
+    }
+}

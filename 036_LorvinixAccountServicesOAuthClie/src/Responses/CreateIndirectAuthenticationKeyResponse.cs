@@ -1,0 +1,10 @@
+namespace Lorvinix.AccountServices.OAuth.Client.Responses {
+  public sealed class CreateIndirectAuthenticationKeyResponse {
+
+
+    /// <summary>
+    /// Success payload carrying the newly created indirect authentication key.
+    /// </summary>
+    public Dtos.IndirectAuthenticationKeyDto OK { get; set; }
+  }
+}

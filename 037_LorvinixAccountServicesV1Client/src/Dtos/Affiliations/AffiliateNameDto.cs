@@ -1,0 +1,10 @@
+namespace Lorvinix.AccountServices.V1.Client.Dtos.Affiliations
+{
+    /// <summary>
+    /// Carries only a name and nothing else.
+    /// </summary>
+    public sealed class AffiliateNameDto
+    {
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Lorvinix.AccountServices.V1.Client.Dtos.Metadata
+{
+    public sealed class SportDto
+    {
+        /// <summary>
+        /// Sport name as a single free-text title.
+        /// </summary>
+        public string Title { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Lorvinix.InterlinearDocumentServices
+{
+    /// <summary>
+    /// Gives the direction of an occurrence comparison.
+    /// </summary>
+    public enum OccurrenceKind
+    {
+        Less,
+        More
+    }
+}

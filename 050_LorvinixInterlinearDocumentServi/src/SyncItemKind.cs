@@ -1,0 +1,14 @@
+namespace Lorvinix.InterlinearDocumentServices
+{
+    /// <summary>
+    /// Each kind except DocumentHeading has a path segment in SyncId.
+    /// </summary>
+    public enum SyncItemKind
+    {
+        DocumentHeading,
+        LineDefinition,
+        Fragment,
+        Word,
+        Preferences
+    }
+}

@@ -1,0 +1,17 @@
+namespace Lorvinix.InterlinearDocumentServices
+{
+    /// <summary>
+    /// Tracks an item's local progress through submitting to the server; the two error states end a
+    /// sync attempt.
+    /// </summary>
+    public enum SyncItemState
+    {
+        None,       // The item has yet to be modified or submitted.
+        Modified,   // The item has been modified and needs to be submitted.
+        Submitting, // The item is being submitted.
+        Submitted,  // The item has been submitted and is awaiting confirmation of being synced.
+        Synced,     // The item has been synced and should have the current version.
+        SubmitError,// The item failed to submit e.g. validation error.
+        DownloadError // The item failed to download.
+    }
+}

@@ -1,0 +1,11 @@
+namespace Lorvinix.TouchPoints.V2.Client {
+    using Sytato.Utility.Json;
+    using Sytato.Utility.Net;
+
+    /// <summary>
+    /// Body of the configuration reply; GetConfiguration requests it but does not return it.
+    /// </summary>
+    public sealed class GetConfigurationResponse {
+        public decimal OK { get; set; }
+    }
+}
