@@ -6,6 +6,17 @@ namespace Sytato.Utility
     public enum ThrowOnError
     {
         False,
-        True
+        True,
+
+        // names callers use for the same two choices
+        Throw = True,
+        Yes = True,
+        Error = True,
+        No = False,
+        DoNotThrow = False,
+        DontThrow = False,
+        Nothrow = False,
+        Return = False,
+        DontError = False,
     }
 }

@@ -11,6 +11,24 @@ namespace Sytato.Utility
         Punctuation,
         Symbol,
         Separator,
-        Other
+        Other,
+
+        // classes a query parser tells apart from other punctuation and symbols
+        OpenGroup,
+        CloseGroup,
+        Wildcard,
+
+        // names callers use for the classes above
+        Normal = Letter,
+        Combining = Mark,
+        Digit = Number,
+        Numeral = Number,
+        WordBreaking = Punctuation,
+        Whitespace = Separator,
+        whiteSpace = Separator,
+        WhiteSpaceNeutral = Separator,
+        Space = Separator,
+        SpaceSeparator = Separator,
+        Spacing = Separator,
     }
 }
