@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using Sytato.Synchronization.Data.Annotation;
 
 namespace Sytato.Utility
 {
