@@ -1,12 +1,13 @@
 namespace Sytato.Utility
 {
     /// <summary>
-    /// None, a single wrapped object, or a wrapped list.
+    /// None, a single wrapped object, a wrapped list, or a wrapped struct.
     /// </summary>
     public enum ObjectiveCWrapperKind
     {
         None,
         Normal,
-        List
+        List,
+        Struct
     }
 }
