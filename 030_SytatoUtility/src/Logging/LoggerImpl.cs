@@ -29,6 +29,16 @@ namespace Sytato.Utility.Logging
             WriteCore(level, exception, message, args);
         }
 
+        /// <summary>
+        /// Tells the loggers that use this back end that its configuration changed.
+        /// </summary>
+        protected void RaiseConfigurationUpdated()
+        {
+            EventHandler handler = ConfigurationUpdated;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+
         protected abstract bool IsLevelEnabledCore(LogLevel level);
         protected abstract void WriteCore(LogLevel level, Exception exception, string message, object[] args);
 
