@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Text;
-using Sytato.Utility.Win32;
 
 namespace Sytato.Utility
 {
