@@ -77,7 +77,7 @@ namespace Sytato.Utility
 		{
 			CheckPositive(nParameter);
 			int nQuotient = ReadUnary(reader) - 1;
-			return nQuotient * nParameter + ReadTruncatedBinary(reader, nParameter) + 1;
+			return checked((int) (nQuotient * (long) nParameter + ReadTruncatedBinary(reader, nParameter) + 1));
 		}
 
 		/// <summary>
