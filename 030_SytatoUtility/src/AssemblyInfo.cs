@@ -14,3 +14,7 @@ using System.Reflection;
 
 [assembly: AssemblyVersion("9.99.0.0")]
 [assembly: AssemblyFileVersion("9999.9.9.0")]
+
+
+// GenerateAssemblyInfo is off for this file, so the csproj InternalsVisibleTo item is not emitted; the tests need it.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Sytato.Utility.Tests")]

@@ -46,6 +46,9 @@ namespace Sytato.Utility.Numerals
                 nDigit = null;
                 nLastUnit = nUnit;
             }
+            // a digit right after 百 or 千 counts in the next lower unit: 百三 is 130 (103 is 一百零三)
+            if ( nDigit.HasValue && nLastUnit >= 100 && str.Length > 1 && GetUnit( str[str.Length - 2] ) == nLastUnit )
+                return nResult + nDigit.Value * nLastUnit / 10;
             return nResult + (nDigit ?? 0);
         }
 
