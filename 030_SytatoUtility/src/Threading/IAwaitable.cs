@@ -16,3 +16,20 @@ namespace Sytato.Utility.Threading
 		void GetResult();
 	}
 }
+
+namespace Sytato.Utility.Threading
+{
+	/// <summary>
+	/// The await pattern for awaitables with a result.
+	/// </summary>
+	public interface IAwaitable<T>
+	{
+		IAwaiter<T> GetAwaiter();
+	}
+
+	public interface IAwaiter<T> : INotifyCompletion
+	{
+		bool IsCompleted { get; }
+		T GetResult();
+	}
+}

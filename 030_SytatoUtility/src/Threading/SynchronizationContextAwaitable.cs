@@ -59,5 +59,7 @@ namespace Sytato.Utility.Threading
 			private readonly ExecutionPriority m_executionPriority;
 			private Action m_continuation;
 		}
+
+		private readonly ExecutionPriority m_executionPriority;
 	}
 }

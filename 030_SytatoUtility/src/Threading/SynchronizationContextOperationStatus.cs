@@ -9,5 +9,8 @@ namespace Sytato.Utility.Threading
         Executing,
         Completed,
         Aborted,
+        // Names that callers use for the same states.
+        Created = Pending,
+        Cancelled = Aborted,
     }
 }
