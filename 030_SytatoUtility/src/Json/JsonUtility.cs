@@ -99,6 +99,7 @@ namespace Sytato.Utility.Json
             return new JsonSerializerSettings
             {
                 ContractResolver = s_contractResolver,
+                Converters = { s_optionalConverter },
                 Formatting = settings != null && settings.IsIndented ? Formatting.Indented : Formatting.None,
             };
         }
@@ -108,9 +109,34 @@ namespace Sytato.Utility.Json
             return new JsonSerializerSettings
             {
                 ContractResolver = s_contractResolver,
+                Converters = { s_optionalConverter },
                 MissingMemberHandling = settings == null || settings.IgnoresExtraProperties ? MissingMemberHandling.Ignore : MissingMemberHandling.Error,
             };
         }
+
+        /// <summary>
+        /// Writes an optional value as its value, or null if it has none; a value read is always present.
+        /// </summary>
+        private sealed class OptionalJsonConverter : JsonConverter
+        {
+            public override bool CanConvert(Type objectType)
+            {
+                return typeof(IOptional).IsAssignableFrom(objectType) && objectType.IsGenericType;
+            }
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                return Activator.CreateInstance(objectType, serializer.Deserialize(reader, objectType.GetGenericArguments()[0]));
+            }
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+                var optional = (IOptional) value;
+                serializer.Serialize(writer, optional.HasValue ? optional.Value : null);
+            }
+        }
+
+        private static readonly JsonConverter s_optionalConverter = new OptionalJsonConverter();
 
         private static readonly Encoding s_utf8 = new UTF8Encoding(false);
 
