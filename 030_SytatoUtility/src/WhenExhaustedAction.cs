@@ -7,6 +7,10 @@ namespace Sytato.Utility
     {
         Fail,
         Grow,
-        Block
+        Block,
+        /// <summary>
+        /// Waits for an object to be returned and tries again (the same as <see cref="Block"/>).
+        /// </summary>
+        Retry = Block,
     }
 }

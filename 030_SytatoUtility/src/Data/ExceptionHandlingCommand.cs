@@ -92,6 +92,10 @@ namespace Sytato.Utility.Data
             {
                 return m_command.Connection;
             }
+            set
+            {
+                m_command.Connection = value;
+            }
         }
 
         /// <see cref="IDbCommand.Transaction" />
@@ -161,6 +165,10 @@ namespace Sytato.Utility.Data
             get
             {
                 return m_command.UpdatedRowSource;
+            }
+            set
+            {
+                m_command.UpdatedRowSource = value;
             }
         }
 

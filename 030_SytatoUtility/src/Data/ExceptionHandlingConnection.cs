@@ -67,7 +67,20 @@ namespace Sytato.Utility.Data
             {
                 return m_connection.ConnectionString;
             }
+            set
+            {
+                m_connection.ConnectionString = value;
+            }
         }
+
+        /// <see cref="IDbConnection.ChangeDatabase" />
+        public void ChangeDatabase(string databaseName) => m_connection.ChangeDatabase(databaseName);
+
+        /// <see cref="IDbConnection.ConnectionTimeout" />
+        public int ConnectionTimeout => m_connection.ConnectionTimeout;
+
+        /// <see cref="IDbConnection.Database" />
+        public string Database => m_connection.Database;
 
         /// <see cref="IDbConnection.State" />
         public ConnectionState State

@@ -54,6 +54,22 @@ namespace Sytato.Utility.Data
             catch (DbException ex) when (HandleException(ex, nameof(BeginTransaction))) { throw; }
         }
 
+        /// <see cref="IConnector.BeginTransaction(IsolationLevel)"/>
+        public Scope BeginTransaction(IsolationLevel isolationLevel)
+        {
+            try
+            {
+                return m_connector.BeginTransaction(isolationLevel);
+            }
+            catch (DbException ex) when (HandleException(ex, nameof(BeginTransaction))) { throw; }
+        }
+
+        /// <see cref="IConnector.CreateCommand(string, object[])"/>
+        public IDbCommand CreateCommand(string text, params object[] parameterNamesAndValues)
+        {
+            return new ExceptionHandlingCommand(m_connector.CreateCommand(text, parameterNamesAndValues), m_onException);
+        }
+
         /// <see cref="IConnector.CommitTransaction()"/>
         public void CommitTransaction()
         {

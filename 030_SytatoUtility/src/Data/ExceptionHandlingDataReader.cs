@@ -241,6 +241,20 @@ namespace Sytato.Utility.Data
             }
         }
 
+        public byte GetByte(int i) => m_reader.GetByte(i);
+        public char GetChar(int i) => m_reader.GetChar(i);
+        public long GetChars(int i, long fieldoffset, char[] buffer, int bufferoffset, int length) => m_reader.GetChars(i, fieldoffset, buffer, bufferoffset, length);
+        public IDataReader GetData(int i) => m_reader.GetData(i);
+        public DateTime GetDateTime(int i) => m_reader.GetDateTime(i);
+        public decimal GetDecimal(int i) => m_reader.GetDecimal(i);
+        public double GetDouble(int i) => m_reader.GetDouble(i);
+        public float GetFloat(int i) => m_reader.GetFloat(i);
+        public Guid GetGuid(int i) => m_reader.GetGuid(i);
+        public short GetInt16(int i) => m_reader.GetInt16(i);
+        public object this[string name] => m_reader[name];
+        public int Depth => m_reader.Depth;
+        public int RecordsAffected => m_reader.RecordsAffected;
+
         /// <summary>
         /// Uses the text captured at construction, not the command's current text.
         /// </summary>

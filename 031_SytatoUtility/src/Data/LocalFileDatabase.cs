@@ -335,7 +335,7 @@ namespace Sytato.Utility.Data
                 {
                     // Wrapping means any failure marks the database as possibly corrupt for the
                     // next startup check.
-                    connector = new ExceptionHandlingConnector(connector, HandleDatabaseFailure);
+                    connector = new ExceptionHandlingConnector(connector, (ex, sql) => HandleDatabaseFailure());
                 }
                 return new PoolableConnector(connector, pool);
             });
