@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Globalization;
+using Sytato.Utility.Threading;
 
 namespace Sytato.Utility.Data
 {
@@ -158,6 +159,17 @@ namespace Sytato.Utility.Data
         {
             var list = new List<T>();
             while (reader.Read())
+                list.Add(fnRead(reader));
+            return list.AsReadOnly();
+        }
+
+        /// <summary>
+        /// Reads the remaining records, converting each with <paramref name="fnRead"/>, until they end or the work is canceled.
+        /// </summary>
+        public static ReadOnlyCollection<T> ReadToEnd<T>(this IDataReader reader, IWorkState workState, Func<IDataRecord, T> fnRead)
+        {
+            var list = new List<T>();
+            while (!workState.Canceled && reader.Read())
                 list.Add(fnRead(reader));
             return list.AsReadOnly();
         }
