@@ -14,5 +14,12 @@ namespace Sytato.Utility.WikiParser.Lines
 		StartCell   = 0x04,
 		HeadingRow  = 0x08,
 		HeadingCell = 0x10,
+
+		// the names the line type uses
+		HasTableFlag   = StartTable,
+		HasRowFlag     = StartRow,
+		HasCellFlag    = StartCell,
+		HeaderRowFlag  = HeadingRow,
+		HeaderCellFlag = HeadingCell,
 	}
 }

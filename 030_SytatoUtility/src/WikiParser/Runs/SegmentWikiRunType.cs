@@ -189,7 +189,7 @@ namespace Sytato.Utility.WikiParser.Runs
                     // A span is opened only when the style or an attribute would change the
                     // output, so plain "{{text}}" writes its text with no wrapper.
                     bool bNeedsSpan = m_style != SegmentStyle.Normal
-                        || (m_attributes != null && (m_attributes.Id != null || m_attributes.Language != null || m_attributes.Direction != DirectionSetting.Inherit || m_attributes.Styles.Count != 0 || m_attributes.Macros.Count != 0));
+                        || (m_attributes != null && (m_attributes.Id != null || m_attributes.Language != null || m_attributes.Direction != WikiTextDirection.Inherit || m_attributes.Styles.Count != 0 || m_attributes.Macros.Count != 0));
                     if (bNeedsSpan)
                         context.Output.StartSegment(m_style, m_attributes);
 
