@@ -21,11 +21,12 @@ namespace Sytato.Utility.WikiParser
 
 		/// <summary>
 		/// The regex fragment that the line and run types insert where attributes may stand; it
-		/// fills the "attributes" group that FromMatch and FromMatchMultiple read.
+		/// fills the "attributes" group that FromMatch and FromMatchMultiple read, and is one group
+		/// so that a following "?" makes all of it optional.
 		/// </summary>
 		public static string Pattern
 		{
-			get { return @"(?<attributes>" + c_strAttribute + @"+)\u0020?"; }
+			get { return @"(?:(?<attributes>" + c_strAttribute + @"+)\u0020?)"; }
 		}
 
 		/// <summary>
