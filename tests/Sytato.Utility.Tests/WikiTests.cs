@@ -46,11 +46,11 @@ namespace Sytato.Utility.Tests
 		[Fact]
 		public void U2_MetadataAndRelationships()
 		{
-			var writer = Parse(new MetadataWikiPageWriter(), "? title Home\n! Intro\ntext [[Other Page]]\n{{?set topic::Wiki}}");
+			var writer = Parse(new MetadataWikiPageWriter(), "? title Home\n! Intro\ntext [[Other Page]] [[author::Ann]]\n{{?set topic::Wiki}}");
 
 			Assert.Equal("Home", writer.GetPageProperty("title"));
 			Assert.Equal("Intro", writer.FirstHeading);
-			Assert.Equal(new[] { "link=Other Page", "topic=Wiki" }, writer.PageRelationships.Select(r => r.Name + "=" + r.Value));
+			Assert.Equal(new[] { "link=Other Page", "link=Ann", "author=Ann", "topic=Wiki" }, writer.PageRelationships.Select(r => r.Name + "=" + r.Value));
 		}
 
 		[Fact]
