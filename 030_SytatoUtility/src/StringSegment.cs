@@ -237,6 +237,35 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// The segment without leading white space.
+		/// </summary>
+		public StringSegment TrimStart()
+		{
+			int nStart = m_offset;
+			int nEnd = m_offset + m_length;
+			while (nStart < nEnd && char.IsWhiteSpace(m_owner[nStart]))
+				nStart++;
+			return new StringSegment(m_owner, nStart, nEnd - nStart);
+		}
+
+		/// <summary>
+		/// Enumerates the characters of the segment.
+		/// </summary>
+		public IEnumerator<char> GetEnumerator()
+		{
+			for (int nIndex = m_offset; nIndex < m_offset + m_length; nIndex++)
+				yield return m_owner[nIndex];
+		}
+
+		/// <summary>
+		/// A segment that covers the whole string.
+		/// </summary>
+		public static implicit operator StringSegment(string owner)
+		{
+			return new StringSegment(owner);
+		}
+
+		/// <summary>
 		/// The text of the segment.
 		/// </summary>
 		public override string ToString()

@@ -91,6 +91,14 @@ namespace Sytato.Utility
 			return StringUtility.FormatInvariant("({0}, {1})", m_first, m_second);
 		}
 
+		/// <summary>
+		/// Converts a value tuple.
+		/// </summary>
+		public static implicit operator TupleStruct<T1, T2>(ValueTuple<T1, T2> tuple)
+		{
+			return new TupleStruct<T1, T2>(tuple.Item1, tuple.Item2);
+		}
+
 		public static bool operator ==(TupleStruct<T1, T2> left, TupleStruct<T1, T2> right)
 		{
 			return left.Equals(right);
