@@ -11,7 +11,7 @@ namespace Sytato.Utility
 	/// <summary>
 	/// Builds URIs from patterns such as "http://x/books/{id}?lang={lang}": each {name} is replaced with the
 	/// percent-encoded value of the parameter of that name, and the other parameters that are not null are added to the
-	/// query string.
+	/// query string. Values are percent-encoded as RFC 3986 recommends (uppercase hex digits).
 	/// </summary>
 	public static class UriUtility
 	{
@@ -59,14 +59,14 @@ namespace Sytato.Utility
 				if (!values.TryGetValue(strName, out strValue))
 					throw new ArgumentException("No value for the placeholder {" + strName + "}.", "parameters");
 				used.Add(strName);
-				return UrlEncoding.Encode(strValue ?? "");
+				return UrlEncoding.Encode(strValue ?? "", s_settings);
 			});
 
 			var sb = new StringBuilder(strUri);
 			foreach (string strName in order.Where(x => !used.Contains(x) && values[x] != null))
 			{
 				sb.Append(sb.ToString().IndexOf('?') == -1 ? '?' : '&');
-				sb.Append(UrlEncoding.Encode(strName)).Append('=').Append(UrlEncoding.Encode(values[strName]));
+				sb.Append(UrlEncoding.Encode(strName, s_settings)).Append('=').Append(UrlEncoding.Encode(values[strName], s_settings));
 			}
 			return new Uri(sb.ToString());
 		}
@@ -81,6 +81,7 @@ namespace Sytato.Utility
 			return formattable != null ? formattable.ToString(null, CultureInfo.InvariantCulture) : value.ToString();
 		}
 
+		static readonly UrlEncodingSettings s_settings = new UrlEncodingSettings { UppercaseHexDigits = true };
 		static readonly Regex s_rePlaceholder = new Regex(@"\{([^{}]+)\}", RegexOptions.CultureInvariant);
 	}
 }
