@@ -47,9 +47,13 @@ namespace Sytato.Utility.Tests
 					c.Response.AddHeader("ETag", "\"v1\"");
 					Respond(c, 200, "application/json", "{\"name\":\"x\",\"count\":3}");
 				}
+				else if (c.Request.RawUrl == "/created")
+				{
+					Respond(c, 201, "application/json", "{\"name\":\"new\"}");
+				}
 				else
 				{
-					Respond(c, c.Request.RawUrl == "/missing" ? 404 : 500, "text/plain", "error text");
+					Respond(c, c.Request.RawUrl == "/missing" ? 404 : c.Request.RawUrl == "/denied" ? 401 : 500, "application/json", "{\"name\":\"error\"}");
 				}
 			}))
 			{
@@ -63,9 +67,15 @@ namespace Sytato.Utility.Tests
 				Assert.True(missing.NotFound);
 				Assert.Null(missing.OK);
 
+				// [JsonMap] names the status; a derived property hides the base class's bool Unauthorized.
+				Assert.Equal("new", new AutoWebServiceRequest<ItemResponse>(new Uri(server.Uri, "created")).GetResponse().Added.Name);
+				Assert.Equal("error", new AutoWebServiceRequest<ItemResponse>(new Uri(server.Uri, "denied")).GetResponse().Unauthorized.Name);
+
 				var ex = Assert.Throws<WebServiceException>(() => new AutoWebServiceRequest<ItemResponse>(new Uri(server.Uri, "fail")).GetResponse());
 				Assert.Equal(HttpStatusCode.InternalServerError, ex.ResponseStatusCode);
 			}
+			var refused = Assert.Throws<WebServiceException>(() => new AutoWebServiceRequest<ItemResponse>(new Uri("http://127.0.0.1:1/")).GetResponse());
+			Assert.Null(refused.ResponseStatusCode);
 		}
 
 		[Fact]
@@ -101,7 +111,7 @@ namespace Sytato.Utility.Tests
 		}
 
 		[Fact]
-		public void Cancel_AbortsRequest()
+		public void TimeoutAndCancel_AbortRequest()
 		{
 			using (var released = new ManualResetEventSlim())
 			using (var server = new LoopbackServer(c =>
@@ -111,6 +121,10 @@ namespace Sytato.Utility.Tests
 			}))
 			using (var source = new CancellationTokenSource(TimeSpan.FromMilliseconds(300)))
 			{
+				var request = new SystemWebServiceRequest(server.Uri) { Settings = new WebServiceRequestSettings { DefaultTimeout = TimeSpan.FromMilliseconds(200) } };
+				var timedOut = Assert.Throws<WebServiceException>(() => request.GetResponse());
+				Assert.Equal(WebExceptionStatus.Timeout, ((WebException) timedOut.InnerException).Status);
+
 				var ex = Assert.Throws<WebServiceException>(() => new SystemWebServiceRequest(server.Uri).GetResponse(WorkState.FromCancellationToken(source.Token)));
 				Assert.Equal(WebExceptionStatus.RequestCanceled, ((WebException) ex.InnerException).Status);
 				released.Set();
@@ -152,9 +166,12 @@ namespace Sytato.Utility.Tests
 			public int Count { get; set; }
 		}
 
-		public sealed class ItemResponse : AutoWebServiceResponse
+		public sealed class ItemResponse : LorvinixAuthenticationWebServiceResponse
 		{
 			public ItemDto OK { get; private set; }
+			[JsonMap("201")]
+			public ItemDto Added { get; private set; }
+			public new ItemDto Unauthorized { get; private set; }
 			public bool NotFound { get; private set; }
 			public string ETag { get; private set; }
 		}

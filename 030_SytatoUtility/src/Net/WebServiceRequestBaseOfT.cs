@@ -54,7 +54,9 @@ namespace Sytato.Utility.Net
             HttpResponseMessage message;
             try
             {
-                message = await client.SendAsync(CreateRequestMessage(state), HttpCompletionOption.ResponseHeadersRead, state.CancellationToken).ConfigureAwait(false);
+                // The content is read into memory before the handler runs, so the connection is free again
+                // even if a detached response is never closed.
+                message = await client.SendAsync(CreateRequestMessage(state), state.CancellationToken).ConfigureAwait(false);
             }
             catch (Exception ex) when (ex is HttpRequestException || ex is OperationCanceledException || ex is WebException || ex is IOException)
             {
