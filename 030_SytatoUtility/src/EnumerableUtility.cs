@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -75,6 +76,14 @@ namespace Sytato.Utility
 		public static IEnumerable<T> EmptyIfNull<T>(this IEnumerable<T> sequence)
 		{
 			return sequence ?? Enumerable.Empty<T>();
+		}
+
+		/// <summary>
+		/// The sequence, or an empty one if it is null.
+		/// </summary>
+		public static IEnumerable EmptyIfNull(this IEnumerable sequence)
+		{
+			return sequence ?? Enumerable.Empty<object>();
 		}
 
 		/// <summary>

@@ -22,11 +22,27 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Copies the sequence to a read-only collection.
+		/// </summary>
+		public static ReadOnlyCollection<T> CreateReadOnlyCollection<T>(this IEnumerable<T> sequence)
+		{
+			return new ReadOnlyCollection<T>(sequence.ToArray());
+		}
+
+		/// <summary>
 		/// Wraps the list in a read-only collection.
 		/// </summary>
 		public static ReadOnlyCollection<T> AsReadOnly<T>(this IList<T> list)
 		{
 			return list as ReadOnlyCollection<T> ?? new ReadOnlyCollection<T>(list);
+		}
+
+		/// <summary>
+		/// A read-only view of the list that converts each item when it is read.
+		/// </summary>
+		public static ReadOnlyCollection<TResult> AsReadOnly<TSource, TResult>(this IList<TSource> list, Func<TSource, TResult> convert)
+		{
+			return CreateVirtualList(list.Count, nIndex => convert(list[nIndex]));
 		}
 
 		/// <summary>
@@ -215,6 +231,16 @@ namespace Sytato.Utility
 			T item = list[list.Count - 1];
 			list.RemoveAt(list.Count - 1);
 			return item;
+		}
+
+		/// <summary>
+		/// The last item of the list, which stays in the list.
+		/// </summary>
+		public static T Peek<T>(this IList<T> list)
+		{
+			if (list.Count == 0)
+				throw new InvalidOperationException("The list is empty.");
+			return list[list.Count - 1];
 		}
 
 		/// <summary>

@@ -111,7 +111,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Normalizes the string to composed form (NFC).
 		/// </summary>
-		public static string NormalizeString(string str)
+		public static string NormalizeString(this string str)
 		{
 			return s_platformServices.Value.NormalizeString(str);
 		}
@@ -166,11 +166,11 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
-		/// Splits the string at runs of white space, dropping empty entries.
+		/// Splits the string at each white-space character.
 		/// </summary>
-		public static string[] SplitOnWhitespace(this string str)
+		public static string[] SplitOnWhitespace(this string str, StringSplitOptions options = StringSplitOptions.None)
 		{
-			return str.Split((char[]) null, StringSplitOptions.RemoveEmptyEntries);
+			return str.Split((char[]) null, options);
 		}
 
 		/// <summary>

@@ -84,7 +84,7 @@ namespace Sytato.Utility.Invariant
 		/// Parses the string in the invariant culture.
 		/// </summary>
 		/// <exception cref="FormatException">The string is not a valid number.</exception>
-		public static int ParseInt32(string value)
+		public static int ParseInt32(this string value)
 		{
 			return int.Parse(value, NumberStyles.Integer, CultureInfo.InvariantCulture);
 		}
@@ -101,7 +101,7 @@ namespace Sytato.Utility.Invariant
 		/// Parses the string in the invariant culture.
 		/// </summary>
 		/// <exception cref="FormatException">The string is not a valid number.</exception>
-		public static long ParseInt64(string value)
+		public static long ParseInt64(this string value)
 		{
 			return long.Parse(value, NumberStyles.Integer, CultureInfo.InvariantCulture);
 		}
@@ -118,7 +118,7 @@ namespace Sytato.Utility.Invariant
 		/// Parses the string in the invariant culture.
 		/// </summary>
 		/// <exception cref="FormatException">The string is not a valid number.</exception>
-		public static double ParseDouble(string value)
+		public static double ParseDouble(this string value)
 		{
 			return double.Parse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
 		}
