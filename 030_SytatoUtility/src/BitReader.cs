@@ -6,7 +6,7 @@ namespace Sytato.Utility
 	/// <summary>
 	/// Reads bits written by <see cref="BitWriter"/>, most significant bit of each byte first.
 	/// </summary>
-	public sealed class BitReader : IDisposable
+	public sealed class BitReader : IBitReader
 	{
 		public BitReader(Stream stream)
 			: this(stream, Ownership.None)

@@ -20,7 +20,7 @@ namespace Sytato.Utility
 			writer.WriteBit(0);
 		}
 
-		public static int ReadUnary(BitReader reader)
+		public static int ReadUnary(IBitReader reader)
 		{
 			int nValue = 1;
 			while (reader.ReadBit() == 1)
@@ -39,7 +39,7 @@ namespace Sytato.Utility
 			writer.Write(nValue, nLog);
 		}
 
-		public static int ReadGamma(BitReader reader)
+		public static int ReadGamma(IBitReader reader)
 		{
 			int nLog = ReadUnary(reader) - 1;
 			return (1 << nLog) | reader.ReadInt32(nLog);
@@ -56,7 +56,7 @@ namespace Sytato.Utility
 			writer.Write(nValue, nLog);
 		}
 
-		public static int ReadDelta(BitReader reader)
+		public static int ReadDelta(IBitReader reader)
 		{
 			int nLog = ReadGamma(reader) - 1;
 			return (1 << nLog) | reader.ReadInt32(nLog);
@@ -73,7 +73,7 @@ namespace Sytato.Utility
 			WriteTruncatedBinary(writer, (nValue - 1) % nParameter, nParameter);
 		}
 
-		public static int ReadGolomb(BitReader reader, int nParameter)
+		public static int ReadGolomb(IBitReader reader, int nParameter)
 		{
 			CheckPositive(nParameter);
 			int nQuotient = ReadUnary(reader) - 1;
@@ -88,7 +88,7 @@ namespace Sytato.Utility
 			WriteGolomb(writer, 1 << nPower, nValue);
 		}
 
-		public static int ReadRice(BitReader reader, int nPower)
+		public static int ReadRice(IBitReader reader, int nPower)
 		{
 			return ReadGolomb(reader, 1 << nPower);
 		}
@@ -114,7 +114,7 @@ namespace Sytato.Utility
 			WriteTruncatedBinary(writer, nValue - nLow, nSize);
 		}
 
-		public static int ReadSkewedGolomb(BitReader reader, int nParameter)
+		public static int ReadSkewedGolomb(IBitReader reader, int nParameter)
 		{
 			CheckPositive(nParameter);
 			int nBucket = ReadUnary(reader);
@@ -159,7 +159,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Copies the next <paramref name="nBitCount"/> bits of the reader to the writer.
 		/// </summary>
-		public static void CopyBits(BitWriter writer, BitReader reader, long nBitCount)
+		public static void CopyBits(BitWriter writer, IBitReader reader, long nBitCount)
 		{
 			for (long i = 0; i < nBitCount; i++)
 				writer.WriteBit(reader.ReadBit());
@@ -175,7 +175,7 @@ namespace Sytato.Utility
 				writer.Write(nValue + nUnused, nBits);
 		}
 
-		private static long ReadTruncatedBinary(BitReader reader, long nRange)
+		private static long ReadTruncatedBinary(IBitReader reader, long nRange)
 		{
 			int nBits = CeilingLog2(nRange);
 			if (nBits == 0)
