@@ -71,6 +71,28 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// The sequence as a read-only list (copied unless it is already a list).
+		/// </summary>
+		public static ReadOnlyCollection<T> AsReadOnlyList<T>(this IEnumerable<T> sequence)
+		{
+			return sequence as ReadOnlyCollection<T> ?? new ReadOnlyCollection<T>(sequence as IList<T> ?? sequence.ToList());
+		}
+
+		/// <summary>
+		/// Gets the first item, if there is one.
+		/// </summary>
+		/// <returns>True if the sequence has an item.</returns>
+		public static bool TryFirst<T>(this IEnumerable<T> sequence, out T first)
+		{
+			using (IEnumerator<T> enumerator = sequence.GetEnumerator())
+			{
+				bool bHasItem = enumerator.MoveNext();
+				first = bHasItem ? enumerator.Current : default(T);
+				return bHasItem;
+			}
+		}
+
+		/// <summary>
 		/// The sequence, or an empty one if it is null.
 		/// </summary>
 		public static IEnumerable<T> EmptyIfNull<T>(this IEnumerable<T> sequence)

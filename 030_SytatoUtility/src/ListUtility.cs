@@ -38,6 +38,14 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Wraps the list in a read-only collection.
+		/// </summary>
+		public static ReadOnlyCollection<T> ReadOnly<T>(this IList<T> list)
+		{
+			return AsReadOnly(list);
+		}
+
+		/// <summary>
 		/// A read-only view of the list that converts each item when it is read.
 		/// </summary>
 		public static ReadOnlyCollection<TResult> AsReadOnly<TSource, TResult>(this IList<TSource> list, Func<TSource, TResult> convert)
@@ -231,6 +239,24 @@ namespace Sytato.Utility
 			T item = list[list.Count - 1];
 			list.RemoveAt(list.Count - 1);
 			return item;
+		}
+
+		/// <summary>
+		/// Removes the items that match the predicate.
+		/// </summary>
+		/// <returns>The number of items removed.</returns>
+		public static int RemoveWhere<T>(this IList<T> list, Func<T, bool> predicate)
+		{
+			int nRemoved = 0;
+			for (int nIndex = list.Count - 1; nIndex >= 0; nIndex--)
+			{
+				if (predicate(list[nIndex]))
+				{
+					list.RemoveAt(nIndex);
+					nRemoved++;
+				}
+			}
+			return nRemoved;
 		}
 
 		/// <summary>

@@ -48,6 +48,14 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// The string, or null if it is empty.
+		/// </summary>
+		public static string NullIfEmpty(this string str)
+		{
+			return string.IsNullOrEmpty(str) ? null : str;
+		}
+
+		/// <summary>
 		/// True if the string is null, empty or only white space.
 		/// </summary>
 		public static bool IsNullOrWhiteSpace(this string str)

@@ -133,6 +133,15 @@ namespace Sytato.Utility.Invariant
 		}
 
 		/// <summary>
+		/// Parses "true" or "false" (ignoring case).
+		/// </summary>
+		/// <exception cref="FormatException">The string is neither.</exception>
+		public static bool ParseBoolean(this string value)
+		{
+			return bool.Parse(value);
+		}
+
+		/// <summary>
 		/// Parses "true" or "false" (ignoring case), or returns null if the string is null or neither.
 		/// </summary>
 		public static bool? TryParseBoolean(string value)
