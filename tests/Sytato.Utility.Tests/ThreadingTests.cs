@@ -46,6 +46,13 @@ namespace Sytato.Utility.Tests
 			onContext[0] = SynchronizationContext.Current == context;
 		}
 
+		static IEnumerable<AsyncAction> Gated(ManualResetEventSlim started, ManualResetEventSlim gate)
+		{
+			yield return AsyncActions.SwitchToThreadPool;
+			started.Set();
+			gate.Wait(Patience);
+		}
+
 		[Fact]
 		public void CoroutineReturnsItsResultThroughAsyncWorkerAndApm()
 		{
@@ -119,6 +126,24 @@ namespace Sytato.Utility.Tests
 			item.Wait();
 			item.Verify();
 			Assert.True(onContext[0]);
+		}
+
+		[Fact]
+		public void DuplicateExclusiveWorkRunsOneAtATime()
+		{
+			AsyncWorkGroup group = new AsyncWorkGroup();
+			ManualResetEventSlim gate = new ManualResetEventSlim();
+			ManualResetEventSlim first = new ManualResetEventSlim();
+			ManualResetEventSlim second = new ManualResetEventSlim();
+			AsyncWorker.Start(group, Gated(first, gate), AsyncWorkOptions.ExclusiveIfDuplicate, CancellationToken.None);
+			Assert.True(first.Wait(Patience));
+
+			AsyncWorkItem item = AsyncWorker.Start(group, Gated(second, gate), AsyncWorkOptions.ExclusiveIfDuplicate, CancellationToken.None).AsyncWorkItem;
+			Assert.False(second.Wait(100));
+
+			gate.Set();
+			item.Wait();
+			Assert.True(second.IsSet);
 		}
 
 		[Fact]
