@@ -16,5 +16,11 @@ namespace Sytato.RichText
 
 		/// <summary>Text reads right-to-left.</summary>
 		RightToLeft = 1,
+
+		/// <summary>Same as <see cref="RightToLeft"/>.</summary>
+		Rtl = RightToLeft,
+
+		/// <summary>Same as <see cref="RightToLeft"/>.</summary>
+		RTL = RightToLeft,
 	}
 }

@@ -22,5 +22,11 @@ namespace Sytato.RichText
 
 		/// <summary>All letters are capitalized.</summary>
 		AllCaps,
+
+		/// <summary>Same as <see cref="SmallCaps"/>.</summary>
+		SmallCapitals = SmallCaps,
+
+		/// <summary>Same as <see cref="AllCaps"/>.</summary>
+		Titling = AllCaps,
 	}
 }

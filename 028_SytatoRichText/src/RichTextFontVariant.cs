@@ -16,5 +16,8 @@ namespace Sytato.RichText
 
 		/// <summary>Subscript</summary>
 		Subscript = 2,
+
+		/// <summary>Same as <see cref="Normal"/>.</summary>
+		None = Normal,
 	}
 }

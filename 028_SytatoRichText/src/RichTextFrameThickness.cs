@@ -10,6 +10,11 @@ namespace Sytato.RichText
 	public struct RichTextFrameThickness : IEquatable<RichTextFrameThickness>
 	{
 		/// <summary>
+		/// A thickness of 0 on every side.
+		/// </summary>
+		public static readonly RichTextFrameThickness Empty = new RichTextFrameThickness();
+
+		/// <summary>
 		/// Sets all four sides to one value, so new RichTextFrameThickness(2) has 2 points on every
 		/// side.
 		/// </summary>
@@ -48,6 +53,14 @@ namespace Sytato.RichText
 		}
 
 		/// <summary>
+		/// Gets the thickness of the right side, in points.
+		/// </summary>
+		public double Right
+		{
+			get { return m_fRight; }
+		}
+
+		/// <summary>
 		/// Gets the thickness of the bottom side, in points.
 		/// </summary>
 		public double Bottom
@@ -55,7 +68,33 @@ namespace Sytato.RichText
 			get { return m_fBottom; }
 		}
 
+		/// <summary>
+		/// Gets whether every side is a finite number that is not negative.
+		/// </summary>
+		public bool IsValid
+		{
+			get { return IsValidSide(m_fLeft) && IsValidSide(m_fTop) && IsValidSide(m_fRight) && IsValidSide(m_fBottom); }
+		}
+
 		#endregion
+
+		/// <summary>
+		/// Returns the thickness whose sides are the sums of the sides of the two thicknesses.
+		/// </summary>
+		public static RichTextFrameThickness Add(RichTextFrameThickness left, RichTextFrameThickness right)
+		{
+			return new RichTextFrameThickness(left.m_fLeft + right.m_fLeft, left.m_fTop + right.m_fTop, left.m_fRight + right.m_fRight, left.m_fBottom + right.m_fBottom);
+		}
+
+		public static bool operator ==(RichTextFrameThickness left, RichTextFrameThickness right)
+		{
+			return left.Equals(right);
+		}
+
+		public static bool operator !=(RichTextFrameThickness left, RichTextFrameThickness right)
+		{
+			return !left.Equals(right);
+		}
 
 		#region IEquatable<RichTextFrameThickness>
 
@@ -106,6 +145,11 @@ namespace Sytato.RichText
 		}
 
 		#endregion
+
+		private static bool IsValidSide(double fSide)
+		{
+			return fSide >= 0 && !double.IsInfinity(fSide);
+		}
 
 		/// <summary>
 		/// Readonly, so a value never changes after construction; the default value has every side

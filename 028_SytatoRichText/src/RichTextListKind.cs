@@ -14,5 +14,17 @@ namespace Sytato.RichText
 
 		/// <summary>Decimal</summary>
 		Decimal = 1,
+
+		/// <summary>Same as <see cref="Disc"/>.</summary>
+		Unordered = Disc,
+
+		/// <summary>Same as <see cref="Disc"/>.</summary>
+		Bulleted = Disc,
+
+		/// <summary>Same as <see cref="Decimal"/>.</summary>
+		Ordered = Decimal,
+
+		/// <summary>Same as <see cref="Decimal"/>.</summary>
+		Numbered = Decimal,
 	}
 }

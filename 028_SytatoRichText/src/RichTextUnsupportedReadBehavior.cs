@@ -7,5 +7,7 @@ namespace Sytato.RichText
 	{
 		Throw = 0,
 		Skip = 1,
+		/// <summary>Same as Skip: the unsupported content is logged as a warning.</summary>
+		ConvertToWarning = Skip,
 	}
 }

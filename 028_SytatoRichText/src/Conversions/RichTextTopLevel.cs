@@ -18,6 +18,36 @@ namespace Sytato.RichText.Conversions
         /// <summary>
         /// Top level is inline
         /// </summary>
-        Inline
+        Inline,
+
+        /// <summary>
+        /// Top level is a whole document
+        /// </summary>
+        Document,
+
+        /// <summary>
+        /// Top level is a fragment of a document
+        /// </summary>
+        Fragment,
+
+        /// <summary>
+        /// Top level is rich text as it comes
+        /// </summary>
+        RichText,
+
+        /// <summary>
+        /// Top level is a rich text section
+        /// </summary>
+        RichTextSection,
+
+        /// <summary>
+        /// Top level is a rich text block
+        /// </summary>
+        RichTextBlock,
+
+        /// <summary>
+        /// Top level is a paragraph
+        /// </summary>
+        Paragraph
     }
 }

@@ -22,6 +22,9 @@ namespace Sytato.RichText.Filters {
             get {
                 return m_richTextContentInherited;
             }
+            set {
+                m_richTextContentInherited = value;
+            }
         }
 
         /// <inheritdoc/>
