@@ -161,6 +161,14 @@ namespace Sytato.RichText
 
 
 		/// <summary>
+		/// Returns a copy of this element.
+		/// </summary>
+		public new RichTextBorderedBlock Clone()
+		{
+			return (RichTextBorderedBlock) CloneCore();
+		}
+
+		/// <summary>
 		/// Recursively sets unset property values to the same property value of the contents of the specified element.
 		/// </summary>
 		/// <param name="elem">The element to inherit from.</param>

@@ -70,6 +70,14 @@ namespace Sytato.RichText
 			return visitor.Visit(this);
 		}
 
+		/// <summary>
+		/// Returns a copy of this element.
+		/// </summary>
+		public new RichTextData Clone()
+		{
+			return (RichTextData) CloneCore();
+		}
+
 		#region Cloning and Inheritance
 
 		/// <summary>

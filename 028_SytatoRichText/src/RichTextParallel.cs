@@ -18,6 +18,14 @@ namespace Sytato.RichText
 		public ReadOnlyCollection<RichTextElement> RichText { get; set; }
 
 		/// <summary>
+		/// Returns a copy of this element.
+		/// </summary>
+		public new RichTextParallel Clone()
+		{
+			return (RichTextParallel) CloneCore();
+		}
+
+		/// <summary>
 		/// Inherits each property value that hasn't already been set.
 		/// </summary>
 		/// <param name="elem">The element from which this element should inherit.</param>

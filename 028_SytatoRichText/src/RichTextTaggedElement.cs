@@ -18,6 +18,14 @@ namespace Sytato.RichText
 		}
 
 		/// <summary>
+		/// Returns a copy of this element.
+		/// </summary>
+		public new RichTextTaggedElement Clone()
+		{
+			return (RichTextTaggedElement) CloneCore();
+		}
+
+		/// <summary>
 		/// Inherits properties from a parent element.
 		/// </summary>
 		/// <param name="elem">The parent element.</param>
