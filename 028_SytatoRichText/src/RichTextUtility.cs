@@ -76,6 +76,126 @@ namespace Sytato.RichText
 		}
 
 		/// <summary>
+		/// Creates rich text holding the specified text in a single run.
+		/// </summary>
+		/// <param name="strText">The plain text.</param>
+		/// <returns>The rich text.</returns>
+		public static ReadOnlyCollection<RichTextElement> CreateRichTextFromPlainText(this string strText)
+		{
+			return new ReadOnlyCollection<RichTextElement>(new RichTextElement[] { new RichTextRun { Text = strText } });
+		}
+
+		/// <summary>
+		/// Adds a start element immediately followed by its end element to a collection.
+		/// </summary>
+		/// <param name="coll">The collection.</param>
+		/// <param name="elemStart">The starting element.</param>
+		public static void AddEmptyElement(this ICollection<RichTextElement> coll, RichTextElement elemStart)
+		{
+			using (coll.AddScopedElement(elemStart))
+			{
+			}
+		}
+
+		/// <summary>
+		/// Splits a sequence of rich text into its top-level elements, each with the elements it
+		/// contains and its end element.
+		/// </summary>
+		/// <param name="seq">The sequence of rich text elements.</param>
+		/// <returns>One list for each top-level element.</returns>
+		public static IEnumerable<ReadOnlyCollection<RichTextElement>> SplitTopLevelElements(IEnumerable<RichTextElement> seq)
+		{
+			List<RichTextElement> list = new List<RichTextElement>();
+			int nDepth = 0;
+			foreach (RichTextElement elem in seq)
+			{
+				list.Add(elem);
+				if (elem.IsStart)
+					nDepth++;
+				else if (elem.IsEnd)
+					nDepth--;
+
+				if (nDepth <= 0)
+				{
+					Verify.IsTrue(nDepth == 0);
+					yield return list.AsReadOnly();
+					list = new List<RichTextElement>();
+				}
+			}
+
+			Verify.IsTrue(list.Count == 0);
+		}
+
+		/// <summary>
+		/// Wraps each run of consecutive top-level inline elements in a paragraph.
+		/// </summary>
+		/// <param name="seqTopLevel">The top-level elements, as split by <see cref="SplitTopLevelElements"/>.</param>
+		/// <returns>The top-level elements, none of them inline.</returns>
+		public static IEnumerable<ReadOnlyCollection<RichTextElement>> WrapTopLevelInlinesInParagraphs(IEnumerable<ReadOnlyCollection<RichTextElement>> seqTopLevel)
+		{
+			List<RichTextElement> listParagraph = null;
+			foreach (ReadOnlyCollection<RichTextElement> topLevel in seqTopLevel)
+			{
+				if (topLevel[0].IsInline)
+				{
+					if (listParagraph == null)
+						listParagraph = new List<RichTextElement> { new RichTextParagraph() };
+					listParagraph.AddRange(topLevel);
+					continue;
+				}
+
+				if (listParagraph != null)
+				{
+					listParagraph.Add(RichTextEndElement.Instance);
+					yield return listParagraph.AsReadOnly();
+					listParagraph = null;
+				}
+				yield return topLevel;
+			}
+
+			if (listParagraph != null)
+			{
+				listParagraph.Add(RichTextEndElement.Instance);
+				yield return listParagraph.AsReadOnly();
+			}
+		}
+
+		/// <summary>
+		/// Enumerates the runs of rich text, each with the language it has or inherits from its
+		/// ancestors.
+		/// </summary>
+		/// <param name="seq">The sequence of rich text elements.</param>
+		/// <returns>The runs; a run that inherits its language is returned as a copy with the language set.</returns>
+		public static IEnumerable<RichTextRun> EnumerateRunsWithLanguage(this IEnumerable<RichTextElement> seq)
+		{
+			Stack<LanguageName?> stackLanguages = new Stack<LanguageName?>();
+			foreach (RichTextElement elem in seq)
+			{
+				if (elem.IsEnd)
+				{
+					stackLanguages.Pop();
+					continue;
+				}
+
+				RichTextContent content = elem as RichTextContent;
+				LanguageName? language = (content != null ? content.Language : null) ?? (stackLanguages.Count != 0 ? stackLanguages.Peek() : null);
+				if (elem.IsStart)
+					stackLanguages.Push(language);
+
+				RichTextRun run = elem as RichTextRun;
+				if (run != null)
+				{
+					if (run.Language == null && language != null)
+					{
+						run = run.Clone();
+						run.Language = language;
+					}
+					yield return run;
+				}
+			}
+		}
+
+		/// <summary>
 		/// Returns true if the specified rich text element is a link.
 		/// </summary>
 		/// <param name="elem">The rich text element.</param>

@@ -98,7 +98,11 @@ namespace Sytato.RichText.Conversions
 		private const int TAG_ID_NULL = -1;
 		private const int TAG_ID_LANGUAGE = 1;
 
+		/// <summary>
+		/// A run of plane 14 tag characters (U+E0000 to U+E007F), each a surrogate pair whose low
+		/// surrogate carries the tag's ASCII value.
+		/// </summary>
 		internal static readonly Regex Plane14Tags =
-			new Regex("", RegexOptions.ExplicitCapture | RegexOptions.CultureInvariant);
+			new Regex(@"(?:\uDB40[\uDC00-\uDC7F])+", RegexOptions.ExplicitCapture | RegexOptions.CultureInvariant);
 	}
 }
