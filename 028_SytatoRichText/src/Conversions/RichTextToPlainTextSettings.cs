@@ -1,7 +1,7 @@
 namespace Sytato.RichText.Conversions
 {
 	/// <summary>
-	/// Settings for converting from rich text to plain text. This object is immutable.
+	/// Settings for converting from rich text to plain text.
 	/// </summary>
 	public sealed class RichTextToPlainTextSettings
 	{
@@ -26,6 +26,7 @@ namespace Sytato.RichText.Conversions
 		public bool NewLinesAsSpaces
 		{
 			get { return m_fNewLinesAsSpaces; }
+			set { m_fNewLinesAsSpaces = value; }
 		}
 
 		/// <summary>
@@ -38,7 +39,7 @@ namespace Sytato.RichText.Conversions
 		}
 
 		/// <summary>
-		/// Nothing here assigns these fields, so every getter returns false, including on Default.
+		/// Only NewLinesAsSpaces can be set; the other getters return false, including on Default.
 		/// </summary>
 		bool m_fValidateRichText;
 		bool m_fNewLinesAsSpaces;
