@@ -113,7 +113,8 @@ namespace Sytato.RichText.Tests
 			RichTextValidator.Validate(elements);
 			Assert.Contains(elements.OfType<RichTextRun>(), x => x.Text == "Hello ");
 			RichTextElement world = elements.OfType<RichTextRun>().Single(x => x.Text == "world");
-			Assert.True(elements.EnumerateWithAncestry().Single(x => x[0] == world).OfType<RichTextContent>().Any(x => x.FontBold == true));
+			// Each ancestry is only valid while it is the current one, so it is read at once.
+			Assert.True(elements.EnumerateWithAncestry().Where(x => x[0] == world).Select(x => x.OfType<RichTextContent>().Any(c => c.FontBold == true)).Single());
 		}
 
 		[Fact]
@@ -181,7 +182,7 @@ namespace Sytato.RichText.Tests
 			// A clone can take more elements; reading child nodes consumes the parent element.
 			var clone = serializer.Clone();
 			clone.AddElement(new RichTextRun());
-			using (var reader = XmlReader.Create(new StringReader("<Notes><Run Text=\"n\"/></Notes><Next/>")))
+			using (var reader = XmlReader.Create(new StringReader("<Notes><Run Text=\"n\"/></Notes><Next/>"), RichTextSerializer.DefaultXmlReaderSettings))
 			{
 				reader.MoveToContent();
 				Assert.Equal("'n'", Describe(clone.ReadRichTextFromXmlChildNodes(reader)));
