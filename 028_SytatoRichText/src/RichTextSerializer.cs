@@ -185,6 +185,10 @@ namespace Sytato.RichText
 
 		#region Conversions
 
+		// The attribute conversions: each ToString writes a value in invariant XML form and each
+		// To... reads it back; null stands for an unset property both ways, and a value that cannot
+		// be read throws.
+
 		public static string ToString(bool? value)
 		{
 			return value.HasValue ? XmlConvert.ToString(value.Value) : null;
