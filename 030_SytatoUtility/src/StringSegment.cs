@@ -37,11 +37,12 @@ namespace Sytato.Utility
 		/// </summary>
 		public StringSegment(string owner, int offset, int length)
 		{
-			if (owner == null)
+			// A null owner is allowed only for an empty segment, like the default value.
+			if (owner == null && (offset != 0 || length != 0))
 				throw new ArgumentNullException("owner");
-			if (offset < 0 || offset > owner.Length)
+			if (offset < 0 || offset > (owner == null ? 0 : owner.Length))
 				throw new ArgumentOutOfRangeException("offset");
-			if (length < 0 || offset + length > owner.Length)
+			if (length < 0 || offset + length > (owner == null ? 0 : owner.Length))
 				throw new ArgumentOutOfRangeException("length");
 
 			m_owner = owner;
