@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -70,11 +71,41 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// The sequence as a read-only list (copied unless it is already a list).
+		/// </summary>
+		public static ReadOnlyCollection<T> AsReadOnlyList<T>(this IEnumerable<T> sequence)
+		{
+			return sequence as ReadOnlyCollection<T> ?? new ReadOnlyCollection<T>(sequence as IList<T> ?? sequence.ToList());
+		}
+
+		/// <summary>
+		/// Gets the first item, if there is one.
+		/// </summary>
+		/// <returns>True if the sequence has an item.</returns>
+		public static bool TryFirst<T>(this IEnumerable<T> sequence, out T first)
+		{
+			using (IEnumerator<T> enumerator = sequence.GetEnumerator())
+			{
+				bool bHasItem = enumerator.MoveNext();
+				first = bHasItem ? enumerator.Current : default(T);
+				return bHasItem;
+			}
+		}
+
+		/// <summary>
 		/// The sequence, or an empty one if it is null.
 		/// </summary>
 		public static IEnumerable<T> EmptyIfNull<T>(this IEnumerable<T> sequence)
 		{
 			return sequence ?? Enumerable.Empty<T>();
+		}
+
+		/// <summary>
+		/// The sequence, or an empty one if it is null.
+		/// </summary>
+		public static IEnumerable EmptyIfNull(this IEnumerable sequence)
+		{
+			return sequence ?? Enumerable.Empty<object>();
 		}
 
 		/// <summary>
