@@ -304,7 +304,7 @@ namespace Sytato.RichText.Conversions
 					// KeepWithNext is written only when the output is a Paragraph, because the
 					// Span used under the Inline level gets no such attribute.
 					if (m_settings.TopLevel != RichTextTopLevel.Inline && para.KeepWithNext.HasValue)
-						m_writer.WriteAttributes("KeepWithNext", para.KeepWithNext.Value.ToInvariantString());
+						m_writer.WriteAttribute("KeepWithNext", para.KeepWithNext.Value.ToInvariantString());
 					// Only the first element written carries the namespace declaration.
 					m_bNeedsXmlnsDeclaration = false;
 					// write zero-width space to force XAML empty paragraphs to be non-empty (fixes WPF rendering bug)
