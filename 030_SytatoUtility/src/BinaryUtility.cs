@@ -10,13 +10,13 @@ namespace Sytato.Utility
 	/// </summary>
 	public static class BinaryUtility
 	{
-		public static void Write7BitEncodedInt32(BinaryWriter writer, int nValue)
+		public static void Write7BitEncodedInt32(this BinaryWriter writer, int nValue)
 		{
 			writer.Write(Get7BitEncodedInt32Bytes(nValue));
 		}
 
 		/// <exception cref="FormatException">The encoding is longer than five bytes.</exception>
-		public static int Read7BitEncodedInt32(BinaryReader reader)
+		public static int Read7BitEncodedInt32(this BinaryReader reader)
 		{
 			int nValue = 0;
 			int nShift = 0;

@@ -11,7 +11,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Renders ISO 8601 with the offset, e.g. "2012-03-04T05:06:07-08:00"; fractional seconds appear only when present.
 		/// </summary>
-		public static string ToIso8601(DateTimeOffset value)
+		public static string ToIso8601(this DateTimeOffset value)
 		{
 			return value.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss.FFFFFFFzzz", CultureInfo.InvariantCulture);
 		}
@@ -19,7 +19,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// As <see cref="ToIso8601(DateTimeOffset)"/>; null gives null.
 		/// </summary>
-		public static string ToIso8601(DateTimeOffset? value)
+		public static string ToIso8601(this DateTimeOffset? value)
 		{
 			return value.HasValue ? ToIso8601(value.Value) : null;
 		}

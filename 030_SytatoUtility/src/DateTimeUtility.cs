@@ -12,7 +12,7 @@ namespace Sytato.Utility
 		/// Renders the date as UTC ISO 8601, e.g. "2012-03-04T05:06:07Z"; fractional seconds appear only when present,
 		/// so <see cref="ParseIso8601"/> gives back the same instant. Unspecified times are taken as UTC.
 		/// </summary>
-		public static string ToIso8601(DateTime dateTime)
+		public static string ToIso8601(this DateTime dateTime)
 		{
 			return ToUniversal(dateTime).ToString(c_strIso8601Format, CultureInfo.InvariantCulture);
 		}
@@ -20,7 +20,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// As <see cref="ToIso8601(DateTime)"/>; null gives null.
 		/// </summary>
-		public static string ToIso8601(DateTime? dateTime)
+		public static string ToIso8601(this DateTime? dateTime)
 		{
 			return dateTime.HasValue ? ToIso8601(dateTime.Value) : null;
 		}
@@ -37,7 +37,7 @@ namespace Sytato.Utility
 		/// Parses ISO 8601 text into a UTC <see cref="DateTime"/>; text without an offset is taken as UTC.
 		/// </summary>
 		/// <exception cref="FormatException">The text is not a date.</exception>
-		public static DateTime ParseIso8601(string value)
+		public static DateTime ParseIso8601(this string value)
 		{
 			DateTime dateTime;
 			if (!TryParseIso8601(value, out dateTime))
@@ -48,7 +48,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Parses ISO 8601 text into a UTC <see cref="DateTime"/>, or returns null.
 		/// </summary>
-		public static DateTime? TryParseIso8601(string value)
+		public static DateTime? TryParseIso8601(this string value)
 		{
 			DateTime dateTime;
 			return TryParseIso8601(value, out dateTime) ? dateTime : default(DateTime?);

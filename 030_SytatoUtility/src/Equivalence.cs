@@ -11,7 +11,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// True if both are null or the first is equivalent to the second.
 		/// </summary>
-		public static bool AreEquivalent<T>(T first, T second) where T : IHasEquivalence<T>
+		public static bool AreEquivalent<T>(this T first, T second) where T : IHasEquivalence<T>
 		{
 			if (first == null || second == null)
 				return first == null && second == null;
@@ -22,7 +22,7 @@ namespace Sytato.Utility
 		/// True if both are null, or both have the same number of items and each item is equivalent to the one at the
 		/// same position in the other.
 		/// </summary>
-		public static bool AreSequencesEquivalent<T>(IEnumerable<T> first, IEnumerable<T> second) where T : IHasEquivalence<T>
+		public static bool AreSequencesEquivalent<T>(this IEnumerable<T> first, IEnumerable<T> second) where T : IHasEquivalence<T>
 		{
 			if (first == null || second == null)
 				return first == null && second == null;

@@ -30,7 +30,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Creates a handler that copies the given bytes.
 		/// </summary>
-		public static GetBytesHandler CreateHandler(byte[] abySource)
+		public static GetBytesHandler CreateHandler(this byte[] abySource)
 		{
 			if (abySource == null)
 				throw new ArgumentNullException("abySource");
@@ -59,7 +59,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Writes the handlers' bytes one after another, with <paramref name="abySeparator"/> after each.
 		/// </summary>
-		public static GetBytesResult JoinBytes(byte[] aby, int nOffset, byte[] abySeparator, IEnumerable<GetBytesHandler> handlers)
+		public static GetBytesResult JoinBytes(this byte[] aby, int nOffset, byte[] abySeparator, IEnumerable<GetBytesHandler> handlers)
 		{
 			return JoinBytes(aby, nOffset, null, abySeparator, null, handlers);
 		}
@@ -70,7 +70,7 @@ namespace Sytato.Utility
 		/// terminator. Either array may be null. Changing only the terminator (e.g. a zero byte to a one byte)
 		/// gives a key that sorts after every key that shares the earlier parts.
 		/// </summary>
-		public static GetBytesResult JoinBytes(byte[] aby, int nOffset, byte[] abyPrefix, byte[] abySeparator, byte[] abyTerminator, params GetBytesHandler[] handlers)
+		public static GetBytesResult JoinBytes(this byte[] aby, int nOffset, byte[] abyPrefix, byte[] abySeparator, byte[] abyTerminator, params GetBytesHandler[] handlers)
 		{
 			return JoinBytes(aby, nOffset, abyPrefix, abySeparator, abyTerminator, (IEnumerable<GetBytesHandler>) handlers);
 		}
@@ -78,7 +78,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// As the array overload.
 		/// </summary>
-		public static GetBytesResult JoinBytes(byte[] aby, int nOffset, byte[] abyPrefix, byte[] abySeparator, byte[] abyTerminator, IEnumerable<GetBytesHandler> handlers)
+		public static GetBytesResult JoinBytes(this byte[] aby, int nOffset, byte[] abyPrefix, byte[] abySeparator, byte[] abyTerminator, IEnumerable<GetBytesHandler> handlers)
 		{
 			int nLength = 0;
 			bool bSuccess = aby != null;

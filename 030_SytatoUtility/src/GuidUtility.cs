@@ -21,7 +21,7 @@ namespace Sytato.Utility
 		/// Parses 32 hex digits with no dashes.
 		/// </summary>
 		/// <exception cref="FormatException">The text is not in that form.</exception>
-		public static Guid FromLowerNoDashString(string value)
+		public static Guid FromLowerNoDashString(this string value)
 		{
 			Guid? guid = TryFromLowerNoDashString(value);
 			if (!guid.HasValue)
@@ -32,7 +32,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Parses 32 hex digits with no dashes, or returns null.
 		/// </summary>
-		public static Guid? TryFromLowerNoDashString(string value)
+		public static Guid? TryFromLowerNoDashString(this string value)
 		{
 			Guid guid;
 			return value != null && Guid.TryParseExact(value, "N", out guid) ? guid : default(Guid?);

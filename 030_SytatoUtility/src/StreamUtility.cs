@@ -12,7 +12,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Copies the rest of the source to the destination; returns the number of bytes copied.
 		/// </summary>
-		public static long CopyStream(Stream source, Stream destination)
+		public static long CopyStream(this Stream source, Stream destination)
 		{
 			return CopyStream(source, destination, long.MaxValue);
 		}
@@ -20,7 +20,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Copies up to <paramref name="count"/> bytes (fewer if the source ends); returns the number copied.
 		/// </summary>
-		public static long CopyStream(Stream source, Stream destination, long count)
+		public static long CopyStream(this Stream source, Stream destination, long count)
 		{
 			return CopyStream(source, destination, count, c_nDefaultBufferSize, null, null);
 		}
@@ -29,7 +29,7 @@ namespace Sytato.Utility
 		/// As <see cref="CopyStream(Stream, Stream, long)"/>, stopping with <see cref="OperationCanceledException"/> when the
 		/// work state is canceled.
 		/// </summary>
-		public static long CopyStream(Stream source, Stream destination, long count, int bufferSize, IWorkState workState)
+		public static long CopyStream(this Stream source, Stream destination, long count, int bufferSize, IWorkState workState)
 		{
 			return CopyStream(source, destination, count, bufferSize, workState, null);
 		}
@@ -38,7 +38,7 @@ namespace Sytato.Utility
 		/// As <see cref="CopyStream(Stream, Stream, long, int, IWorkState)"/>, reporting the bytes copied so far after each
 		/// buffer to <paramref name="progress"/> (which may be null).
 		/// </summary>
-		public static long CopyStream(Stream source, Stream destination, long count, int bufferSize, IWorkState workState, Action<long> progress)
+		public static long CopyStream(this Stream source, Stream destination, long count, int bufferSize, IWorkState workState, Action<long> progress)
 		{
 			if (source == null)
 				throw new ArgumentNullException("source");
@@ -66,7 +66,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Writes the bytes in batches of at most <paramref name="batchSize"/>, checking the work state before each.
 		/// </summary>
-		public static void WriteBatched(Stream stream, byte[] buffer, int offset, int count, int batchSize, IWorkState workState)
+		public static void WriteBatched(this Stream stream, byte[] buffer, int offset, int count, int batchSize, IWorkState workState)
 		{
 			while (count > 0)
 			{
@@ -82,7 +82,7 @@ namespace Sytato.Utility
 		/// Reads exactly <paramref name="count"/> bytes into the buffer.
 		/// </summary>
 		/// <exception cref="EndOfStreamException">The stream ends first.</exception>
-		public static void ReadExactly(Stream stream, byte[] buffer, int offset, int count)
+		public static void ReadExactly(this Stream stream, byte[] buffer, int offset, int count)
 		{
 			while (count > 0)
 			{
@@ -98,7 +98,7 @@ namespace Sytato.Utility
 		/// Reads exactly <paramref name="count"/> bytes.
 		/// </summary>
 		/// <exception cref="EndOfStreamException">The stream ends first.</exception>
-		public static byte[] ReadExactly(Stream stream, int count)
+		public static byte[] ReadExactly(this Stream stream, int count)
 		{
 			byte[] buffer = new byte[count];
 			ReadExactly(stream, buffer, 0, count);
@@ -108,7 +108,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Reads the rest of the stream.
 		/// </summary>
-		public static byte[] ReadAllBytes(Stream stream)
+		public static byte[] ReadAllBytes(this Stream stream)
 		{
 			return CopyToMemoryStream(stream).ToArray();
 		}
@@ -116,7 +116,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Copies the rest of the stream into a new memory stream, positioned at its start.
 		/// </summary>
-		public static MemoryStream CopyToMemoryStream(Stream stream)
+		public static MemoryStream CopyToMemoryStream(this Stream stream)
 		{
 			var memoryStream = new MemoryStream();
 			CopyStream(stream, memoryStream);
@@ -127,7 +127,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Returns the memory stream's buffer when it is exposed (it may be longer than the stream), else a copy of its bytes.
 		/// </summary>
-		public static byte[] GetBufferOrArray(MemoryStream stream)
+		public static byte[] GetBufferOrArray(this MemoryStream stream)
 		{
 			ArraySegment<byte> buffer;
 			return stream.TryGetBuffer(out buffer) && buffer.Offset == 0 ? buffer.Array : stream.ToArray();

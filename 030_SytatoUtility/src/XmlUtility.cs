@@ -20,12 +20,12 @@ namespace Sytato.Utility
 		/// reader over its subtree, positioned on the element, which may be read as far as wanted and disposed; a text
 		/// node comes as the reader itself. After the enumeration the reader is past the element's end.
 		/// </summary>
-		public static XmlChildNodeCollection ReadChildNodes(XmlReader reader)
+		public static XmlChildNodeCollection ReadChildNodes(this XmlReader reader)
 		{
 			return ReadChildNodes(reader, XmlReadChildNodesOptions.None);
 		}
 
-		public static XmlChildNodeCollection ReadChildNodes(XmlReader reader, XmlReadChildNodesOptions options)
+		public static XmlChildNodeCollection ReadChildNodes(this XmlReader reader, XmlReadChildNodesOptions options)
 		{
 			if (reader == null)
 				throw new ArgumentNullException("reader");
@@ -35,12 +35,12 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Calls the action for each child node (see <see cref="ReadChildNodes(XmlReader)"/>).
 		/// </summary>
-		public static void ForEachChildNode(XmlReader reader, Action<XmlReader> action)
+		public static void ForEachChildNode(this XmlReader reader, Action<XmlReader> action)
 		{
 			ForEachChildNode(reader, XmlReadChildNodesOptions.None, action);
 		}
 
-		public static void ForEachChildNode(XmlReader reader, XmlReadChildNodesOptions options, Action<XmlReader> action)
+		public static void ForEachChildNode(this XmlReader reader, XmlReadChildNodesOptions options, Action<XmlReader> action)
 		{
 			using (var children = ReadChildNodes(reader, options))
 			{
@@ -52,7 +52,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Returns the result of the function for each child node (see <see cref="ReadChildNodes(XmlReader)"/>).
 		/// </summary>
-		public static List<T> SelectChildNodes<T>(XmlReader reader, Func<XmlReader, T> selector)
+		public static List<T> SelectChildNodes<T>(this XmlReader reader, Func<XmlReader, T> selector)
 		{
 			var results = new List<T>();
 			ForEachChildNode(reader, child => results.Add(selector(child)));
@@ -62,7 +62,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Returns the concatenated text of the element the reader is on and moves past its end.
 		/// </summary>
-		public static string ReadInnerText(XmlReader reader)
+		public static string ReadInnerText(this XmlReader reader)
 		{
 			reader.MoveToContent();
 			if (reader.IsEmptyElement)
@@ -86,12 +86,12 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Returns the xml:lang in scope (from the node or its nearest ancestor), or null.
 		/// </summary>
-		public static string GetXmlLang(XmlReader reader)
+		public static string GetXmlLang(this XmlReader reader)
 		{
 			return string.IsNullOrEmpty(reader.XmlLang) ? null : reader.XmlLang;
 		}
 
-		public static string GetXmlLang(XmlElement element)
+		public static string GetXmlLang(this XmlElement element)
 		{
 			for (XmlNode node = element; node != null; node = node.ParentNode)
 			{
@@ -102,12 +102,12 @@ namespace Sytato.Utility
 			return null;
 		}
 
-		public static string GetXmlLang(XPathNavigator navigator)
+		public static string GetXmlLang(this XPathNavigator navigator)
 		{
 			return string.IsNullOrEmpty(navigator.XmlLang) ? null : navigator.XmlLang;
 		}
 
-		public static string GetXmlLang(XElement element)
+		public static string GetXmlLang(this XElement element)
 		{
 			XName name = XNamespace.Xml + "lang";
 			XElement elemLang = element.AncestorsAndSelf().FirstOrDefault(x => x.Attribute(name) != null);
