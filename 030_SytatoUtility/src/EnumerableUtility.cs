@@ -315,6 +315,60 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Casts each item to a base type.
+		/// </summary>
+		public static IEnumerable<TBase> Upcast<TDerived, TBase>(this IEnumerable<TDerived> sequence)
+			where TDerived : TBase
+		{
+			return sequence.Select(x => (TBase) x);
+		}
+
+		/// <summary>
+		/// Groups runs of consecutive items with equal keys (a key that comes back later starts a new group).
+		/// </summary>
+		public static IEnumerable<IGrouping<TKey, T>> GroupConsecutiveBy<T, TKey>(this IEnumerable<T> sequence, Func<T, TKey> keySelector)
+		{
+			var comparer = EqualityComparer<TKey>.Default;
+			Grouping<TKey, T> group = null;
+			foreach (T item in sequence)
+			{
+				TKey key = keySelector(item);
+				if (group == null || !comparer.Equals(group.Key, key))
+				{
+					if (group != null)
+						yield return group;
+					group = new Grouping<TKey, T>(key);
+				}
+				group.Items.Add(item);
+			}
+			if (group != null)
+				yield return group;
+		}
+
+		/// <summary>
+		/// Splits the collection, in order, into the given number of lists whose sizes differ by at most one.
+		/// </summary>
+		public static IEnumerable<ReadOnlyCollection<T>> SplitIntoBins<T>(this ICollection<T> collection, int binCount)
+		{
+			if (binCount < 1)
+				throw new ArgumentOutOfRangeException("binCount");
+
+			int nCount = collection.Count;
+			using (IEnumerator<T> enumerator = collection.GetEnumerator())
+			{
+				for (int nBin = 0; nBin < binCount; nBin++)
+				{
+					// The first (count % bins) lists get one extra item.
+					int nSize = nCount / binCount + (nBin < nCount % binCount ? 1 : 0);
+					var list = new List<T>(nSize);
+					while (list.Count < nSize && enumerator.MoveNext())
+						list.Add(enumerator.Current);
+					yield return list.AsReadOnly();
+				}
+			}
+		}
+
+		/// <summary>
 		/// The items with the separator between each two.
 		/// </summary>
 		public static IEnumerable<T> Intersperse<T>(this IEnumerable<T> sequence, T separator)
@@ -414,6 +468,28 @@ namespace Sytato.Utility
 		public static IEnumerable<string> ToStrings<T>(this IEnumerable<T> sequence)
 		{
 			return sequence.Select(x => x == null ? null : x.ToString());
+		}
+
+		private sealed class Grouping<TKey, T> : IGrouping<TKey, T>
+		{
+			public Grouping(TKey key)
+			{
+				Key = key;
+			}
+
+			public TKey Key { get; private set; }
+
+			public readonly List<T> Items = new List<T>();
+
+			public IEnumerator<T> GetEnumerator()
+			{
+				return Items.GetEnumerator();
+			}
+
+			IEnumerator IEnumerable.GetEnumerator()
+			{
+				return GetEnumerator();
+			}
 		}
 
 		/// <summary>

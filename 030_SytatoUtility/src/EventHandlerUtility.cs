@@ -36,6 +36,16 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Converts a handler to another delegate type with the same signature (e.g. an event's own handler type).
+		/// </summary>
+		public static Delegate Cast(this Delegate handler, Type delegateType)
+		{
+			if (handler == null)
+				return null;
+			return Delegate.Combine(Array.ConvertAll(handler.GetInvocationList(), x => Delegate.CreateDelegate(delegateType, x.Target, x.Method)));
+		}
+
+		/// <summary>
 		/// Raises the event with arguments that hold the value, if it has handlers.
 		/// </summary>
 		public static void Raise<T>(this EventHandler<GenericEventArgs<T>> handler, object sender, T value)

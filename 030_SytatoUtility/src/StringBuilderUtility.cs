@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.Text;
 
@@ -14,6 +15,15 @@ namespace Sytato.Utility
 		public static StringBuilder AppendFormatInvariant(this StringBuilder builder, string format, params object[] args)
 		{
 			return builder.AppendFormat(CultureInfo.InvariantCulture, format, args);
+		}
+
+		/// <summary>
+		/// Appends the value formatted with the invariant culture.
+		/// </summary>
+		public static StringBuilder AppendInvariant<T>(this StringBuilder builder, T value)
+			where T : IFormattable
+		{
+			return builder.Append(value.ToString(null, CultureInfo.InvariantCulture));
 		}
 	}
 }

@@ -203,7 +203,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Decompresses a string compressed by <see cref="Compress"/>.
 		/// </summary>
-		public static string Decompress(byte[] compressed)
+		public static string Decompress(this byte[] compressed)
 		{
 			if (compressed == null)
 				return null;
