@@ -119,13 +119,14 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
-		/// Like <see cref="BinarySearchForKey"/>, but searches linearly, so the list need not be sorted:
-		/// index is the first item equal to the key (or the count) and the result counts the equal items that follow it.
+		/// Like <see cref="BinarySearchForKey"/>, but scans the list from its start, for lists that compare need not
+		/// keep sorted: index is the first item that is not less than the key (or the count), and the result counts
+		/// the items equal to the key from there.
 		/// </summary>
 		public static int LinearSearchForKey<TItem, TKey>(this IList<TItem> list, TKey key, Func<TItem, TKey, int> compare, out int index)
 		{
 			index = 0;
-			while (index < list.Count && compare(list[index], key) != 0)
+			while (index < list.Count && compare(list[index], key) < 0)
 				index++;
 			int nEnd = index;
 			while (nEnd < list.Count && compare(list[nEnd], key) == 0)
