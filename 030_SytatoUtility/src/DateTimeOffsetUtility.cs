@@ -9,11 +9,12 @@ namespace Sytato.Utility
 	public static class DateTimeOffsetUtility
 	{
 		/// <summary>
-		/// Renders ISO 8601 with the offset, e.g. "2012-03-04T05:06:07-08:00"; fractional seconds appear only when present.
+		/// Renders ISO 8601 with seven fractional digits and the offset, e.g. "2012-03-04T05:06:07.0000000-08:00"; the
+		/// fixed length keeps dates with the same offset in order when compared as strings.
 		/// </summary>
 		public static string ToIso8601(this DateTimeOffset value)
 		{
-			return value.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss.FFFFFFFzzz", CultureInfo.InvariantCulture);
+			return value.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fffffffzzz", CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>

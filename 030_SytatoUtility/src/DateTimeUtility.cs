@@ -9,8 +9,9 @@ namespace Sytato.Utility
 	public static class DateTimeUtility
 	{
 		/// <summary>
-		/// Renders the date as UTC ISO 8601, e.g. "2012-03-04T05:06:07Z"; fractional seconds appear only when present,
-		/// so <see cref="ParseIso8601"/> gives back the same instant. Unspecified times are taken as UTC.
+		/// Renders the date as UTC ISO 8601 with seven fractional digits, e.g. "2012-03-04T05:06:07.0000000Z". The fixed
+		/// length keeps stored dates in order when compared as strings, and <see cref="ParseIso8601"/> gives back the same
+		/// instant. Unspecified times are taken as UTC.
 		/// </summary>
 		public static string ToIso8601(this DateTime dateTime)
 		{
@@ -136,7 +137,7 @@ namespace Sytato.Utility
 			return dateTime.Kind == DateTimeKind.Local ? dateTime.ToUniversalTime() : DateTime.SpecifyKind(dateTime, DateTimeKind.Utc);
 		}
 
-		const string c_strIso8601Format = "yyyy'-'MM'-'dd'T'HH':'mm':'ss.FFFFFFF'Z'";
+		const string c_strIso8601Format = "yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fffffff'Z'";
 		static readonly DateTime s_dtUnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 	}
 }

@@ -151,6 +151,18 @@ namespace Sytato.Utility.Tests
 			Assert.Equal(3, calls);
 		}
 
+		// the ISO 8601 text that the logs and the local databases store
+		[Fact]
+		public void IsoDatesRoundTripAndSortAsText()
+		{
+			var whole = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc);
+			var later = whole.AddMilliseconds(500);
+			Assert.Equal(later, DateTimeUtility.ParseIso8601(later.ToIso8601()));
+			Assert.True(string.CompareOrdinal(whole.ToIso8601(), later.ToIso8601()) < 0);
+			Assert.Equal(whole, DateTimeUtility.ParseIso8601("2020-01-02T04:04:05+01:00"));
+			Assert.Null(DateTimeUtility.TryParseIso8601("not a date"));
+		}
+
 		static ReadOnlyCollection<MathPoint> Points(params double[] xy)
 		{
 			return Enumerable.Range(0, xy.Length / 2).Select(i => new MathPoint(xy[2 * i], xy[2 * i + 1])).ToList().AsReadOnly();
