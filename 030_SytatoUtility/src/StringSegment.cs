@@ -37,11 +37,12 @@ namespace Sytato.Utility
 		/// </summary>
 		public StringSegment(string owner, int offset, int length)
 		{
-			if (owner == null)
+			// A null owner is allowed only for an empty segment, like the default value.
+			if (owner == null && (offset != 0 || length != 0))
 				throw new ArgumentNullException("owner");
-			if (offset < 0 || offset > owner.Length)
+			if (offset < 0 || offset > (owner == null ? 0 : owner.Length))
 				throw new ArgumentOutOfRangeException("offset");
-			if (length < 0 || offset + length > owner.Length)
+			if (length < 0 || offset + length > (owner == null ? 0 : owner.Length))
 				throw new ArgumentOutOfRangeException("length");
 
 			m_owner = owner;
@@ -234,6 +235,35 @@ namespace Sytato.Utility
 			while (nEnd > nStart && char.IsWhiteSpace(m_owner[nEnd - 1]))
 				nEnd--;
 			return new StringSegment(m_owner, nStart, nEnd - nStart);
+		}
+
+		/// <summary>
+		/// The segment without leading white space.
+		/// </summary>
+		public StringSegment TrimStart()
+		{
+			int nStart = m_offset;
+			int nEnd = m_offset + m_length;
+			while (nStart < nEnd && char.IsWhiteSpace(m_owner[nStart]))
+				nStart++;
+			return new StringSegment(m_owner, nStart, nEnd - nStart);
+		}
+
+		/// <summary>
+		/// Enumerates the characters of the segment.
+		/// </summary>
+		public IEnumerator<char> GetEnumerator()
+		{
+			for (int nIndex = m_offset; nIndex < m_offset + m_length; nIndex++)
+				yield return m_owner[nIndex];
+		}
+
+		/// <summary>
+		/// A segment that covers the whole string.
+		/// </summary>
+		public static implicit operator StringSegment(string owner)
+		{
+			return new StringSegment(owner);
 		}
 
 		/// <summary>

@@ -48,6 +48,14 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// The string, or null if it is empty.
+		/// </summary>
+		public static string NullIfEmpty(this string str)
+		{
+			return string.IsNullOrEmpty(str) ? null : str;
+		}
+
+		/// <summary>
 		/// True if the string is null, empty or only white space.
 		/// </summary>
 		public static bool IsNullOrWhiteSpace(this string str)
@@ -111,7 +119,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Normalizes the string to composed form (NFC).
 		/// </summary>
-		public static string NormalizeString(string str)
+		public static string NormalizeString(this string str)
 		{
 			return s_platformServices.Value.NormalizeString(str);
 		}
@@ -166,11 +174,11 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
-		/// Splits the string at runs of white space, dropping empty entries.
+		/// Splits the string at each white-space character.
 		/// </summary>
-		public static string[] SplitOnWhitespace(this string str)
+		public static string[] SplitOnWhitespace(this string str, StringSplitOptions options = StringSplitOptions.None)
 		{
-			return str.Split((char[]) null, StringSplitOptions.RemoveEmptyEntries);
+			return str.Split((char[]) null, options);
 		}
 
 		/// <summary>
@@ -195,7 +203,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Decompresses a string compressed by <see cref="Compress"/>.
 		/// </summary>
-		public static string Decompress(byte[] compressed)
+		public static string Decompress(this byte[] compressed)
 		{
 			if (compressed == null)
 				return null;
