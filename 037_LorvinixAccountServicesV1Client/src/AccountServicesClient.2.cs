@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Sytato.Utility;
 using Sytato.Utility.Json;
 using Sytato.Utility.Json.Web;
-using Sytato.Utility.Join;
 using Sytato.Utility.Net;
 using Sytato.Utility.OAuth;
 using Sytato.Utility.Security;

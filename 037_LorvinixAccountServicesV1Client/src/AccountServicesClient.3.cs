@@ -9,7 +9,6 @@ namespace Lorvinix.AccountServices.V1.Client
 	using Sytato.Utility.Json;
 	using Sytato.Utility.Json.Web;
 	using Sytato.Utility.Net;
-	using Lorvinix.AccountServices.V1.Client.Dtos.Common;
 	using Lorvinix.AccountServices.V1.Client.Dtos.Invites;
 	using Lorvinix.AccountServices.V1.Client.Dtos.Requests;
 	using Enumerable = System.Linq.Enumerable;

@@ -7,15 +7,11 @@ using Sytato.Utility.Json;
 using Sytato.Utility.Json.Web;
 using Sytato.Utility.Net;
 using Lorvinix.AccountServices.V1.Client.Dtos.Users;
-using Lorvinix.AccountServices.V1.Client.Dtos.Reloc;
 using Lorvinix.AccountServices.V1.Client.Dtos.Accounts;
-using Lorvinix.AccountServices.V1.Client.Dtos.Sessions;
 using Lorvinix.AccountServices.V1.Client.Dtos.Memberships;
 using Lorvinix.AccountServices.V1.Client.Dtos.Requests;
 using Lorvinix.AccountServices.V1.Client.Dtos.UserAddresses;
 using Lorvinix.AccountServices.V1.Client.Dtos.UserPhoneNumbers;
-using Lorvinix.AccountServices.V1.Client.Dtos.UserCorrelations;
-using Lorvinix.AccountServices.V1.Client.Dtos.Attendees;
 
 #endregion
 

@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Sytato.Utility.Json.Web;
 using Sytato.Utility.Net;
-using Lorvinix.AccountServices.V1.Client.Extensions;
 
 namespace Lorvinix.AccountServices.V1.Client
 {

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Lorvinix.AccountServices.V1.Client.Dtos.Users;
 using Sytato.Utility.Json.Web;
 using Sytato.Utility.Net;
-using Lorvinix.AccountServices.V1.Client.Extensions;
 
 namespace Lorvinix.AccountServices.V1.Client
 {

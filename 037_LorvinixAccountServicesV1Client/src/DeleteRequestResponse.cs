@@ -1,0 +1,9 @@
+using Lorvinix.AccountServices.V1.Client.Response;
+
+namespace Lorvinix.AccountServices.V1.Client
+{
+	public sealed class DeleteRequestResponse : AccountServicesResponseBase
+	{
+		public bool NoContent { get; private set; }
+	}
+}

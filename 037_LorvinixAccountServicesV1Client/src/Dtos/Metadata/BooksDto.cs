@@ -1,0 +1,10 @@
+namespace Lorvinix.AccountServices.V1.Client.Dtos.Metadata
+{
+    /// <summary>
+    /// A metadata item of the Books kind.
+    /// </summary>
+    public sealed class BooksDto
+    {
+        public string Titles { get; set; }
+    }
+}

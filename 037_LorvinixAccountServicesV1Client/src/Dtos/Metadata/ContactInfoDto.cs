@@ -1,0 +1,12 @@
+namespace Lorvinix.AccountServices.V1.Client.Dtos.Metadata
+{
+    /// <summary>
+    /// A metadata item of the ContactInfo kind.
+    /// </summary>
+    public sealed class ContactInfoDto
+    {
+        public string Name { get; set; }
+        public string Email { get; set; }
+        public string Phone { get; set; }
+    }
+}

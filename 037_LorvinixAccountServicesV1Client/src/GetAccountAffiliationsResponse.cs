@@ -1,0 +1,10 @@
+using Lorvinix.AccountServices.V1.Client.Dtos.Affiliations;
+using Lorvinix.AccountServices.V1.Client.Response;
+
+namespace Lorvinix.AccountServices.V1.Client
+{
+	public sealed class GetAccountAffiliationsResponse : AccountServicesResponseBase
+	{
+		public AffiliationCollectionsDto OK { get; private set; }
+	}
+}

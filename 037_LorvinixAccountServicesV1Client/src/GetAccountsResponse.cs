@@ -1,0 +1,10 @@
+using Lorvinix.AccountServices.V1.Client.Dtos.Accounts;
+using Lorvinix.AccountServices.V1.Client.Response;
+
+namespace Lorvinix.AccountServices.V1.Client
+{
+	public sealed class GetAccountsResponse : AccountServicesResponseBase
+	{
+		public AccountCollectionDto OK { get; private set; }
+	}
+}

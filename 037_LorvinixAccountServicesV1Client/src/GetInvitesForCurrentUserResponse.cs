@@ -1,0 +1,10 @@
+using Lorvinix.AccountServices.V1.Client.Dtos.Invites;
+using Lorvinix.AccountServices.V1.Client.Response;
+
+namespace Lorvinix.AccountServices.V1.Client
+{
+	public sealed class GetInvitesForCurrentUserResponse : AccountServicesResponseBase
+	{
+		public InviteCollectionDto OK { get; private set; }
+	}
+}

@@ -1,0 +1,10 @@
+using Lorvinix.AccountServices.V1.Client.Dtos.Memberships;
+using Lorvinix.AccountServices.V1.Client.Response;
+
+namespace Lorvinix.AccountServices.V1.Client
+{
+	public sealed class GetMembershipsAsAdminResponse : AccountServicesResponseBase
+	{
+		public MembershipCollectionDto OK { get; private set; }
+	}
+}

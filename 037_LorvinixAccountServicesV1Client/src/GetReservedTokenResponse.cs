@@ -1,0 +1,10 @@
+using Lorvinix.AccountServices.V1.Client.Dtos.ReservedTokens;
+using Lorvinix.AccountServices.V1.Client.Response;
+
+namespace Lorvinix.AccountServices.V1.Client
+{
+	public sealed class GetReservedTokenResponse : AccountServicesResponseBase
+	{
+		public ReservedTokenDto OK { get; private set; }
+	}
+}

@@ -1,0 +1,10 @@
+using Lorvinix.AccountServices.V1.Client.Dtos.UserPhoneNumbers;
+using Lorvinix.AccountServices.V1.Client.Response;
+
+namespace Lorvinix.AccountServices.V1.Client
+{
+	public sealed class GetUserPhoneNumbersResponse : AccountServicesResponseBase
+	{
+		public UserPhoneNumberCollectionDto OK { get; private set; }
+	}
+}

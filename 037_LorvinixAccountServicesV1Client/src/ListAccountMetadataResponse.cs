@@ -1,0 +1,10 @@
+using Lorvinix.AccountServices.V1.Client.Dtos.Metadata;
+using Lorvinix.AccountServices.V1.Client.Response;
+
+namespace Lorvinix.AccountServices.V1.Client
+{
+	public sealed class ListAccountMetadataResponse : AccountServicesResponseBase
+	{
+		public MetadataItemCollectionDto OK { get; private set; }
+	}
+}

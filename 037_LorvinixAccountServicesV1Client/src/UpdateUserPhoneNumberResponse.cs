@@ -1,0 +1,10 @@
+using Lorvinix.AccountServices.V1.Client.Dtos.UserPhoneNumbers;
+using Lorvinix.AccountServices.V1.Client.Response;
+
+namespace Lorvinix.AccountServices.V1.Client
+{
+	public sealed class UpdateUserPhoneNumberResponse : AccountServicesResponseBase
+	{
+		public UserPhoneNumberDto OK { get; private set; }
+	}
+}
