@@ -9,7 +9,6 @@ using AccountServices.Models.Requests;
 using Sytato.Utility.Json;
 using Sytato.Utility.Json.Web;
 using Sytato.Utility.Net;
-using AccountServices.Models.Accounts.Interests;
 
 namespace AccountServices.Client
 {

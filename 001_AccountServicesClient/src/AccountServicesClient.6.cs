@@ -10,7 +10,6 @@ using AccountServices.Models.Groups;
 using AccountServices.Models.Invites;
 using AccountServices.Models.LinkedAccounts;
 using AccountServices.Models.Memberships;
-using AccountServices.Models.MergeSnapshots;
 using AccountServices.Models.Referrals;
 using AccountServices.Models.Requests;
 using AccountServices.Models.Users;

@@ -1,0 +1,12 @@
+namespace AccountServices.Models.Groups
+{
+    public enum Privacy
+    {
+        /// <summary>
+        /// Goes in GroupDto.Privacy.
+        /// </summary>
+        Open,
+        Closed,
+        Secret,
+    }
+}

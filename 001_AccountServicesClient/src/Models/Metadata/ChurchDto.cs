@@ -1,0 +1,11 @@
+namespace AccountServices.Models.Metadata
+{
+    /// <summary>
+    /// A metadata item of the Church kind.
+    /// </summary>
+    public sealed class ChurchDto
+    {
+        public string Name { get; set; }
+        public string Address { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace AccountServices.Models.Metadata
+{
+    /// <summary>
+    /// A metadata item of the CourseNumber kind.
+    /// </summary>
+    public sealed class CourseNumberDto
+    {
+        public string Number { get; set; }
+    }
+}
