@@ -163,6 +163,21 @@ namespace Sytato.Utility.Tests
 			Assert.Null(DateTimeUtility.TryParseIso8601("not a date"));
 		}
 
+		// the word graph behind data-type value checks and lemma prefix lookups
+		[Fact]
+		public void WordGraphFindsWordsAndPrefixesAfterPacking()
+		{
+			var graph = DirectedAcyclicWordGraph.Create(new[] { "cart", "car", "cat", "dog", "dot", "car" });
+			var loaded = DirectedAcyclicWordGraph.Load(graph.ToPackedArray());
+
+			Assert.True(loaded.Contains("car"));
+			Assert.False(loaded.Contains("ca"));
+			Assert.False(loaded.Contains("carts"));
+			Assert.Equal(new[] { "car", "cart" }, loaded.GetWordsMatchingPrefix("car"));
+			Assert.Equal(new[] { "car", "cart", "cat", "dog", "dot" }, graph.GetWordsMatchingPrefix(""));
+			Assert.Throws<FormatException>(() => DirectedAcyclicWordGraph.Load(new uint[] { 'a' }));
+		}
+
 		static ReadOnlyCollection<MathPoint> Points(params double[] xy)
 		{
 			return Enumerable.Range(0, xy.Length / 2).Select(i => new MathPoint(xy[2 * i], xy[2 * i + 1])).ToList().AsReadOnly();
