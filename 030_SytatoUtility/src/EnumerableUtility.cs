@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -70,11 +71,41 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// The sequence as a read-only list (copied unless it is already a list).
+		/// </summary>
+		public static ReadOnlyCollection<T> AsReadOnlyList<T>(this IEnumerable<T> sequence)
+		{
+			return sequence as ReadOnlyCollection<T> ?? new ReadOnlyCollection<T>(sequence as IList<T> ?? sequence.ToList());
+		}
+
+		/// <summary>
+		/// Gets the first item, if there is one.
+		/// </summary>
+		/// <returns>True if the sequence has an item.</returns>
+		public static bool TryFirst<T>(this IEnumerable<T> sequence, out T first)
+		{
+			using (IEnumerator<T> enumerator = sequence.GetEnumerator())
+			{
+				bool bHasItem = enumerator.MoveNext();
+				first = bHasItem ? enumerator.Current : default(T);
+				return bHasItem;
+			}
+		}
+
+		/// <summary>
 		/// The sequence, or an empty one if it is null.
 		/// </summary>
 		public static IEnumerable<T> EmptyIfNull<T>(this IEnumerable<T> sequence)
 		{
 			return sequence ?? Enumerable.Empty<T>();
+		}
+
+		/// <summary>
+		/// The sequence, or an empty one if it is null.
+		/// </summary>
+		public static IEnumerable EmptyIfNull(this IEnumerable sequence)
+		{
+			return sequence ?? Enumerable.Empty<object>();
 		}
 
 		/// <summary>
@@ -284,6 +315,60 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Casts each item to a base type.
+		/// </summary>
+		public static IEnumerable<TBase> Upcast<TDerived, TBase>(this IEnumerable<TDerived> sequence)
+			where TDerived : TBase
+		{
+			return sequence.Select(x => (TBase) x);
+		}
+
+		/// <summary>
+		/// Groups runs of consecutive items with equal keys (a key that comes back later starts a new group).
+		/// </summary>
+		public static IEnumerable<IGrouping<TKey, T>> GroupConsecutiveBy<T, TKey>(this IEnumerable<T> sequence, Func<T, TKey> keySelector)
+		{
+			var comparer = EqualityComparer<TKey>.Default;
+			Grouping<TKey, T> group = null;
+			foreach (T item in sequence)
+			{
+				TKey key = keySelector(item);
+				if (group == null || !comparer.Equals(group.Key, key))
+				{
+					if (group != null)
+						yield return group;
+					group = new Grouping<TKey, T>(key);
+				}
+				group.Items.Add(item);
+			}
+			if (group != null)
+				yield return group;
+		}
+
+		/// <summary>
+		/// Splits the collection, in order, into the given number of lists whose sizes differ by at most one.
+		/// </summary>
+		public static IEnumerable<ReadOnlyCollection<T>> SplitIntoBins<T>(this ICollection<T> collection, int binCount)
+		{
+			if (binCount < 1)
+				throw new ArgumentOutOfRangeException("binCount");
+
+			int nCount = collection.Count;
+			using (IEnumerator<T> enumerator = collection.GetEnumerator())
+			{
+				for (int nBin = 0; nBin < binCount; nBin++)
+				{
+					// The first (count % bins) lists get one extra item.
+					int nSize = nCount / binCount + (nBin < nCount % binCount ? 1 : 0);
+					var list = new List<T>(nSize);
+					while (list.Count < nSize && enumerator.MoveNext())
+						list.Add(enumerator.Current);
+					yield return list.AsReadOnly();
+				}
+			}
+		}
+
+		/// <summary>
 		/// The items with the separator between each two.
 		/// </summary>
 		public static IEnumerable<T> Intersperse<T>(this IEnumerable<T> sequence, T separator)
@@ -383,6 +468,28 @@ namespace Sytato.Utility
 		public static IEnumerable<string> ToStrings<T>(this IEnumerable<T> sequence)
 		{
 			return sequence.Select(x => x == null ? null : x.ToString());
+		}
+
+		private sealed class Grouping<TKey, T> : IGrouping<TKey, T>
+		{
+			public Grouping(TKey key)
+			{
+				Key = key;
+			}
+
+			public TKey Key { get; private set; }
+
+			public readonly List<T> Items = new List<T>();
+
+			public IEnumerator<T> GetEnumerator()
+			{
+				return Items.GetEnumerator();
+			}
+
+			IEnumerator IEnumerable.GetEnumerator()
+			{
+				return GetEnumerator();
+			}
 		}
 
 		/// <summary>

@@ -22,11 +22,35 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Copies the sequence to a read-only collection.
+		/// </summary>
+		public static ReadOnlyCollection<T> CreateReadOnlyCollection<T>(this IEnumerable<T> sequence)
+		{
+			return new ReadOnlyCollection<T>(sequence.ToArray());
+		}
+
+		/// <summary>
 		/// Wraps the list in a read-only collection.
 		/// </summary>
 		public static ReadOnlyCollection<T> AsReadOnly<T>(this IList<T> list)
 		{
 			return list as ReadOnlyCollection<T> ?? new ReadOnlyCollection<T>(list);
+		}
+
+		/// <summary>
+		/// Wraps the list in a read-only collection.
+		/// </summary>
+		public static ReadOnlyCollection<T> ReadOnly<T>(this IList<T> list)
+		{
+			return AsReadOnly(list);
+		}
+
+		/// <summary>
+		/// A read-only view of the list that converts each item when it is read.
+		/// </summary>
+		public static ReadOnlyCollection<TResult> AsReadOnly<TSource, TResult>(this IList<TSource> list, Func<TSource, TResult> convert)
+		{
+			return CreateVirtualList(list.Count, nIndex => convert(list[nIndex]));
 		}
 
 		/// <summary>
@@ -95,13 +119,14 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
-		/// Like <see cref="BinarySearchForKey"/>, but searches linearly, so the list need not be sorted:
-		/// index is the first item equal to the key (or the count) and the result counts the equal items that follow it.
+		/// Like <see cref="BinarySearchForKey"/>, but scans the list from its start, for lists that compare need not
+		/// keep sorted: index is the first item that is not less than the key (or the count), and the result counts
+		/// the items equal to the key from there.
 		/// </summary>
 		public static int LinearSearchForKey<TItem, TKey>(this IList<TItem> list, TKey key, Func<TItem, TKey, int> compare, out int index)
 		{
 			index = 0;
-			while (index < list.Count && compare(list[index], key) != 0)
+			while (index < list.Count && compare(list[index], key) < 0)
 				index++;
 			int nEnd = index;
 			while (nEnd < list.Count && compare(list[nEnd], key) == 0)
@@ -215,6 +240,34 @@ namespace Sytato.Utility
 			T item = list[list.Count - 1];
 			list.RemoveAt(list.Count - 1);
 			return item;
+		}
+
+		/// <summary>
+		/// Removes the items that match the predicate.
+		/// </summary>
+		/// <returns>The number of items removed.</returns>
+		public static int RemoveWhere<T>(this IList<T> list, Func<T, bool> predicate)
+		{
+			int nRemoved = 0;
+			for (int nIndex = list.Count - 1; nIndex >= 0; nIndex--)
+			{
+				if (predicate(list[nIndex]))
+				{
+					list.RemoveAt(nIndex);
+					nRemoved++;
+				}
+			}
+			return nRemoved;
+		}
+
+		/// <summary>
+		/// The last item of the list, which stays in the list.
+		/// </summary>
+		public static T Peek<T>(this IList<T> list)
+		{
+			if (list.Count == 0)
+				throw new InvalidOperationException("The list is empty.");
+			return list[list.Count - 1];
 		}
 
 		/// <summary>
