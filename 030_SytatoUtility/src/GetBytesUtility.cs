@@ -40,7 +40,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Copies all of <paramref name="abySource"/> to the destination, if it is non-null and large enough.
 		/// </summary>
-		public static GetBytesResult CopyBytes(byte[] abySource, byte[] abyDestination, int nDestinationOffset)
+		public static GetBytesResult CopyBytes(this byte[] abySource, byte[] abyDestination, int nDestinationOffset)
 		{
 			return CopyBytes(abySource, 0, abySource.Length, abyDestination, nDestinationOffset);
 		}

@@ -112,6 +112,15 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Returns whether the dictionary holds the key with the value.
+		/// </summary>
+		public bool Contains(KeyValuePair<string, string> pair)
+		{
+			string value;
+			return TryGetValue(pair.Key, out value) && value == pair.Value;
+		}
+
+		/// <summary>
 		/// Returns the value of the key, or null if it is absent.
 		/// </summary>
 		public string GetValueOrDefault(string key)

@@ -28,7 +28,7 @@ namespace Sytato.Utility.Numerals
         /// Only strings repeating a single letter (in one case) are accepted, so "bb" is 26 + 2 = 28. Anything
         /// else, including null, empty or longer than twenty letters, gives 0.
         /// </summary>
-        public static int ToInteger( string str )
+        public static int ToInteger( this string str )
         {
             if ( string.IsNullOrEmpty( str ) || str.Length > MaxValue / 26 || !s_reAlphabeticNumeralString.IsMatch( str ) )
                 return 0;
@@ -43,7 +43,7 @@ namespace Sytato.Utility.Numerals
             return new string( (char)((n-1)%26 + 'A'), (n-1)/26+1 );
         }
 
-        public static string ToLowerCaseString( int n )
+        public static string ToLowerCaseString( this int n )
         {
             return ToUpperCaseString( n ).ToLowerInvariant();
         }
