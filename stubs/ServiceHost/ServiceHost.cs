@@ -1,0 +1,117 @@
+// Stand-in host for the maker's web services (not available here): an HttpListener on this machine that hands
+// each request to the handler registered for the first segment(s) of its path.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+
+namespace ServiceStandIns
+{
+	/// <summary>
+	/// Serves the registered <see cref="ServiceHandler"/>s at http://127.0.0.1:{port}/{prefix}/ until disposed.
+	/// </summary>
+	public sealed class ServiceHost : IDisposable
+	{
+		/// <summary>
+		/// Starts listening; port 0 picks a free port.
+		/// </summary>
+		public ServiceHost(int port = 0)
+		{
+			if (port == 0)
+			{
+				var socket = new TcpListener(IPAddress.Loopback, 0);
+				socket.Start();
+				port = ((IPEndPoint) socket.LocalEndpoint).Port;
+				socket.Stop();
+			}
+			BaseUri = new Uri("http://127.0.0.1:" + port + "/");
+			m_handlers = new Dictionary<string, ServiceHandler>(StringComparer.OrdinalIgnoreCase);
+			m_listener = new HttpListener();
+			m_listener.Prefixes.Add(BaseUri.AbsoluteUri);
+			m_listener.Start();
+			Task.Run(ServeAsync);
+		}
+
+		/// <summary>
+		/// Starts a host with the stand-ins of this folder and serves until Enter is pressed.
+		/// </summary>
+		public static void Main(string[] args)
+		{
+			using (var host = new ServiceHost(args.Length == 0 ? 5000 : int.Parse(args[0])))
+			{
+				host.Register("accounts", new AccountServicesHandler());
+				host.Register("oauth", new OAuthHandler());
+				foreach (string prefix in host.m_handlers.Keys)
+					Console.WriteLine(host.GetServiceUri(prefix));
+				Console.ReadLine();
+			}
+		}
+
+		public Uri BaseUri { get; }
+
+		/// <summary>
+		/// Serves a handler under a path prefix such as "accounts" or "notes/v2".
+		/// </summary>
+		public Uri Register(string prefix, ServiceHandler handler)
+		{
+			lock (m_handlers)
+				m_handlers[prefix.Trim('/')] = handler;
+			return GetServiceUri(prefix);
+		}
+
+		/// <summary>
+		/// The base address of the service registered under the prefix (it ends with '/').
+		/// </summary>
+		public Uri GetServiceUri(string prefix)
+		{
+			return new Uri(BaseUri, prefix.Trim('/') + "/");
+		}
+
+		public void Dispose()
+		{
+			m_listener.Close();
+		}
+
+		private async Task ServeAsync()
+		{
+			while (m_listener.IsListening)
+			{
+				HttpListenerContext context;
+				try
+				{
+					context = await m_listener.GetContextAsync().ConfigureAwait(false);
+				}
+				catch (Exception) when (!m_listener.IsListening)
+				{
+					return;
+				}
+				catch (HttpListenerException)
+				{
+					return;
+				}
+
+				try
+				{
+					string path = Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/');
+					KeyValuePair<string, ServiceHandler> entry;
+					lock (m_handlers)
+					{
+						entry = m_handlers.Where(x => path.Equals(x.Key, StringComparison.OrdinalIgnoreCase) || path.StartsWith(x.Key + "/", StringComparison.OrdinalIgnoreCase))
+							.OrderByDescending(x => x.Key.Length).FirstOrDefault();
+					}
+					if (entry.Value == null || !entry.Value.TryHandle(context, path.Substring(Math.Min(path.Length, entry.Key.Length + 1))))
+						ServiceReply.Error(404, "No route for " + context.Request.HttpMethod + " /" + path + ".").Write(context.Response);
+				}
+				catch (Exception exception)
+				{
+					ServiceReply.Error(500, exception.Message).Write(context.Response);
+				}
+			}
+		}
+
+		readonly HttpListener m_listener;
+		readonly Dictionary<string, ServiceHandler> m_handlers;
+	}
+}
