@@ -130,6 +130,7 @@ namespace ServiceStandIns
 			case "affiliation":
 				var affiliation = body ?? new JObject();
 				Set(affiliation, "sourceGroupId", int.Parse(segments[1]));
+				SetQueryValues(affiliation, request);
 				if (int.TryParse(request.Query["destinationAccountId"], out int destinationId))
 					Set(affiliation, "destinationGroupId", destinationId);
 				return new ServiceReply(201, Add("affiliations", affiliation));
@@ -224,8 +225,7 @@ namespace ServiceStandIns
 			{
 				var item = request.Json as JObject ?? new JObject();
 				SetParents(item, segments, segments.Count);
-				foreach (string name in request.Query.AllKeys.Where(x => x != null && x != "storefront" && Get(item, x) == null))
-					Set(item, name, int.TryParse(request.Query[name], out int number) ? (JToken) number : request.Query[name]);
+				SetQueryValues(item, request);
 				return new ServiceReply(201, Add(kind, item));
 			}
 
@@ -349,6 +349,13 @@ namespace ServiceStandIns
 		{
 			for (int i = 0; i + 1 < end; i += 2)
 				Set(item, ParentName(segments[i]), int.TryParse(segments[i + 1], out int id) ? (JToken) id : segments[i + 1]);
+		}
+
+		// query values (such as a role id) fill what the body leaves out
+		private static void SetQueryValues(JObject item, ServiceRequest request)
+		{
+			foreach (string name in request.Query.AllKeys.Where(x => x != null && x != "storefront" && Get(item, x) == null))
+				Set(item, name, int.TryParse(request.Query[name], out int number) ? (JToken) number : request.Query[name]);
 		}
 
 		private static bool IsId(string segment)
