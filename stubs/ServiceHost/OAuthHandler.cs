@@ -23,7 +23,7 @@ namespace ServiceStandIns
 				return ServiceReply.Error(401, "The request is not signed.");
 
 			string[] segments = request.Path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-			string route = request.Method + " " + string.Join("/", segments.Select((x, i) => i == 1 && (segments[0] == "consumers" || segments[0] == "indirectauthentication") ? "{key}" : x));
+			string route = request.Method + " " + string.Join("/", segments);
 			lock (m_consumers)
 			{
 				switch (route)
@@ -64,7 +64,7 @@ namespace ServiceStandIns
 				JObject found = Find(id);
 				if (found == null)
 					return segments[0] == "consumers" ? ServiceReply.Error(404, "The consumer '" + id + "' was not found.") : null;
-				switch (route)
+				switch (request.Method + " consumers/{key}" + (segments.Length > 2 ? "/" + segments[2] : ""))
 				{
 				case "PUT consumers/{key}":
 					foreach (JProperty property in ((JObject) request.Json).Properties().Where(x => x.Name != "token" && x.Name != "secret"))
