@@ -25,15 +25,16 @@ namespace ServiceStandIns
 		protected override ServiceReply Handle(ServiceRequest request)
 		{
 			var segments = request.Path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).ToList();
-			if (segments.Count != 0 && segments[0] == "admin")
+			bool isAdmin = segments.Count != 0 && segments[0] == "admin";
+			if (isAdmin)
 				segments.RemoveAt(0);
 			if (segments.Count == 0)
 				return null;
 			lock (m_items)
-				return HandleSignIn(request, segments) ?? HandleAction(request, segments) ?? HandleResource(request, segments);
+				return HandleSignIn(request, segments, isAdmin) ?? HandleAction(request, segments) ?? HandleResource(request, segments);
 		}
 
-		private ServiceReply HandleSignIn(ServiceRequest request, List<string> segments)
+		private ServiceReply HandleSignIn(ServiceRequest request, List<string> segments, bool isAdmin)
 		{
 			string last = segments[segments.Count - 1];
 			if (segments[0] == "identitytokens")
@@ -77,7 +78,8 @@ namespace ServiceStandIns
 			}
 			if (segments.Count == 3 && segments[1] == "identitytoken")
 				return Ok(CreateCredentials());
-			if (segments.Count == 2 && !int.TryParse(last, out _))
+			// users/{resetToken}; admin/users/{token} reads a user
+			if (segments.Count == 2 && !int.TryParse(last, out _) && request.Method != "POST" && !isAdmin)
 				return request.Method == "GET" ? Ok(new JObject { ["canResetPassword"] = true }) : new ServiceReply(204);
 			return null;
 		}
@@ -119,6 +121,10 @@ namespace ServiceStandIns
 				m_items[deleted.Key].Add(deleted.Value);
 				return Ok(deleted.Value);
 			case "merge":
+				var snapshot = body ?? new JObject();
+				Set(snapshot, "dateMerged", DateTime.UtcNow);
+				Add("mergesnapshots", snapshot);
+				return new ServiceReply(204);
 			case "import":
 				return new ServiceReply(204);
 			case "claim":
@@ -172,13 +178,14 @@ namespace ServiceStandIns
 					m_documents[path] = body;
 				return Ok(m_documents.TryGetValue(path, out JObject document) ? document : new JObject());
 			case "pins":
+				body = body ?? new JObject();
 				if (method == "POST")
 				{
 					Remove("pins", body);
 					Add("pins", body);
 					return new ServiceReply(204);
 				}
-				return Remove("pins", body) ? new ServiceReply(204) : NotFound("pin", body?.ToString());
+				return Remove("pins", body) ? new ServiceReply(204) : NotFound("pin", body.ToString());
 			case "invites" when method == "POST":
 				foreach (JObject invite in ((JArray) Get(body, "invites") ?? new JArray()).OfType<JObject>())
 				{
@@ -229,7 +236,7 @@ namespace ServiceStandIns
 				return new ServiceReply(201, Add(kind, item));
 			}
 
-			var items = Items(kind).Where(x => parents.All(p => Matches(x, p.Key, p.Value))).ToList();
+			var items = WithIds(Items(kind).Where(x => parents.All(p => Matches(x, p.Key, p.Value))), kind, request).ToList();
 			if (request.Method == "DELETE")
 			{
 				items.ForEach(x => Remove(kind, x));
@@ -250,8 +257,6 @@ namespace ServiceStandIns
 				items = items.Where(x => Get(x, name) == null || Matches(x, name, request.Query[name])).ToList();
 			if (request.Query["query"] != null)
 				items = items.Where(x => x.Properties().Any(p => p.Value.Type == JTokenType.String && ((string) p.Value).IndexOf(request.Query["query"], StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
-			if (request.Query["ids"] != null)
-				items = items.Where(x => request.Query["ids"].Split(',').Any(id => Matches(x, IdName(kind), id))).ToList();
 			if (request.Query["bGetTotalOnly"] == "true")
 				return Ok(items.Count);
 			if (request.Query["createdSince"] != null)
@@ -291,7 +296,7 @@ namespace ServiceStandIns
 		private ServiceReply AcceptAll(ServiceRequest request, List<string> segments, string kind)
 		{
 			var parents = Enumerable.Range(0, (segments.Count - 2) / 2).Select(i => new KeyValuePair<string, string>(ParentName(segments[2 * i]), segments[2 * i + 1])).ToList();
-			var memberships = Items(kind).Where(x => parents.All(p => Matches(x, p.Key, p.Value))).ToList()
+			var memberships = WithIds(Items(kind).Where(x => parents.All(p => Matches(x, p.Key, p.Value))), kind, request).ToList()
 				.Select(x => (JObject) Accept(request, segments, kind, (string) Get(x, IdName(kind))).Content);
 			return new ServiceReply(201, new JObject { ["memberships"] = new JArray(memberships) });
 		}
@@ -351,6 +356,13 @@ namespace ServiceStandIns
 				Set(item, ParentName(segments[i]), int.TryParse(segments[i + 1], out int id) ? (JToken) id : segments[i + 1]);
 		}
 
+		// the items named by a list of ids in the query ("ids", "inviteIds" …), or all of them
+		private static IEnumerable<JObject> WithIds(IEnumerable<JObject> items, string kind, ServiceRequest request)
+		{
+			string name = request.Query.AllKeys.FirstOrDefault(x => x != null && x.EndsWith("ids", StringComparison.OrdinalIgnoreCase));
+			return name == null ? items : items.Where(x => request.Query[name].Split(',').Any(id => Matches(x, IdName(kind), id)));
+		}
+
 		// query values (such as a role id) fill what the body leaves out
 		private static void SetQueryValues(JObject item, ServiceRequest request)
 		{
@@ -381,6 +393,7 @@ namespace ServiceStandIns
 			case "claims": return "claimId";
 			case "roles": return "roleId";
 			case "linkedAccounts": return "linkedAccountId";
+			case "mergesnapshots": return "mergeSnapshotId";
 			default: return "id";
 			}
 		}

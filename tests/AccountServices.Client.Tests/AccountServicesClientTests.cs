@@ -141,6 +141,9 @@ namespace AccountServices.Client.Tests
 			Assert.Equal("FRIEND", m_client.GetReferralAsAdmin(referralId).OK.Code);
 			Assert.False(m_client.IsReferralCodeAvailableAsAdmin("FRIEND").OK.IsAvailable);
 			Assert.True(m_client.MergeUsersAsAdmin(new UserMergeDto { FromUserId = "2", ToUserId = "3" }).NoContent);
+			string snapshotId = m_client.GetMergeSnapshotsAsAdmin(3).OK.MergeSnapshots.Single(x => x.FromUserId == "2").MergeSnapshotId;
+			Assert.True(m_client.UnmergeUsersAsAdmin(long.Parse(snapshotId), 1).NoContent);
+			Assert.Empty(m_client.GetMergeSnapshotsAsAdmin(3).OK.MergeSnapshots);
 
 			var tokens = m_client.AdminReservedTokens;
 			int tokenId = tokens.Create(new ReservedTokenDto { Token = "lorem" }).Created.Id.Value;
