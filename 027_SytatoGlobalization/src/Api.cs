@@ -55,7 +55,12 @@ namespace Sytato.Globalization
         /// <summary>
         /// The only bit defined so far; None leaves CJK text to the breaker's default handling.
         /// </summary>
-        WordBreakOnCjkCharacters = 1
+        WordBreakOnCjkCharacters = 1,
+        /// <summary>
+        /// Breaks CJK text between the user's own words, and not only between characters.
+        /// </summary>
+        WordBreakOnCjkUserWords = 2,
+        CjkUnigrams = WordBreakOnCjkCharacters,
     }
 
     /// <summary>
@@ -230,7 +235,16 @@ namespace Sytato.Globalization
         Woleai,
         AnatolianHieroglyphs,
         Khojki,
-        Tirhuta
+        Tirhuta,
+
+        // ISO 15924 codes and other names that callers use for the scripts above.
+        Lat = Latin,
+        Hbr = Hebrew,
+        Zyyy = Common,
+        Other = Common,
+        Undetermined = Unknown,
+        ClearInherited = Inherited,
+        EgyptianHieroglyph = EgyptianHieroglyphs,
     }
 
     /// <summary>
@@ -247,5 +261,54 @@ namespace Sytato.Globalization
         /// Takes the next free bit after 0x0004, so each option stays a single distinct bit.
         /// </summary>
         SplitCjkCharacters = 0x0008,
+        SplitCjkUserWords = 0x0010,
+
+        // Names that callers use for the options above: whether spaces and punctuation are
+        // returned as segments of their own, or only words.
+        IncludePunctuation = AllowNonWords,
+        AllowPunctuation = AllowNonWords,
+        IncludeSpaces = AllowNonWords,
+        IncludeWhitespace = AllowNonWords,
+        IncludeWhiteSpace = AllowNonWords,
+        IgnorePunctuation = None,
+        RemovePunctuation = None,
+        IgnoreWhitespace = None,
+        OmitWhitespace = None,
+        SkipWhiteSpace = None,
+        IgnoreWordBreakCharacters = None,
+        WordType = None,
+        ProhibitSplitHyphenatedWords = None,
+        OrphanedTrailingApostrophes = None,
+        BreakOnSentenceBoundaries = None,
+        MatchCase = None,
+        MatchMark = None,
+    }
+
+    /// <summary>
+    /// Where TextUtility.Truncate cuts: exactly one of AtStart (keeps the end of the text) and
+    /// AtEnd (keeps its start), and AtWordBreaks.
+    /// </summary>
+    [Flags]
+    public enum TruncateOptions
+    {
+        None = 0,
+        AtStart = 0x0001,
+        AtEnd = 0x0002,
+        AtWordBreaks = 0x0004,
+
+        // Names that callers use for the options above.
+        StartAtEnd = AtStart,
+        StopAtEnd = AtEnd,
+        TruncateAtFirstOrLastWhitespaceCharacters = AtWordBreaks,
+        DiscardWholeWordsOnly = AtEnd | AtWordBreaks,
+    }
+
+    /// <summary>
+    /// The bidirectional direction of a run of text.
+    /// </summary>
+    public enum TextDirection
+    {
+        LeftToRight,
+        RightToLeft,
     }
 }

@@ -1,5 +1,6 @@
 using System;
-using Icu;
+using System.Collections.Generic;
+using static Sytato.Globalization.Icu;
 using Sytato.Utility;
 
 namespace Sytato.Globalization
@@ -77,7 +78,12 @@ namespace Sytato.Globalization
         public static TextBreakerImpl Create(string str, LanguageName language, UBreakIteratorType type,
             bool shouldBreakOnCjk)
         {
+#if __ANDROID__
 			return new AndroidTextBreakerImpl(str, language, type);
+#else
+			// The desktop breaker: regular expressions over Unicode categories (no ICU here).
+			return new RegexTextBreakerImpl(str, language, type, shouldBreakOnCjk);
+#endif
         }
 
         public void Dispose()
@@ -86,6 +92,7 @@ namespace Sytato.Globalization
         }
     }
 
+#if __ANDROID__
     sealed class AndroidTextBreakerImpl : TextBreakerImpl
     {
         internal AndroidTextBreakerImpl(string str, LanguageName language, UBreakIteratorType type)
@@ -146,6 +153,7 @@ namespace Sytato.Globalization
         Java.Text.BreakIterator m_iterator;
         bool m_afterLast;
     }
+#endif
     [ObjectiveCVisible]
     public static class TextScriptUtility
     {
@@ -215,7 +223,7 @@ namespace Sytato.Globalization
         /// seen; Universal means the string mixes scripts or holds a listed Latin or combining
         /// character outside the script that allows it. An empty string yields Common.
         /// </summary>
-        public static TextScript GetTextScript(string s)
+        public static TextScript GetTextScript(this string s)
         {
             if (s == null)
                 throw new ArgumentNullException("s");
@@ -319,6 +327,80 @@ namespace Sytato.Globalization
                     return TextScript.Universal;
             }
             return script;
+        }
+
+        /// <summary>
+        /// The script a language is written in: the first entry for the full tag, else for its
+        /// language part ("en-US" takes "en"); Unknown for a language not listed.
+        /// </summary>
+        public static TextScript GetLanguageScript(this LanguageName language)
+        {
+            foreach (string strTag in new[] { language.FullName, language.Language })
+            {
+                foreach (var pair in s_aLanguageScripts)
+                {
+                    if (string.Equals(pair.First, strTag, StringComparison.OrdinalIgnoreCase))
+                        return pair.Second;
+                }
+            }
+            return TextScript.Unknown;
+        }
+
+        /// <summary>
+        /// Every listed language written in the script, in table order.
+        /// </summary>
+        public static IEnumerable<LanguageName> GetLanguages(TextScript script)
+        {
+            foreach (var pair in s_aLanguageScripts)
+            {
+                if (pair.Second == script)
+                    yield return new LanguageName(pair.First);
+            }
+        }
+
+        public static bool IsRightToLeft(this TextScript script)
+        {
+            switch (script)
+            {
+                case TextScript.Arabic:
+                case TextScript.Hebrew:
+                case TextScript.Syriac:
+                case TextScript.EstrangeloSyriac:
+                case TextScript.WesternSyriac:
+                case TextScript.EasternSyriac:
+                case TextScript.Thaana:
+                case TextScript.Nko:
+                case TextScript.Samaritan:
+                case TextScript.Mandaean:
+                case TextScript.ImperialAramaic:
+                case TextScript.Phoenician:
+                case TextScript.OldSouthArabian:
+                case TextScript.OldNorthArabian:
+                case TextScript.Nabataean:
+                case TextScript.Palmyrene:
+                case TextScript.Avestan:
+                case TextScript.InscriptionalPahlavi:
+                case TextScript.InscriptionalParthian:
+                case TextScript.PsalterPahlavi:
+                case TextScript.BookPahlavi:
+                case TextScript.Kharoshthi:
+                case TextScript.Cypriot:
+                case TextScript.Lydian:
+                case TextScript.Manichaean:
+                case TextScript.Meroitic:
+                case TextScript.MeroiticCursive:
+                case TextScript.Mende:
+                case TextScript.Orkhon:
+                case TextScript.OldHungarian:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        public static bool IsRightToLeft(this LanguageName language)
+        {
+            return language.GetLanguageScript().IsRightToLeft();
         }
 
         /// <summary>

@@ -58,7 +58,9 @@ namespace Sytato.Globalization.Foldings
 			var replacementsConsonants = new TableUnicodeLookup(
 				/* tag: */ StringFoldingTag.Create(1, 0),
 				Data.Consonants_ReplacementsBmpKeys,
-				Data.Consonants_ReplacementsBmpValues,
+				// The keys of this table are lost (Data leaves them null), so its values can't be
+				// placed: the consonants folding runs without single-character replacements.
+				null,
 				Data.Consonants_ReplacementsSmpKeys,
 				Data.Consonants_ReplacementsSmpValues
 				);
