@@ -43,7 +43,7 @@ namespace Sytato.Globalization
 			}
 		}
 
-		public static string Truncate(string text, int maxLength, [NotNull] Culture culture, TruncateOptions options)
+		public static string Truncate(this string text, int maxLength, [NotNull] Culture culture, TruncateOptions options)
 		{
 			if (culture == null)
 				throw new ArgumentNullException("culture");

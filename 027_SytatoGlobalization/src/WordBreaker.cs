@@ -13,7 +13,7 @@ namespace Sytato.Globalization
             return WordBreaker.GetWords(str, language, WordBreakerOptions.None);
         }
 
-        public static IEnumerable<StringSegment> GetWords(string str, [NotNull] Culture culture)
+        public static IEnumerable<StringSegment> GetWords(this string str, [NotNull] Culture culture)
         {
             if (culture == null)
                 throw new ArgumentNullException("culture");
@@ -34,7 +34,7 @@ namespace Sytato.Globalization
                 return GetWordsOnly(str, language, options);
         }
 
-        public static IEnumerable<StringSegment> GetWords(string str, [NotNull] Culture culture,
+        public static IEnumerable<StringSegment> GetWords(this string str, [NotNull] Culture culture,
             WordBreakerOptions options)
         {
             if (culture == null)
