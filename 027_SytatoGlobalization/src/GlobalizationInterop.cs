@@ -72,8 +72,8 @@ namespace Sytato.Globalization
         protected abstract void Dispose(bool disposing);
 
         /// <summary>
-        /// The shouldBreakOnCjk flag is accepted but not used on this platform; the same Java break
-        /// iterator is used regardless.
+        /// On Android the shouldBreakOnCjk flag is accepted but not used; the same Java break
+        /// iterator is used regardless. On the desktop it breaks CJK text per character.
         /// </summary>
         public static TextBreakerImpl Create(string str, LanguageName language, UBreakIteratorType type,
             bool shouldBreakOnCjk)
