@@ -12,3 +12,4 @@ internal delegate void _JniMarshal_PPZ_V (IntPtr jnienv, IntPtr klass, bool p0);
 /// </summary>
 internal delegate IntPtr _JniMarshal_PP_L (IntPtr jnienv, IntPtr klass);
 internal delegate bool _JniMarshal_PP_Z (IntPtr jnienv, IntPtr klass);
+internal delegate IntPtr _JniMarshal_PPL_L (IntPtr jnienv, IntPtr klass, IntPtr p0);
