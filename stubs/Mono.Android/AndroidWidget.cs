@@ -196,6 +196,7 @@ namespace Android.Graphics
 		public bool PreTranslate (float dx, float dy) => true;
 		public bool PostTranslate (float dx, float dy) => true;
 		public bool PreScale (float sx, float sy) => true;
+		public bool PreScale (float sx, float sy, float px, float py) => true;
 	}
 
 	public class Camera : Java.Lang.Object
