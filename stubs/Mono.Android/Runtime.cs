@@ -18,12 +18,6 @@ namespace Android.Runtime
 		public int ApiSince { get; set; }
 	}
 
-	[AttributeUsage (AttributeTargets.All)]
-	public sealed class PreserveAttribute : Attribute
-	{
-		public bool AllMembers;
-		public bool Conditional;
-	}
 
 	public enum JniHandleOwnership
 	{
