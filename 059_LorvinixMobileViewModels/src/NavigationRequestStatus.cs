@@ -6,6 +6,11 @@ namespace Lorvinix.Mobile.ViewModels
     public enum NavigationRequestStatus
     {
         NotHandled,
-        Handled
+        Handled,
+
+        // The names WebViewModelBase gives the two outcomes: left to the browser's default handling, or canceled
+        // because the view model dealt with it.
+        Default = NotHandled,
+        Cancel = Handled,
     }
 }

@@ -69,6 +69,24 @@ namespace MvvmCross.Core.ViewModels
 
 	public static class MvxViewModelExtensions
 	{
+		/// <summary>
+		/// Calls each public method of that name with the bundle's values for its parameters, by parameter name,
+		/// converted from their string form; a missing value gives the parameter's default.
+		/// </summary>
+		public static void CallBundleMethods (this IMvxViewModel viewModel, string methodName, IMvxBundle bundle)
+		{
+			var data = bundle?.Data ?? new Dictionary<string, string> ();
+			foreach (var method in viewModel.GetType ().GetMethods (BindingFlags.Instance | BindingFlags.Public).Where (m => m.Name == methodName)) {
+				var parameters = method.GetParameters ();
+				if (parameters.Length == 1 && parameters[0].ParameterType == typeof (IMvxBundle))
+					continue;
+				method.Invoke (viewModel, parameters.Select (p => data.TryGetValue (p.Name, out string text)
+					? TypeDescriptor.GetConverter (p.ParameterType).ConvertFromInvariantString (text)
+					: p.HasDefaultValue ? p.DefaultValue
+					: p.ParameterType.IsValueType ? Activator.CreateInstance (p.ParameterType) : null).ToArray ());
+			}
+		}
+
 		/// <summary>The view model's state in a new bundle.</summary>
 		public static IMvxBundle SaveStateBundle (this IMvxViewModel viewModel)
 		{
