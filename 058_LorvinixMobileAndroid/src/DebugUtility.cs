@@ -11,7 +11,7 @@ namespace Lorvinix.Mobile.Android
 		{
 			// A null bundle yields an empty string; each entry renders as key=value, joined by
 			// comma and space.
-			return StringUtility.Join(bundle.IfNotNull(e => e.KeySet()).EmptyIfNull().Select(x => StringUtility.FormatInvariant("{0}={1}", x, bundle.Get(x))), ", ");
+			return Sytato.Utility.StringUtility.Join(bundle.IfNotNull(e => e.KeySet()).EmptyIfNull().Select(x => Sytato.Utility.StringUtility.FormatInvariant("{0}={1}", x, bundle.Get(x))), ", ");
 		}
 	}
 }

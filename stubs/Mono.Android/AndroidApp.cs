@@ -41,8 +41,8 @@ namespace Android.App
 		public Application () { }
 		public Application (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
 
-		/// <summary>The process-wide application context.</summary>
-		public static Android.Content.Context Context { get; } = new Application ();
+		/// <summary>The process-wide application context; the host sets it (a test may set its own).</summary>
+		public static Android.Content.Context Context { get; set; } = new Application ();
 
 		public virtual void OnCreate () { }
 	}
@@ -52,7 +52,7 @@ namespace Android.App
 		public Activity () { }
 		public Activity (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
 
-		public Application Application => (Application) Android.App.Application.Context;
+		public Application Application => Android.App.Application.Context as Application;
 		public Android.Views.Window Window { get; } = new Android.Views.Window ();
 		public virtual Android.Views.IWindowManager WindowManager { get; } = new Android.Views.WindowManagerImpl ();
 		public virtual Android.Views.MenuInflater MenuInflater { get; } = new Android.Views.MenuInflater ();

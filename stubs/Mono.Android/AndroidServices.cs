@@ -132,7 +132,7 @@ namespace Android.Locations
 
 	public sealed class LocationProvider : Java.Lang.Object
 	{
-		internal LocationProvider (string name) { Name = name; }
+		public LocationProvider (string name) { Name = name; }
 		public string Name { get; }
 	}
 
@@ -183,10 +183,10 @@ namespace Android.Support.V4.App
 		public FragmentManager ChildFragmentManager { get; } = new FragmentManager ();
 		public string Tag { get; internal set; }
 
+		/// <summary>Creates the fragment whose Java class name is given (see Java.Lang.Class.Name) with its default constructor.</summary>
 		public static Fragment Instantiate (Context context, string fname, Android.OS.Bundle args)
 		{
-			var type = Type.GetType (fname, true);
-			var fragment = (Fragment) Activator.CreateInstance (type);
+			var fragment = (Fragment) Activator.CreateInstance (Java.Lang.Class.ForName (fname).Type);
 			fragment.Arguments = args;
 			return fragment;
 		}

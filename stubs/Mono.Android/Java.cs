@@ -92,6 +92,40 @@ namespace Java.Lang
 	public sealed class Class : Object
 	{
 		public Class (IntPtr handle, JniHandleOwnership transfer) : base (handle, transfer) { }
+		Class (Type type) { Type = type; }
+
+		internal Type Type { get; }
+
+		/// <summary>
+		/// The Java class name of a managed type: its [Register] name, else its namespace in lower case and its name
+		/// (the package naming of Xamarin's Android callable wrappers).
+		/// </summary>
+		public string Name {
+			get {
+				var register = (RegisterAttribute) Attribute.GetCustomAttribute (Type, typeof (RegisterAttribute), false);
+				return register != null ? register.Name.Replace ('/', '.') : (Type.Namespace ?? "").ToLowerInvariant () + "." + Type.Name;
+			}
+		}
+
+		public static Class FromType (Type type) => new Class (type ?? throw new ArgumentNullException (nameof (type)));
+
+		/// <summary>The loaded managed type whose Java class name is the one given, or ClassNotFoundException.</summary>
+		public static Class ForName (string className)
+		{
+			foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies ()) {
+				Type[] types;
+				try { types = assembly.GetTypes (); } catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types; }
+				foreach (var type in types)
+					if (type != null && typeof (IJavaObject).IsAssignableFrom (type) && FromType (type).Name == className)
+						return new Class (type);
+			}
+			throw new ClassNotFoundException (className);
+		}
+	}
+
+	public class ClassNotFoundException : Exception
+	{
+		public ClassNotFoundException (string message) : base (message) { }
 	}
 
 	public interface IRunnable : IJavaObject
