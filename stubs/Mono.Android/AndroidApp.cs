@@ -60,7 +60,6 @@ namespace Android.App
 		public virtual Java.IO.File CacheDir => new Java.IO.File (System.IO.Path.GetTempPath ());
 		public string Title { get; set; }
 		public Android.Content.Res.AssetManager Assets { get; } = new Android.Content.Res.AssetManager ();
-		public bool IsFinishing { get; private set; }
 
 		protected virtual void OnCreate (Android.OS.Bundle savedInstanceState) { }
 		protected virtual void OnStart () { }
@@ -86,7 +85,7 @@ namespace Android.App
 		public bool RequestWindowFeature (Android.Views.WindowFeatures featureId) => true;
 		public void RegisterForContextMenu (Android.Views.View view) { }
 		public void OpenContextMenu (Android.Views.View view) { }
-		public virtual void Finish () => IsFinishing = true;
+		public virtual void Finish () { }
 	}
 
 	public class Dialog : Java.Lang.Object, Android.Content.IDialogInterface
@@ -98,7 +97,6 @@ namespace Android.App
 		public event EventHandler CancelEvent;
 		public virtual void SetTitle (string title) { }
 		public void SetCancelable (bool flag) { }
-		public void SetCanceledOnTouchOutside (bool cancel) { }
 		public virtual void Show () => IsShowing = true;
 		public virtual void Dismiss () => IsShowing = false;
 		public virtual void Cancel ()
@@ -117,16 +115,9 @@ namespace Android.App
 			readonly Android.Content.Context m_context;
 			public Builder (Android.Content.Context context) { m_context = context; }
 			public Builder SetTitle (string title) => this;
-			public Builder SetMessage (string message) => this;
 			public Builder SetPositiveButton (string text, EventHandler<Android.Content.DialogClickEventArgs> handler) => this;
 			public Builder SetNegativeButton (string text, EventHandler<Android.Content.DialogClickEventArgs> handler) => this;
 			public AlertDialog Create () => new AlertDialog (m_context);
-			public AlertDialog Show ()
-			{
-				var dialog = Create ();
-				dialog.Show ();
-				return dialog;
-			}
 		}
 	}
 
@@ -206,18 +197,11 @@ namespace Android.Content
 		public const string ActionMain = "android.intent.action.MAIN";
 		public const string CategoryHome = "android.intent.category.HOME";
 
-		readonly List<string> m_categories = new List<string> ();
-
 		public Intent () { }
 		public Intent (string action) { Action = action; }
 		public string Action { get; set; }
 		public ActivityFlags Flags { get; private set; }
-		public ICollection<string> Categories => m_categories;
-		public Intent AddCategory (string category)
-		{
-			m_categories.Add (category);
-			return this;
-		}
+		public Intent AddCategory (string category) => this;
 		public Intent SetFlags (ActivityFlags flags)
 		{
 			Flags = flags;
@@ -299,7 +283,6 @@ namespace Android.Content.Res
 	{
 		/// <summary>No attributes are ever set on a stand-in view, so the default comes back.</summary>
 		public int GetDimensionPixelSize (int index, int defValue) => defValue;
-		public void Recycle () { }
 	}
 
 	public class AssetManager : Java.Lang.Object { }

@@ -262,9 +262,9 @@ namespace Android.Support.V4.App
 		public FragmentManager SupportFragmentManager { get; } = new FragmentManager ();
 	}
 
+	/// <summary>Placeholder: the parts only name it in a using alias.</summary>
 	public static class NavUtils
 	{
-		public static void NavigateUpFromSameTask (Android.App.Activity sourceActivity) => sourceActivity.Finish ();
 	}
 }
 

@@ -26,12 +26,10 @@ namespace Android.Views
 		public virtual ViewStates Visibility { get; set; }
 		public virtual bool Enabled { get; set; } = true;
 		public virtual bool Selected { get; set; }
-		public int Top { get; private set; }
-		public int Bottom { get; private set; }
-		public int Left { get; private set; }
-		public int Right { get; private set; }
-		public int Width => Right - Left;
-		public int Height => Bottom - Top;
+		public int Top { get; }
+		public int Bottom { get; }
+		public int Width { get; }
+		public int Height { get; }
 		public int MeasuredWidth { get; private set; }
 		public int MeasuredHeight { get; private set; }
 		public Android.Views.Animations.Animation Animation { get; private set; }
@@ -44,22 +42,7 @@ namespace Android.Views
 		public void ClearAnimation () => Animation = null;
 		public virtual void BringToFront () { }
 		public void Invalidate () { }
-		public bool PerformClick ()
-		{
-			Click?.Invoke (this, EventArgs.Empty);
-			return Click != null;
-		}
-
 		public void Measure (int widthMeasureSpec, int heightMeasureSpec) => OnMeasure (widthMeasureSpec, heightMeasureSpec);
-		public void Layout (int l, int t, int r, int b)
-		{
-			bool changed = l != Left || t != Top || r != Right || b != Bottom;
-			int oldw = Width, oldh = Height;
-			Left = l; Top = t; Right = r; Bottom = b;
-			if (changed)
-				OnSizeChanged (Width, Height, oldw, oldh);
-			OnLayout (changed, l, t, r, b);
-		}
 
 		/// <summary>As Android's default: the size on offer, or 0 for an unspecified spec.</summary>
 		protected virtual void OnMeasure (int widthMeasureSpec, int heightMeasureSpec)
@@ -101,14 +84,12 @@ namespace Android.Views
 
 	public class ViewGroup : View
 	{
-		readonly List<View> m_children = new List<View> ();
-
 		public ViewGroup (Context context) : base (context) { }
 		public ViewGroup (Context context, Android.Util.IAttributeSet attrs) : base (context, attrs) { }
 
-		public int ChildCount => m_children.Count;
-		public View GetChildAt (int index) => index >= 0 && index < m_children.Count ? m_children[index] : null;
-		public virtual void AddView (View child) => m_children.Add (child);
+		/// <summary>No layout is inflated here, so a group has no children.</summary>
+		public int ChildCount => 0;
+		public View GetChildAt (int index) => null;
 	}
 
 	public sealed class MotionEvent : Java.Lang.Object
@@ -285,7 +266,6 @@ namespace Android.Views.Animations
 		public bool FillAfter { get; set; }
 		public IInterpolator Interpolator { get; set; }
 		public RepeatMode RepeatMode { get; set; }
-		public int RepeatCount { get; set; }
 
 		public event EventHandler<AnimationStartEventArgs> AnimationStart;
 		public event EventHandler<AnimationEndEventArgs> AnimationEnd;

@@ -106,8 +106,6 @@ namespace MvvmCross.Core.ViewModels
 			=> RaisePropertyChanged (((MemberExpression) property.Body).Member.Name);
 
 		protected virtual void RaisePropertyChanged (PropertyChangedEventArgs changedArgs) => PropertyChanged?.Invoke (this, changedArgs);
-
-		protected void RaiseAllPropertiesChanged () => RaisePropertyChanged (new PropertyChangedEventArgs (string.Empty));
 	}
 
 	/// <summary>Shows view models through the registered <see cref="IMvxViewDispatcher"/>.</summary>
@@ -147,7 +145,6 @@ namespace MvvmCross.Core.ViewModels
 	public abstract class MvxApplication : IMvxApplication
 	{
 		public virtual void Initialize () { }
-		protected void RegisterAppStart (IMvxAppStart appStart) => Mvx.RegisterSingleton (appStart);
 	}
 
 	public interface IMvxAppStart

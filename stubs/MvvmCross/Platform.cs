@@ -24,12 +24,6 @@ namespace MvvmCross.Platform
 		/// <summary>Starts again with an empty container.</summary>
 		public static MvxSimpleIoCContainer Initialize () => Instance = new MvxSimpleIoCContainer ();
 
-		public bool CanResolve (Type type)
-		{
-			lock (m_singletons)
-				return m_singletons.ContainsKey (type);
-		}
-
 		public bool TryResolve (Type type, out object resolved)
 		{
 			Lazy<object> entry;
@@ -92,7 +86,6 @@ namespace MvvmCross.Platform
 			return found;
 		}
 
-		public static bool CanResolve<T> () where T : class => MvxSimpleIoCContainer.Instance.CanResolve (typeof (T));
 		public static void RegisterSingleton<TInterface> (TInterface instance) where TInterface : class => MvxSimpleIoCContainer.Instance.RegisterSingleton (typeof (TInterface), () => instance);
 		public static void RegisterSingleton<TInterface> (Func<TInterface> constructor) where TInterface : class => MvxSimpleIoCContainer.Instance.RegisterSingleton (typeof (TInterface), constructor);
 
