@@ -68,11 +68,11 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
-		/// Seconds since 1970-01-01T00:00:00Z.
+		/// Milliseconds since 1970-01-01T00:00:00Z (the unit of the Java fix times its caller compares it with).
 		/// </summary>
 		public static long ToUnixTimestamp(DateTime dateTime)
 		{
-			return (long) (ToUniversal(dateTime) - s_dtUnixEpoch).TotalSeconds;
+			return (long) (ToUniversal(dateTime) - s_dtUnixEpoch).TotalMilliseconds;
 		}
 
 		/// <summary>
