@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace Sytato.Utility
 {
@@ -117,5 +118,14 @@ namespace Sytato.Utility
 			foreach (KeyValuePair<TKey, TValue> pair in pairs)
 				dictionary[pair.Key] = pair.Value;
 		}
+
+		/// <summary>
+		/// Renders the pairs for a log line, as "{key=value, key=value}".
+		/// </summary>
+		public static string ToDebugString<TKey, TValue>(this IDictionary<TKey, TValue> dictionary)
+		{
+			return "{" + string.Join(", ", dictionary.Select(pair => pair.Key + "=" + pair.Value)) + "}";
+		}
 	}
 }
+
