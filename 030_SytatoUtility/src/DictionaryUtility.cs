@@ -28,6 +28,15 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// The value with the key, or null if there is none.
+		/// </summary>
+		public static TValue? GetNullableValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) where TValue : struct
+		{
+			TValue value;
+			return dictionary.TryGetValue(key, out value) ? value : default(TValue?);
+		}
+
+		/// <summary>
 		/// The value with the key; if there is none, a new value is added and returned.
 		/// </summary>
 		public static TValue GetOrAddValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)

@@ -36,7 +36,11 @@ namespace Lorvinix.AtlasServices
     {
         MapNotFound,
         MapExistsVersionChanged,
-        MapExistsItemNotFound
+        MapExistsItemNotFound,
+        // The names 039 and 018 use: two for the codes above, and the error 039 reports for a body it cannot read.
+        VersionChanged = MapExistsVersionChanged,
+        MapItemNotFound = MapExistsItemNotFound,
+        InaccessibleMapVersion
     }
 
     /// <summary>

@@ -92,6 +92,20 @@ namespace Sytato.Utility.Data
         }
 
         /// <summary>
+        /// Opens the connection unless it is open already; disposing the result closes it again
+        /// only if it was opened here.
+        /// </summary>
+        public static Scope OpenConnection(this IDbConnection conn)
+        {
+            if (conn == null)
+                throw new ArgumentNullException(nameof(conn));
+            if (conn.State == ConnectionState.Open)
+                return Scope.Empty;
+            conn.Open();
+            return Scope.Create(conn.Close);
+        }
+
+        /// <summary>
         /// Creates a command; executes it; disposes it; returns the execution value as an <see cref="Int32"/>.
         /// </summary>
         public static int ExecuteNonQuery(IDbConnection conn, string strText, params object[] aobjParameterNamesAndValues)
