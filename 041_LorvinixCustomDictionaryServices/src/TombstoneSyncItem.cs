@@ -8,8 +8,8 @@ namespace Lorvinix.CustomDictionaryServices
 		/// <summary>
 		/// Always marked deleted and carries no word or extra properties.
 		/// </summary>
-		public TombstoneSyncItem(SyncId syncId, long? version, int? epoch, DateTimeOffset modifiedDate)
-			: base(syncId, true, version, epoch, modifiedDate, null)
+		public TombstoneSyncItem(SyncId id, long? version, int? epoch, DateTimeOffset modifiedDate)
+			: base(id, true, version, epoch, modifiedDate, null)
 		{
 		}
 

@@ -8,8 +8,8 @@ namespace Lorvinix.CustomDictionaryServices
 	{
 		public const int MaxWordLength = 100;
 
-		public WordSyncItem(SyncId syncId, bool isDeleted, long? version, string word, int? epoch, DateTimeOffset modifiedDate)
-			: base(syncId, isDeleted, version, epoch, modifiedDate, null)
+		public WordSyncItem(SyncId id, bool isDeleted, long? version, string word, int? epoch, DateTimeOffset modifiedDate)
+			: base(id, isDeleted, version, epoch, modifiedDate, null)
 		{
 			if (word == null)
 				throw new ArgumentNullException("word");
