@@ -45,32 +45,33 @@ namespace Lorvinix.Sync.WebService
 		/// </summary>
 		public bool IndentsJson { get; set; }
 
-		protected override Task<SyncItemResponse> GetSyncItemAsyncCore(string syncId)
+		protected override async Task<SyncItemResponse> GetSyncItemAsyncCore(string syncId)
 		{
-			return CreateRequest<ItemResponse>("items/{id}", new { id = syncId }).GetResponseAsync()
-				.ContinueWith(x => MapErrors(x.Result, new SyncItemResponse { OK = x.Result.OK == null ? null : ToSyncItem(x.Result.OK) }));
+			ItemResponse response = await CreateRequest<ItemResponse>("items/{id}", new { id = syncId }).GetResponseAsync().ConfigureAwait(false);
+			return MapErrors(response, new SyncItemResponse { OK = ToSyncItem(response.OK) });
 		}
 
-		protected override Task<ServerIdResponse> GetServerIdAsyncCore()
+		protected override async Task<ServerIdResponse> GetServerIdAsyncCore()
 		{
-			return CreateRequest<ServerIdJsonResponse>("").GetResponseAsync()
-				.ContinueWith(x => MapErrors(x.Result, new ServerIdResponse { OK = x.Result.OK }));
+			ServerIdJsonResponse response = await CreateRequest<ServerIdJsonResponse>("").GetResponseAsync().ConfigureAwait(false);
+			return MapErrors(response, new ServerIdResponse { OK = response.OK });
 		}
 
-		protected override Task<UploadItemsResponse> SubmitItemsAsyncCore(string serverId, string clientId, IEnumerable<V3SyncItem> items)
+		protected override async Task<UploadItemsResponse> SubmitItemsAsyncCore(string serverId, string clientId, IEnumerable<V3SyncItem> items)
 		{
 			var body = new JObject(new JProperty("items", new JArray(items.Select(ToJson))));
-			return CreateRequest<UploadJsonResponse>("up", new { serverId, clientId = clientId ?? ClientId })
+			UploadJsonResponse response = await CreateRequest<UploadJsonResponse>("up", new { serverId, clientId = clientId ?? ClientId })
 				.WithPostMethod()
 				.WithJsonContent(body, new JsonOutputSettings { IsIndented = IndentsJson })
-				.GetResponseAsync()
-				.ContinueWith(x => MapErrors(x.Result, new UploadItemsResponse { Accepted = x.Result.Accepted, RequestEntityTooLarge = x.Result.RequestEntityTooLarge }));
+				.GetResponseAsync().ConfigureAwait(false);
+			return MapErrors(response, new UploadItemsResponse { Accepted = response.Accepted, RequestEntityTooLarge = response.RequestEntityTooLarge });
 		}
 
-		protected override Task<LatestItemsResponse> GetLatestItemsAsyncCore(string serverId, string clientId, string milestone)
+		protected override async Task<LatestItemsResponse> GetLatestItemsAsyncCore(string serverId, string clientId, string milestone)
 		{
-			return CreateRequest<LatestJsonResponse>("down", new { serverId, clientId = clientId ?? ClientId, milestone }).GetResponseAsync()
-				.ContinueWith(x => MapErrors(x.Result, new LatestItemsResponse { OK = x.Result.OK == null ? null : ToLatestItems(x.Result.OK) }));
+			LatestJsonResponse response = await CreateRequest<LatestJsonResponse>("down", new { serverId, clientId = clientId ?? ClientId, milestone })
+				.GetResponseAsync().ConfigureAwait(false);
+			return MapErrors(response, new LatestItemsResponse { OK = response.OK == null ? null : ToLatestItems(response.OK) });
 		}
 
 		/// <summary>

@@ -1,0 +1,195 @@
+using System;
+using System.IO;
+using Sytato.Utility.Net;
+using Sytato.Utility.Threading;
+using Lorvinix.Sync.Client;
+using Lorvinix.Sync.WebService;
+using SyncService.StandIn;
+using Xunit;
+
+namespace Lorvinix.Sync.Client.Tests
+{
+	/// <summary>
+	/// Two clients of one user sync their notes stores through the sync service stand-in, as the program's
+	/// managers join them: new SyncClient(store, new JsonSyncService&lt;T&gt;(uri, store.ClientId, settings), settings).
+	/// </summary>
+	public sealed class SyncClientTests : IDisposable
+	{
+		public SyncClientTests()
+		{
+			Directory.CreateDirectory(m_folder);
+			m_host = new SyncServiceHost(new SyncServiceHandler());
+			m_a = new NotesStore(Path.Combine(m_folder, "a.db"));
+			m_b = new NotesStore(Path.Combine(m_folder, "b.db"));
+		}
+
+		public void Dispose()
+		{
+			m_a.Dispose();
+			m_b.Dispose();
+			m_host.Dispose();
+			Directory.Delete(m_folder, true);
+		}
+
+		[Fact]
+		public void NewItemSyncsUpAndDownToSecondClient()
+		{
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			Assert.Equal(SyncResult.Success, Sync(m_a));
+			Assert.Equal(Tuple.Create("hello", 0), m_a.Get("n1"));
+
+			Assert.Equal(SyncResult.Success, Sync(m_b));
+			Assert.Equal(Tuple.Create("hello", 0), m_b.Get("n1"));
+		}
+
+		[Fact]
+		public void EditReachesOtherClient()
+		{
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			Sync(m_a);
+			Sync(m_b);
+
+			m_b.Save("n1", "edited", DateTimeOffset.Now);
+			Assert.Equal(SyncResult.Success, Sync(m_b));
+			Assert.Equal(SyncResult.Success, Sync(m_a));
+			Assert.Equal(Tuple.Create("edited", 0), m_a.Get("n1"));
+		}
+
+		[Fact]
+		public void ConflictKeepsTheVersionModifiedLast()
+		{
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			Sync(m_a);
+			Sync(m_b);
+
+			// B edits later but syncs last: its submit meets A's newer server version, the server
+			// recommends B's edit, and B submits it again
+			m_a.Save("n1", "from a", DateTimeOffset.Now.AddMinutes(1));
+			m_b.Save("n1", "from b", DateTimeOffset.Now.AddMinutes(2));
+			Assert.Equal(SyncResult.Success, Sync(m_a));
+			Assert.Equal(SyncResult.Success, Sync(m_b));
+			Assert.Equal(SyncResult.Success, Sync(m_a));
+			Assert.Equal(Tuple.Create("from b", 0), m_a.Get("n1"));
+			Assert.Equal(Tuple.Create("from b", 0), m_b.Get("n1"));
+
+			// an older edit that syncs last loses to the server's version
+			m_a.Save("n1", "newer", DateTimeOffset.Now.AddMinutes(4));
+			m_b.Save("n1", "older", DateTimeOffset.Now.AddMinutes(3));
+			Sync(m_a);
+			Assert.Equal(SyncResult.Success, Sync(m_b));
+			Assert.Equal(Tuple.Create("newer", 0), m_b.Get("n1"));
+		}
+
+		[Fact]
+		public void DeletedItemIsDeletedOnOtherSide()
+		{
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			Sync(m_a);
+			Sync(m_b);
+
+			m_b.Delete("n1");
+			Assert.Equal(SyncResult.Success, Sync(m_b));
+			Assert.Null(m_b.Get("n1"));
+			Assert.Equal(SyncResult.Success, Sync(m_a));
+			Assert.Null(m_a.Get("n1"));
+		}
+
+		[Fact]
+		public void ServerErrorOnSubmitLeavesItemMarkedForRetry()
+		{
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			m_host.Handler.FailSubmits = true;
+			Assert.Equal(SyncResult.ServerUnavailable, Sync(m_a));
+			Assert.Equal(Tuple.Create("hello", (int) SyncClientItemState.Modified), m_a.Get("n1"));
+
+			m_host.Handler.FailSubmits = false;
+			Assert.Equal(SyncResult.Success, Sync(m_a));
+			Sync(m_b);
+			Assert.Equal(Tuple.Create("hello", 0), m_b.Get("n1"));
+		}
+
+		[Fact]
+		public void UnreachableServerIsUnavailable()
+		{
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			var service = new JsonSyncService<NoteItem>(new Uri("http://127.0.0.1:1/notes/sync"), m_a.ClientId, new WebServiceRequestSettings());
+			Assert.Equal(SyncResult.ServerUnavailable, new SyncClient(m_a, service, null).SyncAsync(SyncPurpose.Normal, WorkState.None).Result);
+			Assert.Equal((int) SyncClientItemState.Modified, m_a.Get("n1").Item2);
+		}
+
+		[Fact]
+		public void SyncInfoIsKeptAcrossReopening()
+		{
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			Sync(m_a);
+			string clientId = m_a.ClientId;
+			string serverId = m_a.GetSyncInfo("ServerId");
+			string milestone = m_a.GetSyncInfo("LastKnownItemMilestone");
+			Assert.NotNull(serverId);
+			Assert.NotNull(milestone);
+			m_a.Dispose();
+
+			m_a = new NotesStore(Path.Combine(m_folder, "a.db"));
+			Assert.Equal(clientId, m_a.ClientId);
+			Assert.Equal(serverId, m_a.GetSyncInfo("ServerId"));
+			Assert.Equal(SyncResult.Success, Sync(m_a));
+			Assert.Equal(milestone, m_a.GetSyncInfo("LastKnownItemMilestone"));
+			Assert.Equal(0, m_a.ChangedReports);
+		}
+
+		[Fact]
+		public void ServerRestoredFromBackupGetsItemsAgain()
+		{
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			Sync(m_a);
+			string serverId = m_a.GetSyncInfo("ServerId");
+			m_host.Handler.RestoreFromBackup();
+
+			// the old server id is refused; the client takes the new one and submits its items again
+			m_a.Save("n2", "second", DateTimeOffset.Now);
+			Assert.Equal(SyncResult.Success, Sync(m_a));
+			Assert.NotEqual(serverId, m_a.GetSyncInfo("ServerId"));
+			Sync(m_b);
+			Assert.Equal(Tuple.Create("hello", 0), m_b.Get("n1"));
+			Assert.Equal(Tuple.Create("second", 0), m_b.Get("n2"));
+		}
+
+		[Fact]
+		public void DownloadPagesThroughPartialResults()
+		{
+			m_host.Handler.PageSize = 1;
+			for (int i = 0; i < 3; i++)
+				m_a.Save("n" + i, "t" + i, DateTimeOffset.Now);
+			Sync(m_a);
+			Assert.Equal(SyncResult.Success, Sync(m_b));
+			Assert.Equal(Tuple.Create("t2", 0), m_b.Get("n2"));
+		}
+
+		[Fact]
+		public void LocalChangeAsksForSyncUp()
+		{
+			var client = CreateClient(m_a);
+			int requests = 0;
+			client.SyncUploadRequested += (s, e) => requests++;
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			Assert.Equal(1, requests);
+			Assert.Equal("Notes", client.ShortName);
+		}
+
+		private SyncResult Sync(NotesStore store)
+		{
+			return CreateClient(store).SyncAsync(SyncPurpose.Normal, WorkState.None).Result;
+		}
+
+		private SyncClient CreateClient(NotesStore store)
+		{
+			var service = new JsonSyncService<NoteItem>(new Uri(m_host.BaseUri, "notes/sync"), store.ClientId, new WebServiceRequestSettings());
+			return new SyncClient(store, service, new SyncClientSettings { UserEventName = "Notes" });
+		}
+
+		readonly string m_folder = Path.Combine(Path.GetTempPath(), "SyncClientTests-" + Guid.NewGuid().ToString("N"));
+		readonly SyncServiceHost m_host;
+		NotesStore m_a;
+		readonly NotesStore m_b;
+	}
+}
