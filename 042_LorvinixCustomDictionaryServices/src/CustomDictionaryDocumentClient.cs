@@ -13,6 +13,7 @@ using Sytato.Utility.IO;
 using Lorvinix.CustomDictionaryServices.Client.Properties;
 using Lorvinix.Sync.V3.Responses;
 using Lorvinix.Sync.V3;
+using SyncItem = Lorvinix.Sync.V3.SyncItem;
 using System.Threading.Tasks;
 using Lorvinix.Sync;
 

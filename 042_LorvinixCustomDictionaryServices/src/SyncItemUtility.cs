@@ -45,9 +45,9 @@ namespace Lorvinix.CustomDictionaryServices.Client
 		}
 
 		[SuppressMessage( "Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "If we can't map the item, we return an InvalidSyncItem containing the exception message." )]
-		public static SyncItem MapForDownload( SyncItemDto syncItem, bool mapInvalidItems )
+		public static SyncItem MapForDownload( SyncItemDto syncItem, bool includeEpochs )
 		{
-			if ( mapInvalidItems )
+			if ( includeEpochs )
 			{
 				var validationErrors = GetValidationErrorsForDownload( syncItem ).ToReadOnlyCollection();
 				if ( validationErrors.Any() )
@@ -62,7 +62,7 @@ namespace Lorvinix.CustomDictionaryServices.Client
 				}
 			}
 
-			// Reached when mapInvalidItems is false or validation passed; with false, an invalid
+			// Reached when includeEpochs is false or validation passed; with false, an invalid
 			// item throws ArgumentException from the mapping.
 			return MapForDownload( syncItem );
 		}

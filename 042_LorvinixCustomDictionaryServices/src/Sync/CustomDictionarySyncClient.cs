@@ -17,6 +17,7 @@ using Lorvinix.Sync;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.V2;
 using Lorvinix.Sync.V3;
+using SyncItem = Lorvinix.Sync.V3.SyncItem;
 using Lorvinix.Sync.V3.Responses;
 using Sytato.Utility.Json.Linq;
 using Lorvinix.Sync.V3.ItemCache;
