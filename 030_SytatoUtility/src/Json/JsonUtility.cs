@@ -14,7 +14,7 @@ namespace Sytato.Utility.Json
     /// </summary>
     public static class JsonUtility
     {
-        public static string ToJson(object value)
+        public static string ToJson(this object value)
         {
             return ToJson(value, null);
         }
@@ -24,7 +24,7 @@ namespace Sytato.Utility.Json
             return JsonConvert.SerializeObject(value, CreateSerializerSettings(settings));
         }
 
-        public static T FromJson<T>(string json)
+        public static T FromJson<T>(this string json)
         {
             return FromJson<T>(json, null);
         }
@@ -68,7 +68,7 @@ namespace Sytato.Utility.Json
             return s_utf8.GetByteCount(ToJson(value));
         }
 
-        public static JToken ToJToken(object value)
+        public static JToken ToJToken(this object value)
         {
             return value == null ? null : JToken.FromObject(value, CreateSerializer(null));
         }
