@@ -1,6 +1,5 @@
 using System;
 using Sytato.Utility;
-using Sytato.Utility.Globalization;
 using Sytato.Utility.Logging;
 using Newtonsoft.Json;
 using Lorvinix.TouchPoints.Models;

@@ -77,7 +77,7 @@ namespace Lorvinix.TelemetryServices.Data
 		{
 			var dto = new TelemetryDataPointDto()
 				{
-					SessionId = operation.SessionId,
+					SessionId = Guid.Parse(operation.SessionId),
 					SequenceNumber = operation.SequenceNumber,
 					Time = operation.Time.ToLocalTime(),
 					ElapsedMilliseconds = operation.ElapsedMilliseconds,

@@ -1,6 +1,5 @@
 using System;
 using Sytato.Utility;
-using Sytato.Utility.Globalization;
 using Lorvinix.TelemetryServices.Data;
 
 namespace Lorvinix.TelemetryServices.LocalManager

@@ -1,5 +1,4 @@
 using Sytato.Utility;
-using Sytato.Utility.Globalization;
 using Sytato.Utility.Logging;
 using Lorvinix.TelemetryServices.Data;
 

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Threading;
 using Sytato.Utility;
-using Sytato.Utility.Globalization;
 using Sytato.Utility.Logging;
 using Lorvinix.TelemetryServices.Data;
 using Lorvinix.TelemetryServices.Services;

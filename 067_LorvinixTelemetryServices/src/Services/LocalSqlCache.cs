@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using Sytato.Utility;
 using Sytato.Utility.Data;
-using Sytato.Utility.Globalization;
 using Sytato.Utility.Json;
 using Sytato.Utility.Logging;
 using Sytato.Utility.SQLite;
@@ -49,6 +48,13 @@ namespace Lorvinix.TelemetryServices.Services
 
 		private IConnectorProvider m_db;
 		private DatabaseWriterThread<TelemetryDataPoint> m_writerThread;
+
+		public LocalSqlCache(IConnectorProviderFactory connectorProviderFactory)
+		{
+			m_disposedLock = new object();
+			InitializeLocalFileDatabase(connectorProviderFactory);
+			m_writerThread = new DatabaseWriterThread<TelemetryDataPoint>("Telemetry", m_db.CreateConnector, RecordDataPoint);
+		}
 
         /// <summary>
         /// Asynchronously adds a telemetry operation to the queue to be written to

@@ -16,13 +16,13 @@ namespace Lorvinix.TouchPoints.Proxy
 	/// </summary>
 	internal sealed class TouchPointsProxy
 	{
-		private const string c_internalTouchPointsUri = @"http://internal.telemetry.example/v2/";
-		private const string c_productionTouchPointsUri = @"http://telemetry.example/v2/";
+		internal const string c_internalTouchPointsUri = @"http://internal.telemetry.example/v2/";
+		internal const string c_productionTouchPointsUri = @"http://telemetry.example/v2/";
 
 		private readonly Uri m_serviceBaseUri;
 
 		public TouchPointsProxy(bool useInternalEndpoints)
-			: this(new Uri(useInternalEndpoints ? c_internalTouchPointsUri : c_productionTouchPointsUri))
+			: this(useInternalEndpoints ? Properties.Settings.Default.InternalTouchPointsUri : Properties.Settings.Default.TouchPointsUri)
 		{
 		}
 
