@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace Sytato.Utility
 {
@@ -25,6 +26,15 @@ namespace Sytato.Utility
 		{
 			TValue value;
 			return dictionary.TryGetValue(key, out value) ? value : defaultValue;
+		}
+
+		/// <summary>
+		/// The value with the key, or null if there is none.
+		/// </summary>
+		public static TValue? GetNullableValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) where TValue : struct
+		{
+			TValue value;
+			return dictionary.TryGetValue(key, out value) ? value : default(TValue?);
 		}
 
 		/// <summary>
@@ -117,5 +127,14 @@ namespace Sytato.Utility
 			foreach (KeyValuePair<TKey, TValue> pair in pairs)
 				dictionary[pair.Key] = pair.Value;
 		}
+
+		/// <summary>
+		/// Renders the pairs for a log line, as "{key=value, key=value}".
+		/// </summary>
+		public static string ToDebugString<TKey, TValue>(this IDictionary<TKey, TValue> dictionary)
+		{
+			return "{" + string.Join(", ", dictionary.Select(pair => pair.Key + "=" + pair.Value)) + "}";
+		}
 	}
 }
+

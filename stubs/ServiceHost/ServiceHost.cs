@@ -43,6 +43,7 @@ namespace ServiceStandIns
 			{
 				host.Register("accounts", new AccountServicesHandler());
 				host.Register("oauth", new OAuthHandler());
+				host.Register("touchpoints", new TouchPointsHandler());
 				foreach (string prefix in host.m_handlers.Keys)
 					Console.WriteLine(host.GetServiceUri(prefix));
 				Console.ReadLine();
