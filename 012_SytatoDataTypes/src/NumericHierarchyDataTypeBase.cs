@@ -7,7 +7,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml;
 using Sytato.Globalization;
-using Sytato.DataTypes.Parsing;
 using Sytato.RichText;
 using Sytato.Utility;
 using Sytato.Utility.Numerals;

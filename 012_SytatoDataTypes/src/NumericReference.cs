@@ -1,6 +1,5 @@
 using System;
 using Sytato.Utility;
-using Sytato.Utility.Locale;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Xml;
 using System.Text;
-using Sytato.DataTypes.Parsing;
 using Sytato.Globalization;
 using Sytato.RichText;
 using Sytato.Utility;

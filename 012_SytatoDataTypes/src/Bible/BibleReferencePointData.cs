@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Runtime.InteropServices;
 using Sytato.Utility;
-using Sytato.Utility.Serialization;
 
 namespace Sytato.DataTypes.Bible
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Linq;
-using Sytato.Globalization.Language;
 using Sytato.RichText;
 using Sytato.Utility;
 using Sytato.Utility.Threading;

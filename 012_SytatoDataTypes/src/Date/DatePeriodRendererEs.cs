@@ -1,5 +1,4 @@
 using System;
-using Sytato.Globalization.Rendering;
 using Sytato.Utility;
 using Newtonsoft.Json.Linq;
 

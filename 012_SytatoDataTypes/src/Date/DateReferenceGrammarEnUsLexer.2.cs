@@ -1,64 +1,10 @@
 namespace Sytato.DataTypes.Date {
-    [System.CodeDom.Compiler.GeneratedCode("ANTLR", "3.5.0.1")]
-    [System.CLSCompliant(false)]
-    internal class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexerBase {
-        public const int APRIL = 12;
-		public const int AROUND = 13;
-		public const int AT = 14;
-		public const int AUG = 15;
-		public const int AUGUST = 16;
-		public const int AUSTRAL = 17;
-		public const int AUTUMN = 18;
-		public const int BC = 19;
-		public const int BCE = 20;
-		public const int BEGINNING = 21;
-		public const int BETWEEN = 22;
-		public const int CA = 23;
-		public const int CATCH_ALL = 24;
-		public const int CE = 25;
-		public const int CENT = 26;
-		public const int CENTS = 27;
-		public const int CENTURIES = 28;
-		public const int CENTURY = 29;
-		public const int CIRCA = 30;
-		public const int CLOSE = 31;
-		public const int COLON = 32;
-		public const int COMMA = 33;
-		public const int DASH = 34;
-		public const int DEC = 35;
-		public const int DECADE = 36;
-		public const int DECEMBER = 37;
-		public const int DIGIT = 38;
-		public const int EARLY = 39;
-		public const int EIGHT = 40;
-		public const int EIGHTEEN = 41;
-		public const int EIGHTEENTH = 42;
-		public const int EIGHTH = 43;
-		public const int EIGHTIES = 44;
-		public const int EIGHTIETH = 45;
-		public const int EIGHTY = 46;
-		public const int ELEVEN = 47;
-		public const int FOURTEENTH = 65;
-		public const int FOURTH = 66;
-		public const int FOURTIETH = 67;
-		public const int FRI = 68;
-		public const int FRIDAY = 69;
-		public const int HUNDRED = 73;
-		public const int JAN = 76;
-		public const int LATTER = 85;
-		public const int LETTER_L = 97;
-		public const int LETTER_M = 98;
-		public const int LETTER_N = 99;
-		public const int LETTER_P = 100;
-		public const int LETTER_Q = 101;
-		public const int MAR = 105;
-		public const int MID = 108;
-		public const int ML = 117;
+    internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexerBase {
         
         [global::Antlr.Runtime.GrammarRule("AUGUST")]
 		private void mAUGUST() {
 			int type = AUGUST;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt22 = 3;
 			int LA22_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA22_0 == LETTER_L) )
@@ -115,7 +61,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("AUSTRAL")]
 		private void mAUSTRAL() {
 			int type = AUSTRAL;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt23 = 3;
 			int LA23_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA23_0 == LETTER_L) )
@@ -172,7 +118,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("AUTUMN")]
 		private void mAUTUMN() {
 			int type = AUTUMN;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt24 = 3;
 			int LA24_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA24_0 == LETTER_L) )
@@ -229,7 +175,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("BC")]
 		private void mBC() {
 			int type = BC;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt25 = 3;
 			int LA25_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA25_0 == LETTER_M) )
@@ -286,7 +232,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("BCE")]
 		private void mBCE() {
 			int type = BCE;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt26 = 3;
 			int LA26_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA26_0 == LETTER_M) )
@@ -343,7 +289,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("BEGINNING")]
 		private void mBEGINNING() {
 			int type = BEGINNING;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt27 = 3;
 			int LA27_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA27_0 == LETTER_M) )
@@ -400,7 +346,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("BETWEEN")]
 		private void mBETWEEN() {
 			int type = BETWEEN;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt28 = 3;
 			int LA28_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA28_0 == LETTER_M) )
@@ -457,7 +403,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("CA")]
 		private void mCA() {
 			int type = CA;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt29 = 3;
 			int LA29_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA29_0 == LETTER_N) )
@@ -514,7 +460,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("CE")]
 		private void mCE() {
 			int type = CE;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt30 = 3;
 			int LA30_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA30_0 == LETTER_N) )
@@ -571,7 +517,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("CENT")]
 		private void mCENT() {
 			int type = CENT;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt31 = 3;
 			int LA31_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA31_0 == LETTER_N) )
@@ -628,7 +574,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("CENTS")]
 		private void mCENTS() {
 			int type = CENTS;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt32 = 3;
 			int LA32_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA32_0 == LETTER_N) )
@@ -685,7 +631,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("CENTURIES")]
 		private void mCENTURIES() {
 			int type = CENTURIES;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt33 = 3;
 			int LA33_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA33_0 == LETTER_N) )
@@ -742,7 +688,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("CENTURY")]
 		private void mCENTURY() {
 			int type = CENTURY;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt34 = 3;
 			int LA34_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA34_0 == LETTER_N) )
@@ -799,7 +745,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("CIRCA")]
 		private void mCIRCA() {
 			int type = CIRCA;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt35 = 3;
 			int LA35_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA35_0 == LETTER_N) )
@@ -856,7 +802,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("CLOSE")]
 		private void mCLOSE() {
 			int type = CLOSE;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt36 = 3;
 			int LA36_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA36_0 == LETTER_N) )
@@ -913,7 +859,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("DEC")]
 		private void mDEC() {
 			int type = DEC;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt37 = 3;
 			int LA37_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA37_0 == LETTER_P) )
@@ -970,7 +916,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("DECADE")]
 		private void mDECADE() {
 			int type = DECADE;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt38 = 3;
 			int LA38_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA38_0 == LETTER_P) )
@@ -1027,7 +973,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("DECEMBER")]
 		private void mDECEMBER() {
 			int type = DECEMBER;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt39 = 3;
 			int LA39_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA39_0 == LETTER_P) )
@@ -1084,7 +1030,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("EARLY")]
 		private void mEARLY() {
 			int type = EARLY;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt40 = 3;
 			int LA40_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA40_0 == LETTER_Q) )
@@ -1141,7 +1087,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("EIGHT")]
 		private void mEIGHT() {
 			int type = EIGHT;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt41 = 3;
 			int LA41_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA41_0 == LETTER_Q) )
@@ -1198,7 +1144,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("EIGHTEEN")]
 		private void mEIGHTEEN() {
 			int type = EIGHTEEN;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt42 = 3;
 			int LA42_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA42_0 == LETTER_Q) )
@@ -1255,7 +1201,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("EIGHTEENTH")]
 		private void mEIGHTEENTH() {
 			int type = EIGHTEENTH;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt43 = 3;
 			int LA43_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA43_0 == LETTER_Q) )
@@ -1312,7 +1258,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("EIGHTH")]
 		private void mEIGHTH() {
 			int type = EIGHTH;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt44 = 3;
 			int LA44_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA44_0 == LETTER_Q) )
@@ -1369,7 +1315,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("EIGHTIES")]
 		private void mEIGHTIES() {
 			int type = EIGHTIES;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt45 = 3;
 			int LA45_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA45_0 == LETTER_Q) )
@@ -1426,7 +1372,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("EIGHTIETH")]
 		private void mEIGHTIETH() {
 			int type = EIGHTIETH;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt46 = 3;
 			int LA46_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA46_0 == LETTER_Q) )
@@ -1483,7 +1429,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("EIGHTY")]
 		private void mEIGHTY() {
 			int type = EIGHTY;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt47 = 3;
 			int LA47_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA47_0 == LETTER_Q) )
@@ -1540,7 +1486,7 @@ namespace Sytato.DataTypes.Date {
         [global::Antlr.Runtime.GrammarRule("ELEVEN")]
 		private void mELEVEN() {
 			int type = ELEVEN;
-			int channel = global::Antlr.Runtime.BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt48 = 3;
 			int LA48_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
 			if ( (LA48_0 == LETTER_Q) )

@@ -6,9 +6,7 @@ using Antlr.Runtime;
 
 namespace Sytato.DataTypes.Date
 {
-[System.CodeDom.Compiler.GeneratedCode("ANTLR", "3.5.0.1")]
-[System.CLSCompliant(false)]
-internal class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexerBase {
+internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexerBase {
 	[GrammarRule("ND")]
 	private void mND()
 	{

@@ -36,7 +36,7 @@ namespace Sytato.DataTypes.Date
             private static readonly char[] DFA181_max = DFA.UnpackEncodedStringToUnsignedChars(DFA181_maxS);
             private static readonly short[] DFA181_accept = DFA.UnpackEncodedString(DFA181_acceptS);
             private static readonly short[] DFA181_special = DFA.UnpackEncodedString(DFA181_specialS);
-            private static readonly short[][] DFA181_transition = DFA.UnpackEncodedStringArray(DFA181_transitionS);
+            private static readonly short[][] DFA181_transition = System.Array.ConvertAll(DFA181_transitionS, DFA.UnpackEncodedString);
         }
     }
 }

@@ -12,8 +12,6 @@ using Hashtable 	= System.Collections.Hashtable;
 
 namespace Sytato.DataTypes.Date
 {
-	[System.CodeDom.Compiler.GeneratedCode("ANTLR", "3.5.0.1")]
-	[System.CLSCompliant(false)]
 	internal partial class DateReferenceGrammarEnUsParser : global::Sytato.DataTypes.Date.DateReferenceGrammarParserBase
 	{
 	    [GrammarRule("two_digit_cardinal")]

@@ -7,7 +7,6 @@ namespace Sytato.DataTypes.Date
 {
     internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarParserBase
     {
-    	private const int AD = 5;
 
         // $ANTLR start "season"
         // S:\\SytatoDTS\\Source\\Sytato.DataTypes\\Date\\DateReferenceGrammarEnUs.g:78:1: season returns [DatePeriodPointSeasonData seasonData] : ( basic_season | basic_season WS '(' ( SOUTHERN WS HEMISPHERE | AUSTRAL ) ')' );

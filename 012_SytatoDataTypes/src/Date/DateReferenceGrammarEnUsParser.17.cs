@@ -8,7 +8,6 @@ using Antlr.Runtime.Tree;
 
 
 using Sytato.DataTypes.Date;
-using Sytato.DataTypes.Location;
 using Sytato.Globalization;
 
 namespace Sytato.DataTypes.Date

@@ -6,8 +6,6 @@ using Antlr.Runtime;
 using Hashtable = System.Collections.Hashtable;
 
 
-using Sytato.Utility.Log;
-using Sytato.Utility.Parsing;
 
 namespace  Sytato.DataTypes.Date 
 {

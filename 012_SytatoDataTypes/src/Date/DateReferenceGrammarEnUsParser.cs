@@ -7,7 +7,6 @@ using ArrayList 	= System.Collections.ArrayList;
 
 using IDictionary	= System.Collections.IDictionary;
 using Hashtable 	= System.Collections.Hashtable;
-using Sytato.Globalization.I18n;
 
 
 

@@ -13,7 +13,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 		// and then rejected by Match at the 'E'.
 		int _type = VEINTINUEVE;
 		// Default channel, so the token is passed on rather than hidden.
-		int _channel = BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+		int _channel = DEFAULT_TOKEN_CHANNEL;
 
     	int alt8 = 3;
     	// Lookahead only peeks and consumes nothing. Match in the chosen case re-reads the word
@@ -99,7 +99,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 		// Same three-spelling scheme as VEINTINUEVE. Prediction looks at no more than two
 		// characters, and the rest is left to Match.
 		int _type = VEINTIOCHO;
-		int _channel = BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+		int _channel = DEFAULT_TOKEN_CHANNEL;
 
     	int alt9 = 3;
     	int LA9_0 = input.LA(1);
@@ -173,7 +173,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 		// 'veintiseis' and 'veintiséis' share their first seven characters, so deciding between
 		// them takes eight characters of lookahead.
 		int _type = VEINTISEIS;
-		int _channel = BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+		int _channel = DEFAULT_TOKEN_CHANNEL;
 
     	int alt10 = 6;
     	int LA10_0 = input.LA(1);
@@ -524,7 +524,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	{
 		// Same three-spelling scheme as VEINTINUEVE, with no accented forms.
 		int _type = VEINTISIETE;
-		int _channel = BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+		int _channel = DEFAULT_TOKEN_CHANNEL;
 
     	int alt11 = 3;
     	int LA11_0 = input.LA(1);
@@ -597,7 +597,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 		// Same six-spelling scheme as VEINTISEIS. Here 'veintitres' and 'veintitrés' share eight
 		// characters, so the decision needs nine characters of lookahead.
 		int _type = VEINTITRES;
-		int _channel = BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+		int _channel = DEFAULT_TOKEN_CHANNEL;
 
     	int alt12 = 6;
     	int LA12_0 = input.LA(1);
@@ -981,7 +981,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 		// tell them apart. Given 'veintiunavo', this method fails only at the final letter, inside
 		// Match.
 		int _type = VEINTIUNAVA;
-		int _channel = BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+		int _channel = DEFAULT_TOKEN_CHANNEL;
 
     	int alt13 = 3;
     	int LA13_0 = input.LA(1);
@@ -1054,7 +1054,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 		// Differs from VEINTIUNAVA only in the last letter. Prediction here never reaches that
 		// letter, so only Match separates the two.
 		int _type = VEINTIUNAVO;
-		int _channel = BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+		int _channel = DEFAULT_TOKEN_CHANNEL;
 
     	int alt14 = 3;
     	int LA14_0 = input.LA(1);
@@ -1128,7 +1128,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 		// the tenth-position difference after 'veintiun' has been read, so a different rule is
 		// needed for that word.
 		int _type = VEINTIUNO;
-		int _channel = BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+		int _channel = DEFAULT_TOKEN_CHANNEL;
 
     	int alt15 = 3;
     	int LA15_0 = input.LA(1);
@@ -1201,7 +1201,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 		// Same three-spelling scheme. 'Verano' and 'VERANO' split at the second character, like
 		// the VEINTI words.
 		int _type = VERANO;
-		int _channel = BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+		int _channel = DEFAULT_TOKEN_CHANNEL;
 
     	int alt16 = 3;
     	int LA16_0 = input.LA(1);
@@ -1274,7 +1274,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 		// Matches only three characters. Given 'viernes', Match succeeds on 'vie' and leaves
 		// 'rnes' unread, so choosing this rule over VIERNES must happen before it is entered.
 		int _type = VIE;
-		int _channel = BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+		int _channel = DEFAULT_TOKEN_CHANNEL;
 
     	int alt17 = 3;
     	int LA17_0 = input.LA(1);
@@ -1350,7 +1350,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 		// Same three-spelling scheme as VIE. It shares the 'vie' start, and only Match checks the
 		// four characters after it.
 		int _type = VIERNES;
-		int _channel = BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+		int _channel = DEFAULT_TOKEN_CHANNEL;
 
     	int alt18 = 3;
     	int LA18_0 = input.LA(1);
@@ -1425,7 +1425,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 		// Accepts six spellings like VEINTISEIS, but 'vigesima' and 'vigésima' already differ at
 		// the fourth character. Lookahead therefore stops at four.
 		int _type = VIGESIMA;
-		int _channel = BaseRecognizer.DEFAULT_TOKEN_CHANNEL;
+		int _channel = DEFAULT_TOKEN_CHANNEL;
 
     	int alt19 = 6;
     	int LA19_0 = input.LA(1);

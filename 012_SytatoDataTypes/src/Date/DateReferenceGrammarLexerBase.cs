@@ -25,5 +25,65 @@ namespace Sytato.DataTypes.Date
 		}
 
 		public abstract int CatchAllToken { get; }
+
+		/// <summary>
+		/// The channel of ordinary tokens, under the name the generated rules use.
+		/// </summary>
+		protected const int DEFAULT_TOKEN_CHANNEL = DefaultTokenChannel;
+
+		/// <summary>
+		/// Chooses the token rule for the current input as ANTLR's Tokens rule does: the rule that matches the most
+		/// characters wins, and of rules matching the same length the one listed first. Each rule is tried from the
+		/// current position and the input is rewound; the winner is then run again to produce the token.
+		/// </summary>
+		protected void MatchLongestToken(params System.Action[] rules)
+		{
+			int nStart = input.Index;
+			int nBest = -1;
+			int nBestLength = 0;
+			for (int nRule = 0; nRule < rules.Length; nRule++)
+			{
+				int nMarker = input.Mark();
+				try
+				{
+					rules[nRule]();
+					if (input.Index - nStart > nBestLength)
+					{
+						nBest = nRule;
+						nBestLength = input.Index - nStart;
+					}
+				}
+				catch (RecognitionException)
+				{
+				}
+				input.Rewind(nMarker);
+			}
+
+			if (nBest == -1)
+				throw new NoViableAltException("", 0, 0, input);
+			rules[nBest]();
+		}
+
+		/// <summary>
+		/// Predicts which of the literals matches at the current input: the longest one, or of equal lengths the
+		/// first listed. Returns its 1-based alternative number; nothing is consumed.
+		/// </summary>
+		protected static int PredictLongestLiteral(IIntStream input, string[] literals, int nDecision)
+		{
+			int nBest = 0;
+			for (int nLiteral = 0; nLiteral < literals.Length; nLiteral++)
+			{
+				string strLiteral = literals[nLiteral];
+				int nChar = 0;
+				while (nChar < strLiteral.Length && input.LA(nChar + 1) == strLiteral[nChar])
+					nChar++;
+				if (nChar == strLiteral.Length && (nBest == 0 || strLiteral.Length > literals[nBest - 1].Length))
+					nBest = nLiteral + 1;
+			}
+
+			if (nBest == 0)
+				throw new NoViableAltException("", nDecision, 0, input);
+			return nBest;
+		}
 	}
 }

@@ -51,5 +51,42 @@ internal abstract class DateReferenceGrammarParserBase : Parser {
 	protected bool IsFailure {
 		get { return m_isFailure; }
 	}
+
+	/// <summary>
+	/// Predicts a decision whose generated lookahead tables were lost: each alternative is parsed in turn from the
+	/// current token and the input rewound, and the alternative that parses without error over the most tokens is
+	/// chosen (of equal lengths the first, as ANTLR resolves ambiguity). The parser's error state is restored.
+	/// </summary>
+	protected int PredictBySpeculation(int alternativeCount, int decisionNumber, Action<int> parseAlternative) {
+		int nStart = input.Index;
+		bool isFailure = m_isFailure;
+		bool errorRecovery = state.errorRecovery;
+		int nSyntaxErrors = state.syntaxErrors;
+		int nFsp = state._fsp;
+		int nBest = 0;
+		int nBestLength = -1;
+		for (int nAlternative = 1; nAlternative <= alternativeCount; nAlternative++) {
+			int nMarker = input.Mark();
+			m_isFailure = false;
+			state.errorRecovery = false;
+			try {
+				parseAlternative(nAlternative);
+				if (!m_isFailure && input.Index - nStart > nBestLength) {
+					nBest = nAlternative;
+					nBestLength = input.Index - nStart;
+				}
+			} catch (RecognitionException) {
+			}
+			input.Rewind(nMarker);
+			state._fsp = nFsp;
+		}
+
+		m_isFailure = isFailure;
+		state.errorRecovery = errorRecovery;
+		state.syntaxErrors = nSyntaxErrors;
+		if (nBest == 0)
+			throw new NoViableAltException("", decisionNumber, 0, input);
+		return nBest;
+	}
 }
 }

@@ -4,7 +4,6 @@ using System.Security.Permissions;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Sytato.Utility;
-using Sytato.Utility.Serialization;
 
 namespace Sytato.DataTypes.Date
 {
@@ -156,6 +155,11 @@ namespace Sytato.DataTypes.Date
     {
       refStart = m_data.Start;
       refEnd = m_data.End;
+    }
+    ///<summary>The range's sort key comes wholly from its start and end points.</summary>
+    public override Utility.GetBytesResult GetSortKey( byte[] aby, int nOffset )
+    {
+      return m_data.GetSortKey(aby, nOffset);
     }
     ///<summary>return the encoded sort key for the given byte array </summary>
     public override Utility.GetBytesResult GetStartSortKey( byte[] aby, int nOffset )

@@ -1,7 +1,3 @@
-using Sytato.Utility.Parser.Text;
-using Sytato.Utility.Parser.Text.EquelNotation;
-using Sytato.Utility.Parser.Text.PatternMatching;
-using Sytato.Utility.Parser.Text.TokenProcessor;
 
 namespace Sytato.DataTypes.GrammarDriven {
 	/// <summary>

@@ -1,9 +1,5 @@
 using System.Text.RegularExpressions;
-using Sytato.DataTypes.Antlr;
-using Sytato.DataTypes.Exceptions;
-using Sytato.DataTypes.Properties;
 using Sytato.Utility;
-using Sytato.Utility.Parsers;
 
 namespace Sytato.DataTypes.GrammarDriven {
     public sealed partial class BoethiusDataType : GrammarDrivenDataTypeBase {

@@ -16,7 +16,7 @@ namespace Sytato.DataTypes.GrammarDriven {
   /// Grammar for references to works: a title, then part or prologue, chapter and verse, with lists
   /// and ranges. Three works have their own layouts beside the default one.
   /// </summary>
-  public sealed class BonaventureDataType : GrammarDrivenDataTypeBase {
+  public sealed partial class BonaventureDataType : GrammarDrivenDataTypeBase {
     #region Overrides
     /// <summary>
     /// Builds a fresh grammar for one culture and parse type. The culture and parse type reach

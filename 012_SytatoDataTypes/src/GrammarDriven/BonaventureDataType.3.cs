@@ -1,7 +1,6 @@
 using System.Text.RegularExpressions;
 using Sytato.DataTypes.Grammar;
 using Sytato.Globalization;
-using Sytato.Globalization.Utility;
 using Sytato.Utility;
 
 namespace Sytato.DataTypes.GrammarDriven

@@ -6,7 +6,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Sytato.DataTypes.Grammar;
 using Sytato.Globalization;
-using Sytato.Globalization.Utility;
 using Sytato.Utility;
 using Sytato.Utility.Numerals;
 

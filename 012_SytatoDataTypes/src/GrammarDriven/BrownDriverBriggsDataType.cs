@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Sytato.DataTypes.Grammar;
-using Sytato.DataTypes.Serialization;
-using Sytato.DataTypes.Tables;
 using Sytato.Globalization;
 using Sytato.Utility;
 using Sytato.Utility.With;

@@ -7,7 +7,6 @@ using Sytato.Globalization;
 using Sytato.Utility;
 using Sytato.Utility.With;
 using System.Diagnostics.CodeAnalysis;
-using Sytato.Utility.Text;
 
 namespace Sytato.DataTypes.GrammarDriven
 {

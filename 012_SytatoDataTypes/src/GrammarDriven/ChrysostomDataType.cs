@@ -6,7 +6,6 @@ using Sytato.DataTypes.Grammar;
 using Sytato.Globalization;
 using Sytato.Utility.With;
 using System.Text.RegularExpressions;
-using Sytato.DataTypes.Utility;
 using Sytato.Utility;
 
 namespace Sytato.DataTypes.GrammarDriven

@@ -3,7 +3,6 @@ using System.Text.RegularExpressions;
 using System.Linq;
 using System.Collections.Generic;
 using Sytato.DataTypes.Grammar;
-using Sytato.DataTypes.Numbers;
 using Sytato.Utility;
 using Sytato.Utility.Numerals;
 using Sytato.Globalization;

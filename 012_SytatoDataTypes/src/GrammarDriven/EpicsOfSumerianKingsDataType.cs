@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Sytato.DataTypes.Grammar;
-using Sytato.DataTypes.Settings;
 using Sytato.Globalization;
 using Sytato.Utility;
 using Sytato.Utility.Numerals;

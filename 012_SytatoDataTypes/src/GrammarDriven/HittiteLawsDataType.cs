@@ -6,7 +6,6 @@ using System.Text;
 using System.Globalization;
 
 using Sytato.Utility;
-using Sytato.Utility.ObjectModel;
 using Sytato.Utility.Numerals;
 using Sytato.Globalization;
 

@@ -4,11 +4,9 @@ using System.Diagnostics.Contracts;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Sytato.DataTypes.Grammar;
-using Sytato.DataTypes.Resources;
 using Sytato.Globalization;
 using Sytato.Utility;
 using Sytato.Utility.With;
-using Sytato.Utility.Extensions;
 
 namespace Sytato.DataTypes.GrammarDriven
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Sytato.DataTypes.Grammar;
-using Sytato.DataTypes.References;
 using Sytato.Globalization;
-using Sytato.Utility.Type;
 using Sytato.Utility.With;
 using Wintellect.PowerCollections;
 

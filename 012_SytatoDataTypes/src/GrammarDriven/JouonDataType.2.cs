@@ -1,6 +1,5 @@
 using System.Text.RegularExpressions;
 using Sytato.Globalization;
-using Sytato.Utility.Extensions;
 using With = Sytato.Utility.With;
 
 namespace Sytato.DataTypes.GrammarDriven

@@ -7,7 +7,6 @@ using Wintellect.PowerCollections;
 using Sytato.Globalization;
 using Sytato.Utility;
 using Sytato.DataTypes.Grammar;
-using Sytato.Utility.Collections;
 using Sytato.Utility.Numerals;
 using Sytato.Utility.With;
 using System.Globalization;

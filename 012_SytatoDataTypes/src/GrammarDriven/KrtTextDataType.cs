@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using Sytato.DataTypes.Grammar;
 using Sytato.Globalization;
 using Sytato.Utility;
-using Sytato.Utility.Extensions;
 using Sytato.Utility.With;
 
 namespace Sytato.DataTypes.GrammarDriven

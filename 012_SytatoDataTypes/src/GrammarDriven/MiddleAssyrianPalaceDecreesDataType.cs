@@ -7,7 +7,6 @@ using Sytato.Globalization;
 using Sytato.DataTypes;
 using Sytato.Utility.With;
 using Sytato.Utility;
-using Sytato.Utility.Preprocessor;
 
 
 

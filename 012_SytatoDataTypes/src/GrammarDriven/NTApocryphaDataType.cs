@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Sytato.DataTypes.Grammar;
-using Sytato.DataTypes.Identifiers;
 using Wintellect.PowerCollections;
 using Sytato.Utility.With;
 using Sytato.Globalization;

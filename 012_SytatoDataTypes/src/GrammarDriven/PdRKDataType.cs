@@ -198,7 +198,7 @@ namespace Sytato.DataTypes.GrammarDriven
 			p = CreateProduction
 			(
 				parseType,
-				values: new[] { new KeyValuePair<string, int>( "end-field1", 2 ) },
+				null, null, aFieldAssignments: new[] { new KeyValuePair<string, int>( "end-field1", 2 ) },
 				elements: fnGetElement( "arabic" ).Transform( GrammarParsingResult.AsField( "end-field3" ) )
 			);
 			// The null check keeps a null result of this overload out of the production list. The
@@ -209,7 +209,7 @@ namespace Sytato.DataTypes.GrammarDriven
 			p = CreateProduction
 			(
 				parseType,
-				values: new[] { new KeyValuePair<string, int>( "start-field1", 2 ) },
+				null, null, aFieldAssignments: new[] { new KeyValuePair<string, int>( "start-field1", 2 ) },
 				elements: fnGetElement( "arabic" ).Transform( GrammarParsingResult.AsField( "start-field3" ) )
 			);
 			// Here the number goes into field3, because field2 holds the supplement number set by
@@ -223,7 +223,7 @@ namespace Sytato.DataTypes.GrammarDriven
 			p = CreateProduction
 			(
 				parseType,
-				values: new[] { new KeyValuePair<string, int>( "end-field1", 2 ) },
+				null, null, aFieldAssignments: new[] { new KeyValuePair<string, int>( "end-field1", 2 ) },
 				elements: fnGetElement( "arabic" ).Transform( GrammarParsingResult.AsField( "end-field2" ) )
 			);
 			// Supplement numbers fill field2 under the same style code 2. So "<supplement word>
@@ -233,7 +233,7 @@ namespace Sytato.DataTypes.GrammarDriven
 			p = CreateProduction
 			(
 				parseType,
-				values: new[] { new KeyValuePair<string, int>( "start-field1", 2 ) },
+				null, null, aFieldAssignments: new[] { new KeyValuePair<string, int>( "start-field1", 2 ) },
 				elements: fnGetElement( "arabic" ).Transform( GrammarParsingResult.AsField( "start-field2" ) )
 			);
 			if( p != null ) { fnGetNonTerminal( "start-Supplement-default" ).AddProduction( p ); }
@@ -245,7 +245,7 @@ namespace Sytato.DataTypes.GrammarDriven
 			p = CreateProduction
 			(
 				parseType,
-				values: new[] { new KeyValuePair<string, int>( "end-field1", 1 ) },
+				null, null, aFieldAssignments: new[] { new KeyValuePair<string, int>( "end-field1", 1 ) },
 				elements: fnGetElement( "arabic" ).Transform( GrammarParsingResult.AsField( "end-field3" ) )
 			);
 			// An arabic section sets field1 to 1, matching the stored form "12.3"; the letter
@@ -258,7 +258,7 @@ namespace Sytato.DataTypes.GrammarDriven
 			p = CreateProduction
 			(
 				parseType,
-				values: new[] { new KeyValuePair<string, int>( "start-field1", 1 ) },
+				null, null, aFieldAssignments: new[] { new KeyValuePair<string, int>( "start-field1", 1 ) },
 				elements: fnGetElement( "arabic" ).Transform( GrammarParsingResult.AsField( "start-field3" ) )
 			);
 			if( p != null ) { fnGetNonTerminal( "start-Section-default" ).AddProduction( p ); }

@@ -6,8 +6,6 @@ using Sytato.Globalization;
 using Sytato.Utility;
 using System.Text.RegularExpressions;
 using Sytato.Utility.With;
-using Sytato.Utility.Parser;
-using Sytato.Utility.DataUnits;
 
 namespace Sytato.DataTypes.GrammarDriven
 {

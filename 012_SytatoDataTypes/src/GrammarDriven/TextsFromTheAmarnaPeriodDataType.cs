@@ -8,7 +8,7 @@ using Sytato.Utility.With;
 using Sytato.Globalization;
 using Wintellect.PowerCollections;
 using Sytato.Utility.Numerals;
-using T_code=Sytato.DataTypes.Grammar.GrammarParsingResult;
+using T_code=Sytato.DataTypes.GrammarDriven.GrammarParsingResult;
 using T_symbol=System.String;
 namespace Sytato.DataTypes.GrammarDriven
 {

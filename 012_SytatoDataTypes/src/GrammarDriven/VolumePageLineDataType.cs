@@ -5,8 +5,6 @@ using System.Linq.Expressions;
 using System.Text.RegularExpressions;
 using Sytato.DataTypes.Grammar;
 using Sytato.Utility.With;
-using Sytato.Utility.Enumerable;
-using Sytato.Utility.Extension;
 using Sytato.Globalization;
 using System.Runtime.CompilerServices;
 using Sytato.Utility;

@@ -1,5 +1,3 @@
-using Sytato.Utility.Parsers.GrammarDriven;
-using Sytato.Utility.Functional;
 
 namespace Sytato.DataTypes.GrammarDriven
 {

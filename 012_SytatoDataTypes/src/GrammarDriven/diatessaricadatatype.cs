@@ -10,7 +10,6 @@ using Sytato.Globalization;
 
 using Sytato.Utility;
 using Sytato.Utility.Numerals;
-using Sytato.Utility.IO;
 using Sytato.Utility.With;
 using GrammarParseTable = System.Collections.Generic.Dictionary<string, Sytato.DataTypes.Grammar.IProductionElement<string, Sytato.DataTypes.GrammarDriven.GrammarParsingResult>>;
 

@@ -8,8 +8,6 @@ using Antlr.Runtime;
 using Sytato.Globalization;
 using Sytato.RichText;
 using Sytato.Utility;
-using Sytato.Utility.Collections;
-using Sytato.DataTypes.Globalization;
 
 namespace Sytato.DataTypes.Morph {
 public class MorphDataTypeFormatInfo : StandardDataTypeFormatInfo<MorphReference>, IMorphFieldFormatInfo

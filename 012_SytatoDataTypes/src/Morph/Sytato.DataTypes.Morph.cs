@@ -8,7 +8,6 @@ using System.Linq.Expressions;
 using System.Text;
 using System.Xml.Serialization;
 using Sytato.Utility;
-using Sytato.Utility.Collections;
 
 namespace Sytato.DataTypes.Morph {
 [ObjectiveCVisible]

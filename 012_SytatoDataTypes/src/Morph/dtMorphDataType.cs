@@ -7,13 +7,10 @@ using System.Collections.ObjectModel;
 using System.Text;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using System.Globalization.Utilities;
 using System.Linq;
 using Debug = System.Diagnostics.Debug;
 using Sytato.Utility;
-using Sytato.Utility.Localization;
-using CultureManager = System.Globalization.Utilities.CultureManager;
-using CommonDataTypes = Sytato.DataTypes.Common.CommonDataTypes;
+using CommonDataTypes = Sytato.DataTypes.CommonDataTypes;
 using Newtonsoft.Json;
 
 [ObjectiveCVisible]

@@ -23,6 +23,21 @@ namespace Sytato.DataTypes.Specific
 		private readonly int m_nMonth;
 		private readonly int m_nDay;
 
+		/// <summary>
+		/// Writes the data type's name under "dt" and the year, month and day.
+		/// </summary>
+		[System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.LinkDemand, SerializationFormatter = true)]
+		public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+		{
+			if (info == null)
+				throw new ArgumentNullException("info");
+
+			info.AddValue("dt", m_dt.Name);
+			info.AddValue("year", m_nYear);
+			info.AddValue("month", m_nMonth);
+			info.AddValue("day", m_nDay);
+		}
+
 		public YearMonthDayDataType DataType
 		{
 			get { return m_dt; }

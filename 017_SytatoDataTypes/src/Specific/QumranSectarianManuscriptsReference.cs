@@ -394,6 +394,21 @@ namespace Sytato.DataTypes.Specific
 			return (reference != null);
 		}
 		
+		/// <summary>
+		/// Writes the data type's name under "dt" and the document, piece and line, the keys the other references use.
+		/// </summary>
+		[System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.LinkDemand, SerializationFormatter = true)]
+		public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+		{
+			if (info == null)
+				throw new ArgumentNullException("info");
+
+			info.AddValue("dt", m_dt.Name);
+			info.AddValue("document", m_strDocument);
+			info.AddValue("piece", m_strPiece);
+			info.AddValue("line", m_strLine);
+		}
+
 		private readonly QumranSectarianManuscriptsDataType m_dt;
 		private readonly string m_strDocument;
 		private readonly string m_strPiece;
