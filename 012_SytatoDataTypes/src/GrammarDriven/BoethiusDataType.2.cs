@@ -104,15 +104,15 @@ namespace Sytato.DataTypes.GrammarDriven
             // opus-table and consphil-table read the same "work" element, narrowed to "1" and "2".
             // That value decides the path: end-/start-Work-default continues into tractate rules,
             // and end-/start-Work-consolation continues into Consolation rules.
-            dictElements.Add("opus-table", SpecificValuesFromTitleTable(culture: culture, parseType: parseType, tableName: "opus-table", elementName: "work", values: new String[] { "1" }));
-            dictElements.Add("consphil-table", SpecificValuesFromTitleTable(culture: culture, parseType: parseType, tableName: "consphil-table", elementName: "work", values: new String[] { "2" }));
+            dictElements.Add("opus-table", SpecificValuesFromTitleTable(culture: culture, parseType: parseType, strTitleTableName: "opus-table", strSymbolName: "work", astrValues: new String[] { "1" }));
+            dictElements.Add("consphil-table", SpecificValuesFromTitleTable(culture: culture, parseType: parseType, strTitleTableName: "consphil-table", strSymbolName: "work", astrValues: new String[] { "2" }));
             // These title tables accept any value of their element, not one fixed value as
             // opus-table and consphil-table do.
-            dictElements.Add("tractate-table", ValuesFromTitleTable(culture: culture, parseType: parseType, tableName: "tractate-table", elementName: "tractate"));
-            dictElements.Add("tractatesymbol-table", ValuesFromTitleTable(culture: culture, parseType: parseType, tableName: "tractatesymbol-table", elementName: "tractatesymbol"));
-            dictElements.Add("preface-table", ValuesFromTitleTable(culture: culture, parseType: parseType, tableName: "preface-table", elementName: "preface"));
-            dictElements.Add("booksymbol-table", ValuesFromTitleTable(culture: culture, parseType: parseType, tableName: "booksymbol-table", elementName: "booksymbol"));
-            dictElements.Add("stanza-table", ValuesFromTitleTable(culture: culture, parseType: parseType, tableName: "stanza-table", elementName: "stanza"));
+            dictElements.Add("tractate-table", ValuesFromTitleTable(culture: culture, parseType: parseType, strTitleTableName: "tractate-table", strSymbolName: "tractate"));
+            dictElements.Add("tractatesymbol-table", ValuesFromTitleTable(culture: culture, parseType: parseType, strTitleTableName: "tractatesymbol-table", strSymbolName: "tractatesymbol"));
+            dictElements.Add("preface-table", ValuesFromTitleTable(culture: culture, parseType: parseType, strTitleTableName: "preface-table", strSymbolName: "preface"));
+            dictElements.Add("booksymbol-table", ValuesFromTitleTable(culture: culture, parseType: parseType, strTitleTableName: "booksymbol-table", strSymbolName: "booksymbol"));
+            dictElements.Add("stanza-table", ValuesFromTitleTable(culture: culture, parseType: parseType, strTitleTableName: "stanza-table", strSymbolName: "stanza"));
 
             #endregion
 

@@ -973,7 +973,7 @@ namespace Sytato.DataTypes.GrammarDriven
 		/// <param name="aFieldAssignments">The field assignments.</param>
 		/// <param name="elements">The elements.</param>
 		/// <returns>The production object.</returns>
-		protected Production<string, GrammarParsingResult> CreateProduction(ParseType parseType, int? nMaxParseScore, int? nMaxDetectScore, At[] aFieldAssignments,
+		protected Production<string, GrammarParsingResult> CreateProduction(ParseType parseType, int? nMaxParseScore = null, int? nMaxDetectScore = null, At[] aFieldAssignments = null,
 		                                                        params IProductionElement<string, GrammarParsingResult>[] elements)
 		{
 			// A maximum score of 0 for the current parse type disables the production, and callers

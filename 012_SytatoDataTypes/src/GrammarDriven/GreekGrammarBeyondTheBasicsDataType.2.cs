@@ -178,8 +178,8 @@ namespace Sytato.DataTypes.GrammarDriven
             // the same pattern.
             production = CreateProduction(
                                         parseType,
-                                        keys:new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field16", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field17")));
+                                        aFieldAssignments:new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field16", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field17")));
 
             // CreateProduction with a parse type may return null. The form is then left out of the
             // grammar for that parse type, and the same guard follows every keyed production
@@ -188,8 +188,8 @@ namespace Sytato.DataTypes.GrammarDriven
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field16", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field17")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field16", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field17")));
 
             if (production != null) ndStartField16.AddProduction(production);
 
@@ -199,16 +199,16 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <upper-letter> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field16", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field17")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field16", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field17")));
 
             if (production != null) ndEndField16.AddProduction(production);
 
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field16", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field17")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field16", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field17")));
 
             if (production != null) ndStartField16.AddProduction(production);
             #endregion
@@ -216,16 +216,16 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <arabic> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field16", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field17")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field16", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field17")));
 
             if (production != null) ndEndField16.AddProduction(production);
 
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field16", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field17")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field16", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field17")));
 
             if (production != null) ndStartField16.AddProduction(production);
             #endregion
@@ -233,15 +233,15 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <lower-letter> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field14", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field15")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field14", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field15")));
 
             if (production != null) fnGetNT("end-level15").AddProduction(production);
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field14", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field15")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field14", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field15")));
 
             if (production != null) fnGetNT("start-level15").AddProduction(production);
 
@@ -251,16 +251,16 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <upper-letter> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field14", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field15")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field14", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field15")));
 
             if (production != null) fnGetNT("end-level15").AddProduction(production);
 
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field14", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field15")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field14", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field15")));
 
             if (production != null) fnGetNT("start-level15").AddProduction(production);
             #endregion
@@ -268,16 +268,16 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <arabic> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field14", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field15")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field14", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field15")));
 
             if (production != null) fnGetNT("end-level15").AddProduction(production);
 
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field14", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field15")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field14", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field15")));
 
             if (production != null) fnGetNT("start-level15").AddProduction(production);
             #endregion
@@ -285,15 +285,15 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <lower-alpha> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field12", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field13")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field12", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field13")));
 
             if (production != null) fnGetNT("end-level13").AddProduction(production);
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field12", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field13")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field12", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field13")));
 
             if (production != null) fnGetNT("start-level13").AddProduction(production);
 
@@ -303,16 +303,16 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <upper-alpha> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field12", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field13")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field12", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field13")));
 
             if (production != null) fnGetNT("end-level13").AddProduction(production);
 
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field12", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field13")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field12", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field13")));
 
             if (production != null) fnGetNT("start-level13").AddProduction(production);
             #endregion
@@ -320,16 +320,16 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <arabic> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field12", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field13")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field12", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field13")));
 
             if (production != null) fnGetNT("end-level13").AddProduction(production);
 
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field12", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field13")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field12", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field13")));
 
             if (production != null) fnGetNT("start-level13").AddProduction(production);
             #endregion
@@ -337,15 +337,15 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <lower-alpha> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field10", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field11")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field10", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field11")));
 
             if (production != null) fnGetNT("end-level11").AddProduction(production);
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field10", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field11")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field10", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field11")));
 
             if (production != null) fnGetNT("start-level11").AddProduction(production);
 
@@ -355,15 +355,15 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <upper-alpha> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field10", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field11")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field10", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field11")));
 
             if (production != null) fnGetNT("end-level11").AddProduction(production);
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field10", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field11")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field10", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field11")));
 
             if (production != null) fnGetNT("start-level11").AddProduction(production);
             #endregion
@@ -371,16 +371,16 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <arabic> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field10", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field11")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field10", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field11")));
 
             if (production != null) fnGetNT("end-level11").AddProduction(production);
 
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field10", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field11")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field10", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field11")));
 
             if (production != null) fnGetNT("start-level11").AddProduction(production);
             #endregion
@@ -388,15 +388,15 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <lower-alpha> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field8", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field9")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field8", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field9")));
 
             if (production != null) fnGetNT("end-level9").AddProduction(production);
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field8", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field9")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field8", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field9")));
 
             if (production != null) fnGetNT("start-level9").AddProduction(production);
 
@@ -406,15 +406,15 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <upper-alpha> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field8", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field9")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field8", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field9")));
 
             if (production != null) fnGetNT("end-level9").AddProduction(production);
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field8", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field9")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field8", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field9")));
 
             if (production != null) fnGetNT("start-level9").AddProduction(production);
             #endregion
@@ -422,16 +422,16 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <arabic> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field8", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field9")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field8", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field9")));
 
             if (production != null) fnGetNT("end-level9").AddProduction(production);
 
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field8", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field9")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field8", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field9")));
 
             if (production != null) fnGetNT("start-level9").AddProduction(production);
             #endregion
@@ -439,15 +439,15 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <lower-alpha> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field6", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field7")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field6", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field7")));
 
             if (production != null) fnGetNT("end-level7").AddProduction(production);
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field6", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field7")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field6", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field7")));
 
             if (production != null) fnGetNT("start-level7").AddProduction(production);
 
@@ -457,15 +457,15 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <upper-alpha> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field6", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field7")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field6", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field7")));
 
             if (production != null) fnGetNT("end-level7").AddProduction(production);
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field6", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field7")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field6", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field7")));
 
             if (production != null) fnGetNT("start-level7").AddProduction(production);
             #endregion
@@ -473,16 +473,16 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <arabic> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field6", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field7")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field6", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field7")));
 
             if (production != null) fnGetNT("end-level7").AddProduction(production);
 
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field6", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field7")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field6", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field7")));
 
             if (production != null) fnGetNT("start-level7").AddProduction(production);
             #endregion
@@ -490,15 +490,15 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <lower-alpha> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field4", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field5")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field4", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field5")));
 
             if (production != null) fnGetNT("end-level5").AddProduction(production);
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field4", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field5")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field4", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field5")));
 
             if (production != null) fnGetNT("start-level5").AddProduction(production);
 
@@ -508,15 +508,15 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <upper-alpha> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field4", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field5")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field4", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field5")));
 
             if (production != null) fnGetNT("end-level5").AddProduction(production);
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field4", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field5")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field4", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field5")));
 
             if (production != null) fnGetNT("start-level5").AddProduction(production);
             #endregion
@@ -524,16 +524,16 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <arabic> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field4", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field5")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field4", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field5")));
 
             if (production != null) fnGetNT("end-level5").AddProduction(production);
 
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field4", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field5")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field4", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field5")));
 
             if (production != null) fnGetNT("start-level5").AddProduction(production);
             #endregion
@@ -541,15 +541,15 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <lower-alpha> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field2", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field3")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field2", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field3")));
 
             if (production != null) fnGetNT("end-level3").AddProduction(production);
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field2", 1) },
-                                        productionElements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field3")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field2", 1) },
+                                        elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field3")));
 
             if (production != null) fnGetNT("start-level3").AddProduction(production);
 
@@ -559,15 +559,15 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <upper-alpha> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field2", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field3")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field2", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field3")));
 
             if (production != null) fnGetNT("end-level3").AddProduction(production);
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field2", 1) },
-                                        productionElements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field3")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field2", 1) },
+                                        elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field3")));
 
             if (production != null) fnGetNT("start-level3").AddProduction(production);
             #endregion
@@ -575,16 +575,16 @@ namespace Sytato.DataTypes.GrammarDriven
             #region <Range-ending> <arabic> <Duration> parts
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field2", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field3")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("end-field2", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field3")));
 
             if (production != null) fnGetNT("end-level3").AddProduction(production);
 
 
             production = CreateProduction(
                                         parseType,
-                                        keys: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field2", 0) },
-                                        productionElements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field3")));
+                                        aFieldAssignments: new KeyValuePair<string, int>[] { new KeyValuePair<string, int>("start-field2", 0) },
+                                        elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field3")));
 
             if (production != null) fnGetNT("start-level3").AddProduction(production);
             #endregion
@@ -2302,7 +2302,7 @@ namespace Sytato.DataTypes.GrammarDriven
             // The untitled form is added only when CreateProduction with this parse type and 60,
             // 60 returns a production; otherwise "parse" accepts only titled references. The
             // titled form below is added unconditionally.
-            production = CreateProduction(parseType, 60, 60, productionElements: fnGetElement("level1-range"));
+            production = CreateProduction(parseType, 60, 60, elements: fnGetElement("level1-range"));
             if (production != null) fnGetNT("parse").AddProduction(production);
 
             // Titled references are always accepted by "parse", whatever the parse type.

@@ -225,8 +225,8 @@ namespace Sytato.DataTypes.GrammarDriven
             // null check guards the later level-gated productions for AmbiguousWork-cont,
             // Work-ending-cont, Work-cont and detect.
             var production = CreateProduction(parseType,
-                                                                                 minLevel: null, maxLevel: 0,
-                                                                                 suggestBook: null,
+                                                                                 nMaxDetectScore: null, nMaxParseScore: 0,
+                                                                                 aFieldAssignments: null,
                                                                                  elements: fnGetElement("more-AmbiguousWork-ending").AsOptional(GrammarParsingResult.Empty));
             if (production != null)
                 fnGetNonTerminal("AmbiguousWork-ending-cont").AddProduction(production);
@@ -255,8 +255,8 @@ namespace Sytato.DataTypes.GrammarDriven
 
 
             //necessary for multiple sets of anchored verses:
-           production = CreateProduction(parseType, minLevel: null, maxLevel: 0,
-                                                              suggestBook: null,
+           production = CreateProduction(parseType, nMaxDetectScore: null, nMaxParseScore: 0,
+                                                              aFieldAssignments: null,
                                                               elements: fnGetElement("more-AmbiguousWork").AsOptional(GrammarParsingResult.Empty));
             if (production != null)
                 fnGetNonTerminal("AmbiguousWork-cont").AddProduction(production);
@@ -370,8 +370,8 @@ namespace Sytato.DataTypes.GrammarDriven
             fnGetNonTerminal("more-Work-ending").AddProduction(CreateProduction(fnGetElement("undefined").AsOptional(GrammarParsingResult.Empty)));
 
             production = CreateProduction(parseType,
-                                                                                 minLevel: null, maxLevel: 0,
-                                                                                 suggestBook: null,
+                                                                                 nMaxDetectScore: null, nMaxParseScore: 0,
+                                                                                 aFieldAssignments: null,
                                                                                  elements: fnGetElement("more-Work-ending").AsOptional(GrammarParsingResult.Empty));
             if (production != null)
                 fnGetNonTerminal("Work-ending-cont").AddProduction(production);
@@ -395,8 +395,8 @@ namespace Sytato.DataTypes.GrammarDriven
 
 
             //necessary for multiple sets of anchored verses:
-            production = CreateProduction(parseType, minLevel: null, maxLevel: 0,
-                                                               suggestBook: null,
+            production = CreateProduction(parseType, nMaxDetectScore: null, nMaxParseScore: 0,
+                                                               aFieldAssignments: null,
                                                                elements: fnGetElement("more-Work").AsOptional(GrammarParsingResult.Empty));
             if (production != null)
                 fnGetNonTerminal("Work-cont").AddProduction(production);
@@ -429,7 +429,7 @@ namespace Sytato.DataTypes.GrammarDriven
 
             /*************************/
 
-            production = CreateProduction(parseType, maxLevel: 80, minLevel: 80, suggestBook: null, elements: fnGetElement("AmbiguousWork-range"));
+            production = CreateProduction(parseType, nMaxParseScore: 80, nMaxDetectScore: 80, aFieldAssignments: null, elements: fnGetElement("AmbiguousWork-range"));
             // detect takes a bare ambiguous work only when the level-gated production exists for
             // this parse type. External anchored ranges are always added.
             if (production != null)

@@ -381,7 +381,7 @@ namespace Sytato.DataTypes.GrammarDriven
                             NumberStyle = NumberStyle.Arabic,
                             NumericValue = Int32.Parse(str),
                         },
-                        predicate: str => Regex.IsMatch(str, "[0-9]{1,2}")),
+                        fnAccept: str => Regex.IsMatch(str, "[0-9]{1,2}")),
                     MatchString(",", culture, parseType),
                     new Terminal<string, GrammarParsingResult>(
                         str => new GrammarParsingResult(str)
@@ -389,7 +389,7 @@ namespace Sytato.DataTypes.GrammarDriven
                             NumberStyle = NumberStyle.Arabic,
                             NumericValue = Int32.Parse(str),
                         },
-                        predicate: str => Regex.IsMatch(str, "[0-9]{3}"))));
+                        fnAccept: str => Regex.IsMatch(str, "[0-9]{3}"))));
             }));
 
 

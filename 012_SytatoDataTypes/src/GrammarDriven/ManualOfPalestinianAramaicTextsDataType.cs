@@ -370,7 +370,7 @@ namespace Sytato.DataTypes.GrammarDriven
             // End-SubSection3-Default
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("end-field7", 1) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field7", 1) },
             	elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field8"))
             );
             // This CreateProduction overload can return null, and then this alternative is left
@@ -384,7 +384,7 @@ namespace Sytato.DataTypes.GrammarDriven
 
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("end-field7", 1) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field7", 1) },
             	elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field8"))
             );
             if (prodEndLineDefault != null)
@@ -394,7 +394,7 @@ namespace Sytato.DataTypes.GrammarDriven
 
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("end-field7", 0) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field7", 0) },
             	elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field8"))
             );
             // Arabic is tied to a flag of 0, so a numbered subsection never shares a stored form
@@ -411,7 +411,7 @@ namespace Sytato.DataTypes.GrammarDriven
             // Start-SubSection3-Default
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-				conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("start-field7", 1) },
+				aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field7", 1) },
             	elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field8"))
             );
             
@@ -422,7 +422,7 @@ namespace Sytato.DataTypes.GrammarDriven
             
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-				conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("start-field7", 1) },
+				aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field7", 1) },
             	elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field8"))
             );
             
@@ -431,7 +431,7 @@ namespace Sytato.DataTypes.GrammarDriven
 
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-				conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("start-field7", 0) },
+				aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field7", 0) },
             	elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field8"))
             );
             
@@ -450,7 +450,7 @@ namespace Sytato.DataTypes.GrammarDriven
 			// End-SubSection2-Default
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("end-field5", 1) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field5", 1) },
             	elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field6"))
             );
             // Fields 5 and 6 follow the same pattern as fields 7 and 8. A flag of 1 allows upper
@@ -462,7 +462,7 @@ namespace Sytato.DataTypes.GrammarDriven
             
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("end-field5", 1) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field5", 1) },
             	elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field6"))
             );
             if (prodEndLineDefault != null)
@@ -473,7 +473,7 @@ namespace Sytato.DataTypes.GrammarDriven
             
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("end-field5", 0) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field5", 0) },
             	elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field6"))
             );
             if (prodEndLineDefault != null)
@@ -484,7 +484,7 @@ namespace Sytato.DataTypes.GrammarDriven
             // Start-SubSection2-Default
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-			    conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("start-field5", 1) },
+			    aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field5", 1) },
             	elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field6"))
             );
             if (prodEndLineDefault != null)
@@ -494,7 +494,7 @@ namespace Sytato.DataTypes.GrammarDriven
             
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("start-field5", 1) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field5", 1) },
             	elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field6"))
             );
             
@@ -505,7 +505,7 @@ namespace Sytato.DataTypes.GrammarDriven
 
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("start-field5", 0) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field5", 0) },
             	elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field6"))
             );
             if (prodEndLineDefault != null)
@@ -525,7 +525,7 @@ namespace Sytato.DataTypes.GrammarDriven
 			// break=2 rank=2
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("end-field3", 1) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field3", 1) },
             	elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field4"))
             );
             
@@ -538,7 +538,7 @@ namespace Sytato.DataTypes.GrammarDriven
 
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("end-field3", 1) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field3", 1) },
             	elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field4"))
             );
             
@@ -552,7 +552,7 @@ namespace Sytato.DataTypes.GrammarDriven
 			// break=2 rank=2
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-				conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("start-field3", 1) },
+				aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field3", 1) },
             	elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field4"))
             );
             if (prodEndLineDefault != null)
@@ -562,7 +562,7 @@ namespace Sytato.DataTypes.GrammarDriven
             
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-				conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("start-field3", 1) },
+				aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field3", 1) },
             	elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field4"))
             );
             
@@ -578,7 +578,7 @@ namespace Sytato.DataTypes.GrammarDriven
             // break=2 rank=1
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("end-field3", 1) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field3", 1) },
             	elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field4"))
             );
 
@@ -590,7 +590,7 @@ namespace Sytato.DataTypes.GrammarDriven
 
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("end-field3", 1) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field3", 1) },
             	elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field4"))
             );
             if (prodEndLineDefault != null)
@@ -600,7 +600,7 @@ namespace Sytato.DataTypes.GrammarDriven
             
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("end-field3", 0) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field3", 0) },
             	elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field4"))
             );
 			            
@@ -614,7 +614,7 @@ namespace Sytato.DataTypes.GrammarDriven
             // break=2 rank=1
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-				conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("start-field3", 1) },
+				aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field3", 1) },
             	elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field4"))
             );
             
@@ -625,7 +625,7 @@ namespace Sytato.DataTypes.GrammarDriven
 
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-				conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("start-field3", 1) },
+				aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field3", 1) },
             	elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field4"))
             );
             if (prodEndLineDefault != null)
@@ -635,7 +635,7 @@ namespace Sytato.DataTypes.GrammarDriven
             
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-				conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("start-field3", 0) },
+				aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field3", 0) },
             	elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field4"))
             );
             
@@ -657,7 +657,7 @@ namespace Sytato.DataTypes.GrammarDriven
             // End-Section-Default
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("end-field1", 1) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field1", 1) },
             	elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field2"))
             );
 
@@ -674,7 +674,7 @@ namespace Sytato.DataTypes.GrammarDriven
             // Start-Section-Default
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("start-field1", 1) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field1", 1) },
             	elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field2"))
             );
 
@@ -697,7 +697,7 @@ namespace Sytato.DataTypes.GrammarDriven
 			// End-AppendixLine-Default
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("end-field3", 0) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field3", 0) },
             	elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field4"))
             );
             
@@ -711,7 +711,7 @@ namespace Sytato.DataTypes.GrammarDriven
             // Start-AppendixLine-Default
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-				conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("start-field3", 0) },
+				aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field3", 0) },
             	elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field4"))
             );
             
@@ -748,7 +748,7 @@ namespace Sytato.DataTypes.GrammarDriven
             // End-AppendixWord-Default
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("end-field1", 2) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field1", 2) },
             	elements: fnGetElement("AppendixWord-table")
             );
             // The appendix word applies only with end-field1 = 2, the appendix flag.
@@ -761,7 +761,7 @@ namespace Sytato.DataTypes.GrammarDriven
             // Start-AppendixWord-Default
             prodEndLineDefault = CreateProduction(
             	parseType: parseType,
-            	conditionFieldCompareValues: new[] { new KeyValuePair<string, int>("start-field1", 2) },
+            	aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field1", 2) },
             	elements: fnGetElement("AppendixWord-table")
             );
             if (prodEndLineDefault != null)

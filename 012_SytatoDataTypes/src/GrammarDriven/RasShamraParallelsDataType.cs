@@ -191,19 +191,19 @@ namespace Sytato.DataTypes.GrammarDriven
 			// filled with 0. PointValuesFromStringData stores the same 0 for this shape.
 			// CreateProduction can return null for some parse types, and then no production is
 			// added.
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("end-field4", 0) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field4", 0) },
 				elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("end-field5")))) != null)
 				fnGetNonTerminal("end-AdditionNoEntrySubsection-default").AddProduction(c);
 
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("end-field4", 0) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field4", 0) },
 				elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("end-field5")))) != null)
 				fnGetNonTerminal("end-AdditionNoEntrySubsection-default").AddProduction(c);
 
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("start-field4", 0) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field4", 0) },
 				elements: fnGetElement("upper-letter").Transform(GrammarParsingResult.AsField("start-field5")))) != null)
 				fnGetNonTerminal("start-AdditionNoEntrySubsection-default").AddProduction(c);
 
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("start-field4", 0) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field4", 0) },
 				elements: fnGetElement("lower-letter").Transform(GrammarParsingResult.AsField("start-field5")))) != null)
 				fnGetNonTerminal("start-AdditionNoEntrySubsection-default").AddProduction(c);
 
@@ -290,27 +290,27 @@ namespace Sytato.DataTypes.GrammarDriven
 			// Pairs end-field3 with 14, the value the compact text form uses when no addition
 			// letters are present. This way an entry number written directly after the chapter
 			// gets the same third value as when it is loaded from text.
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("end-field3", 14) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field3", 14) },
 				elements: fnGetElement("lower-roman").Transform(GrammarParsingResult.AsField("end-field4")))) != null)
 				fnGetNonTerminal("end-AlphaEntry-default").AddProduction(c);
 
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("end-field3", 14) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field3", 14) },
 				elements: fnGetElement("upper-roman").Transform(GrammarParsingResult.AsField("end-field4")))) != null)
 				fnGetNonTerminal("end-AlphaEntry-default").AddProduction(c);
 
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("end-field3", 14) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field3", 14) },
 				elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field4")))) != null)
 				fnGetNonTerminal("end-AlphaEntry-default").AddProduction(c);
 
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("start-field3", 14) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field3", 14) },
 				elements: fnGetElement("lower-roman").Transform(GrammarParsingResult.AsField("start-field4")))) != null)
 				fnGetNonTerminal("start-AlphaEntry-default").AddProduction(c);
 
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("start-field3", 14) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field3", 14) },
 				elements: fnGetElement("upper-roman").Transform(GrammarParsingResult.AsField("start-field4")))) != null)
 				fnGetNonTerminal("start-AlphaEntry-default").AddProduction(c);
 
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("start-field3", 14) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field3", 14) },
 				elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field4")))) != null)
 				fnGetNonTerminal("start-AlphaEntry-default").AddProduction(c);
 
@@ -324,27 +324,27 @@ namespace Sytato.DataTypes.GrammarDriven
 
 			// Titled Entry.
 
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("end-field3", 14) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field3", 14) },
 				elements: fnGetElement("lower-roman").Transform(GrammarParsingResult.AsField("end-field4")))) != null)
 				fnGetNonTerminal("end-Entry-default").AddProduction(c);
 
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("end-field3", 14) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field3", 14) },
 				elements: fnGetElement("upper-roman").Transform(GrammarParsingResult.AsField("end-field4")))) != null)
 				fnGetNonTerminal("end-Entry-default").AddProduction(c);
 
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("end-field3", 14) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("end-field3", 14) },
 				elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("end-field4")))) != null)
 				fnGetNonTerminal("end-Entry-default").AddProduction(c);
 
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("start-field3", 14) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field3", 14) },
 				elements: fnGetElement("lower-roman").Transform(GrammarParsingResult.AsField("start-field4")))) != null)
 				fnGetNonTerminal("start-Entry-default").AddProduction(c);
 
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("start-field3", 14) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field3", 14) },
 				elements: fnGetElement("upper-roman").Transform(GrammarParsingResult.AsField("start-field4")))) != null)
 				fnGetNonTerminal("start-Entry-default").AddProduction(c);
 
-			if ((c = CreateProduction(parseType, optionalValues: new[] { new KeyValuePair<string, int>("start-field3", 14) },
+			if ((c = CreateProduction(parseType, aFieldAssignments: new[] { new KeyValuePair<string, int>("start-field3", 14) },
 				elements: fnGetElement("arabic").Transform(GrammarParsingResult.AsField("start-field4")))) != null)
 				fnGetNonTerminal("start-Entry-default").AddProduction(c);
 
