@@ -24,7 +24,7 @@ namespace Sytato.DataTypes
 				// Levels below 6 get one child level, and level 6 or above has none, so starting
 				// at 0 gives seven levels. A new child collection is built on each get.
 				if (m_nLevel < 6)
-					return new NumericHierarchyValueRangeCollection(new AuthorHierarchyValueRange(m_nLevel + 1));
+					return new NumericHierarchyValueRangeCollection(new[] { new AuthorHierarchyValueRange(m_nLevel + 1) });
 				return null;
 			}
 		}

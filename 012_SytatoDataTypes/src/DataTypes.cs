@@ -306,6 +306,27 @@ namespace Sytato.DataTypes
             return nStartCompare;
         }
 
+        /// <summary>
+        /// The range's sort key: the start point's key, a one byte, the end point's key, then a zero byte. A point's
+        /// key is its core then a zero byte, so a range sorts just after its start point and before later points.
+        /// </summary>
+        public GetBytesResult GetSortKey( byte[] aby, int nOffset )
+        {
+            return GetBytesUtility.JoinBytes( aby, nOffset, null, DataTypeAlgorithms.OneByte, DataTypeAlgorithms.ZeroByte,
+                ( (IStandardRangedReferencePointImpl<TPoint>) m_refStart ).GetSortKeyCore,
+                ( (IStandardRangedReferencePointImpl<TPoint>) m_refEnd ).GetSortKeyCore );
+        }
+
+        /// <summary>
+        /// The bit-level sort key: the start point's key, a one bit, then the end point's key.
+        /// </summary>
+        public WriteBitsResult GetSortKey( BitWriter writer, ref int nAvailableBits )
+        {
+            return WriteBitsUtility.JoinBits( writer, ref nAvailableBits, null, null, 0, 0, 1, 1,
+                ( (IStandardRangedReferencePointImpl<TPoint>) m_refStart ).GetSortKeyCore,
+                ( (IStandardRangedReferencePointImpl<TPoint>) m_refEnd ).GetSortKeyCore );
+        }
+
         private TPoint m_refStart;
         private TPoint m_refEnd;
     } ;

@@ -4,6 +4,9 @@ namespace Sytato.DataTypes
 {
     public static class CommonCoreDataTypes
     {
+        [SuppressMessage("ReSharper", "PossibleInvalidCastException")]
+        public static NumberDataType Number => (NumberDataType) DataTypeManager.Instance.DataTypes["number"];
+
         /// <summary>
         /// The cast throws if the "dayofyear" entry is registered with some other class, and the
         /// lookup throws if the name is not registered at all.

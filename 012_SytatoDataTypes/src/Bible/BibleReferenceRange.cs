@@ -376,6 +376,16 @@ namespace Sytato.DataTypes.Bible
         }
 
 
+        private Sytato.Utility.WriteBitsResult WriteSortKeyBits(Sytato.Utility.BitWriter writer, ref int nAvailableBits)
+        {
+            // The middle point's key is written after the start/end key only when a middle point
+            // exists.
+            if (MiddlePoint != null)
+                return Sytato.Utility.WriteBitsUtility.JoinBits(writer, ref nAvailableBits, null, null, 1, 1, 0, 1, m_data.GetSortKey, ((IStandardRangedReferencePointImpl<BibleReferencePoint>)MiddlePoint).GetSortKeyCore);
+            else
+                return Sytato.Utility.WriteBitsUtility.WriteBits(writer, ref nAvailableBits, m_data.GetSortKey, 0, 1);
+        }
+
         /// <summary>
         /// Layout is start bytes, then the middle bytes if there is a middle point, then end bytes.
         /// Bit 0 of the first byte of every point except the last is set to show that another point

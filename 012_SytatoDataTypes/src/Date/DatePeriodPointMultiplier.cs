@@ -10,6 +10,9 @@ namespace Sytato.DataTypes.Date
         None,
         Double,
         Half,
-        Quarter
+        Quarter,
+
+        // A whole period, with no multiplier.
+        Full = None
     }
 }

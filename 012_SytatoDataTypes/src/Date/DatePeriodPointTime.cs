@@ -20,6 +20,13 @@ namespace Sytato.DataTypes.Date
             m_second = second;
         }
 
+        private readonly long m_year;
+        private readonly int m_month;
+        private readonly int m_day;
+        private readonly int m_hour;
+        private readonly int? m_minute;
+        private readonly int? m_second;
+
         public long Year { get { return m_year; } }
         public int Month { get { return m_month; } }
         public int Day { get { return m_day; } }

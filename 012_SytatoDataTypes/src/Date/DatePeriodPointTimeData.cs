@@ -6,7 +6,7 @@ namespace Sytato.DataTypes.Date
     /// </summary>
     public class DatePeriodPointTimeData
     {
-        public DatePeriodPointTimeData(int hour, int? minute, int? second)
+        public DatePeriodPointTimeData(int hour, int? minute = null, int? second = null)
         {
             m_hour = hour;
             m_minute = minute;

@@ -91,12 +91,12 @@ namespace Sytato.DataTypes.Date
 										// Both points must already be parsed. The range is built
 										// from the raw points together with the context on the top
 										// date_stack entry.
-										result = DateReferenceParserUtility.TryCreateRange(start, end, base.date_stack.Peek().context);
+										result = DateReferenceParserUtility.TryCreateRange(start, end, date_stack.Peek().context);
 										// This runs after TryCreateRange because it needs the
 										// built range. It changes the score held on the top
 										// date_stack entry in place through ref, so that entry
 										// must be the one pushed for this parse.
-										DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(start, end, result, ref base.date_stack.Peek().score);
+										DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(start, end, result, ref date_stack.Peek().score);
 										break;
 									}
 									case 2:
@@ -135,7 +135,7 @@ namespace Sytato.DataTypes.Date
 									// The two month numbers and the year go to the builder
 									// together, and the builder decides how the months span the
 									// year.
-									result = DateReferenceParserUtility.TryCreateMonthRange(m2, m3, year, base.date_stack.Peek().context);
+									result = DateReferenceParserUtility.TryCreateMonthRange(m2, m3, year, date_stack.Peek().context);
 									break;
 									case 3:
 										this.Match(this.input, BETWEEN, DateReferenceGrammarEnUsParser.Follow._BETWEEN_in_date_range243);
@@ -151,8 +151,8 @@ namespace Sytato.DataTypes.Date
 										this.PopFollow();
 										// This is the same as alternative 1 but uses "between ...
 										// and" in place of a range separator.
-										result = DateReferenceParserUtility.TryCreateRange(start, end, base.date_stack.Peek().context);
-										DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(start, end, result, ref base.date_stack.Peek().score);
+										result = DateReferenceParserUtility.TryCreateRange(start, end, date_stack.Peek().context);
+										DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(start, end, result, ref date_stack.Peek().score);
 										break;
 									case 4:
 										this.Match(this.input, BETWEEN, DateReferenceGrammarEnUsParser.Follow._BETWEEN_in_date_range272);
@@ -166,8 +166,8 @@ namespace Sytato.DataTypes.Date
 										this.PushFollow(DateReferenceGrammarEnUsParser.Follow._qualified_year_in_date_range288);
 										e1 = this.qualified_year();
 										this.PopFollow();
-										result = DateReferenceParserUtility.TryCreateRange(b1, e1, base.date_stack.Peek().context);
-										DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(start, end, result, ref base.date_stack.Peek().score);
+										result = DateReferenceParserUtility.TryCreateRange(b1, e1, date_stack.Peek().context);
+										DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(start, end, result, ref date_stack.Peek().score);
 										break;
 									case 5:
 										this.Match(this.input, BETWEEN, DateReferenceGrammarEnUsParser.Follow._BETWEEN_in_date_range297);
@@ -184,8 +184,8 @@ namespace Sytato.DataTypes.Date
 										e1 = this.qualified_year();
 										this.PopFollow();
 										// Only the first ordinal and the year feed this range.
-										result = DateReferenceParserUtility.TryCreateOrdinalRange(d22, e1, base.date_stack.Peek().context);
-										DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(start, end, result, ref base.date_stack.Peek().score);
+										result = DateReferenceParserUtility.TryCreateOrdinalRange(d22, e1, date_stack.Peek().context);
+										DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(start, end, result, ref date_stack.Peek().score);
 										break;
 									case 6:
 									{
@@ -262,7 +262,7 @@ namespace Sytato.DataTypes.Date
 									this.PopFollow();
 									// The two ordinals and the month share one year. Both days are
 									// read as falling in the same month.
-									result = DateReferenceParserUtility.TryCreateDayRange(d23, d32, m5, year, base.date_stack.Peek().context);
+									result = DateReferenceParserUtility.TryCreateDayRange(d23, d32, m5, year, date_stack.Peek().context);
 									break;
 									case 7:
 									{
@@ -497,7 +497,7 @@ namespace Sytato.DataTypes.Date
 									// The two modifiers are kept apart. m4 was read before the
 									// first ordinal and p2 before the year. Each stays None when
 									// its prefix is absent.
-									result = DateReferenceParserUtility.TryCreateOrdinalRange(d22, e1, m4, p2, base.date_stack.Peek().context);
+									result = DateReferenceParserUtility.TryCreateOrdinalRange(d22, e1, m4, p2, date_stack.Peek().context);
 									break;
 								case 8:
 									// This is the same modifier and article handling as
@@ -627,7 +627,7 @@ namespace Sytato.DataTypes.Date
 									this.PopFollow();
 									// Both modifiers go to the contiguous-ordinal builder, with m4
 									// for the first part and p2 for the year part.
-									result = DateReferenceParserUtility.TryCreateContiguousOrdinalRange(d22, e1, m4, p2, base.date_stack.Peek().context);
+									result = DateReferenceParserUtility.TryCreateContiguousOrdinalRange(d22, e1, m4, p2, date_stack.Peek().context);
 									break;
 								case 9:
 									int alt19 = 2;
@@ -686,7 +686,7 @@ namespace Sytato.DataTypes.Date
 									this.PopFollow();
 									// Unlike alternative 6, m4 is passed on here, so a modifier
 									// before the first ordinal affects the day range.
-									result = DateReferenceParserUtility.TryCreateDayRange(d23, d32, m5, year, m4, base.date_stack.Peek().context);
+									result = DateReferenceParserUtility.TryCreateDayRange(d23, d32, m5, year, m4, date_stack.Peek().context);
 									break;
 								case 10:
 									int alt21 = 2;
@@ -732,7 +732,7 @@ namespace Sytato.DataTypes.Date
 									this.PopFollow();
 									// This is the modifier-aware month range. m4 stays None when
 									// no prefix was read.
-									result = DateReferenceParserUtility.TryCreateMonthRange(m2, m3, year, m4, base.date_stack.Peek().context);
+									result = DateReferenceParserUtility.TryCreateMonthRange(m2, m3, year, m4, date_stack.Peek().context);
 									break;
 								case 11:
 									this.PushFollow(DateReferenceGrammarEnUsParser.Follow._full_month_in_date_range586);
@@ -770,7 +770,7 @@ namespace Sytato.DataTypes.Date
 									// Both days are widened from int to long. This matches the
 									// ordinal-based call so one builder covers "June 3-5, 1650"
 									// and "the 3rd to 5th June 1650".
-									result = DateReferenceParserUtility.TryCreateDayRange((long)m6, (long)m7, m5, year, base.date_stack.Peek().context);
+									result = DateReferenceParserUtility.TryCreateDayRange((long)m6, (long)m7, m5, year, date_stack.Peek().context);
 									break;
 								case 12:
 									int alt24 = 2;
@@ -805,7 +805,7 @@ namespace Sytato.DataTypes.Date
 									this.PopFollow();
 									// This has the same conversion as alternative 11, here for the
 									// "the 3rd and 5th June 1650" form.
-									result = DateReferenceParserUtility.TryCreateDayRange((long)m6, (long)m7, m5, year, base.date_stack.Peek().context);
+									result = DateReferenceParserUtility.TryCreateDayRange((long)m6, (long)m7, m5, year, date_stack.Peek().context);
 									break;
 								case 13:
 								{
@@ -839,8 +839,8 @@ namespace Sytato.DataTypes.Date
 								this.PopFollow();
 								// Both ends are full qualified years, so each can carry its own
 								// era marker.
-								result = DateReferenceParserUtility.TryCreateRange(b1, e1, base.date_stack.Peek().context);
-								DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(start, end, result, ref base.date_stack.Peek().score);
+								result = DateReferenceParserUtility.TryCreateRange(b1, e1, date_stack.Peek().context);
+								DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(start, end, result, ref date_stack.Peek().score);
 								break;
 								case 14:
 								{
@@ -904,7 +904,7 @@ namespace Sytato.DataTypes.Date
 									this.PopFollow();
 									// "Between" years joined by a connective word are sent to the
 									// contiguous-range builder, not to TryCreateRange.
-									result = DateReferenceParserUtility.TryCreateContiguousRange(b1, e1, base.date_stack.Peek().context);
+									result = DateReferenceParserUtility.TryCreateContiguousRange(b1, e1, date_stack.Peek().context);
 									break;
 								}
 								}

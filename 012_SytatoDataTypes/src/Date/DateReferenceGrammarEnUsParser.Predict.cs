@@ -1,26 +1,75 @@
+using System;
+using System.Collections.Generic;
 using Antlr.Runtime;
 
 namespace Sytato.DataTypes.Date
 {
 	/// <summary>
-	/// The two decisions of the en-US date parser whose generated tables were lost: DFA57 chooses among the 29 forms
-	/// of basic_date_point and DFA101 among the 15 forms of qualified_year, by parsing each form in turn.
+	/// The decisions of the en-US date parser whose generated tables were lost: DFA1 chooses among the 4 forms of
+	/// date, DFA23 among the 14 of date_range, DFA57 among the 29 of basic_date_point and DFA101 among the 15 of
+	/// qualified_year, each by parsing the forms in turn (PredictBySpeculation).
 	/// </summary>
 	internal partial class DateReferenceGrammarEnUsParser
 	{
-		private sealed class DFA57 : SpeculativeDFA
+		private partial class DFA1
 		{
-			public DFA57(DateReferenceGrammarEnUsParser parser)
-				: base(parser, 57, 29, () => parser.basic_date_point())
+			public DFA1(BaseRecognizer recognizer)
 			{
+				this.recognizer = recognizer;
+				this.decisionNumber = 1;
+			}
+
+			public override int Predict(IIntStream input)
+			{
+				var parser = (DateReferenceGrammarEnUsParser) recognizer;
+				return parser.PredictSpeculatively(decisionNumber, 4, () => parser.date(parser.date_stack.Peek().context));
 			}
 		}
 
-		private sealed class DFA101 : SpeculativeDFA
+		private partial class DFA23
 		{
-			public DFA101(DateReferenceGrammarEnUsParser parser)
-				: base(parser, 101, 15, () => parser.qualified_year())
+			private static readonly short[] DFA23_eot;
+			private static readonly short[] DFA23_eof;
+			private static readonly char[] DFA23_min;
+			private static readonly char[] DFA23_max;
+			private static readonly short[] DFA23_accept;
+			private static readonly short[] DFA23_special;
+			private static readonly short[][] DFA23_transition;
+
+			public override int Predict(IIntStream input)
 			{
+				var parser = (DateReferenceGrammarEnUsParser) recognizer;
+				return parser.PredictSpeculatively(decisionNumber, 14, () => parser.date_range());
+			}
+		}
+
+		private sealed class DFA57 : DFA
+		{
+			public DFA57(BaseRecognizer recognizer)
+			{
+				this.recognizer = recognizer;
+				this.decisionNumber = 57;
+			}
+
+			public override int Predict(IIntStream input)
+			{
+				var parser = (DateReferenceGrammarEnUsParser) recognizer;
+				return parser.PredictSpeculatively(decisionNumber, 29, () => parser.basic_date_point());
+			}
+		}
+
+		private sealed class DFA101 : DFA
+		{
+			public DFA101(BaseRecognizer recognizer)
+			{
+				this.recognizer = recognizer;
+				this.decisionNumber = 101;
+			}
+
+			public override int Predict(IIntStream input)
+			{
+				var parser = (DateReferenceGrammarEnUsParser) recognizer;
+				return parser.PredictSpeculatively(decisionNumber, 15, () => parser.qualified_year());
 			}
 		}
 
@@ -28,44 +77,29 @@ namespace Sytato.DataTypes.Date
 		/// Runs the decision's rule once per alternative, the rule's own call to Predict answering with the
 		/// alternative being tried; calls nested inside that alternative predict afresh.
 		/// </summary>
-		private abstract class SpeculativeDFA : DFA
+		private int PredictSpeculatively(int decisionNumber, int alternativeCount, Action parseRule)
 		{
-			protected SpeculativeDFA(DateReferenceGrammarEnUsParser parser, int decisionNumber, int alternativeCount, System.Action parseRule)
+			int nForced;
+			if (m_forcedAlternatives.TryGetValue(decisionNumber, out nForced))
 			{
-				this.recognizer = parser;
-				this.decisionNumber = decisionNumber;
-				m_parser = parser;
-				m_alternativeCount = alternativeCount;
-				m_parseRule = parseRule;
+				m_forcedAlternatives.Remove(decisionNumber);
+				return nForced;
 			}
 
-			public override int Predict(IIntStream input)
+			return PredictBySpeculation(alternativeCount, decisionNumber, nAlternative =>
 			{
-				if (m_forcedAlternative != 0)
+				m_forcedAlternatives[decisionNumber] = nAlternative;
+				try
 				{
-					int nAlternative = m_forcedAlternative;
-					m_forcedAlternative = 0;
-					return nAlternative;
+					parseRule();
 				}
-
-				return m_parser.PredictBySpeculation(m_alternativeCount, decisionNumber, nAlternative =>
+				finally
 				{
-					m_forcedAlternative = nAlternative;
-					try
-					{
-						m_parseRule();
-					}
-					finally
-					{
-						m_forcedAlternative = 0;
-					}
-				});
-			}
-
-			private readonly DateReferenceGrammarEnUsParser m_parser;
-			private readonly int m_alternativeCount;
-			private readonly System.Action m_parseRule;
-			private int m_forcedAlternative;
+					m_forcedAlternatives.Remove(decisionNumber);
+				}
+			});
 		}
+
+		private readonly Dictionary<int, int> m_forcedAlternatives = new Dictionary<int, int>();
 	}
 }

@@ -36,10 +36,10 @@ internal abstract class DateReferenceGrammarParserBase : Parser {
 			&& startYearPeriod != null && startYearPeriod.Period is DatePeriodPointSingleYear
 			&& endYearPeriod != null && endYearPeriod.Period is DatePeriodPointSingleYear
 			&& range != null && range.StartPeriod != null && range.EndPeriod != null
-			&& range.StartPeriod.Qualifier == DatePeriodPointQualifier.Bc && range.EndPeriod.Qualifier == DatePeriodPointQualifier.Bc) {
+			&& range.StartPeriod.Qualifier == DateReferenceYearQualifier.BC && range.EndPeriod.Qualifier == DateReferenceYearQualifier.BC) {
 			// If one qualified the other inherited the qualifier and thus wasn't "contained" in the text
-			if (startYearPeriod.QualifierPresence == DatePeriodQualifierPresence.Inherited
-				|| endYearPeriod.QualifierPresence == DatePeriodQualifierPresence.Inherited) {
+			if (startYearPeriod.QualifierPresence == DatePeriodYearQualifierPresence.NotPresent
+				|| endYearPeriod.QualifierPresence == DatePeriodYearQualifierPresence.NotPresent) {
 				// Compares digit counts. floor(log10(1500)) is 3 and floor(log10(300)) is 2, so
 				// "1500 to 300 BC" drops to 80 while "400 to 300 BC" stays at 100.
 				if ((int) Math.Floor(Math.Log10(((DatePeriodPointSingleYear)startYearPeriod.Period).Year)) != (int) Math.Floor(Math.Log10(((DatePeriodPointSingleYear)endYearPeriod.Period).Year)))

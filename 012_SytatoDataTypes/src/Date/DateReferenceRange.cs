@@ -58,7 +58,8 @@ namespace Sytato.DataTypes.Date
 
     internal DateReference FixValidState()
     {
-      return m_data.FixValidState();
+      // A range whose ends are the same point stands as that point.
+      return m_data.Start.Equals(m_data.End) ? (DateReference) m_data.Start : this;
     }
 
     public override string SaveToString()

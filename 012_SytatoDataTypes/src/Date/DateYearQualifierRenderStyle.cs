@@ -7,6 +7,9 @@ namespace Sytato.DataTypes.Date
     {
         RenderAll,
         RenderBc,
-        RenderNone
+        RenderNone,
+
+        // The renderer's name for RenderAll: the era is always shown.
+        RenderAd = RenderAll
     }
 }

@@ -59,6 +59,17 @@ namespace Sytato.DataTypes.Bible
 			return new BibleVerseRange(nStart, nStartAddition, nEnd, nEndAddition);
 		}
 
+		/// <summary>
+		/// Writes the range in the layout that Read reads.
+		/// </summary>
+		internal void Write(BinaryWriter writer)
+		{
+			writer.Write(m_nStartVerse);
+			writer.Write(m_nStartAddition);
+			writer.Write(m_nEndVerse);
+			writer.Write(m_nEndAddition);
+		}
+
 		private readonly int m_nStartVerse;
 		private readonly int m_nStartAddition;
 		private readonly int m_nEndVerse;

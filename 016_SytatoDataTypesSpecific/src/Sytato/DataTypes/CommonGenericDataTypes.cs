@@ -16,6 +16,21 @@ namespace Sytato.DataTypes
          }
       }
 
+      public static Specific.LemmaDataType Lemma
+      {
+         get { return (Specific.LemmaDataType)DataTypeManager.Instance.DataTypes["lemma"]; }
+      }
+
+      public static Specific.RootDataType Root
+      {
+         get { return (Specific.RootDataType)DataTypeManager.Instance.DataTypes["root"]; }
+      }
+
+      public static Specific.LabelDataType Label
+      {
+         get { return (Specific.LabelDataType)DataTypeManager.Instance.DataTypes["label"]; }
+      }
+
       public static Specific.YearMonthDayDataType YearMonthDay
       {
          get
