@@ -350,7 +350,7 @@ namespace Sytato.DataTypes
         /// Only single styles are valid. None and combinations such as Long | Short return false
         /// even though the enum is [Flags].
         /// </summary>
-        public static bool IsValidRenderStyle( DataTypeRenderStyle style )
+        public static bool IsValidRenderStyle( this DataTypeRenderStyle style )
         {
             switch ( style )
             {

@@ -16,5 +16,8 @@ namespace Sytato.DataTypes
         /// Examples are:  ",", ")", "(" (typically undesirable)
         /// </summary>
         KeepPunctuation = 0x0001,
+
+        // The name the title scorers give KeepPunctuation.
+        PreservePunctuation = KeepPunctuation,
     }
 }

@@ -1066,7 +1066,7 @@ namespace Sytato.DataTypes
 																				TextScorerNumberNumberLetterNumeral.Load(readerText) ??
 																				TextScorerChineseNumeral.Load(readerText) ??
 																				TextScorerSinoKoreanNumeral.Load(readerText) ??
-																				TextScorerNativeKoreanNumeral.Load(readerText) ??
+																				(TextScorer) TextScorerNativeKoreanNumeral.Load(readerText) ??
 																				TextScorerString.Load(readerText);
 
 															// Ensure we caught something.

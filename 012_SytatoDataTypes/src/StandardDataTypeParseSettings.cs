@@ -13,5 +13,8 @@ namespace Sytato.DataTypes
         Strict = 0x00000001,
 
         Flexible = 0x00000002,
+
+        // The name the format info gives Flexible.
+        FlexibleParsing = Flexible,
     }
 }

@@ -44,7 +44,7 @@ namespace Sytato.DataTypes.GrammarDriven
         /// </summary>
         public static DataType Create(DataTypeManager dtm, String strName)
         {
-            DataType dt = new AnselmDataType(strName);
+            var dt = new AnselmDataType(strName);
             dt.Initialize();
             return dt;
         }

@@ -339,7 +339,7 @@
              // letter, and the pair passes end-field2 with 0.
              if (CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("end-field2", 0) },
                                   fnGetElement("end-level1"), fnGetElement("level1-level3-separator"))
-                 is IProductionElement<string, GrammarParsingResult> elem)
+                 is Production<string, GrammarParsingResult> elem)
              {
                  fnGetNonTerminal("level1-ending-desc").AddProduction(elem);
              }
@@ -353,7 +353,7 @@
                                       .FollowedBy(GrammarParsingResult.Combine, fnGetElement("list-separator"))
                                       .FollowedBy(GrammarParsingResult.Combine, fnGetElement("next-level1").Transform(GrammarParsingResult.AsNext))
                                       .Validate(ValidateSequence))
-                     is IProductionElement<string, GrammarParsingResult> grammarParsingResult)
+                     is Production<string, GrammarParsingResult> grammarParsingResult)
                  {
                      fnGetNonTerminal("level1-ending-asc").AddProduction(grammarParsingResult);
                  }
@@ -362,7 +362,7 @@
                      .AddProduction(CreateProduction(fnGetElement("end-level1"), fnGetElement("level1-level2-separator"), fnGetElement("level2-ending-asc")));
              if (CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("end-field2", 0) },
                  fnGetElement("end-level1"))
-                 is IProductionElement<string, GrammarParsingResult> productionElement1)
+                 is Production<string, GrammarParsingResult> productionElement1)
              {
                  fnGetNonTerminal("level1-ending-asc").AddProduction(productionElement1);
              }
@@ -380,7 +380,7 @@
              if (CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("start-field2", 0) },
                  fnGetElement("dash"),
                  fnGetElement("level1-ending"))
-                 is IProductionElement<string, GrammarParsingResult> cont1)
+                 is Production<string, GrammarParsingResult> cont1)
              {
                  fnGetNonTerminal("level1-cont").AddProduction(cont1);
              }
@@ -388,7 +388,7 @@
              if (CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("start-field2", 0) },
                  fnGetElement("level1-level3-separator"),
                  fnGetElement("level3-asc"))
-                 is IProductionElement<string, GrammarParsingResult> cont2)
+                 is Production<string, GrammarParsingResult> cont2)
              {
                  fnGetNonTerminal("level1-cont").AddProduction(cont2);
              }
@@ -404,7 +404,7 @@
                  .FollowedBy(GrammarParsingResult.Combine, fnGetElement("list-separator"))
                  .FollowedBy(GrammarParsingResult.Combine, fnGetElement("next-level1").Transform(GrammarParsingResult.AsNext))
                  .Validate(ValidateSequence))
-                     is IProductionElement<string, GrammarParsingResult> grammarParsingResult)
+                     is Production<string, GrammarParsingResult> grammarParsingResult)
                  {
                      fnGetNonTerminal("level1-asc").AddProduction(grammarParsingResult);
                  }
@@ -418,7 +418,7 @@
              // A bare level-1 number with no letter.
              if (CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("start-field2", 0) },
                  fnGetElement("start-level1"))
-                 is IProductionElement<string, GrammarParsingResult> productionElement)
+                 is Production<string, GrammarParsingResult> productionElement)
              {
                  fnGetNonTerminal("level1-asc").AddProduction(productionElement);
              }
@@ -437,7 +437,7 @@
                      .FollowedBy(GrammarParsingResult.Combine, fnGetElement("list-separator"))
                      .FollowedBy(GrammarParsingResult.Combine, fnGetElement("anchored-range").Transform(GrammarParsingResult.AsNext))
                      .Validate(ValidateSequence))
-                     is IProductionElement<string, GrammarParsingResult> ending1)
+                     is Production<string, GrammarParsingResult> ending1)
                  {
                      fnGetNonTerminal("level1-ending").AddProduction(ending1);
                  }
@@ -445,7 +445,7 @@
 
              if (CreateProduction(parseType, null, 0, null, fnGetElement("end-level1")
              )
-                 is IProductionElement<string, GrammarParsingResult> ending2)
+                 is Production<string, GrammarParsingResult> ending2)
              {
                  fnGetNonTerminal("level1-ending").AddProduction(ending2);
              }
@@ -455,7 +455,7 @@
                  fnGetElement("end-level1")
                  , fnGetElement("level1-level3-separator")
                  , fnGetElement("level3-ending-asc"))
-                 is IProductionElement<string, GrammarParsingResult> ending3)
+                 is Production<string, GrammarParsingResult> ending3)
              {
                  fnGetNonTerminal("level1-ending").AddProduction(ending3);
              }
@@ -473,7 +473,7 @@
                      .FollowedBy(GrammarParsingResult.Combine, fnGetElement("list-separator"))
                      .FollowedBy(GrammarParsingResult.Combine, fnGetElement("anchored-range").Transform(GrammarParsingResult.AsNext))
                      .Validate(ValidateSequence))
-                     is IProductionElement<string, GrammarParsingResult> grammarParsingResult)
+                     is Production<string, GrammarParsingResult> grammarParsingResult)
                  {
                      fnGetNonTerminal("level1-range").AddProduction(grammarParsingResult);
                  }
@@ -486,7 +486,7 @@
                   .FollowedBy(GrammarParsingResult.Combine,
                               fnGetElement("dash").FollowedBy(GrammarParsingResult.Combine, fnGetElement("anchored-ending")).AsOptional(GrammarParsingResult.Empty))
                   .Validate(ValidateRange))
-                 is IProductionElement<string, GrammarParsingResult> grammarParsingResult1)
+                 is Production<string, GrammarParsingResult> grammarParsingResult1)
              {
                  fnGetNonTerminal("level1-range").AddProduction(grammarParsingResult1);
              }
@@ -496,7 +496,7 @@
                  fnGetElement("start-level1")
                     .Validate(ValidateRange).FollowedBy(GrammarParsingResult.Combine, fnGetElement("level1-level3-separator")).FollowedBy(GrammarParsingResult.Combine, fnGetElement("level3-asc")).Validate(ValidateRange)
                  )
-                 is IProductionElement<string, GrammarParsingResult> grammarParsingResult2)
+                 is Production<string, GrammarParsingResult> grammarParsingResult2)
              {
                  fnGetNonTerminal("level1-range").AddProduction(grammarParsingResult2);
              }
@@ -539,7 +539,7 @@
              fnGetNonTerminal("parse-level1").AddProduction(CreateProduction(fnGetElement("level1-range")));
              // parse accepts a bare level-1 range only when CreateProduction yields one for this
              // parse type. A citation with the title is always accepted.
-             if (CreateProduction(parseType, 60, null, null, fnGetElement("level1-range")) is IProductionElement<string, GrammarParsingResult> parse1)
+             if (CreateProduction(parseType, 60, null, null, fnGetElement("level1-range")) is Production<string, GrammarParsingResult> parse1)
              {
                  fnGetNonTerminal("parse").AddProduction(parse1);
              }

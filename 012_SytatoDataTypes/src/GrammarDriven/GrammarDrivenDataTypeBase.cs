@@ -1025,6 +1025,22 @@ namespace Sytato.DataTypes.GrammarDriven
 			return new Production<string, GrammarParsingResult>(GrammarParsingResult.Combine, elements);
 		}
 
+		/// <summary>
+		/// Writes the named symbols of a grammar as text, one "name: element" line each, for diagnostics; names
+		/// the grammar lacks are skipped.
+		/// </summary>
+		protected static string Serialize(Dictionary<string, IProductionElement<string, GrammarParsingResult>> dictElements, params string[] astrSymbolNames)
+		{
+			var sb = new System.Text.StringBuilder();
+			foreach (string strName in astrSymbolNames)
+			{
+				IProductionElement<string, GrammarParsingResult> element;
+				if (dictElements.TryGetValue(strName, out element))
+					sb.Append(strName).Append(": ").Append(element).AppendLine();
+			}
+			return sb.ToString();
+		}
+
 		private static Terminal<string, GrammarParsingResult> MatchRegex(Regex reMatch)
 		{
 			return new Terminal<string, GrammarParsingResult>(str => new GrammarParsingResult(str), str => reMatch.IsMatch(str), "/" + reMatch + "/");

@@ -195,14 +195,14 @@ namespace Sytato.DataTypes.GrammarDriven
       (nonTerminal) =>
       nonTerminal.AddProduction(new Production<string, GrammarParsingResult>((list) =>
       new GrammarParsingResult(list.Aggregate(new StringBuilder(capacity: 4), (sb, result) => sb.Append(result.Original)).ToString())
-      { NumberStyle = Sytato.DataTypes.NumberStyle.Arabic, NumericValue = list[0].NumericValue * 1000 + list[2].NumericValue },
+      { NumberStyle = NumberStyle.Arabic, NumericValue = list[0].NumericValue * 1000 + list[2].NumericValue },
       new Terminal<string, GrammarParsingResult>(  // { [0-9]{1,2} }
-      str => new GrammarParsingResult(str) { NumberStyle = Sytato.DataTypes.NumberStyle.Arabic, NumericValue = int.Parse(str) },
+      str => new GrammarParsingResult(str) { NumberStyle = NumberStyle.Arabic, NumericValue = int.Parse(str) },
       str => Regex.IsMatch(str, "[0-9]{1,2}")
       ),
       MatchString(",", culture, parseType), // <, >
       new Terminal<string, GrammarParsingResult>(  // { [0-9]{3} }
-      str => new GrammarParsingResult(str) { NumberStyle = Sytato.DataTypes.NumberStyle.Arabic, NumericValue = int.Parse(str) },
+      str => new GrammarParsingResult(str) { NumberStyle = NumberStyle.Arabic, NumericValue = int.Parse(str) },
       str => Regex.IsMatch(str, "[0-9]{3}")
       )))));
 

@@ -158,7 +158,7 @@ namespace Sytato.DataTypes.GrammarDriven
 							str => Regex.IsMatch(str, @"[0-9]{3}")
 						)));
 			} ));
-			dictElements.Add("datatype-name", ValuesFromTitleTable(culture, parseType, "datatype-name", new[] { "name" }));
+			dictElements.Add("datatype-name", ValuesFromTitleTable(culture, parseType, "datatype-name", "name"));
 			#endregion
 
 			#region Grammar Definition

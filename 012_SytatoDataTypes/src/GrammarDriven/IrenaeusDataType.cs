@@ -147,11 +147,11 @@ namespace Sytato.DataTypes.GrammarDriven
 
             // Author, work and preface names come from tables chosen by culture and parse type, so
             // which words are recognised depends on the culture passed in.
-            dictElements.Add("author-table", GrammarDrivenDataTypeBase.ValuesFromTitleTable(culture, parseType, "author-table", "author"));
-            dictElements.Add("work-table", GrammarDrivenDataTypeBase.ValuesFromTitleTable(culture, parseType, "work-table", "work"));
+            dictElements.Add("author-table", ValuesFromTitleTable(culture, parseType, "author-table", "author"));
+            dictElements.Add("work-table", ValuesFromTitleTable(culture, parseType, "work-table", "work"));
             // Preface names are used only at chapter level, where a preface takes the place of a
             // chapter number in start-field3 or end-field3.
-            dictElements.Add("preface-table", GrammarDrivenDataTypeBase.ValuesFromTitleTable(culture, parseType, "preface-table", "preface"));
+            dictElements.Add("preface-table", ValuesFromTitleTable(culture, parseType, "preface-table", "preface"));
 
             //------
             Production<string, GrammarParsingResult> production;

@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Grammar;
 using Sytato.Globalization;
+using Sytato.Utility;
 using Sytato.Utility.With;
 
 namespace Sytato.DataTypes.GrammarDriven
@@ -39,7 +40,7 @@ namespace Sytato.DataTypes.GrammarDriven
         /// </summary>
         public static DataType Create(DataTypeManager dtm, string strName)
         {
-            DataType dtt = new LettersFromAncientEgyptDataType(strName);
+            var dtt = new LettersFromAncientEgyptDataType(strName);
             dtt.Initialize();
             return dtt;
         }

@@ -250,13 +250,13 @@ namespace Sytato.DataTypes.GrammarDriven
                     // group, list[1] is the bare comma and list[2] is the three-digit group.
                     // Example: "12,345" gives 12 * 1000 + 345 = 12345, while Original keeps
                     // "12,345". No whitespace is allowed around the comma in this production.
-                    NumberStyle = Sytato.Utility.Numerals.NumberStyle.Arabic,
+                    NumberStyle = NumberStyle.Arabic,
                     NumericValue = list[0].NumericValue * 1000 + list[2].NumericValue
                 },
 				new Terminal<String, GrammarParsingResult>(
                                 str => new GrammarParsingResult(str)
                                 {
-                                    NumberStyle = Sytato.Utility.Numerals.NumberStyle.Arabic,
+                                    NumberStyle = NumberStyle.Arabic,
                                     NumericValue = Int32.Parse(str)
                                 },
                                 str => Regex.IsMatch(str, "[0-9]{1,2}")
@@ -265,7 +265,7 @@ namespace Sytato.DataTypes.GrammarDriven
                             new Terminal<String, GrammarParsingResult>(
                                 str => new GrammarParsingResult(str)
                                 {
-                                    NumberStyle = Sytato.Utility.Numerals.NumberStyle.Arabic,
+                                    NumberStyle = NumberStyle.Arabic,
                                     NumericValue = Int32.Parse(str)
                                 },
                                 str => Regex.IsMatch(str, "[0-9]{3}")

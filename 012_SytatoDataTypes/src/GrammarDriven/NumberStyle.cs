@@ -11,6 +11,12 @@ namespace Sytato.DataTypes.GrammarDriven
         LowerRoman,
         UpperLetter,
         LowerLetter,
-        Other
+        Other,
+
+        // Other names the grammars give the letter styles.
+        AlphabeticUppercase = UpperLetter,
+        AlphabeticLowercase = LowerLetter,
+        PrefixedAlphaUpperCase = UpperLetter,
+        PrefixedAlphaLowerCase = LowerLetter
     }
 }

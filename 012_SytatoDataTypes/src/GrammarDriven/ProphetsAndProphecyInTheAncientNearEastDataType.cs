@@ -166,7 +166,7 @@ namespace Sytato.DataTypes.GrammarDriven
         /// </summary>
         public static DataType Create( DataTypeManager dtm, String strName )
         {
-            DataType dt = new ProphetsAndProphecyInTheAncientNearEastDataType( strName );
+            var dt = new ProphetsAndProphecyInTheAncientNearEastDataType( strName );
 
             dt.Initialize();
 

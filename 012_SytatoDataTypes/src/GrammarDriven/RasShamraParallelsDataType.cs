@@ -5,6 +5,7 @@ using System.Text;
 using Sytato.DataTypes.Grammar;
 using Sytato.Globalization;
 using Sytato.Utility;
+using Numerals = Sytato.Utility.Numerals;
 using Sytato.Utility.With;
 using System.IO;
 using System.Text.RegularExpressions;

@@ -6,6 +6,7 @@ namespace Sytato.DataTypes.GrammarDriven
     using Sytato.Globalization;
     using System.Linq;
     using Sytato.Utility;
+    using Numerals = Sytato.Utility.Numerals;
     using Sytato.Utility.With;
 
     /// <summary>

@@ -198,7 +198,7 @@ namespace Sytato.DataTypes.GrammarDriven
 		static public DataType Create ( DataTypeManager dtm, string strName ) 
 		{
 			// The instance is initialized before it is returned.
-			DataType dt = new UgariticDataBankDataType ( strName ); 
+			var dt = new UgariticDataBankDataType ( strName ); 
 			dt.Initialize();
 			return dt;
 		}

@@ -58,7 +58,7 @@ namespace Sytato.DataTypes.Morph
 							// Index 1 is where person sits, following the order of the verb's
 							// FieldKinds.
 							MorphDataTypeUtility.ParsedMorphField pmfPerson = rgFields[1];
-							if (pmfPerson.type == MorphField.ValueType.Null)
+							if (pmfPerson.type == MorphDataTypeUtility.MorphFieldType.Normal)
 							{
 								fInsert = true;
 								// A null field that still carries a person digit already stands
@@ -92,7 +92,7 @@ namespace Sytato.DataTypes.Morph
 							// Check if gender is null
 							//
 							MorphDataTypeUtility.ParsedMorphField pmfGender = rgFields[3];
-							if (pmfGender.type == MorphField.ValueType.Null)
+							if (pmfGender.type == MorphDataTypeUtility.MorphFieldType.Normal)
 							{
 								// Only a null gender holding no gender letter is replaced, so the
 								// field reads as explicitly empty rather than as placeholder

@@ -66,7 +66,7 @@ namespace Sytato.DataTypes.Morph
 							parsedMorphFields[1].chars.Length == 1 &&
 							parsedMorphFields[1].chars[0] == 'g' &&
 							(nInitialCount <= 2 ||
-							(parsedMorphFields[2].type == MorphDataTypeUtility.MorphFormDefinitionType.ValuesSeparatedByEmptyLine &&
+							(parsedMorphFields[2].type == MorphDataTypeUtility.MorphFieldType.Normal &&
 							ListUtility.FindIndex(parsedMorphFields[2].chars, c => "mfbcMF".IndexOf(c) != -1 || c == '-') == -1)))
 						{
 							parsedMorphFields.Insert(2, MorphDataTypeUtility.ParsedMorphFieldNone);
@@ -120,7 +120,7 @@ namespace Sytato.DataTypes.Morph
 								case 'P':
 								case 'v':
 								case 's':
-									if (parsedMorphFields[3].type == MorphDataTypeUtility.MorphFormDefinitionType.ValuesSeparatedByEmptyLine &&
+									if (parsedMorphFields[3].type == MorphDataTypeUtility.MorphFieldType.Normal &&
 										ListUtility.FindIndex(parsedMorphFields[3].chars, c => '1' <= c && c <= '3' || c == '-') == -1)
 									{
 										parsedMorphFields.Insert(3, MorphDataTypeUtility.ParsedMorphFieldNone);

@@ -128,7 +128,7 @@ public sealed class MorphFieldKind : IEquatable<MorphFieldKind>, IComparable<Mor
 			// A value from another field kind, or one that is already a wildcard, aborts the whole
 			// call; no partial wildcard is returned.
 			if ( val.FieldKind != this ) { throw new ArgumentException( "Field value does not match this field kind.", nameof( seqValues ) ); }
-			if ( val.WildcardKind != MorphFieldValueWildcardKind.None ) { throw new ArgumentException( "All specified field values must be non-wildcard values.", nameof( seqValues ) ); }
+			if ( val.WildcardKind != MorphFieldWildcardKind.Normal ) { throw new ArgumentException( "All specified field values must be non-wildcard values.", nameof( seqValues ) ); }
 			sb.Append( val.Code );
 		}
 
