@@ -333,9 +333,8 @@
                          .Validate(ValidateRange)));
              fnGetNonTerminal("next-level1").AddProduction(CreateProduction(fnGetElement("anchored-range")));
              fnGetNonTerminal("next-level1").AddProduction(CreateProduction(fnGetElement("level1-range")));
-             // CreateProduction may return something that is not an IProductionElement for this
-             // parse type, and a null result also fails the `is` test. In either case the rule is
-             // simply not added. Here the end side gives a level-1 number and a colon but no
+             // CreateProduction returns null when its score disables it for this parse type, and a
+             // null result fails the `is` test, so the rule is simply not added. Here the end side gives a level-1 number and a colon but no
              // letter, and the pair passes end-field2 with 0.
              if (CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("end-field2", 0) },
                                   fnGetElement("end-level1"), fnGetElement("level1-level3-separator"))

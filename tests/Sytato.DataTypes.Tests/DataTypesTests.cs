@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using Sytato.DataTypes;
+using Sytato.DataTypes.Bible;
+using Sytato.DataTypes.Grammar;
+using Sytato.DataTypes.GrammarDriven;
+using Xunit;
+
+namespace Sytato.DataTypes.Tests
+{
+	public class DataTypesTests
+	{
+		// Job 1: OSIS book abbreviations; a book the table does not list has none.
+		[Fact]
+		public void OsisBookNames()
+		{
+			Assert.Equal("John", OsisBibleBookNames.GetOsisName(CanonicalBibleBookNumber.John));
+			Assert.Equal("1John", OsisBibleBookNames.GetOsisName(CanonicalBibleBookNumber.FirstJohn));
+			Assert.Equal("Ps", OsisBibleBookNames.GetOsisName(CanonicalBibleBookNumber.Psalms));
+			Assert.Null(OsisBibleBookNames.GetOsisName((CanonicalBibleBookNumber) 9999));
+		}
+
+		// Job 3: data-type names are lowercase ASCII, digits, '-' and '+', at most 100 characters.
+		[Fact]
+		public void DataTypeNameValidation()
+		{
+			Assert.Equal("Illegal character in data type name: A in Abc",
+				Assert.Throws<InvalidOperationException>(() => new TriglottaDataType("Abc")).Message);
+			string strLong = new string('a', 101);
+			Assert.Equal("Maximum data type name length exceeded: " + strLong,
+				Assert.Throws<InvalidOperationException>(() => new TriglottaDataType(strLong)).Message);
+			Assert.Equal("abc+1", new TriglottaDataType("abc+1").Name);
+		}
+
+		// Job 12: AmbroseDataType's long-arabic rule (two digits, a comma, three digits) on the grammar engine.
+		[Fact]
+		public void GrammarEngineLongArabic()
+		{
+			var longArabic = new NonTerminal<string, GrammarParsingResult>("long-arabic");
+			longArabic.AddProduction(new Production<string, GrammarParsingResult>(
+				list => new GrammarParsingResult(string.Concat(list.Select(r => r.Original))) { NumberStyle = NumberStyle.Arabic, NumericValue = list[0].NumericValue * 1000 + list[2].NumericValue },
+				new Terminal<string, GrammarParsingResult>(str => new GrammarParsingResult(str) { NumericValue = int.Parse(str) }, str => System.Text.RegularExpressions.Regex.IsMatch(str, "^[0-9]{1,2}$")),
+				new Terminal<string, GrammarParsingResult>(str => new GrammarParsingResult(str), str => str == ","),
+				new Terminal<string, GrammarParsingResult>(str => new GrammarParsingResult(str) { NumericValue = int.Parse(str) }, str => System.Text.RegularExpressions.Regex.IsMatch(str, "^[0-9]{3}$"))));
+
+			var result = Assert.Single(longArabic.TryAccept(new[] { "12", ",", "345" }).Where(r => r.Result != null));
+			Assert.Equal(12345, result.Result.NumericValue);
+			Assert.Equal("12,345", result.Result.Original);
+			Assert.Equal(3, result.Accepted);
+
+			Assert.Empty(longArabic.TryAccept(new[] { "12", ",", "34" }).Where(r => r.Result != null));
+		}
+
+		// Job 13: a Roman-numeral title scorer sets its field and scores; text that is no numeral scores null.
+		[Fact]
+		public void RomanNumeralScoring()
+		{
+			TextScorerRomanNumeral scorer;
+			using (var reader = XmlReader.Create(new StringReader("<roman-numeral field=\"chapter\"/>")))
+			{
+				reader.MoveToContent();
+				scorer = TextScorerRomanNumeral.Load(reader);
+			}
+
+			var fields = new Dictionary<string, object>();
+			Assert.Equal(100, scorer.ScoreText("xiv", null, fields, ScoreTextSettings.None));
+			Assert.Equal(14, fields["chapter"]);
+			Assert.Null(scorer.ScoreText("abc", null, new Dictionary<string, object>(), ScoreTextSettings.None));
+		}
+	}
+}
