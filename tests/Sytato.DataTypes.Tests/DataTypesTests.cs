@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using Antlr.Runtime;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
+using Sytato.DataTypes.Date;
 using Sytato.DataTypes.Grammar;
 using Sytato.DataTypes.GrammarDriven;
 using Xunit;
@@ -46,12 +48,12 @@ namespace Sytato.DataTypes.Tests
 				new Terminal<string, GrammarParsingResult>(str => new GrammarParsingResult(str), str => str == ","),
 				new Terminal<string, GrammarParsingResult>(str => new GrammarParsingResult(str) { NumericValue = int.Parse(str) }, str => System.Text.RegularExpressions.Regex.IsMatch(str, "^[0-9]{3}$"))));
 
-			var result = Assert.Single(longArabic.TryAccept(new[] { "12", ",", "345" }).Where(r => r.Result != null));
+			var result = Assert.Single(longArabic.TryAccept(new[] { "12", ",", "345" }), r => r.Result != null);
 			Assert.Equal(12345, result.Result.NumericValue);
 			Assert.Equal("12,345", result.Result.Original);
 			Assert.Equal(3, result.Accepted);
 
-			Assert.Empty(longArabic.TryAccept(new[] { "12", ",", "34" }).Where(r => r.Result != null));
+			Assert.DoesNotContain(longArabic.TryAccept(new[] { "12", ",", "34" }), r => r.Result != null);
 		}
 
 		// Job 13: a Roman-numeral title scorer sets its field and scores; text that is no numeral scores null.
@@ -69,6 +71,24 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal(100, scorer.ScoreText("xiv", null, fields, ScoreTextSettings.None));
 			Assert.Equal(14, fields["chapter"]);
 			Assert.Null(scorer.ScoreText("abc", null, new Dictionary<string, object>(), ScoreTextSettings.None));
+		}
+
+		// The en-US date grammar behind job 11 (its lexer and parser predictions rebuilt): a day, a circa year BC, a
+		// day range, and words that are no date.
+		[Fact]
+		public void DateGrammarEnUs()
+		{
+			Func<string, DateReferenceParseResult> parse = text =>
+				new DateReferenceGrammarEnUsParser(new CommonTokenStream(new DateReferenceGrammarEnUsLexer(new ANTLRStringStream(text)))).ParseDate(null);
+
+			DateReferencePointData day = parse("March 5, 2001").PointData;
+			Assert.Equal(new[] { 2001L, 3, 5 }, new[] { day.Year, day.Month, day.Day });
+			DateReferencePointData circa = parse("c. 44 BC").PointData;
+			Assert.Equal(-44, circa.Year);
+			Assert.Equal(DateReferenceModifier.Circa, circa.Modifier);
+			DateReferenceRangeData range = parse("June 3-5, 1650").RangeData;
+			Assert.Equal(new[] { 3, 5 }, new[] { range.Start.Day, range.End.Day });
+			Assert.Null(parse("banana split"));
 		}
 	}
 }

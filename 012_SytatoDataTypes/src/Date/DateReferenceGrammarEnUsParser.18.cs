@@ -16,7 +16,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
 	#region DFA
 
 
-	private class DFA111 : DFA
+	private partial class DFA111 : DFA
 	{
 		private const string DFA111_eotS =
 			"U\uffff";

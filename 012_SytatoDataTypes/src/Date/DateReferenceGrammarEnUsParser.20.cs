@@ -36,7 +36,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
 
     }
 
-    private class DFA118 : DFA
+    private partial class DFA118 : DFA
     {
         private const string DFA118_eotS =
             "X\uFFFF";

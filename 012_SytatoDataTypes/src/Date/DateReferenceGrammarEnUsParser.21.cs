@@ -34,7 +34,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
         }
     }
 
-    private class DFA126 : DFA {
+    private partial class DFA126 : DFA {
         private const string DFA126_eotS = "\u00A0\uFFFF";
         private const string DFA126_eofS = "";
         private const string DFA126_minS = "";

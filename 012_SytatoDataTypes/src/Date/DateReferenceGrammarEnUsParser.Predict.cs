@@ -5,9 +5,11 @@ using Antlr.Runtime;
 namespace Sytato.DataTypes.Date
 {
 	/// <summary>
-	/// The decisions of the en-US date parser whose generated tables were lost: DFA1 chooses among the 4 forms of
-	/// date, DFA23 among the 14 of date_range, DFA57 among the 29 of basic_date_point and DFA101 among the 15 of
-	/// qualified_year, each by parsing the forms in turn (PredictBySpeculation).
+	/// The decisions of the en-US date parser, whose generated tables were lost (the DFA classes hold empty or
+	/// partial tables): DFA1 chooses among the 4 forms of date, DFA23 among the 14 of date_range, DFA57 among the 29
+	/// of basic_date_point, DFA101 among the 15 of qualified_year, DFA111, DFA114 and DFA118 among the forms of
+	/// year, special_qualified_year and special_year, DFA124 and DFA126 among those of the cardinals; each by
+	/// parsing the forms in turn (PredictBySpeculation).
 	/// </summary>
 	internal partial class DateReferenceGrammarEnUsParser
 	{
@@ -40,6 +42,51 @@ namespace Sytato.DataTypes.Date
 			{
 				var parser = (DateReferenceGrammarEnUsParser) recognizer;
 				return parser.PredictSpeculatively(decisionNumber, 14, () => parser.date_range());
+			}
+		}
+
+		private partial class DFA111
+		{
+			public override int Predict(IIntStream input)
+			{
+				var parser = (DateReferenceGrammarEnUsParser) recognizer;
+				return parser.PredictSpeculatively(decisionNumber, 6, () => parser.year());
+			}
+		}
+
+		private partial class DFA114
+		{
+			public override int Predict(IIntStream input)
+			{
+				var parser = (DateReferenceGrammarEnUsParser) recognizer;
+				return parser.PredictSpeculatively(decisionNumber, 4, () => parser.special_qualified_year());
+			}
+		}
+
+		private partial class DFA118
+		{
+			public override int Predict(IIntStream input)
+			{
+				var parser = (DateReferenceGrammarEnUsParser) recognizer;
+				return parser.PredictSpeculatively(decisionNumber, 4, () => parser.special_year());
+			}
+		}
+
+		private partial class DFA124
+		{
+			public override int Predict(IIntStream input)
+			{
+				var parser = (DateReferenceGrammarEnUsParser) recognizer;
+				return parser.PredictSpeculatively(decisionNumber, 2, () => parser.four_or_less_digit_cardinal());
+			}
+		}
+
+		private partial class DFA126
+		{
+			public override int Predict(IIntStream input)
+			{
+				var parser = (DateReferenceGrammarEnUsParser) recognizer;
+				return parser.PredictSpeculatively(decisionNumber, 4, () => parser.four_digit_cardinal());
 			}
 		}
 
@@ -86,6 +133,12 @@ namespace Sytato.DataTypes.Date
 				return nForced;
 			}
 
+			// A trial's actions may mark the enclosing date scope (score, BC seen, failDetect); the marks of
+			// forms that are not chosen are undone.
+			date_scope scope = date_stack.Count == 0 ? null : date_stack.Peek();
+			int? nScore = scope == null ? null : scope.score;
+			bool isYearQualified = scope != null && scope.isYearQualified;
+			bool failDetect = scope != null && scope.failDetect;
 			return PredictBySpeculation(alternativeCount, decisionNumber, nAlternative =>
 			{
 				m_forcedAlternatives[decisionNumber] = nAlternative;
@@ -96,6 +149,12 @@ namespace Sytato.DataTypes.Date
 				finally
 				{
 					m_forcedAlternatives.Remove(decisionNumber);
+					if (scope != null)
+					{
+						scope.score = nScore;
+						scope.isYearQualified = isYearQualified;
+						scope.failDetect = failDetect;
+					}
 				}
 			});
 		}

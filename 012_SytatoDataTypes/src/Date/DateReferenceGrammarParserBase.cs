@@ -54,8 +54,8 @@ internal abstract class DateReferenceGrammarParserBase : Parser {
 
 	/// <summary>
 	/// Predicts a decision whose generated lookahead tables were lost: each alternative is parsed in turn from the
-	/// current token and the input rewound, and the alternative that parses without error over the most tokens is
-	/// chosen (of equal lengths the first, as ANTLR resolves ambiguity). The parser's error state is restored.
+	/// current token and the input rewound, and the alternative that parses without error (and without its actions
+	/// rejecting the values read) over the most tokens is chosen (of equal lengths the first, as ANTLR resolves ambiguity). The parser's error state is restored.
 	/// </summary>
 	protected int PredictBySpeculation(int alternativeCount, int decisionNumber, Action<int> parseAlternative) {
 		int nStart = input.Index;
@@ -76,6 +76,8 @@ internal abstract class DateReferenceGrammarParserBase : Parser {
 					nBestLength = input.Index - nStart;
 				}
 			} catch (RecognitionException) {
+			} catch (ArgumentException) {
+				// A rule action rejected the values this form read (an ordinal of 0, a day past the month's end).
 			}
 			input.Rewind(nMarker);
 			state._fsp = nFsp;

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Text.RegularExpressions;
 using Sytato.DataTypes.Bible;
+using Sytato.Utility.IfNotNull;
 
 namespace Sytato.DataTypes.Specific
 {
