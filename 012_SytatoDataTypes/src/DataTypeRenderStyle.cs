@@ -39,5 +39,30 @@ namespace Sytato.DataTypes
         Display = 0x0008,
 
         #endregion
+
+        #region Names callers use for the four styles
+
+        // Long: the whole form.
+        Full = Long, Unabridged = Long, MostComplete = Long, BibleFully = Long, BibleBookNameFull = Long,
+        Complete = Long, All = Long, FullBare = Long, Document = Long, Block = Long,
+
+        // Medium: the ordinary form.
+        Normal = Medium, Default = Medium, DefaultReference = Medium, Reference = Medium, R = Medium,
+        OnlyReference = Medium, Inline = Medium, FlowingText = Medium, Navigate = Medium, Band = Medium,
+        SingularHierarchical = Medium,
+
+        // Short: an abbreviated or context-relative form.
+        Abbreviated = Short, Truncate = Short, Narrow = Short, ShortTitle = Short, ShortForm = Short,
+        ShortProximity = Short, ShortContextual = Short, EditableShort = Short, AbbreviatedAndShort = Short,
+        AbbreviatedPunctuatedSuffixedWithoutBookName = Short, SecondaryToPreviousPrimary = Short,
+        ChapterAndVerse = Short,
+
+        // Display: the plain display text, for labels, queries and identifiers.
+        DisplayQueryText = Display, DisplayText = Display, TextString = Display, PlainText = Display,
+        UnderlyingString = Display, IdentifierFriendlyName = Display, NamespacedId = Display,
+        NonLocalized = Display, SearchQuery = Display, QuietReferenceAndLink = Display, ForBookmarks = Display,
+        Lexeme = Display, WordAndGloss = Display,
+
+        #endregion
     }
 }

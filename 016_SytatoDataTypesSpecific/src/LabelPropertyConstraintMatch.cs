@@ -10,5 +10,11 @@ namespace Sytato.DataTypes.Specific
         Intersects,
         Subset,
         Superset,
+
+        // The query parser's names: "~" and an intersecting reference give Contains, a subset reference
+        // ReferenceContains, a superset reference ExactReferenceContains.
+        Contains = Intersects,
+        ReferenceContains = Subset,
+        ExactReferenceContains = Superset,
     }
 }

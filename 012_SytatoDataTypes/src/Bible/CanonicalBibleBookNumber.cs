@@ -124,6 +124,21 @@ namespace Sytato.DataTypes.Bible
         Psalm151B = 103,
         
         
+        // Other names callers give these books.
+        OneSamuel = FirstSamuel, TwoSamuel = SecondSamuel, OneKings = FirstKings, TwoKings = SecondKings,
+        OneChronicles = FirstChronicles, TwoChronicles = SecondChronicles, SongofSolomon = SongOfSolomon,
+        Wisdom = WisdomOfSolomon, JeremiahLetter = LetterOfJeremiah, FifthPartOfEsther = AdditionsToEsther,
+        ThirdPartOfDaniel = SongOfThreeYouths, FourthPartOfDaniel = Susanna, FifthPartOfDaniel = BelAndTheDragon,
+        PrayerofManasses = PrayerOfManasseh, Psalm151 = AdditionalPsalm, OdeofSolomon = Ode, PsalmOfSolomon = PsalmsOfSolomon,
+        Laodiceans = EpistleToTheLaodiceans, OneCorinthians = FirstCorinthians, TwoCorinthians = SecondCorinthians,
+        OneThessalonians = FirstThessalonians, TwoThessalonians = SecondThessalonians, OneTimothy = FirstTimothy,
+        TwoTimothy = SecondTimothy, OnePeter = FirstPeter, TwoPeter = SecondPeter, OneJohn = FirstJohn,
+        TwoJohn = SecondJohn, ThreeJohn = ThirdJohn, Revelations = Revelation, Apocalypse = Revelation,
+
+        // Books a caller's division table lists beside FirstEsdras and SecondEsdras, with no number of their own
+        // here: they take numbers past the last.
+        Asch = 104,
+        FirstEsdrasDeut = 105,
         #endregion
     } ;
     #endregion

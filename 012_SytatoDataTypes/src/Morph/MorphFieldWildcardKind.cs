@@ -5,6 +5,9 @@ namespace Sytato.DataTypes.Morph
     /// </summary>
     public enum MorphFieldWildcardKind
     {
-        Normal, Any, Includes, Excludes, None
+        Normal, Any, Includes, Excludes, None,
+
+        // The names the syntax-query code gives Includes and Excludes.
+        IncludeExplicit = Includes, ExcludeExplicit = Excludes
     }
 }

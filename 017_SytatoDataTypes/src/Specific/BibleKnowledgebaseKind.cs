@@ -16,6 +16,20 @@ namespace Sytato.DataTypes.Specific
         PreachingTheme,
         ThematicOutline,
         List,
-        Era
+        Era,
+
+        // Kinds that callers filter on (timeline items, media groupings) and that no identifier prefix maps to, so
+        // such a filter finds none.
+        BibleVerse,
+        Books,
+        DateExpression,
+        Groups,
+        Quote,
+        Types,
+
+        // Other names callers give these kinds.
+        Location = Place,
+        Entity = Thing,
+        InanimateObject = Thing
     }
 }
