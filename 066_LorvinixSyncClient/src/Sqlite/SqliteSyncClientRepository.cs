@@ -6,6 +6,7 @@ using System.Linq;
 using Sytato.Utility;
 using Sytato.Utility.Data;
 using Sytato.Utility.Logging;
+using Lorvinix.Sync.Client.Database;
 using Lorvinix.Sync.V3;
 using V3SyncItem = Lorvinix.Sync.V3.SyncItem;
 
@@ -159,6 +160,58 @@ namespace Lorvinix.Sync.Client.Sqlite
 		}
 
 		/// <summary>
+		/// Called at the end of a sync with the changes it made; by default reports their item ids.
+		/// </summary>
+		protected virtual void ReportChangedItems(ReadOnlyCollection<SyncItemChange> changes)
+		{
+			ReportChangedItems(changes.Select(x => x.ItemId).Distinct().ToList().AsReadOnly());
+		}
+
+		/// <summary>
+		/// Called at the end of a sync with the revision numbers the server gave to submitted items.
+		/// </summary>
+		protected virtual void ReportNewRevisionNumbers(IEnumerable<SyncItemIdAndRevisionNumber> newRevisionNumbers)
+		{
+		}
+
+		/// <summary>
+		/// Called before an item received from the server replaces or deletes a row; the result is handed
+		/// to <see cref="CreateHintForChange"/>.
+		/// </summary>
+		protected virtual object PreUpdateOrDeleteInfo(string itemId)
+		{
+			return null;
+		}
+
+		/// <summary>
+		/// The hint of a <see cref="SyncItemChange"/>.
+		/// </summary>
+		protected virtual object CreateHintForChange(object preUpdateOrDeleteInfo, TItem item, SyncClientItemState itemState, SyncItemChangeKind changeType)
+		{
+			return null;
+		}
+
+		/// <summary>
+		/// Opens <see cref="Connector"/>: during a sync the sync's connector, otherwise a new one until the
+		/// scope ends.
+		/// </summary>
+		protected Scope OpenConnection()
+		{
+			if (m_connector != null)
+				return m_connector.OpenConnection();
+
+			IConnector connector = CreateConnector();
+			Scope connection = connector.OpenConnection();
+			m_connector = connector;
+			return Scope.Create(() =>
+			{
+				m_connector = null;
+				connection.Dispose();
+				connector.Dispose();
+			});
+		}
+
+		/// <summary>
 		/// The server lost the store's items (it is a new server): every row the server knew, or that has
 		/// changes, is marked to be submitted again without a revision.
 		/// </summary>
@@ -233,7 +286,8 @@ namespace Lorvinix.Sync.Client.Sqlite
 				m_connector = owner.CreateConnector();
 				m_connection = m_connector.OpenConnection();
 				owner.m_connector = m_connector;
-				m_changedItemIds = new List<string>();
+				m_changes = new List<SyncItemChange>();
+				m_newRevisionNumbers = new List<SyncItemIdAndRevisionNumber>();
 				owner.BeginSyncCore();
 			}
 
@@ -282,20 +336,24 @@ namespace Lorvinix.Sync.Client.Sqlite
 
 				using (m_connector.BeginTransaction())
 				{
+					object preInfo = localState == null ? null : m_owner.PreUpdateOrDeleteInfo(id);
+					SyncClientItemState state = uploadId == null ? SyncClientItemState.None : SyncClientItemState.Modified;
+					SyncItemChangeKind kind;
 					if (item.IsDeleted && uploadId == null)
 					{
 						m_owner.DeleteItem(id);
+						kind = SyncItemChangeKind.Deleted;
 					}
 					else
 					{
-						SyncClientItemState state = uploadId == null ? SyncClientItemState.None : SyncClientItemState.Modified;
+						kind = localState == null ? SyncItemChangeKind.Created : SyncItemChangeKind.Updated;
 						if (localState == null)
 							m_owner.CreateItem(id, state);
 						m_owner.UpdateItem(content, state);
 					}
+					m_changes.Add(new SyncItemChange(id, kind, m_owner.CreateHintForChange(preInfo, content, state, kind)));
 					m_connector.CommitTransaction();
 				}
-				m_changedItemIds.Add(id);
 			}
 
 			protected override SyncItemState SetItemAsSyncedCore(string syncId, long version, int epoch, string uploadId)
@@ -321,6 +379,7 @@ namespace Lorvinix.Sync.Client.Sqlite
 					else
 						m_owner.UpdateItem(current, state);
 					m_connector.CommitTransaction();
+					m_newRevisionNumbers.Add(new SyncItemIdAndRevisionNumber(syncId, version));
 					return unchanged ? SyncItemState.Synced : SyncItemState.Modified;
 				}
 			}
@@ -400,8 +459,10 @@ namespace Lorvinix.Sync.Client.Sqlite
 				{
 					try
 					{
-						if (m_changedItemIds.Count != 0)
-							m_owner.ReportChangedItems(m_changedItemIds.Distinct().ToList().AsReadOnly());
+						if (m_newRevisionNumbers.Count != 0)
+							m_owner.ReportNewRevisionNumbers(m_newRevisionNumbers.AsReadOnly());
+						if (m_changes.Count != 0)
+							m_owner.ReportChangedItems(m_changes.AsReadOnly());
 					}
 					finally
 					{
@@ -416,7 +477,8 @@ namespace Lorvinix.Sync.Client.Sqlite
 			readonly SqliteSyncClientRepository<TItem> m_owner;
 			readonly IConnector m_connector;
 			readonly IDisposable m_connection;
-			readonly List<string> m_changedItemIds;
+			readonly List<SyncItemChange> m_changes;
+			readonly List<SyncItemIdAndRevisionNumber> m_newRevisionNumbers;
 		}
 
 		/// <summary>
