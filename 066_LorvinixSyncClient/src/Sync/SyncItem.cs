@@ -77,6 +77,13 @@ namespace Lorvinix.Sync
 		}
 
 		/// <summary>
+		/// Clears the item's user content, leaving it valid (before it is deleted from the service).
+		/// </summary>
+		public virtual void ClearContent()
+		{
+		}
+
+		/// <summary>
 		/// Throws <see cref="SyncItemException"/> if the item is not valid.
 		/// </summary>
 		public void Validate()

@@ -1,0 +1,72 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
+using Lorvinix.Sync.Patch;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Lorvinix.Sync
+{
+	/// <summary>
+	/// A sync item that can travel as a patch against the revision it is based on. A patch carries the
+	/// <see cref="PatchCheck"/> of the whole item, so that the receiver can verify the item it rebuilds.
+	/// </summary>
+	public abstract class JsonPatchableSyncItem<T> : SyncItem
+		where T : JsonPatchableSyncItem<T>
+	{
+		protected JsonPatchableSyncItem()
+		{
+		}
+
+		protected JsonPatchableSyncItem(JsonPatchableSyncItem<T> source)
+			: base(source)
+		{
+		}
+
+		/// <summary>
+		/// The patch this item carries; null for a whole item.
+		/// </summary>
+		[JsonIgnore]
+		public JsonPatch Patch { get; set; }
+
+		/// <summary>
+		/// The check of the whole item a patch rebuilds (see <see cref="CreatePatchCheck"/>).
+		/// </summary>
+		[JsonProperty("patchCheck", NullValueHandling = NullValueHandling.Ignore)]
+		public string PatchCheck { get; set; }
+
+		public bool IsPatch()
+		{
+			return Patch != null;
+		}
+
+		/// <summary>
+		/// The check of an item's JSON: the SHA-1 of its compact form, as lowercase hex.
+		/// </summary>
+		protected static string CreatePatchCheck(JToken item)
+		{
+			using (var sha1 = SHA1.Create())
+				return BitConverter.ToString(sha1.ComputeHash(Encoding.UTF8.GetBytes(item.ToString(Formatting.None)))).Replace("-", "").ToLowerInvariant();
+		}
+
+		/// <summary>
+		/// Throws <see cref="SyncItemPatchException"/> if the item that applying this patch to
+		/// <paramref name="patchableItem"/> gave doesn't match the patch check.
+		/// </summary>
+		protected virtual void VerifyPatchCheck(T patchableItem, JToken patched)
+		{
+			if (PatchCheck != CreatePatchCheck(patched))
+				throw new SyncItemPatchException("The patched item of '" + patchableItem?.Id + "' doesn't match its patch check.");
+		}
+
+		/// <summary>
+		/// Items are equivalent only if they carry the same patch (or none).
+		/// </summary>
+		protected override bool IsEquivalentToCore(SyncItem other)
+		{
+			var that = other as JsonPatchableSyncItem<T>;
+			return that != null && that.PatchCheck == PatchCheck &&
+				JToken.DeepEquals(that.Patch?.Changes, Patch?.Changes);
+		}
+	}
+}
