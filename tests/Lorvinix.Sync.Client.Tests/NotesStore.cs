@@ -6,6 +6,7 @@ using Sytato.Utility.SQLite;
 using Lorvinix.Sync;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.Client.Sqlite;
+using Lorvinix.Sync.Client.Utility;
 using Newtonsoft.Json;
 
 namespace Lorvinix.Sync.Client.Tests
@@ -50,6 +51,8 @@ namespace Lorvinix.Sync.Client.Tests
 		}
 
 		public int ChangedReports { get; private set; }
+
+		public SyncRevisionTokenSource Tokens { get; } = new SyncRevisionTokenSource();
 
 		public void Save(string id, string text, DateTimeOffset modified)
 		{
@@ -131,6 +134,12 @@ namespace Lorvinix.Sync.Client.Tests
 		protected override void ReportChangedItems(ReadOnlyCollection<string> changedItemIds)
 		{
 			ChangedReports++;
+			Tokens.ResetTokens(changedItemIds);
+		}
+
+		protected override void ReportNewRevisionNumbers(System.Collections.Generic.IEnumerable<SyncItemIdAndRevisionNumber> newRevisionNumbers)
+		{
+			Tokens.UpdateTokens(newRevisionNumbers);
 		}
 
 		protected override void Dispose(bool disposing)

@@ -166,6 +166,25 @@ namespace Lorvinix.Sync.Client.Tests
 		}
 
 		[Fact]
+		public void RevisionTokensFollowSubmitsButNotDownloads()
+		{
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			var token = m_a.Tokens.GetToken("n1", null);
+			Sync(m_a);
+			Assert.NotNull(token.RevisionNumber);
+
+			// a document loaded before the server's newer version came in stays based on its revision
+			long? loaded = token.RevisionNumber;
+			Sync(m_b);
+			m_b.Save("n1", "edited", DateTimeOffset.Now);
+			Sync(m_b);
+			Sync(m_a);
+			m_a.Save("n1", "again", DateTimeOffset.Now);
+			Sync(m_a);
+			Assert.Equal(loaded, token.RevisionNumber);
+		}
+
+		[Fact]
 		public void LocalChangeAsksForSyncUp()
 		{
 			var client = CreateClient(m_a);

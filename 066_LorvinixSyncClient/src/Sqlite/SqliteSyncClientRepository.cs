@@ -223,6 +223,14 @@ namespace Lorvinix.Sync.Client.Sqlite
 				"Modified", (int) SyncClientItemState.Modified, "None", (int) SyncClientItemState.None);
 		}
 
+		/// <summary>
+		/// The milestone in the SyncInfo table (needs an open <see cref="Connector"/>).
+		/// </summary>
+		protected SyncMilestone? GetLastKnownItemMilestone()
+		{
+			return SyncMilestone.TryParse(GetSyncInfoValue("LastKnownItemMilestone"));
+		}
+
 		protected void RaiseItemModified()
 		{
 			ItemModified?.Invoke(this, EventArgs.Empty);

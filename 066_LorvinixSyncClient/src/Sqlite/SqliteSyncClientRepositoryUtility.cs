@@ -46,6 +46,14 @@ namespace Lorvinix.Sync.Client.Sqlite
 			CreateSyncInfoTableWithServerId(connector, serverId, milestone);
 		}
 
+		/// <summary>
+		/// Sets the milestone the next sync asks the server's changes from.
+		/// </summary>
+		public static void SetLastKnownItemMilestone(IConnector connector, string tableName, SyncMilestone milestone)
+		{
+			connector.ExecuteNonQuery("update " + tableName + " set LastKnownItemMilestone = @Milestone;", "Milestone", milestone.ToString());
+		}
+
 		private static void CreateSyncInfoTableCore(IConnector connector, string tableName, string serverId, string milestone)
 		{
 			connector.ExecuteNonQuery("create table " + tableName + " (ClientId text, ServerId text, LastKnownPermissionMilestone text, LastKnownItemMilestone text);");
