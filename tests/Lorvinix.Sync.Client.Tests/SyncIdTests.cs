@@ -8,11 +8,13 @@ namespace Lorvinix.Sync.Client.Tests
 		[Fact]
 		public void LegalIdsFromTextAreStableAndDistinct()
 		{
-			string id = SyncUtility.CreateLegalIdFromText("Library/First");
+			Assert.Equal("Library/First", SyncUtility.CreateLegalIdFromText("Library/First"));
+			string id = SyncUtility.CreateLegalIdFromText("en/Straße");
 			Assert.True(SyncUtility.IsLegalId(id));
-			Assert.Equal(id, SyncUtility.CreateLegalIdFromText("Library/First"));
-			Assert.NotEqual(id, SyncUtility.CreateLegalIdFromText("Library_First"));
-			Assert.Equal("Library_First", SyncUtility.CreateLegalIdFromText("Library_First"));
+			Assert.StartsWith("en/", id);
+			Assert.Equal(id, SyncUtility.CreateLegalIdFromText(id));
+			Assert.NotEqual(id, SyncUtility.CreateLegalIdFromText("en/Straêe"));
+			Assert.NotEqual(SyncUtility.CreateLegalIdFromText("a b"), SyncUtility.CreateLegalIdFromText("a_b"));
 			Assert.True(SyncUtility.CreateLegalIdFromText(new string('x', 300)).Length <= SyncUtility.MaxIdLength);
 		}
 

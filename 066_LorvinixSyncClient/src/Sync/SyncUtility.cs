@@ -15,9 +15,10 @@ namespace Lorvinix.Sync
 		public const int MaxIdLength = 100;
 
 		/// <summary>
-		/// Turns any text into a legal sync id, the same for the same text: letters, digits, '-', '_' and '.'
-		/// stay, every other character becomes '_'; when anything was replaced, or the text is too long, a
-		/// hash of the whole text is appended so that different texts keep different ids.
+		/// Turns any text into a legal sync id, the same for the same text: ASCII letters, digits and
+		/// '-', '_', '.', '/', '~' stay, every other character becomes '_'; when anything was replaced, or
+		/// the text is too long, '~' and a hash of the whole text are appended so that different texts keep
+		/// different ids. A legal id is returned as it is, so applying this again changes nothing.
 		/// </summary>
 		public static string CreateLegalIdFromText(string text)
 		{
@@ -58,7 +59,7 @@ namespace Lorvinix.Sync
 				return false;
 			foreach (char ch in id)
 			{
-				if (!IsLegalIdCharacter(ch) && ch != '~')
+				if (!IsLegalIdCharacter(ch))
 					return false;
 			}
 			return true;
@@ -66,7 +67,7 @@ namespace Lorvinix.Sync
 
 		private static bool IsLegalIdCharacter(char ch)
 		{
-			return (ch >= 'a' && ch <= 'z') || (ch >= 'A' && ch <= 'Z') || (ch >= '0' && ch <= '9') || ch == '-' || ch == '_' || ch == '.';
+			return (ch >= 'a' && ch <= 'z') || (ch >= 'A' && ch <= 'Z') || (ch >= '0' && ch <= '9') || ch == '-' || ch == '_' || ch == '.' || ch == '/' || ch == '~';
 		}
 	}
 }
