@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using Sytato.Utility;
 using Sytato.Utility.Net;
 using Sytato.Utility.Threading;
 using Lorvinix.Sync.Client;
@@ -185,6 +187,43 @@ namespace Lorvinix.Sync.Client.Tests
 		}
 
 		[Fact]
+		public void UserEventsDecideWhetherToDownload()
+		{
+			var events = new UserEvents { LastUpdateSucceeded = true, Revision = Guid.NewGuid() };
+			int downloadRequests = 0;
+			var clientB = CreateClient(m_b, events);
+			clientB.SyncDownloadRequested += (s, e) => downloadRequests++;
+			Assert.Equal(SyncResult.Success, clientB.SyncAsync(SyncPurpose.Normal, WorkState.None).Result);
+
+			// the server's revision of "Notes" is unchanged: B doesn't ask for changes
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			Sync(m_a);
+			clientB.SyncAsync(SyncPurpose.Normal, WorkState.None).Wait();
+			Assert.Null(m_b.Get("n1"));
+
+			events.Revision = Guid.NewGuid();
+			events.Raise("Other");
+			Assert.Equal(0, downloadRequests);
+			events.Raise("Notes");
+			Assert.Equal(1, downloadRequests);
+			clientB.SyncAsync(SyncPurpose.Normal, WorkState.None).Wait();
+			Assert.Equal(Tuple.Create("hello", 0), m_b.Get("n1"));
+		}
+
+		sealed class UserEvents : IUserEventManager
+		{
+			public event EventHandler<GenericEventArgs<UserEventManagerUpdate>> Updated;
+
+			public bool? LastUpdateSucceeded { get; set; }
+
+			public Guid Revision { get; set; }
+
+			public Guid? GetEventRevision(string eventName) => eventName == "Notes" ? Revision : default(Guid?);
+
+			public void Raise(string changedEvent) => Updated?.Invoke(this, new GenericEventArgs<UserEventManagerUpdate>(new UserEventManagerUpdate(new[] { changedEvent }.ToList().AsReadOnly())));
+		}
+
+		[Fact]
 		public void LocalChangeAsksForSyncUp()
 		{
 			var client = CreateClient(m_a);
@@ -200,10 +239,10 @@ namespace Lorvinix.Sync.Client.Tests
 			return CreateClient(store).SyncAsync(SyncPurpose.Normal, WorkState.None).Result;
 		}
 
-		private SyncClient CreateClient(NotesStore store)
+		private SyncClient CreateClient(NotesStore store, IUserEventManager userEvents = null)
 		{
 			var service = new JsonSyncService<NoteItem>(new Uri(m_host.BaseUri, "notes/sync"), store.ClientId, new WebServiceRequestSettings());
-			return new SyncClient(store, service, new SyncClientSettings { UserEventName = "Notes" });
+			return new SyncClient(store, service, new SyncClientSettings { UserEventManager = userEvents, UserEventName = "Notes" });
 		}
 
 		readonly string m_folder = Path.Combine(Path.GetTempPath(), "SyncClientTests-" + Guid.NewGuid().ToString("N"));
