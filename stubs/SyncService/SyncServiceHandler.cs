@@ -13,7 +13,7 @@ using Newtonsoft.Json.Linq;
 namespace SyncService.StandIn
 {
 	/// <summary>
-	/// Handles the sync calls under any collection path (e.g. /favorites/sync): GET {path} (server id),
+	/// Handles the sync calls under any collection path ending in /sync (e.g. /favorites/sync): GET {path} (server id),
 	/// POST {path}/up, GET {path}/down, GET {path}/items/{id}. Items are kept per user (the Authorization
 	/// header) and collection. Each accepted item gets the next version of its store; the milestone is the
 	/// last version a client has seen. An item submitted from an older version than the stored one is a
@@ -65,19 +65,30 @@ namespace SyncService.StandIn
 			HttpListenerRequest request = context.Request;
 			string path = request.Url.AbsolutePath.TrimEnd('/');
 			string user = request.Headers["Authorization"] ?? "";
+			int items = path.LastIndexOf("/items/", StringComparison.Ordinal);
+			string call = request.HttpMethod == "POST" && path.EndsWith("/up", StringComparison.Ordinal) ? "up" :
+				request.HttpMethod != "GET" ? null :
+				path.EndsWith("/down", StringComparison.Ordinal) ? "down" :
+				items >= 0 ? "item" : "serverId";
+			string collection = call == "up" ? path.Substring(0, path.Length - 3) : call == "down" ? path.Substring(0, path.Length - 5) :
+				call == "item" ? path.Substring(0, items) : path;
+			if (call == null || !(collection + "/").EndsWith("/sync/", StringComparison.Ordinal))
+				return false;
+
 			lock (m_lock)
 			{
-				if (request.HttpMethod == "POST" && path.EndsWith("/up", StringComparison.Ordinal))
-					return Submit(context, GetStore(user, path.Substring(0, path.Length - 3)));
-				if (request.HttpMethod != "GET")
-					return false;
-				if (path.EndsWith("/down", StringComparison.Ordinal))
-					return Download(context, GetStore(user, path.Substring(0, path.Length - 5)));
-				int items = path.LastIndexOf("/items/", StringComparison.Ordinal);
-				if (items >= 0)
-					return GetItem(context, GetStore(user, path.Substring(0, items)), Uri.UnescapeDataString(path.Substring(items + 7)));
-				Reply(context, 200, new JObject { ["serverId"] = m_serverId, ["previousIds"] = m_previousServerIds.DeepClone() });
-				return true;
+				switch (call)
+				{
+				case "up":
+					return Submit(context, GetStore(user, collection));
+				case "down":
+					return Download(context, GetStore(user, collection));
+				case "item":
+					return GetItem(context, GetStore(user, collection), Uri.UnescapeDataString(path.Substring(items + 7)));
+				default:
+					Reply(context, 200, new JObject { ["serverId"] = m_serverId, ["previousIds"] = m_previousServerIds.DeepClone() });
+					return true;
+				}
 			}
 		}
 
