@@ -224,6 +224,20 @@ namespace Lorvinix.Sync.Client.Sqlite
 		}
 
 		/// <summary>
+		/// Begins a transaction on <see cref="Connector"/>; it commits with <see cref="CommitTransaction"/>
+		/// and otherwise rolls back when the scope ends.
+		/// </summary>
+		protected Scope BeginTransaction()
+		{
+			return Connector.BeginTransaction();
+		}
+
+		protected void CommitTransaction()
+		{
+			Connector.CommitTransaction();
+		}
+
+		/// <summary>
 		/// The milestone in the SyncInfo table (needs an open <see cref="Connector"/>).
 		/// </summary>
 		protected SyncMilestone? GetLastKnownItemMilestone()
