@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -102,9 +103,7 @@ namespace SyncService.StandIn
 				return true;
 			}
 
-			JObject body;
-			using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-				body = JObject.Parse(reader.ReadToEnd());
+			JObject body = JObject.Parse(Encoding.UTF8.GetString(ReadBody(context.Request)));
 
 			string uploadId = "u" + (++m_lastUploadId);
 			var success = new JArray();
@@ -185,6 +184,34 @@ namespace SyncService.StandIn
 			else
 				Reply(context, 404, null);
 			return true;
+		}
+
+		/// <summary>
+		/// The request body; a compressed one ("application/x-vnd.lorvinix.compressed": a version byte 1, the
+		/// length as 4 little-endian bytes, gzip data, padding) is decompressed.
+		/// </summary>
+		private static byte[] ReadBody(HttpListenerRequest request)
+		{
+			var buffer = new MemoryStream();
+			request.InputStream.CopyTo(buffer);
+			byte[] body = buffer.ToArray();
+			if (request.ContentType == null || !request.ContentType.StartsWith("application/x-vnd.lorvinix.compressed", StringComparison.Ordinal))
+				return body;
+
+			int length = BitConverter.ToInt32(body, 1);
+			var decompressed = new byte[length];
+			using (var gzip = new GZipStream(new MemoryStream(body, 5, body.Length - 5), CompressionMode.Decompress))
+			{
+				int read = 0;
+				while (read < length)
+				{
+					int count = gzip.Read(decompressed, read, length - read);
+					if (count == 0)
+						throw new InvalidDataException("The compressed body is too short.");
+					read += count;
+				}
+			}
+			return decompressed;
 		}
 
 		private bool CheckServerId(HttpListenerContext context)

@@ -111,6 +111,16 @@ namespace Lorvinix.Sync.Client.Tests
 		}
 
 		[Fact]
+		public void CompressedSubmitReachesServer()
+		{
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			var service = new JsonSyncService<NoteItem>(new Uri(m_host.BaseUri, "notes/sync"), m_a.ClientId, new WebServiceRequestSettings(), null) { CompressesRequestContent = true };
+			Assert.Equal(SyncResult.Success, new SyncClient(m_a, service, null).SyncAsync(SyncPurpose.Normal, WorkState.None).Result);
+			Sync(m_b);
+			Assert.Equal(Tuple.Create("hello", 0), m_b.Get("n1"));
+		}
+
+		[Fact]
 		public void UnreachableServerIsUnavailable()
 		{
 			m_a.Save("n1", "hello", DateTimeOffset.Now);

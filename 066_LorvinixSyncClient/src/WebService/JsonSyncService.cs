@@ -30,7 +30,13 @@ namespace Lorvinix.Sync.WebService
 		where TItem : SyncItem
 	{
 		public JsonSyncService(Uri serviceUri, string clientId, WebServiceRequestSettings settings)
-			: base(serviceUri, new JsonWebServiceClientSettings { RequestSettings = settings })
+			: this(serviceUri, clientId, settings, null)
+		{
+		}
+
+		/// <param name="inputSettings">How the service's answers are read; null ignores properties this client doesn't know.</param>
+		public JsonSyncService(Uri serviceUri, string clientId, WebServiceRequestSettings settings, JsonInputSettings inputSettings)
+			: base(serviceUri, new JsonWebServiceClientSettings { RequestSettings = settings, JsonInputSettings = inputSettings })
 		{
 			ClientId = clientId;
 		}
@@ -44,6 +50,11 @@ namespace Lorvinix.Sync.WebService
 		/// Whether the JSON sent is indented (easier to read on a developer's service).
 		/// </summary>
 		public bool IndentsJson { get; set; }
+
+		/// <summary>
+		/// Whether submitted items are sent compressed (see <see cref="CompressedWebRequestUtility"/>).
+		/// </summary>
+		public bool CompressesRequestContent { get; set; }
 
 		protected override async Task<SyncItemResponse> GetSyncItemAsyncCore(string syncId)
 		{
@@ -60,8 +71,11 @@ namespace Lorvinix.Sync.WebService
 		protected override async Task<UploadItemsResponse> SubmitItemsAsyncCore(string serverId, string clientId, IEnumerable<V3SyncItem> items)
 		{
 			var body = new JObject(new JProperty("items", new JArray(items.Select(ToJson))));
-			UploadJsonResponse response = await CreateRequest<UploadJsonResponse>("up", new { serverId, clientId = clientId ?? ClientId })
-				.WithPostMethod()
+			AutoWebServiceRequest<UploadJsonResponse> request = CreateRequest<UploadJsonResponse>("up", new { serverId, clientId = clientId ?? ClientId })
+				.WithPostMethod();
+			if (CompressesRequestContent)
+				request = request.WithContentCompression();
+			UploadJsonResponse response = await request
 				.WithJsonContent(body, new JsonOutputSettings { IsIndented = IndentsJson })
 				.GetResponseAsync().ConfigureAwait(false);
 			return MapErrors(response, new UploadItemsResponse { Accepted = response.Accepted, RequestEntityTooLarge = response.RequestEntityTooLarge });
