@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -13,7 +14,7 @@ using Newtonsoft.Json.Linq;
 namespace SyncService.StandIn
 {
 	/// <summary>
-	/// Handles the sync calls under any collection path (e.g. /favorites/sync): GET {path} (server id),
+	/// Handles the sync calls under any collection path ending in /sync (e.g. /favorites/sync): GET {path} (server id),
 	/// POST {path}/up, GET {path}/down, GET {path}/items/{id}. Items are kept per user (the Authorization
 	/// header) and collection. Each accepted item gets the next version of its store; the milestone is the
 	/// last version a client has seen. An item submitted from an older version than the stored one is a
@@ -65,19 +66,30 @@ namespace SyncService.StandIn
 			HttpListenerRequest request = context.Request;
 			string path = request.Url.AbsolutePath.TrimEnd('/');
 			string user = request.Headers["Authorization"] ?? "";
+			int items = path.LastIndexOf("/items/", StringComparison.Ordinal);
+			string call = request.HttpMethod == "POST" && path.EndsWith("/up", StringComparison.Ordinal) ? "up" :
+				request.HttpMethod != "GET" ? null :
+				path.EndsWith("/down", StringComparison.Ordinal) ? "down" :
+				items >= 0 ? "item" : "serverId";
+			string collection = call == "up" ? path.Substring(0, path.Length - 3) : call == "down" ? path.Substring(0, path.Length - 5) :
+				call == "item" ? path.Substring(0, items) : path;
+			if (call == null || !(collection + "/").EndsWith("/sync/", StringComparison.Ordinal))
+				return false;
+
 			lock (m_lock)
 			{
-				if (request.HttpMethod == "POST" && path.EndsWith("/up", StringComparison.Ordinal))
-					return Submit(context, GetStore(user, path.Substring(0, path.Length - 3)));
-				if (request.HttpMethod != "GET")
-					return false;
-				if (path.EndsWith("/down", StringComparison.Ordinal))
-					return Download(context, GetStore(user, path.Substring(0, path.Length - 5)));
-				int items = path.LastIndexOf("/items/", StringComparison.Ordinal);
-				if (items >= 0)
-					return GetItem(context, GetStore(user, path.Substring(0, items)), Uri.UnescapeDataString(path.Substring(items + 7)));
-				Reply(context, 200, new JObject { ["serverId"] = m_serverId, ["previousIds"] = m_previousServerIds.DeepClone() });
-				return true;
+				switch (call)
+				{
+				case "up":
+					return Submit(context, GetStore(user, collection));
+				case "down":
+					return Download(context, GetStore(user, collection));
+				case "item":
+					return GetItem(context, GetStore(user, collection), Uri.UnescapeDataString(path.Substring(items + 7)));
+				default:
+					Reply(context, 200, new JObject { ["serverId"] = m_serverId, ["previousIds"] = m_previousServerIds.DeepClone() });
+					return true;
+				}
 			}
 		}
 
@@ -91,9 +103,7 @@ namespace SyncService.StandIn
 				return true;
 			}
 
-			JObject body;
-			using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-				body = JObject.Parse(reader.ReadToEnd());
+			JObject body = JObject.Parse(Encoding.UTF8.GetString(ReadBody(context.Request)));
 
 			string uploadId = "u" + (++m_lastUploadId);
 			var success = new JArray();
@@ -174,6 +184,34 @@ namespace SyncService.StandIn
 			else
 				Reply(context, 404, null);
 			return true;
+		}
+
+		/// <summary>
+		/// The request body; a compressed one ("application/x-vnd.lorvinix.compressed": a version byte 1, the
+		/// length as 4 little-endian bytes, gzip data, padding) is decompressed.
+		/// </summary>
+		private static byte[] ReadBody(HttpListenerRequest request)
+		{
+			var buffer = new MemoryStream();
+			request.InputStream.CopyTo(buffer);
+			byte[] body = buffer.ToArray();
+			if (request.ContentType == null || !request.ContentType.StartsWith("application/x-vnd.lorvinix.compressed", StringComparison.Ordinal))
+				return body;
+
+			int length = BitConverter.ToInt32(body, 1);
+			var decompressed = new byte[length];
+			using (var gzip = new GZipStream(new MemoryStream(body, 5, body.Length - 5), CompressionMode.Decompress))
+			{
+				int read = 0;
+				while (read < length)
+				{
+					int count = gzip.Read(decompressed, read, length - read);
+					if (count == 0)
+						throw new InvalidDataException("The compressed body is too short.");
+					read += count;
+				}
+			}
+			return decompressed;
 		}
 
 		private bool CheckServerId(HttpListenerContext context)

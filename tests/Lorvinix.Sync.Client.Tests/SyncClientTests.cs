@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using Sytato.Utility;
 using Sytato.Utility.Net;
 using Sytato.Utility.Threading;
 using Lorvinix.Sync.Client;
@@ -109,6 +111,16 @@ namespace Lorvinix.Sync.Client.Tests
 		}
 
 		[Fact]
+		public void CompressedSubmitReachesServer()
+		{
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			var service = new JsonSyncService<NoteItem>(new Uri(m_host.BaseUri, "notes/sync"), m_a.ClientId, new WebServiceRequestSettings(), null) { CompressesRequestContent = true };
+			Assert.Equal(SyncResult.Success, new SyncClient(m_a, service, null).SyncAsync(SyncPurpose.Normal, WorkState.None).Result);
+			Sync(m_b);
+			Assert.Equal(Tuple.Create("hello", 0), m_b.Get("n1"));
+		}
+
+		[Fact]
 		public void UnreachableServerIsUnavailable()
 		{
 			m_a.Save("n1", "hello", DateTimeOffset.Now);
@@ -166,6 +178,62 @@ namespace Lorvinix.Sync.Client.Tests
 		}
 
 		[Fact]
+		public void RevisionTokensFollowSubmitsButNotDownloads()
+		{
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			var token = m_a.Tokens.GetToken("n1", null);
+			Sync(m_a);
+			Assert.NotNull(token.RevisionNumber);
+
+			// a document loaded before the server's newer version came in stays based on its revision
+			long? loaded = token.RevisionNumber;
+			Sync(m_b);
+			m_b.Save("n1", "edited", DateTimeOffset.Now);
+			Sync(m_b);
+			Sync(m_a);
+			m_a.Save("n1", "again", DateTimeOffset.Now);
+			Sync(m_a);
+			Assert.Equal(loaded, token.RevisionNumber);
+		}
+
+		[Fact]
+		public void UserEventsDecideWhetherToDownload()
+		{
+			var events = new UserEvents { LastUpdateSucceeded = true, Revision = Guid.NewGuid() };
+			int downloadRequests = 0;
+			var clientB = CreateClient(m_b, events);
+			clientB.SyncDownloadRequested += (s, e) => downloadRequests++;
+			Assert.Equal(SyncResult.Success, clientB.SyncAsync(SyncPurpose.Normal, WorkState.None).Result);
+
+			// the server's revision of "Notes" is unchanged: B doesn't ask for changes
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			Sync(m_a);
+			clientB.SyncAsync(SyncPurpose.Normal, WorkState.None).Wait();
+			Assert.Null(m_b.Get("n1"));
+
+			events.Revision = Guid.NewGuid();
+			events.Raise("Other");
+			Assert.Equal(0, downloadRequests);
+			events.Raise("Notes");
+			Assert.Equal(1, downloadRequests);
+			clientB.SyncAsync(SyncPurpose.Normal, WorkState.None).Wait();
+			Assert.Equal(Tuple.Create("hello", 0), m_b.Get("n1"));
+		}
+
+		sealed class UserEvents : IUserEventManager
+		{
+			public event EventHandler<GenericEventArgs<UserEventManagerUpdate>> Updated;
+
+			public bool? LastUpdateSucceeded { get; set; }
+
+			public Guid Revision { get; set; }
+
+			public Guid? GetEventRevision(string eventName) => eventName == "Notes" ? Revision : default(Guid?);
+
+			public void Raise(string changedEvent) => Updated?.Invoke(this, new GenericEventArgs<UserEventManagerUpdate>(new UserEventManagerUpdate(new[] { changedEvent }.ToList().AsReadOnly())));
+		}
+
+		[Fact]
 		public void LocalChangeAsksForSyncUp()
 		{
 			var client = CreateClient(m_a);
@@ -181,10 +249,10 @@ namespace Lorvinix.Sync.Client.Tests
 			return CreateClient(store).SyncAsync(SyncPurpose.Normal, WorkState.None).Result;
 		}
 
-		private SyncClient CreateClient(NotesStore store)
+		private SyncClient CreateClient(NotesStore store, IUserEventManager userEvents = null)
 		{
 			var service = new JsonSyncService<NoteItem>(new Uri(m_host.BaseUri, "notes/sync"), store.ClientId, new WebServiceRequestSettings());
-			return new SyncClient(store, service, new SyncClientSettings { UserEventName = "Notes" });
+			return new SyncClient(store, service, new SyncClientSettings { UserEventManager = userEvents, UserEventName = "Notes" });
 		}
 
 		readonly string m_folder = Path.Combine(Path.GetTempPath(), "SyncClientTests-" + Guid.NewGuid().ToString("N"));
