@@ -12,7 +12,7 @@ namespace Lorvinix.CustomDictionaryServices.Client.Properties
 		public static Settings Default { get; } = (Settings) Synchronized(new Settings());
 
 		[ApplicationScopedSetting]
-		[DefaultSettingValue("http://localhost:8080/customdictionary/")]
+		[DefaultSettingValue("http://localhost:5000/customdictionary/")]
 		public Uri BaseUri
 		{
 			get { return (Uri) this["BaseUri"]; }

@@ -12,7 +12,7 @@ namespace Lorvinix.LbidServices.Client.Properties
 		public static Settings Default { get; } = (Settings) Synchronized(new Settings());
 
 		[ApplicationScopedSetting]
-		[DefaultSettingValue("http://localhost:8080/lbid/")]
+		[DefaultSettingValue("http://localhost:5000/lbid/")]
 		public Uri LbidServicesBaseUri
 		{
 			get { return (Uri) this["LbidServicesBaseUri"]; }
