@@ -33,8 +33,9 @@ namespace ServiceStandIns
 				Store store = GetStore(request.Headers["Authorization"] ?? "");
 				if (s.Length == 1 && request.Method == "GET")
 					return new ServiceReply(200, new JObject { ["serverId"] = ServerId, ["previousIds"] = new JArray() });
-				if (s.Length == 3 && s[1] == "words" && request.Method == "GET")
-					return store.Items.TryGetValue(s[2], out JObject word) ? new ServiceReply(200, word) : new ServiceReply(404);
+				// the id holds a '/' (language/word), which the path carries escaped
+				if (s.Length >= 3 && s[1] == "words" && request.Method == "GET")
+					return store.Items.TryGetValue(string.Join("/", s.Skip(2)), out JObject word) ? new ServiceReply(200, word) : new ServiceReply(404);
 				if (s.Length != 2)
 					return null;
 				if (request.Query["serverId"] != ServerId)
