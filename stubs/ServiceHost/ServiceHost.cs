@@ -43,6 +43,11 @@ namespace ServiceStandIns
 			{
 				host.Register("accounts", new AccountServicesHandler());
 				host.Register("oauth", new OAuthHandler());
+				host.Register("userevents", new UserEventsHandler());
+				host.Register("atlas", new AtlasHandler());
+				host.Register("books", new BooksHandler());
+				host.Register("customdictionary", new CustomDictionaryHandler());
+				host.Register("lbid", new LbidHandler());
 				foreach (string prefix in host.m_handlers.Keys)
 					Console.WriteLine(host.GetServiceUri(prefix));
 				Console.ReadLine();
