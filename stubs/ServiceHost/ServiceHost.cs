@@ -48,6 +48,7 @@ namespace ServiceStandIns
 				host.Register("books", new BooksHandler());
 				host.Register("customdictionary", new CustomDictionaryHandler());
 				host.Register("lbid", new LbidHandler());
+				host.Register("fogbugz", new FogbugzHandler("user@example.com", "password"));
 				foreach (string prefix in host.m_handlers.Keys)
 					Console.WriteLine(host.GetServiceUri(prefix));
 				Console.ReadLine();
