@@ -68,6 +68,19 @@ namespace Lorvinix.Clients.Tests
 			}
 		}
 
+		[Fact]
+		public void SyncIdAndWordRules()
+		{
+			Assert.Equal("en/colour", SyncId.CreateTruncatedSyncId("en", "colour").Render());
+			Assert.Equal(SyncId.Parse("en/colour"), SyncId.CreateTruncatedSyncId("en", "colour"));
+			Assert.Null(SyncId.TryParse("en"));
+			Assert.Null(SyncId.TryParse("en/a/b"));
+			Assert.Throws<ArgumentException>(() => SyncId.CreateTruncatedSyncId("en", "a/b"));
+			Assert.Throws<ArgumentException>(() => SyncId.CreateTruncatedSyncId("english", "colour"));
+			Assert.Throws<ArgumentException>(() => new WordSyncItem(SyncId.Parse("en/x"), false, null, new string('x', 101), null, DateTimeOffset.UtcNow));
+			Assert.False(ClientIdUtility.IsValidClientId("Client 1"));
+		}
+
 		static SyncResult Sync(Uri uri, WordStore store)
 		{
 			var client = new CustomDictionarySyncClient(() => store, new CustomDictionaryDocumentClient(uri, Settings("user1")), null, null);
