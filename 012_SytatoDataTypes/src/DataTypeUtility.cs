@@ -375,12 +375,12 @@ namespace Sytato.DataTypes
             return reference.DataType.ConvertReferencesTo(dt, new DataTypeReference[] { reference });
         }
 
-        public static IEnumerable<DataTypeReference> ConvertIfNeeded(DataType convertTo, params DataTypeReference[] references)
+        public static IEnumerable<DataTypeReference> ConvertIfNeeded(this DataType convertTo, params DataTypeReference[] references)
         {
             return ConvertIfNeeded(convertTo, references.AsEnumerable());
         }
 
-        public static IEnumerable<DataTypeReference> ConvertIfNeeded(DataType convertTo, IEnumerable<DataTypeReference> references)
+        public static IEnumerable<DataTypeReference> ConvertIfNeeded(this DataType convertTo, IEnumerable<DataTypeReference> references)
         {
             foreach(DataTypeReference dtr in references)
             {
@@ -404,12 +404,20 @@ namespace Sytato.DataTypes
             }
         }
 
-        public static IEnumerable<BibleReference> ConvertIfNeeded(BibleDataType convertTo, params BibleReference[] references)
+        /// <summary>
+        /// The references converted to the data type where needed, as ConvertIfNeeded(convertTo, references).
+        /// </summary>
+        public static IEnumerable<DataTypeReference> ConvertIfNeeded(this IEnumerable<DataTypeReference> references, DataType convertTo)
+        {
+            return ConvertIfNeeded(convertTo, references);
+        }
+
+        public static IEnumerable<BibleReference> ConvertIfNeeded(this BibleDataType convertTo, params BibleReference[] references)
         {
             return ConvertIfNeeded(convertTo, references.AsEnumerable());
         }
 
-        public static IEnumerable<BibleReference> ConvertIfNeeded(BibleDataType convertTo, IEnumerable<BibleReference> references)
+        public static IEnumerable<BibleReference> ConvertIfNeeded(this BibleDataType convertTo, IEnumerable<BibleReference> references)
         {
             foreach(BibleReference dtr in references)
             {

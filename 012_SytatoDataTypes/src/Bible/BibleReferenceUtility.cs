@@ -28,7 +28,7 @@ namespace Sytato.DataTypes.Bible
 		/// <param name="reference">The reference.</param>
 		/// <param name="context">Context used to generate verse map title.</param>
 		/// <returns>True if a title will be rendered; otherwise false.</returns>
-		public static bool WillRenderVerseMapTitle( BibleReference reference, BibleRenderContext context )
+		public static bool WillRenderVerseMapTitle( this BibleReference reference, BibleRenderContext context )
 		{
 			if ( reference == null )
 				throw new ArgumentNullException( "reference" );
@@ -42,7 +42,7 @@ namespace Sytato.DataTypes.Bible
 		/// </summary>
 		/// <param name="reference">Reference to count the verses in.</param>
 		/// <returns>The number of verses in the specified <see cref="BibleReference"/>.</returns>
-		public static int GetVerseCount( BibleReference reference )
+		public static int GetVerseCount( this BibleReference reference )
 		{
 			if ( reference == null )
 				throw new ArgumentNullException( "reference" );
@@ -57,7 +57,7 @@ namespace Sytato.DataTypes.Bible
 		/// <param name="refStart">Start of range.</param>
 		/// <param name="refEnd">End of range.</param>
 		/// <returns>An enumeration of the verses in the specified range.</returns>
-		public static IEnumerable<BibleReference> EnumerateVerses( BibleReference refStart, BibleReference refEnd )
+		public static IEnumerable<BibleReference> EnumerateVerses( this BibleReference refStart, BibleReference refEnd )
 		{
 			return EnumerateBibleReferences( refStart, refEnd, r => r.FirstVerse, r => r.LastVerse, r => r.NextVerse );
 		}
@@ -230,7 +230,7 @@ namespace Sytato.DataTypes.Bible
 		/// <param name="references">References to render.</param>
 		/// <param name="style">Style of render.</param>
 		/// <returns>A collection of RichTextElements, as a result of the rendering.</returns>
-		public static ReadOnlyCollection<RichTextElement> RenderMixedBibleReferences( IEnumerable<BibleReference> references, DataTypeRenderStyle style )
+		public static ReadOnlyCollection<RichTextElement> RenderMixedBibleReferences( this IEnumerable<BibleReference> references, DataTypeRenderStyle style )
 		{
 			return RenderMixedBibleReferences( references, style, null );
 		}
@@ -242,7 +242,7 @@ namespace Sytato.DataTypes.Bible
 		/// <param name="style">Style of render.</param>
 		/// <param name="context">Localization context to use when rendering the list of references.</param>
 		/// <returns>A collection of RichTextElements, as a result of the rendering.</returns>
-		public static ReadOnlyCollection<RichTextElement> RenderMixedBibleReferences( IEnumerable<BibleReference> references, DataTypeRenderStyle style, BibleReference context )
+		public static ReadOnlyCollection<RichTextElement> RenderMixedBibleReferences( this IEnumerable<BibleReference> references, DataTypeRenderStyle style, BibleReference context )
 		{
 			List<RichTextElement> elements = new List<RichTextElement>();
 

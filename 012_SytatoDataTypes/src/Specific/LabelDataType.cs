@@ -23,6 +23,14 @@ namespace Sytato.DataTypes.Specific
 
         }
 
+        /// <summary>
+        /// A reference of the "label" data type with the class name and properties given.
+        /// </summary>
+        public static LabelReference CreateReference(String className, IEnumerable<LabelProperty> properties)
+        {
+            return new LabelReference(CommonGenericDataTypes.Label, className, properties);
+        }
+
         public static new DataType Create(DataTypeManager dtm, String name)
         {
             LabelDataType dt = new LabelDataType(name);

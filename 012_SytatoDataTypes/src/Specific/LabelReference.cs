@@ -82,6 +82,22 @@ namespace Sytato.DataTypes.Specific
         }
 
         /// <summary>
+        /// A reference of the class with the properties given; null properties are left out and the rest ordered by
+        /// name, as LoadProperties orders those it reads.
+        /// </summary>
+        internal LabelReference(LabelDataType dt, String className, IEnumerable<LabelProperty> properties)
+        {
+            if (dt == null)
+            {
+                throw new ArgumentNullException("dt");
+            }
+
+            m_dt = dt;
+            m_className = className.NormalizeString();
+            m_properties = properties.Where(property => property != null).OrderBy(x => x.Name).ToReadOnlyCollection();
+        }
+
+        /// <summary>
         /// Produces "class|name=value|name=value", or just the class name when there are no
         /// properties. Every part is encoded with s_encodeSettings.
         /// </summary>
@@ -311,7 +327,7 @@ namespace Sytato.DataTypes.Specific
         /// The property kind comes from the first value. LoadProperties has already checked that
         /// the other values match it.
         /// </summary>
-        static LabelProperty CreateProperty(String name, HashSet<Object> valueSet)
+        public static LabelProperty CreateProperty(String name, HashSet<Object> valueSet)
         {
             if (valueSet.IsNullOrEmpty())
             {
