@@ -405,6 +405,14 @@ namespace Sytato.DataTypes
         }
 
         /// <summary>
+        /// Whether the pattern accepts the reference.
+        /// </summary>
+        public static bool IsMatch(this DataTypeReference reference, DataTypeReferencePattern pattern)
+        {
+            return pattern.IsMatch(reference);
+        }
+
+        /// <summary>
         /// The references converted to the data type where needed, as ConvertIfNeeded(convertTo, references).
         /// </summary>
         public static IEnumerable<DataTypeReference> ConvertIfNeeded(this IEnumerable<DataTypeReference> references, DataType convertTo)

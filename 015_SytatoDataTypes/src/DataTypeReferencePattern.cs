@@ -11,5 +11,15 @@ namespace Sytato.DataTypes
         protected DataTypeReferencePattern()
         {
         }
+
+        /// <summary>
+        /// The data type whose references the pattern describes.
+        /// </summary>
+        public abstract DataType DataType { get; }
+
+        /// <summary>
+        /// Whether the reference is one the pattern accepts.
+        /// </summary>
+        public abstract bool IsMatch(DataTypeReference reference);
     }
 }

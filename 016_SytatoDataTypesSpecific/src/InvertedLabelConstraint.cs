@@ -23,5 +23,10 @@ namespace Sytato.DataTypes.Specific
 
             m_baseConstraint = baseConstraint;
         }
+
+        internal override bool IsMatch(LabelReference reference)
+        {
+            return !m_baseConstraint.IsMatch(reference);
+        }
     }
 }

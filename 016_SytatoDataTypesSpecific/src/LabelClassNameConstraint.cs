@@ -26,5 +26,10 @@ namespace Sytato.DataTypes.Specific
             : this((IEnumerable<string>)classNames)
         {
         }
+
+        internal override bool IsMatch(LabelReference reference)
+        {
+            return m_classNames.Contains(reference.ClassName);
+        }
     }
 }

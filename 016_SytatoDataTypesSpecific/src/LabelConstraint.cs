@@ -11,5 +11,10 @@ namespace Sytato.DataTypes.Specific
         protected LabelConstraint()
         {
         }
+
+        /// <summary>
+        /// Whether the label satisfies this constraint.
+        /// </summary>
+        internal abstract bool IsMatch(LabelReference reference);
     }
 }

@@ -34,5 +34,23 @@ namespace Sytato.DataTypes.Specific
             m_propertyName = propertyName;
             m_propertyType = propertyType;
         }
+
+        internal override bool IsMatch(LabelReference reference)
+        {
+            LabelProperty property = reference.GetProperty(m_propertyName);
+            switch (m_propertyType)
+            {
+            case LabelPropertyType.String:
+                return property is LabelStringProperty;
+            case LabelPropertyType.Number:
+                return property is LabelNumberProperty;
+            case LabelPropertyType.Boolean:
+                return property is LabelBooleanProperty;
+            case LabelPropertyType.Reference:
+                return property is LabelReferenceProperty;
+            default:
+                return property != null;
+            }
+        }
     }
 }

@@ -19,6 +19,20 @@ namespace Sytato.DataTypes.Specific
             m_propertyName = propertyName;
             m_match = match;
         }
+
+        /// <summary>
+        /// A label without the property, or whose property holds values of another kind, matches only NotEquals.
+        /// </summary>
+        internal override bool IsMatch(LabelReference reference)
+        {
+            bool? isMatch = IsMatch(reference.GetProperty(m_propertyName), m_match);
+            return isMatch ?? m_match == LabelPropertyConstraintMatch.NotEquals;
+        }
+
+        /// <summary>
+        /// Compares the property's values with the constraint's, or null when the property is not of this kind.
+        /// </summary>
+        internal abstract bool? IsMatch(LabelProperty property, LabelPropertyConstraintMatch match);
     }
 
     public abstract class LabelPropertyValueConstraint<T> : LabelPropertyValueConstraint
@@ -44,6 +58,33 @@ namespace Sytato.DataTypes.Specific
                 throw new ArgumentNullException(nameof(values));
             }
             m_values = values;
+        }
+
+        /// <summary>
+        /// Equals: the same set of values; Intersects: a value in common; Subset: every property value is one of the
+        /// constraint's; Superset: the property holds every value of the constraint's.
+        /// </summary>
+        internal override bool? IsMatch(LabelProperty property, LabelPropertyConstraintMatch match)
+        {
+            var typedProperty = property as LabelProperty<T>;
+            if (typedProperty == null)
+                return null;
+
+            switch (match)
+            {
+            case LabelPropertyConstraintMatch.Equals:
+                return m_values.SetEquals(typedProperty.Value);
+            case LabelPropertyConstraintMatch.NotEquals:
+                return !m_values.SetEquals(typedProperty.Value);
+            case LabelPropertyConstraintMatch.Intersects:
+                return m_values.Overlaps(typedProperty.Value);
+            case LabelPropertyConstraintMatch.Subset:
+                return m_values.IsSupersetOf(typedProperty.Value);
+            case LabelPropertyConstraintMatch.Superset:
+                return m_values.IsSubsetOf(typedProperty.Value);
+            default:
+                return false;
+            }
         }
     }
 

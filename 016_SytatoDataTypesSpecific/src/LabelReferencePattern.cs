@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 using Sytato.Utility;
 
@@ -34,6 +35,23 @@ namespace Sytato.DataTypes.Specific
             // pattern; a null sequence is not checked here.
             this.m_constraints = constraints.ToReadOnlyCollection();
             m_localizer = localizer;
+        }
+
+        /// <summary>
+        /// The label data type whose references the pattern describes.
+        /// </summary>
+        public override DataType DataType
+        {
+            get { return m_dt; }
+        }
+
+        /// <summary>
+        /// A label of this data type that satisfies every constraint.
+        /// </summary>
+        public override bool IsMatch(DataTypeReference reference)
+        {
+            var label = reference as LabelReference;
+            return label != null && label.DataType == m_dt && m_constraints.All(constraint => constraint.IsMatch(label));
         }
     }
 }

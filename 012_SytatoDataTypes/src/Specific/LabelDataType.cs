@@ -31,6 +31,14 @@ namespace Sytato.DataTypes.Specific
             return new LabelReference(CommonGenericDataTypes.Label, className, properties);
         }
 
+        /// <summary>
+        /// A pattern that accepts the labels of this data type satisfying every constraint.
+        /// </summary>
+        public LabelReferencePattern CreatePattern(IEnumerable<LabelConstraint> constraints)
+        {
+            return new LabelReferencePattern(this, constraints);
+        }
+
         public static new DataType Create(DataTypeManager dtm, String name)
         {
             LabelDataType dt = new LabelDataType(name);
