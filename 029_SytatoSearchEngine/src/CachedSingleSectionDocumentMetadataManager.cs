@@ -3,7 +3,6 @@ namespace Sytato.SearchEngine
 	using System;
 	using System.IO;
 	using Sytato.Utility;
-	using Sytato.Utility.Storage;
 
 	/// <summary>
 	/// Stores one section per document.
@@ -35,10 +34,14 @@ namespace Sytato.SearchEngine
 
 					m_nSectionsWithPostings = reader.ReadInt32();
 					if (!capabilities.Has64BitSectionTotalPostingCounts)
+					{
 						m_nAveragePostingCount = reader.ReadInt32();
+						m_nTotalPostingCount = (Int64) m_nAveragePostingCount * m_nSectionsWithPostings;
+					}
 					else
 					{
 						Int64 totalPostings = reader.ReadInt64();
+						m_nTotalPostingCount = totalPostings;
 						// Newer indexes store a 64-bit posting total; the average is derived, e.g.
 						// 1000 postings over 8 sections gives 125.
 						m_nAveragePostingCount = m_nSectionsWithPostings == 0 ? 0 : checked((Int32)(totalPostings / m_nSectionsWithPostings));
@@ -167,6 +170,11 @@ namespace Sytato.SearchEngine
 			return m_nAveragePostingCount;
 		}
 
+		public Int64 GetSectionTypeTotalPostingCount(Int32 nSectionType)
+		{
+			return m_nTotalPostingCount;
+		}
+
 		public Boolean IsSectionTypeValid(Int32 nSectionType)
 		{
 			return nSectionType == 0;
@@ -184,6 +192,7 @@ namespace Sytato.SearchEngine
 		readonly Guid m_idCached;
 		readonly Int32 m_nSectionsWithPostings;
 		readonly Int32 m_nAveragePostingCount;
+		readonly Int64 m_nTotalPostingCount;
 		readonly Int32 m_nDocumentCount;
 		readonly String[] m_astrDocumentId;
 		readonly Int32[] m_anMinimumMaximumOffset;

@@ -80,7 +80,27 @@ namespace Sytato.SearchEngine
 			return this.VisitEnterNode();
 		}
 
-		bool IQueryNodeVisitor.VisitEnter(AndNotQueryNode node)
+		bool IQueryNodeVisitor.VisitEnter(NotAndQueryNode node)
+		{
+			return this.VisitEnterNode();
+		}
+
+		bool IQueryNodeVisitor.VisitEnter(IntersectsQueryNode node)
+		{
+			return this.VisitEnterNode();
+		}
+
+		bool IQueryNodeVisitor.VisitEnter(NotIntersectsQueryNode node)
+		{
+			return this.VisitEnterNode();
+		}
+
+		bool IQueryNodeVisitor.VisitEnter(NotProximityQueryNode node)
+		{
+			return this.VisitEnterNode();
+		}
+
+		bool IQueryNodeVisitor.VisitEnter(NotWithinQueryNode node)
 		{
 			return this.VisitEnterNode();
 		}
@@ -107,10 +127,36 @@ namespace Sytato.SearchEngine
 			);
 		}
 
-		bool IQueryNodeVisitor.VisitLeave(AndNotQueryNode node)
+		bool IQueryNodeVisitor.VisitLeave(NotAndQueryNode node)
 		{
 			return this.VisitLeaveNode((list) =>
 				new OperatorAndNotSearchResultReader(list)
+			);
+		}
+
+		bool IQueryNodeVisitor.VisitLeave(IntersectsQueryNode node)
+		{
+			return this.VisitLeaveNode((list) =>
+				new OperatorIntersectsSearchResultReader(list)
+			);
+		}
+
+		bool IQueryNodeVisitor.VisitLeave(NotIntersectsQueryNode node)
+		{
+			return this.VisitLeaveNode((list) =>
+				new OperatorNotIntersectsSearchResultReader(list, false)
+			);
+		}
+
+		bool IQueryNodeVisitor.VisitLeave(NotProximityQueryNode node)
+		{
+			throw new NotSupportedException("NOT with a proximity operator cannot be executed.");
+		}
+
+		bool IQueryNodeVisitor.VisitLeave(NotWithinQueryNode node)
+		{
+			return this.VisitLeaveNode((list) =>
+				new OperatorNotIntersectsSearchResultReader(list, true)
 			);
 		}
 
@@ -209,6 +255,30 @@ namespace Sytato.SearchEngine
 		bool IQueryTermVisitor.VisitEnter(NotEqualsQueryTerm term)
 		{
 			return this.VisitEnterTerm();
+		}
+
+		bool IQueryTermVisitor.VisitEnter(AndQueryTerm term)
+		{
+			return this.VisitEnterTerm();
+		}
+
+		bool IQueryTermVisitor.VisitEnter(IntersectsQueryTerm term)
+		{
+			return this.VisitEnterTerm();
+		}
+
+		bool IQueryTermVisitor.VisitLeave(AndQueryTerm term)
+		{
+			return this.VisitLeaveTerm((terms) =>
+				new SearchResultReaderProcessedTerm(new OperatorAndSearchResultReader(terms.Select((t) => { return t.CreateReader(); })))
+			);
+		}
+
+		bool IQueryTermVisitor.VisitLeave(IntersectsQueryTerm term)
+		{
+			return this.VisitLeaveTerm((terms) =>
+				new SearchResultReaderProcessedTerm(new OperatorIntersectsSearchResultReader(terms.Select((t) => { return t.CreateReader(); })))
+			);
 		}
 
 

@@ -6,7 +6,6 @@ using System.Text;
 
 using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
-using Sytato.DataTypes.Generic;
 using Sytato.Globalization;
 using Sytato.SearchEngine.Parser;
 using Sytato.Utility;

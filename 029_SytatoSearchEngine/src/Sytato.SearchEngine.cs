@@ -163,6 +163,24 @@ namespace Sytato.SearchEngine.Parser {
 			DataTypeRenderStyle style) {
 			return this.m_formatInfo.RenderReference(reference, style);
 		}
+
+		// The current ISearchDataTypeFormatInfo members; this class keeps the current culture's format info, so the
+		// culture passed in is not consulted.
+		public IReadOnlyList<string> GetAliases(Culture culture) {
+			return this.Aliases.ToList();
+		}
+
+		public bool CanHandleReference(DataTypeReference reference) {
+			return reference.DataType == this.DataType;
+		}
+
+		public DataTypeReference ParseReference(string text, Culture culture, out int score) {
+			return this.ParseReference(text, out score);
+		}
+
+		public string RenderReference(DataTypeReference reference, Culture culture, DataTypeRenderStyle style) {
+			return this.RenderReference(reference, style);
+		}
 	}
 }
 namespace Sytato.SearchEngine {

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
-using Sytato.DataTypes.Generic;
 using Sytato.Utility;
 
 namespace Sytato.SearchEngine.Parser

@@ -6,7 +6,6 @@ namespace Sytato.SearchEngine.Parser
 	using System.Linq;
 	using DataTypes;
 	using DataTypes.Specific;
-	using Syntax;
 	using Utility;
 
 	/// <summary>Represents an extension term in a sytato: link or LQL query.</summary>

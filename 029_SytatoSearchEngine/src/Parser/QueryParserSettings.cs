@@ -1,6 +1,6 @@
 using System.Collections.ObjectModel;
 using Sytato.DataTypes;
-using Sytato.SearchEngine.Termer;
+using Sytato.Globalization;
 using Sytato.Utility;
 
 namespace Sytato.SearchEngine.Parser

@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 
 using Sytato.DataTypes;
-using Sytato.DataTypes.Generic;
 using Sytato.Globalization;
 using Sytato.Utility;
 using Sytato.Utility.Data;

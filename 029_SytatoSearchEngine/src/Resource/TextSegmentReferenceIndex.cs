@@ -35,7 +35,7 @@ namespace Sytato.SearchEngine.Resource
 
 		public abstract ReadOnlyCollection<TextSegmentReferences> FindTextSegmentReferences(DataTypeReference refQuery, int nMaxResults);
 
-		public abstract (DataTypeReference, DataTypeReference) FindInsertPosition(DataTypeReference refInsert);
+		public abstract (DataTypeReference refPrior, DataTypeReference refNext) FindInsertPosition(DataTypeReference refInsert);
 
 		public virtual bool AnyTextSegments(DataTypeReference reference)
 		{
@@ -233,7 +233,7 @@ namespace Sytato.SearchEngine.Resource
 			return null;
 		}
 
-		protected abstract void AddCore(IEnumerable<(TextSegment Segment, DataTypeReference Reference)> seqItems, IWorkState state);
+		protected abstract void AddCore(IEnumerable<(TextSegment textSegment, DataTypeReference reference)> seqItems, IWorkState state);
 
 		protected abstract DataTypeReference LoadReference(IDataRecord record, int nField, DataType dt);
 

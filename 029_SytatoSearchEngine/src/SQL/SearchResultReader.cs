@@ -1,4 +1,4 @@
-namespace Sytato.SearchEngine.SQL
+namespace Sytato.SearchEngine
 {
 	using System;
 	using System.Collections.Generic;

@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Sytato.Utility;
+using Sytato.Utility.Threading;
+
+namespace Sytato.SearchEngine
+{
+    /// <summary>
+    /// Runs queries over one index: each call opens a reader under the index's read lock (sharing
+    /// the cache chosen by the CacheOptions), runs it and closes it again. A corrupt index raises
+    /// CorruptIndexDetected here and SearchUtility.CorruptIndexDetected before the exception goes on.
+    /// </summary>
+    public sealed partial class Searcher
+    {
+        public Searcher(IndexInfo info, CacheOptions options)
+        {
+            if (info == null)
+                throw new ArgumentNullException("info");
+
+            m_info = info;
+            m_options = options;
+            m_cache = IndexCache.Create(options);
+        }
+
+        public IndexInfo IndexInfo
+        {
+            get { return m_info; }
+        }
+
+        public Searcher Clone()
+        {
+            return new Searcher(m_info.Clone(), m_options);
+        }
+
+        public ExecuteQueryResult ExecuteQuery(IWorkState state, QueryNode query, QueryOptions options)
+        {
+            if (query == null)
+                throw new ArgumentNullException("query");
+
+            return Read(reader => QueryProcessor.ExecuteQuery(state, reader, query, options));
+        }
+
+        /// <summary>
+        /// The names of the data types whose references the index holds.
+        /// </summary>
+        public IEnumerable<string> GetDataTypes(IWorkState state)
+        {
+            return Read(reader => reader.Lexicon.GetDataTypes(state).ToList());
+        }
+
+        public void Dispose()
+        {
+            DisposableUtility.Dispose(ref m_info);
+        }
+
+        T Read<T>(Func<IIndexReader, T> fnRead)
+        {
+            if (m_info == null)
+                throw new ObjectDisposedException("Searcher");
+
+            bool bLocked;
+            using (m_info.TryLockRead(out bLocked))
+            {
+                if (!bLocked)
+                    throw new InvalidOperationException("The index is locked for writing.");
+
+                try
+                {
+                    using (IIndexReader reader = IndexReader.Create(m_info, m_cache))
+                        return fnRead(reader);
+                }
+                catch (CorruptIndexException exception)
+                {
+                    EventHandlerUtility.Raise(CorruptIndexDetected, this, new CorruptIndexEventArgs(exception, m_info));
+                    SearchUtility.RaiseCorruptIndexDetected(exception, m_info);
+                    throw;
+                }
+            }
+        }
+
+        IndexInfo m_info;
+        readonly CacheOptions m_options;
+        readonly IndexCache m_cache;
+    }
+}
