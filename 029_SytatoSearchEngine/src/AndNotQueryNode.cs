@@ -26,11 +26,8 @@ namespace Sytato.SearchEngine
 			{
 				throw new ArgumentNullException("visitor");
 			}
-			if (visitor.VisitEnter(this))
-			{
-				AcceptForChildren(visitor);
-			}
-			return visitor.VisitLeave(this);
+			// The visitors know this operator as NotAndQueryNode (the first child and none of the others).
+			return new NotAndQueryNode(Children).Accept(visitor);
 		}
 	}
 }

@@ -13,6 +13,15 @@ namespace Sytato.SearchEngine
     {
     }
 
+    // The forms the posting and lexicon readers use, which know no index name.
+    internal CorruptIndexException(string message) : this(message, null, null)
+    {
+    }
+
+    internal CorruptIndexException(string message, Exception innerException) : this(message, null, innerException)
+    {
+    }
+
     ///<summary>
     /// Creates a new corrupt index exception.
     ///</summary>

@@ -7,6 +7,14 @@ namespace Sytato.SearchEngine
     protected abstract ICustomSearchResultProvider CreateSearchResultProvider(IIndexServices indexServices);
 
     /// <summary>
+    /// The reader the query processor runs for this node: the documents the provider reports hits in.
+    /// </summary>
+    internal SearchResultReader CreateReader(IQueryData queryData, IIndexServices indexServices, int termId)
+    {
+      return new CustomSearchResultReader(queryData, CreateSearchResultProvider(indexServices), termId);
+    }
+
+    /// <summary>
     /// Sealed so every custom node reaches the visitor through Visit(CustomQueryNode).
     /// </summary>
     public sealed override bool Accept(IQueryNodeVisitor visitor)

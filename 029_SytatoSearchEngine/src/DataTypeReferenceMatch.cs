@@ -49,5 +49,8 @@ namespace Sytato.SearchEngine
         /// GreaterThanEqual
         /// </summary>
         GreaterThanEqual,
+        // The lemma term's names: a reference with a wildcard matches any it intersects, one without only the narrower ones.
+        General = Intersect,
+        Specific = NarrowIntersect,
     }
 }

@@ -27,7 +27,7 @@ namespace Sytato.SearchEngine
 				throw new CorruptIndexException("Couldn't construct SQLiteTextTermLexicon.", exc);
 			}
 
-			m_liEnglish = new LanguageInfo("en");
+			m_liEnglish = new LanguageInfo(new LanguageName("en"));
 			m_dictLanguageInfo = new Dictionary<string, LanguageInfo>();
 			switch (parameters.IndexMode)
 			{
@@ -311,7 +311,7 @@ namespace Sytato.SearchEngine
 				return m_liEnglish;
 
 			// other languages are created once and cached
-			return m_dictLanguageInfo.GetOrAddValue(language, () => new LanguageInfo(language));
+			return m_dictLanguageInfo.GetOrAddValue(language, () => new LanguageInfo(new LanguageName(language)));
 		}
 
 		private int m_nTermCount;

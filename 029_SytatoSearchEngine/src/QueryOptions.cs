@@ -40,6 +40,15 @@ namespace Sytato.SearchEngine
         }
 
         /// <summary>
+        /// If not <see langword="null" />, documents having the IDs in this property are left out of the search.
+        /// </summary>
+        public IList<string> DocumentIdsToSkip
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
         /// If not <see langword="null" />, only postings whose position is acceptable by this filter will be returned.
         /// </summary>
         public IDocumentPositionFilter DocumentPositionFilter

@@ -915,6 +915,11 @@ namespace Sytato.SearchEngine
         {
         }
 
+        public AndEqualsQueryTerm(params QueryTerm[] terms)
+            : this((IEnumerable<QueryTerm>) terms)
+        {
+        }
+
         public override bool Accept(IQueryTermVisitor visitor)
         {
             if (visitor == null)

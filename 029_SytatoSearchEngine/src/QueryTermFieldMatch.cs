@@ -8,6 +8,7 @@ namespace Sytato.SearchEngine
 		RequireAll = 0, // all fields must match
 		RequireAny, // any field must match
 		DenyAny, // any field must not match
-		DenyAll // all fields must not match
+		DenyAll, // all fields must not match
+		Default = RequireAll
 	}
 }

@@ -177,9 +177,7 @@ namespace Sytato.SearchEngine
 		bool IQueryNodeVisitor.VisitLeave(WithinQueryNode node)
 		{
 			return this.VisitLeaveNode((list) =>
-				(node.Kind == WithinQueryNode.WithinKind.Hits)
-					? (SearchResultReader)new OperatorWithinHitsSearchResultReader(list)
-					: (SearchResultReader)new OperatorWithinResultsSearchResultReader(list)
+				new OperatorWithinHitsSearchResultReader(list)
 			);
 		}
 

@@ -47,6 +47,24 @@ namespace Sytato.SearchEngine
 			this.Weight = fWeight;
 		}
 
+		/// <summary>
+		/// Also keeps the fields the hit was found in (as text and as the index's field code); the
+		/// result readers build hits this way.
+		/// </summary>
+		public SearchResultHit(int nTermId, int nOffset, int nLength, int nWordOffset, int nWordLength,
+			int nSubOffset, int nSubLength, int nSubWordOffset, int nSubWordLength, string strFields, int nField, float fWeight)
+			: this(nTermId, nOffset, nLength, nWordOffset, nWordLength, nSubOffset, nSubLength, nSubWordOffset, nSubWordLength, fWeight)
+		{
+			this.Fields = strFields;
+			this.Field = nField;
+		}
+
+		/// <summary>The fields the hit was found in.</summary>
+		public string Fields { get; }
+
+		/// <summary>The index's code for <see cref="Fields"/>.</summary>
+		public int Field { get; }
+
 
 		#region IEquatable<SearchResultHit> Implementation
 

@@ -14,7 +14,7 @@ namespace Sytato.SearchEngine
 	[SuppressMessage("Microsoft.Design", "CA1036:OverrideMethodsOnComparableTypes", Justification = "We are implementing IComparable; greater than/less than operators are irrelevant.")]
 	[StructLayout(LayoutKind.Auto)]
 	[DebuggerDisplay("D={DocumentId} SO={SectionOffset}")]
-	public readonly struct SearchResultPosition : IEquatable<SearchResultPosition>, IComparable<SearchResultPosition>
+	public struct SearchResultPosition : IEquatable<SearchResultPosition>, IComparable<SearchResultPosition>
 	{
 		#region Constructors
 
@@ -164,7 +164,7 @@ namespace Sytato.SearchEngine
 		/// Gets the ID of the indexed document.
 		/// </summary>
 		/// <value>The ID of the indexed document or file.</value>
-		public int DocumentId { get; }
+		public int DocumentId { get; set; }
 
 		/// <summary>
 		/// Gets the index offset of the section this position refers to.
@@ -173,6 +173,6 @@ namespace Sytato.SearchEngine
 		/// <remarks>
 		/// This property is only valid in section mode.
 		/// </remarks>
-		public int SectionOffset { get; }
+		public int SectionOffset { get; set; }
 	}
 }

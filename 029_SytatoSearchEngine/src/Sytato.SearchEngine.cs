@@ -122,7 +122,7 @@ namespace Sytato.SearchEngine.Parser {
 	internal sealed class AndNotBooleanQueryExpression : BooleanQueryExpression {
 		public AndNotBooleanQueryExpression(QueryExpression exprLeft,
 			QueryExpression exprRight, bool hasImpliedEnd)
-		: base(exprLeft, exprRight, hasImpliedEnd) {
+		: base(exprLeft, exprRight, hasImpliedEnd, true) {
 			this.AddExpression<AndNotBooleanQueryExpression>(exprLeft);
 			this.AddExpression(exprRight);
 		}

@@ -11,6 +11,7 @@ namespace Sytato.SearchEngine
 		Exact,
 		Regex,
 		Prefix,
-		Wildcard
+		Wildcard,
+		Stemmed = Stem
 	}
 }

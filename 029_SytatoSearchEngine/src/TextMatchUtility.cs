@@ -66,7 +66,7 @@ namespace Sytato.SearchEngine
                     // Only a real Prefix request takes this test. Stem, arriving by goto, takes
                     // the equivalence test below.
                     if (match == TextMatch.Prefix)
-                        return GetCompareInfo(li.Language).IsPrefix(strNormalizedOption, strNormalizedQuery);
+                        return GetCompareInfo(li.Language.ToString()).IsPrefix(strNormalizedOption, strNormalizedQuery);
                     return StringFoldingUtility.AreEquivalent(strNormalizedOption, abOptionNormalizationFixups, strNormalizedQuery, abQueryNormalizationFixups);
                 }
                 case TextMatch.Exact:

@@ -17,6 +17,9 @@ namespace Sytato.SearchEngine
 
 		WordAfterPhrase = 5,
 
-		CheckSubWord = 6
+		CheckSubWord = 6,
+
+		// The phrase reader's case for a word that opens a phrase; it is handled as a word in the phrase.
+		WordStartsPhrase = 7
 	}
 }

@@ -37,6 +37,19 @@ namespace Sytato.SearchEngine.Parser
 			m_exprTerm = new TextTermQueryExpression(exprField.m_exprTerm.QuerySegment.Union(exprText.QuerySegment), exprField.m_exprTerm.Attributes, hasImpliedEnd);
 		}
 
+		/// <summary>
+		/// "field:term" as the colon operator joins them; a term that already has fields ("a:b:term")
+		/// keeps them after this one.
+		/// </summary>
+		public FieldTermQueryExpression(TextTermQueryExpression exprField, TermQueryExpression exprTerm, bool isColon) : base(exprField.QuerySegment.Union(exprTerm.QuerySegment), null, exprTerm.HasImpliedEnd)
+		{
+			var exprFieldTerm = exprTerm as FieldTermQueryExpression;
+			m_listFieldNames = new List<string> { exprField.QuerySegment.ToString() };
+			if (exprFieldTerm != null)
+				m_listFieldNames.AddRange(exprFieldTerm.m_listFieldNames);
+			m_exprTerm = exprFieldTerm != null ? exprFieldTerm.m_exprTerm : exprTerm;
+		}
+
 		public override ReadOnlyCollection<CompleterContext> GetCompleterContexts(QueryParserSettings settings)
 		{
 			// Apply attributes to the query term

@@ -26,5 +26,11 @@ namespace Sytato.SearchEngine.Parser
 		UnaryMinus,
 		UnaryPlus,
 		Within,
+		// An operator position with no operator word (a count and unit with no BEFORE or WITHIN).
+		None,
+		Unknown = None,
+		// "@" as the text token names it: between two words (binary) or before one (unary).
+		Phrase = At,
+		Verse = UnaryAt,
 	}
 }

@@ -7,6 +7,7 @@ namespace Sytato.SearchEngine.Parser
 	{
 		Search,
 		QueryCompleter,
-		TermCompleter
+		TermCompleter,
+		QueryConverter
 	}
 }

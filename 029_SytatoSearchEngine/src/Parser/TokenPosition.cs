@@ -8,5 +8,10 @@ namespace Sytato.SearchEngine.Parser
 		None,
 		Present,
 		Adjacent,
+		// The names GroupedQueryToken passes for the same positions.
+		StartOfQuery = None,
+		EndOfQuery = None,
+		TouchesPreviousToken = Adjacent,
+		SeperateFromPreviousToken = Present,
 	}
 }

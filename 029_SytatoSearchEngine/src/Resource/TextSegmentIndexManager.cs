@@ -294,7 +294,7 @@ namespace Sytato.SearchEngine.Resource
 				{
 					Log.Info("Updating Hebrew script folding in table {0} in {1}", item, filePath);
 					var strTableName = item.TableName;
-					var folding = new LanguageInfo(item.Language).StringFolder;
+					var folding = new LanguageInfo(new LanguageName(item.Language)).StringFolder;
 					var rgFoldingInfo = DisposableUtility.DisposeAfter(connector.ExecuteReader(StringUtility.FormatInvariant("select rowid, Headword from {0}", strTableName)), reader => DataReaderUtility.ReadToEnd(reader, record => new { RowId = reader.GetInt64(0), Text = reader.GetString(1) }));
 					var strUpdate = StringUtility.FormatInvariant("update {0} set HeadwordKey = @HeadwordKey where rowid = @RowId", strTableName);
 					foreach (var foldingInfo in rgFoldingInfo)
