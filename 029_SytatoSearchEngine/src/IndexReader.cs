@@ -36,9 +36,9 @@ namespace Sytato.SearchEngine {
             IIndexReader indexReader;
             int nVersion = parameters.IndexCapabilities.FileFormatVersion;
 
-            // Versions 8 to 10 share the skip-list postings reader, and 6 and 7 share the older
+            // Versions 8 to 11 (the SkipList format new indexes are written in) share the skip-list postings reader, and 6 and 7 share the older
             // reader. Each constructor checks the version again.
-            if(nVersion == 8 || nVersion == 9 || nVersion == 10) {
+            if(nVersion == 8 || nVersion == 9 || nVersion == 10 || nVersion == 11) {
                 indexReader = new Version10IndexReader(parameters);
             }
             else if(nVersion == 6 || nVersion == 7) {

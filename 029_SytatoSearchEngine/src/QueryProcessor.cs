@@ -382,7 +382,7 @@ namespace Sytato.SearchEngine
             var scoreComparer = new SearchResultScoreComparer(m_optionsExternal.DocumentComparer);
             var documentCountComparer = new DocumentCountComparer(m_optionsExternal.DocumentComparer);
 
-            var documentIdComparer = resultOrder == SearchResultOrder.DocumentCount ? (IComparer<string>)documentCountComparer : m_optionsExternal.DocumentComparer;
+            var documentIdComparer = resultOrder == SearchResultOrder.DocumentCount ? (IComparer<string>)documentCountComparer : (m_optionsExternal.DocumentComparer ?? StringComparer.Ordinal);
 
             var queueResults = new PriorityQueue<SearchResult>(scoreComparer);
 

@@ -4,10 +4,10 @@ namespace Sytato.SearchEngine {
     using Sytato.Utility;
 
     /// <summary>
-    /// Reader for file-format versions 8 to 10, which read postings through skip lists.
+    /// Reader for file-format versions 8 to 11, which read postings through skip lists.
     /// </summary>
     internal sealed class Version10IndexReader : StandardIndexReaderBase {
-        public Version10IndexReader(IndexParameters parameters) : base(parameters, 8, 9, 10) {}
+        public Version10IndexReader(IndexParameters parameters) : base(parameters, 8, 9, 10, 11) {}
 
         protected override IPostingReader OpenTermPostingsCore(int termId, IBitReader bitReader) {
             // This cast assumes the document manager also implements
