@@ -69,6 +69,22 @@ namespace Sytato.SearchEngine
 			return nDocumentId;
 		}
 
+		/// <summary>
+		/// Adds a document of another index with its sections (their posting counts are counted
+		/// again as its postings are added); returns its id here.
+		/// </summary>
+		public Int32 CopyDocument(DocumentMetadataManager source, Int32 nSourceDocumentId)
+		{
+			DocumentMetadata document = source.m_listDocuments[nSourceDocumentId];
+			Int32 nDocumentId = AddDocument(document.DocumentId);
+			foreach (KeyValuePair<Int32, List<DocumentSection>> pair in document.Sections)
+			{
+				foreach (DocumentSection section in pair.Value)
+					AddSectionBoundary(nDocumentId, source.m_listSectionTypes[pair.Key].Name, section.StartOffset, section.State);
+			}
+			return nDocumentId;
+		}
+
 		public void AddSectionStart(Int32 nDocumentId, String strSectionType, Int32 nOffset)
 		{
 			AddSectionBoundary(nDocumentId, strSectionType, nOffset, DocumentSectionState.Open);

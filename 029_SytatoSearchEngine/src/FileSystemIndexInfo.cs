@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Runtime.InteropServices;
-using System.Threading;
 using Sytato.Utility;
 using Sytato.Utility.SQLite;
 
@@ -177,28 +176,37 @@ namespace Sytato.SearchEngine
 
 		/// <summary>
 		/// Readers share an index and a writer holds it alone, across every FileSystemIndexInfo of
-		/// this process that names the same files; the lock is released when the scope is disposed.
+		/// this process that names the same files (whichever thread asks); the lock is released
+		/// when the scope is disposed.
 		/// </summary>
 		Scope TryLock(out bool bLocked, bool bWrite)
 		{
-			ReaderWriterLockSlim rwlock;
 			string strKey = Path.GetFullPath(Path.Combine(m_strFolder, m_strBaseName));
-			lock (s_locks)
+			lock (s_lockCounts)
 			{
-				if (!s_locks.TryGetValue(strKey, out rwlock))
-				{
-					rwlock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
-					s_locks.Add(strKey, rwlock);
-				}
+				int nCount;
+				s_lockCounts.TryGetValue(strKey, out nCount);
+				// A count of -1 is a writer; a positive count is that many readers.
+				bLocked = bWrite ? nCount == 0 : nCount >= 0;
+				if (!bLocked)
+					return Scope.Empty;
+				s_lockCounts[strKey] = bWrite ? -1 : nCount + 1;
 			}
 
-			bLocked = bWrite ? rwlock.TryEnterWriteLock(0) : rwlock.TryEnterReadLock(0);
-			if (!bLocked)
-				return Scope.Empty;
-			return bWrite ? Scope.Create(rwlock.ExitWriteLock) : Scope.Create(rwlock.ExitReadLock);
+			return Scope.Create(() =>
+			{
+				lock (s_lockCounts)
+				{
+					int nCount = s_lockCounts[strKey];
+					if (nCount == -1 || nCount == 1)
+						s_lockCounts.Remove(strKey);
+					else
+						s_lockCounts[strKey] = nCount - 1;
+				}
+			});
 		}
 
-		static readonly Dictionary<string, ReaderWriterLockSlim> s_locks = new Dictionary<string, ReaderWriterLockSlim>(StringComparer.Ordinal);
+		static readonly Dictionary<string, int> s_lockCounts = new Dictionary<string, int>(StringComparer.Ordinal);
 
 		readonly string m_strFolder;
 		readonly string m_strBaseName;

@@ -50,6 +50,11 @@ namespace Sytato.SearchEngine
 			get { return m_lexText.IsTooObsoleteToMerge; }
 		}
 
+		public DataTypeReference GetDataTypeReference(int nBucketId)
+		{
+			return m_lexText.GetDataTypeReference(nBucketId);
+		}
+
 		public bool IsInconsistentWith(FileSystemIndexInfo infoOther, IWorkState state)
 		{
 			return !state.Canceled && m_lexText.IsInconsistentWith(infoOther, state);

@@ -801,6 +801,24 @@ namespace Sytato.SearchEngine
 			return retval;
 		}
 
+		/// <summary>
+		/// The reference a typed bucket holds, or null when the bucket holds none or its data type
+		/// is not registered.
+		/// </summary>
+		internal DataTypeReference GetDataTypeReference(int nBucketId)
+		{
+			using (IDataReader dr = ConnectionUtility.ExecuteReader(m_conn, m_trans,
+				"select DataType, Reference from DataTypeReferences where BucketId = @BucketId;", "BucketId", nBucketId))
+			{
+				if (!dr.Read())
+					return null;
+				DataType dataType;
+				if (!DataTypeManager.Instance.DataTypes.TryGetValue(dr.GetString(0), out dataType))
+					return null;
+				return TryLoadReference(dataType, dr.GetValue<byte[]>(1));
+			}
+		}
+
 		static DataTypeReference TryLoadReference(DataType dataType, byte[] abyReference)
 		{
 			DataTypeReference refReference = null;

@@ -36,10 +36,12 @@ namespace Sytato.SearchEngine.Tests
 			return info;
 		}
 
-		static ExecuteQueryResult Search(IndexInfo info, string query)
+		static ExecuteQueryResult Search(IndexInfo info, string query) => Search(info, QueryParser.Parse(query));
+
+		static ExecuteQueryResult Search(IndexInfo info, QueryNode query)
 		{
 			using (var searcher = new Searcher(info.Clone(), CacheOptions.Default))
-				return searcher.ExecuteQuery(WorkState.None, QueryParser.Parse(query), new QueryOptions());
+				return searcher.ExecuteQuery(WorkState.None, query, new QueryOptions());
 		}
 
 		[Fact]
@@ -57,6 +59,81 @@ namespace Sytato.SearchEngine.Tests
 
 			Assert.Equal("doc1", Assert.Single(Search(info, "God BEFORE created").Results).DocumentId);
 			Assert.Empty(Search(info, "created BEFORE God").Results);
+
+			// The other operator readers: OR merges, ANDNOT excludes.
+			Assert.Equal(2, Search(info, "beginning OR world").Results.Count);
+			Assert.Equal("doc1", Assert.Single(Search(info, "God ANDNOT loved").Results).DocumentId);
+
+			// S10: a trailing star looks the prefix up in the lexicon.
+			Assert.Equal("doc1", Assert.Single(Search(info, "creat*").Results).DocumentId);
+		}
+
+		[Fact]
+		public void S9_MergeIndexesAndDetectCorruption()
+		{
+			var infoA = BuildIndex("a", ("doc1", "In the beginning God created"));
+			var infoB = BuildIndex("b", ("doc2", "God so loved the world"), ("doc1", "stale copy"));
+			Assert.False(Indexer.IsIndexTooObsoleteToMerge(infoA));
+			using (new Indexer(new FileSystemIndexInfo(m_folder, "c")))
+				Assert.Throws<InvalidOperationException>(() => new Indexer(new FileSystemIndexInfo(m_folder, "c")));
+
+			var merged = new FileSystemIndexInfo(m_folder, "merged");
+			using (var indexer = new Indexer(merged))
+				indexer.MergeIndexes(infoA, infoB, WorkState.None, null, new[] { "doc2" }, () => false);
+			Assert.Equal(new[] { "doc1", "doc2" }, Search(merged, "God").Results.Select(r => r.DocumentId).OrderBy(id => id));
+			Assert.Empty(Search(merged, "stale").Results);
+			Assert.False(Indexer.IsIndexCorrupt(merged, null, WorkState.None));
+
+			string postings = Path.Combine(m_folder, "merged.idx");
+			File.WriteAllBytes(postings, File.ReadAllBytes(postings).Take(3).ToArray());
+			Assert.True(Indexer.IsIndexCorrupt(new FileSystemIndexInfo(m_folder, "merged"), null, WorkState.None));
+			string metadata = Path.Combine(m_folder, "merged.dcm");
+			File.WriteAllBytes(metadata, File.ReadAllBytes(metadata).Take(10).ToArray());
+			using (var searcher = new Searcher(merged.Clone(), CacheOptions.None))
+			{
+				CorruptIndexEventArgs detected = null;
+				searcher.CorruptIndexDetected += (sender, e) => detected = e;
+				Assert.Throws<CorruptIndexException>(() => searcher.ExecuteQuery(WorkState.None, QueryParser.Parse("God"), new QueryOptions()));
+				Assert.NotNull(detected);
+			}
+		}
+
+		sealed class DocumentIdsQueryNode : CustomQueryNode
+		{
+			readonly string[] m_ids;
+
+			public DocumentIdsQueryNode(params string[] ids)
+			{
+				m_ids = ids;
+			}
+
+			protected override ICustomSearchResultProvider CreateSearchResultProvider(IIndexServices indexServices)
+			{
+				var documents = indexServices.DocumentMetadataManager;
+				return new Provider(Enumerable.Range(1, documents.DocumentCount).Where(n => m_ids.Contains(documents.GetExternalDocumentId(n))));
+			}
+
+			sealed class Provider : ICustomSearchResultProvider
+			{
+				readonly System.Collections.Generic.HashSet<int> m_ids;
+
+				public Provider(System.Collections.Generic.IEnumerable<int> ids)
+				{
+					m_ids = new System.Collections.Generic.HashSet<int>(ids);
+				}
+
+				public bool HasHits(int documentId, IWorkState workState) => m_ids.Contains(documentId);
+
+				public System.Collections.Generic.IReadOnlyCollection<CustomSearchResultHit> GetHits(int documentId, IWorkState workState) => new[] { new CustomSearchResultHit(0, 1, 0, 1) };
+			}
+		}
+
+		[Fact]
+		public void S13_CustomResultSourceInsideQuery()
+		{
+			var info = BuildIndex("idx", ("doc1", "In the beginning God created"), ("doc2", "God so loved the world"));
+			var query = new AndQueryNode(new QueryNode[] { new DocumentIdsQueryNode("doc2"), QueryParser.Parse("God") });
+			Assert.Equal("doc2", Assert.Single(Search(info, query).Results).DocumentId);
 		}
 	}
 }
