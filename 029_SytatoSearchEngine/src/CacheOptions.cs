@@ -39,5 +39,10 @@ namespace Sytato.SearchEngine
         /// All combines every flag. A new flag must be added here for All to keep covering it.
         /// </summary>
         All = DocumentMetadataHeaders | DocumentMetadataSections | OpenMemoryMappedFilesImmediately,
+
+        // The names the library and atlas indexes use.
+        Normal = Default,
+
+        AllPostings = All,
     }
 }

@@ -40,6 +40,33 @@ namespace Sytato.SearchEngine
 		}
 
 		/// <summary>
+		/// Starts this index from a copy of the source's lexicon, so its new terms continue the
+		/// source's term ids and the two can be searched and merged as main and supplement.
+		/// </summary>
+		public void ReplaceLexicon(IndexInfo infoSource, IWorkState state)
+		{
+			VerifyWriting();
+			m_lexicon.Cancel();
+			DisposableUtility.Dispose(ref m_lexicon);
+
+			using (Stream streamSource = infoSource.OpenStream(IndexComponent.Lexicon, IndexMode.ReadOnly))
+			using (Stream streamTarget = m_info.OpenStream(IndexComponent.Lexicon, IndexMode.Create))
+				streamSource.CopyTo(streamTarget);
+
+			m_lexicon = new Lexicon(IndexParameters.OpenForMerge(m_info, m_parameters.IndexCapabilities));
+		}
+
+		/// <summary>
+		/// Takes over the source's field codes, so fields keep their codes in the supplement.
+		/// </summary>
+		public void PrepareForCompatibleSupplement(IndexInfo infoSource, IWorkState state)
+		{
+			VerifyWriting();
+			using (FieldManager fieldManager = new FieldManager(IndexParameters.OpenReadOnly(infoSource)))
+				m_fieldManager.PrepareForCompatibleSupplement(fieldManager);
+		}
+
+		/// <summary>
 		/// True when an index that exists cannot be read through: its metadata, lexicon, fields or
 		/// any term's postings are damaged. The supplemental index must also agree with the main
 		/// index's lexicon.

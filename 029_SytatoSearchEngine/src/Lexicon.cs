@@ -50,6 +50,11 @@ namespace Sytato.SearchEngine
 			get { return m_lexText.IsTooObsoleteToMerge; }
 		}
 
+		public List<DataTypeReference> GetDataTypeReferences(IWorkState state, DataType dataType)
+		{
+			return m_lexText.GetDataTypeReferences(state, dataType);
+		}
+
 		public DataTypeReference GetDataTypeReference(int nBucketId)
 		{
 			return m_lexText.GetDataTypeReference(nBucketId);

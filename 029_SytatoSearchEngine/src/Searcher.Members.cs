@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using Sytato.DataTypes;
 using System.Linq;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
@@ -47,6 +49,14 @@ namespace Sytato.SearchEngine
         public IEnumerable<string> GetDataTypes(IWorkState state)
         {
             return Read(reader => reader.Lexicon.GetDataTypes(state).ToList());
+        }
+
+        /// <summary>
+        /// The references of the data type in the index that the predicate accepts.
+        /// </summary>
+        public ReadOnlyCollection<DataTypeReference> FindMatchingReferences(IWorkState state, DataType dataType, Func<DataTypeReference, bool> predicate)
+        {
+            return Read(reader => reader.Lexicon.GetDataTypeReferences(state, dataType).Where(predicate).ToList().AsReadOnly());
         }
 
         public void Dispose()

@@ -802,6 +802,25 @@ namespace Sytato.SearchEngine
 		}
 
 		/// <summary>
+		/// Every reference of the data type that the index holds.
+		/// </summary>
+		internal List<DataTypeReference> GetDataTypeReferences(IWorkState state, DataType dataType)
+		{
+			var references = new List<DataTypeReference>();
+			using (IDataReader dr = ConnectionUtility.ExecuteReader(m_conn, m_trans,
+				"select Reference from DataTypeReferences where DataType = @DataType;", "DataType", dataType.Name))
+			{
+				while (!state.Canceled && dr.Read())
+				{
+					DataTypeReference reference = TryLoadReference(dataType, dr.GetValue<byte[]>(0));
+					if (reference != null)
+						references.Add(reference);
+				}
+			}
+			return references;
+		}
+
+		/// <summary>
 		/// The reference a typed bucket holds, or null when the bucket holds none or its data type
 		/// is not registered.
 		/// </summary>

@@ -84,6 +84,20 @@ namespace Sytato.SearchEngine.Tests
 			Assert.Empty(Search(merged, "stale").Results);
 			Assert.False(Indexer.IsIndexCorrupt(merged, null, WorkState.None));
 
+			// A supplement written over the main index's lexicon and fields agrees with it, and can take its place.
+			var supplement = new FileSystemIndexInfo(m_folder, "s");
+			using (var indexer = new Indexer(supplement))
+			{
+				indexer.ReplaceLexicon(infoA, WorkState.None);
+				indexer.PrepareForCompatibleSupplement(infoA, WorkState.None);
+				using (IDocumentIndexer document = indexer.BeginDocument("doc3"))
+					document.AddPosting("rested", new LanguageName("en"), 0, 6, 0, 1, "", 0, 0, 0, 0);
+				indexer.WritePostings(WorkState.None);
+			}
+			Assert.False(Indexer.IsIndexCorrupt(infoA, supplement, WorkState.None));
+			FileSystemIndexInfoUtility.ReplaceIndex(WorkState.None, null, null, m_folder, "s", m_folder, "s2");
+			Assert.Equal("doc3", Assert.Single(Search(new FileSystemIndexInfo(m_folder, "s2"), "rested").Results).DocumentId);
+
 			string postings = Path.Combine(m_folder, "merged.idx");
 			File.WriteAllBytes(postings, File.ReadAllBytes(postings).Take(3).ToArray());
 			Assert.True(Indexer.IsIndexCorrupt(new FileSystemIndexInfo(m_folder, "merged"), null, WorkState.None));
