@@ -450,4 +450,44 @@ namespace Sytato.SearchEngine
 
 		readonly bool m_bWithin;
 	}
+
+	/// <summary>
+	/// Keeps the hits of the first child that no hit of another child lies near, in the
+	/// direction and within the distance given for that child (as the proximity reader measures).
+	/// </summary>
+	internal sealed class OperatorNotProximitySearchResultReader : OperatorExcludingSearchResultReaderBase
+	{
+		public OperatorNotProximitySearchResultReader(ProximityDirection direction, IEnumerable<ProximityDistance?> distances, IEnumerable<SearchResultReader> collReaders)
+			: base(collReaders)
+		{
+			m_direction = direction;
+			m_distances = distances.ToList();
+		}
+
+		protected override IList<SearchResultHit> FilterHits(IList<SearchResultHit> listHits, IList<SearchResultReader> listOthers)
+		{
+			var listNear = listOthers.Select(r => new { Distance = m_distances[ChildReaders.IndexOf(r) - 1] ?? s_defaultDistance, Hits = r.GetHits() }).ToList();
+			return listHits.Where(h => !listNear.Any(o => o.Hits.Any(hit => IsNear(h, hit, o.Distance)))).ToList();
+		}
+
+		bool IsNear(SearchResultHit previous, SearchResultHit current, ProximityDistance distance)
+		{
+			bool bWords = distance.Unit == ProximityUnit.Word;
+			int nPreviousOffset = bWords ? previous.WordOffset : previous.Offset;
+			int nCurrentOffset = bWords ? current.WordOffset : current.Offset;
+			int nLeadingLength = nPreviousOffset < nCurrentOffset ? (bWords ? previous.WordLength : previous.Length) : (bWords ? current.WordLength : current.Length);
+			int nDistance = nCurrentOffset - nPreviousOffset;
+			if (nDistance > 0)
+				nDistance = Math.Max(0, nDistance - nLeadingLength + 1);
+			else if (nDistance < 0)
+				nDistance = Math.Min(0, nDistance + nLeadingLength - 1);
+			return ((m_direction & ProximityDirection.Before) == ProximityDirection.Before && distance.Minimum <= nDistance && nDistance <= distance.Maximum) ||
+				((m_direction & ProximityDirection.After) == ProximityDirection.After && distance.Minimum <= -nDistance && -nDistance <= distance.Maximum);
+		}
+
+		static readonly ProximityDistance s_defaultDistance = new ProximityDistance(ProximityUnit.Character, 1, int.MaxValue);
+
+		readonly ProximityDirection m_direction;
+		readonly List<ProximityDistance?> m_distances;
+	}
 }

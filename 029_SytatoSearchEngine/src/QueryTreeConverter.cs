@@ -150,7 +150,9 @@ namespace Sytato.SearchEngine
 
 		bool IQueryNodeVisitor.VisitLeave(NotProximityQueryNode node)
 		{
-			throw new NotSupportedException("NOT with a proximity operator cannot be executed.");
+			return this.VisitLeaveNode((list) =>
+				new OperatorNotProximitySearchResultReader(node.Direction, node.Distances, list)
+			);
 		}
 
 		bool IQueryNodeVisitor.VisitLeave(NotWithinQueryNode node)

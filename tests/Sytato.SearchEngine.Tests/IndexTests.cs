@@ -60,9 +60,10 @@ namespace Sytato.SearchEngine.Tests
 			Assert.Equal("doc1", Assert.Single(Search(info, "God BEFORE created").Results).DocumentId);
 			Assert.Empty(Search(info, "created BEFORE God").Results);
 
-			// The other operator readers: OR merges, ANDNOT excludes.
+			// The other operator readers: OR merges, ANDNOT and NOT BEFORE exclude.
 			Assert.Equal(2, Search(info, "beginning OR world").Results.Count);
 			Assert.Equal("doc1", Assert.Single(Search(info, "God ANDNOT loved").Results).DocumentId);
+			Assert.Equal("doc2", Assert.Single(Search(info, "God NOT BEFORE created").Results).DocumentId);
 
 			// S10: a trailing star looks the prefix up in the lexicon.
 			Assert.Equal("doc1", Assert.Single(Search(info, "creat*").Results).DocumentId);
