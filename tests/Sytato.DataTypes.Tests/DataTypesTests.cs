@@ -90,5 +90,17 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal(new[] { 3, 5 }, new[] { range.Start.Day, range.End.Day });
 			Assert.Null(parse("banana split"));
 		}
+
+		// RangeCompare, behind job 8: 64.3.16 against 64.3.16-18 is a strict subset; inconsistent comparisons are
+		// refused with the message from the assembly's Messages resources.
+		[Fact]
+		public void RangeCompareRules()
+		{
+			var compare = new RangeCompare(0, -1, 0, -1);
+			Assert.True(compare.IsStrictSubset && compare.Intersects && !compare.IsSuperset);
+			var ex = Assert.Throws<ArgumentOutOfRangeException>(() => new RangeCompare(-1, 0, 1, 1));
+			Assert.Equal("nStartToEnd", ex.ParamName);
+			Assert.StartsWith("The start compared greater than end but less than start.", ex.Message);
+		}
 	}
 }
