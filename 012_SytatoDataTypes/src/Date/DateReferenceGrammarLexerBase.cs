@@ -38,6 +38,14 @@ namespace Sytato.DataTypes.Date
 		/// </summary>
 		protected void MatchLongestToken(params System.Action[] rules)
 		{
+			rules[PredictLongestToken(rules) - 1]();
+		}
+
+		/// <summary>
+		/// The 1-based number of the token rule MatchLongestToken would run; nothing is consumed.
+		/// </summary>
+		protected int PredictLongestToken(params System.Action[] rules)
+		{
 			int nStart = input.Index;
 			int nBest = -1;
 			int nBestLength = 0;
@@ -61,7 +69,7 @@ namespace Sytato.DataTypes.Date
 
 			if (nBest == -1)
 				throw new NoViableAltException("", 0, 0, input);
-			rules[nBest]();
+			return nBest + 1;
 		}
 
 		/// <summary>
