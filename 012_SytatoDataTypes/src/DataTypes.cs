@@ -512,7 +512,7 @@ namespace Sytato.DataTypes
         /// signs, spaces and separators, so "-5", " 5" and "1,000" give null, and "005" gives 5. A
         /// boxed int is returned as is, negatives included.
         /// </summary>
-        public static int? ObjectToInteger( object objValue )
+        public static int? ObjectToInteger( this object objValue )
         {
             if ( objValue == null ) return null;
             if ( objValue is int ) return (int)objValue;

@@ -12,7 +12,7 @@ namespace Sytato.Utility
 		/// Implementation of <see cref="IComparable.CompareTo"/> in terms of <see cref="IComparable{T}.CompareTo"/>.
 		/// </summary>
 		/// <exception cref="ArgumentException">The object is not null and not a T.</exception>
-		public static int CompareToObject<T>(T @this, object obj) where T : IComparable<T>
+		public static int CompareToObject<T>(this T @this, object obj) where T : IComparable<T>
 		{
 			if (obj == null)
 				return 1;
@@ -21,22 +21,22 @@ namespace Sytato.Utility
 			return @this.CompareTo((T) obj);
 		}
 
-		public static bool OperatorLessThan<T>(T left, T right) where T : IComparable<T>
+		public static bool OperatorLessThan<T>(this T left, T right) where T : IComparable<T>
 		{
 			return Compare(left, right) < 0;
 		}
 
-		public static bool OperatorLessThanOrEqual<T>(T left, T right) where T : IComparable<T>
+		public static bool OperatorLessThanOrEqual<T>(this T left, T right) where T : IComparable<T>
 		{
 			return Compare(left, right) <= 0;
 		}
 
-		public static bool OperatorGreaterThan<T>(T left, T right) where T : IComparable<T>
+		public static bool OperatorGreaterThan<T>(this T left, T right) where T : IComparable<T>
 		{
 			return Compare(left, right) > 0;
 		}
 
-		public static bool OperatorGreaterThanOrEqual<T>(T left, T right) where T : IComparable<T>
+		public static bool OperatorGreaterThanOrEqual<T>(this T left, T right) where T : IComparable<T>
 		{
 			return Compare(left, right) >= 0;
 		}

@@ -451,6 +451,12 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Every combination that takes one item from each sequence, in order.
 		/// </summary>
+		public static IEnumerable<IEnumerable<T>> CrossProduct<TCollection, T>(this IEnumerable<TCollection> sequences)
+			where TCollection : IEnumerable<T>
+		{
+			return CrossProduct(sequences.Select(sequence => (IEnumerable<T>) sequence));
+		}
+
 		public static IEnumerable<IEnumerable<T>> CrossProduct<T>(this IEnumerable<IEnumerable<T>> sequences)
 		{
 			IEnumerable<IEnumerable<T>> seqResults = new[] { Enumerable.Empty<T>() };
@@ -503,6 +509,63 @@ namespace Sytato.Utility
 					return item;
 			}
 			return defaultValue;
+		}
+
+		/// <summary>
+		/// The items converted, as an array.
+		/// </summary>
+		public static TResult[] ToArray<T, TResult>(this IEnumerable<T> items, Func<T, TResult> convert)
+		{
+			return items.Select(convert).ToArray();
+		}
+
+		/// <summary>
+		/// A hash code of the items in order, consistent with SequenceEqual.
+		/// </summary>
+		public static int SequenceHashCode<T>(this IEnumerable<T> items)
+		{
+			return HashCodeUtility.CombineHashCodes(items.Select(item => item == null ? 0 : item.GetHashCode()).ToArray());
+		}
+
+		/// <summary>
+		/// A list that reads the items from the sequence only as far as it is enumerated or indexed.
+		/// </summary>
+		public static LazyList<T> ToLazyList<T>(this IEnumerable<T> items)
+		{
+			return new LazyList<T>(items);
+		}
+
+		/// <summary>
+		/// The length of the longest run of items that stands in both sequences, and where it starts in each (-1 when
+		/// they have no item in common). Items are compared with the default equality comparer.
+		/// </summary>
+		public static int LongestCommonSlice<T>(this IEnumerable<T> first, IEnumerable<T> second, out int indexInFirst, out int indexInSecond)
+		{
+			IList<T> listFirst = first as IList<T> ?? first.ToList();
+			IList<T> listSecond = second as IList<T> ?? second.ToList();
+			EqualityComparer<T> comparer = EqualityComparer<T>.Default;
+			int nBest = 0;
+			indexInFirst = -1;
+			indexInSecond = -1;
+			int[] anPrevious = new int[listSecond.Count + 1];
+			for (int i = 1; i <= listFirst.Count; i++)
+			{
+				int[] anCurrent = new int[listSecond.Count + 1];
+				for (int j = 1; j <= listSecond.Count; j++)
+				{
+					if (!comparer.Equals(listFirst[i - 1], listSecond[j - 1]))
+						continue;
+					anCurrent[j] = anPrevious[j - 1] + 1;
+					if (anCurrent[j] > nBest)
+					{
+						nBest = anCurrent[j];
+						indexInFirst = i - nBest;
+						indexInSecond = j - nBest;
+					}
+				}
+				anPrevious = anCurrent;
+			}
+			return nBest;
 		}
 	}
 }

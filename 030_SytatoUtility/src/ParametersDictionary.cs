@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
 
@@ -176,6 +177,20 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Renders the text form, which the string constructor parses back.
 		/// </summary>
+		/// <summary>
+		/// The parameters as a read-only dictionary (the first value of a repeated key).
+		/// </summary>
+		public ReadOnlyDictionary<string, string> AsReadOnly()
+		{
+			var dictionary = new Dictionary<string, string>();
+			foreach (KeyValuePair<string, string> pair in this)
+			{
+				if (!dictionary.ContainsKey(pair.Key))
+					dictionary.Add(pair.Key, pair.Value);
+			}
+			return new ReadOnlyDictionary<string, string>(dictionary);
+		}
+
 		public override string ToString()
 		{
 			StringBuilder sb = new StringBuilder();

@@ -127,7 +127,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Compares two strings by Unicode code point (not by UTF-16 code unit); null sorts first.
 		/// </summary>
-		public static int CompareByCodePoint(string left, string right)
+		public static int CompareByCodePoint(this string left, string right)
 		{
 			if (ReferenceEquals(left, right))
 				return 0;
@@ -158,7 +158,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// A hash code of the string that stays the same across processes and versions.
 		/// </summary>
-		public static int GetPersistentHashCode(string str)
+		public static int GetPersistentHashCode(this string str)
 		{
 			// FNV-1a over the UTF-16 code units.
 			unchecked

@@ -32,6 +32,24 @@ namespace Sytato.Utility.IfNotNull
         /// <typeparam name="TInput"> the type of the arg you'd like to make the argument for the fn</typeparam>
         /// <typeparam name="TOutput"> the type of the result you'd like to return</typeparam>
         /// <returns> the result of the applied fn</returns>
+        /// <summary>
+        /// The function's result for a non-null reference, otherwise the default value given.
+        /// </summary>
+        public static TOutput IfNotNull<TInput, TOutput>(this TInput t, Func<TInput, TOutput> fn, TOutput defaultValue)
+            where TInput : class
+        {
+            return t == null ? defaultValue : fn(t);
+        }
+
+        /// <summary>
+        /// The function's result for a non-null reference, otherwise the default function's result.
+        /// </summary>
+        public static TOutput IfNotNull<TInput, TOutput>(this TInput t, Func<TInput, TOutput> fn, Func<TOutput> fnDefault)
+            where TInput : class
+        {
+            return t == null ? fnDefault() : fn(t);
+        }
+
         public static TOutput IfNotNull<TInput, TOutput>(this TInput? t, Func<TInput, TOutput> fn)
             where TInput : struct
         {
