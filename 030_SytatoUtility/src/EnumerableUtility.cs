@@ -93,6 +93,63 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Finds the first item that matches the predicate; false (and the default value) if none does.
+		/// </summary>
+		public static bool TryFirst<T>(this IEnumerable<T> sequence, Func<T, bool> predicate, out T first)
+		{
+			foreach (T item in sequence)
+			{
+				if (predicate(item))
+				{
+					first = item;
+					return true;
+				}
+			}
+			first = default(T);
+			return false;
+		}
+
+		/// <summary>
+		/// The first item, or the default value if the sequence is empty.
+		/// </summary>
+		public static T FirstOrDefault<T>(this IEnumerable<T> sequence, T defaultValue)
+		{
+			foreach (T item in sequence)
+				return item;
+			return defaultValue;
+		}
+
+		/// <summary>
+		/// The items of the list from last to first, without copying it.
+		/// </summary>
+		public static IEnumerable<T> InReverse<T>(this IList<T> list)
+		{
+			for (int nIndex = list.Count - 1; nIndex >= 0; nIndex--)
+				yield return list[nIndex];
+		}
+
+		/// <summary>
+		/// True if no item is greater than the one after it (by the default comparer).
+		/// </summary>
+		public static bool IsSorted<T>(this IEnumerable<T> sequence)
+		{
+			Comparer<T> comparer = Comparer<T>.Default;
+			using (IEnumerator<T> enumerator = sequence.GetEnumerator())
+			{
+				if (!enumerator.MoveNext())
+					return true;
+				T previous = enumerator.Current;
+				while (enumerator.MoveNext())
+				{
+					if (comparer.Compare(previous, enumerator.Current) > 0)
+						return false;
+					previous = enumerator.Current;
+				}
+				return true;
+			}
+		}
+
+		/// <summary>
 		/// The sequence, or an empty one if it is null.
 		/// </summary>
 		public static IEnumerable<T> EmptyIfNull<T>(this IEnumerable<T> sequence)
@@ -387,7 +444,7 @@ namespace Sytato.Utility
 		/// The greatest item by the comparison (the first of equal ones).
 		/// </summary>
 		/// <exception cref="InvalidOperationException">The sequence is empty.</exception>
-		public static T Max<T>(IEnumerable<T> sequence, Comparison<T> comparison)
+		public static T Max<T>(this IEnumerable<T> sequence, Comparison<T> comparison)
 		{
 			using (IEnumerator<T> enumerator = sequence.GetEnumerator())
 			{

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Sytato.Utility
 {
 	/// <summary>
@@ -17,6 +20,14 @@ namespace Sytato.Utility
 					nHash = nHash * 31 + nHashCode;
 				return nHash;
 			}
+		}
+
+		/// <summary>
+		/// Combines the hash codes of the sequence, as <see cref="CombineHashCodes(int[])"/> does.
+		/// </summary>
+		public static int CombineHashCodes(this IEnumerable<int> hashCodes)
+		{
+			return CombineHashCodes(hashCodes.ToArray());
 		}
 	}
 }

@@ -94,7 +94,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// True if the string ends with the character.
 		/// </summary>
-		public static bool EndsWith(string str, char ch)
+		public static bool EndsWith(this string str, char ch)
 		{
 			return str.Length != 0 && str[str.Length - 1] == ch;
 		}

@@ -15,5 +15,15 @@ namespace Sytato.Utility.Data
             command.Parameters.Add(parameter);
             return parameter;
         }
+
+        /// <summary>
+        /// Adds a parameter named as given, of the given type, with no value set.
+        /// </summary>
+        public static IDbDataParameter AddNamedParameter(this IDbCommand command, string parameterName, DbType dbType)
+        {
+            IDbDataParameter parameter = command.AddNamedParameter(parameterName);
+            parameter.DbType = dbType;
+            return parameter;
+        }
     }
 }

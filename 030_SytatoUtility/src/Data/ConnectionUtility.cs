@@ -118,6 +118,28 @@ namespace Sytato.Utility.Data
             }
         }
 
+        /// <summary>
+        /// As the overload without a transaction, with the command enlisted in the transaction.
+        /// </summary>
+        public static int ExecuteNonQuery(IDbConnection conn, IDbTransaction trans, string strText, params object[] aobjParameterNamesAndValues)
+        {
+            using (IDbCommand cmd = CreateCommand(conn, trans, strText, aobjParameterNamesAndValues))
+                return cmd.ExecuteNonQuery();
+        }
+
+        public static IDataReader ExecuteReader(IDbConnection conn, IDbTransaction trans, string strText, params object[] aobjParameterNamesAndValues)
+        {
+            // The caller owns the reader and must dispose it.
+            using (IDbCommand cmd = CreateCommand(conn, trans, strText, aobjParameterNamesAndValues))
+                return cmd.ExecuteReader();
+        }
+
+        public static T ExecuteScalar<T>(IDbConnection conn, IDbTransaction trans, string strText, params object[] aobjParameterNamesAndValues)
+        {
+            using (IDbCommand cmd = CreateCommand(conn, trans, strText, aobjParameterNamesAndValues))
+                return DataReaderUtility.CastValue<T>(cmd.ExecuteScalar());
+        }
+
         public static IDataReader ExecuteReader(IDbConnection conn, string strText, params object[] aobjParameterNamesAndValues)
         {
             // The command is disposed before the reader is returned; the caller owns the reader

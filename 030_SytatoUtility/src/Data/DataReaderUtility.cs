@@ -53,6 +53,19 @@ namespace Sytato.Utility.Data
             value2 = GetValue<T2>(record, 1);
         }
 
+        /// <summary>
+        /// The first fields of the current record, in order, as a tuple.
+        /// </summary>
+        public static (T1, T2) GetValues<T1, T2>(this IDataRecord record)
+        {
+            return (GetValue<T1>(record, 0), GetValue<T2>(record, 1));
+        }
+
+        public static (T1, T2, T3) GetValues<T1, T2, T3>(this IDataRecord record)
+        {
+            return (GetValue<T1>(record, 0), GetValue<T2>(record, 1), GetValue<T3>(record, 2));
+        }
+
         public static void GetValues<T1, T2, T3>(this IDataRecord record, out T1 value1, out T2 value2, out T3 value3)
         {
             value1 = GetValue<T1>(record, 0);
