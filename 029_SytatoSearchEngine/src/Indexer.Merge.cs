@@ -114,8 +114,7 @@ namespace Sytato.SearchEngine
 
 			foreach (LexiconTermInfo term in reader.Lexicon.GetAllTermInfos(state).ToList())
 			{
-				// A memory-mapped view may reach past a truncated file's end, so the lexicon's
-				// extent of each term's postings is checked against the file itself.
+				// The lexicon's extent of each term's postings must lie inside the postings file.
 				if (term.FileOffset + term.PostingsBytes > nPostingsLength)
 					throw new CorruptIndexException("Postings of term {0} lie past the end of the postings file.".FormatInvariant(term.TermId));
 				using (IPostingReader postings = reader.OpenTermPostings(term.TermId, term.FileOffset))

@@ -17,6 +17,8 @@ namespace Sytato.SearchEngine
 			m_file = MemoryMappedFile.CreateFromFile(path, System.IO.FileMode.Open, null, 0, MemoryMappedFileAccess.Read);
 			m_viewAccessor = m_file.CreateViewAccessor(0, 0, MemoryMappedFileAccess.Read);
 			m_viewHandle = m_viewAccessor.SafeMemoryMappedViewHandle;
+			// Mono rounds the view up to whole pages; the buffer is cut to the file, so reading past its end fails.
+			m_viewHandle.Initialize((ulong) new System.IO.FileInfo(path).Length);
 		}
 
 		public override SafeBuffer Buffer

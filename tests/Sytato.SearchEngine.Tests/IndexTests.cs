@@ -102,6 +102,7 @@ namespace Sytato.SearchEngine.Tests
 			string postings = Path.Combine(m_folder, "merged.idx");
 			File.WriteAllBytes(postings, File.ReadAllBytes(postings).Take(3).ToArray());
 			Assert.True(Indexer.IsIndexCorrupt(new FileSystemIndexInfo(m_folder, "merged"), null, WorkState.None));
+			Assert.Throws<CorruptIndexException>(() => Search(merged, "God"));
 			string metadata = Path.Combine(m_folder, "merged.dcm");
 			File.WriteAllBytes(metadata, File.ReadAllBytes(metadata).Take(10).ToArray());
 			using (var searcher = new Searcher(merged.Clone(), CacheOptions.None))
