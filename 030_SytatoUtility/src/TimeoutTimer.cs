@@ -40,6 +40,14 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Restarts the timer with a new timeout in milliseconds (<see cref="Timeout.Infinite"/> for none).
+		/// </summary>
+		public void Reset(int millisecondsTimeout)
+		{
+			Reset(millisecondsTimeout == Timeout.Infinite ? Timeout.InfiniteTimeSpan : TimeSpan.FromMilliseconds(millisecondsTimeout));
+		}
+
+		/// <summary>
 		/// Gets whether the timeout is infinite.
 		/// </summary>
 		public bool IsInfinite
