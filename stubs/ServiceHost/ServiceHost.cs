@@ -48,6 +48,8 @@ namespace ServiceStandIns
 				host.Register("books", new BooksHandler());
 				host.Register("customdictionary", new CustomDictionaryHandler());
 				host.Register("lbid", new LbidHandler());
+				host.Register("fogbugz", new FogbugzHandler("user@example.com", "password"));
+				host.Register("touchpoints", new TouchPointsHandler());
 				foreach (string prefix in host.m_handlers.Keys)
 					Console.WriteLine(host.GetServiceUri(prefix));
 				Console.ReadLine();
