@@ -51,6 +51,11 @@ namespace ServiceStandIns
 				host.Register("fogbugz", new FogbugzHandler("user@example.com", "password"));
 				host.Register("touchpoints", new TouchPointsHandler());
 				host.Register("libraryresources", new LibraryResourcesHandler());
+				host.Register("pbb", new PbbHandler());
+				host.Register("resourceviewtracking", new ResourceViewTrackingHandler());
+				host.Register("sendtokindle", new SendToKindleHandler());
+				host.Register("usertagging", new UserTaggingHandler());
+				host.Register("websections", new WebSectionsHandler());
 				foreach (string prefix in host.m_handlers.Keys)
 					Console.WriteLine(host.GetServiceUri(prefix));
 				Console.ReadLine();
