@@ -53,7 +53,7 @@ namespace Torbevex.ReaderApp.Core.Utility
 
 				// A failed batch is not retried or cached, so those references fall back to
 				// themselves below.
-				var result = await m_libraryResourcesApi.GetReferenceEntityBatchAsync(request);
+				var result = await m_libraryResourcesApi.GetReferenceEntityBatchAsync(request, default);
 				if (result.IsSuccess)
 				{
 					foreach (var item in result.Value.Results)
