@@ -10,6 +10,14 @@ namespace Sytato.Utility
 	public static class ArrayUtility
 	{
 		/// <summary>
+		/// Wraps the array in a read-only collection (the instance form that 079/080 call).
+		/// </summary>
+		public static System.Collections.ObjectModel.ReadOnlyCollection<T> AsReadOnly<T>(this T[] array)
+		{
+			return Array.AsReadOnly(array);
+		}
+
+		/// <summary>
 		/// Returns a shallow copy of the array.
 		/// </summary>
 		public static T[] Clone<T>(T[] array)
