@@ -47,6 +47,7 @@ namespace ServiceStandIns
 				host.Register("atlas", new AtlasHandler());
 				host.Register("books", new BooksHandler());
 				host.Register("customdictionary", new CustomDictionaryHandler());
+				host.Register("sync", new SyncServiceHandler());
 				host.Register("lbid", new LbidHandler());
 				host.Register("fogbugz", new FogbugzHandler("user@example.com", "password"));
 				host.Register("touchpoints", new TouchPointsHandler());

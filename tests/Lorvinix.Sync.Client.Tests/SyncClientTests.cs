@@ -6,7 +6,7 @@ using Sytato.Utility.Net;
 using Sytato.Utility.Threading;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.WebService;
-using SyncService.StandIn;
+using ServiceStandIns;
 using Xunit;
 
 namespace Lorvinix.Sync.Client.Tests
@@ -20,7 +20,8 @@ namespace Lorvinix.Sync.Client.Tests
 		public SyncClientTests()
 		{
 			Directory.CreateDirectory(m_folder);
-			m_host = new SyncServiceHost(new SyncServiceHandler());
+			m_host = new ServiceHost();
+			m_uri = new Uri(m_host.Register("sync", m_handler), "notes/sync");
 			m_a = new NotesStore(Path.Combine(m_folder, "a.db"));
 			m_b = new NotesStore(Path.Combine(m_folder, "b.db"));
 		}
@@ -100,11 +101,11 @@ namespace Lorvinix.Sync.Client.Tests
 		public void ServerErrorOnSubmitLeavesItemMarkedForRetry()
 		{
 			m_a.Save("n1", "hello", DateTimeOffset.Now);
-			m_host.Handler.FailSubmits = true;
+			m_handler.FailSubmits = true;
 			Assert.Equal(SyncResult.ServerUnavailable, Sync(m_a));
 			Assert.Equal(Tuple.Create("hello", (int) SyncClientItemState.Modified), m_a.Get("n1"));
 
-			m_host.Handler.FailSubmits = false;
+			m_handler.FailSubmits = false;
 			Assert.Equal(SyncResult.Success, Sync(m_a));
 			Sync(m_b);
 			Assert.Equal(Tuple.Create("hello", 0), m_b.Get("n1"));
@@ -114,7 +115,7 @@ namespace Lorvinix.Sync.Client.Tests
 		public void CompressedSubmitReachesServer()
 		{
 			m_a.Save("n1", "hello", DateTimeOffset.Now);
-			var service = new JsonSyncService<NoteItem>(new Uri(m_host.BaseUri, "notes/sync"), m_a.ClientId, new WebServiceRequestSettings(), null) { CompressesRequestContent = true };
+			var service = new JsonSyncService<NoteItem>(m_uri, m_a.ClientId, new WebServiceRequestSettings(), null) { CompressesRequestContent = true };
 			Assert.Equal(SyncResult.Success, new SyncClient(m_a, service, null).SyncAsync(SyncPurpose.Normal, WorkState.None).Result);
 			Sync(m_b);
 			Assert.Equal(Tuple.Create("hello", 0), m_b.Get("n1"));
@@ -155,7 +156,7 @@ namespace Lorvinix.Sync.Client.Tests
 			m_a.Save("n1", "hello", DateTimeOffset.Now);
 			Sync(m_a);
 			string serverId = m_a.GetSyncInfo("ServerId");
-			m_host.Handler.RestoreFromBackup();
+			m_handler.RestoreFromBackup();
 
 			// the old server id is refused; the client takes the new one and submits its items again
 			m_a.Save("n2", "second", DateTimeOffset.Now);
@@ -169,7 +170,7 @@ namespace Lorvinix.Sync.Client.Tests
 		[Fact]
 		public void DownloadPagesThroughPartialResults()
 		{
-			m_host.Handler.PageSize = 1;
+			m_handler.PageSize = 1;
 			for (int i = 0; i < 3; i++)
 				m_a.Save("n" + i, "t" + i, DateTimeOffset.Now);
 			Sync(m_a);
@@ -251,12 +252,14 @@ namespace Lorvinix.Sync.Client.Tests
 
 		private SyncClient CreateClient(NotesStore store, IUserEventManager userEvents = null)
 		{
-			var service = new JsonSyncService<NoteItem>(new Uri(m_host.BaseUri, "notes/sync"), store.ClientId, new WebServiceRequestSettings());
+			var service = new JsonSyncService<NoteItem>(m_uri, store.ClientId, new WebServiceRequestSettings());
 			return new SyncClient(store, service, new SyncClientSettings { UserEventManager = userEvents, UserEventName = "Notes" });
 		}
 
 		readonly string m_folder = Path.Combine(Path.GetTempPath(), "SyncClientTests-" + Guid.NewGuid().ToString("N"));
-		readonly SyncServiceHost m_host;
+		readonly ServiceHost m_host;
+		readonly SyncServiceHandler m_handler = new SyncServiceHandler();
+		readonly Uri m_uri;
 		NotesStore m_a;
 		readonly NotesStore m_b;
 	}

@@ -1,6 +1,6 @@
-// Stand-in for the maker's sync service (not available here): answers the V3 JSON sync calls that
-// Lorvinix.Sync.Client's JsonSyncService<TItem> makes, keeping the items of each user and collection in
-// memory with real versions, milestones, upload results and conflicts.
+// Part of the stand-in host for the maker's web services: the sync service (not available here). Answers the
+// V3 JSON sync calls that Lorvinix.Sync.Client's JsonSyncService<TItem> makes, keeping the items of each user and
+// collection in memory with real versions, milestones, upload results and conflicts.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,22 +8,33 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-namespace SyncService.StandIn
+namespace ServiceStandIns
 {
 	/// <summary>
-	/// Handles the sync calls under any collection path ending in /sync (e.g. /favorites/sync): GET {path} (server id),
-	/// POST {path}/up, GET {path}/down, GET {path}/items/{id}. Items are kept per user (the Authorization
+	/// Handles the sync calls under any collection path ending in /sync below its prefix (e.g. favorites/sync):
+	/// GET {path} (server id), POST {path}/up, GET {path}/down, GET {path}/items/{id}. Items are kept per user (the Authorization
 	/// header) and collection. Each accepted item gets the next version of its store; the milestone is the
 	/// last version a client has seen. An item submitted from an older version than the stored one is a
 	/// conflict: the server keeps its version and recommends the one modified last.
 	/// </summary>
-	public sealed class SyncServiceHandler
+	public class SyncServiceHandler : ServiceHandler
 	{
 		public SyncServiceHandler()
+			: this("items", "errorCode", "message")
 		{
+		}
+
+		/// <summary>
+		/// A service whose items are read at {path}/{itemsRoute}/{id} and whose errors name their code and
+		/// message by the keys given.
+		/// </summary>
+		protected SyncServiceHandler(string itemsRoute, string errorCodeKey, string messageKey)
+		{
+			m_itemsRoute = "/sync/" + itemsRoute + "/";
+			m_errorCodeKey = errorCodeKey;
+			m_messageKey = messageKey;
 			m_serverId = NewServerId();
 			m_previousServerIds = new JArray();
 			m_stores = new Dictionary<string, Store>();
@@ -61,18 +72,18 @@ namespace SyncService.StandIn
 		/// <summary>
 		/// Answers a request if it is a sync call; false otherwise.
 		/// </summary>
-		public bool TryHandle(HttpListenerContext context)
+		public override bool TryHandle(HttpListenerContext context, string path)
 		{
 			HttpListenerRequest request = context.Request;
-			string path = request.Url.AbsolutePath.TrimEnd('/');
+			path = "/" + path.TrimEnd('/');
 			string user = request.Headers["Authorization"] ?? "";
-			int items = path.LastIndexOf("/items/", StringComparison.Ordinal);
+			int items = path.IndexOf(m_itemsRoute, StringComparison.Ordinal);
 			string call = request.HttpMethod == "POST" && path.EndsWith("/up", StringComparison.Ordinal) ? "up" :
 				request.HttpMethod != "GET" ? null :
 				path.EndsWith("/down", StringComparison.Ordinal) ? "down" :
 				items >= 0 ? "item" : "serverId";
 			string collection = call == "up" ? path.Substring(0, path.Length - 3) : call == "down" ? path.Substring(0, path.Length - 5) :
-				call == "item" ? path.Substring(0, items) : path;
+				call == "item" ? path.Substring(0, items + 5) : path;
 			if (call == null || !(collection + "/").EndsWith("/sync/", StringComparison.Ordinal))
 				return false;
 
@@ -85,13 +96,18 @@ namespace SyncService.StandIn
 				case "down":
 					return Download(context, GetStore(user, collection));
 				case "item":
-					return GetItem(context, GetStore(user, collection), Uri.UnescapeDataString(path.Substring(items + 7)));
+					return GetItem(context, GetStore(user, collection), path.Substring(items + m_itemsRoute.Length));
 				default:
 					Reply(context, 200, new JObject { ["serverId"] = m_serverId, ["previousIds"] = m_previousServerIds.DeepClone() });
 					return true;
 				}
 			}
 		}
+
+		/// <summary>
+		/// Not called: <see cref="TryHandle"/> reads the request itself (a submit may come compressed).
+		/// </summary>
+		protected override ServiceReply Handle(ServiceRequest request) => null;
 
 		private bool Submit(HttpListenerContext context, Store store)
 		{
@@ -114,7 +130,7 @@ namespace SyncService.StandIn
 				string id = (string) item["id"];
 				if (string.IsNullOrEmpty(id))
 				{
-					errors.Add(new JObject { ["id"] = id, ["errorCode"] = "invalidItem", ["message"] = "The item has no id." });
+					errors.Add(new JObject { ["id"] = id, [m_errorCodeKey] = "invalidItem", [m_messageKey] = "The item has no id." });
 					continue;
 				}
 
@@ -135,11 +151,12 @@ namespace SyncService.StandIn
 					// the server keeps its version; it recommends the one modified last, based on its own
 					// version so that the client can submit it
 					store.History.TryGetValue(id + "@" + baseVersion, out JObject original);
+					item["epoch"] = m_epoch;
 					bool submittedIsNewer = ParseDate(item["mod"]) > ParseDate(current["mod"]);
 					JObject recommended = (JObject) (submittedIsNewer ? item : current).DeepClone();
 					recommended["version"] = currentVersion;
 					recommended["epoch"] = current["epoch"];
-					conflicts.Add(new JObject { ["id"] = id, ["orig"] = original?.DeepClone(), ["con"] = current.DeepClone(), ["sub"] = item.DeepClone(), ["rec"] = recommended });
+					conflicts.Add(new JObject { ["id"] = id, ["orig"] = (original ?? current).DeepClone(), ["con"] = current.DeepClone(), ["sub"] = item.DeepClone(), ["rec"] = recommended });
 				}
 			}
 
@@ -218,7 +235,7 @@ namespace SyncService.StandIn
 		{
 			if (context.Request.QueryString["serverId"] == m_serverId)
 				return true;
-			Reply(context, 400, new JObject { ["code"] = "wrongServerId", ["message"] = "The server id is not this server's." });
+			Reply(context, 400, new JObject { ["code"] = "wrongServerId", [m_messageKey] = "The server id is not this server's." });
 			return false;
 		}
 
@@ -235,19 +252,7 @@ namespace SyncService.StandIn
 			return token == null || token.Type == JTokenType.Null ? DateTimeOffset.MinValue : token.ToObject<DateTimeOffset>();
 		}
 
-		private static void Reply(HttpListenerContext context, int status, JToken body)
-		{
-			HttpListenerResponse response = context.Response;
-			response.StatusCode = status;
-			if (body != null)
-			{
-				byte[] bytes = Encoding.UTF8.GetBytes(body.ToString(Formatting.None));
-				response.ContentType = "application/json";
-				response.ContentLength64 = bytes.Length;
-				response.OutputStream.Write(bytes, 0, bytes.Length);
-			}
-			response.Close();
-		}
+		private static void Reply(HttpListenerContext context, int status, JToken body) => new ServiceReply(status, body).Write(context.Response);
 
 		private static string NewServerId()
 		{
@@ -262,6 +267,9 @@ namespace SyncService.StandIn
 			public long LastVersion;
 		}
 
+		readonly string m_itemsRoute;
+		readonly string m_errorCodeKey;
+		readonly string m_messageKey;
 		readonly object m_lock = new object();
 		readonly Dictionary<string, Store> m_stores;
 		readonly JArray m_previousServerIds;
