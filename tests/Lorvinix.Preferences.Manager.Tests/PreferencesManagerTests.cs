@@ -9,7 +9,7 @@ using Sytato.Utility.Net;
 using Sytato.Utility.Preferences;
 using Sytato.Utility.SQLite;
 using Sytato.Utility.Threading;
-using SyncService.StandIn;
+using ServiceStandIns;
 using Xunit;
 
 namespace Lorvinix.Preferences.Manager.Tests
@@ -44,11 +44,11 @@ namespace Lorvinix.Preferences.Manager.Tests
 		[Fact]
 		public void PreferencesSyncToAnotherClient()
 		{
-			using (var host = new SyncServiceHost(new SyncServiceHandler()))
+			using (var host = new ServiceHost())
 			using (var a = new PreferencesManager(Directory.CreateDirectory(Path.Combine(m_folder, "a")).FullName))
 			using (var b = new PreferencesManager(Directory.CreateDirectory(Path.Combine(m_folder, "b")).FullName))
 			{
-				var uri = new Uri(host.BaseUri, "prefs/sync");
+				var uri = new Uri(host.Register("sync", new SyncServiceHandler()), "prefs/sync");
 				((IPreferencesManager) a).SetPreferenceValue("Theme", "dark");
 				((IPreferencesManager) a).SetPreferenceValue("Library/First", 3);
 				var downloaded = new List<string>();
