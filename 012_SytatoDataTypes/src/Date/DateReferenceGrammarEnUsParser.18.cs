@@ -6,8 +6,6 @@ using Antlr.Runtime;
 using Hashtable = System.Collections.Hashtable;
 
 
-using Sytato.Utility.Log;
-using Sytato.Utility.Parsing;
 
 namespace  Sytato.DataTypes.Date 
 {
@@ -18,7 +16,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
 	#region DFA
 
 
-	private class DFA111 : DFA
+	private partial class DFA111 : DFA
 	{
 		private const string DFA111_eotS =
 			"U\uffff";

@@ -947,8 +947,12 @@ namespace Sytato.DataTypes.GrammarDriven
 		/// </summary>
 		/// <param name="culture">The Culture to generate the grammar for.</param>
 		/// <param name="parseType">The parse type.</param>
-		/// <returns>A dictionary of context name to production element.</returns>
-		protected abstract Dictionary<string, IProductionElement<string, GrammarParsingResult>> GenerateGrammar(Culture culture, ParseType parseType);
+		/// <returns>A dictionary of context name to production element; by default none, so a type that builds no
+		/// grammar parses nothing.</returns>
+		protected virtual Dictionary<string, IProductionElement<string, GrammarParsingResult>> GenerateGrammar(Culture culture, ParseType parseType)
+		{
+			return new Dictionary<string, IProductionElement<string, GrammarParsingResult>>();
+		}
 
 		/// <summary>
 		/// Scores a successfully detected reference from a LALR parsing result.
@@ -969,7 +973,7 @@ namespace Sytato.DataTypes.GrammarDriven
 		/// <param name="aFieldAssignments">The field assignments.</param>
 		/// <param name="elements">The elements.</param>
 		/// <returns>The production object.</returns>
-		protected Production<string, GrammarParsingResult> CreateProduction(ParseType parseType, int? nMaxParseScore, int? nMaxDetectScore, At[] aFieldAssignments,
+		protected Production<string, GrammarParsingResult> CreateProduction(ParseType parseType, int? nMaxParseScore = null, int? nMaxDetectScore = null, At[] aFieldAssignments = null,
 		                                                        params IProductionElement<string, GrammarParsingResult>[] elements)
 		{
 			// A maximum score of 0 for the current parse type disables the production, and callers
@@ -1019,6 +1023,22 @@ namespace Sytato.DataTypes.GrammarDriven
 		protected static Production<string, GrammarParsingResult> CreateProduction(params IProductionElement<string, GrammarParsingResult>[] elements)
 		{
 			return new Production<string, GrammarParsingResult>(GrammarParsingResult.Combine, elements);
+		}
+
+		/// <summary>
+		/// Writes the named symbols of a grammar as text, one "name: element" line each, for diagnostics; names
+		/// the grammar lacks are skipped.
+		/// </summary>
+		protected static string Serialize(Dictionary<string, IProductionElement<string, GrammarParsingResult>> dictElements, params string[] astrSymbolNames)
+		{
+			var sb = new System.Text.StringBuilder();
+			foreach (string strName in astrSymbolNames)
+			{
+				IProductionElement<string, GrammarParsingResult> element;
+				if (dictElements.TryGetValue(strName, out element))
+					sb.Append(strName).Append(": ").Append(element).AppendLine();
+			}
+			return sb.ToString();
 		}
 
 		private static Terminal<string, GrammarParsingResult> MatchRegex(Regex reMatch)
