@@ -7,7 +7,7 @@ namespace Lorvinix.Mobile.ViewModels
 	/// Keeps the chosen service endpoint kind (such as "Beta") in the device's settings, so that it holds after the
 	/// app restarts: a file in the local application data folder.
 	/// </summary>
-	public sealed class DeviceSettingsServiceEndpointKindProvider
+	public sealed class DeviceSettingsServiceEndpointKindProvider : IServiceEndpointKindProvider
 	{
 		readonly string m_path;
 
