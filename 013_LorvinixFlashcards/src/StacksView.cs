@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Collections.Generic;
+using System.Linq;
 
 using Android.App;
 using Android.Content.PM;
@@ -72,8 +73,8 @@ namespace Lorvinix.Flashcards
          
 			if (menuItemIndex == 0) {
 				// Deletes every stack that was collected while the menu was open, not only the row
-				// that was long-pressed.
-				foreach(var id in m_currentlySelected){
+				// that was long-pressed; the last row first, as each deletion moves the rows after it.
+				foreach(var id in m_currentlySelected.Distinct().OrderByDescending(i => i)){
 					m_viewModel.DeleteItemAt(id);
 				}
 				return true;

@@ -24,9 +24,17 @@ namespace Lorvinix.Mobile
 		/// </summary>
 		public SQLiteConnector CreateConnector(string databaseName)
 		{
+			return new SQLiteConnector(Path.Combine(GetUserDataFolder(), databaseName));
+		}
+
+		/// <summary>
+		/// The current user data folder (created if needed).
+		/// </summary>
+		public string GetUserDataFolder()
+		{
 			string folder = Path.Combine(RootFolder, GetUserDataPath() ?? "");
 			Directory.CreateDirectory(folder);
-			return new SQLiteConnector(Path.Combine(folder, databaseName));
+			return folder;
 		}
 
 		/// <summary>

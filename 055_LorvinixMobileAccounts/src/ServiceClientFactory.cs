@@ -34,7 +34,10 @@ namespace Lorvinix.Mobile.Accounts
             return new TouchPointsLogV2Client(ServiceEndpoints.GetServiceUri(ServiceEndpoints.TouchPoints), CreateRequestSettings());
         }
 
-        private WebServiceRequestSettings CreateRequestSettings()
+        /// <summary>
+        /// The request settings of the user's clients, for the app's own service clients too.
+        /// </summary>
+        public WebServiceRequestSettings CreateRequestSettings()
         {
             var settings = new WebServiceRequestSettings { CookieManager = m_cookieManager, DefaultHeaders = new WebHeaderCollection() };
             if (m_userAgent != null)

@@ -63,8 +63,24 @@ namespace MvvmCross.Droid.Platform
 			var app = CreateApp ();
 			Mvx.RegisterSingleton (app);
 			app.Initialize ();
-			Mvx.RegisterSingleton (CreateViewPresenter ());
+			var presenter = CreateViewPresenter ();
+			Mvx.RegisterSingleton (presenter);
+			Mvx.RegisterSingleton<MvvmCross.Core.Views.IMvxViewDispatcher> (new ViewDispatcher (presenter));
 			InitializeLastChance ();
+		}
+	}
+
+	/// <summary>Hands each view model request to the setup's presenter.</summary>
+	sealed class ViewDispatcher : MvvmCross.Core.Views.IMvxViewDispatcher
+	{
+		readonly IMvxAndroidViewPresenter m_presenter;
+
+		public ViewDispatcher (IMvxAndroidViewPresenter presenter) { m_presenter = presenter; }
+
+		public bool ShowViewModel (MvxViewModelRequest request)
+		{
+			m_presenter.Show (request);
+			return true;
 		}
 	}
 

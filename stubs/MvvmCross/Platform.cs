@@ -215,3 +215,13 @@ namespace MvvmCross.Plugins.WebBrowser
 		void ShowWebPage (string url);
 	}
 }
+
+namespace MvvmCross.Plugins.PictureChooser
+{
+	/// <summary>The picture chooser plugin (gallery and camera): the picture's stream, or null when none was chosen.</summary>
+	public interface IMvxPictureChooserTask
+	{
+		System.Threading.Tasks.Task<System.IO.Stream> ChoosePictureFromLibrary (int maxPixelDimension, int percentQuality);
+		System.Threading.Tasks.Task<System.IO.Stream> TakePicture (int maxPixelDimension, int percentQuality);
+	}
+}

@@ -44,6 +44,7 @@ namespace ServiceStandIns
 				host.Register("accounts", new AccountServicesHandler());
 				host.Register("oauth", new OAuthHandler());
 				host.Register("touchpoints", new TouchPointsHandler());
+				host.Register("flashcards", new FlashcardsHandler());
 				foreach (string prefix in host.m_handlers.Keys)
 					Console.WriteLine(host.GetServiceUri(prefix));
 				Console.ReadLine();
