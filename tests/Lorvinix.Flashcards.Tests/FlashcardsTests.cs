@@ -52,9 +52,31 @@ namespace Lorvinix.Flashcards.Tests
 
 		public void Dispose()
 		{
+			Android.App.Application.Context = new Android.App.Application();
 			m_host.Dispose();
 			if (Directory.Exists(m_folder))
 				Directory.Delete(m_folder, true);
+		}
+
+		[Fact]
+		public void TheAppStartsOnTheStacksScreenThroughItsSetup()
+		{
+			MvxSimpleIoCContainer.Initialize();
+			var context = new StartContext();
+			Android.App.Application.Context = context;
+			new FlashcardsApp(IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer);
+			new Setup(context).EnsureInitialized();
+			Mvx.Resolve<UserDataConnectorProviderFactory>().RootFolder = m_folder;
+			Mvx.Resolve<IMvxAppStart>().Start();
+			Assert.EndsWith("StacksView", context.Started.Single());
+			Assert.IsType<Lorvinix.Mobile.Android.Utility.NetworkConnectivity.NetworkConnectivityService>(Mvx.Resolve<INetworkConnectivityService>());
+			Assert.False(Mvx.IocConstruct<StacksViewModel>().IsSignedIn);
+		}
+
+		sealed class StartContext : Android.App.Application
+		{
+			public readonly List<string> Started = new List<string>();
+			public override void StartActivity(Android.Content.Intent intent) => Started.Add(intent.Action);
 		}
 
 		[Fact]
