@@ -57,6 +57,7 @@ namespace ServiceStandIns
 				host.Register("sendtokindle", new SendToKindleHandler());
 				host.Register("usertagging", new UserTaggingHandler());
 				host.Register("websections", new WebSectionsHandler());
+				host.Register("flashcards", new FlashcardsHandler());
 				foreach (string prefix in host.m_handlers.Keys)
 					Console.WriteLine(host.GetServiceUri(prefix));
 				Console.ReadLine();
