@@ -8,7 +8,7 @@ namespace Sytato.Utility.Windows
 	/// </summary>
 	public static class AccessKeyUtility
 	{
-		public static readonly DependencyProperty IsScopeProperty = DependencyPropertyUtility.RegisterAttached<bool, DependencyObject>(typeof(AccessKeyUtility), "IsScope", defaultValue: false, propertyChangedCallback: AccessKeyUtility_IsScopeChanged);
+		public static readonly DependencyProperty IsScopeProperty = DependencyPropertyUtility.RegisterAttached<bool, DependencyObject>(typeof(AccessKeyUtility), "IsScope", valueDefault: false, fnPropertyChanged: AccessKeyUtility_IsScopeChanged);
 
 		public static bool GetIsScope(DependencyObject d)
 		{

@@ -2,7 +2,7 @@ namespace Sytato.Utility.Windows
 {
    using System.Xml;
    using Sytato.Utility.Invariant;
-   using Sytato.Utility.NDoc;
+   // using Sytato.Utility.NDoc; (nothing of that namespace is used here, and no part defines it)
    using System;
    using System.ComponentModel;
    using System.Drawing;

@@ -960,7 +960,7 @@ namespace Sytato.Utility.Windows
         /// <returns>The newly initialized command binding.</returns>
         /// <status>improved</status>
         public static CommandBinding CreateCommandBindingForBehavior(
-            ICommand command,
+            this ICommand command,
             IBehavior behavior)
         {
             return new CommandBinding(

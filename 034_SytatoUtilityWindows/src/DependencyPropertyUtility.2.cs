@@ -83,6 +83,30 @@ namespace Sytato.Utility.Windows
                 GenerateValidateValueCallback(fnValidateValueCallback));
         }
 
+        /// <summary>
+        /// Registers a property with the type's default value (Register&lt;T, TOwner&gt;("Name")).
+        /// </summary>
+        public static DependencyProperty Register<TProperty, TOwner>([Localizable(false)] [NotNull] string strName) where TOwner : DependencyObject
+        {
+            return Register<TProperty, TOwner>(strName, default(TProperty));
+        }
+
+        /// <summary>
+        /// An attached property that may be set on any DependencyObject.
+        /// </summary>
+        public static DependencyProperty RegisterAttached<TProperty>([Localizable(false)][NotNull] Type typeOwner, [Localizable(false)][NotNull] string strName, TProperty valueDefault)
+        {
+            return RegisterAttached<TProperty, DependencyObject>(typeOwner, strName, valueDefault);
+        }
+
+        /// <summary>
+        /// A read-only attached property that may be set on any DependencyObject.
+        /// </summary>
+        public static DependencyPropertyKey RegisterAttachedReadOnly<TProperty>([Localizable(false)][NotNull] Type typeOwner, [Localizable(false)][NotNull] string strName, TProperty valueDefault)
+        {
+            return RegisterAttachedReadOnly<TProperty, DependencyObject>(typeOwner, strName, valueDefault);
+        }
+
         public static DependencyProperty RegisterAttached<TProperty, TTarget>([Localizable(false)][NotNull] Type typeOwner, [Localizable(false)][NotNull] string strName, TProperty valueDefault) where TTarget : DependencyObject
         {
             return RegisterAttached<TProperty, TTarget>(typeOwner, strName, valueDefault, null, null, null);

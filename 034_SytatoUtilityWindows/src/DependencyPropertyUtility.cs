@@ -65,7 +65,7 @@ namespace Sytato.Utility.Windows
         /// </summary>
         public static DependencyPropertyKey RegisterReadOnly<TProperty>(System.Linq.Expressions.Expression<Func<TDependencyObject, TProperty>> expr, TProperty valueDefault, Func<TDependencyObject, Func<TProperty, object>> fnCoerceValue)
         {
-            return DependencyPropertyUtility.RegisterReadOnly<TProperty, TDependencyObject>(ExpressionUtility.GetPropertyName(expr), valueDefault, fnPropertyChangedGenerator: null, fnCoerceValue: fnCoerceValue);
+            return DependencyPropertyUtility.RegisterReadOnly<TProperty, TDependencyObject>(ExpressionUtility.GetPropertyName(expr), valueDefault, fnPropertyChanged: null, fnCoerceValue: fnCoerceValue);
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace Sytato.Utility.Windows
         /// </summary>
         public static DependencyPropertyKey RegisterReadOnly<TProperty>(System.Linq.Expressions.Expression<Func<TDependencyObject, TProperty>> expr, TProperty valueDefault, FrameworkPropertyMetadataOptions options, Func<TDependencyObject, Func<TProperty, object>> fnCoerceValue)
         {
-            return DependencyPropertyUtility.RegisterReadOnly<TProperty, TDependencyObject>(ExpressionUtility.GetPropertyName(expr), valueDefault, options, fnPropertyChangedGenerator: null, fnCoerceValue: fnCoerceValue);
+            return DependencyPropertyUtility.RegisterReadOnly<TProperty, TDependencyObject>(ExpressionUtility.GetPropertyName(expr), valueDefault, options, fnPropertyChanged: null, fnCoerceValue: fnCoerceValue);
         }
     }
 }

@@ -17,11 +17,11 @@ namespace Sytato.Utility.Windows {
 			return dispatcher.BeginInvoke(priority, new SendOrPostCallback(param => fn()), null);
 		}
 
-		public static DispatcherOperation BeginInvokeIfNecessary(Dispatcher dispatcher, Action fn) {
+		public static DispatcherOperation BeginInvokeIfNecessary(this Dispatcher dispatcher, Action fn) {
 			return BeginInvokeIfNecessary(dispatcher, DispatcherPriority.Normal, fn);
 		}
 
-		public static DispatcherOperation BeginInvokeIfNecessary(Dispatcher dispatcher, DispatcherPriority priority, Action fn) {
+		public static DispatcherOperation BeginInvokeIfNecessary(this Dispatcher dispatcher, DispatcherPriority priority, Action fn) {
 			// On the dispatcher's own thread the delegate runs synchronously and null is returned,
 			// so callers must allow for a null operation.
 			if (dispatcher.CheckAccess()) {

@@ -222,7 +222,7 @@ namespace Sytato.Utility.Windows
                     // press. A press inside a nested source or a text box therefore never arms
                     // this element.
                     var dSource = (e.OriginalSource as DependencyObject)
-                        .FindAncestorOrSelf(x => ((GetRaisesEvents(x) != null) || (x is System.Windows.Controls.Primitives.TextBoxBase)));
+                        .FindAncestorOrSelf<DependencyObject>(x => ((GetRaisesEvents(x) != null) || (x is System.Windows.Controls.Primitives.TextBoxBase)));
                     if (dSource == d)
                     {
                         var button = GetButtons(d);

@@ -93,7 +93,7 @@ public static class ElementUtility
     /// Returns the Name of a framework or framework content element; returns null for null input
     /// and for any other DependencyObject instead of throwing.
     /// </summary>
-    public static string GetName(DependencyObject d)
+    public static string GetName(this DependencyObject d)
     {
         if (d == null)
             return null;
@@ -353,8 +353,8 @@ public static class ElementUtility
             Log.Debug("Setting default focus for: " + VisualTreeUtility.GetAncestryAsString(d));
         // Find a default focusable item
         DependencyObject dep = 
-            LogicalTreeUtility.FindDescendantOrSelf(d, TreeTraversal.Default, GetIsDefaultFocus) ??
-            VisualTreeUtility.FindDescendantOrSelf(d, TreeTraversal.Default, GetIsDefaultFocus);
+            LogicalTreeUtility.FindDescendantOrSelf<DependencyObject>(d, TreeTraversal.Default, GetIsDefaultFocus) ??
+            VisualTreeUtility.FindDescendantOrSelf<DependencyObject>(d, TreeTraversal.Default, GetIsDefaultFocus);
         // Walks marked descendants in turn until a focusable one is found; the first focusable
         // match ends the loop whether or not focus succeeds.
         while (dep != null)
@@ -378,8 +378,8 @@ public static class ElementUtility
             // The logical tree is searched before the visual tree so that marked items in
             // templates are used only when the logical tree has none.
             dep =
-                LogicalTreeUtility.FindDescendant(dep, TreeTraversal.Default, GetIsDefaultFocus) ??
-                VisualTreeUtility.FindDescendant(dep, TreeTraversal.Default, GetIsDefaultFocus);
+                LogicalTreeUtility.FindDescendant<DependencyObject>(dep, TreeTraversal.Default, GetIsDefaultFocus) ??
+                VisualTreeUtility.FindDescendant<DependencyObject>(dep, TreeTraversal.Default, GetIsDefaultFocus);
         }
         // Else, focus the first focusable item
         try

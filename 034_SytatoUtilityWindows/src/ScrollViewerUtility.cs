@@ -18,7 +18,7 @@ namespace Sytato.Utility.Windows
 	/// </summary>
 	public static class ScrollViewerUtility
 	{
-		public static readonly DependencyProperty ScrollToTopOnValueChangeProperty = DependencyPropertyUtility.RegisterAttached(typeof(ScrollViewerUtility), "ScrollToTopOnValueChange", default(object), ScrollToTopOnValueChangeChanged);
+		public static readonly DependencyProperty ScrollToTopOnValueChangeProperty = DependencyPropertyUtility.RegisterAttached<object, ScrollViewer>(typeof(ScrollViewerUtility), "ScrollToTopOnValueChange", default(object), ScrollToTopOnValueChangeChanged);
 
 		public static object GetScrollToTopOnValueChange(DependencyObject d)
 		{
@@ -36,7 +36,7 @@ namespace Sytato.Utility.Windows
 			target.ScrollToTop();
 		}
 
-		public static readonly DependencyProperty ScrollOnDragOverProperty = DependencyPropertyUtility.RegisterAttached(typeof(ScrollViewerUtility), "ScrollOnDragOver", false, ScrollOnDragOverChanged);
+		public static readonly DependencyProperty ScrollOnDragOverProperty = DependencyPropertyUtility.RegisterAttached<bool, ScrollViewer>(typeof(ScrollViewerUtility), "ScrollOnDragOver", false, ScrollOnDragOverChanged);
 
 		public static bool GetScrollOnDragOver(DependencyObject dependencyObject)
 		{
@@ -177,7 +177,7 @@ namespace Sytato.Utility.Windows
 		/// This attached property handles registering and unregistering the events that this class uses to do any work at all.  If this property is set to true,
 		/// the events are registered.  If this proeprty is set to false, then the events to catch the relevant mouse events are unregistered.
 		/// </summary>
-		public static readonly DependencyProperty PanOnDragProperty = DependencyPropertyUtility.RegisterAttached(typeof(ScrollViewerUtility), "PanOnDrag", false, ScrollViewerUtility_PanOnDragChanged);
+		public static readonly DependencyProperty PanOnDragProperty = DependencyPropertyUtility.RegisterAttached<bool, ScrollViewer>(typeof(ScrollViewerUtility), "PanOnDrag", false, ScrollViewerUtility_PanOnDragChanged);
 
 		public static bool GetPanOnDrag(ScrollViewer d)
 		{

@@ -104,7 +104,7 @@ namespace Sytato.Utility.Windows
             var listElemAndLocation = new List<Pair<FrameworkElement, Rect>>();
             // GetWindowsInZOrder returns windows top-most first, which is why the list is reversed
             // below before drawing.
-            foreach (Window window in ApplicationUtility.GetWindowsInZOrder())
+            foreach (Window window in WindowsApplicationUtility.GetWindowsInZOrder())
             {
                 var content = window.Content as FrameworkElement;
                 if (content != null)
@@ -157,9 +157,10 @@ namespace Sytato.Utility.Windows
 
     #region ApplicationUtility
     /// <summary>
-    /// ApplicationUtility
+    /// ApplicationUtility for WPF windows. Its caller (BitmapSourceUtility) names it WindowsApplicationUtility, which
+    /// also keeps it apart from Sytato.Utility.ApplicationUtility (logging, versions), which callers here reach.
     /// </summary>
-    public static class ApplicationUtility
+    public static class WindowsApplicationUtility
     {
         /// <summary>
         /// Bring all windows in the application to the front, retaining z-order

@@ -28,7 +28,7 @@ namespace Sytato.Utility.Windows
 		/// <summary>
 		/// Null in gives null out, so callers can loop on the result until it runs out.
 		/// </summary>
-		public static DependencyObject GetParent(DependencyObject d)
+		public static DependencyObject GetParent(this DependencyObject d)
 		{
 			if (d == null) return null;
 			var ce = d as ContentElement;
@@ -100,7 +100,7 @@ namespace Sytato.Utility.Windows
 			return false;
 		}
 
-		public static Visual GetRoot(DependencyObject obj)
+		public static Visual GetRoot(this DependencyObject obj)
 		{
 			if (obj == null) return null;
 			DependencyObject lastNonVisual = obj;
@@ -113,7 +113,7 @@ namespace Sytato.Utility.Windows
 			return lastNonVisual as Visual;
 		}
 
-		public static T FindAncestorOrSelf<T>(DependencyObject obj) where T : DependencyObject
+		public static T FindAncestorOrSelf<T>(this DependencyObject obj) where T : DependencyObject
 		{
 			while (obj != null)
 			{
@@ -125,7 +125,7 @@ namespace Sytato.Utility.Windows
 			return null;
 		}
 
-		public static T FindAncestorOrSelf<T>(DependencyObject obj, Predicate<T> fnTest) where T : DependencyObject
+		public static T FindAncestorOrSelf<T>(this DependencyObject obj, Predicate<T> fnTest) where T : DependencyObject
 		{
 			if (fnTest == null)
 				throw new ArgumentNullException("fnTest");
@@ -139,49 +139,65 @@ namespace Sytato.Utility.Windows
 			return null;
 		}
 
-		public static T FindAncestor<T>(DependencyObject obj) where T : DependencyObject
+		public static T FindAncestor<T>(this DependencyObject obj) where T : DependencyObject
 		{
 			// The walk starts at the parent, so obj itself never matches; a null obj gives null.
 			return (T)FindAncestorOrSelf<T>(GetParent(obj));
 		}
 
-		public static T FindAncestor<T>(DependencyObject obj, Predicate<T> fnTest) where T : DependencyObject
+		public static T FindAncestor<T>(this DependencyObject obj, Predicate<T> fnTest) where T : DependencyObject
 		{
 			return (T)FindAncestorOrSelf<T>(GetParent(obj), fnTest);
 		}
 
-		public static T FindDescendantOrSelf<T>(DependencyObject obj, TreeTraversal treeTraversal) where T : DependencyObject
+		public static T FindDescendantOrSelf<T>(this DependencyObject obj, TreeTraversal treeTraversal) where T : DependencyObject
 		{
 			// Lazy sequence; FirstOrDefault stops the walk at the first match, so the rest of the
 			// tree is not visited.
 			return FindDescendants<T>(obj, treeTraversal, null, true).FirstOrDefault();
 		}
 
-		public static T FindDescendantOrSelf<T>(DependencyObject obj, TreeTraversal treeTraversal, Func<T, bool> fnTest) where T : DependencyObject
+		public static T FindDescendantOrSelf<T>(this DependencyObject obj, TreeTraversal treeTraversal, Func<T, bool> fnTest) where T : DependencyObject
 		{
 			if (fnTest == null)
 				throw new ArgumentNullException("fnTest");
 			return FindDescendants<T>(obj, treeTraversal, fnTest, true).FirstOrDefault();
 		}
 
-		public static T FindDescendant<T>(DependencyObject obj, TreeTraversal treeTraversal) where T : DependencyObject
+		public static T FindDescendant<T>(this DependencyObject obj, TreeTraversal treeTraversal) where T : DependencyObject
 		{
 			return FindDescendants<T>(obj, treeTraversal, null, false).FirstOrDefault();
 		}
 
-		public static T FindDescendant<T>(DependencyObject obj, TreeTraversal treeTraversal, Func<T, bool> fnTest) where T : DependencyObject
+		public static T FindDescendant<T>(this DependencyObject obj, TreeTraversal treeTraversal, Func<T, bool> fnTest) where T : DependencyObject
 		{
 			if (fnTest == null)
 				throw new ArgumentNullException("fnTest");
 			return FindDescendants<T>(obj, treeTraversal, fnTest, false).FirstOrDefault();
 		}
 
-		public static IEnumerable<T> FindDescendants<T>(DependencyObject obj, TreeTraversal treeTraversal) where T : DependencyObject
+		/// <summary>
+		/// Finds the first descendant of type T, depth first.
+		/// </summary>
+		public static T FindDescendant<T>(this DependencyObject obj) where T : DependencyObject
+		{
+			return FindDescendant<T>(obj, TreeTraversal.Default);
+		}
+
+		/// <summary>
+		/// Finds the first descendant of type T that passes the test, depth first.
+		/// </summary>
+		public static T FindDescendant<T>(this DependencyObject obj, Func<T, bool> fnTest) where T : DependencyObject
+		{
+			return FindDescendant<T>(obj, TreeTraversal.Default, fnTest);
+		}
+
+		public static IEnumerable<T> FindDescendants<T>(this DependencyObject obj, TreeTraversal treeTraversal) where T : DependencyObject
 		{
 			return FindDescendants<T>(obj, treeTraversal, null, false);
 		}
 
-		public static IEnumerable<T> FindDescendants<T>(DependencyObject obj, TreeTraversal treeTraversal, Func<T, bool> fnTest) where T : DependencyObject
+		public static IEnumerable<T> FindDescendants<T>(this DependencyObject obj, TreeTraversal treeTraversal, Func<T, bool> fnTest) where T : DependencyObject
 		{
 			if (fnTest == null)
 				throw new ArgumentNullException("fnTest");
@@ -219,7 +235,7 @@ namespace Sytato.Utility.Windows
 		/// Builds text such as "Button (ok) &lt;- Grid &lt;- Window" from the node to the root, for
 		/// diagnostics.
 		/// </summary>
-		public static string GetAncestryAsString(DependencyObject d)
+		public static string GetAncestryAsString(this DependencyObject d)
 		{
 			string ret = VisualToString(d);
 			if (d == null)

@@ -38,6 +38,9 @@ internal sealed class BehaviorBindingConverter : IMultiValueConverter
 }
 }
 
+// A second copy of CommandUtility.CreateCommandBindingForBehavior (CommandUtility.cs holds the fuller one, which
+// also answers CanExecute, and BehaviorBindingConverter above binds to it), so this block stays out of the build.
+#if DUPLICATE_COMMANDUTILITY
 namespace Sytato.Utility.Windows
 {
 public static class CommandUtility
@@ -59,3 +62,4 @@ public static class CommandUtility
     }
 }
 }
+#endif
