@@ -1,6 +1,5 @@
 using Sytato.Utility;
-using Sytato.Utility.Collections;
-using Sytato.Utility.Drawing;
+// using Sytato.Utility.Collections; using Sytato.Utility.Drawing; (nothing of them is used here, and no part defines them)
 using Sytato.Utility.Threading;
 using Sytato.Utility.Windows;
 using Sytato.Utility.Windows.Threading;

@@ -620,7 +620,7 @@ namespace Sytato.Utility.ViewModels
                     panelsData = DataObjectUtility.GetData<TiledFramePanelsData>(dragData);
                     // Panel data from a different panel source is treated as foreign and goes
                     // through the conversion path instead.
-                    if (panelsData.PanelSourceId != m_panels.PanelSourceId)
+                    if (panelsData.PanelSourceId != m_panels.Id)
                     {
                         panelsData = null;
                     }
@@ -1817,7 +1817,7 @@ namespace Sytato.Utility.ViewModels
             if (DataObjectUtility.IsDataPresent<TiledFramePanelsData>(dropData))
             {
                 panelsData = DataObjectUtility.GetData<TiledFramePanelsData>(dropData);
-                if (panelsData.PanelSourceId != m_panels.PanelSourceId)
+                if (panelsData.PanelSourceId != m_panels.Id)
                 {
                     panelsData = null;
                 }

@@ -14,7 +14,7 @@ namespace Sytato.Utility.ViewModels
         /// </summary>
         public TiledFramePanelsData(TiledFramePanelSource panels, Guid sourceId, IEnumerable<Guid> collPanelIds)
         {
-            m_guidPanelSourceId = panels.PanelSourceId;
+            m_guidPanelSourceId = panels.Id;
             m_guidSourcePanelId = sourceId;
             m_listPanelIds = new ReadOnlyCollection<Guid>(new List<Guid>(collPanelIds));
         }

@@ -31,12 +31,12 @@ namespace Sytato.Utility.Windows
 			return fTwips / 15;
 		}
 
-		public static double PixelsToPoints(double f)
+		public static double PixelsToPoints(this double f)
 		{
 			return f * 0.75;
 		}
 
-		public static double PointsToPixels(double f)
+		public static double PointsToPixels(this double f)
 		{
 			return f / 0.75;
 		}

@@ -1,4 +1,5 @@
-namespace Sytato.Utility.Windows.Controls {
+// Built in Sytato.Utility.ViewModels (033), beside the layout engine that uses it.
+namespace Sytato.Utility.ViewModels {
 
     /// <summary>
     /// Grid dimensions, the smallest column and row span a tile may take, and option flags. All
@@ -36,6 +37,15 @@ namespace Sytato.Utility.Windows.Controls {
         public int MinRowSpan {
             get {
                 return m_nMinRowSpan;
+            }
+        }
+
+        /// <summary>
+        /// Whether holes that span the frame's full height are closed (TiledFrameLayoutSettingsOptions.CloseFullHeightHoles).
+        /// </summary>
+        public bool CloseFullHeightHoles {
+            get {
+                return (m_options & TiledFrameLayoutSettingsOptions.CloseFullHeightHoles) != 0;
             }
         }
 

@@ -1,7 +1,8 @@
 using System;
 using System.Windows;
 
-namespace Sytato.Utility.Windows.Controls
+// Built in Sytato.Utility.ViewModels (033), beside the layout engine that uses it.
+namespace Sytato.Utility.ViewModels
 {
     /// <summary>
     /// Bit flags, so options can be combined with a bitwise OR, and None means no adjustments are

@@ -4,7 +4,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 
-namespace Sytato.Utility.Windows.Controls {
+// Built in Sytato.Utility.ViewModels (033), beside the layout engine that uses it.
+namespace Sytato.Utility.ViewModels {
     /// <summary>
     /// Owns the panels of one frame. The dictionary serves lookup by id and the list keeps their
     /// order; both always hold the same panels. The active panel is the first open panel in list
@@ -192,6 +193,21 @@ namespace Sytato.Utility.Windows.Controls {
         }
 
         /// <summary>
+        /// Whether the internal drag in progress copies its panels rather than moving them.
+        /// </summary>
+        internal bool IsInternalCopy {
+            get {
+                return m_bIsInternalCopy;
+            }
+            set {
+                if (m_bIsInternalCopy != value) {
+                    m_bIsInternalCopy = value;
+                    RaisePropertyChanged("IsInternalCopy");
+                }
+            }
+        }
+
+        /// <summary>
         /// Rejects the same panel object twice. Dictionary.Add also throws on a duplicate id.
         /// </summary>
         internal void RegisterPanel(TiledFramePanel panel) {
@@ -251,6 +267,7 @@ namespace Sytato.Utility.Windows.Controls {
         private bool m_bRaiseLayoutManipulated;
 
         private bool m_bIsInternalDrag;
+        private bool m_bIsInternalCopy;
 
         private bool m_bIsInternalDrop;
 
