@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows;
 
 namespace Sytato.Utility.ViewModels
 {
@@ -61,10 +62,89 @@ namespace Sytato.Utility.ViewModels
 	}
 
 	/// <summary>
-	/// An edge between two diagram nodes.
+	/// An edge between two diagram nodes: the ids of its nodes, its skin style class, its end caps and how far its
+	/// line curves.
 	/// </summary>
 	public class DiagramEdgeModel
 	{
+		public DiagramEdgeModel(string strFromNodeId, string strToNodeId, string strClass, DiagramEdgeEndCap capStart, DiagramEdgeEndCap capEnd, double fCurveDepth)
+		{
+			FromNodeId = strFromNodeId;
+			ToNodeId = strToNodeId;
+			Class = strClass;
+			StartCap = capStart;
+			EndCap = capEnd;
+			CurveDepth = fCurveDepth;
+		}
+
+		public string FromNodeId { get; private set; }
+		public string ToNodeId { get; private set; }
+		public string Class { get; private set; }
+		public DiagramEdgeEndCap StartCap { get; private set; }
+		public DiagramEdgeEndCap EndCap { get; private set; }
+		public double CurveDepth { get; private set; }
+	}
+
+	/// <summary>
+	/// A diagram's drawing style: it draws the edges.
+	/// </summary>
+	public interface IDiagramSkin
+	{
+		void DrawPolyLine(IDiagramEdgesDrawingContext drawingContext, IList<Point> listPoints, string strClass, DiagramEdgeEndCap capStart, DiagramEdgeEndCap capEnd, double fCurveDepth);
+	}
+
+	/// <summary>
+	/// A diagram control: it tells where an edge meets a node.
+	/// </summary>
+	public interface IDiagramView
+	{
+		/// <summary>
+		/// Returns the point of the node with the id where edges attach, in the diagram's coordinates, or null when
+		/// the diagram has no such node.
+		/// </summary>
+		Point? GetNodeSnapPoint(string strNodeId);
+	}
+
+	/// <summary>
+	/// The element that draws a diagram's edges.
+	/// </summary>
+	public interface IDiagramEdgesView
+	{
+		IDiagramSkin Skin { get; }
+		ReadOnlyCollection<DiagramEdgeModel> EdgeModels { get; }
+		Size DesiredSize { get; }
+		void Measure(Size availableSize);
+		void Arrange(Rect finalRect);
+	}
+
+	/// <summary>
+	/// The drawing surface of a diagram.
+	/// </summary>
+	public interface IDiagramDrawingContext : IDrawingContext
+	{
+		void DrawBackground(Rect rect);
+	}
+
+	/// <summary>
+	/// Draws a diagram's edges.
+	/// </summary>
+	[ObjectiveCVisible]
+	public static class DiagramEdgesViewImpl
+	{
+		/// <summary>
+		/// Draws each edge whose two nodes the diagram holds, from the first node's snap point to the second's, in
+		/// the skin's style.
+		/// </summary>
+		public static void RenderView(IDiagramEdgesView view, IDiagramEdgesDrawingContext drawingContext, IDiagramView viewParent)
+		{
+			foreach (DiagramEdgeModel edge in view.EdgeModels)
+			{
+				Point? ptFrom = viewParent.GetNodeSnapPoint(edge.FromNodeId);
+				Point? ptTo = viewParent.GetNodeSnapPoint(edge.ToNodeId);
+				if (ptFrom.HasValue && ptTo.HasValue)
+					view.Skin.DrawPolyLine(drawingContext, new[] { ptFrom.Value, ptTo.Value }, edge.Class, edge.StartCap, edge.EndCap, edge.CurveDepth);
+			}
+		}
 	}
 
 	/// <summary>

@@ -101,6 +101,17 @@ namespace Sytato.Utility.ViewModels
 		Boundary,
 		TabLeft,
 		TabRight,
+
+		// The names TiledFrameGrid's drop-target adorner uses for the same areas.
+		QuadrantLeft = TileLeft,
+		QuadrantTop = TileTop,
+		QuadrantRight = TileRight,
+		QuadrantBottom = TileBottom,
+		Middle = TileFull,
+		MiddlePre = TileEmpty,
+		MiddlePost = Boundary,
+		TabPreABC = TabLeft,
+		TabPostABC = TabRight,
 	}
 
 	/// <summary>

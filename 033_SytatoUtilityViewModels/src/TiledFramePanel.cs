@@ -32,6 +32,7 @@ namespace Sytato.Utility.ViewModels
         public bool IsMaximized
         {
             get { VerifyAccess(); return m_bIsMaximized; }
+            set { base.SetPropertyField(IsMaximizedProperty, value, ref m_bIsMaximized); }
         }
 
         public static readonly string IsMenuHiddenWhenMaximizedProperty = ExpressionUtility.GetPropertyName<TiledFramePanel, bool>(x => x.IsMenuHiddenWhenMaximized);

@@ -31,8 +31,8 @@ namespace Sytato.Utility.Windows
         public static void ExecuteCommand(
             DependencyObject elemSource,
             ICommand cmd,
-            object objParameter,
-            IInputElement elemTarget)
+            object objParameter = null,
+            IInputElement elemTarget = null)
         {
             // A routed command needs a target to route from. Without one it uses keyboard focus,
             // so the source element is the default target when the source is an input element.

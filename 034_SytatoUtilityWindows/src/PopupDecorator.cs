@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using System.Windows.Input;
 
 namespace Sytato.Utility.Windows
 {
@@ -43,6 +44,8 @@ namespace Sytato.Utility.Windows
 			// A popup that does not stay open closes when the user clicks outside it.
 			m_popup.SetBinding(Popup.StaysOpenProperty, new Binding { Source = this, Path = new PropertyPath(CloseOnClickOutsidePopupProperty), Converter = s_not });
 			AddLogicalChild(m_popup);
+			CommandBindings.Add(new CommandBinding(PopupUtility.OpenPopupCommand, (s, e) => IsPopupOpen = true));
+			CommandBindings.Add(new CommandBinding(PopupUtility.ClosePopupCommand, (s, e) => IsPopupOpen = false));
 		}
 
 		public bool IsPopupOpen

@@ -40,7 +40,7 @@ namespace Sytato.Utility.Windows
 		/// Sets the relative font size for <paramref name="d"/>
 		/// </summary>
 		/// <param name="d"></param> The TextElement to set the relative font size of
-		public static void SetRelativeFontSize( DependencyObject d, Nullable<double> value )
+		public static void SetRelativeFontSize( this DependencyObject d, Nullable<double> value )
 		{
 			// Assigning null removes the font size binding through the change handler.
 			d.SetValue( RelativeFontSizeProperty, value );

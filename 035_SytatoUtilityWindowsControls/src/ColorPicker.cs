@@ -328,7 +328,7 @@ namespace Sytato.Utility.Windows.Controls {
                 // SetSelectedColor, which then sees an equal color and does nothing. Assigning the
                 // channels first would push a half-updated color back.
                 m_color = newColor;
-                HsvColorConverter.ConvertColorToHsv(m_color, ref m_colorHue, ref m_colorSaturation, ref m_colorValue);
+                HsvColorConverter.ConvertColorToHsv(m_color, out m_colorHue, out m_colorSaturation, out m_colorValue);
 
                 if (!m_suppressRGBUpdate.Value) {
                     A = m_color.A;

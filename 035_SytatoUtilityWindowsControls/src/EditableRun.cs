@@ -12,7 +12,7 @@ using Sytato.Utility.Logging;
 using Sytato.Utility.Windows;
 using Sytato.Utility;
 using Sytato.Utility.IfNotNull;
-using Sytato.Utility.Windows.Resources;
+// using Sytato.Utility.Windows.Resources; (nothing of that namespace is used here, and no part defines it)
 
 namespace Sytato.Utility.Windows.Controls
 {

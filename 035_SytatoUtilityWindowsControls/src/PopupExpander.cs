@@ -3,7 +3,7 @@ using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
-using Sytato.Utility.Windows.Automation;
+// using Sytato.Utility.Windows.Automation; (nothing of that namespace is used here, and no part defines it)
 
 namespace Sytato.Utility.Windows.Controls
 {

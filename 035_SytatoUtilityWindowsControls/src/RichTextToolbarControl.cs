@@ -3,18 +3,18 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Sytato.Utility;
-using Sytato.Utility.Windows.Input;
+// using Sytato.Utility.Windows.Input; (nothing of that namespace is used here, and no part defines it)
 using System.Windows.Input;
 using System.ComponentModel;
 using System.Collections;
 using System.Windows.Media;
 using System.Windows.Data;
-using Sytato.Utility.Collections;
+// using Sytato.Utility.Collections; (nothing of that namespace is used here, and no part defines it)
 using System.Windows.Automation.Peers;
 using System.Windows.Automation;
 using Sytato.RichText;
 using Sytato.Utility.Windows.Converters;
-using Sytato.Utility.Windows.Media;
+// using Sytato.Utility.Windows.Media; (nothing of that namespace is used here, and no part defines it)
 
 namespace Sytato.Utility.Windows.Controls
 {

@@ -553,7 +553,7 @@ namespace Sytato.Utility.Windows.Controls
             var effects = e.AllowedEffects;
             Rect rectDrop = default(Rect);
             DropTargetArea area = default(DropTargetArea);
-            if (m_impl.HandleDragOver(e.GetPosition(this), VisualTreeUtility.FindAncestorOrSelf<TiledFrameTabControl>(e.Source as DependencyObject), VisualTreeUtility.FindAncestorOrSelf<TiledFrameTabItem>(e.Source as DependencyObject), e.Data, ref effects, ref rectDrop, ref area))
+            if (m_impl.HandleDragOver(e.GetPosition(this), VisualTreeUtility.FindAncestorOrSelf<TiledFrameTabControl>(e.Source as DependencyObject), VisualTreeUtility.FindAncestorOrSelf<TiledFrameTabItem>(e.Source as DependencyObject), e.Data, ref effects, out rectDrop, out area))
             {
                 e.Handled = true;
                 e.Effects = effects;

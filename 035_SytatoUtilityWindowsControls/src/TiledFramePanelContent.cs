@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Sytato.Utility.Windows.Automation;
+// using Sytato.Utility.Windows.Automation; (nothing of that namespace is used here, and no part defines it)
 using System.Windows.Input;
 namespace Sytato.Utility.Windows.Controls
 {

@@ -47,6 +47,20 @@ namespace Sytato.Utility.ViewModels {
             }
         }
 
+        /// <summary>
+        /// The name of the OpenPanels property in change notifications.
+        /// </summary>
+        public static readonly string OpenPanelsProperty = "OpenPanels";
+
+        /// <summary>
+        /// Whether a layout transaction (StartLayoutTransaction) is open.
+        /// </summary>
+        public bool IsInLayoutTransaction {
+            get {
+                return m_nLayoutTransactionDepth > 0;
+            }
+        }
+
         public bool HasPanel(Guid guidPanelId) {
             return m_dictPanels.ContainsKey(guidPanelId);
         }
