@@ -242,13 +242,13 @@ namespace Sytato.Utility.ViewModels {
 
         private bool TryPromotePanel(Guid guidPanelId, Guid guidInsertBeforePanelId) {
             // The target panel must be registered.
-            int nInsertBeforeIndex = m_listPanels.FirstIndexOf(d => d.PanelId == guidInsertBeforePanelId);
+            int nInsertBeforeIndex = m_listPanels.FindIndex(d => d.PanelId == guidInsertBeforePanelId);
             Verify.IsTrue(nInsertBeforeIndex >= 0);
             return TryPromotePanel(guidPanelId, nInsertBeforeIndex);
         }
 
         private bool TryPromotePanel(Guid guidPanelId, int nInsertBeforeIndex) {
-            int nIndex = m_listPanels.FirstIndexOf(d => d.PanelId == guidPanelId);
+            int nIndex = m_listPanels.FindIndex(d => d.PanelId == guidPanelId);
             // A panel only moves toward the front; one already ahead of the target stays where it
             // is. Because nIndex is above the insert index, removing it first leaves the insert
             // index valid.
