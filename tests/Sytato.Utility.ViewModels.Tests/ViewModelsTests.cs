@@ -74,6 +74,29 @@ namespace Sytato.Utility.ViewModels.Tests
 		}
 
 		[Fact]
+		public void PanelSourceRaisesLayoutManipulatedOnceAfterTheOutermostTransaction()
+		{
+			var panels = new TiledFramePanelSource();
+			int raised = 0;
+			panels.LayoutManipulated += (s, e) => raised++;
+
+			Assert.ThrowsAny<Exception>(() => panels.RaiseLayoutManipulated());
+			using (panels.StartLayoutTransaction())
+			{
+				using (panels.StartLayoutTransaction())
+					panels.RaiseLayoutManipulated();
+				Assert.True(panels.IsInLayoutTransaction);
+				Assert.Equal(0, raised);
+			}
+			Assert.False(panels.IsInLayoutTransaction);
+			Assert.Equal(1, raised);
+
+			// A transaction in which nothing was manipulated raises nothing.
+			panels.StartLayoutTransaction().Dispose();
+			Assert.Equal(1, raised);
+		}
+
+		[Fact]
 		public void TiledFrameCalculatorPlacesTiles()
 		{
 			var layout = new TiledFrameLayout(Settings(), new[]
