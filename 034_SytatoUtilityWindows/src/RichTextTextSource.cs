@@ -168,7 +168,7 @@ namespace Sytato.Utility.Windows
 			bool bEnd = false;
 			while (!bEnd)
 			{
-				using (TextLine line = formatter.FormatLine(source, index, double.IsInfinity(maxWidth) ? 0 : maxWidth, paragraphProperties, null))
+				using (TextLine line = formatter.FormatLine(source, index, double.IsInfinity(maxWidth) ? c_fUnboundedWidth : maxWidth, paragraphProperties, null))
 				{
 					if (fnOnLine != null)
 						fnOnLine(line, new Point(0, size.Height), index);
@@ -180,5 +180,8 @@ namespace Sytato.Utility.Windows
 			}
 			return size;
 		}
+
+		// The widest paragraph TextFormatter accepts is about 3.5 million; an unbounded width lays out at a million.
+		const double c_fUnboundedWidth = 1000000;
 	}
 }
