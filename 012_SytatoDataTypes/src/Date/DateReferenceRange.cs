@@ -4,7 +4,6 @@ using System.Security.Permissions;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Sytato.Utility;
-using Sytato.Utility.Serialization;
 
 namespace Sytato.DataTypes.Date
 {
@@ -59,7 +58,8 @@ namespace Sytato.DataTypes.Date
 
     internal DateReference FixValidState()
     {
-      return m_data.FixValidState();
+      // A range whose ends are the same point stands as that point.
+      return m_data.Start.Equals(m_data.End) ? (DateReference) m_data.Start : this;
     }
 
     public override string SaveToString()
@@ -156,6 +156,11 @@ namespace Sytato.DataTypes.Date
     {
       refStart = m_data.Start;
       refEnd = m_data.End;
+    }
+    ///<summary>The range's sort key comes wholly from its start and end points.</summary>
+    public override Utility.GetBytesResult GetSortKey( byte[] aby, int nOffset )
+    {
+      return m_data.GetSortKey(aby, nOffset);
     }
     ///<summary>return the encoded sort key for the given byte array </summary>
     public override Utility.GetBytesResult GetStartSortKey( byte[] aby, int nOffset )
