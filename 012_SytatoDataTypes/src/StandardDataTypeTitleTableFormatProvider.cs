@@ -18,8 +18,9 @@ namespace Sytato.DataTypes
 
         protected override string FormatCore(string format, object arg)
         {
-            // Without title tables nothing can be looked up, so null is returned.
-            if (m_oci.TitleTables == null)
+            // Without title tables, or for a placeholder that names no table ("{1}"), nothing can be looked up, so null
+            // is returned and the value falls through to the next provider.
+            if (m_oci.TitleTables == null || format == null)
             {
                 return null;
             }
