@@ -1,0 +1,133 @@
+using System;
+using System.Linq;
+using Sytato.DataTypes.Bible;
+using Sytato.Globalization;
+using Xunit;
+
+namespace Sytato.DataTypes.Tests
+{
+	/// <summary>
+	/// The jobs that run on the data pack (DataTypeInfo/, packed into the assembly's resources by the build).
+	/// </summary>
+	public class DataJobsTests
+	{
+		static DataTypeReference Load(string str) => DataTypeManager.Instance.LoadReference(str);
+
+		static DataTypeFormatInfo English(DataType dt) => dt.GetFormatInfo(Culture.EnglishUS);
+
+		// Job 2: a saved reference loads and saves back; an unknown data type or no name is a FormatException.
+		[Fact]
+		public void LoadAndSaveReference()
+		{
+			var ymd = (Specific.YearMonthDayReference) Load("ymd.2001.3.5");
+			Assert.Equal(new[] { 2001, 3, 5 }, new[] { ymd.Year, ymd.Month, ymd.Day });
+			Assert.Equal("ymd.2001.3.5", ymd.SaveToString());
+			Assert.Equal("The string 'nosuch.1' has an invalid format.", Assert.Throws<FormatException>(() => Load("nosuch.1")).Message);
+			Assert.Throws<FormatException>(() => Load(".1"));
+		}
+
+		// Job 4: the saved form holds the canonical book number; OSIS names the book.
+		[Fact]
+		public void BibleReferenceToOsis()
+		{
+			Assert.Equal("John.3.16", ((BibleReference) Load("bible.64.3.16")).GetOsisString());
+			Assert.Equal("John.3", ((BibleReference) Load("bible.64.3")).GetOsisString());
+			Assert.Throws<FormatException>(() => Load("bible.64.22.1"));
+		}
+
+		// Job 5: a typed reference parses in en-US, a verse range with its end given by the verse alone.
+		[Fact]
+		public void ParseBibleReference()
+		{
+			var info = English(CommonDataTypes.Bible);
+			Assert.Equal("bible.64.3.16", info.ParseReference("John 3:16").SaveToString());
+			Assert.Equal("bible.64.3.16-64.3.18", info.ParseReference("Jn 3:16-18").SaveToString());
+			Assert.Equal("bible.83.1.9", info.ParseReference("1 John 1:9").SaveToString());
+			Assert.Null(info.ParseReference("Nosuchbook 3:16"));
+		}
+
+		// Job 6: rendering in the Long and Short styles, and a range within one chapter.
+		[Fact]
+		public void RenderBibleReference()
+		{
+			var info = English(CommonDataTypes.Bible);
+			Assert.Equal("John 3:16", info.RenderReference(Load("bible.64.3.16"), DataTypeRenderStyle.Long));
+			Assert.Equal("Jn 3:16", info.RenderReference(Load("bible.64.3.16"), DataTypeRenderStyle.Short));
+			Assert.Equal("John 3:16–18", info.RenderReference(Load("bible.64.3.16-64.3.18"), DataTypeRenderStyle.Long));
+			Assert.Equal("Psalms", info.RenderReference(Load("bible.19"), DataTypeRenderStyle.Long));
+		}
+
+		// Job 7: references found in running text, with their offsets.
+		[Fact]
+		public void DetectBibleReferences()
+		{
+			var found = DataTypeUtility.ScanForReferences(CommonDataTypes.Bible, Culture.EnglishUS, "see John 3:16 and Rom 8:28").ToList();
+			Assert.Equal(new[] { 4, 18 }, found.Select(r => r.TextIndex));
+			Assert.Equal(new[] { "bible.64.3.16", "bible.66.8.28" }, found.Select(r => r.Reference.SaveToString()));
+		}
+
+		// Job 8: merging adjacent verses, sorting, and comparing a verse with a range that holds it.
+		[Fact]
+		public void MergeSortAndCompare()
+		{
+			var refs = new[] { Load("bible.64.3.17"), Load("bible.64.3.16") };
+			Assert.Equal(new[] { "bible.64.3.16", "bible.64.3.17" }, refs.Sort().Select(r => r.SaveToString()));
+			Assert.Equal("bible.64.3.16-64.3.17", Assert.Single(refs.Sort().Merge()).SaveToString());
+			var compare = Load("bible.64.3.16").CompareToRange(Load("bible.64.3.16-64.3.18"));
+			Assert.True(compare.IsSubset && !compare.IsSuperset);
+		}
+
+		// Job 9: a Robinson code loads to its part of speech and field values and saves back; an unknown code is refused.
+		[Fact]
+		public void MorphologyCode()
+		{
+			var morph = (Morph.MorphReference) Load("mr-morph+el.NNSM");
+			Assert.Equal("noun", morph.PartOfSpeech.Name);
+			Assert.Equal(new[] { "nominative", "singular", "masculine" }, morph.FieldValues.Select(v => v.Name));
+			Assert.Equal("mr-morph+el.NNSM", morph.SaveToString());
+			Assert.StartsWith("Unknown part of speech code 'X'", Assert.Throws<FormatException>(() => Load("mr-morph+el.X")).Message);
+		}
+
+		// Job 10: the date save format, and a circa date BC loaded from it.
+		[Fact]
+		public void DateSaveFormat()
+		{
+			Assert.Equal("date.2001.3.5", Date.DateReferenceUtility.CreateDateReferencePoint(2001, 3, 5).SaveToString());
+			var date = (Date.DateReferencePoint) Load("date.b44.3.15+c");
+			Assert.Equal(new long[] { -44, 3, 15 }, new[] { date.Year, date.Month, date.Day });
+			Assert.Equal(Date.DateReferenceModifier.Circa, date.Modifier);
+			Assert.Equal("date.b44.3.15+c", date.SaveToString());
+		}
+
+		// Job 11: date phrases parse through the en-US grammar; Spanish has no parser, so nothing parses there.
+		[Fact]
+		public void ParseDatePhrase()
+		{
+			var info = English(CommonDataTypes.Date);
+			Assert.Equal("date.2001.3.5", info.ParseReference("March 5, 2001").SaveToString());
+			Assert.Equal("date.b44+c", info.ParseReference("c. 44 BC").SaveToString());
+			Assert.Null(CommonDataTypes.Date.GetFormatInfo(Culture.Create(new System.Globalization.CultureInfo("es-ES"))).ParseReference("5 de marzo de 2001"));
+		}
+
+		// Job 14: a label saves its class and properties, loads back, and matches a pattern on its class only.
+		[Fact]
+		public void LabelReferenceAndPattern()
+		{
+			var label = Specific.LabelDataType.CreateReference("Person", new[] { Specific.LabelReference.CreateProperty("name", new System.Collections.Generic.HashSet<object> { "Paul" }) });
+			Assert.StartsWith("label.Person|", label.SaveToString());
+			Assert.Equal(label, Load(label.SaveToString()));
+			Assert.True(label.IsMatch(CommonDataTypes.Label.CreatePattern(new[] { new Specific.LabelClassNameConstraint("Person") })));
+			Assert.False(label.IsMatch(CommonDataTypes.Label.CreatePattern(new[] { new Specific.LabelClassNameConstraint("Place") })));
+		}
+
+		// Job 15: Psalm 23:1 in the English numbering is Psalm 22:1 in the Greek one, and back.
+		[Fact]
+		public void ConvertBetweenVersifications()
+		{
+			var lxx = CommonDataTypes.BibleSubtype("lxx");
+			var converted = Assert.Single(Load("bible.19.23.1").ConvertTo(lxx));
+			Assert.Equal("bible+lxx.19.22.1", converted.SaveToString());
+			Assert.Equal("bible.19.116.10", Assert.Single(Load("bible+lxx.19.115.1").ConvertTo(CommonDataTypes.Bible)).SaveToString());
+		}
+	}
+}
