@@ -15,6 +15,16 @@ namespace Sytato.DataTypes.Tests
 
 		static DataTypeFormatInfo English(DataType dt) => dt.GetFormatInfo(Culture.EnglishUS);
 
+		// The pack behind every job: each data type index.xml names initializes from its file, and aliases.txt
+		// resolves a name whatever its case.
+		[Fact]
+		public void EveryDataTypeLoads()
+		{
+			Assert.All(DataTypeManager.Instance.DataTypes, pair => Assert.Equal(pair.Key, pair.Value.Name));
+			Assert.Same(CommonDataTypes.BibleSubtype("lxx"), DataTypeManager.Instance.FindDataTypeByAlias("lxx"));
+			Assert.Null(DataTypeManager.Instance.FindDataTypeByAlias("nosuch"));
+		}
+
 		// Job 2: a saved reference loads and saves back; an unknown data type or no name is a FormatException.
 		[Fact]
 		public void LoadAndSaveReference()
