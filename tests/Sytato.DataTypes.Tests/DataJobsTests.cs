@@ -109,13 +109,15 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal("date.b44.3.15+c", date.SaveToString());
 		}
 
-		// Job 11: date phrases parse through the en-US grammar; Spanish has no parser, so nothing parses there.
+		// Job 11: date phrases parse through the en-US grammar and render back; Spanish has no parser, so nothing parses there.
 		[Fact]
 		public void ParseDatePhrase()
 		{
 			var info = English(CommonDataTypes.Date);
 			Assert.Equal("date.2001.3.5", info.ParseReference("March 5, 2001").SaveToString());
 			Assert.Equal("date.b44+c", info.ParseReference("c. 44 BC").SaveToString());
+			Assert.Equal("c. March 15, 44 BC", info.RenderReference(Load("date.b44.3.15+c"), DataTypeRenderStyle.Long));
+			Assert.Equal("Mar 5, 2001", info.RenderReference(info.ParseReference("March 5, 2001"), DataTypeRenderStyle.Short));
 			Assert.Null(CommonDataTypes.Date.GetFormatInfo(Culture.Create(new System.Globalization.CultureInfo("es-ES"))).ParseReference("5 de marzo de 2001"));
 		}
 
