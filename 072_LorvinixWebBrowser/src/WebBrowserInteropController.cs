@@ -5,6 +5,7 @@ namespace Lorvinix.WebBrowser
 	using System.Threading;
 	using System.Threading.Tasks;
 	using Sytato.Utility;
+	using Sytato.Utility.Invariant;
 	using Sytato.Utility.Json;
 	using Newtonsoft.Json.Linq;
 	using Xilium.CefGlue;
