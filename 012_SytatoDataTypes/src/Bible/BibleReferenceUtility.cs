@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Linq;
-using Sytato.Globalization.Language;
 using Sytato.RichText;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
@@ -29,7 +28,7 @@ namespace Sytato.DataTypes.Bible
 		/// <param name="reference">The reference.</param>
 		/// <param name="context">Context used to generate verse map title.</param>
 		/// <returns>True if a title will be rendered; otherwise false.</returns>
-		public static bool WillRenderVerseMapTitle( BibleReference reference, BibleRenderContext context )
+		public static bool WillRenderVerseMapTitle( this BibleReference reference, BibleRenderContext context )
 		{
 			if ( reference == null )
 				throw new ArgumentNullException( "reference" );
@@ -43,7 +42,7 @@ namespace Sytato.DataTypes.Bible
 		/// </summary>
 		/// <param name="reference">Reference to count the verses in.</param>
 		/// <returns>The number of verses in the specified <see cref="BibleReference"/>.</returns>
-		public static int GetVerseCount( BibleReference reference )
+		public static int GetVerseCount( this BibleReference reference )
 		{
 			if ( reference == null )
 				throw new ArgumentNullException( "reference" );
@@ -58,7 +57,7 @@ namespace Sytato.DataTypes.Bible
 		/// <param name="refStart">Start of range.</param>
 		/// <param name="refEnd">End of range.</param>
 		/// <returns>An enumeration of the verses in the specified range.</returns>
-		public static IEnumerable<BibleReference> EnumerateVerses( BibleReference refStart, BibleReference refEnd )
+		public static IEnumerable<BibleReference> EnumerateVerses( this BibleReference refStart, BibleReference refEnd )
 		{
 			return EnumerateBibleReferences( refStart, refEnd, r => r.FirstVerse, r => r.LastVerse, r => r.NextVerse );
 		}
@@ -231,7 +230,7 @@ namespace Sytato.DataTypes.Bible
 		/// <param name="references">References to render.</param>
 		/// <param name="style">Style of render.</param>
 		/// <returns>A collection of RichTextElements, as a result of the rendering.</returns>
-		public static ReadOnlyCollection<RichTextElement> RenderMixedBibleReferences( IEnumerable<BibleReference> references, DataTypeRenderStyle style )
+		public static ReadOnlyCollection<RichTextElement> RenderMixedBibleReferences( this IEnumerable<BibleReference> references, DataTypeRenderStyle style )
 		{
 			return RenderMixedBibleReferences( references, style, null );
 		}
@@ -243,7 +242,7 @@ namespace Sytato.DataTypes.Bible
 		/// <param name="style">Style of render.</param>
 		/// <param name="context">Localization context to use when rendering the list of references.</param>
 		/// <returns>A collection of RichTextElements, as a result of the rendering.</returns>
-		public static ReadOnlyCollection<RichTextElement> RenderMixedBibleReferences( IEnumerable<BibleReference> references, DataTypeRenderStyle style, BibleReference context )
+		public static ReadOnlyCollection<RichTextElement> RenderMixedBibleReferences( this IEnumerable<BibleReference> references, DataTypeRenderStyle style, BibleReference context )
 		{
 			List<RichTextElement> elements = new List<RichTextElement>();
 

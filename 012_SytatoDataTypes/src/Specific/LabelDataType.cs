@@ -23,6 +23,22 @@ namespace Sytato.DataTypes.Specific
 
         }
 
+        /// <summary>
+        /// A reference of the "label" data type with the class name and properties given.
+        /// </summary>
+        public static LabelReference CreateReference(String className, IEnumerable<LabelProperty> properties)
+        {
+            return new LabelReference(CommonGenericDataTypes.Label, className, properties);
+        }
+
+        /// <summary>
+        /// A pattern that accepts the labels of this data type satisfying every constraint.
+        /// </summary>
+        public LabelReferencePattern CreatePattern(IEnumerable<LabelConstraint> constraints)
+        {
+            return new LabelReferencePattern(this, constraints);
+        }
+
         public static new DataType Create(DataTypeManager dtm, String name)
         {
             LabelDataType dt = new LabelDataType(name);
