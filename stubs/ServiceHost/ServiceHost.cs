@@ -50,6 +50,7 @@ namespace ServiceStandIns
 				host.Register("lbid", new LbidHandler());
 				host.Register("fogbugz", new FogbugzHandler("user@example.com", "password"));
 				host.Register("touchpoints", new TouchPointsHandler());
+				host.Register("notes", new NotesHandler());
 				host.Register("libraryresources", new LibraryResourcesHandler());
 				foreach (string prefix in host.m_handlers.Keys)
 					Console.WriteLine(host.GetServiceUri(prefix));
