@@ -69,7 +69,7 @@ namespace Torbevex.NotesApi.v1
 		public string Title { get; set; }
 		public string ImportId { get; set; }
 		public int? NoteCount { get; set; }
-		public NotebookRole? Role { get; set; }
+		public Role? Role { get; set; }
 		public string DocumentId { get; set; }
 
 		public override bool IsEquivalentTo(NotebookDto other)
@@ -124,7 +124,7 @@ namespace Torbevex.NotesApi.v1
 	[System.CodeDom.Compiler.GeneratedCode("fsdgencsharp", "")]
 	public sealed partial class NoteAnchorDto : ServiceDto<NoteAnchorDto>
 	{
-		public string Reference { get; set; }
+		public NoteAnchorReferenceDto Reference { get; set; }
 		public NoteAnchorTextRangeDto TextRange { get; set; }
 		public NoteAnchorHeadwordDto Headword { get; set; }
 		public NoteAnchorGuideDto Guide { get; set; }
@@ -135,7 +135,7 @@ namespace Torbevex.NotesApi.v1
 		public override bool IsEquivalentTo(NoteAnchorDto other)
 		{
 			return other != null
-				&& Reference == other.Reference
+				&& ServiceDataUtility.AreEquivalentFieldValues(Reference, other.Reference)
 				&& ServiceDataUtility.AreEquivalentFieldValues(TextRange, other.TextRange)
 				&& ServiceDataUtility.AreEquivalentFieldValues(Headword, other.Headword)
 				&& ServiceDataUtility.AreEquivalentFieldValues(Guide, other.Guide)
@@ -193,24 +193,38 @@ namespace Torbevex.NotesApi.v1
 	public sealed partial class NoteAnchorHeadwordDto : ServiceDto<NoteAnchorHeadwordDto>
 	{
 		public string Language { get; set; }
-		public string Headword { get; set; }
+		public string Text { get; set; }
 
 		public override bool IsEquivalentTo(NoteAnchorHeadwordDto other)
 		{
 			return other != null
 				&& Language == other.Language
-				&& Headword == other.Headword;
+				&& Text == other.Text;
+		}
+	}
+
+	[System.CodeDom.Compiler.GeneratedCode("fsdgencsharp", "")]
+	public sealed partial class NoteAnchorReferenceDto : ServiceDto<NoteAnchorReferenceDto>
+	{
+		public string Raw { get; set; }
+
+		public override bool IsEquivalentTo(NoteAnchorReferenceDto other)
+		{
+			return other != null
+				&& Raw == other.Raw;
 		}
 	}
 
 	[System.CodeDom.Compiler.GeneratedCode("fsdgencsharp", "")]
 	public sealed partial class NoteAnchorGuideDto : ServiceDto<NoteAnchorGuideDto>
 	{
+		public JObject Info { get; set; }
 		public string Section { get; set; }
 
 		public override bool IsEquivalentTo(NoteAnchorGuideDto other)
 		{
 			return other != null
+				&& ServiceDataUtility.AreEquivalentFieldValues(Info, other.Info)
 				&& Section == other.Section;
 		}
 	}
@@ -220,24 +234,32 @@ namespace Torbevex.NotesApi.v1
 	{
 		public string TemplateId { get; set; }
 		public string WorkflowKey { get; set; }
+		public string ResponseId { get; set; }
 
 		public override bool IsEquivalentTo(NoteAnchorWorkflowDto other)
 		{
 			return other != null
 				&& TemplateId == other.TemplateId
-				&& WorkflowKey == other.WorkflowKey;
+				&& WorkflowKey == other.WorkflowKey
+				&& ResponseId == other.ResponseId;
 		}
 	}
 
 	[System.CodeDom.Compiler.GeneratedCode("fsdgencsharp", "")]
 	public sealed partial class NoteAnchorWikipediaDto : ServiceDto<NoteAnchorWikipediaDto>
 	{
-		public string Article { get; set; }
+		public string Id { get; set; }
+		public string Version { get; set; }
+		public int? Offset { get; set; }
+		public int? Length { get; set; }
 
 		public override bool IsEquivalentTo(NoteAnchorWikipediaDto other)
 		{
 			return other != null
-				&& Article == other.Article;
+				&& Id == other.Id
+				&& Version == other.Version
+				&& Offset == other.Offset
+				&& Length == other.Length;
 		}
 	}
 
@@ -427,6 +449,7 @@ namespace Torbevex.NotesApi.v1
 		public string NotebookId { get; set; }
 		public string BeforeNoteId { get; set; }
 		public string AfterNoteId { get; set; }
+		public bool? ToStart { get; set; }
 		public bool? ToEnd { get; set; }
 		public int? Indent { get; set; }
 
@@ -436,6 +459,7 @@ namespace Torbevex.NotesApi.v1
 				&& NotebookId == other.NotebookId
 				&& BeforeNoteId == other.BeforeNoteId
 				&& AfterNoteId == other.AfterNoteId
+				&& ToStart == other.ToStart
 				&& ToEnd == other.ToEnd
 				&& Indent == other.Indent;
 		}
@@ -463,6 +487,7 @@ namespace Torbevex.NotesApi.v1
 		public string CreatedBy { get; set; }
 		public string ImportId { get; set; }
 		public NoteKind? NoteKind { get; set; }
+		public bool? IsTrashed { get; set; }
 
 		public override bool IsEquivalentTo(NoteHeadingDto other)
 		{
@@ -471,7 +496,8 @@ namespace Torbevex.NotesApi.v1
 				&& Created == other.Created
 				&& CreatedBy == other.CreatedBy
 				&& ImportId == other.ImportId
-				&& NoteKind == other.NoteKind;
+				&& NoteKind == other.NoteKind
+				&& IsTrashed == other.IsTrashed;
 		}
 	}
 
@@ -483,6 +509,7 @@ namespace Torbevex.NotesApi.v1
 		public string CreatedBy { get; set; }
 		public string ImportId { get; set; }
 		public string Title { get; set; }
+		public bool? IsTrashed { get; set; }
 
 		public override bool IsEquivalentTo(NotebookHeadingDto other)
 		{
@@ -491,7 +518,8 @@ namespace Torbevex.NotesApi.v1
 				&& Created == other.Created
 				&& CreatedBy == other.CreatedBy
 				&& ImportId == other.ImportId
-				&& Title == other.Title;
+				&& Title == other.Title
+				&& IsTrashed == other.IsTrashed;
 		}
 	}
 
@@ -581,19 +609,41 @@ namespace Torbevex.NotesApi.v1
 	public sealed partial class FindNotesStartDto : ServiceDto<FindNotesStartDto>
 	{
 		public string NoteId { get; set; }
-		public string Key { get; set; }
-		public string Resource { get; set; }
-		public int? Offset { get; set; }
-		public string Reference { get; set; }
+		public string NoteKey { get; set; }
 
 		public override bool IsEquivalentTo(FindNotesStartDto other)
 		{
 			return other != null
 				&& NoteId == other.NoteId
-				&& Key == other.Key
-				&& Resource == other.Resource
+				&& NoteKey == other.NoteKey;
+		}
+	}
+
+	[System.CodeDom.Compiler.GeneratedCode("fsdgencsharp", "")]
+	public sealed partial class NoteResourceDto : ServiceDto<NoteResourceDto>
+	{
+		public string Id { get; set; }
+		public string Version { get; set; }
+
+		public override bool IsEquivalentTo(NoteResourceDto other)
+		{
+			return other != null
+				&& Id == other.Id
+				&& Version == other.Version;
+		}
+	}
+
+	[System.CodeDom.Compiler.GeneratedCode("fsdgencsharp", "")]
+	public sealed partial class NotesMarkupRangeDto : ServiceDto<NotesMarkupRangeDto>
+	{
+		public int? Offset { get; set; }
+		public int? Length { get; set; }
+
+		public override bool IsEquivalentTo(NotesMarkupRangeDto other)
+		{
+			return other != null
 				&& Offset == other.Offset
-				&& Reference == other.Reference;
+				&& Length == other.Length;
 		}
 	}
 
@@ -653,7 +703,7 @@ namespace Torbevex.NotesApi.v1
 		public string Query { get; set; }
 		public IReadOnlyList<string> Filters { get; set; }
 		public IReadOnlyList<string> FilterNoteIds { get; set; }
-		public string Resource { get; set; }
+		public NoteResourceDto Resource { get; set; }
 		public bool? IsTrashed { get; set; }
 		public NoteSort? Sort { get; set; }
 		public FindNotesStartDto Start { get; set; }
@@ -673,7 +723,7 @@ namespace Torbevex.NotesApi.v1
 				&& Query == other.Query
 				&& ServiceDataUtility.AreEquivalentFieldValues(Filters, other.Filters)
 				&& ServiceDataUtility.AreEquivalentFieldValues(FilterNoteIds, other.FilterNoteIds)
-				&& Resource == other.Resource
+				&& ServiceDataUtility.AreEquivalentFieldValues(Resource, other.Resource)
 				&& IsTrashed == other.IsTrashed
 				&& Sort == other.Sort
 				&& ServiceDataUtility.AreEquivalentFieldValues(Start, other.Start)
@@ -908,8 +958,8 @@ namespace Torbevex.NotesApi.v1
 	[System.CodeDom.Compiler.GeneratedCode("fsdgencsharp", "")]
 	public sealed partial class GetNotesMarkupRequestDto : ServiceDto<GetNotesMarkupRequestDto>
 	{
-		public string Resource { get; set; }
-		public IReadOnlyList<string> Ranges { get; set; }
+		public NoteResourceDto Resource { get; set; }
+		public IReadOnlyList<NotesMarkupRangeDto> Ranges { get; set; }
 		public IReadOnlyList<NotesMarkupSource> Sources { get; set; }
 		public int? StartOffset { get; set; }
 		public bool? Backward { get; set; }
@@ -922,7 +972,7 @@ namespace Torbevex.NotesApi.v1
 		public override bool IsEquivalentTo(GetNotesMarkupRequestDto other)
 		{
 			return other != null
-				&& Resource == other.Resource
+				&& ServiceDataUtility.AreEquivalentFieldValues(Resource, other.Resource)
 				&& ServiceDataUtility.AreEquivalentFieldValues(Ranges, other.Ranges)
 				&& ServiceDataUtility.AreEquivalentFieldValues(Sources, other.Sources)
 				&& StartOffset == other.StartOffset
@@ -1613,62 +1663,6 @@ namespace Torbevex.NotesApi.v1
 		public sealed class NotesMarkupOverflowJsonConverter : ServiceEnumJsonConverter<NotesMarkupOverflow>
 		{
 			protected override NotesMarkupOverflow CreateCore(string value) => new NotesMarkupOverflow(value);
-		}
-	}
-
-	[System.CodeDom.Compiler.GeneratedCode("fsdgencsharp", "")]
-	[Newtonsoft.Json.JsonConverter(typeof(DateFacetJsonConverter))]
-	public readonly struct DateFacet : System.IEquatable<DateFacet>
-	{
-		private readonly string m_value;
-
-		public DateFacet(string value) => m_value = value;
-		public override string ToString() => m_value ?? "";
-		public bool Equals(DateFacet other) => string.Equals(ToString(), other.ToString(), System.StringComparison.OrdinalIgnoreCase);
-		public override bool Equals(object obj) => obj is DateFacet && Equals((DateFacet) obj);
-		public override int GetHashCode() => System.StringComparer.OrdinalIgnoreCase.GetHashCode(ToString());
-		public static bool operator ==(DateFacet left, DateFacet right) => left.Equals(right);
-		public static bool operator !=(DateFacet left, DateFacet right) => !left.Equals(right);
-		public bool IsDefined() => s_values.Contains(this);
-		public static IReadOnlyList<DateFacet> GetValues() => s_values;
-
-		public static readonly DateFacet Today = new DateFacet("today");
-		public static readonly DateFacet Last7Days = new DateFacet("last7Days");
-		public static readonly DateFacet Last14Days = new DateFacet("last14Days");
-		public static readonly DateFacet Last30Days = new DateFacet("last30Days");
-
-		private static readonly System.Collections.ObjectModel.ReadOnlyCollection<DateFacet> s_values = new System.Collections.ObjectModel.ReadOnlyCollection<DateFacet>(new[] { Today, Last7Days, Last14Days, Last30Days });
-
-		public sealed class DateFacetJsonConverter : ServiceEnumJsonConverter<DateFacet>
-		{
-			protected override DateFacet CreateCore(string value) => new DateFacet(value);
-		}
-	}
-
-	[System.CodeDom.Compiler.GeneratedCode("fsdgencsharp", "")]
-	[Newtonsoft.Json.JsonConverter(typeof(AuthorFacetJsonConverter))]
-	public readonly struct AuthorFacet : System.IEquatable<AuthorFacet>
-	{
-		private readonly string m_value;
-
-		public AuthorFacet(string value) => m_value = value;
-		public override string ToString() => m_value ?? "";
-		public bool Equals(AuthorFacet other) => string.Equals(ToString(), other.ToString(), System.StringComparison.OrdinalIgnoreCase);
-		public override bool Equals(object obj) => obj is AuthorFacet && Equals((AuthorFacet) obj);
-		public override int GetHashCode() => System.StringComparer.OrdinalIgnoreCase.GetHashCode(ToString());
-		public static bool operator ==(AuthorFacet left, AuthorFacet right) => left.Equals(right);
-		public static bool operator !=(AuthorFacet left, AuthorFacet right) => !left.Equals(right);
-		public bool IsDefined() => s_values.Contains(this);
-		public static IReadOnlyList<AuthorFacet> GetValues() => s_values;
-
-		public static readonly AuthorFacet User = new AuthorFacet("user");
-		public static readonly AuthorFacet NotUser = new AuthorFacet("notUser");
-
-		private static readonly System.Collections.ObjectModel.ReadOnlyCollection<AuthorFacet> s_values = new System.Collections.ObjectModel.ReadOnlyCollection<AuthorFacet>(new[] { User, NotUser });
-
-		public sealed class AuthorFacetJsonConverter : ServiceEnumJsonConverter<AuthorFacet>
-		{
-			protected override AuthorFacet CreateCore(string value) => new AuthorFacet(value);
 		}
 	}
 

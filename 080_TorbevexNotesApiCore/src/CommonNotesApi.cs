@@ -1047,7 +1047,7 @@ namespace Torbevex.NotesApi.Core
 				return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("'color' is not supported."));
 			if (style.Highlight == null)
 				return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("'highlight' is required."));
-			var validateStyle = NotesCoreUtility.ValidateNoteStyle(style, forceHighlight: true);
+			var validateStyle = NotesCoreUtility.ValidateNoteStyle(style, allowPartial: true);
 			if (validateStyle.IsFailure)
 				return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest(validateStyle.Error.Message));
 
