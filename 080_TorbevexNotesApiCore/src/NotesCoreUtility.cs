@@ -526,7 +526,7 @@ namespace Torbevex.NotesApi.Core
 		/// <summary>
 		/// Gets the data type name from the reference (treating Bible data types as "bible").
 		/// </summary>
-		public static string GetAnchorDataTypeName(string reference)
+		public static string GetAnchorDataTypeName(this string reference)
 		{
 			// Folds every Bible variant into "bible", as GetFacetDataTypeName does.
 			var dataTypeName = GetDataTypeName(reference);
@@ -538,7 +538,7 @@ namespace Torbevex.NotesApi.Core
 		/// <summary>
 		/// Gets the Bible book number from the reference.
 		/// </summary>
-		public static int? GetBibleBookNumber(string reference)
+		public static int? GetBibleBookNumber(this string reference)
 		{
 			// Returns null for non-Bible references and for references without a dot. The book
 			// number is the text between the first '.' and the next '.' or '-'. For example,
