@@ -37,7 +37,7 @@ namespace Torbevex.NotesApi.ClientCore
 			// Clock falls back to NotesApiClock.Default. CallerKind is passed through unchecked,
 			// so an unset value gives the enum default.
 			m_commonNotesApi = new CommonNotesApi(NotesApiKind.Client, m_repository, settings.LocaleManager ?? throw new ArgumentException("LocaleManager required.", nameof(settings)),
-				settings.DigitalLibraryService ?? throw new ArgumentException("DigitalLibraryService required.", nameof(settings)), settings.Clock ?? NotesApiClock.Default, settings.CallerKind, Log);
+				settings.DigitalLibraryService ?? throw new ArgumentException("DigitalLibraryService required.", nameof(settings)), settings.Clock ?? NotesApiClock.Default, settings.CallerKind == NotesApiCallerKind.Migrator, Log);
 		}
 
 		/// <summary>
