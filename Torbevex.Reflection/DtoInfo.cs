@@ -6,7 +6,7 @@ using System.Reflection;
 namespace Torbevex.Reflection
 {
 	/// <summary>
-	/// Information about a data transfer object: its public readable instance properties, in declaration order.
+	/// Information about a data transfer object: its public read-write instance properties, in declaration order.
 	/// </summary>
 	public sealed class DtoInfo
 	{
@@ -34,7 +34,7 @@ namespace Torbevex.Reflection
 		{
 			Type = type;
 			Properties = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
-				.Where(x => x.CanRead && x.GetIndexParameters().Length == 0)
+				.Where(x => x.CanRead && x.CanWrite && x.GetIndexParameters().Length == 0)
 				.OrderBy(x => x.MetadataToken)
 				.Select(x => new DtoPropertyInfo(x))
 				.ToList()

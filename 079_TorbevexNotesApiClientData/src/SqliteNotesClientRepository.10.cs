@@ -142,7 +142,7 @@ namespace Torbevex.NotesApi.ClientData
 			/// Deleted notes and notes with any IsTrashed value other than 0 or 1 are excluded.
 			/// Sorting by Rank happens in memory, and OrderBy keeps query order for equal ranks.
 			/// </summary>
-			public async Task<List<(long NoteId, long Rank)>> GetNotebookNoteRanksAsync(string notebookId, CancellationToken cancellationToken)
+			public async Task<List<(long docId, long rank)>> GetNotebookNoteRanksAsync(string notebookId, CancellationToken cancellationToken)
 			{
 				return m_connector.Enumerate<(long NoteId, long Rank)>(@"
 					select NoteId, Rank

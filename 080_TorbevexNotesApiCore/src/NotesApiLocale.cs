@@ -63,12 +63,12 @@ namespace Torbevex.NotesApi.Core
 			m_settings = settings;
 			var culture = settings.CreateCulture?.Invoke(language);
 			Culture = culture?.Culture ?? CultureInfo.InvariantCulture;
-			Comparer = culture?.Comparer ?? StringComparer.Create(Culture, false);
+			StringComparer = culture?.Comparer ?? StringComparer.Create(Culture, false);
 		}
 
 		public string Language { get; }
 		public CultureInfo Culture { get; }
-		public StringComparer Comparer { get; }
+		public StringComparer StringComparer { get; }
 
 		/// <summary>
 		/// The title of a new notebook with no title.
