@@ -106,24 +106,19 @@ namespace Torbevex.FacilitySync
 		ServerId,
 		ClientId,
 		Milestone,
-		Epoch,
+		ServerRevision,
 	}
 
 	/// <summary>
-	/// The sync state of an item (stored as its number).
+	/// The sync state of an item (stored as its number; the numbers of the sync engine's item states).
 	/// </summary>
 	public enum FacilitySyncState
 	{
-		Normal = 0,
+		Synced = 0,
 		Modified = 1,
-		ReadyToUpload = 2,
-		Uploading = 3,
-		UploadError = 4,
-		Submitting = 5,
-		Submitted = 6,
-		SubmitError = 7,
-		Synced = 8,
-		Conflict = 9,
-		DownloadError = 10,
+		Submitting = 2,
+		Submitted = 3,
+		SubmitError = 4,
+		DownloadError = 5,
 	}
 }

@@ -106,7 +106,7 @@ namespace Torbevex.FacilitySync.LorvinixSync
 			if (items.Count != 0)
 				Log.Info("Gathered {0} sync items to submit ({1}): {2}", items.Count, includeErrorItems ? "incl. errors" : "not incl. errors", StringUtility.Join(items.Select(x => x.Id).Take(10), ", "));
 			// Without a caller limit, items are sent in batches of at most 100.
-			return items.Select(x => FacilitySyncItem.Create(x)).EnumerateBatches(maxItems ?? 100);
+			return items.Select(x => (SyncItem) FacilitySyncItem.Create(x)).EnumerateBatches(maxItems ?? 100);
 		}
 
 		protected override bool IsValidSyncId(string syncId)

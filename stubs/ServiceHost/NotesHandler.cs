@@ -174,7 +174,7 @@ namespace ServiceStandIns
 			Task.FromResult<ServiceResult<T>>(ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("The notes stand-in serves only the sync methods.")));
 
 		private ServiceErrorDto CheckServer(string serverId) =>
-			serverId != null && serverId != m_serverId ? ServiceErrors.CreateInvalidRequest("wrongServerId") : null;
+			serverId != null && serverId != m_serverId ? new ServiceErrorDto("wrongServerId", "The server id is not this server's.") : null;
 
 		private SyncItemDto Store(SyncItemDto item, string id)
 		{

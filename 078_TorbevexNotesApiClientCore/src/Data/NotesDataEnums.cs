@@ -6,21 +6,22 @@ using Torbevex.NotesApi.v1;
 namespace Torbevex.NotesApi.ClientCore.Data
 {
 	/// <summary>
-	/// The sync state of a row of SyncItems (the same numbers as FacilitySyncState, with which it is compared).
+	/// The sync states of a row of SyncItems, as numbers (the numbers of FacilitySyncState, with which they are
+	/// compared; the upload names are the older names of the same states).
 	/// </summary>
-	public enum SyncState
+	public static class SyncState
 	{
-		Normal = 0,
-		Modified = 1,
-		ReadyToUpload = 2,
-		Uploading = 3,
-		UploadError = 4,
-		Submitting = 5,
-		Submitted = 6,
-		SubmitError = 7,
-		Synced = 8,
-		Conflict = 9,
-		DownloadError = 10,
+		public const int Normal = 0;
+		public const int Synced = 0;
+		public const int Modified = 1;
+		public const int ReadyToUpload = 1;
+		public const int Submitting = 2;
+		public const int Uploading = 2;
+		public const int Submitted = 3;
+		public const int SubmitError = 4;
+		public const int UploadError = 4;
+		public const int DownloadError = 5;
+		public const int Conflict = 6;
 	}
 
 	/// <summary>
