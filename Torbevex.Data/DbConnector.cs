@@ -34,7 +34,7 @@ namespace Torbevex.Data
 		/// <summary>
 		/// Begins a transaction; disposing the result rolls it back unless it was committed.
 		/// </summary>
-		public abstract IDisposable BeginTransaction();
+		public abstract DbConnectorTransaction BeginTransaction();
 
 		/// <summary>
 		/// Commits the current transaction.
@@ -163,12 +163,16 @@ namespace Torbevex.Data
 
 			public override IDbTransaction Transaction => m_transaction;
 
-			public override IDisposable BeginTransaction()
+			public override DbConnectorTransaction BeginTransaction()
 			{
 				if (m_transaction != null)
 					throw new InvalidOperationException("A transaction is already running.");
-				m_transaction = Connection.BeginTransaction();
-				return new TransactionScope(this, m_transaction);
+				var transaction = m_transaction = Connection.BeginTransaction();
+				return new DbConnectorTransaction(CommitTransaction, () =>
+				{
+					if (m_transaction == transaction)
+						RollbackTransaction();
+				});
 			}
 
 			public override void CommitTransaction()
@@ -195,27 +199,34 @@ namespace Torbevex.Data
 					m_connection.Dispose();
 			}
 
-			private sealed class TransactionScope : IDisposable
-			{
-				public TransactionScope(StandardDbConnector connector, IDbTransaction transaction)
-				{
-					m_connector = connector;
-					m_transaction = transaction;
-				}
-
-				public void Dispose()
-				{
-					if (m_connector.m_transaction == m_transaction)
-						m_connector.RollbackTransaction();
-				}
-
-				private readonly StandardDbConnector m_connector;
-				private readonly IDbTransaction m_transaction;
-			}
-
 			private readonly IDbConnection m_connection;
 			private readonly DbConnectorSettings m_settings;
 			private IDbTransaction m_transaction;
 		}
+	}
+
+	/// <summary>
+	/// A transaction begun by <see cref="DbConnector.BeginTransaction"/>: disposing it rolls it back unless it was committed.
+	/// </summary>
+	public sealed class DbConnectorTransaction : IDisposable
+	{
+		internal DbConnectorTransaction(Action commit, Action dispose)
+		{
+			m_commit = commit;
+			m_dispose = dispose;
+		}
+
+		/// <summary>
+		/// Commits the transaction.
+		/// </summary>
+		public void CommitTransaction() => m_commit();
+
+		/// <summary>
+		/// Rolls the transaction back if it was not committed.
+		/// </summary>
+		public void Dispose() => m_dispose();
+
+		private readonly Action m_commit;
+		private readonly Action m_dispose;
 	}
 }

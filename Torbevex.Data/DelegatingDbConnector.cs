@@ -28,7 +28,7 @@ namespace Torbevex.Data
 		public override IDbTransaction Transaction => Inner.Transaction;
 
 		/// <inheritdoc />
-		public override System.IDisposable BeginTransaction() => Inner.BeginTransaction();
+		public override DbConnectorTransaction BeginTransaction() => Inner.BeginTransaction();
 
 		/// <inheritdoc />
 		public override void CommitTransaction() => Inner.CommitTransaction();

@@ -488,6 +488,7 @@ namespace Torbevex.NotesApi.v1
 		public string ImportId { get; set; }
 		public NoteKind? NoteKind { get; set; }
 		public bool? IsTrashed { get; set; }
+		public Role? Role { get; set; }
 
 		public override bool IsEquivalentTo(NoteHeadingDto other)
 		{
@@ -497,7 +498,8 @@ namespace Torbevex.NotesApi.v1
 				&& CreatedBy == other.CreatedBy
 				&& ImportId == other.ImportId
 				&& NoteKind == other.NoteKind
-				&& IsTrashed == other.IsTrashed;
+				&& IsTrashed == other.IsTrashed
+				&& Role == other.Role;
 		}
 	}
 
@@ -510,6 +512,7 @@ namespace Torbevex.NotesApi.v1
 		public string ImportId { get; set; }
 		public string Title { get; set; }
 		public bool? IsTrashed { get; set; }
+		public Role? Role { get; set; }
 
 		public override bool IsEquivalentTo(NotebookHeadingDto other)
 		{
@@ -519,7 +522,8 @@ namespace Torbevex.NotesApi.v1
 				&& CreatedBy == other.CreatedBy
 				&& ImportId == other.ImportId
 				&& Title == other.Title
-				&& IsTrashed == other.IsTrashed;
+				&& IsTrashed == other.IsTrashed
+				&& Role == other.Role;
 		}
 	}
 
@@ -1381,33 +1385,6 @@ namespace Torbevex.NotesApi.v1
 	}
 
 	[System.CodeDom.Compiler.GeneratedCode("fsdgencsharp", "")]
-	[Newtonsoft.Json.JsonConverter(typeof(NoteHighlightJsonConverter))]
-	public readonly struct NoteHighlight : System.IEquatable<NoteHighlight>
-	{
-		private readonly string m_value;
-
-		public NoteHighlight(string value) => m_value = value;
-		public override string ToString() => m_value ?? "";
-		public bool Equals(NoteHighlight other) => string.Equals(ToString(), other.ToString(), System.StringComparison.OrdinalIgnoreCase);
-		public override bool Equals(object obj) => obj is NoteHighlight && Equals((NoteHighlight) obj);
-		public override int GetHashCode() => System.StringComparer.OrdinalIgnoreCase.GetHashCode(ToString());
-		public static bool operator ==(NoteHighlight left, NoteHighlight right) => left.Equals(right);
-		public static bool operator !=(NoteHighlight left, NoteHighlight right) => !left.Equals(right);
-		public bool IsDefined() => s_values.Contains(this);
-		public static IReadOnlyList<NoteHighlight> GetValues() => s_values;
-
-		public static readonly NoteHighlight None = new NoteHighlight("none");
-		public static readonly NoteHighlight Custom = new NoteHighlight("custom");
-
-		private static readonly System.Collections.ObjectModel.ReadOnlyCollection<NoteHighlight> s_values = new System.Collections.ObjectModel.ReadOnlyCollection<NoteHighlight>(new[] { None, Custom });
-
-		public sealed class NoteHighlightJsonConverter : ServiceEnumJsonConverter<NoteHighlight>
-		{
-			protected override NoteHighlight CreateCore(string value) => new NoteHighlight(value);
-		}
-	}
-
-	[System.CodeDom.Compiler.GeneratedCode("fsdgencsharp", "")]
 	[Newtonsoft.Json.JsonConverter(typeof(NoteIndicatorJsonConverter))]
 	public readonly struct NoteIndicator : System.IEquatable<NoteIndicator>
 	{
@@ -1579,33 +1556,6 @@ namespace Torbevex.NotesApi.v1
 		public sealed class RoleJsonConverter : ServiceEnumJsonConverter<Role>
 		{
 			protected override Role CreateCore(string value) => new Role(value);
-		}
-	}
-
-	[System.CodeDom.Compiler.GeneratedCode("fsdgencsharp", "")]
-	[Newtonsoft.Json.JsonConverter(typeof(NotebookRoleJsonConverter))]
-	public readonly struct NotebookRole : System.IEquatable<NotebookRole>
-	{
-		private readonly string m_value;
-
-		public NotebookRole(string value) => m_value = value;
-		public override string ToString() => m_value ?? "";
-		public bool Equals(NotebookRole other) => string.Equals(ToString(), other.ToString(), System.StringComparison.OrdinalIgnoreCase);
-		public override bool Equals(object obj) => obj is NotebookRole && Equals((NotebookRole) obj);
-		public override int GetHashCode() => System.StringComparer.OrdinalIgnoreCase.GetHashCode(ToString());
-		public static bool operator ==(NotebookRole left, NotebookRole right) => left.Equals(right);
-		public static bool operator !=(NotebookRole left, NotebookRole right) => !left.Equals(right);
-		public bool IsDefined() => s_values.Contains(this);
-		public static IReadOnlyList<NotebookRole> GetValues() => s_values;
-
-		public static readonly NotebookRole Personal = new NotebookRole("personal");
-		public static readonly NotebookRole Group = new NotebookRole("group");
-
-		private static readonly System.Collections.ObjectModel.ReadOnlyCollection<NotebookRole> s_values = new System.Collections.ObjectModel.ReadOnlyCollection<NotebookRole>(new[] { Personal, Group });
-
-		public sealed class NotebookRoleJsonConverter : ServiceEnumJsonConverter<NotebookRole>
-		{
-			protected override NotebookRole CreateCore(string value) => new NotebookRole(value);
 		}
 	}
 

@@ -2,7 +2,7 @@ namespace Torbevex.NotesApi.v1
 {
 	/// <summary>
 	/// The kind of a sync item: a document kind (its heading) or one part of a document. The numbers of the first nine
-	/// are the ones the client database stores in SyncItems.Kind and reads back as this type.
+	/// and of the parts of a note are the ones the client database stores in SyncItems.Kind and reads back as this type.
 	/// </summary>
 	public enum SyncItemKind
 	{
@@ -15,16 +15,21 @@ namespace Torbevex.NotesApi.v1
 		Notebook = 6,
 		ReferenceTrailEntry = 7,
 		SharedNote = 8,
-		Heading = 9,
-		NotebookHeading = 10,
-		Content = 11,
-		Style = 12,
-		Anchors = 13,
-		Tags = 14,
-		Placement = 15,
-		Labels = 16,
-		Clipping = 17,
-		Block = 18,
+		Content = 9,
+		Style = 10,
+		Anchors = 11,
+		Tags = 12,
+		Placement = 13,
+		Labels = 14,
+		Clipping = 15,
+		Block = 16,
+
+		// the heading of a note or notebook is its document item
+		Doc = Note,
+		Heading = Note,
+		NoteHeading = Note,
+		NotebookHeading = Notebook,
+		NoteStyle = Style,
 	}
 
 	/// <summary>

@@ -1067,6 +1067,13 @@ namespace Torbevex.NotesApi.ClientData
 					await NotesCoreUtility.UpdateFacetTermLabelsAsync(facetResponses, request.Locale, GetTranslationsAsync, request.FacetRequests, facetFindText, cancellationToken).ConfigureAwait(false);
 				}
 
+				// The found-note columns that follow the note columns, after a column named null (none when no more
+				// than the note is needed).
+				string sel(Func<IEnumerable<(string Key, string Sql)>, IEnumerable<string>> getParts) => GetFoundNoteInfoSql(foundNoteInfoSqls, getParts);
+
+				// The titles of the notebooks that the notebook facet names.
+				Task<Dictionary<string, string>> GetTranslationsAsync(HashSet<string> notebookIds, CancellationToken ct) => GetNotebookTitlesAsync(connector, request, notebookIds, ct);
+
 				// return both notes
 				return new FindNotesResponse
 				{

@@ -51,6 +51,14 @@ namespace Torbevex.NotesApi.ClientData
 				{ 6, SyncItemKind.Notebook },
 				{ 7, SyncItemKind.ReferenceTrailEntry },
 				{ 8, SyncItemKind.SharedNote },
+				{ 9, SyncItemKind.Content },
+				{ 10, SyncItemKind.Style },
+				{ 11, SyncItemKind.Anchors },
+				{ 12, SyncItemKind.Tags },
+				{ 13, SyncItemKind.Placement },
+				{ 14, SyncItemKind.Labels },
+				{ 15, SyncItemKind.Clipping },
+				{ 16, SyncItemKind.Block },
 			}.AsReadOnly();
 
 			// The reverse table requires each kind to appear once, because ToDictionary throws on

@@ -63,6 +63,23 @@ namespace Torbevex.NotesApi.Core
 		Guide,
 		Workflow,
 		Wikipedia,
+		Unanchored,
+	}
+
+	/// <summary>
+	/// How much anchor data notes markup carries.
+	/// </summary>
+	public enum NoteAnchorPolicy
+	{
+		Minimal,
+	}
+
+	/// <summary>
+	/// The format of notes markup.
+	/// </summary>
+	public enum NoteDataFormat
+	{
+		Html,
 	}
 
 	/// <summary>
@@ -158,6 +175,21 @@ namespace Torbevex.NotesApi.Core
 		/// Fill the offset, length and version of text range anchors in the current resource version.
 		/// </summary>
 		public bool TextRangeTargetFields { get; }
+
+		/// <summary>
+		/// The anchor data of notes markup (null for the default).
+		/// </summary>
+		public NoteAnchorPolicy? Policy { get; set; }
+
+		/// <summary>
+		/// Whether markup is HTML-encoded (null for the default).
+		/// </summary>
+		public bool? HtmlEncodeFormat { get; set; }
+
+		/// <summary>
+		/// The format of note data in markup (null for the default).
+		/// </summary>
+		public NoteDataFormat? NoteDataFormat { get; set; }
 	}
 
 	/// <summary>
@@ -229,10 +261,11 @@ namespace Torbevex.NotesApi.Core
 	/// </summary>
 	public sealed class GetNotesMarkupResponse
 	{
-		public IReadOnlyList<(string noteId, int offset, int length, bool startsBefore, bool endsAfter)> Markups { get; set; }
+		public IReadOnlyList<(int offset, int length, string noteId, bool startsBefore, bool endsAfter)> Markups { get; set; }
 		public IReadOnlyList<NoteDto> Notes { get; set; }
 		public bool Partial { get; set; }
 		public int? Next { get; set; }
+		public bool IsCanceled { get; set; }
 	}
 
 	/// <summary>
@@ -302,40 +335,73 @@ namespace Torbevex.NotesApi.Core
 	}
 
 	/// <summary>
-	/// A paging key of found notes: the sort values of the last note returned, then its id, joined by '|' and encoded
-	/// as a token.
+	/// A paging key of found notes: where a page starts (the start, the end, or the sort values and id of a note), as a
+	/// token (unpadded base64 of its JSON).
 	/// </summary>
 	public sealed class NoteKey
 	{
-		public NoteKey(IReadOnlyList<string> values)
+		public bool IsStart { get; set; }
+		public bool IsEnd { get; set; }
+		public long? NoteId { get; set; }
+		public string CreatedDate { get; set; }
+		public string ModifiedDate { get; set; }
+		public string NotebookId { get; set; }
+		public long? Rank { get; set; }
+		public byte[] ReferenceSortKey { get; set; }
+		public int? TextRangeOffset { get; set; }
+		public int? AnchorIndex { get; set; }
+
+		/// <summary>
+		/// The filter value that the sort key was taken under (a key made under another filter does not apply).
+		/// </summary>
+		public string SortKeyFilter { get; set; }
+
+		public static NoteKey TryParse(string text)
 		{
-			Values = values ?? throw new ArgumentNullException(nameof(values));
+			var json = text == null ? null : NotesCoreUtility.TryDecodeToken(text);
+			if (string.IsNullOrEmpty(json))
+				return null;
+			try
+			{
+				return Newtonsoft.Json.JsonConvert.DeserializeObject<NoteKey>(json);
+			}
+			catch (Newtonsoft.Json.JsonException)
+			{
+				return null;
+			}
 		}
 
-		public IReadOnlyList<string> Values { get; }
+		public override string ToString() => NotesCoreUtility.EncodeToken(Newtonsoft.Json.JsonConvert.SerializeObject(this, s_jsonSettings));
 
-		public static NoteKey TryParse(string text) =>
-			text != null && NotesCoreUtility.TryDecodeToken(text) is string decoded && decoded.Length != 0 ? new NoteKey(decoded.Split('|')) : null;
-
-		public override string ToString() => NotesCoreUtility.EncodeToken(string.Join("|", Values));
+		private static readonly Newtonsoft.Json.JsonSerializerSettings s_jsonSettings = new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore, DefaultValueHandling = Newtonsoft.Json.DefaultValueHandling.Ignore };
 	}
 
 	/// <summary>
-	/// A paging key of found notebooks.
+	/// A paging key of found notebooks: the sort values and id of the last notebook of a page, as a token.
 	/// </summary>
 	public sealed class NotebookKey
 	{
-		public NotebookKey(IReadOnlyList<string> values)
+		public long NotebookId { get; set; }
+		public string CreatedDate { get; set; }
+		public string ModifiedDate { get; set; }
+		public string SortTitle { get; set; }
+
+		public static NotebookKey TryParse(string text)
 		{
-			Values = values ?? throw new ArgumentNullException(nameof(values));
+			var json = text == null ? null : NotesCoreUtility.TryDecodeToken(text);
+			if (string.IsNullOrEmpty(json))
+				return null;
+			try
+			{
+				return Newtonsoft.Json.JsonConvert.DeserializeObject<NotebookKey>(json);
+			}
+			catch (Newtonsoft.Json.JsonException)
+			{
+				return null;
+			}
 		}
 
-		public IReadOnlyList<string> Values { get; }
-
-		public static NotebookKey TryParse(string text) =>
-			text != null && NotesCoreUtility.TryDecodeToken(text) is string decoded && decoded.Length != 0 ? new NotebookKey(decoded.Split('|')) : null;
-
-		public override string ToString() => NotesCoreUtility.EncodeToken(string.Join("|", Values));
+		public override string ToString() => NotesCoreUtility.EncodeToken(Newtonsoft.Json.JsonConvert.SerializeObject(this, new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore }));
 	}
 
 	/// <summary>

@@ -110,6 +110,8 @@ namespace Torbevex.NotesApi.Core
 			_ => anchorKind.ToString(),
 		};
 
+		public string GetNoNotebookFacetLabel() => "No notebook";
+
 		public string GetNoteFacetFieldLabel(NoteFacetField field) => Capitalize(field.ToString());
 
 		public Dictionary<string, string> GetLanguageTitles(IReadOnlyList<string> languages) =>

@@ -16,7 +16,7 @@ namespace Torbevex.Notes.Tests
 			Assert.Equal("YWJj", NotesCoreUtility.EncodeToken("abc"));
 			Assert.Equal("abc", NotesCoreUtility.TryDecodeToken("YWJj"));
 			Assert.Null(NotesCoreUtility.TryDecodeToken("*"));
-			Assert.Equal(new[] { "5", "n1" }, NoteKey.TryParse(new NoteKey(new[] { "5", "n1" }).ToString()).Values);
+			Assert.Equal((5L, "2024-01-02T00:00:00Z"), NoteKey.TryParse(new NoteKey { NoteId = 5, CreatedDate = "2024-01-02T00:00:00Z" }.ToString()) is { } key ? (key.NoteId.Value, key.CreatedDate) : default);
 		}
 
 		[Fact]

@@ -35,22 +35,6 @@ namespace Torbevex.NotesApi.ClientCore.Data
 	}
 
 	/// <summary>
-	/// How much anchor data notes markup carries.
-	/// </summary>
-	public enum NoteAnchorPolicy
-	{
-		Minimal,
-	}
-
-	/// <summary>
-	/// The format of notes markup.
-	/// </summary>
-	public enum NoteDataFormat
-	{
-		Html,
-	}
-
-	/// <summary>
 	/// Maps note kinds to the numbers stored in Notes.Kind.
 	/// </summary>
 	public static class NoteKindIdMapper
