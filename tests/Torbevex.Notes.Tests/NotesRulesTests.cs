@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Facility.Core;
@@ -63,8 +64,16 @@ namespace Torbevex.Notes.Tests
 		{
 			public Task<ServiceResult> ValidateRichTextXmlAsync(string richTextXml, CancellationToken cancellationToken) =>
 				Task.FromResult<ServiceResult>(ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("bad rich text")));
-			public Task<string> ConvertRichTextXmlToPlainTextAsync(string richTextXml, CancellationToken cancellationToken) => Task.FromResult("");
-			public Task<System.Collections.Generic.IReadOnlyList<(string ResourceId, string Version)>> GetResourceVersionsAsync(System.Collections.Generic.IReadOnlyList<string> resourceIds, CancellationToken cancellationToken) => null;
+			public Task<string> ConvertRichTextXmlToPlainTextAsync(string richTextXml, CancellationToken cancellationToken) => throw new System.NotSupportedException();
+			public Task<IReadOnlyList<(string ResourceId, string Version)>> GetResourceVersionsAsync(IReadOnlyList<string> resourceIds, CancellationToken cancellationToken) => throw new System.NotSupportedException();
+			public Task<DataTypePreferences> GetDataTypePreferencesAsync(CancellationToken cancellationToken) => throw new System.NotSupportedException();
+			public Task<IReadOnlyList<ReferenceMilestone>> GetReferenceMilestonesAsync(string reference, CancellationToken cancellationToken) => throw new System.NotSupportedException();
+			public Task<byte[]> GetReferenceSortKeyAsync(string reference, IReadOnlyList<string> bibleDataTypes, CancellationToken cancellationToken) => throw new System.NotSupportedException();
+			public Task<ServiceResult<IReadOnlyList<ServiceResult<TextRangeResponse>>>> GetTextRangeBatchAsync(IReadOnlyList<TextRangeRequest> requests, CancellationToken cancellationToken) => throw new System.NotSupportedException();
+			public Task<IReadOnlyDictionary<string, IReadOnlyList<string>>> GetWordNumberCorporaAsync(IReadOnlyList<string> resourceIds, CancellationToken cancellationToken) => throw new System.NotSupportedException();
+			public WordNumberSet TryLoadWordNumberSet(byte[] data) => throw new System.NotSupportedException();
+			public Task<IReadOnlyList<WordNumberSet>> GetWordNumbersForTextRangesAsync(IReadOnlyList<(string ResourceId, string Version, int Offset, int Length)> textRanges, CancellationToken cancellationToken) => throw new System.NotSupportedException();
+			public Task<IReadOnlyList<IReadOnlyList<(int, int)>>> GetTextRangesForWordNumbersAsync(string resourceId, string resourceVersion, IReadOnlyList<WordNumberSet> wordNumberSets, CancellationToken cancellationToken) => throw new System.NotSupportedException();
 		}
 	}
 }
