@@ -134,7 +134,7 @@ namespace Torbevex.NotesApi.ClientData
 		/// There is at most one sync tracker per note id in the list, and it is created on first
 		/// request.
 		/// </summary>
-		private ChangeTracker GetSyncChangeTrackerForNote(string noteId, List<ChangeTracker> trackers)
+		private ChangeTracker GetNoteTracker(string noteId, List<ChangeTracker> trackers)
 		{
 			var changeTracker = trackers.FirstOrDefault(x => x.NoteId == noteId);
 			if (changeTracker == null)
@@ -151,7 +151,7 @@ namespace Torbevex.NotesApi.ClientData
 		/// There is at most one sync tracker per notebook id in the list, and it is created on
 		/// first request.
 		/// </summary>
-		private ChangeTracker GetSyncChangeTrackerForNotebook(string notebookId, List<ChangeTracker> trackers)
+		private ChangeTracker GetNotebookTracker(string notebookId, List<ChangeTracker> trackers)
 		{
 			var changeTracker = trackers.FirstOrDefault(x => x.NotebookId == notebookId);
 			if (changeTracker == null)

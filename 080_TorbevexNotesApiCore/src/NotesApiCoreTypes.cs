@@ -301,7 +301,7 @@ namespace Torbevex.NotesApi.Core
 		public IReadOnlyList<NoteDto> Notes { get; set; }
 		public bool MoreNotes { get; set; }
 		public IReadOnlyList<NoteDto> PreviousNotes { get; set; }
-		public bool MorePreviousNotes { get; set; }
+		public bool? MorePreviousNotes { get; set; }
 		public NoteKey FirstNoteKey { get; set; }
 		public NoteKey NextNoteKey { get; set; }
 		public int? NoteTotal { get; set; }
