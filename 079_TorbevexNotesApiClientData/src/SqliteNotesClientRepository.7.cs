@@ -445,7 +445,7 @@ namespace Torbevex.NotesApi.ClientData
 
 				insert into BibleDataTypeInfo (BibleDataTypeNames) values ('');
 				");
-			connector.ExecuteNoCache(@"insert into Info (Version) values (@Version);", (nameof(DatabaseVersion), DatabaseVersion));
+			connector.ExecuteNoCache(@"insert into Info (Version) values (@Version);", ("Version", DatabaseVersion));
 		}
 	}
 }

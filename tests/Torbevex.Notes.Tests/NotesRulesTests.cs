@@ -24,8 +24,8 @@ namespace Torbevex.Notes.Tests
 		public async Task ContentStylesAnchorsAndTagsAreValidated()
 		{
 			Assert.True((await NotesCoreUtility.ValidateNoteContentAsync(new NoteContentDto(), null, true, CancellationToken.None)).IsFailure);
-			Assert.True((await NotesCoreUtility.ValidateNoteContentAsync(new NoteContentDto { RichText = "<x/>" }, new RefusingLibrary(), false, CancellationToken.None)).IsFailure);
-			Assert.True((await NotesCoreUtility.ValidateNoteContentAsync(new NoteContentDto { RichText = "<x/>" }, new RefusingLibrary(), true, CancellationToken.None)).IsSuccess);
+			Assert.True((await NotesCoreUtility.ValidateNoteContentAsync(new NoteContentDto { RichText = "<x/>" }, new TestLibrary { RefuseRichText = true }, false, CancellationToken.None)).IsFailure);
+			Assert.True((await NotesCoreUtility.ValidateNoteContentAsync(new NoteContentDto { RichText = "<x/>" }, new TestLibrary { RefuseRichText = true }, true, CancellationToken.None)).IsSuccess);
 
 			var style = new NoteStyleDto { Indicator = NoteIndicator.None, Color = NoteColor.Yellow, Highlight = NoteHighlight.None };
 			Assert.True(NotesCoreUtility.ValidateNoteStyle(style).IsSuccess);
@@ -58,22 +58,6 @@ namespace Torbevex.Notes.Tests
 			Assert.Equal(("12", SyncItemKind.NotebookHeading, SyncDocKind.Notebook), (syncId.DocId, syncId.Kind, syncId.DocKind));
 			Assert.Equal("12/content", syncId.WithKind(SyncItemKind.Content).ToString());
 			Assert.Null(SyncId.TryParse("12/7"));
-		}
-
-		sealed class RefusingLibrary : INotesDigitalLibraryService
-		{
-			public Task<ServiceResult> ValidateRichTextXmlAsync(string richTextXml, CancellationToken cancellationToken) =>
-				Task.FromResult<ServiceResult>(ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("bad rich text")));
-			public Task<string> ConvertRichTextXmlToPlainTextAsync(string richTextXml, CancellationToken cancellationToken) => throw new System.NotSupportedException();
-			public Task<IReadOnlyList<(string ResourceId, string Version)>> GetResourceVersionsAsync(IReadOnlyList<string> resourceIds, CancellationToken cancellationToken) => throw new System.NotSupportedException();
-			public Task<DataTypePreferences> GetDataTypePreferencesAsync(CancellationToken cancellationToken) => throw new System.NotSupportedException();
-			public Task<IReadOnlyList<ReferenceMilestone>> GetReferenceMilestonesAsync(string reference, CancellationToken cancellationToken) => throw new System.NotSupportedException();
-			public Task<byte[]> GetReferenceSortKeyAsync(string reference, IReadOnlyList<string> bibleDataTypes, CancellationToken cancellationToken) => throw new System.NotSupportedException();
-			public Task<ServiceResult<IReadOnlyList<ServiceResult<TextRangeResponse>>>> GetTextRangeBatchAsync(IReadOnlyList<TextRangeRequest> requests, CancellationToken cancellationToken) => throw new System.NotSupportedException();
-			public Task<IReadOnlyDictionary<string, IReadOnlyList<string>>> GetWordNumberCorporaAsync(IReadOnlyList<string> resourceIds, CancellationToken cancellationToken) => throw new System.NotSupportedException();
-			public WordNumberSet TryLoadWordNumberSet(byte[] data) => throw new System.NotSupportedException();
-			public Task<IReadOnlyList<WordNumberSet>> GetWordNumbersForTextRangesAsync(IReadOnlyList<(string ResourceId, string Version, int Offset, int Length)> textRanges, CancellationToken cancellationToken) => throw new System.NotSupportedException();
-			public Task<IReadOnlyList<IReadOnlyList<(int, int)>>> GetTextRangesForWordNumbersAsync(string resourceId, string resourceVersion, IReadOnlyList<WordNumberSet> wordNumberSets, CancellationToken cancellationToken) => throw new System.NotSupportedException();
 		}
 	}
 }
