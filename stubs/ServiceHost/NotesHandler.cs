@@ -187,7 +187,7 @@ namespace ServiceStandIns
 				RevisionNumber = previous + 1,
 				Epoch = 1,
 				Modified = item.Sync?.Modified ?? NotesApiUtility.RenderDateTime(DateTime.UtcNow),
-				User = m_user,
+				User = item.Sync?.User ?? m_user,
 				Extra = item.Sync?.Extra,
 			};
 			m_items[id] = (stored, ++m_sequence);
