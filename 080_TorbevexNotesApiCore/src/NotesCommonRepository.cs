@@ -63,8 +63,11 @@ namespace Torbevex.NotesApi.Core
 		public static Task<GetNotesMarkupResponse> GetNotesMarkupForRangesAsync(this INotesCommonRepository repository, string resourceId, string resourceVersion, int limit, int? next, ICollection<(int StartOffset, int EndOffset)> ranges, ICollection<NotesMarkupSource> sources, ICollection<NoteField> noteFields, NoteAnchorSettings anchorSettings, CancellationToken cancellationToken) =>
 			repository.GetNotesMarkupForRangesAsync(resourceId, resourceVersion, limit, next, ranges, sources, noteFields, anchorSettings, null, cancellationToken);
 
+		/// <summary>
+		/// The markup after (or before) an offset: the repository's own paged text-range markup.
+		/// </summary>
 		public static Task<GetNotesMarkupResponse> GetSubsequentNotesMarkupAsync(this INotesCommonRepository repository, string resourceId, string resourceVersion, int limit, int? next, int startOffset, bool backward, ICollection<NoteField> noteFields, NoteAnchorSettings anchorSettings, CancellationToken cancellationToken) =>
-			repository.GetSubsequentNotesMarkupAsync(resourceId, resourceVersion, limit, next, startOffset, backward, noteFields, anchorSettings, null, cancellationToken);
+			repository.GetNotesMarkupAsync(resourceId, resourceVersion, noteFields, null, backward, startOffset, limit, next, cancellationToken, anchorSettings);
 	}
 
 	/// <summary>

@@ -81,5 +81,18 @@ namespace Torbevex.Notes.Tests
 			await repository.SetPropertyAsync(FacilitySyncClientProperty.Milestone, "7", CancellationToken.None);
 			Assert.Equal("7", await repository.GetPropertyAsync(FacilitySyncClientProperty.Milestone, CancellationToken.None));
 		}
+
+		[Fact]
+		public async Task UpdatedTextRangeAnchorsGiveNotesMarkup()
+		{
+			var (repository, _) = TestLibrary.CreateRepository();
+			var api = new ClientNotesApi(new ClientNotesApiSettings { Repository = repository, LocaleManager = new NotesApiLocaleManager(null), DigitalLibraryService = new TestLibrary() });
+			var anchor = new NoteAnchorDto { TextRange = new NoteAnchorTextRangeDto { ResourceId = "LLS:ONE", Version = "v1", Offset = 10, Length = 5 } };
+			var note = (await NotesApiUtility.CreateNoteAsync(api, new NoteOperationDto { Note = new NoteDto { NoteKind = NoteKind.TextRange, Anchors = new[] { anchor } }, FieldsToSet = new[] { NoteField.NoteKind, NoteField.Anchors } },
+				new[] { NoteField.Id }, CancellationToken.None)).Value;
+
+			var markup = (await api.GetNotesMarkupAsync(new GetNotesMarkupRequestDto { Resource = new NoteResourceDto { Id = "LLS:ONE", Version = "v1" }, StartOffset = 0, Sources = new[] { NotesMarkupSource.TextRange }, NoteFields = new[] { NoteField.Id } }, CancellationToken.None)).Value;
+			Assert.Equal((note.Id, 10, 5), markup.Markups.Select(x => (x.NoteId, x.Offset.Value, x.Length.Value)).Single());
+		}
 	}
 }
