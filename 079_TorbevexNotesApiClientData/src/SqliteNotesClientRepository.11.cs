@@ -307,7 +307,7 @@ namespace Torbevex.NotesApi.ClientData
 					// note limit, and keeps only the Id field. The ids then restrict the main
 					// filter.
 					var notesForRangesResponse = await GetNotesMarkupForRangesAsync(requestResourceId, requestResourceVersion,
-						limit: int.MaxValue - 1, next: default, ListUtility.CreateReadOnlyCollection((0, int.MaxValue)),
+						noteLimit: int.MaxValue - 1, noteKindId: default, ListUtility.CreateReadOnlyCollection((0, int.MaxValue)),
 						new[] { NotesMarkupSource.TextRange, NotesMarkupSource.Reference, NotesMarkupSource.Headword },
 						ListUtility.CreateReadOnlyCollection(NoteField.Id),
 						NoteAnchorSettings.None, request.FilterNoteIds, cancellationToken).ConfigureAwait(false);

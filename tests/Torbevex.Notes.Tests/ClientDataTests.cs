@@ -83,7 +83,7 @@ namespace Torbevex.Notes.Tests
 		}
 
 		[Fact]
-		public async Task UpdatedTextRangeAnchorsGiveNotesMarkup()
+		public async Task UpdatedTextRangeAnchorsGiveNotesMarkupAndFindByResource()
 		{
 			var (repository, _) = TestLibrary.CreateRepository();
 			var api = new ClientNotesApi(new ClientNotesApiSettings { Repository = repository, LocaleManager = new NotesApiLocaleManager(null), DigitalLibraryService = new TestLibrary() });
@@ -93,6 +93,9 @@ namespace Torbevex.Notes.Tests
 
 			var markup = (await api.GetNotesMarkupAsync(new GetNotesMarkupRequestDto { Resource = new NoteResourceDto { Id = "LLS:ONE", Version = "v1" }, StartOffset = 0, Sources = new[] { NotesMarkupSource.TextRange }, NoteFields = new[] { NoteField.Id } }, CancellationToken.None)).Value;
 			Assert.Equal((note.Id, 10, 5), markup.Markups.Select(x => (x.NoteId, x.Offset.Value, x.Length.Value)).Single());
+			var inResource = (await api.FindNotesAsync(new FindNotesRequestDto { Resource = new NoteResourceDto { Id = "LLS:ONE", Version = "v1" }, NoteFields = new[] { NoteField.Id } }, CancellationToken.None)).Value;
+			Assert.Equal(note.Id, inResource.Notes.Single().Id);
+			Assert.Empty((await api.FindNotesAsync(new FindNotesRequestDto { Resource = new NoteResourceDto { Id = "LLS:TWO", Version = "v1" } }, CancellationToken.None)).Value.Notes);
 		}
 	}
 }
