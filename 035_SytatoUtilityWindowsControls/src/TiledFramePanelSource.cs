@@ -4,7 +4,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 
-namespace Sytato.Utility.Windows.Controls {
+// Built in Sytato.Utility.ViewModels (033), beside the layout engine that uses it.
+namespace Sytato.Utility.ViewModels {
     /// <summary>
     /// Owns the panels of one frame. The dictionary serves lookup by id and the list keeps their
     /// order; both always hold the same panels. The active panel is the first open panel in list
@@ -43,6 +44,20 @@ namespace Sytato.Utility.Windows.Controls {
             get {
                 // A new snapshot in list order is built on every read.
                 return Array.AsReadOnly(Enumerable.ToArray(Enumerable.Where(m_listPanels, panel => panel.IsOpen)));
+            }
+        }
+
+        /// <summary>
+        /// The name of the OpenPanels property in change notifications.
+        /// </summary>
+        public static readonly string OpenPanelsProperty = "OpenPanels";
+
+        /// <summary>
+        /// Whether a layout transaction (StartLayoutTransaction) is open.
+        /// </summary>
+        public bool IsInLayoutTransaction {
+            get {
+                return m_nLayoutTransactionDepth > 0;
             }
         }
 
@@ -192,6 +207,21 @@ namespace Sytato.Utility.Windows.Controls {
         }
 
         /// <summary>
+        /// Whether the internal drag in progress copies its panels rather than moving them.
+        /// </summary>
+        internal bool IsInternalCopy {
+            get {
+                return m_bIsInternalCopy;
+            }
+            set {
+                if (m_bIsInternalCopy != value) {
+                    m_bIsInternalCopy = value;
+                    RaisePropertyChanged("IsInternalCopy");
+                }
+            }
+        }
+
+        /// <summary>
         /// Rejects the same panel object twice. Dictionary.Add also throws on a duplicate id.
         /// </summary>
         internal void RegisterPanel(TiledFramePanel panel) {
@@ -212,13 +242,13 @@ namespace Sytato.Utility.Windows.Controls {
 
         private bool TryPromotePanel(Guid guidPanelId, Guid guidInsertBeforePanelId) {
             // The target panel must be registered.
-            int nInsertBeforeIndex = m_listPanels.FirstIndexOf(d => d.PanelId == guidInsertBeforePanelId);
+            int nInsertBeforeIndex = m_listPanels.FindIndex(d => d.PanelId == guidInsertBeforePanelId);
             Verify.IsTrue(nInsertBeforeIndex >= 0);
             return TryPromotePanel(guidPanelId, nInsertBeforeIndex);
         }
 
         private bool TryPromotePanel(Guid guidPanelId, int nInsertBeforeIndex) {
-            int nIndex = m_listPanels.FirstIndexOf(d => d.PanelId == guidPanelId);
+            int nIndex = m_listPanels.FindIndex(d => d.PanelId == guidPanelId);
             // A panel only moves toward the front; one already ahead of the target stays where it
             // is. Because nIndex is above the insert index, removing it first leaves the insert
             // index valid.
@@ -251,6 +281,7 @@ namespace Sytato.Utility.Windows.Controls {
         private bool m_bRaiseLayoutManipulated;
 
         private bool m_bIsInternalDrag;
+        private bool m_bIsInternalCopy;
 
         private bool m_bIsInternalDrop;
 

@@ -47,9 +47,18 @@ namespace ServiceStandIns
 				host.Register("atlas", new AtlasHandler());
 				host.Register("books", new BooksHandler());
 				host.Register("customdictionary", new CustomDictionaryHandler());
+				host.Register("sync", new SyncServiceHandler());
 				host.Register("lbid", new LbidHandler());
 				host.Register("fogbugz", new FogbugzHandler("user@example.com", "password"));
 				host.Register("touchpoints", new TouchPointsHandler());
+				host.Register("notes", new NotesHandler());
+				host.Register("libraryresources", new LibraryResourcesHandler());
+				host.Register("pbb", new PbbHandler());
+				host.Register("resourceviewtracking", new ResourceViewTrackingHandler());
+				host.Register("sendtokindle", new SendToKindleHandler());
+				host.Register("usertagging", new UserTaggingHandler());
+				host.Register("websections", new WebSectionsHandler());
+				host.Register("flashcards", new FlashcardsHandler());
 				foreach (string prefix in host.m_handlers.Keys)
 					Console.WriteLine(host.GetServiceUri(prefix));
 				Console.ReadLine();

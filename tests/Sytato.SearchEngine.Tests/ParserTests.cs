@@ -53,7 +53,7 @@ namespace Sytato.SearchEngine.Tests
 			Assert.Equal("love", QueryParser.EscapeQueryOperator("love", Culture.EnglishUS));
 		}
 
-		[Fact(Skip = "Sytato.DataTypes has no data-type index (index.xml) yet, so no Bible data type can be created.")]
+		[Fact]
 		public void S5_BestReferenceInFreeText()
 		{
 			var reference = Assert.IsAssignableFrom<BibleReference>(QueryParser.GetBestParsedReference(new DataType[] { CommonBibleDataTypes.Bible }, Culture.EnglishUS, "Jn 3:16"));
