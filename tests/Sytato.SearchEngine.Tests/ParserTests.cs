@@ -35,6 +35,10 @@ namespace Sytato.SearchEngine.Tests
 		{
 			Assert.Equal("(love AND joy)", QueryTreePrinter.Print(QueryParser.Parse("love AND joy")));
 			Assert.Equal("(faith OR works)", QueryTreePrinter.Print(QueryParser.Parse("faith OR works")));
+			var english = QueryParserSettings.Default;
+			english.Culture = Culture.EnglishUS;
+			// A number is searched as quoted text and as a Number reference.
+			Assert.Equal("(\"3\", <Number = 3>)", QueryTreePrinter.Print(QueryParser.Parse("3", english), english));
 		}
 
 		[Fact]
