@@ -57,7 +57,8 @@ namespace Sytato.SearchEngine.Tests
 			Assert.Equal("doc2", result.DocumentId);
 			Assert.Equal(new[] { 0, 7 }, result.Hits.Select(h => h.Offset));
 
-			Assert.Equal("doc1", Assert.Single(Search(info, "God BEFORE created").Results).DocumentId);
+			Assert.Equal("doc1", Assert.Single(Search(info, "God BEFORE 3 WORDS created").Results).DocumentId);
+			Assert.Empty(Search(info, "God BEFORE 1 WORDS loved").Results);
 			Assert.Empty(Search(info, "created BEFORE God").Results);
 
 			// The other operator readers: OR merges, ANDNOT and NOT BEFORE exclude.

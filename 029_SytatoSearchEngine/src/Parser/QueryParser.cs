@@ -831,7 +831,8 @@ namespace Sytato.SearchEngine.Parser
 						}
 					}
 
-					if(cc == UnicodeCharacterClass.Normal || cc == UnicodeCharacterClass.OpenGroup || cc == UnicodeCharacterClass.Combining)
+					// Word characters are letters and digits (Normal names only letters in Sytato.Utility's classes).
+					if(cc == UnicodeCharacterClass.Normal || cc == UnicodeCharacterClass.Number || cc == UnicodeCharacterClass.OpenGroup || cc == UnicodeCharacterClass.Combining)
 					{
 						if(state == ParseState.Operator)
 						{
