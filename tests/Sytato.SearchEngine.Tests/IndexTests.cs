@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using Sytato.DataTypes;
+using Sytato.DataTypes.Bible;
 using Sytato.SearchEngine.Parser;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
@@ -112,6 +114,29 @@ namespace Sytato.SearchEngine.Tests
 				searcher.CorruptIndexDetected += (sender, e) => detected = e;
 				Assert.Throws<CorruptIndexException>(() => searcher.ExecuteQuery(WorkState.None, QueryParser.Parse("God"), new QueryOptions()));
 				Assert.NotNull(detected);
+			}
+		}
+
+		[Fact]
+		public void ReferencesAreIndexedAndFound()
+		{
+			var info = new FileSystemIndexInfo(m_folder, "r");
+			var john316 = CommonBibleDataTypes.Bible.CreateReference(CanonicalBibleBookNumber.John, 3, 16);
+			using (var indexer = new Indexer(info))
+			{
+				using (IDocumentIndexer document = indexer.BeginDocument("doc1"))
+				{
+					int nCharacter = 0, nWord = 0;
+					DocumentIndexerUtility.IndexReference(document, john316, "", ref nCharacter, ref nWord);
+				}
+				indexer.WritePostings(WorkState.None);
+			}
+			using (var searcher = new Searcher(info.Clone(), CacheOptions.Default))
+			{
+				var query = new TermQueryNode(new DataTypeReferenceQueryTerm(john316, DataTypeReferenceMatch.Intersect, false, null, null));
+				Assert.Equal("doc1", Assert.Single(searcher.ExecuteQuery(WorkState.None, query, new QueryOptions()).Results).DocumentId);
+				Assert.Equal(new[] { "bible" }, searcher.GetDataTypes(WorkState.None));
+				Assert.Equal(john316, Assert.Single(searcher.FindMatchingReferences(WorkState.None, CommonBibleDataTypes.Bible, r => true)));
 			}
 		}
 
