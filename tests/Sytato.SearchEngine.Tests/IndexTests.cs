@@ -118,6 +118,31 @@ namespace Sytato.SearchEngine.Tests
 		}
 
 		[Fact]
+		public void NamedSectionsAreResults()
+		{
+			var info = new FileSystemIndexInfo(m_folder, "v");
+			using (var indexer = new Indexer(info))
+			{
+				using (IDocumentIndexer document = indexer.BeginDocument("doc1"))
+				{
+					int nCharacter = 0, nWord = 0;
+					foreach (string verse in new[] { "God said ", "and God saw" })
+					{
+						document.AddNamedSectionStart("verse", nCharacter);
+						DocumentIndexerUtility.IndexWords(document, verse, new LanguageName("en"), "", ref nCharacter, ref nWord);
+						document.AddNamedSectionEnd("verse", nCharacter);
+					}
+				}
+				indexer.WritePostings(WorkState.None);
+			}
+			using (var searcher = new Searcher(info.Clone(), CacheOptions.Default))
+			{
+				var results = searcher.ExecuteQuery(WorkState.None, QueryParser.Parse("God"), new QueryOptions { SectionType = "verse" }).Results;
+				Assert.Equal(new[] { (0, 9), (9, 11) }, results.Select(r => (r.SectionOffset, r.SectionLength)));
+			}
+		}
+
+		[Fact]
 		public void ReferencesAreIndexedAndFound()
 		{
 			var info = new FileSystemIndexInfo(m_folder, "r");
