@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 using Sytato.Utility;
 using Sytato.Utility.Json.Web;
 using Sytato.Utility.Net;
 using Lorvinix.DocumentSharing.Contracts;
+using Lorvinix.DocumentSharing.Client.Dtos;
 
 namespace Lorvinix.DocumentSharing.Client
 {
@@ -254,6 +256,23 @@ namespace Lorvinix.DocumentSharing.Client
                 .GetResponse();
         }
 
+        public Task<GetDocumentMetadataResponse> GetDocumentMetadataAsync(Guid documentId, CancellationToken cancellationToken)
+        {
+            return CreateRequest<GetDocumentMetadataResponse>("documents/{documentId}/metadata",
+                new { documentId = documentId.ToLowerNoDashString() })
+                .GetResponseAsync(cancellationToken);
+        }
+
+        public Task<UpdateDocumentMetadataResponse> UpdateDocumentMetadataAsync(Guid documentId,
+            CollectionChangeSetDto<DocumentMetadataItemDto> changeSet, CancellationToken cancellationToken)
+        {
+            return CreateRequest<UpdateDocumentMetadataResponse>("documents/{documentId}/metadata",
+                new { documentId = documentId.ToLowerNoDashString() })
+                .WithPutMethod()
+                .WithJsonContent(changeSet)
+                .GetResponseAsync(cancellationToken);
+        }
+
         /// <summary>
         /// Waits for an accepted asynchronous operation to finish by polling the Location the
         /// server gave. The return is either the final response or the last one still accepted when
@@ -376,6 +395,21 @@ namespace Lorvinix.DocumentSharing.Client
         {
             public DocumentIdDto Ok { get; set; }
             public DocumentIdDto Created { get; set; }
+            public bool NotFound { get; set; }
+            public ServiceErrorDto BadRequest { get; set; }
+        }
+
+        // Operation: GetDocumentMetadata
+        public sealed class GetDocumentMetadataResponse : LorvinixAuthenticationWebServiceResponse
+        {
+            public DocumentMetadataDto Ok { get; set; }
+            public bool NotFound { get; set; }
+        }
+
+        // Operation: UpdateDocumentMetadata
+        public sealed class UpdateDocumentMetadataResponse : LorvinixAuthenticationWebServiceResponse
+        {
+            public DocumentMetadataDto Ok { get; set; }
             public bool NotFound { get; set; }
             public ServiceErrorDto BadRequest { get; set; }
         }
