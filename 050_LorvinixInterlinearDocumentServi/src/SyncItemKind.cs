@@ -9,6 +9,11 @@ namespace Lorvinix.InterlinearDocumentServices
         LineDefinition,
         Fragment,
         Word,
-        Preferences
+        Preferences,
+
+        // The names the client library uses for the same kinds.
+        Heading = DocumentHeading,
+        Line = LineDefinition,
+        DocumentItem = DocumentHeading,
     }
 }

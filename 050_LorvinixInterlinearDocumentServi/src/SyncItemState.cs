@@ -12,6 +12,8 @@ namespace Lorvinix.InterlinearDocumentServices
         Submitted,  // The item has been submitted and is awaiting confirmation of being synced.
         Synced,     // The item has been synced and should have the current version.
         SubmitError,// The item failed to submit e.g. validation error.
-        DownloadError // The item failed to download.
+        DownloadError, // The item failed to download.
+        Deleted,    // The item has been deleted and the deletion is synced.
+        PendingDeletion // The item has been deleted locally and the deletion awaits submitting.
     }
 }
