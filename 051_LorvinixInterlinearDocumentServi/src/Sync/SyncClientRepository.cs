@@ -2,6 +2,9 @@ namespace Lorvinix.InterlinearDocumentServices.Client.Sync {
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
+    using System.Linq;
+    using Sytato.Utility;
+    using Lorvinix.InterlinearDocumentServices.Client.Dtos;
     
     /// <summary>
     /// Provides synchronization data access services to <see cref="SyncClient"/>.
@@ -174,6 +177,34 @@ namespace Lorvinix.InterlinearDocumentServices.Client.Sync {
             return this.GatherItemsToSubmitCore(includeErrorItems);
         }
         
+        /// <summary>
+        /// Gets the modified items to submit, in their upload form; items that raised an error at
+        /// submission are left out.
+        /// </summary>
+        /// <returns>The items to submit.</returns>
+        public IEnumerable<SyncItemDto> GetItemsToSubmit() {
+            return this.GatherItemsToSubmitCore(false).Select(SyncItemUtility.MapForUpload);
+        }
+
+        /// <summary>
+        /// Gets the items that raised an error at submission.
+        /// </summary>
+        /// <returns>The upload error items.</returns>
+        public ReadOnlyCollection<SyncItem> GetUploadErrorItems() {
+            var modifiedIds = new HashSet<SyncId>(this.GatherItemsToSubmitCore(false).Select(x => x.SyncId));
+            return this.GatherItemsToSubmitCore(true).Where(x => !modifiedIds.Contains(x.SyncId)).ToReadOnlyCollection();
+        }
+
+        /// <summary>
+        /// Prepares an upload error item to be submitted again; it keeps its error state until the
+        /// server's answer sets it as synced or as a submit error.
+        /// </summary>
+        /// <param name="item">The upload error item.</param>
+        /// <returns>The item to submit.</returns>
+        public SyncItem PrepareItemsToRetry(SyncItem item) {
+            return item;
+        }
+
         /// <summary>
         /// Gets the IDs of items that failed to validate on download.
         /// </summary>
