@@ -43,6 +43,9 @@ namespace ServiceStandIns
 			{
 				host.Register("accounts", new AccountServicesHandler());
 				host.Register("oauth", new OAuthHandler());
+				host.Register("notes", new NotesHandler());
+				host.Register("readingplans", new ReadingPlansHandler());
+				host.Register("documentsharing", new DocumentSharingHandler());
 				foreach (string prefix in host.m_handlers.Keys)
 					Console.WriteLine(host.GetServiceUri(prefix));
 				Console.ReadLine();
