@@ -46,6 +46,7 @@ namespace ServiceStandIns
 				host.Register("notes", new NotesHandler());
 				host.Register("readingplans", new ReadingPlansHandler());
 				host.Register("documentsharing", new DocumentSharingHandler());
+				host.Register("interlinear", new InterlinearDocumentsHandler());
 				foreach (string prefix in host.m_handlers.Keys)
 					Console.WriteLine(host.GetServiceUri(prefix));
 				Console.ReadLine();
