@@ -47,6 +47,7 @@ namespace ServiceStandIns
 				host.Register("readingplans", new ReadingPlansHandler());
 				host.Register("documentsharing", new DocumentSharingHandler());
 				host.Register("interlinear", new InterlinearDocumentsHandler());
+				host.Register("bibliography", new ItemRevisionsHandler());
 				foreach (string prefix in host.m_handlers.Keys)
 					Console.WriteLine(host.GetServiceUri(prefix));
 				Console.ReadLine();

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Linq;
+using Invariant = Sytato.Utility.Invariant;
 
 namespace Lorvinix.Documents.Contracts.WordFinds {
     public static class WordFindsMigrationUtility {

@@ -1,0 +1,54 @@
+using System;
+using System.Linq;
+using Lorvinix.Documents.Contracts.Bibliography;
+using Lorvinix.Documents.Contracts.ItemRevisions;
+using Lorvinix.Documents.Contracts.PassageLists;
+using Lorvinix.Documents.Contracts.ResourceLists;
+using ServiceStandIns;
+using Sytato.Utility;
+using Sytato.Utility.Json;
+using Sytato.Utility.Net;
+using Sytato.Utility.Threading;
+using Xunit;
+
+namespace Lorvinix.Documents.Contracts.Tests
+{
+	public sealed class DocumentsContractsTests
+	{
+		[Fact]
+		public void StoresAndFetchesItemRevisions()
+		{
+			using (var host = new ServiceHost())
+			{
+				var client = new BibliographyItemRevisionsClient(host.Register("bibliography", new ItemRevisionsHandler()), null);
+				var revision = new BibliographyItemRevisionData { Id = Guid.NewGuid(), Revision = Guid.NewGuid(), DocumentId = "d1", ResourceId = "LLS:1", Notes = "n" };
+				Assert.True(client.CreateItemRevisions(new CreateItemRevisionsRequest<BibliographyItemRevisionData> { Items = new[] { revision } }, WorkState.None).NoContent);
+
+				var missing = new ItemRevisionId { Id = Guid.NewGuid(), Revision = Guid.NewGuid() };
+				var found = client.GetItemRevisions(new GetItemRevisionsRequest { Items = new[] { revision.GetItemRevisionId(), missing }, AllowPartial = true }, WorkState.None).Ok.Items.Single();
+				Assert.True(found.IsEquivalentTo(revision));
+				// The response has no member for the store's 400, so the client throws.
+				Assert.Throws<WebServiceException>(() => client.GetItemRevisions(new GetItemRevisionsRequest { Items = new[] { missing } }, WorkState.None));
+			}
+		}
+
+		[Fact]
+		public void ResourceListsKeepTheirKindInJson()
+		{
+			var list = ResourceList.LoadFromParametersDictionary(new ParametersDictionary("", "Composite",
+				"a", new ParametersDictionary("", "Top", "Title", "T", "DataType", "bible", "ResultLimit", "5").ToString(),
+				"b", new ParametersDictionary("", "Multiple", "ResourceIds", "LLS:1,LLS:2").ToString()));
+			var item = new PassageListSyncItem { Id = "p1", ResourceList = list, Items = new[] { new PassageListItem { Reference = "Ge 1:1" } }.ToReadOnlyCollection() };
+
+			var copy = JsonUtility.FromJson<PassageListSyncItem>(JsonUtility.ToJson(item));
+			var providers = ((CompositeResourceList) copy.ResourceList).Providers;
+			Assert.Equal(5, ((TopResourceList) providers[0]).ResultLimit);
+			Assert.Equal(new[] { "LLS:1", "LLS:2" }, ((MultipleResourceList) providers[1]).ResourceIds);
+			Assert.True(copy.IsEquivalentTo(item));
+			copy.Validate();
+
+			((TopResourceList) providers[0]).DataType = null;
+			Assert.Throws<Lorvinix.Sync.SyncItemException>(() => copy.Validate());
+		}
+	}
+}
