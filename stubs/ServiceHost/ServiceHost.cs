@@ -48,6 +48,7 @@ namespace ServiceStandIns
 				host.Register("documentsharing", new DocumentSharingHandler());
 				host.Register("interlinear", new InterlinearDocumentsHandler());
 				host.Register("bibliography", new ItemRevisionsHandler());
+				host.Register("touchpoints", new TouchPointsHandler());
 				foreach (string prefix in host.m_handlers.Keys)
 					Console.WriteLine(host.GetServiceUri(prefix));
 				Console.ReadLine();
