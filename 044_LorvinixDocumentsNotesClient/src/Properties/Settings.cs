@@ -15,7 +15,7 @@ namespace Lorvinix.Documents.Notes.Client.Properties
 		/// The base address of the notes service (by default the local service stand-in host).
 		/// </summary>
 		[ApplicationScopedSetting]
-		[DefaultSettingValue("http://localhost:5000/notes/")]
+		[DefaultSettingValue("http://127.0.0.1:5000/notes/")]
 		public Uri BaseUri => (Uri) this[nameof(BaseUri)];
 	}
 }

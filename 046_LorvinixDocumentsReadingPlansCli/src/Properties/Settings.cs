@@ -15,7 +15,7 @@ namespace Lorvinix.Documents.ReadingPlans.Client.Properties
 		/// The base address of the reading-plans service (by default the local service stand-in host).
 		/// </summary>
 		[ApplicationScopedSetting]
-		[DefaultSettingValue("http://localhost:5000/readingplans/")]
+		[DefaultSettingValue("http://127.0.0.1:5000/readingplans/")]
 		public Uri BaseUri => (Uri) this[nameof(BaseUri)];
 	}
 }

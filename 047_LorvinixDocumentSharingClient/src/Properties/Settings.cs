@@ -15,7 +15,7 @@ namespace Lorvinix.DocumentSharing.Client.Properties
 		/// The base address of the document-sharing service (by default the local service stand-in host).
 		/// </summary>
 		[ApplicationScopedSetting]
-		[DefaultSettingValue("http://localhost:5000/documentsharing/")]
+		[DefaultSettingValue("http://127.0.0.1:5000/documentsharing/")]
 		public Uri BaseUri => (Uri) this[nameof(BaseUri)];
 	}
 }

@@ -15,7 +15,7 @@ namespace Lorvinix.InterlinearDocumentServices.Client.Properties
 		/// The base address of the interlinear-document service (by default the local service stand-in host).
 		/// </summary>
 		[ApplicationScopedSetting]
-		[DefaultSettingValue("http://localhost:5000/interlinear/")]
+		[DefaultSettingValue("http://127.0.0.1:5000/interlinear/")]
 		public Uri BaseUri => (Uri) this[nameof(BaseUri)];
 	}
 }
