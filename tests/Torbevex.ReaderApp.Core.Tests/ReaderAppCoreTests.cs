@@ -46,8 +46,8 @@ namespace Torbevex.ReaderApp.Core.Tests
 		}
 
 		[Theory]
-		[InlineData("de-DE", "de-DE")]
-		[InlineData("de-AT", "")]
+		[InlineData("de-AT", "de")]
+		[InlineData("ja-JP", "")]
 		public void SupportedUiLanguage(string uiCulture, string expected)
 		{
 			var old = CultureInfo.CurrentUICulture;

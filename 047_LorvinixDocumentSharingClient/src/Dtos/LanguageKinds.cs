@@ -1,15 +1,20 @@
 namespace Lorvinix.DocumentSharing.Client.Dtos
 {
 	/// <summary>
-	/// The culture names of the languages that shared documents support; every public field counts as one.
+	/// The languages a document's "Language" metadata item can name.
 	/// </summary>
 	public static class LanguageKinds
 	{
-		public const string English = "en-US";
-		public const string German = "de-DE";
-		public const string Spanish = "es-ES";
-		public const string French = "fr-FR";
-		public const string Portuguese = "pt-BR";
-		public const string ChineseSimplified = "zh-CN";
+		public const string English = "en";
+		public const string Spanish = "es";
+		public const string German = "de";
+		public const string French = "fr";
+		public const string Portuguese = "pt";
+		public const string Italian = "it";
+		public const string Polish = "pl";
+		public const string Dutch = "nl";
+		public const string Korean = "ko";
+		public const string ChineseSimplified = "zh-Hans";
+		public const string ChineseTraditional = "zh-Hant";
 	}
 }
