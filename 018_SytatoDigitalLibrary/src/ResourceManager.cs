@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Sytato.Utility;
@@ -34,6 +35,79 @@ namespace Sytato.DigitalLibrary
 			OpenResourceCore(strResourceId, false, out Resource resource);
 			return resource;
 		}
+
+		/// <summary>
+		/// Opens the resource with the specified ID; the returned scope closes it. The resource is null if
+		/// the ID is null or empty or nothing is found.
+		/// </summary>
+		public Scope OpenResource(string strResourceId, out Resource resource)
+		{
+			VerifyNotDisposed();
+			resource = null;
+			if (StringUtility.IsNullOrEmpty(strResourceId))
+				return Scope.Empty;
+			return OpenResourceCore(strResourceId, true, out resource) ?? Scope.Empty;
+		}
+
+		/// <summary>
+		/// Identifies this resource manager (a different id means revision numbers start over).
+		/// </summary>
+		public string ResourceManagerId
+		{
+			get { return GetResourceManagerIdCore(); }
+		}
+
+		/// <summary>
+		/// Gets the revisions (resources added, changed or removed) after the specified one, oldest first.
+		/// </summary>
+		public ReadOnlyCollection<ResourceManagerRevision> GetRevisions(long nOldestKnownRevision, int nMaxRevisions)
+		{
+			VerifyNotDisposed();
+			return GetRevisionsCore(nOldestKnownRevision, nMaxRevisions);
+		}
+
+		public long GetLatestRevisionNumber()
+		{
+			VerifyNotDisposed();
+			return GetLatestRevisionNumberCore();
+		}
+
+		public HashSet<string> GetHiddenResourceIds(IWorkState state)
+		{
+			VerifyNotDisposed();
+			return GetHiddenResourceIdsCore(state);
+		}
+
+		public ReadOnlyCollection<HiddenResourceInfo> GetHiddenResources(IWorkState state)
+		{
+			VerifyNotDisposed();
+			return GetHiddenResourcesCore(state);
+		}
+
+		public bool IsResourceHidden(string strResourceId)
+		{
+			VerifyNotDisposed();
+			return IsResourceHiddenCore(strResourceId);
+		}
+
+		/// <summary>
+		/// Hides or shows a resource and raises <see cref="ResourceHidden"/> when that changes it.
+		/// </summary>
+		public void UpdateHiddenResource(string strResourceId, string strTitle, bool bIsHidden)
+		{
+			VerifyNotDisposed();
+			if (IsResourceHiddenCore(strResourceId) == bIsHidden)
+				return;
+			UpdateHiddenResourceCore(strResourceId, strTitle, bIsHidden);
+			ResourceHidden.SafeRaise(this, new ResourceManagerResourceHiddenEventArgs(strResourceId, bIsHidden));
+		}
+
+		/// <summary>
+		/// Raised when a resource is hidden or shown.
+		/// </summary>
+		public event EventHandler<ResourceManagerResourceHiddenEventArgs> ResourceHidden;
+
+		protected abstract void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden);
 
 		protected abstract string GetResourceManagerIdCore();
 

@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace Sytato.DigitalLibrary
+{
+	/// <summary>
+	/// A field of a library catalog record (<see cref="ResourceFieldInfo"/> holds its columns).
+	/// </summary>
+	public enum ResourceField
+	{
+		ResourceId,
+		MetadataLanguage,
+		Title,
+		TitleSortKey,
+		ActualTitle,
+		ActualTitleSortKey,
+		UserTitle,
+		AbbreviatedTitle,
+		ActualAbbreviatedTitle,
+		UserAbbreviatedTitle,
+		Type,
+		ResourceDriverName,
+		Authors,
+		Description,
+		Copyright,
+		ExtendedCopyright,
+		Image,
+		ImageUri,
+		PublicationDate,
+		ElectronicPublicationDate,
+		Series,
+		UserSeries,
+		AlternativeTitles,
+		AlternativeAbbreviatedTitles,
+		Subjects,
+		Languages,
+		Publishers,
+		Traits,
+		CommunityRating,
+		UserRating,
+		EffectiveRating,
+		CommunityTags,
+		UserTags,
+		Version,
+		CitationFields,
+		PurchaseDate,
+		LastUpdated,
+		MilestoneIndexes,
+		ReferenceSupersets,
+		RevisionNumber,
+		Availability,
+		IsDataset,
+		CommunityRatingCount,
+		LastAccessed,
+		MostUsedRank,
+		Edition,
+		SubjectGroups,
+		Added,
+		SubjectReferences,
+		IsAvailable,
+		IsHidden,
+	}
+
+	/// <summary>
+	/// The set of fields to read for each record (the record id is always read).
+	/// </summary>
+	public sealed class ResourceFieldSet
+	{
+		public static readonly ResourceFieldSet None = new ResourceFieldSet();
+
+		public static readonly ResourceFieldSet ResourceId = new ResourceFieldSet(ResourceField.ResourceId);
+
+		public static readonly ResourceFieldSet All = new ResourceFieldSet((ResourceField[]) System.Enum.GetValues(typeof(ResourceField)));
+
+		public ResourceFieldSet(params ResourceField[] fields)
+			: this((IEnumerable<ResourceField>) fields)
+		{
+		}
+
+		public ResourceFieldSet(IEnumerable<ResourceField> fields)
+		{
+			m_fields = new HashSet<ResourceField>(fields);
+		}
+
+		public ReadOnlyCollection<ResourceField> Fields
+		{
+			get { return m_fields.OrderBy(x => x).ToList().AsReadOnly(); }
+		}
+
+		public bool Contains(ResourceField field)
+		{
+			return m_fields.Contains(field);
+		}
+
+		public ResourceFieldSet Union(ResourceFieldSet other)
+		{
+			return new ResourceFieldSet(m_fields.Concat(other.m_fields));
+		}
+
+		readonly HashSet<ResourceField> m_fields;
+	}
+}

@@ -1,0 +1,74 @@
+using System.Collections.ObjectModel;
+using System.Linq;
+using Sytato.DataTypes;
+using Sytato.Utility;
+
+namespace Sytato.DigitalLibrary
+{
+	/// <summary>
+	/// A run of milestones of one index, from <see cref="First"/> to <see cref="Last"/> inclusive.
+	/// </summary>
+	[ObjectiveCVisible]
+	public sealed class ResourceMilestoneRange : ResourceObject
+	{
+		internal ResourceMilestoneRange(ResourceMilestoneIndex index, ResourceMilestone msFirst, ResourceMilestone msLast)
+			: base(index.Resource)
+		{
+			m_index = index;
+			m_first = msFirst;
+			m_last = msLast;
+		}
+
+		public ResourceMilestoneIndex Index
+		{
+			get { return m_index; }
+		}
+
+		public ResourceMilestone First
+		{
+			get { return m_first; }
+		}
+
+		public ResourceMilestone Last
+		{
+			get { return m_last; }
+		}
+
+		/// <summary>
+		/// Gets the references of the milestones in the range, in order and without repeats.
+		/// </summary>
+		public ReadOnlyCollection<DataTypeReference> References
+		{
+			get
+			{
+				if (m_references == null)
+				{
+					var milestones = m_first.Equals(m_last) ? new[] { m_first }.ToList().AsReadOnly() : m_index.GetMilestonesInRange(m_first, m_last);
+					m_references = milestones.SelectMany(x => x.References).Distinct().ToList().AsReadOnly();
+				}
+				return m_references;
+			}
+		}
+
+		public override bool Equals(object obj)
+		{
+			ResourceMilestoneRange other = obj as ResourceMilestoneRange;
+			return other != null && Equals(m_first, other.m_first) && Equals(m_last, other.m_last);
+		}
+
+		public override int GetHashCode()
+		{
+			return HashCodeUtility.CombineHashCodes(m_first.GetHashCode(), m_last.GetHashCode());
+		}
+
+		public override string ToString()
+		{
+			return m_first.Equals(m_last) ? m_first.ToString() : m_first + " - " + m_last;
+		}
+
+		readonly ResourceMilestoneIndex m_index;
+		readonly ResourceMilestone m_first;
+		readonly ResourceMilestone m_last;
+		ReadOnlyCollection<DataTypeReference> m_references;
+	}
+}
