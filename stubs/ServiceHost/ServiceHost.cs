@@ -51,6 +51,7 @@ namespace ServiceStandIns
 				host.Register("lbid", new LbidHandler());
 				host.Register("fogbugz", new FogbugzHandler("user@example.com", "password"));
 				host.Register("touchpoints", new TouchPointsHandler());
+				host.Register("notes", new NotesHandler());
 				host.Register("libraryresources", new LibraryResourcesHandler());
 				host.Register("pbb", new PbbHandler());
 				host.Register("resourceviewtracking", new ResourceViewTrackingHandler());
