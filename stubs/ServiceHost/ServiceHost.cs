@@ -50,7 +50,12 @@ namespace ServiceStandIns
 				host.Register("sync", new SyncServiceHandler());
 				host.Register("lbid", new LbidHandler());
 				host.Register("fogbugz", new FogbugzHandler("user@example.com", "password"));
+				host.Register("readingplans", new ReadingPlansHandler());
+				host.Register("documentsharing", new DocumentSharingHandler());
+				host.Register("interlinear", new InterlinearDocumentsHandler());
+				host.Register("bibliography", new ItemRevisionsHandler());
 				host.Register("touchpoints", new TouchPointsHandler());
+				host.Register("notes", new NotesHandler());
 				host.Register("libraryresources", new LibraryResourcesHandler());
 				host.Register("pbb", new PbbHandler());
 				host.Register("resourceviewtracking", new ResourceViewTrackingHandler());
