@@ -50,6 +50,11 @@ namespace ServiceStandIns
 				host.Register("sync", new SyncServiceHandler());
 				host.Register("lbid", new LbidHandler());
 				host.Register("fogbugz", new FogbugzHandler("user@example.com", "password"));
+				host.Register("notes", new NotesHandler());
+				host.Register("readingplans", new ReadingPlansHandler());
+				host.Register("documentsharing", new DocumentSharingHandler());
+				host.Register("interlinear", new InterlinearDocumentsHandler());
+				host.Register("bibliography", new ItemRevisionsHandler());
 				host.Register("touchpoints", new TouchPointsHandler());
 				host.Register("libraryresources", new LibraryResourcesHandler());
 				host.Register("pbb", new PbbHandler());
