@@ -140,8 +140,9 @@ namespace Sytato.DigitalLibrary
 		public ResourceMilestoneRange GetMilestonesInTextRange(ResourceTextRange textRange)
 		{
 			Verify.IsNotNull(textRange, "textRange");
-			ResourceMilestone msFirst = GetMilestoneAtPosition(textRange.Start);
-			ResourceMilestone msLast = GetMilestoneAtPosition(textRange.End);
+			VerifyArgumentResource(textRange.Resource, "textRange");
+			ResourceMilestone msFirst = GetMilestoneAtPosition(Resource.CreatePositionFromIndexedOffset(textRange.IndexedOffset));
+			ResourceMilestone msLast = GetMilestoneAtPosition(Resource.CreatePositionFromIndexedOffset(textRange.IndexedOffset + Math.Max(textRange.IndexedLength - 1, 0)));
 			if (msFirst == null || msLast == null)
 				return null;
 			return CreateMilestoneRange(msFirst, msLast);
