@@ -31,6 +31,39 @@ namespace Sytato.DigitalLibrary
 											"Read Only", true);
 		}
 
+		/// <summary>
+		/// The number of parameters one SQLite statement may hold (SQLITE_MAX_VARIABLE_NUMBER's default).
+		/// </summary>
+		public const int DefaultMaxParameters = 999;
+
+		/// <summary>
+		/// Hands on to <see cref="Sytato.Utility.SQLite.SQLiteUtility.CreateLocalFileDatabase"/>, which this class hides
+		/// from the code of this assembly.
+		/// </summary>
+		public static LocalFileDatabase CreateLocalFileDatabase(string strPath, Func<IConnector, bool> fnValidateDatabase, Action<IConnector> fnCreateDatabase)
+		{
+			return Sytato.Utility.SQLite.SQLiteUtility.CreateLocalFileDatabase(strPath, fnValidateDatabase, fnCreateDatabase);
+		}
+
+		public static bool IsDatabaseCorrupt(string strPath)
+		{
+			return Sytato.Utility.SQLite.SQLiteUtility.IsDatabaseCorrupt(strPath);
+		}
+
+		public static SQLiteConnection CreateConnection(string strConnectionString)
+		{
+			return Sytato.Utility.SQLite.SQLiteUtility.CreateConnection(strConnectionString);
+		}
+
+		/// <summary>
+		/// Wraps a database the native core has opened (an encrypted volume's). The SQLite provider used
+		/// here cannot take over a native handle, so this always throws.
+		/// </summary>
+		public static SQLiteConnection CreateConnection(IntPtr pSqlite3)
+		{
+			throw new NotSupportedException("The SQLite provider cannot open a database from a native handle.");
+		}
+
 		public static SQLiteConnection CreateDefaultConnection(string strDataSource)
 		{
 			return new SQLiteConnection(CreateConnectionString(strDataSource));
