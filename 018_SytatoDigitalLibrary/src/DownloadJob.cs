@@ -16,7 +16,7 @@ namespace Sytato.DigitalLibrary
 		{
 			m_manager = manager;
 			m_strName = strName;
-			m_uris = aUris.AsReadOnly();
+			m_uris = aUris;
 			m_strDownloadFolder = strDownloadFolder;
 			m_nSize = nSize;
 			m_properties = paramsProperties;
@@ -27,7 +27,7 @@ namespace Sytato.DigitalLibrary
 
 		public DownloadManager Manager { get { return m_manager; } }
 		public string Name { get { return m_strName; } }
-		public ReadOnlyCollection<Uri> Uris { get { return m_uris; } }
+		public Uri[] Uris { get { return m_uris; } }
 		public string DownloadFolder { get { return m_strDownloadFolder; } }
 		public long? Size { get { return m_nSize; } }
 		public ParametersDictionary Properties { get { return m_properties; } }
@@ -78,7 +78,7 @@ namespace Sytato.DigitalLibrary
 
 		readonly DownloadManager m_manager;
 		readonly string m_strName;
-		readonly ReadOnlyCollection<Uri> m_uris;
+		readonly Uri[] m_uris;
 		readonly string m_strDownloadFolder;
 		readonly long? m_nSize;
 		readonly ParametersDictionary m_properties;

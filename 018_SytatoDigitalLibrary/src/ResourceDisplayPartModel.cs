@@ -74,7 +74,7 @@ namespace Sytato.DigitalLibrary
             }
             set
             {
-                SetPropertyField(IsEnabledProperty, value, out m_bIsEnabled);
+                SetPropertyField(IsEnabledProperty, value, ref m_bIsEnabled);
             }
         }
     }

@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Sytato.Utility;
+
+namespace Sytato.DigitalLibrary
+{
+	/// <summary>
+	/// A word with a weight (how important it is, e.g. in a word cloud) and the variant forms it was
+	/// found in, most frequent first.
+	/// </summary>
+	[ObjectiveCVisible]
+	public sealed class WeightedWord
+	{
+		public WeightedWord(IEnumerable<WordVariant> variants, double fWeight)
+		{
+			m_variants = variants.OrderByDescending(x => x.Count).ToList().AsReadOnly();
+			m_fWeight = fWeight;
+		}
+
+		public ReadOnlyCollection<WordVariant> Variants
+		{
+			get { return m_variants; }
+		}
+
+		/// <summary>
+		/// The most frequent variant.
+		/// </summary>
+		public string Value
+		{
+			get { return m_variants.Count == 0 ? null : m_variants[0].Value; }
+		}
+
+		public double Weight
+		{
+			get { return m_fWeight; }
+		}
+
+		public override string ToString()
+		{
+			return Value;
+		}
+
+		readonly ReadOnlyCollection<WordVariant> m_variants;
+		readonly double m_fWeight;
+	}
+}
