@@ -76,7 +76,7 @@ namespace Sytato.DigitalLibrary
 				// Titles and aliases share one alias space, so a title must not clash with any
 				// other field's alias or title.
 				IEnumerable<XElement> fieldElements = from elem in currentElement.Elements() where elem.Name == "title" || elem.Name == "alias" select elem;
-				IEnumerable<SearchFieldAlias> searchFieldAliases = from elem in fieldElements select new SearchFieldAlias( (string)elem, elem.Name == "title", ( new LanguageName( elem.GetXmlLang() ) ) );
+				IEnumerable<SearchFieldAlias> searchFieldAliases = from elem in fieldElements select new SearchFieldAlias( (string)elem, ( new LanguageName( elem.GetXmlLang() ) ), elem.Name == "title" );
 
 				IEnumerable<XElement> descElements = from elem in currentElement.Elements( "desc" ) select elem;
 				IEnumerable<SearchFieldLocalizableText> searchFieldDescs = from elem in descElements select new SearchFieldLocalizableText( (string)elem, ( new LanguageName( elem.GetXmlLang() ) ) );

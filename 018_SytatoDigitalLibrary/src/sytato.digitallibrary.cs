@@ -286,17 +286,36 @@ namespace Sytato.DigitalLibrary {
 /// </summary>
 public sealed class ResourceMilestoneQuery {
 /// <summary>
+/// An empty query; set <see cref="Reference"/>.
+/// </summary>
+public ResourceMilestoneQuery () {}
+/// <summary>
+/// A query for the milestones of a reference.
+/// </summary>
+public ResourceMilestoneQuery (Sytato.DataTypes.DataTypeReference reference) {
+m_reference = reference;
+}
+/// <summary>
+/// A query for the milestones of a headword in a language.
+/// </summary>
+public ResourceMilestoneQuery (string strHeadword, Sytato.Utility.LanguageName headwordLanguage) {
+m_headword = strHeadword;
+m_headwordLanguage = headwordLanguage;
+}
+/// <summary>
 /// Gets the reference for performing milestone lookup.
 /// </summary>
 public Sytato.DataTypes.DataTypeReference Reference {
 get { return m_reference;}
+set { m_reference = value;}
 }
-readonly private Sytato.DataTypes.DataTypeReference m_reference;
+private Sytato.DataTypes.DataTypeReference m_reference;
 /// <summary>
 /// Gets the explicit reference to use for constructing windows after a successful query.
 /// </summary>
 public Sytato.DataTypes.DataTypeReference OverrideReference {
 get { return m_overrideReference;}
+set { m_overrideReference = value;}
 }
 private Sytato.DataTypes.DataTypeReference m_overrideReference;
 /// <summary>
@@ -306,8 +325,33 @@ private Sytato.DataTypes.DataTypeReference m_overrideReference;
 /// </summary>
 public bool AllowFallback {
 get { return m_allowFallback;}
+set { m_allowFallback = value;}
 }
 private bool m_allowFallback;
+public string Headword {
+get { return m_headword;}
+}
+readonly private string m_headword;
+public Sytato.Utility.LanguageName? HeadwordLanguage {
+get { return m_headwordLanguage;}
+}
+readonly private Sytato.Utility.LanguageName? m_headwordLanguage;
+/// <summary>
+/// Gets or sets whether headwords that start with <see cref="Headword"/> match too.
+/// </summary>
+public bool IsHeadwordPrefix {
+get { return m_isHeadwordPrefix;}
+set { m_isHeadwordPrefix = value;}
+}
+private bool m_isHeadwordPrefix;
+/// <summary>
+/// Gets or sets the most results to return; null for no limit.
+/// </summary>
+public int? MaxResults {
+get { return m_maxResults;}
+set { m_maxResults = value;}
+}
+private int? m_maxResults;
 }
 /// <summary>
 /// Contains the result of <see cref="ResourceMilestoneQuery"/>.
@@ -331,6 +375,18 @@ this.m_range = range;
 this.m_reference = reference;
 this.m_headword = headword;
 this.m_isFallback = isFallback;
+}
+public Sytato.DigitalLibrary.ResourceMilestoneRange Range {
+get { return m_range;}
+}
+public Sytato.DataTypes.DataTypeReference Reference {
+get { return m_reference;}
+}
+public string Headword {
+get { return m_headword;}
+}
+public bool IsFallback {
+get { return m_isFallback;}
 }
 readonly private Sytato.DigitalLibrary.ResourceMilestoneRange m_range;
 readonly private Sytato.DataTypes.DataTypeReference m_reference;
