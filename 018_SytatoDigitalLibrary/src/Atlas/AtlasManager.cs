@@ -1,3 +1,4 @@
+using Lorvinix.AtlasServices;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.ObjectModel;
@@ -17,7 +18,6 @@ using Sytato.Utility.Json.Web;
 using Sytato.Utility.Logging;
 using Sytato.Utility.Net;
 using Sytato.Utility.Threading;
-using Sytato.Utility.Ui;
 using Sytato.Utility.Windows.Threading;
 using Sytato.DigitalLibrary.Atlas.Services;
 

@@ -1,6 +1,7 @@
 namespace Sytato.DigitalLibrary.Atlas
 {
     using System;
+    using Lorvinix.AtlasServices;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;

@@ -1,3 +1,4 @@
+using Lorvinix.AtlasServices;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -10,13 +11,9 @@ using System.Xml;
 using System.Xml.Linq;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
-using Sytato.DataTypes.Geography;
-using Sytato.DataTypes.Xaml;
-using Sytato.DigitalLibrary.XamlUI.MapControl;
 using Sytato.SearchEngine;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
-using Sytato.Utility.ViewModels;
 using Sytato.Utility.Windows;
 
 namespace Sytato.DigitalLibrary.Atlas

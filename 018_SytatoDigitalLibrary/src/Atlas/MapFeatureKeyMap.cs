@@ -1,3 +1,4 @@
+using Lorvinix.AtlasServices;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -21,6 +21,6 @@ namespace Sytato.DigitalLibrary.ResourceAudit
 		/// This overload takes a generator of id and event pairs rather than a list.
 		/// </summary>
 		void Log(
-			Func< IEnumerable< (string resourceId, ResourceAuditEvent auditEvent) > > generateLogs);
+			Func< IEnumerable< (string ResourceId, ResourceAuditEvent Event) > > generateLogs);
 	}
 }

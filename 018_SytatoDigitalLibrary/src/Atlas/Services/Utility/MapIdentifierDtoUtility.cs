@@ -1,3 +1,4 @@
+using Lorvinix.AtlasServices;
 using Lorvinix.AtlasServices.Client.Dtos;
 
 namespace Sytato.DigitalLibrary.Atlas.Services.Utility

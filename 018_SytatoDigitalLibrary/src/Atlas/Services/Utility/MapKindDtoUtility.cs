@@ -1,3 +1,4 @@
+using Lorvinix.AtlasServices;
 using System;
 
 namespace Sytato.DigitalLibrary.Atlas.Services.Utility
