@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Sytato.DigitalLibrary.ResourceManagement;
 using Sytato.Utility;
 
 namespace Sytato.DigitalLibrary.Searching

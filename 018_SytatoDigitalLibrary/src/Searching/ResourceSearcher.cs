@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Sytato.DigitalLibrary.Scripture;
 using Sytato.SearchEngine;
 using Sytato.Utility.Threading;
 

@@ -52,7 +52,7 @@ namespace Sytato.DigitalLibrary.Statistics
 			AddParameter(sb, "utmhn", c_hostName);
 			AddParameter(sb, "utmfl", statistics.Is64BitOperatingSystem ? "64-bit" : "32-bit");
 
-			var baseUrl = "https://ssl.google-analytics.com/__utm.gif?" + sb;
+			var baseUrl = AnalyticsBaseUri + "__utm.gif?" + sb;
 			var newClient = new NewGoogleAnalyticsClient(webRequestFactory, "UA-XXXXXXX-29", statistics.ApplicationFamily, statistics, preferencesManager);
 			// Unhandled exceptions are reported as fatal, by type name only.
 			AppDomain.CurrentDomain.UnhandledException += (s, e) =>
@@ -367,5 +367,13 @@ namespace Sytato.DigitalLibrary.Statistics
 		}
 
 		const string c_hostName = "desktop4.vendor.example";
+
+		/// <summary>
+		/// The analytics host, from the "GoogleAnalyticsBaseUri" setting; by default the Google Analytics host.
+		/// </summary>
+		internal static string AnalyticsBaseUri
+		{
+			get { return global::System.Configuration.ConfigurationManager.AppSettings["GoogleAnalyticsBaseUri"] ?? "https://ssl.google-analytics.com/"; }
+		}
 	}
 }

@@ -73,7 +73,7 @@ namespace Sytato.DigitalLibrary.Statistics
 
 			// construct and send request
 			var bytes = Encoding.UTF8.GetBytes(message.ToString());
-			var uri = new Uri("https://ssl.google-analytics.com/collect");
+			var uri = new Uri(GoogleAnalyticsClient.AnalyticsBaseUri + "collect");
 			// Only data, I/O and web errors are swallowed. Other exceptions, including ones from
 			// the request factory, reach the caller, which may be an unhandled-exception handler.
 			try

@@ -1,4 +1,3 @@
-using Sytato.Utility.Xml;
 
 namespace Sytato.DigitalLibrary.Synchronization
 {

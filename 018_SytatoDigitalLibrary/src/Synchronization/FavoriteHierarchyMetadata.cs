@@ -1,6 +1,5 @@
 using System.Xml;
 using Sytato.Utility;
-using Sytato.Utility.Xml;
 
 namespace Sytato.DigitalLibrary.Synchronization
 {

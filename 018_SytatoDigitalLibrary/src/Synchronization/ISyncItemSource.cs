@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Sytato.DigitalLibrary.Bookmarks;
 using Sytato.Utility;
 
 namespace Sytato.DigitalLibrary.Synchronization

@@ -1,5 +1,4 @@
 using System.Xml;
-using Sytato.Utility.Xml;
 
 namespace Sytato.DigitalLibrary.Synchronization
 {

@@ -1,7 +1,6 @@
 using System.Xml;
 using System.Xml.Linq;
 using Sytato.Utility.Logging;
-using Sytato.Utility.Xml;
 
 namespace Sytato.DigitalLibrary.Synchronization
 {

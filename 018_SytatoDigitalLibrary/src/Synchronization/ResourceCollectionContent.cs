@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Sytato.Utility.Xml;
 
 namespace Sytato.DigitalLibrary.Synchronization
 {

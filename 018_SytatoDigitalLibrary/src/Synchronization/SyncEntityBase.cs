@@ -1,6 +1,5 @@
 using System;
 
-using Lorvinix.Sync;
 
 using Sytato.Utility.Logging;
 using Sytato.Utility;
@@ -15,7 +14,7 @@ namespace Sytato.DigitalLibrary.Synchronization
 	{
 		private static readonly Logger Log = LogManager.GetLogger(typeof(SyncEntityBase<TContent>).Name);
 
-		public void Create(Lorvinix.Sync.ISyncItem syncItem, TContent content)
+		public void Create(ISyncItem syncItem, TContent content)
 		{
 			try
 			{
@@ -28,7 +27,7 @@ namespace Sytato.DigitalLibrary.Synchronization
 			}
 		}
 
-		public void Update(Lorvinix.Sync.ISyncItem syncItem, TContent content)
+		public void Update(ISyncItem syncItem, TContent content)
 		{
 			try
 			{
@@ -43,8 +42,8 @@ namespace Sytato.DigitalLibrary.Synchronization
 
 		public abstract void Delete(SyncAction syncActionResponsible);
 
-		public abstract void OnCreate(Lorvinix.Sync.ISyncItem syncItem, TContent content);
-		public abstract void OnUpdate(Lorvinix.Sync.ISyncItem syncItem, TContent content);
+		public abstract void OnCreate(ISyncItem syncItem, TContent content);
+		public abstract void OnUpdate(ISyncItem syncItem, TContent content);
 
 		public abstract SyncState SyncState { get; }
 		public abstract bool Exists { get; }

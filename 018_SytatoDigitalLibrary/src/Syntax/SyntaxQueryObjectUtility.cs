@@ -70,7 +70,7 @@ namespace Sytato.DigitalLibrary.Syntax
         private static SyntaxFeatureGroup GetFeatureGroupForMorphReference(MorphReference reference, bool bNotEqual)
         {
             var morphReferenceFeatureGroup = new SyntaxFeatureGroup("", "AND");
-            morphReferenceFeatureGroup.AddFeature(new SyntaxFeature("part-of-speech", bNotEqual ? SyntaxFeatureOperator.NotEqual : SyntaxFeatureOperator.Equal, "", null, false, new List<KeyValuePair<string, string>> { new KeyValuePair<string, string>(reference.PartOfSpeech.Name, reference.PartOfSpeech.Name) }));
+            morphReferenceFeatureGroup.AddFeature(new SyntaxFeature("part-of-speech", bNotEqual ? SyntaxFeatureOperator.NotEquals : SyntaxFeatureOperator.Equals, "", null, false, new List<KeyValuePair<string, string>> { new KeyValuePair<string, string>(reference.PartOfSpeech.Name, reference.PartOfSpeech.Name) }));
 
             // Fields with no code or no field kind add no constraint.
             foreach (var fieldValue in reference.FieldValues.Where(f => !String.IsNullOrEmpty(f.Code) && f.FieldKind != null))
@@ -83,7 +83,7 @@ namespace Sytato.DigitalLibrary.Syntax
                 // with an empty value list.
                 if (explicitValues.Any())
                 {
-                    var morphFeature = new SyntaxFeature(fieldValue.FieldKind.Name, bNotEqual ? SyntaxFeatureOperator.NotEqual : SyntaxFeatureOperator.Equal, "", null, false, explicitValues);
+                    var morphFeature = new SyntaxFeature(fieldValue.FieldKind.Name, bNotEqual ? SyntaxFeatureOperator.NotEquals : SyntaxFeatureOperator.Equals, "", null, false, explicitValues);
                     morphReferenceFeatureGroup.AddFeature(morphFeature);
                 }
             }

@@ -10,7 +10,6 @@ using System.Xml.Xsl;
 using Sytato.DataTypes;
 using Sytato.Utility;
 using Sytato.Utility.Logging;
-using Sytato.Utility.To;
 
 namespace Sytato.DigitalLibrary.Syntax
 {

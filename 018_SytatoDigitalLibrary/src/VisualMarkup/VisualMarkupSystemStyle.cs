@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using Sytato.RichText;
 using Sytato.Utility;
-using Sytato.Utility.ViewModels;
 
 namespace Sytato.DigitalLibrary.VisualMarkup
 {

@@ -1,0 +1,23 @@
+namespace Sytato.DigitalLibrary.Synchronization
+{
+	/// <summary>
+	/// Base class for the content of a legacy sync item type; the derived type is the content itself.
+	/// </summary>
+	/// <typeparam name="T">The derived content type.</typeparam>
+	public abstract class SyncItemContentBase<T> where T : class, new()
+	{
+		/// <summary>
+		/// Loads the content of a sync item, upgrading it to the schema version of the metadata first.
+		/// </summary>
+		/// <returns>The content, or null if its schema is newer than the metadata's or it can't be read.</returns>
+		public static T Load( ISyncItem syncItem, SyncItemMetadata metadata, ISyncDownloadContext context )
+		{
+			System.Xml.XmlReader reader;
+			if( !SyncItemSerializationUtility.TryUpgrade( metadata.SchemaVersion, metadata.GetUpgrade, syncItem, context, out reader ) )
+				return null;
+
+			using( reader )
+				return SyncItemSerializationUtility.Load<T>( reader, context );
+		}
+	}
+}
