@@ -1,83 +1,205 @@
-// Stand-in for the maker's notes service, as Lorvinix.Documents.Notes.Client (044) calls it: notes documents and
-// the users' highlights are kept in memory (AddDocument, AddHighlight), and popular highlights are counted from them.
+// Stand-in for the maker's notes web service (Torbevex.NotesApi.v1): the host hands each request to the notes API's own
+// NotesApiHttpHandler, which calls an in-memory INotesApi that keeps the sync items of each user (the Authorization
+// header names the user) and runs the sync calls. The notes calls proper are the client's own (078 ClientNotesApi);
+// the service answers them with an error.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using Facility.Core;
+using Newtonsoft.Json;
+using Torbevex.NotesApi.v1;
+using Torbevex.NotesApi.v1.Http;
 
 namespace ServiceStandIns
 {
 	/// <summary>
-	/// GET popularhighlights (?resourceId&amp;resourceVersion&amp;textRangeStart&amp;textRangeLength, 400 without a
-	/// resource), popularhighlights/exist, popularhighlights/{resourceId} (404 for an unknown resource),
-	/// notes/{documentId} (?includeItems&amp;limit&amp;offset) and notes/{documentId}/items (404 for an unknown document).
+	/// Serves <see cref="InMemoryNotesApi"/> through <see cref="NotesApiHttpHandler"/>, one per user.
 	/// </summary>
 	public sealed class NotesHandler : ServiceHandler
 	{
-		/// <summary>
-		/// Stores a notes document: {"id", "title", "notes": [item…]}.
-		/// </summary>
-		public void AddDocument(Guid id, string title, params JObject[] notes)
+		public NotesHandler()
 		{
-			lock (m_documents)
-				m_documents[id] = new JObject { ["id"] = id.ToString("N"), ["title"] = title, ["notes"] = new JArray(notes) };
+			m_handler = new NotesApiHttpHandler(request => GetUserApi(request.Headers.Authorization?.ToString() ?? ""));
 		}
 
 		/// <summary>
-		/// Records that a user highlighted the range [start, end] of a resource version.
+		/// The server id reported to clients.
 		/// </summary>
-		public void AddHighlight(string resourceId, string resourceVersion, int start, int end)
-		{
-			lock (m_documents)
-				m_highlights.Add(Tuple.Create(resourceId, resourceVersion, start, end));
-		}
+		public string ServerId { get; } = Guid.NewGuid().ToString("N");
 
-		protected override ServiceReply Handle(ServiceRequest request)
+		/// <summary>
+		/// The notes service of one user (the value of the Authorization header, or "" without one).
+		/// </summary>
+		public InMemoryNotesApi GetUserApi(string user)
 		{
-			string[] segments = request.Path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-			if (request.Method != "GET" || segments.Length == 0)
-				return null;
-			lock (m_documents)
+			lock (m_users)
 			{
-				if (segments[0] == "popularhighlights")
-				{
-					string resourceId = segments.Length == 2 && segments[1] != "exist" ? segments[1] : request.Query["resourceId"];
-					var highlights = m_highlights.Where(x => x.Item1 == resourceId && (segments.Length == 2 && segments[1] != "exist" || x.Item2 == request.Query["resourceVersion"])).ToList();
-					if (segments.Length == 2 && segments[1] == "exist")
-						return new ServiceReply(200, new JObject { ["exist"] = highlights.Count != 0 });
-					if (string.IsNullOrEmpty(resourceId))
-						return new ServiceReply(400, false);
-					if (segments.Length == 2 && highlights.Count == 0)
-						return ServiceReply.Error(404, "No highlights for " + resourceId + ".");
-					if (request.Query["textRangeStart"] != null)
-					{
-						int start = int.Parse(request.Query["textRangeStart"]);
-						int end = start + int.Parse(request.Query["textRangeLength"]);
-						highlights = highlights.Where(x => x.Item3 < end && x.Item4 >= start).ToList();
-					}
-					var counted = highlights.GroupBy(x => Tuple.Create(x.Item3, x.Item4)).OrderByDescending(x => x.Count()).ThenBy(x => x.Key.Item1)
-						.Take(request.Query["limit"] != null ? int.Parse(request.Query["limit"]) : int.MaxValue);
-					return new ServiceReply(200, new JObject { ["highlights"] = new JArray(counted.Select(x => new JObject { ["start"] = x.Key.Item1, ["end"] = x.Key.Item2, ["count"] = x.Count() })) });
-				}
-
-				if (segments[0] != "notes" || segments.Length > 3 || !Guid.TryParse(segments[1], out Guid id))
-					return null;
-				if (!m_documents.TryGetValue(id, out JObject document))
-					return ServiceReply.Error(404, "The notes document " + segments[1] + " was not found.");
-				var notes = (JArray) document["notes"];
-				int offset = int.Parse(request.Query["offset"] ?? "0");
-				int limit = int.Parse(request.Query["limit"] ?? int.MaxValue.ToString());
-				var page = new JObject { ["notes"] = new JArray(notes.Skip(offset).Take(limit)), ["total"] = notes.Count };
-				if (segments.Length == 3)
-					return segments[2] == "items" ? new ServiceReply(200, page) : null;
-				var reply = new JObject { ["id"] = document["id"], ["title"] = document["title"] };
-				if (string.Equals(request.Query["includeItems"], "true", StringComparison.OrdinalIgnoreCase))
-					reply["notes"] = page;
-				return new ServiceReply(200, reply);
+				if (!m_users.TryGetValue(user, out var api))
+					m_users.Add(user, api = new InMemoryNotesApi(ServerId, user));
+				return api;
 			}
 		}
 
-		readonly Dictionary<Guid, JObject> m_documents = new Dictionary<Guid, JObject>();
-		readonly List<Tuple<string, string, int, int>> m_highlights = new List<Tuple<string, string, int, int>>();
+		public override bool TryHandle(HttpListenerContext context, string path)
+		{
+			var request = new HttpRequestMessage(new HttpMethod(context.Request.HttpMethod), new Uri(new Uri("http://localhost/"), path + context.Request.Url.Query));
+			var body = new MemoryStream();
+			context.Request.InputStream.CopyTo(body);
+			request.Content = new ByteArrayContent(body.ToArray());
+			if (context.Request.Headers["Authorization"] is string authorization)
+				request.Headers.TryAddWithoutValidation("Authorization", authorization);
+			var response = m_handler.TryHandleHttpRequestAsync(request, CancellationToken.None).GetAwaiter().GetResult();
+			if (response == null)
+				return false;
+			byte[] content = response.Content?.ReadAsByteArrayAsync().GetAwaiter().GetResult() ?? new byte[0];
+			context.Response.StatusCode = (int) response.StatusCode;
+			context.Response.ContentType = "application/json; charset=utf-8";
+			context.Response.ContentLength64 = content.Length;
+			context.Response.OutputStream.Write(content, 0, content.Length);
+			context.Response.Close();
+			return true;
+		}
+
+		protected override ServiceReply Handle(ServiceRequest request) => null;
+
+		private readonly NotesApiHttpHandler m_handler;
+		private readonly Dictionary<string, InMemoryNotesApi> m_users = new Dictionary<string, InMemoryNotesApi>();
+	}
+
+	/// <summary>
+	/// The sync side of the notes service for one user: items kept by id with a revision each; every stored change takes
+	/// the next number of the user's change sequence, which is also the sync-down milestone.
+	/// </summary>
+	public sealed class InMemoryNotesApi : INotesApi
+	{
+		public InMemoryNotesApi(string serverId, string user)
+		{
+			m_serverId = serverId;
+			m_user = user;
+		}
+
+		/// <summary>
+		/// The items stored for the user.
+		/// </summary>
+		public IReadOnlyList<SyncItemDto> Items
+		{
+			get { lock (m_lock) return m_items.Values.Select(x => x.Item).ToList(); }
+		}
+
+		public Task<ServiceResult<GetSyncServerInfoResponseDto>> GetSyncServerInfoAsync(GetSyncServerInfoRequestDto request, CancellationToken cancellationToken) =>
+			Task.FromResult(ServiceResult.Success(new GetSyncServerInfoResponseDto { ServerId = m_serverId, Schema = request.Schema }));
+
+		public Task<ServiceResult<GetSyncItemsResponseDto>> GetSyncItemsAsync(GetSyncItemsRequestDto request, CancellationToken cancellationToken)
+		{
+			lock (m_lock)
+			{
+				if (CheckServer(request.ServerId) is ServiceErrorDto error)
+					return Task.FromResult<ServiceResult<GetSyncItemsResponseDto>>(ServiceResult.Failure(error));
+				var items = (request.ItemIds ?? new string[0]).Where(m_items.ContainsKey).Select(x => Copy(m_items[x].Item)).ToList();
+				return Task.FromResult(ServiceResult.Success(new GetSyncItemsResponseDto { Items = items }));
+			}
+		}
+
+		public Task<ServiceResult<CreateSyncItemsResponseDto>> CreateSyncItemsAsync(CreateSyncItemsRequestDto request, CancellationToken cancellationToken)
+		{
+			lock (m_lock)
+			{
+				if (CheckServer(request.ServerId) is ServiceErrorDto error)
+					return Task.FromResult<ServiceResult<CreateSyncItemsResponseDto>>(ServiceResult.Failure(error));
+				var results = new List<ServiceResult<SyncItemDto>>();
+				foreach (var item in request.Items ?? new SyncItemDto[0])
+				{
+					if (item == null)
+						results.Add(ServiceResult.Failure(SyncErrors.CreateInvalidItem("The item is missing.")));
+					else if (item.Id != null && m_items.ContainsKey(item.Id))
+						results.Add(ServiceResult.Failure(ServiceErrors.CreateConflict("The item already exists.")));
+					else
+						results.Add(ServiceResult.Success(Store(item, item.Id ?? Guid.NewGuid().ToString("N"))));
+				}
+				return Task.FromResult(ServiceResult.Success(new CreateSyncItemsResponseDto { Results = results }));
+			}
+		}
+
+		public Task<ServiceResult<SyncUpResponseDto>> SyncUpAsync(SyncUpRequestDto request, CancellationToken cancellationToken)
+		{
+			lock (m_lock)
+			{
+				if (CheckServer(request.ServerId) is ServiceErrorDto error)
+					return Task.FromResult<ServiceResult<SyncUpResponseDto>>(ServiceResult.Failure(error));
+				var results = new List<ServiceResult<SyncItemDto>>();
+				foreach (var item in request.Items ?? new SyncItemDto[0])
+				{
+					if (item?.Id == null)
+						results.Add(ServiceResult.Failure(SyncErrors.CreateInvalidItem("'id' is missing.")));
+					else if (m_items.TryGetValue(item.Id, out var stored) && stored.Item.Sync?.RevisionNumber != item.Sync?.RevisionNumber)
+						results.Add(ServiceResult.Failure(ServiceErrors.CreateConflict("The item was changed on the server.")));
+					else
+						results.Add(ServiceResult.Success(Store(item, item.Id)));
+				}
+				return Task.FromResult(ServiceResult.Success(new SyncUpResponseDto { Results = results }));
+			}
+		}
+
+		public Task<ServiceResult<SyncDownResponseDto>> SyncDownAsync(SyncDownRequestDto request, CancellationToken cancellationToken)
+		{
+			lock (m_lock)
+			{
+				if (CheckServer(request.ServerId) is ServiceErrorDto error)
+					return Task.FromResult<ServiceResult<SyncDownResponseDto>>(ServiceResult.Failure(error));
+				long since = long.TryParse(request.Since, out var value) ? value : 0;
+				var items = m_items.Values.Where(x => x.Sequence > since).OrderBy(x => x.Sequence).Select(x => Copy(x.Item)).ToList();
+				return Task.FromResult(ServiceResult.Success(new SyncDownResponseDto { Items = items, Next = m_sequence.ToString(), More = false }));
+			}
+		}
+
+		public Task<ServiceResult<GetNotesResponseDto>> GetNotesAsync(GetNotesRequestDto request, CancellationToken cancellationToken) => NotServed<GetNotesResponseDto>();
+		public Task<ServiceResult<FindNotesResponseDto>> FindNotesAsync(FindNotesRequestDto request, CancellationToken cancellationToken) => NotServed<FindNotesResponseDto>();
+		public Task<ServiceResult<CreateNotesResponseDto>> CreateNotesAsync(CreateNotesRequestDto request, CancellationToken cancellationToken) => NotServed<CreateNotesResponseDto>();
+		public Task<ServiceResult<EditNotesResponseDto>> EditNotesAsync(EditNotesRequestDto request, CancellationToken cancellationToken) => NotServed<EditNotesResponseDto>();
+		public Task<ServiceResult<GetNotebooksResponseDto>> GetNotebooksAsync(GetNotebooksRequestDto request, CancellationToken cancellationToken) => NotServed<GetNotebooksResponseDto>();
+		public Task<ServiceResult<FindNotebooksResponseDto>> FindNotebooksAsync(FindNotebooksRequestDto request, CancellationToken cancellationToken) => NotServed<FindNotebooksResponseDto>();
+		public Task<ServiceResult<CreateNotebooksResponseDto>> CreateNotebooksAsync(CreateNotebooksRequestDto request, CancellationToken cancellationToken) => NotServed<CreateNotebooksResponseDto>();
+		public Task<ServiceResult<EditNotebooksResponseDto>> EditNotebooksAsync(EditNotebooksRequestDto request, CancellationToken cancellationToken) => NotServed<EditNotebooksResponseDto>();
+		public Task<ServiceResult<GetNotesMarkupResponseDto>> GetNotesMarkupAsync(GetNotesMarkupRequestDto request, CancellationToken cancellationToken) => NotServed<GetNotesMarkupResponseDto>();
+		public Task<ServiceResult<GetNoteStyleStatusesResponseDto>> GetNoteStyleStatusesAsync(GetNoteStyleStatusesRequestDto request, CancellationToken cancellationToken) => NotServed<GetNoteStyleStatusesResponseDto>();
+		public Task<ServiceResult<ChangeNoteStylesResponseDto>> ChangeNoteStylesAsync(ChangeNoteStylesRequestDto request, CancellationToken cancellationToken) => NotServed<ChangeNoteStylesResponseDto>();
+		public Task<ServiceResult<AutocompleteTagsResponseDto>> AutocompleteTagsAsync(AutocompleteTagsRequestDto request, CancellationToken cancellationToken) => NotServed<AutocompleteTagsResponseDto>();
+
+		private static Task<ServiceResult<T>> NotServed<T>() =>
+			Task.FromResult<ServiceResult<T>>(ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("The notes stand-in serves only the sync methods.")));
+
+		private ServiceErrorDto CheckServer(string serverId) =>
+			serverId != null && serverId != m_serverId ? new ServiceErrorDto("wrongServerId", "The server id is not this server's.") : null;
+
+		private SyncItemDto Store(SyncItemDto item, string id)
+		{
+			var stored = Copy(item);
+			stored.Id = id;
+			var previous = m_items.TryGetValue(id, out var old) ? old.Item.Sync?.RevisionNumber ?? 0 : 0;
+			stored.Sync = new SyncDataDto
+			{
+				IsDeleted = item.Sync?.IsDeleted,
+				RevisionNumber = previous + 1,
+				Epoch = 1,
+				Modified = item.Sync?.Modified ?? NotesApiUtility.RenderDateTime(DateTime.UtcNow),
+				User = m_user,
+				Extra = item.Sync?.Extra,
+			};
+			m_items[id] = (stored, ++m_sequence);
+			return Copy(stored);
+		}
+
+		private static SyncItemDto Copy(SyncItemDto item) => JsonConvert.DeserializeObject<SyncItemDto>(JsonConvert.SerializeObject(item));
+
+		private readonly object m_lock = new object();
+		private readonly string m_serverId;
+		private readonly string m_user;
+		private readonly Dictionary<string, (SyncItemDto Item, long Sequence)> m_items = new Dictionary<string, (SyncItemDto, long)>();
+		private long m_sequence;
 	}
 }
