@@ -1,0 +1,12 @@
+namespace Sytato.DigitalLibrary.Searching
+{
+	/// <summary>
+	/// The kind of a segment of a search result preview.
+	/// </summary>
+	public enum PreviewSegmentType
+	{
+		Context,
+		Hit,
+		Ellipsis,
+	}
+}
