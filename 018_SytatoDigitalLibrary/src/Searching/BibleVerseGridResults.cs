@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using Sytato.SearchEngine;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
 using Sytato.Utility;

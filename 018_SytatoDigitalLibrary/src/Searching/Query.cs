@@ -185,7 +185,7 @@ namespace Sytato.DigitalLibrary.Searching
 				textRanges
 					.GroupBy(x => x.Resource.ResourceId)
 					.ToDictionary(group => group.Key, group => group
-						.Select(range => new Resource.TextSegment(range.IndexedOffset, range.IndexedLength))
+						.Select(range => new Sytato.SearchEngine.Resource.TextSegment(range.IndexedOffset, range.IndexedLength))
 						.AsReadOnlyList())
 					.AsReadOnlyDictionary());
 		}
@@ -193,29 +193,29 @@ namespace Sytato.DigitalLibrary.Searching
 		/// <summary>
 		/// Every segment is listed under the single resourceId given.
 		/// </summary>
-		public static TextRangesReferenceRange Create(string resourceId, IEnumerable<Resource.TextSegment> textSegments)
+		public static TextRangesReferenceRange Create(string resourceId, IEnumerable<Sytato.SearchEngine.Resource.TextSegment> textSegments)
 		{
 			return new TextRangesReferenceRange(
-				new Dictionary<string, IReadOnlyList<Resource.TextSegment>> { { resourceId, textSegments.ToList() } });
+				new Dictionary<string, IReadOnlyList<Sytato.SearchEngine.Resource.TextSegment>> { { resourceId, textSegments.ToList() } });
 		}
 
-		private TextRangesReferenceRange(IReadOnlyDictionary<string, IReadOnlyList<Resource.TextSegment>> resourceIdToTextSegments)
+		private TextRangesReferenceRange(IReadOnlyDictionary<string, IReadOnlyList<Sytato.SearchEngine.Resource.TextSegment>> resourceIdToTextSegments)
 		{
 			m_resourceIdToTextSegments = resourceIdToTextSegments;
 		}
 
 		public IDocumentPositionFilter GetDocumentFilter() => this;
 
-		public IEnumerable<Resource.TextSegment> GetValidHitPositions(string documentId)
+		public IEnumerable<Sytato.SearchEngine.Resource.TextSegment> GetValidHitPositions(string documentId)
 		{
-			IReadOnlyList<Resource.TextSegment> textSegments;
+			IReadOnlyList<Sytato.SearchEngine.Resource.TextSegment> textSegments;
 			// A document with no entry yields no valid positions, so its hits are excluded instead
 			// of being let through.
 			if (m_resourceIdToTextSegments.TryGetValue(documentId, out textSegments))
 				return textSegments;
-			return Enumerable.Empty<Resource.TextSegment>();
+			return Enumerable.Empty<Sytato.SearchEngine.Resource.TextSegment>();
 		}
 
-		private readonly IReadOnlyDictionary<string, IReadOnlyList<Resource.TextSegment>> m_resourceIdToTextSegments;
+		private readonly IReadOnlyDictionary<string, IReadOnlyList<Sytato.SearchEngine.Resource.TextSegment>> m_resourceIdToTextSegments;
 	}
 }

@@ -1,10 +1,12 @@
+using System.Xml;
+
 namespace Sytato.DigitalLibrary.Synchronization
 {
 	/// <summary>
 	/// Base class for the content of a legacy sync item type; the derived type is the content itself.
 	/// </summary>
 	/// <typeparam name="T">The derived content type.</typeparam>
-	public abstract class SyncItemContentBase<T> where T : class, new()
+	public abstract class SyncItemContentBase<T> where T : SyncItemContentBase<T>, new()
 	{
 		/// <summary>
 		/// Loads the content of a sync item, upgrading it to the schema version of the metadata first.
@@ -12,12 +14,20 @@ namespace Sytato.DigitalLibrary.Synchronization
 		/// <returns>The content, or null if its schema is newer than the metadata's or it can't be read.</returns>
 		public static T Load( ISyncItem syncItem, SyncItemMetadata metadata, ISyncDownloadContext context )
 		{
-			System.Xml.XmlReader reader;
+			XmlReader reader;
 			if( !SyncItemSerializationUtility.TryUpgrade( metadata.SchemaVersion, metadata.GetUpgrade, syncItem, context, out reader ) )
 				return null;
 
 			using( reader )
-				return SyncItemSerializationUtility.Load<T>( reader, context );
+				return new T().LoadCore( reader, context );
+		}
+
+		/// <summary>
+		/// Reads the content from the (upgraded) content XML; by default it is deserialized by the XmlSerializer.
+		/// </summary>
+		protected virtual T LoadCore( XmlReader contentReader, ISyncDownloadContext context )
+		{
+			return SyncItemSerializationUtility.Load<T>( contentReader, context );
 		}
 	}
 }

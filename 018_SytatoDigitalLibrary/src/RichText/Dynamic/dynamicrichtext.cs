@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using Microsoft.CSharp;
 using System.Xml.Linq;
 using Sytato.Utility;
+using Sytato.RichText;
 using Sytato.RichText.Conversions;
 using Sytato.Utility.Invariant;
 using JetBrains.Annotations;
