@@ -66,7 +66,7 @@ namespace Sytato.DigitalLibrary.Searching
 						using (Searcher searcher = fnCreateSearcher())
 						{
 							ExecuteQueryResult eqr = searcher.ExecuteQuery(state, rootNode, options);
-							if (eqr.Status == IndexStatus.Success)
+							if (eqr.Status == IndexStatus.Normal)
 							{
 								bSucceeded = true;
 								results.AddRange(eqr.Results);

@@ -29,7 +29,7 @@ namespace Sytato.DigitalLibrary.Searching
 
 		/// <summary>
 		/// Returns null with an empty summary when the query has no root or the index status is not
-		/// Success.
+		/// Normal.
 		/// </summary>
 		protected IList<SearchResult> DoRunSearch(IWorkState state, Sytato.SearchEngine.QueryOptions options, out SearchResultSummary summary)
 		{
@@ -41,7 +41,7 @@ namespace Sytato.DigitalLibrary.Searching
 				{
 					QueryNode rootNode = QueryUtility.Prepare(m_query.Root, m_searchProcessor);
 					ExecuteQueryResult eqr = searcher.ExecuteQuery(state, rootNode, options);
-					if (eqr.Status == IndexStatus.Success)
+					if (eqr.Status == IndexStatus.Normal)
 					{
 						int nResultCount = eqr.ResultCount;
 						int nHitCount = eqr.HitCount;

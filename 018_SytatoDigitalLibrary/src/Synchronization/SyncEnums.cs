@@ -64,7 +64,17 @@ namespace Sytato.DigitalLibrary.Synchronization
 		/// <summary>
 		/// State is error.
 		/// </summary>
-		Error
+		Error,
+
+		/// <summary>
+		/// The last sync is too old to upload from; a full sync is required first.
+		/// </summary>
+		InitialSyncRequired,
+
+		/// <summary>
+		/// The sync service can't be reached.
+		/// </summary>
+		Offline
 	}
 
 	/// <summary>

@@ -23,6 +23,14 @@ namespace Sytato.DigitalLibrary.Synchronization
 		}
 
 		/// <summary>
+		/// Serializes the content, with its schema version, for a sync item.
+		/// </summary>
+		public byte[] Save( int nSchemaVersion )
+		{
+			return SyncItemSerializationUtility.Save( (T) this, nSchemaVersion );
+		}
+
+		/// <summary>
 		/// Reads the content from the (upgraded) content XML; by default it is deserialized by the XmlSerializer.
 		/// </summary>
 		protected virtual T LoadCore( XmlReader contentReader, ISyncDownloadContext context )

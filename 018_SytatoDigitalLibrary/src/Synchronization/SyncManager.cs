@@ -310,7 +310,7 @@ namespace Sytato.DigitalLibrary.Synchronization
                 while ((aBatch = GetBatch(dictItemSources.Values).ToArray()).Any())
                 {
                     // keep only the most recent change for each item
-                    dictItemsToUpload = aBatch.Reverse().DistinctBy(tuple => tuple.First.Id.TrimEnd()).ToDictionary(tuple => tuple.First.Id);
+                    dictItemsToUpload = Enumerable.Reverse(aBatch).DistinctBy(tuple => tuple.First.Id.TrimEnd()).ToDictionary(tuple => tuple.First.Id);
 
                     if (dictItemsToUpload.Values.Any())
                     {
