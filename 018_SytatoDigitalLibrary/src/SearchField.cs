@@ -1,41 +1,52 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Sytato.Utility;
+using Sytato.Globalization;
 
 namespace Sytato.DigitalLibrary
 {
 	/// <summary>
-	/// A field a search can be restricted to (see <see cref="SearchFieldManager"/>): its name, the
-	/// titles and aliases users may type for it, and its descriptions, each in a language.
+	/// A search field: its name, its localized aliases (some of them titles) and its descriptions.
 	/// </summary>
-	[ObjectiveCVisible]
 	public sealed class SearchField
 	{
 		public SearchField(string strName, IEnumerable<SearchFieldAlias> aliases, IEnumerable<SearchFieldLocalizableText> descriptions)
 		{
-			Name = strName;
-			Aliases = aliases.ToList().AsReadOnly();
-			Descriptions = descriptions.ToList().AsReadOnly();
+			m_strName = strName;
+			m_aliases = (aliases ?? Enumerable.Empty<SearchFieldAlias>()).ToList().AsReadOnly();
+			m_descriptions = (descriptions ?? Enumerable.Empty<SearchFieldLocalizableText>()).ToList().AsReadOnly();
 		}
 
-		public string Name { get; }
+		public string Name
+		{
+			get { return m_strName; }
+		}
 
-		public ReadOnlyCollection<SearchFieldAlias> Aliases { get; }
+		public ReadOnlyCollection<SearchFieldAlias> Aliases
+		{
+			get { return m_aliases; }
+		}
 
-		public ReadOnlyCollection<SearchFieldLocalizableText> Descriptions { get; }
+		public ReadOnlyCollection<SearchFieldLocalizableText> Descriptions
+		{
+			get { return m_descriptions; }
+		}
 
 		/// <summary>
-		/// Gets the title in the language, or null.
+		/// Gets the aliases in the language that suits the culture best (see <see cref="Culture.FindBestMatch{T}"/>).
 		/// </summary>
-		public string GetTitle(LanguageName language)
+		public ReadOnlyCollection<SearchFieldAlias> GetAliasesForCulture(Culture culture)
 		{
-			return Aliases.Where(x => x.IsTitle && x.Language == language).Select(x => x.Text).FirstOrDefault();
+			if (culture == null)
+				throw new ArgumentNullException("culture");
+
+			SearchFieldAlias best = culture.FindBestMatch(m_aliases, a => a.Language);
+			return best == null ? m_aliases.Take(0).ToList().AsReadOnly() : m_aliases.Where(a => a.Language == best.Language).ToList().AsReadOnly();
 		}
 
-		public override string ToString()
-		{
-			return Name;
-		}
+		private readonly string m_strName;
+		private readonly ReadOnlyCollection<SearchFieldAlias> m_aliases;
+		private readonly ReadOnlyCollection<SearchFieldLocalizableText> m_descriptions;
 	}
 }

@@ -801,6 +801,43 @@ namespace Sytato.SearchEngine
 			return retval;
 		}
 
+		/// <summary>
+		/// Every reference of the data type that the index holds.
+		/// </summary>
+		internal List<DataTypeReference> GetDataTypeReferences(IWorkState state, DataType dataType)
+		{
+			var references = new List<DataTypeReference>();
+			using (IDataReader dr = ConnectionUtility.ExecuteReader(m_conn, m_trans,
+				"select Reference from DataTypeReferences where DataType = @DataType;", "DataType", dataType.Name))
+			{
+				while (!state.Canceled && dr.Read())
+				{
+					DataTypeReference reference = TryLoadReference(dataType, dr.GetValue<byte[]>(0));
+					if (reference != null)
+						references.Add(reference);
+				}
+			}
+			return references;
+		}
+
+		/// <summary>
+		/// The reference a typed bucket holds, or null when the bucket holds none or its data type
+		/// is not registered.
+		/// </summary>
+		internal DataTypeReference GetDataTypeReference(int nBucketId)
+		{
+			using (IDataReader dr = ConnectionUtility.ExecuteReader(m_conn, m_trans,
+				"select DataType, Reference from DataTypeReferences where BucketId = @BucketId;", "BucketId", nBucketId))
+			{
+				if (!dr.Read())
+					return null;
+				DataType dataType;
+				if (!DataTypeManager.Instance.DataTypes.TryGetValue(dr.GetString(0), out dataType))
+					return null;
+				return TryLoadReference(dataType, dr.GetValue<byte[]>(1));
+			}
+		}
+
 		static DataTypeReference TryLoadReference(DataType dataType, byte[] abyReference)
 		{
 			DataTypeReference refReference = null;
