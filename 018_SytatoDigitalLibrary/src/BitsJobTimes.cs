@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices.ComTypes;
-using System.Runtime.InteropServices;
 
 namespace Sytato.DigitalLibrary
 {

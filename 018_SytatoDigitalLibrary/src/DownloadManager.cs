@@ -8,7 +8,6 @@ using Sytato.Utility;
 using Sytato.Utility.Data;
 using Sytato.Utility.Logging;
 using Sytato.Utility.Net;
-using Sytato.Utility.Serialization;
 using Sytato.Utility.SQLite;
 
 namespace Sytato.DigitalLibrary

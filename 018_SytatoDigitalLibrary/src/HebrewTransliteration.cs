@@ -6,13 +6,12 @@ using System.Collections.ObjectModel;
 
 using Sytato.RichText;
 using Sytato.Utility.Logging;
-using Lorvinix.Utility;
 
 using Newtonsoft.Json;
 
 namespace Sytato.DigitalLibrary
 {
-	public static class HebrewTransliteration
+	public static partial class HebrewTransliteration
 	{
 		#region Constants
 
@@ -64,12 +63,8 @@ namespace Sytato.DigitalLibrary
 		const string c_strMarksCantsNoMoveWithSyllableBreak = @"[¢׳ּֿ־׳״\u202C]|&dgshfrt;|&dgshln;|&mppq;|&qlph;|&frtvptch;|&jhrq;|[ú×ØÙÚÛæçèéêëìíîïðñòóôõö÷øùÜÝÞßàáâãäåׅ֑-֟֠-֯̇̈ׄ]|\u200D?ֽ|\u200C֯|&ccnt;|&sllq;|&mthg;";
 		const string c_strMarksCantsNoMoveSansMaqqef = @"[¢׳ּֿ׳״]|&dgshfrt;|&dgshln;|&mppq;|&qlph;|&frtvptch;|&jhrq;|[ú×ØÙÚÛæçèéêëìíîïðñòóôõö÷øùÜÝÞßàáâãäåׅ֑-֟֠-֯̇̈ׄ]|\u200D?ֽ|\u200C֯|&ccnt;|&sllq;|&mthg;";
 
-		private static readonly Regex c_reVowelsSansShewa = new Regex(c_strVowelsSansShewa);
 		#endregion
 
-		#region Private Members
-		private static Logger Log = LogManager.GetCurrentClassLogger(typeof(HebrewTransliteration));
-		#endregion
 
 		#region System-Wide Methods
 

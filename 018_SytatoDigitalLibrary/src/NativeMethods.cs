@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Lorvinix.Utility;
 
 namespace Sytato.DigitalLibrary
 {

@@ -1,6 +1,5 @@
 using System.Linq;
 using Sytato.Utility;
-using Sytato.Utility.Text;
 using Sytato.RichText;
 using Sytato.RichText.Conversions;
 using Sytato.RichText.Filters;

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
 using Sytato.Utility;
-using Sytato.Utility.Linq;
 
 namespace Sytato.DigitalLibrary
 {

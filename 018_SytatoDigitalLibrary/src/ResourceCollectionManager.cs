@@ -9,12 +9,10 @@ using System.Text.RegularExpressions;
 
 using Sytato.Globalization;
 using Sytato.Utility;
-using Sytato.Utility.Analytics;
 using Sytato.Utility.Data;
 using Sytato.Utility.Invariant;
 using Sytato.Utility.Logging;
 using Sytato.Utility.Net;
-using Sytato.Utility.Parameters;
 using Sytato.Utility.SQLite;
 using Sytato.Utility.Threading;
 using Lorvinix.Documents.Contracts.ResourceCollections;
