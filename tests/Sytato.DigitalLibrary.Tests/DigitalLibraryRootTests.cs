@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml.Linq;
+using Sytato.DigitalLibrary;
+using Sytato.Utility;
+using Xunit;
+
+namespace Sytato.DigitalLibrary.Tests
+{
+	/// <summary>
+	/// Jobs of the root namespace Sytato.DigitalLibrary.
+	/// </summary>
+	public sealed class DigitalLibraryRootTests : IDisposable
+	{
+		public DigitalLibraryRootTests()
+		{
+			m_strFolder = Path.Combine(Path.GetTempPath(), "dl-root-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(m_strFolder);
+		}
+
+		public void Dispose()
+		{
+			try { Directory.Delete(m_strFolder, true); } catch (IOException) { }
+		}
+
+		// Library catalog lookup: records by type, sorted by title, and their revisions newest first.
+		[Fact]
+		public void LibraryCatalogFindsAndSortsRecords()
+		{
+			using (var catalog = new LibraryCatalog(Path.Combine(m_strFolder, "catalog")))
+			{
+				catalog.SubmitRecord(Record("LLS:GENCOMM", "Psalms Commentary", "text.monograph.commentary"), ResourceAvailability.Available);
+				catalog.SubmitRecord(Record("LLS:ESV", "English Standard Version", "text.monograph.bible"), ResourceAvailability.Available);
+				catalog.SubmitRecord(Record("LLS:GEN", "Genesis Commentary", "text.monograph.commentary"), ResourceAvailability.Available);
+
+				var commentaries = catalog.GetResourcesByResourceType("text.monograph.commentary", ResourceFieldSet.ResourceId);
+				Assert.Equal(new[] { "LLS:GENCOMM", "LLS:GEN" }, commentaries.Select(x => x.ResourceId));
+
+				var sorted = catalog.GetSortedResourceInfos(new[] { new LibraryCatalogSortDescription(ResourceField.Title, LibraryCatalogSortDirection.Ascending) },
+					ResourceFieldSet.All, LibraryCatalogRecordOptions.Default);
+				Assert.Equal(new[] { "English Standard Version", "Genesis Commentary", "Psalms Commentary" }, sorted.Select(x => x.Title));
+
+				Assert.True(LibraryCatalogUtility.IsBible(catalog, "lls:esv"));
+				Assert.Equal(3, catalog.GetLatestRevisionNumber());
+				Assert.Equal(new long[] { 2, 1 }, catalog.GetRevisions(0, 2, ResourceFieldSet.None).Select(x => x.RevisionNumber));
+			}
+		}
+
+		// A record submitted again keeps its record id and what the user set; a record needs a resource id.
+		[Fact]
+		public void LibraryCatalogResubmitKeepsUserData()
+		{
+			using (var catalog = new LibraryCatalog(Path.Combine(m_strFolder, "catalog")))
+			{
+				long nId = catalog.SubmitRecord(Record("LLS:1", "Old Title", "text"), ResourceAvailability.Available);
+				catalog.SetUserTags("LLS:1", new[] { "favorite" });
+				Assert.Equal(nId, catalog.SubmitRecord(Record("LLS:1", "New Title", "text"), ResourceAvailability.Available));
+
+				ResourceInfo info = catalog.GetResourceInfo("LLS:1", ResourceFieldSet.All).Value;
+				Assert.Equal("New Title", info.Title);
+				Assert.Equal(new[] { "favorite" }, info.UserTags);
+				Assert.Equal(new long[] { nId }, catalog.GetRecordIdsByUserTag("favorite"));
+				Assert.Null(catalog.GetResourceInfo("LLS:2", ResourceFieldSet.All));
+				Assert.ThrowsAny<ArgumentException>(() => catalog.SubmitRecord(new LibraryCatalogSubmitRecordInfo(), ResourceAvailability.Available));
+			}
+		}
+
+		// Static hash-table files: a stored key gives its values, a missing key none.
+		[Fact]
+		public void StaticHashTableRoundTrips()
+		{
+			var stream = new MemoryStream();
+			StaticHashTableBuilder.Create(stream, new[] { Pair("a", "1"), Pair("b", "2") }, 0.75f);
+			stream.Position = 0;
+			using (var table = new StaticHashTable(stream, Ownership.None))
+			{
+				Assert.Equal(new[] { "1" }, table.GetValues(Encoding.UTF8.GetBytes("a")).Select(Encoding.UTF8.GetString));
+				Assert.Empty(table.GetValues(Encoding.UTF8.GetBytes("z")));
+			}
+		}
+
+		// Untransliteration: a language code prefix picks the language; an unknown one is refused.
+		[Fact]
+		public void UntransliterationReadsLanguageAndText()
+		{
+			var result = UntransliterationUtility.GetLanguageAndText("g:logos");
+			Assert.Equal("el", result.Language.Language);
+			Assert.Equal("logos", result.Text);
+			Assert.False(UntransliterationUtility.CanUntransliterate("x:abc"));
+		}
+
+		// Resource markup saved to XML loads back as the same markup.
+		[Fact]
+		public void ResourceMarkupRoundTripsThroughXml()
+		{
+			var border = new BorderResourceMarkup { BorderStyle = BorderStyle.Dash, LineOptions = LineOptions.Bottom, LineCount = 2, Color = Color32.FromArgb(255, 1, 2, 3) };
+			var group = new ResourceMarkupGroup { Items = new ResourceMarkup[] { border }.ToList().AsReadOnly() };
+
+			var loaded = (ResourceMarkupGroup) ResourceMarkup.Create(XElement.Parse(group.SaveToXmlString()));
+			var loadedBorder = (BorderResourceMarkup) loaded.Items.Single();
+			Assert.Equal(BorderStyle.Dash, loadedBorder.BorderStyle);
+			Assert.Equal(LineOptions.Bottom, loadedBorder.LineOptions);
+			Assert.Equal(2, loadedBorder.LineCount);
+			Assert.Equal(border.Color.ToArgb(), loadedBorder.Color.ToArgb());
+			Assert.Throws<NotSupportedException>(() => ResourceMarkup.Create(new XElement("UnknownMarkup")));
+		}
+
+		// Local user accounts: a created user is found again by id and by Lorvinix id.
+		[Fact]
+		public void UserManagerCreatesAndFindsUsers()
+		{
+			using (var manager = new UserManager(Path.Combine(m_strFolder, "users")))
+			{
+				User user = manager.CreateNewUser("lx-1", "local");
+				Assert.Equal("lx-1", manager.GetUser(user.Id).LorvinixId);
+				Assert.Null(manager.GetUser(Guid.NewGuid().ToString()));
+			}
+		}
+
+		private static LibraryCatalogSubmitRecordInfo Record(string strResourceId, string strTitle, string strType)
+		{
+			return new LibraryCatalogSubmitRecordInfo { ResourceId = strResourceId, Title = Sytato.Globalization.SortTitleUtility.CreateSortableTitle(strTitle, new LanguageName("en")), Type = strType, AbbreviatedTitle = strTitle };
+		}
+
+		private static KeyValuePair<byte[], byte[]> Pair(string strKey, string strValue)
+		{
+			return new KeyValuePair<byte[], byte[]>(Encoding.UTF8.GetBytes(strKey), Encoding.UTF8.GetBytes(strValue));
+		}
+
+		readonly string m_strFolder;
+	}
+}
