@@ -1,3 +1,5 @@
+using Sytato.Utility;
+
 namespace Sytato.DigitalLibrary
 {
 	/// <summary>
@@ -6,6 +8,13 @@ namespace Sytato.DigitalLibrary
 	/// <threadsafety static="true" instance="an instance of this class is threadsafe, as it is immutable" />
 	public sealed class DeviceInfo
 	{
+		public DeviceInfo(string strDeviceId)
+		{
+			DeviceId = strDeviceId;
+		}
+
+		public string DeviceId { get; }
+
 		/// <summary>
 		/// The label given to the device by the user in the key manager or mobile preferences screens.
 		/// </summary>
@@ -13,6 +22,20 @@ namespace Sytato.DigitalLibrary
 		{
 			// Always returns null for now, so callers must handle a missing label.
 			get { return null; }
+		}
+
+		/// <summary>
+		/// Reads the form <see cref="SaveToString"/> writes; null if it has no device id.
+		/// </summary>
+		public static DeviceInfo LoadFromString(string str)
+		{
+			string strDeviceId = string.IsNullOrEmpty(str) ? null : new ParametersDictionary(str).GetValueOrDefault("DeviceId");
+			return string.IsNullOrEmpty(strDeviceId) ? null : new DeviceInfo(strDeviceId);
+		}
+
+		public string SaveToString()
+		{
+			return new ParametersDictionary(new[] { "DeviceId", DeviceId }).ToString();
 		}
 	}
 }

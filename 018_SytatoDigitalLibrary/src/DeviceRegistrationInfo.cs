@@ -1,3 +1,5 @@
+using Sytato.Utility;
+
 namespace Sytato.DigitalLibrary
 {
 	/// <summary>
@@ -6,5 +8,25 @@ namespace Sytato.DigitalLibrary
 	/// <threadsafety static="true" instance="an instance of this class is threadsafe, as it is immutable" />
 	public sealed class DeviceRegistrationInfo
 	{
+		public DeviceRegistrationInfo(string strRegistrationId)
+		{
+			RegistrationId = strRegistrationId;
+		}
+
+		public string RegistrationId { get; }
+
+		/// <summary>
+		/// Reads the form <see cref="SaveToString"/> writes; null if it has no registration id.
+		/// </summary>
+		public static DeviceRegistrationInfo LoadFromString(string str)
+		{
+			string strRegistrationId = string.IsNullOrEmpty(str) ? null : new ParametersDictionary(str).GetValueOrDefault("RegistrationId");
+			return string.IsNullOrEmpty(strRegistrationId) ? null : new DeviceRegistrationInfo(strRegistrationId);
+		}
+
+		public string SaveToString()
+		{
+			return new ParametersDictionary(new[] { "RegistrationId", RegistrationId }).ToString();
+		}
 	}
 }

@@ -11,6 +11,18 @@ namespace Sytato.DigitalLibrary
 	public sealed class DeviceResourceManager : DisposableService
 	{
 		/// <summary>
+		/// The id this application instance is registered under with the device services; the
+		/// unregistered id until a registration is made.
+		/// </summary>
+		public string RegistrationId
+		{
+			get { return m_strRegistrationId ?? DeviceInfoUtility.GetUnregisteredRegistrationId(); }
+			set { m_strRegistrationId = value; }
+		}
+
+		string m_strRegistrationId;
+
+		/// <summary>
 		/// Returns a ReadOnlyCollection of DeviceInfos that are children of the resourceId.
 		/// </summary>
 		/// <param name="resourceId">id of the resource that should be used to find child device informations.</param>

@@ -18,7 +18,7 @@ namespace Sytato.DigitalLibrary {
 		public static readonly LibraryCatalogRecordOptions Cloud = new LibraryCatalogRecordOptions(false, ResourceAvailability.CloudResource);
 
 		/// <summary>Catalog set for all resources, downloaded and hosted, and datasets</summary>
-		public static readonly LibraryCatalogRecordOptions All = new LibraryCatalogRecordOptions(true, EnumUtility.GetValues<ResourceAvailability>());
+		public static readonly LibraryCatalogRecordOptions All = new LibraryCatalogRecordOptions(true, EnumUtility.GetValues<ResourceAvailability>().ToArray());
 
 		/// <summary>Constructor for LibraryCatalogRecordOptions</summary>
 		/// <param name="includeDatasets">Include Datasets in resources returned from the catalog</param>

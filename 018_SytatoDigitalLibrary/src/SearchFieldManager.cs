@@ -49,7 +49,7 @@ namespace Sytato.DigitalLibrary
 			return m_dictAliasesToField.Keys
 				.Where( x => fieldAlias.Equals( x, System.StringComparison.CurrentCultureIgnoreCase ) )
 				.Select( x => m_dictAliasesToField[x].Name )
-				.FirstOrDefault( fieldAlias );
+				.FirstOrDefault() ?? fieldAlias;
 		}
 
 		#endregion Field Accessor Methods
