@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Sytato.DigitalLibrary.Properties;
 using Sytato.Utility;
 using Sytato.Utility.Citations;
 using Sytato.Utility.Json;

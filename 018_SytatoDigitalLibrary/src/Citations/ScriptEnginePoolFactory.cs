@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using Sytato.Utility;
 using Sytato.Utility.Json;
 using Sytato.Utility.Logging;
-using Sytato.Utility.Serialization;
 using Sytato.Utility.Security;
 using File = System.IO.File;
 using LanguageName = Sytato.Utility.LanguageName;

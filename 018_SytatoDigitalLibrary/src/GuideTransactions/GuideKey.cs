@@ -1,8 +1,5 @@
 using System;
 using Sytato.Utility;
-using Sytato.Utility.Analytics;
-using Sytato.Utility.ErrorHandling;
-using Sytato.Utility.Parsers;
 using Wintellect.PowerCollections;
 
 namespace Sytato.DigitalLibrary.GuideTransactions {

@@ -1,6 +1,5 @@
 using System;
 using Sytato.Utility;
-using Sytato.Utility.Analytics;
 
 namespace Sytato.DigitalLibrary.GuideTransactions {
     public class GuideTemplateChangedEventArgs : EventArgs {

@@ -1,9 +1,4 @@
 using System.Collections.ObjectModel;
-using Sytato.DigitalLibrary.Catalog.LibraryIndex;
-using Sytato.DigitalLibrary.Catalog.LibraryRoster;
-using Sytato.DigitalLibrary.Catalog.LibraryRoster.XmlDataModel;
-using Sytato.DigitalLibrary.DataTypeReference;
-using Sytato.DigitalLibrary.DataTypeReferenceResolver;
 using Sytato.SearchEngine;
 using Sytato.Utility;
 using Sytato.Utility.Windows;

@@ -1,0 +1,9 @@
+namespace Sytato.DigitalLibrary.LorvinixMedia
+{
+	/// <summary>
+	/// The kind of a media result found on the web.
+	/// </summary>
+	public enum LorvinixWebMediaKind
+	{
+	}
+}
