@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Windows.Media.Imaging;
 using JetBrains.Annotations;
+using Newtonsoft.Json.Linq;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Specific;
 using Sytato.Utility;

@@ -1,0 +1,94 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using Sytato.DigitalLibrary.Atlas;
+using Sytato.DigitalLibrary.ResourceAudit;
+using Sytato.DigitalLibrary.ResourceTracking.OffsetMapping;
+using Xunit;
+
+namespace Sytato.DigitalLibrary.Tests
+{
+	/// <summary>
+	/// Jobs of the 018 sub-namespaces Atlas, ResourceTracking and ResourceAudit.
+	/// </summary>
+	public sealed class DigitalLibraryBTests
+	{
+		[Fact]
+		public void AtlasGeoToPixelToTileAndBack()
+		{
+			// Web Mercator at zoom 1 with 256-pixel tiles: the map is 512 pixels square and (0°, 0°) is its centre.
+			var pixel = new GeoCoordinate(0, 0).ToPixelCoordinate(1, 256);
+			Assert.Equal(256, pixel.X);
+			Assert.Equal(256, pixel.Y);
+
+			var tile = pixel.ToTileCoordinate(256);
+			Assert.Equal(1, tile.X);
+			Assert.Equal(1, tile.Y);
+
+			var geo = new MapPixelCoordinate(128, 128).ToGeoCoordinate(1, 256);
+			Assert.Equal(-90, geo.Longitude, 6);
+			Assert.Equal(66.51326, geo.Latitude, 4);
+			var back = geo.ToPixelCoordinate(1, 256);
+			Assert.Equal(128, back.X);
+			Assert.Equal(128, back.Y);
+
+			// Latitudes past the Mercator limit are clipped to the map's edge.
+			Assert.Equal(0, new GeoCoordinate(89.9, 0).ToPixelCoordinate(1, 256).Y);
+		}
+
+		[Fact]
+		public void AtlasBoundingBoxOfCoordinates()
+		{
+			var box = MapCoordinateUtility.CreateBoundingBoxFromGeoCoordinates(new[] { new GeoCoordinate(31.7, 35.2), new GeoCoordinate(33.5, 36.3), new GeoCoordinate(30.0, 34.8) }.ToList().AsReadOnly());
+			Assert.Equal(33.5, box.TopLeft.Latitude);
+			Assert.Equal(34.8, box.TopLeft.Longitude);
+			Assert.Equal(30.0, box.BottomRight.Latitude);
+			Assert.Equal(36.3, box.BottomRight.Longitude);
+
+			Assert.Throws<ArgumentOutOfRangeException>(() => MapCoordinateUtility.CreateBoundingBoxFromGeoCoordinates(new GeoCoordinate[0].ToList().AsReadOnly()));
+		}
+
+		[Fact]
+		public void ResourceTrackingMapsHostOffsetsToGuestOffsets()
+		{
+			var mapper = new StandardToStandardResourceOffsetMapper(new[] { Tuple.Create(0, 0), Tuple.Create(10, 5) }.ToList().AsReadOnly());
+
+			// The first pair at or beyond the host offset gives the guest offset; past the last pair, the last one.
+			Assert.Equal(Tuple.Create(0, 5), mapper.MapSection(Tuple.Create(0, 7)));
+			Assert.Equal(Tuple.Create(5, int.MaxValue), mapper.MapSection(Tuple.Create(25, int.MaxValue)));
+		}
+
+		[Fact]
+		public void ResourceAuditLogWritesOneLinePerEvent()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "dlB-audit-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				using (var logger = ResourceAuditLogger.Create(folder, "42"))
+				{
+					Assert.True(logger.WasNewLogFile);
+					logger.Log("LLS:1", ResourceAuditEvent.AddedResourceFile);
+					logger.Log(() => new[] { ("LLS:2", ResourceAuditEvent.RemovedResourceFile) });
+
+					// Only SettingInitialState may be logged without a resource.
+					Assert.Throws<ArgumentException>(() => logger.Log(ResourceAuditEvent.RemovedHidden));
+					logger.Log(ResourceAuditEvent.SettingInitialState);
+				}
+
+				var lines = File.ReadAllLines(Path.Combine(folder, "ResourceAuditLog.42.txt"));
+				Assert.Equal(3, lines.Length);
+				Assert.Contains("LLS:1", lines[0]);
+				Assert.Contains("LLS:2", lines[1]);
+
+				using (var logger = ResourceAuditLogger.Create(folder, "42"))
+					Assert.False(logger.WasNewLogFile);
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+	}
+}
