@@ -14,7 +14,7 @@ namespace Sytato.DigitalLibrary.Synchronization
     internal sealed class ClientDetailsExtension : IXmlSerializable
     {
         public const string XmlName = "ClientDetails";
-        public const string XmlNamespace = "http://services.sync.example/sync/v1/";
+        public const string XmlNamespace = "http://services.lorvinix.com/sync/v1/";
 
         private const string c_strIdElementName = "Id";
         private const string c_strVersionElementName = "Version";

@@ -48,6 +48,6 @@ namespace Sytato.DigitalLibrary.Synchronization
 		#endregion
 
 		public const string XmlName = "conflictResolutionStrategy";
-		public const string XmlNamespace = "http://services.example/sync/v1/";
+		public const string XmlNamespace = "http://services.lorvinix.com/sync/v1/";
 	}
 }

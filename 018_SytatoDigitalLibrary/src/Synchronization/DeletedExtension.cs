@@ -31,6 +31,6 @@ namespace Sytato.DigitalLibrary.Synchronization
 		#endregion
 
 		public const string XmlName = "deleted";
-		public const string XmlNamespace = "http://services.example/sync/v1/";
+		public const string XmlNamespace = "http://services.lorvinix.com/sync/v1/";
 	}
 }

@@ -10,7 +10,7 @@ namespace Sytato.DigitalLibrary.Synchronization
     internal sealed class ErrorExtension : IXmlSerializable
     {
         public const string XmlName = "error";
-        public const string XmlNamespace = "http://services.sync.example/sync/v1/";
+        public const string XmlNamespace = "http://services.lorvinix.com/sync/v1/";
 
         public String Message { get; set; }
 

@@ -46,6 +46,6 @@ namespace Sytato.DigitalLibrary.Synchronization
 		#endregion
 
 		public const string c_strXmlName = "submittedId";
-		public const string c_strXmlNamespace = @"http://services.example/sync/v1/";
+		public const string c_strXmlNamespace = @"http://services.lorvinix.com/sync/v1/";
 	}
 }

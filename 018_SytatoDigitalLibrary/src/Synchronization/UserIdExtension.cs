@@ -19,7 +19,7 @@ namespace Sytato.DigitalLibrary.Synchronization
 		/// <summary>
 		/// The XML namespace of this extension.
 		/// </summary>
-		public const string XmlNamespace = "http://services.sync.example/sync/v1/";
+		public const string XmlNamespace = "http://services.lorvinix.com/sync/v1/";
 
 	#endregion
 

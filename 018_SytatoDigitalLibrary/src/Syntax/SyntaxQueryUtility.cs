@@ -10,6 +10,7 @@ using System.Xml.Xsl;
 using Sytato.DataTypes;
 using Sytato.Utility;
 using Sytato.Utility.Logging;
+using Sytato.Utility.To;
 
 namespace Sytato.DigitalLibrary.Syntax
 {
