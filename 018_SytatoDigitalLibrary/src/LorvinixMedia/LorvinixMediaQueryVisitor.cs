@@ -52,13 +52,13 @@ namespace Sytato.DigitalLibrary.LorvinixMedia
             return true;
             }
 
-        public override bool VisitEnter(AndNotQueryNode node)
+        public override bool VisitEnter(NotAndQueryNode node)
             {
             Enter(new AndNot());
             return true;
             }
 
-        public override bool VisitLeave(AndNotQueryNode node)
+        public override bool VisitLeave(NotAndQueryNode node)
             {
             Leave();
             return true;
