@@ -2,9 +2,16 @@ using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using Sytato.DigitalLibrary.Atlas;
+using Sytato.DigitalLibrary.LibApi.Service;
 using Sytato.DigitalLibrary.ResourceAudit;
 using Sytato.DigitalLibrary.ResourceTracking.OffsetMapping;
+using Sytato.Utility.Net;
+using Sytato.Utility.Threading;
 using Xunit;
 
 namespace Sytato.DigitalLibrary.Tests
@@ -88,6 +95,47 @@ namespace Sytato.DigitalLibrary.Tests
 			finally
 			{
 				Directory.Delete(folder, true);
+			}
+		}
+
+		[Fact]
+		public void LibApiResourceHitsAndCommunicationFailure()
+		{
+			// A plain HttpListener stands in for the LibApi service at the base URI the client is given.
+			int port;
+			var socket = new TcpListener(IPAddress.Loopback, 0);
+			socket.Start();
+			port = ((IPEndPoint) socket.LocalEndpoint).Port;
+			socket.Stop();
+			string baseUri = "http://127.0.0.1:" + port + "/libapi/";
+			using (var listener = new HttpListener())
+			{
+				listener.Prefixes.Add(baseUri);
+				listener.Start();
+				string requested = null;
+				Task.Run(() =>
+				{
+					for (int i = 0; i < 2; i++)
+					{
+						var context = listener.GetContext();
+						requested = requested ?? context.Request.Url.PathAndQuery;
+						bool fail = context.Request.QueryString["q"] == "fail";
+						context.Response.StatusCode = fail ? 500 : 200;
+						byte[] body = Encoding.UTF8.GetBytes(fail ? "{}" : "{\"resourceHits\":[{\"resourceId\":\"LLS:1\",\"resourceTitle\":\"Genesis\",\"hitCount\":3}],\"hitCount\":3}");
+						context.Response.ContentType = "application/json";
+						context.Response.OutputStream.Write(body, 0, body.Length);
+						context.Response.Close();
+					}
+				});
+
+				var service = new LibApiService(new Uri(baseUri), new WebServiceRequestSettings());
+				var hits = service.GetResourceHitsAsync(WorkState.None, "love", null, 0, 10).Result;
+				Assert.Equal(LibApiServiceError.None, hits.Error);
+				Assert.Equal("LLS:1", hits.ResourceHits.ResourceHits.Single().ResourceId);
+				Assert.Equal("/libapi/search/resourcehits?q=love&offset=0&limit=10&restrictTo=unowned", requested);
+
+				var failed = service.GetResourceHitsAsync(WorkState.None, "fail", null, 0, 10).Result;
+				Assert.Equal(LibApiServiceError.CommunicationFailure, failed.Error);
 			}
 		}
 	}
