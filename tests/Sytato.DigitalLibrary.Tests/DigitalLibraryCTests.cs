@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using Sytato.DigitalLibrary.RichText;
+using Sytato.DigitalLibrary.RichText.Dynamic;
+using Sytato.DigitalLibrary.RichText.Filters;
+using Sytato.DigitalLibrary.Synchronization;
+using Sytato.DigitalLibrary.Syntax;
+using Sytato.DigitalLibrary.Uris;
+using Sytato.RichText;
+using Xunit;
+
+namespace Sytato.DigitalLibrary.Tests
+{
+	/// <summary>
+	/// Jobs of the 018 namespaces RichText, Synchronization, Syntax and Uris (helper dlC).
+	/// </summary>
+	public class DigitalLibraryCTests
+	{
+		[Fact]
+		public void AppUrisParseAndRoundTrip()
+		{
+			Assert.Null(SytatoDlsUri.Parse("http://x"));
+			Assert.Equal(SytatoDlsUriKind.NotSupported, SytatoDlsUri.Parse("sytatodls:foo=1").Kind);
+
+			string resourceId, path;
+			Assert.True(LorvinixResourceUriUtility.TryParseBaggageUri(LorvinixResourceUriUtility.CreateBaggageUri("LLS:1", "img/a.png"), out resourceId, out path));
+			Assert.Equal("LLS:1", resourceId);
+			Assert.Equal("img/a.png", path);
+
+			Uri data = DataUriUtility.CreateDataUri("text/plain", "SGk=");
+			Assert.Equal("SGk=", DataUriUtility.GetBase64Data(data));
+			Assert.Equal("text/plain", DataUriUtility.GetMediaType(data));
+		}
+
+		[Fact]
+		public void LegacySyncContentRoundTripsAndRefusesNewerSchema()
+		{
+			var content = new BookmarkContent { PositionIndex = 3, AppCommand = "open", ResourceId = "LLS:1" };
+			var context = new NullSyncDownloadContext();
+			BookmarkContent loaded = SyncItemContentBase<BookmarkContent>.Load(SyncItem.CreateRequest(content.Save(1)), new BookmarkMetadata(), context);
+			Assert.Equal(3, loaded.PositionIndex);
+			Assert.Equal("LLS:1", loaded.ResourceId);
+			Assert.False(context.NewSchema);
+
+			Assert.Null(SyncItemContentBase<BookmarkContent>.Load(SyncItem.CreateRequest(content.Save(2)), new BookmarkMetadata(), context));
+			Assert.True(context.NewSchema);
+		}
+
+		[Fact]
+		public void SyntaxQueryBuildsMqlAndKeepsOperators()
+		{
+			const string xml = "<zenmevio-syntax-database-query name='q'><query resource-id='R'>" +
+				"<object type='word' id='w1'><feature-group><feature name='lemma' operator='ne'><value>God</value></feature></feature-group></object>" +
+				"</query></zenmevio-syntax-database-query>";
+			SyntaxQuery query;
+			using (XmlReader reader = XmlReader.Create(new StringReader(xml)))
+				query = SyntaxQuery.Create(reader);
+
+			Assert.Contains("operator=\"ne\"", query.ToXml());
+			string mql = query.ToMql();
+			Assert.StartsWith("SELECT ALL OBJECTS", mql);
+			Assert.Contains("lemma", mql);
+			Assert.Contains("God", mql);
+
+			Assert.Equal(SyntaxFeatureOperator.NotEquals, SyntaxQueryUtility.EmdrosOperatorToSyntaxFeatureOperator("hasnot"));
+			Assert.Equal(SyntaxFeatureOperator.Equals, SyntaxQueryUtility.EmdrosOperatorToSyntaxFeatureOperator("unknown"));
+		}
+
+		[Fact]
+		public void Ldls3XhtmlConvertsToRichText()
+		{
+			var elements = Ldls3XhtmlToRichText.Convert("<p>In the <b>beginning</b></p>");
+			Assert.Single(elements.OfType<RichTextParagraph>());
+			Assert.Equal("In the beginning", string.Concat(elements.OfType<RichTextRun>().Select(r => r.Text)));
+			Assert.Contains(elements.OfType<RichTextContent>(), e => e.FontBold == true);
+		}
+
+		[Fact]
+		public void RichTextConvertsToXhtmlWithCss()
+		{
+			var elements = new RichTextElement[] { new RichTextParagraph(), new RichTextRun { Text = "God", FontBold = true }, new RichTextEndElement() };
+			string xhtml = string.Concat(DynamicRichTextToXhtml.Convert(elements, new DynamicRichTextToXhtmlBuilder(), new DynamicRichTextToCssStyles()).Select(n => n.ToString()));
+			Assert.Contains("font-weight", xhtml);
+			Assert.Contains("bold", xhtml);
+			Assert.Contains("God", xhtml);
+		}
+
+		[Fact]
+		public void CssValuesRender()
+		{
+			Assert.Equal("12.3pt", new CssUnitValue(12.34, CssUnit.Points).Render());
+			Assert.Equal("0", new CssUnitValue(0.3, CssUnit.Points).Render());
+			Assert.Equal("1.235cm", new CssUnitValue(1.23456, CssUnit.Centimeters).Render());
+			Assert.Equal("2em", new CssUnitValue(2, CssUnit.Em).Render());
+		}
+
+		[Fact]
+		public void TruncateWordsFilterCutsAndReports()
+		{
+			var filter = new RichTextTruncateWordsFilter { MaximumCharacterCount = 10, AppendEllipsis = true };
+			bool bTruncated = false;
+			filter.Truncated += (s, e) => bTruncated = true;
+			var elements = new RichTextElement[] { new RichTextParagraph(), new RichTextRun { Text = "In the beginning God" }, new RichTextEndElement() };
+			string text = string.Concat(filter.Execute(elements).OfType<RichTextRun>().Select(r => r.Text));
+			Assert.True(bTruncated);
+			Assert.StartsWith("In the", text);
+			Assert.True(text.Length <= 11);
+		}
+	}
+}
