@@ -8,7 +8,11 @@ using Sytato.DigitalLibrary.RichText.Filters;
 using Sytato.DigitalLibrary.Synchronization;
 using Sytato.DigitalLibrary.Syntax;
 using Sytato.DigitalLibrary.Uris;
+using Sytato.DigitalLibrary.Wikipedia;
 using Sytato.RichText;
+using Sytato.Utility;
+using Sytato.Utility.Data;
+using Sytato.Utility.Net;
 using Xunit;
 
 namespace Sytato.DigitalLibrary.Tests
@@ -58,11 +62,10 @@ namespace Sytato.DigitalLibrary.Tests
 			using (XmlReader reader = XmlReader.Create(new StringReader(xml)))
 				query = SyntaxQuery.Create(reader);
 
-			Assert.Contains("operator=\"ne\"", query.ToXml());
+			Assert.Contains("operator='ne'", query.ToXml());
 			string mql = query.ToMql();
 			Assert.StartsWith("SELECT ALL OBJECTS", mql);
-			Assert.Contains("lemma", mql);
-			Assert.Contains("God", mql);
+			Assert.Contains("[word AS w1 ((lemma <> God))]", mql);
 
 			Assert.Equal(SyntaxFeatureOperator.NotEquals, SyntaxQueryUtility.EmdrosOperatorToSyntaxFeatureOperator("hasnot"));
 			Assert.Equal(SyntaxFeatureOperator.Equals, SyntaxQueryUtility.EmdrosOperatorToSyntaxFeatureOperator("unknown"));
@@ -85,6 +88,28 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.Contains("font-weight", xhtml);
 			Assert.Contains("bold", xhtml);
 			Assert.Contains("God", xhtml);
+		}
+
+		[Fact]
+		public void WikipediaArticlesAreCachedByVersion()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "dlC-wiki-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				using (var manager = new WikipediaDataManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), new StandardHttpWebRequestFactory("test", null)))
+				{
+					var english = new LanguageName("en");
+					Assert.Equal(-1, manager.LatestVersionForTitle("Jerusalem", english));
+					manager.AddArticle(new WikipediaClientArticleInformation("Jerusalem", new byte[] { 1 }, 3, 1, "http://localhost/wiki/Jerusalem", DateTime.UtcNow, new WikipediaCachedImageInformation[0], english));
+					Assert.Equal(3, manager.LatestVersionForTitle("Jerusalem", english));
+					Assert.Contains("Jerusalem", manager.GetArticleTitles());
+				}
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
 		}
 
 		[Fact]

@@ -315,8 +315,8 @@ namespace Sytato.DigitalLibrary.Wikipedia
             int latestVersion = -1;
             using (IConnector connector = m_provider.CreateConnector())
             using (connector.OpenConnection())
-                latestVersion = connector.ExecuteScalar<int>(c_fetchLatestVersionForTitleAndLanguage, "title", title, "language",
-                                                             languageName.Language);
+                latestVersion = connector.ExecuteScalar<int?>(c_fetchLatestVersionForTitleAndLanguage, "title", title, "language",
+                                                              languageName.Language) ?? -1;
 
             return latestVersion;
         }
