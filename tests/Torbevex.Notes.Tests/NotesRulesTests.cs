@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Facility.Core;
@@ -23,8 +24,8 @@ namespace Torbevex.Notes.Tests
 		public async Task ContentStylesAnchorsAndTagsAreValidated()
 		{
 			Assert.True((await NotesCoreUtility.ValidateNoteContentAsync(new NoteContentDto(), null, true, CancellationToken.None)).IsFailure);
-			Assert.True((await NotesCoreUtility.ValidateNoteContentAsync(new NoteContentDto { RichText = "<x/>" }, new RefusingLibrary(), false, CancellationToken.None)).IsFailure);
-			Assert.True((await NotesCoreUtility.ValidateNoteContentAsync(new NoteContentDto { RichText = "<x/>" }, new RefusingLibrary(), true, CancellationToken.None)).IsSuccess);
+			Assert.True((await NotesCoreUtility.ValidateNoteContentAsync(new NoteContentDto { RichText = "<x/>" }, new TestLibrary { RefuseRichText = true }, false, CancellationToken.None)).IsFailure);
+			Assert.True((await NotesCoreUtility.ValidateNoteContentAsync(new NoteContentDto { RichText = "<x/>" }, new TestLibrary { RefuseRichText = true }, true, CancellationToken.None)).IsSuccess);
 
 			var style = new NoteStyleDto { Indicator = NoteIndicator.None, Color = NoteColor.Yellow, Highlight = NoteHighlight.None };
 			Assert.True(NotesCoreUtility.ValidateNoteStyle(style).IsSuccess);
@@ -57,14 +58,6 @@ namespace Torbevex.Notes.Tests
 			Assert.Equal(("12", SyncItemKind.NotebookHeading, SyncDocKind.Notebook), (syncId.DocId, syncId.Kind, syncId.DocKind));
 			Assert.Equal("12/content", syncId.WithKind(SyncItemKind.Content).ToString());
 			Assert.Null(SyncId.TryParse("12/7"));
-		}
-
-		sealed class RefusingLibrary : INotesDigitalLibraryService
-		{
-			public Task<ServiceResult> ValidateRichTextXmlAsync(string richTextXml, CancellationToken cancellationToken) =>
-				Task.FromResult<ServiceResult>(ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("bad rich text")));
-			public Task<string> ConvertRichTextXmlToPlainTextAsync(string richTextXml, CancellationToken cancellationToken) => Task.FromResult("");
-			public Task<System.Collections.Generic.IReadOnlyList<(string ResourceId, string Version)>> GetResourceVersionsAsync(System.Collections.Generic.IReadOnlyList<string> resourceIds, CancellationToken cancellationToken) => null;
 		}
 	}
 }
