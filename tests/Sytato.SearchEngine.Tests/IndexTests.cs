@@ -57,7 +57,8 @@ namespace Sytato.SearchEngine.Tests
 			Assert.Equal("doc2", result.DocumentId);
 			Assert.Equal(new[] { 0, 7 }, result.Hits.Select(h => h.Offset));
 
-			Assert.Equal("doc1", Assert.Single(Search(info, "God BEFORE created").Results).DocumentId);
+			Assert.Equal("doc1", Assert.Single(Search(info, "God BEFORE 3 WORDS created").Results).DocumentId);
+			Assert.Empty(Search(info, "God BEFORE 1 WORDS loved").Results);
 			Assert.Empty(Search(info, "created BEFORE God").Results);
 
 			// The other operator readers: OR merges, ANDNOT and NOT BEFORE exclude.
@@ -102,6 +103,7 @@ namespace Sytato.SearchEngine.Tests
 			string postings = Path.Combine(m_folder, "merged.idx");
 			File.WriteAllBytes(postings, File.ReadAllBytes(postings).Take(3).ToArray());
 			Assert.True(Indexer.IsIndexCorrupt(new FileSystemIndexInfo(m_folder, "merged"), null, WorkState.None));
+			Assert.Throws<CorruptIndexException>(() => Search(merged, "God"));
 			string metadata = Path.Combine(m_folder, "merged.dcm");
 			File.WriteAllBytes(metadata, File.ReadAllBytes(metadata).Take(10).ToArray());
 			using (var searcher = new Searcher(merged.Clone(), CacheOptions.None))
