@@ -206,8 +206,8 @@ namespace Sytato.DigitalLibrary.SearchFieldInfo
 			Instance = new SearchFieldManager(Culture.Current);
 		}
 
-		public SearchField FindFieldByAlias(string strAlias) => GetValueOrDefault(m_dictAliasesToField, strAlias);
-		public SearchField FindFieldByName(string strName) => GetValueOrDefault(m_dictNameToField, strName);
+		public SearchField FindFieldByAlias(string strAlias) => DictionaryUtility.GetValueOrDefault(m_dictAliasesToField, strAlias);
+		public SearchField FindFieldByName(string strName) => DictionaryUtility.GetValueOrDefault(m_dictNameToField, strName);
 
 		/// <summary>
 		/// Matches aliases ignoring case by scanning every key, because the alias dictionary itself
@@ -287,7 +287,7 @@ namespace Sytato.DigitalLibrary.SearchFieldInfo
 		/// or has no localized match, still reaches the search. The lookup ignores case.
 		/// </summary>
 		public string GetTagIdentifierFromLocalizedTag(string localizedFieldTerm) =>
-			GetValueOrDefault(m_localizedTagToTagIdentifier, localizedFieldTerm, localizedFieldTerm);
+			DictionaryUtility.GetValueOrDefault(m_localizedTagToTagIdentifier, localizedFieldTerm, localizedFieldTerm);
 
 		/// <summary>
 		/// Maps localized multimedia tags to their tag identifiers
@@ -319,10 +319,10 @@ namespace Sytato.DigitalLibrary.SearchFieldInfo
 		/// them with no separator, e.g. "disputed-passage" becomes "SearchField_DisputedPassage".
 		/// An empty segment (a leading, trailing or doubled hyphen) would throw in Substring.
 		/// </summary>
-		private static string GetResourcePrefixStringForField(string searchField) => FormatInvariant("{0}_{1}", "SearchField", Join(searchField.Split('-').Select(x => x.Substring(0, 1).ToUpper() + x.Substring(1)), ""));
+		private static string GetResourcePrefixStringForField(string searchField) => StringUtility.FormatInvariant("{0}_{1}", "SearchField", StringUtility.Join(searchField.Split('-').Select(x => x.Substring(0, 1).ToUpper() + x.Substring(1)), ""));
 
 		private static string GetStringForResource(string prefixString, string searchFieldPart, CultureInfo cultureInfo) =>
-			OurResources.ResourceManager.GetString(FormatInvariant("{0}_{1}", prefixString, searchFieldPart), cultureInfo);
+			OurResources.ResourceManager.GetString(StringUtility.FormatInvariant("{0}_{1}", prefixString, searchFieldPart), cultureInfo);
 
 		private readonly Dictionary<string, SearchField> m_dictNameToField;
 		private readonly Dictionary<string, SearchField> m_dictAliasesToField;
@@ -344,9 +344,9 @@ namespace Sytato.DigitalLibrary.SearchFieldInfo
 			// comparer. This means "Title" and "title" can both be registered.
 			if (aliases.Any(a => m_dictAliasesToField.ContainsKey(a)))
 			{
-				var duplicateAliases = Join(
+				var duplicateAliases = StringUtility.Join(
 					aliases.Where(a => m_dictAliasesToField.ContainsKey(a))
-						.Select(a => FormatInvariant("<field name=\"{0}\"><title/alias>{1}</>", m_dictAliasesToField[a].Name, a)),
+						.Select(a => StringUtility.FormatInvariant("<field name=\"{0}\"><title/alias>{1}</>", m_dictAliasesToField[a].Name, a)),
 					", ");
 				throw new ArgumentException("Alias already exists; aliases must be unique (per field).  Duplicate aliases:" + duplicateAliases);
 			}

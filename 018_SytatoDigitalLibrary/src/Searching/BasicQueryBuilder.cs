@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
 using Sytato.Globalization;
 using Sytato.SearchEngine;

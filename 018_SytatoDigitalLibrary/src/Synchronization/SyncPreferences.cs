@@ -126,8 +126,8 @@ namespace Sytato.DigitalLibrary.Synchronization
 			MostRecentCollaboratingSyncDate = reader.GetAttribute( c_strMostRecentCollaboratingSyncDateElementName ).IfNotNull( DateTimeUtility.ParseIso8601, SyncDateMinValue );
 			// The unknown-schema dates stay null when absent; OnSave writes them only when they
 			// have a value, so null round-trips.
-			OldestUnknownSchemaSyncDate = reader.GetAttribute( c_strOldestUnknownSyncDateElementName ).IfNotNull( ( string s ) => (DateTime?)DateTimeUtility.ParseIso8601( s ), null );
-			OldestUnknownSchemaCollaboratingSyncDate = reader.GetAttribute( c_strOldestUnknownCollaboratingSyncDateElementName ).IfNotNull( ( string s ) => (DateTime?)DateTimeUtility.ParseIso8601( s ), null );
+			OldestUnknownSchemaSyncDate = reader.GetAttribute( c_strOldestUnknownSyncDateElementName ).IfNotNull( ( string s ) => (DateTime?)DateTimeUtility.ParseIso8601( s ), (DateTime?) null );
+			OldestUnknownSchemaCollaboratingSyncDate = reader.GetAttribute( c_strOldestUnknownCollaboratingSyncDateElementName ).IfNotNull( ( string s ) => (DateTime?)DateTimeUtility.ParseIso8601( s ), (DateTime?) null );
 		}
 
 		protected override void OnSave( XmlWriter writer )
