@@ -10,7 +10,7 @@ using Sytato.Utility;
 using Sytato.Utility.Data;
 using Sytato.Utility.Net;
 using Sytato.Utility.SQLite;
-using Lorvinix.Documents.Contracts.MobileResources;
+using Lorvinix.Documents.Contracts.MobileResources.V1;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.Client.Sqlite;
 using Lorvinix.Sync.WebService;
