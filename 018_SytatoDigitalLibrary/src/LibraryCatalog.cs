@@ -28,7 +28,7 @@ namespace Sytato.DigitalLibrary
 			m_recordsByResourceId = new Dictionary<string, LibraryCatalogRecord>(StringComparer.OrdinalIgnoreCase);
 			m_strLibraryCatalogId = GuidUtility.ToLowerNoDashString(Guid.NewGuid());
 			m_index = new LibraryCatalogIndex(this, deviceResourceManager, strLibraryCatalogFolder);
-			m_index.IndexModified += (sender, e) => IndexModified.SafeRaise(this);
+			m_index.IndexModified += (sender, e) => EventHandlerUtility.Raise(IndexModified, this);
 		}
 
 		/// <summary>
@@ -222,7 +222,7 @@ namespace Sytato.DigitalLibrary
 		{
 			QueryNode query = m_index.ParseQuery(strQuery, null, QueryTermFieldMatch.RequireAny);
 			LibraryCatalogRecordOptions recordOptions = (options & LibraryCatalogQueryOptions.IncludeUnavailable) != 0 ? LibraryCatalogRecordOptions.All : LibraryCatalogRecordOptions.Default;
-			IList<long> recordIds = m_index.GetRecordIdsMatchingQuery(query, null, null, SearchResultOrder.Rank, recordOptions, null, state);
+			IList<long> recordIds = m_index.GetRecordIdsMatchingQuery(query, null, null, SearchResultOrder.Relevance, recordOptions, null, state);
 			return GetResourceInfos(recordIds, fields);
 		}
 
@@ -385,7 +385,7 @@ namespace Sytato.DigitalLibrary
 		{
 			if (m_index != null)
 			{
-				Disposing.SafeRaise(this);
+				EventHandlerUtility.Raise(Disposing, this);
 				DisposableUtility.Dispose(ref m_index);
 			}
 		}
@@ -411,7 +411,7 @@ namespace Sytato.DigitalLibrary
 
 		private void OnRecordsModified(IEnumerable<long> recordIds, LibraryCatalogRecordsModifiedSource source)
 		{
-			RecordsModified.SafeRaise(this, new LibraryCatalogRecordsModifiedEventArgs(recordIds, source));
+			EventHandlerUtility.Raise(RecordsModified, this, new LibraryCatalogRecordsModifiedEventArgs(recordIds, source));
 		}
 
 		private static bool IsIncluded(LibraryCatalogRecord record, LibraryCatalogRecordOptions options)

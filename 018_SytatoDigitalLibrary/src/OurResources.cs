@@ -10,7 +10,7 @@ namespace Sytato.DigitalLibrary
 	[DebuggerNonUserCode]
 	internal class OurResources
 	{
-		private static ResourceManager resourceMan;
+		private static global::System.Resources.ResourceManager resourceMan;
 		private static CultureInfo resourceCulture;
 
 		internal OurResources()
@@ -18,13 +18,13 @@ namespace Sytato.DigitalLibrary
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
-		internal static ResourceManager ResourceManager
+		internal static global::System.Resources.ResourceManager ResourceManager
 		{
 			get
 			{
 				if (resourceMan == null)
 				{
-					resourceMan = new ResourceManager("Sytato.DigitalLibrary.OurResources", typeof(OurResources).Assembly);
+					resourceMan = new global::System.Resources.ResourceManager("Sytato.DigitalLibrary.OurResources", typeof(OurResources).Assembly);
 				}
 				return resourceMan;
 			}

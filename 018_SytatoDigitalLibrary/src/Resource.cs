@@ -212,7 +212,7 @@ namespace Sytato.DigitalLibrary
 		public void SetResourceMilestoneIndex(ResourceMilestoneIndex index)
 		{
 			Verify.IsNotNull(index, "index");
-			m_milestoneIndexes = MilestoneIndexes.Where(x => !Equals(x.Info, index.Info)).Concat(new[] { index }).ToList().AsReadOnly();
+			m_milestoneIndexes = MilestoneIndexes.Where(x => !(x.Kind == index.Kind && x.Name == index.Name)).Concat(new[] { index }).ToList().AsReadOnly();
 		}
 
 		public override string ToString()

@@ -99,7 +99,7 @@ namespace Sytato.DigitalLibrary
 			if (IsResourceHiddenCore(strResourceId) == bIsHidden)
 				return;
 			UpdateHiddenResourceCore(strResourceId, strTitle, bIsHidden);
-			ResourceHidden.SafeRaise(this, new ResourceManagerResourceHiddenEventArgs(strResourceId, bIsHidden));
+			EventHandlerUtility.Raise(ResourceHidden, this, new ResourceManagerResourceHiddenEventArgs(strResourceId, bIsHidden));
 		}
 
 		/// <summary>

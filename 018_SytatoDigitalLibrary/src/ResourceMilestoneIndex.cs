@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Sytato.DataTypes;
+using Sytato.DataTypes.Specific;
 using Sytato.Utility;
 
 namespace Sytato.DigitalLibrary

@@ -8,6 +8,10 @@ namespace Sytato.DigitalLibrary
 		/// Default is explicitly zero, the value of an uninitialized field.
 		/// </summary>
 		Default = 0,
+		/// <summary>
+		/// All interlinear lines as the resource has them (the default).
+		/// </summary>
+		Full = Default,
 		TopLine,
 		DisplayedLines,
 		AllLines
