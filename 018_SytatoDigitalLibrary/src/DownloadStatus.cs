@@ -30,5 +30,10 @@ namespace Sytato.DigitalLibrary
 		/// Download was stopped by the user.
 		/// </summary>
 		Canceled,
+	
+		/// <summary>
+		/// The job's state cannot be read (e.g. the download service does not know it).
+		/// </summary>
+		Unknown,
 	}
 }

@@ -43,6 +43,11 @@ namespace Sytato.DigitalLibrary
 		/// <summary>
 		/// A newer version is available for updating.
 		/// </summary>
-		Superseded
+		Superseded,
+
+		/// <summary>
+		/// The update has been downloaded (the same state as <see cref="WaitingToInstall"/>).
+		/// </summary>
+		Downloaded = WaitingToInstall,
 	}
 }

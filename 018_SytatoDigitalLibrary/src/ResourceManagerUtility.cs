@@ -5,6 +5,15 @@ namespace Sytato.DigitalLibrary
     public static class ResourceManagerUtility
     {
         /// <summary>
+        /// Gets the display text of an enum value: the resource named "{enum type}_{value}" (e.g.
+        /// "LicenseStatus_Permanent"), or the value's name if there is none.
+        /// </summary>
+        public static string GetEnumValueDisplayText(System.Resources.ResourceManager resourceManager, System.Enum value, System.Globalization.CultureInfo culture)
+        {
+            return resourceManager.GetString(value.GetType().Name + "_" + value, culture) ?? value.ToString();
+        }
+
+        /// <summary>
         /// The cast throws if the opened resource is not a TResource; a null result passes through
         /// as null.
         /// </summary>

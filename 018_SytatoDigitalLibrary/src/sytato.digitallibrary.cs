@@ -169,6 +169,12 @@ return Sytato.Utility.ObjectImpl.OperatorInequality<Sytato.DigitalLibrary.Resour
 /// </summary>
 /// <param name="resource">The owning resource.</param>
 protected ResourceMilestone (Sytato.DigitalLibrary.Resource resource) : base(resource) { }
+/// <summary>
+/// Gets the position at the start of the milestone's text.
+/// </summary>
+public Sytato.DigitalLibrary.ResourcePosition Position {
+get { return TextRange.Position; }
+}
 } // class Sytato.DigitalLibrary.ResourceMilestone
 } // namespace Sytato.DigitalLibrary
 namespace Sytato.DigitalLibrary {
@@ -277,6 +283,18 @@ return Sytato.Utility.HashCodeUtility.CombineHashCodes (Sytato.Utility.ObjectUti
 /// The constructor is private, so instances come only from LoadFromString, and the private setters
 /// keep them unchanged afterwards.
 /// </summary>
+/// <summary>
+/// Creates the information of a reference index of the data type.
+/// </summary>
+public static Sytato.DigitalLibrary.ResourceMilestoneIndexInfo CreateForReferenceIndex (string strDataTypeName, int nPriority) {
+return new Sytato.DigitalLibrary.ResourceMilestoneIndexInfo { Kind = Sytato.DigitalLibrary.ResourceMilestoneKind.Reference, DataTypeName = strDataTypeName, Priority = nPriority };
+}
+/// <summary>
+/// Creates the information of a headword index in the language.
+/// </summary>
+public static Sytato.DigitalLibrary.ResourceMilestoneIndexInfo CreateForHeadwordIndex (Sytato.Utility.LanguageName language, int nPriority) {
+return new Sytato.DigitalLibrary.ResourceMilestoneIndexInfo { Kind = Sytato.DigitalLibrary.ResourceMilestoneKind.Headword, HeadwordLanguage = language, Priority = nPriority };
+}
 private ResourceMilestoneIndexInfo () {}
 } // class Sytato.DigitalLibrary.ResourceMilestoneIndexInfo
 } // namespace Sytato.DigitalLibrary
@@ -826,6 +844,81 @@ return Sytato.Utility.ObjectImpl.OperatorInequality<Sytato.DigitalLibrary.Resour
 /// </summary>
 /// <param name="resource">The resource this text range belongs.</param>
 protected ResourceTextRange (Sytato.DigitalLibrary.Resource resource) : base(resource) { }
+/// <summary>
+/// Gets the position at the start of the range.
+/// </summary>
+public abstract Sytato.DigitalLibrary.ResourcePosition Position {get;}
+/// <summary>
+/// Gets the range grown to whole units (never smaller than this range).
+/// </summary>
+public Sytato.DigitalLibrary.ResourceTextRange Expand (Sytato.DigitalLibrary.ResourceTextUnit unit) {
+return ExpandCore(unit);
+}
+/// <summary>
+/// Gets the range moved by a number of units (negative moves back; never larger than this range).
+/// </summary>
+public Sytato.DigitalLibrary.ResourceTextRange Move (Sytato.DigitalLibrary.ResourceTextUnit unit, int nUnitsToMove) {
+return MoveCore(unit, nUnitsToMove);
+}
+/// <summary>
+/// Finds the text near this range in the direction, or returns null.
+/// </summary>
+public Sytato.DigitalLibrary.ResourceTextRange FindNearby (string strFindText, Sytato.DigitalLibrary.TextDirection direction) {
+if (strFindText == null)
+throw new System.ArgumentNullException ("strFindText");
+return FindNearbyCore(strFindText, direction);
+}
+/// <summary>
+/// Finds each of the texts within this range (in the field, if one is named).
+/// </summary>
+public System.Collections.ObjectModel.ReadOnlyCollection<Sytato.DigitalLibrary.ResourceTextRange> MultiFindText (System.Collections.Generic.IEnumerable<string> seqText, string strFieldFilter) {
+if (seqText == null)
+throw new System.ArgumentNullException ("seqText");
+return MultiFindTextCore(seqText, strFieldFilter);
+}
+public bool Intersects (Sytato.DigitalLibrary.ResourceTextRange tr) {
+VerifyArgumentResource (tr.Resource, "tr");
+return IntersectsCore(tr);
+}
+public Sytato.DigitalLibrary.ResourceTextRange Intersect (Sytato.DigitalLibrary.ResourceTextRange tr) {
+VerifyArgumentResource (tr.Resource, "tr");
+return IntersectCore(tr);
+}
+/// <summary>
+/// Gets the range from the start of the earlier range to the end of the later one.
+/// </summary>
+public Sytato.DigitalLibrary.ResourceTextRange Union (Sytato.DigitalLibrary.ResourceTextRange tr) {
+VerifyArgumentResource (tr.Resource, "tr");
+return UnionCore(tr);
+}
+/// <summary>
+/// Gets what is left of this range without the other (none, one or two ranges).
+/// </summary>
+public System.Collections.ObjectModel.ReadOnlyCollection<Sytato.DigitalLibrary.ResourceTextRange> Minus (Sytato.DigitalLibrary.ResourceTextRange tr) {
+VerifyArgumentResource (tr.Resource, "tr");
+return MinusCore(tr);
+}
+/// <summary>
+/// Gets the rich text of the range with the default settings.
+/// </summary>
+public System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> GetRichTextContent () {
+return GetRichTextContent(new Sytato.DigitalLibrary.ResourceRichTextSettings(), Sytato.Utility.Threading.WorkState.None);
+}
+public System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> GetRichTextContent (Sytato.Utility.Threading.IWorkState state) {
+return GetRichTextContent(new Sytato.DigitalLibrary.ResourceRichTextSettings(), state);
+}
+public System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> GetRichTextContent (Sytato.DigitalLibrary.ResourceRichTextSettings settings, Sytato.Utility.Threading.IWorkState state) {
+return GetRichTextContentCore(settings ?? new Sytato.DigitalLibrary.ResourceRichTextSettings(), state);
+}
+protected abstract Sytato.DigitalLibrary.ResourceTextRange ExpandCore (Sytato.DigitalLibrary.ResourceTextUnit unit);
+protected abstract Sytato.DigitalLibrary.ResourceTextRange MoveCore (Sytato.DigitalLibrary.ResourceTextUnit unit, int nUnitsToMove);
+protected abstract Sytato.DigitalLibrary.ResourceTextRange FindNearbyCore (string strFindText, Sytato.DigitalLibrary.TextDirection direction);
+protected abstract System.Collections.ObjectModel.ReadOnlyCollection<Sytato.DigitalLibrary.ResourceTextRange> MultiFindTextCore (System.Collections.Generic.IEnumerable<string> seqText, string strFieldFilter);
+protected abstract bool IntersectsCore (Sytato.DigitalLibrary.ResourceTextRange tr);
+protected abstract Sytato.DigitalLibrary.ResourceTextRange IntersectCore (Sytato.DigitalLibrary.ResourceTextRange tr);
+protected abstract Sytato.DigitalLibrary.ResourceTextRange UnionCore (Sytato.DigitalLibrary.ResourceTextRange tr);
+protected abstract System.Collections.ObjectModel.ReadOnlyCollection<Sytato.DigitalLibrary.ResourceTextRange> MinusCore (Sytato.DigitalLibrary.ResourceTextRange tr);
+protected abstract System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> GetRichTextContentCore (Sytato.DigitalLibrary.ResourceRichTextSettings settings, Sytato.Utility.Threading.IWorkState state);
 } // class Sytato.DigitalLibrary.ResourceTextRange
 } // namespace Sytato.DigitalLibrary
 namespace Sytato.DigitalLibrary {
