@@ -866,7 +866,7 @@ return MoveCore(unit, nUnitsToMove);
 public Sytato.DigitalLibrary.ResourceTextRange FindNearby (string strFindText, Sytato.DigitalLibrary.TextDirection direction) {
 if (strFindText == null)
 throw new System.ArgumentNullException ("strFindText");
-return FindNearbyCore(strFindText, direction);
+return FindNearbyCore(strFindText, direction, Sytato.Utility.Threading.WorkState.None);
 }
 /// <summary>
 /// Finds each of the texts within this range (in the field, if one is named).
@@ -910,15 +910,6 @@ return GetRichTextContent(new Sytato.DigitalLibrary.ResourceRichTextSettings(), 
 public System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> GetRichTextContent (Sytato.DigitalLibrary.ResourceRichTextSettings settings, Sytato.Utility.Threading.IWorkState state) {
 return GetRichTextContentCore(settings ?? new Sytato.DigitalLibrary.ResourceRichTextSettings(), state);
 }
-protected abstract Sytato.DigitalLibrary.ResourceTextRange ExpandCore (Sytato.DigitalLibrary.ResourceTextUnit unit);
-protected abstract Sytato.DigitalLibrary.ResourceTextRange MoveCore (Sytato.DigitalLibrary.ResourceTextUnit unit, int nUnitsToMove);
-protected abstract Sytato.DigitalLibrary.ResourceTextRange FindNearbyCore (string strFindText, Sytato.DigitalLibrary.TextDirection direction);
-protected abstract System.Collections.ObjectModel.ReadOnlyCollection<Sytato.DigitalLibrary.ResourceTextRange> MultiFindTextCore (System.Collections.Generic.IEnumerable<string> seqText, string strFieldFilter);
-protected abstract bool IntersectsCore (Sytato.DigitalLibrary.ResourceTextRange tr);
-protected abstract Sytato.DigitalLibrary.ResourceTextRange IntersectCore (Sytato.DigitalLibrary.ResourceTextRange tr);
-protected abstract Sytato.DigitalLibrary.ResourceTextRange UnionCore (Sytato.DigitalLibrary.ResourceTextRange tr);
-protected abstract System.Collections.ObjectModel.ReadOnlyCollection<Sytato.DigitalLibrary.ResourceTextRange> MinusCore (Sytato.DigitalLibrary.ResourceTextRange tr);
-protected abstract System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> GetRichTextContentCore (Sytato.DigitalLibrary.ResourceRichTextSettings settings, Sytato.Utility.Threading.IWorkState state);
 } // class Sytato.DigitalLibrary.ResourceTextRange
 } // namespace Sytato.DigitalLibrary
 namespace Sytato.DigitalLibrary {
