@@ -139,7 +139,7 @@ namespace Sytato.DigitalLibrary
             {
                 // MenuItemCaption depends on this flag and IsPlaying, so both setters also raise
                 // its change.
-                SetPropertyField(IsReadAloudRestrictedProperty, value, out m_bIsRestricted);
+                SetPropertyField(IsReadAloudRestrictedProperty, value, ref m_bIsRestricted);
                 RaisePropertyChanged(MenuItemCaptionProperty);
             }
         }
@@ -153,7 +153,7 @@ namespace Sytato.DigitalLibrary
             }
             set
             {
-                SetPropertyField(IsPlayingProperty, value, out m_bIsPlaying);
+                SetPropertyField(IsPlayingProperty, value, ref m_bIsPlaying);
                 RaisePropertyChanged(MenuItemCaptionProperty);
             }
         }
@@ -176,7 +176,7 @@ namespace Sytato.DigitalLibrary
             }
             protected set
             {
-                SetPropertyField(ReferenceStringProperty, value, out m_strReferenceString);
+                SetPropertyField(ReferenceStringProperty, value, ref m_strReferenceString);
             }
         }
 
@@ -251,7 +251,7 @@ namespace Sytato.DigitalLibrary
             }
             set
             {
-                SetPropertyField(ShowWordIndicatorProperty, value, out m_showWordIndicator);
+                SetPropertyField(ShowWordIndicatorProperty, value, ref m_showWordIndicator);
             }
         }
 
@@ -451,7 +451,7 @@ namespace Sytato.DigitalLibrary
 
                 if (run != null)
                 {
-                    run.Text = StringUtility.Join(run.Text.Split(s_bullets), ',');
+                    run.Text = StringUtility.Join(run.Text.Split(s_bullets), ",");
                 }
 
                 if (RichTextUtility.IsLink(element))

@@ -8,6 +8,11 @@ namespace Sytato.DigitalLibrary
         /// Gets the display text of an enum value: the resource named "{enum type}_{value}" (e.g.
         /// "LicenseStatus_Permanent"), or the value's name if there is none.
         /// </summary>
+        public static string GetEnumValueDisplayText(System.Resources.ResourceManager resourceManager, System.Enum value)
+        {
+            return GetEnumValueDisplayText(resourceManager, value, Sytato.Globalization.Culture.Current.ResourceCultureInfo);
+        }
+
         public static string GetEnumValueDisplayText(System.Resources.ResourceManager resourceManager, System.Enum value, System.Globalization.CultureInfo culture)
         {
             return resourceManager.GetString(value.GetType().Name + "_" + value, culture) ?? value.ToString();

@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Sytato.DataTypes;
@@ -9,7 +11,7 @@ namespace Sytato.DigitalLibrary
 	/// A run of milestones of one index, from <see cref="First"/> to <see cref="Last"/> inclusive.
 	/// </summary>
 	[ObjectiveCVisible]
-	public sealed class ResourceMilestoneRange : ResourceObject
+	public sealed class ResourceMilestoneRange : ResourceObject, IEnumerable<ResourceMilestone>
 	{
 		internal ResourceMilestoneRange(ResourceMilestoneIndex index, ResourceMilestone msFirst, ResourceMilestone msLast)
 			: base(index.Resource)
@@ -43,11 +45,24 @@ namespace Sytato.DigitalLibrary
 			{
 				if (m_references == null)
 				{
-					var milestones = m_first.Equals(m_last) ? new[] { m_first }.ToList().AsReadOnly() : m_index.GetMilestonesInRange(m_first, m_last);
-					m_references = milestones.SelectMany(x => x.References).Distinct().ToList().AsReadOnly();
+					m_references = this.SelectMany(x => x.References).Distinct().ToList().AsReadOnly();
 				}
 				return m_references;
 			}
+		}
+
+		/// <summary>
+		/// Enumerates the milestones from <see cref="First"/> to <see cref="Last"/>.
+		/// </summary>
+		public IEnumerator<ResourceMilestone> GetEnumerator()
+		{
+			IEnumerable<ResourceMilestone> milestones = m_first.Equals(m_last) ? new[] { m_first } : (IEnumerable<ResourceMilestone>) m_index.GetMilestonesInRange(m_first, m_last);
+			return milestones.GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
 		}
 
 		public override bool Equals(object obj)
