@@ -14,6 +14,15 @@ namespace Sytato.DigitalLibrary
 		public static readonly string IsFailedFindProperty = ExpressionUtility.GetPropertyName<FindBarModel, bool>(x => x.IsFailedFind);
 		public static readonly string CanFindNextProperty = ExpressionUtility.GetPropertyName<FindBarModel, bool>(x => x.CanFindNext);
 		public static readonly string CanFindPreviousProperty = ExpressionUtility.GetPropertyName<FindBarModel, bool>(x => x.CanFindPrevious);
+		public static readonly string IsWorkingProperty = ExpressionUtility.GetPropertyName<FindBarModel, bool>(x => x.IsWorking);
+
+		/// <summary>
+		/// True while a find started through <see cref="StartWorking"/> runs.
+		/// </summary>
+		public bool IsWorking
+		{
+			get { return m_nWorking != 0; }
+		}
 
 		public bool IsOpen
 		{
@@ -109,7 +118,22 @@ namespace Sytato.DigitalLibrary
 
 		protected abstract void FindCore(string strText, TextDirection direction);
 
+		/// <summary>
+		/// Marks the find bar busy until the returned scope is disposed (scopes nest).
+		/// </summary>
+		protected Scope StartWorking()
+		{
+			if (m_nWorking++ == 0)
+				RaisePropertyChanged(IsWorkingProperty);
+			return Scope.Create(() =>
+			{
+				if (--m_nWorking == 0)
+					RaisePropertyChanged(IsWorkingProperty);
+			});
+		}
+
 		bool m_bIsOpen;
+		int m_nWorking;
 		string m_strText;
 	}
 }

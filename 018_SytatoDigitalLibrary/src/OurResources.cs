@@ -1259,6 +1259,14 @@ namespace Sytato.DigitalLibrary
 			}
 		}
 
+		internal static string ResourceDisplayPartsInline
+		{
+			get
+			{
+				return ResourceManager.GetString("ResourceDisplayPartsInline", resourceCulture);
+			}
+		}
+
 		internal static string ReadAloudBuiltInNarrator
 		{
 			get
