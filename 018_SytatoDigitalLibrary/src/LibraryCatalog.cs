@@ -325,6 +325,29 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Applies what the user set on another device (rating, own title, abbreviation, tags, series);
+		/// a resource not in the catalog is skipped.
+		/// </summary>
+		public void UpdateFromSync(string strResourceId, double? userRating, string strUserTitle, string strUserAbbreviatedTitle, IEnumerable<string> userTags, string strUserSeries)
+		{
+			long nRecordId;
+			lock (m_lock)
+			{
+				LibraryCatalogRecord record;
+				if (!m_recordsByResourceId.TryGetValue(NormalizeResourceId(strResourceId), out record))
+					return;
+				record.UserRating = userRating;
+				record.UserTitle = strUserTitle;
+				record.UserAbbreviatedTitle = strUserAbbreviatedTitle;
+				record.UserTags = userTags.Distinct().ToList().AsReadOnly();
+				record.UserSeries = strUserSeries;
+				record.RevisionNumber = ++m_nRevision;
+				nRecordId = record.RecordId;
+			}
+			OnRecordsModified(new[] { nRecordId }, LibraryCatalogRecordsModifiedSource.CloudSync);
+		}
+
+		/// <summary>
 		/// Gets the records changed after a revision: the oldest batch of them, newest first.
 		/// </summary>
 		public ReadOnlyCollection<ResourceInfo> GetRevisions(long nOldestKnownRevision, int nMaxRevisions, ResourceFieldSet fields)
