@@ -22,7 +22,8 @@ namespace Sytato.DigitalLibrary.Atlas
         {
             Story = 0,
             Base = 1,
-            HotSpot = 2
+            HotSpot = 2,
+            All = 3
         };
 
         #endregion

@@ -1,3 +1,4 @@
+using Lorvinix.AtlasServices;
 using System;
 using System.Collections.ObjectModel;
 using System.IO;

@@ -8,7 +8,7 @@ namespace Sytato.DigitalLibrary.Atlas
 	/// <summary>
 	/// The full-text index of the atlas maps.
 	/// </summary>
-	public interface IAtlasSearchIndex
+	public interface IAtlasSearchIndex : IDisposable
 	{
 		Boolean IsIndexValid();
 

@@ -80,9 +80,9 @@ namespace Sytato.DigitalLibrary.Bookstore {
 		private Task<ProductsResult> SearchProductsAsync(IWorkState workState, BookstoreQuery query) {
 
 			var searchString = query.SearchString;
-			// Exclusive and portable products are never requested here; offset and limit pass
+			// Owned and non-downloadable products are never requested here; offset and limit pass
 			// through unchanged and may be null.
-			return m_service.SearchProductsAsync(workState, searchString, storefront:m_storefront, exclusive:false, portable:false,
+			return m_service.SearchProductsAsync(workState, searchString, storefront:m_storefront, includeOwnedProducts:false, includeNonDownloadableProducts:false,
 				offset:query.Offset, limit:query.Limit);
 
 		}
@@ -91,8 +91,8 @@ namespace Sytato.DigitalLibrary.Bookstore {
 
 			// The fixed source token is amended by the caller's tokens, so filtering stays within
 			// that source.
-			return m_service.FilterProductsAsync(workState, sourceToken:c_sourceToken, amendedBy:query.ProductTokens,
-				storefront:m_storefront, exclusive:false, offset:query.Offset, limit:query.Limit);
+			return m_service.FilterProductsAsync(workState, sourceToken:c_sourceToken, productTokens:query.ProductTokens,
+				storefront:m_storefront, includeNonDownloadableProducts:false, offset:query.Offset, limit:query.Limit);
 
 		}
 

@@ -388,7 +388,7 @@ namespace Sytato.DigitalLibrary.NotesTool
 			var currentResourceCount = await m_clientNotesApi.UpdateCurrentResourcesAsync(cancellationToken).ConfigureAwait(false);
 			Log.Info("Updated {0} current resources.", currentResourceCount);
 
-			var neededCount = await m_clientNotesApi.DetectAnchorsNeedingUpdateAsync(cancellationToken: cancellationToken).ConfigureAwait(false);
+			var neededCount = await m_clientNotesApi.DetectAnchorsNeedingUpdateAsync(noteIds: null, cancellationToken: cancellationToken).ConfigureAwait(false);
 			Log.Info("Detected {0} anchors needing update.", neededCount);
 
 			var anchorCount = 0;
@@ -396,7 +396,7 @@ namespace Sytato.DigitalLibrary.NotesTool
 			// anchors in a single pass.
 			while (true)
 			{
-				var count = await m_clientNotesApi.UpdateAnchorsAsync(cancellationToken: cancellationToken).ConfigureAwait(false);
+				var count = await m_clientNotesApi.UpdateAnchorsAsync(settings: null, cancellationToken: cancellationToken).ConfigureAwait(false);
 				if (count == 0)
 					break;
 				anchorCount += count;

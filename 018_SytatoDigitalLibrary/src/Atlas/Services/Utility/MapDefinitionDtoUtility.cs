@@ -1,3 +1,4 @@
+using Lorvinix.AtlasServices;
 using System.Linq;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
