@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Sytato.DataTypes.RichText;
-using Sytato.RichText.Fluent;
 using Sytato.Utility;
 
 namespace Sytato.RichText.Filters

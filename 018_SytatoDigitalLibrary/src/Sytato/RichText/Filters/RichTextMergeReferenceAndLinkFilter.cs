@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Sytato.DataTypes;
 using Sytato.DataTypes.RichText;
-using Sytato.RichText.Fluent;
 using Sytato.Utility;
 
 namespace Sytato.RichText.Filters
