@@ -39,6 +39,10 @@ namespace Sytato.DigitalLibrary.RichText
 		{
 			InheritResourceLinkProperties (elem, this);
 		}
+		/// <summary>
+		/// Returns a copy of this element.
+		/// </summary>
+		public new RichTextResourceLink Clone() { return (RichTextResourceLink) CloneCore(); }
 		protected override RichTextElement CloneCore() { return new RichTextResourceLink(this); }
 		protected override string XmlName { get { return "ResourceLink"; } }
 		
