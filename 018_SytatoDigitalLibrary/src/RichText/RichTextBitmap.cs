@@ -187,7 +187,7 @@ namespace Sytato.DigitalLibrary.RichText
                 if (externalFileStore != null)
                 {
                     externalFileStore.Extension = BitmapSourceUtility.DefaultImageFileExtension;
-                    imgSrc = externalFileStore.AddFile(Bitmap, out relPath);
+                    imgSrc = externalFileStore.AddFile(BitmapSourceUtility.ConvertToPngEncodedBytes(Bitmap), out relPath);
                 }
                 content = BitmapSourceUtility.ConvertToHtml(Bitmap, relPath, imgSrc, Width, Height, AltText);
             }
