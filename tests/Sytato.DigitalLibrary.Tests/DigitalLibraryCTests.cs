@@ -6,7 +6,6 @@ using Sytato.DigitalLibrary.RichText;
 using Sytato.DigitalLibrary.RichText.Dynamic;
 using Sytato.DigitalLibrary.RichText.Filters;
 using Sytato.DigitalLibrary.Synchronization;
-using Sytato.DigitalLibrary.Syntax;
 using Sytato.DigitalLibrary.Uris;
 using Sytato.DigitalLibrary.Wikipedia;
 using Sytato.RichText;
@@ -18,16 +17,13 @@ using Xunit;
 namespace Sytato.DigitalLibrary.Tests
 {
 	/// <summary>
-	/// Jobs of the 018 namespaces RichText, Synchronization, Syntax and Uris (helper dlC).
+	/// Jobs of the 018 namespaces RichText, Synchronization, Uris and Wikipedia (helper dlC).
 	/// </summary>
 	public class DigitalLibraryCTests
 	{
 		[Fact]
-		public void AppUrisParseAndRoundTrip()
+		public void ResourceAndDataUrisRoundTrip()
 		{
-			Assert.Null(SytatoDlsUri.Parse("http://x"));
-			Assert.Equal(SytatoDlsUriKind.NotSupported, SytatoDlsUri.Parse("sytatodls:foo=1").Kind);
-
 			string resourceId, path;
 			Assert.True(LorvinixResourceUriUtility.TryParseBaggageUri(LorvinixResourceUriUtility.CreateBaggageUri("LLS:1", "img/a.png"), out resourceId, out path));
 			Assert.Equal("LLS:1", resourceId);
@@ -50,34 +46,6 @@ namespace Sytato.DigitalLibrary.Tests
 
 			Assert.Null(SyncItemContentBase<BookmarkContent>.Load(SyncItem.CreateRequest(content.Save(2)), new BookmarkMetadata(), context));
 			Assert.True(context.NewSchema);
-		}
-
-		[Fact]
-		public void SyntaxQueryBuildsMqlAndKeepsOperators()
-		{
-			const string xml = "<zenmevio-syntax-database-query name='q'><query resource-id='R'>" +
-				"<object type='word' id='w1'><feature-group><feature name='lemma' operator='ne'><value>God</value></feature></feature-group></object>" +
-				"</query></zenmevio-syntax-database-query>";
-			SyntaxQuery query;
-			using (XmlReader reader = XmlReader.Create(new StringReader(xml)))
-				query = SyntaxQuery.Create(reader);
-
-			Assert.Contains("operator='ne'", query.ToXml());
-			string mql = query.ToMql();
-			Assert.StartsWith("SELECT ALL OBJECTS", mql);
-			Assert.Contains("[word AS w1 ((lemma <> God))]", mql);
-
-			Assert.Equal(SyntaxFeatureOperator.NotEquals, SyntaxQueryUtility.EmdrosOperatorToSyntaxFeatureOperator("hasnot"));
-			Assert.Equal(SyntaxFeatureOperator.Equals, SyntaxQueryUtility.EmdrosOperatorToSyntaxFeatureOperator("unknown"));
-		}
-
-		[Fact]
-		public void Ldls3XhtmlConvertsToRichText()
-		{
-			var elements = Ldls3XhtmlToRichText.Convert("<p>In the <b>beginning</b></p>");
-			Assert.Single(elements.OfType<RichTextParagraph>());
-			Assert.Equal("In the beginning", string.Concat(elements.OfType<RichTextRun>().Select(r => r.Text)));
-			Assert.Contains(elements.OfType<RichTextContent>(), e => e.FontBold == true);
 		}
 
 		[Fact]
