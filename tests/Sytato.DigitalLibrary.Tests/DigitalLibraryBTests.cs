@@ -6,8 +6,10 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using Sytato.DataTypes;
 using Sytato.DigitalLibrary.Atlas;
 using Sytato.DigitalLibrary.LibApi.Service;
+using Sytato.DigitalLibrary.ReferenceWordCounts;
 using Sytato.DigitalLibrary.ResourceAudit;
 using Sytato.DigitalLibrary.ResourceTracking.OffsetMapping;
 using Sytato.Utility.Net;
@@ -91,6 +93,43 @@ namespace Sytato.DigitalLibrary.Tests
 
 				using (var logger = ResourceAuditLogger.Create(folder, "42"))
 					Assert.False(logger.WasNewLogFile);
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+
+		[Fact]
+		public void ReferenceWordCountsAddUpOverlappingReferences()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "dlB-counts-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				Func<string, DataTypeReference> load = DataTypeManager.Instance.LoadReference;
+				int loads = 0;
+				using (var manager = new ReferenceWordCountManager(folder))
+				{
+					Func<string, System.Collections.Generic.IEnumerable<ReferenceWordCountManager.ReferenceAndWordCount>> loader = id =>
+					{
+						loads++;
+						return new[]
+						{
+							new ReferenceWordCountManager.ReferenceAndWordCount { Reference = load("bible.64.3.16"), WordCount = 25 },
+							new ReferenceWordCountManager.ReferenceAndWordCount { Reference = load("bible.64.3.17"), WordCount = 20 },
+							new ReferenceWordCountManager.ReferenceAndWordCount { Reference = load("bible.64.4.1"), WordCount = 30 },
+						};
+					};
+					manager.SetResourceData("LLS:1", "v1", loader);
+					// The same version is not loaded again.
+					manager.SetResourceData("LLS:1", "v1", loader);
+					Assert.Equal(1, loads);
+
+					Assert.Equal(45, manager.GetWordCounts("LLS:1", "v1", load("bible.64.3")));
+					Assert.Equal(25, manager.GetWordCounts("LLS:1", "v1", load("bible.64.3.16")));
+					Assert.Equal(0, manager.GetWordCounts("LLS:1", "v1", load("bible.1.1.1")));
+				}
 			}
 			finally
 			{
