@@ -8,5 +8,7 @@ namespace Sytato.DigitalLibrary.Searching
 		None,
 		Surface,
 		NonSurface,
+		/// <summary>The name 025 gives a hit shown in a popup, off the surface text.</summary>
+		Popup = NonSurface,
 	}
 }

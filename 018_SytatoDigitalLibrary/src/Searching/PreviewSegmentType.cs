@@ -8,5 +8,7 @@ namespace Sytato.DigitalLibrary.Searching
 		Context,
 		Hit,
 		Ellipsis,
+		/// <summary>The name 025 gives the context kind.</summary>
+		Segment = Context,
 	}
 }
