@@ -359,5 +359,42 @@ namespace Sytato.DigitalLibrary
         public static extern IntPtr VideoPlayer_GetScene(SafeVideoPlayerHandle ptr);
         [DllImport("Sytato.DigitalLibrary.Native.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern void VideoPlayer_Delete(IntPtr ptr);
+
+        /// <summary>
+        /// The macro parser: macros call back into fnExecuteMacro; strings come back as BSTRs.
+        /// </summary>
+        [DllImport("Sytato.DigitalLibrary.Native.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
+        public static extern SafeDieselParserHandle DieselParser_New(ExecuteDieselMacro fnExecuteMacro);
+        [DllImport("Sytato.DigitalLibrary.Native.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
+        public static extern void DieselParser_Delete(IntPtr ptr);
+        [DllImport("Sytato.DigitalLibrary.Native.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
+        public static extern void DieselParser_AddMacro(SafeDieselParserHandle ptr, [MarshalAs(UnmanagedType.LPWStr)] string strName);
+        [DllImport("Sytato.DigitalLibrary.Native.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
+        [return: MarshalAs(UnmanagedType.U1)]
+        public static extern bool DieselParser_IsMacroDefined(SafeDieselParserHandle ptr, [MarshalAs(UnmanagedType.LPWStr)] string strName);
+        [DllImport("Sytato.DigitalLibrary.Native.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        public static extern string DieselParser_GetVariable(SafeDieselParserHandle ptr, [MarshalAs(UnmanagedType.LPWStr)] string strName);
+        [DllImport("Sytato.DigitalLibrary.Native.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
+        public static extern void DieselParser_SetVariable(SafeDieselParserHandle ptr, [MarshalAs(UnmanagedType.LPWStr)] string strName, [MarshalAs(UnmanagedType.LPWStr)] string strValue);
+        [DllImport("Sytato.DigitalLibrary.Native.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
+        [return: MarshalAs(UnmanagedType.U1)]
+        public static extern bool DieselParser_ExistsVariable(SafeDieselParserHandle ptr, [MarshalAs(UnmanagedType.LPWStr)] string strName);
+        [DllImport("Sytato.DigitalLibrary.Native.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
+        public static extern void DieselParser_DeleteVariable(SafeDieselParserHandle ptr, [MarshalAs(UnmanagedType.LPWStr)] string strName);
+        [DllImport("Sytato.DigitalLibrary.Native.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        public static extern string DieselParser_Parse(SafeDieselParserHandle ptr, [MarshalAs(UnmanagedType.LPWStr)] string str);
+
+        /// <summary>
+        /// The JavaScript engine the citation formats run in; the error comes back as a BSTR, null if none.
+        /// </summary>
+        [DllImport("Sytato.DigitalLibrary.Native.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
+        public static extern Citations.SafeJavaScriptContextHandle JavaScriptContext_New();
+        [DllImport("Sytato.DigitalLibrary.Native.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        public static extern string JavaScriptContext_ExecuteReturnString(Citations.SafeJavaScriptContextHandle ptr, [MarshalAs(UnmanagedType.LPWStr)] string strSource, [MarshalAs(UnmanagedType.LPWStr)] string strName, [MarshalAs(UnmanagedType.BStr)] out string strError);
+        [DllImport("Sytato.DigitalLibrary.Native.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
+        public static extern void JavaScriptContext_Delete(IntPtr ptr);
     }
 }

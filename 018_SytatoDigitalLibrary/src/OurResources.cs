@@ -1259,6 +1259,14 @@ namespace Sytato.DigitalLibrary
 			}
 		}
 
+		internal static string CitationFormatSBL
+		{
+			get
+			{
+				return ResourceManager.GetString("CitationFormatSBL", resourceCulture);
+			}
+		}
+
 		internal static string ResourceDisplayPartsInline
 		{
 			get
