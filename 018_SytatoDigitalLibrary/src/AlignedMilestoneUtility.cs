@@ -37,7 +37,7 @@ namespace Sytato.DigitalLibrary
 		}
 
 		public static IEnumerable<ReadOnlyCollection<AlignedMilestone>> AlignMilestonesOld(
-			IList<DataTypeReference> listReferences,
+			this IList<DataTypeReference> listReferences,
 			IList<Resource> listResources,
 			IWorkState state)
 		{

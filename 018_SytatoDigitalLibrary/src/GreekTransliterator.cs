@@ -162,6 +162,117 @@ namespace Sytato.DigitalLibrary
 			return sb.ToString();
 		}
 
+		/// <summary>
+		/// Decodes Beta Code (either case) into Greek; * makes the next letter a capital (its marks may
+		/// come before it), σ at the end of a word becomes ς.
+		/// </summary>
+		public static string DecodeGreek(string strBetaCode)
+		{
+			var sb = new StringBuilder(strBetaCode.Length);
+			var sbPendingMarks = new StringBuilder();
+			bool bCapital = false;
+			for (int i = 0; i < strBetaCode.Length; i++)
+			{
+				char ch = char.ToLowerInvariant(strBetaCode[i]);
+				int nIndex = c_strBeta.IndexOf(ch);
+				string strMark = GetMark(ch);
+				if (ch == '*')
+				{
+					bCapital = true;
+				}
+				else if (strMark != null)
+				{
+					(bCapital ? sbPendingMarks : sb).Append(strMark);
+				}
+				else if (nIndex >= 0)
+				{
+					char chGreek = c_strGreek[nIndex];
+					if (chGreek == 'σ' && (i + 1 >= strBetaCode.Length || !char.IsLetter(strBetaCode[NextNonMark(strBetaCode, i + 1)])))
+						chGreek = 'ς';
+					sb.Append(bCapital ? char.ToUpperInvariant(chGreek) : chGreek).Append(sbPendingMarks);
+					sbPendingMarks.Clear();
+					bCapital = false;
+				}
+				else
+				{
+					sb.Append(strBetaCode[i]);
+				}
+			}
+			return sb.ToString().Normalize(NormalizationForm.FormC);
+		}
+
+		/// <summary>
+		/// Decodes Michigan-Claremont (Hebrew Beta Code, either case) into pointed Hebrew, with final
+		/// forms at the end of a word.
+		/// </summary>
+		public static string DecodeHebrew(string strBetaCode)
+		{
+			string str = strBetaCode.ToUpperInvariant();
+			var sb = new StringBuilder(str.Length);
+			for (int i = 0; i < str.Length; i++)
+			{
+				string strTwo = i + 1 < str.Length ? str.Substring(i, 2) : null;
+				string strHebrew;
+				if (strTwo != null && s_hebrewPairs.TryGetValue(strTwo, out strHebrew))
+				{
+					sb.Append(strHebrew);
+					i++;
+				}
+				else if (s_hebrew.TryGetValue(str[i], out strHebrew))
+				{
+					int nNext = i + 1;
+					while (nNext < str.Length && !c_strHebrewLetters.Contains(str[nNext]) && s_hebrew.ContainsKey(str[nNext]))
+						nNext++;
+					bool bWordEnd = nNext >= str.Length || !s_hebrew.ContainsKey(str[nNext]);
+					string strFinal;
+					sb.Append(bWordEnd && s_hebrewFinals.TryGetValue(str[i], out strFinal) ? strFinal : strHebrew);
+				}
+				else
+				{
+					sb.Append(str[i]);
+				}
+			}
+			return sb.ToString();
+		}
+
+		private static string GetMark(char ch)
+		{
+			foreach (KeyValuePair<char, string> pair in s_marks)
+			{
+				if (pair.Value[0] == ch)
+					return pair.Key.ToString();
+			}
+			return null;
+		}
+
+		private static int NextNonMark(string str, int i)
+		{
+			while (i < str.Length - 1 && GetMark(str[i]) != null)
+				i++;
+			return i;
+		}
+
+		static readonly Dictionary<char, string> s_hebrew = new Dictionary<char, string>
+		{
+			{ ')', "א" }, { 'B', "ב" }, { 'G', "ג" }, { 'D', "ד" }, { 'H', "ה" }, { 'W', "ו" }, { 'Z', "ז" }, { 'X', "ח" }, { '+', "ט" },
+			{ 'Y', "י" }, { 'K', "כ" }, { 'L', "ל" }, { 'M', "מ" }, { 'N', "נ" }, { 'S', "ס" }, { '(', "ע" }, { 'P', "פ" }, { 'C', "צ" },
+			{ 'Q', "ק" }, { 'R', "ר" }, { '$', "שׁ" }, { '&', "שׂ" }, { '#', "ש" }, { 'T', "ת" },
+			{ 'A', "\u05B7" }, { 'F', "\u05B8" }, { 'E', "\u05B6" }, { '"', "\u05B5" }, { 'I', "\u05B4" }, { 'O', "\u05B9" },
+			{ 'U', "\u05BB" }, { ':', "\u05B0" }, { '.', "\u05BC" }, { '-', "\u05BE" },
+		};
+
+		static readonly Dictionary<string, string> s_hebrewPairs = new Dictionary<string, string>
+		{
+			{ ":A", "\u05B2" }, { ":E", "\u05B1" }, { ":F", "\u05B3" },
+		};
+
+		static readonly Dictionary<char, string> s_hebrewFinals = new Dictionary<char, string>
+		{
+			{ 'K', "ך" }, { 'M', "ם" }, { 'N', "ן" }, { 'P', "ף" }, { 'C', "ץ" },
+		};
+
+		const string c_strHebrewLetters = ")BGDHWZX+YKLMNS(PCQR$&#T";
+
 		const string c_strGreek = "αβγδεζηθικλμνξοπρσςτυφχψω";
 		const string c_strBeta = "abgdezhqiklmncoprsstufxyw";
 

@@ -23,9 +23,33 @@ namespace Sytato.DigitalLibrary
 			Uri = new Uri(Scheme + ":" + Uri.EscapeDataString(reference.SaveToString()));
 		}
 
+		/// <summary>
+		/// Parses the URI of a reference ("logosref:…"); throws if it is not one.
+		/// </summary>
+		public LorvinixRefUri(string strUri)
+			: this(Parse(new Uri(strUri)) ?? throw new FormatException("Not a reference URI: " + strUri))
+		{
+		}
+
+		/// <summary>
+		/// Parses the URI of a reference, or returns null if it is not one.
+		/// </summary>
+		public static LorvinixRefUri TryCreate(Uri uri)
+		{
+			DataTypeReference reference = uri == null ? null : Parse(uri);
+			return reference == null ? null : new LorvinixRefUri(reference);
+		}
+
 		public DataTypeReference Reference { get; }
 
 		public Uri Uri { get; }
+
+		private static DataTypeReference Parse(Uri uri)
+		{
+			if (!uri.IsAbsoluteUri || uri.Scheme != Scheme)
+				return null;
+			return DataTypeUtility.TryLoadReference(Uri.UnescapeDataString(uri.OriginalString.Substring(Scheme.Length + 1)));
+		}
 
 		public override string ToString()
 		{

@@ -43,6 +43,11 @@ namespace Sytato.DigitalLibrary
         /// <summary>
         /// Gets the rich text of the article.
         /// </summary>
+        public ReadOnlyCollection<RichTextElement> GetRichTextContent()
+        {
+            return GetRichTextContentCore(new ResourceRichTextSettings(), WorkState.None);
+        }
+
         public ReadOnlyCollection<RichTextElement> GetRichTextContent(ResourceRichTextSettings settings, IWorkState state)
         {
             return GetRichTextContentCore(settings, state);

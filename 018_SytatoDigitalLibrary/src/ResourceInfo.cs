@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Sytato.DataTypes;
 using Sytato.RichText;
 using Sytato.Utility;
@@ -21,6 +22,11 @@ namespace Sytato.DigitalLibrary
 		}
 
 		public bool IsInitialized { get { return m_record != null; } }
+
+		/// <summary>
+		/// True if the record's fields were read (the catalog returned the record).
+		/// </summary>
+		public bool HasFields { get { return m_record != null; } }
 
 		public ResourceFieldSet Fields { get { return m_fields; } }
 
@@ -141,6 +147,15 @@ namespace Sytato.DigitalLibrary
 		/// The prefix of the trait that names a book's edition, e.g. "edition:facsimilebook".
 		/// </summary>
 		public const string EditionTraitPrefix = "edition:";
+
+		/// <summary>
+		/// Gets the records whose reference supersets intersect any of the references.
+		/// </summary>
+		public static IEnumerable<ResourceInfo> GetIntersectingResources(this IEnumerable<ResourceInfo> infos, IEnumerable<DataTypeReference> references)
+		{
+			var listReferences = references.ToList();
+			return infos.Where(info => info.ReferenceSupersets.Any(superset => listReferences.Any(reference => DataTypeUtility.IntersectsWithConversion(superset, reference))));
+		}
 
 		public static BookEdition GetEditionFromTraits(ResourceInfo info)
 		{

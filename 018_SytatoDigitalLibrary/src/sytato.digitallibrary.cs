@@ -451,10 +451,25 @@ namespace Sytato.DigitalLibrary {
 /// </summary>
 public sealed class ResourceRichTextSettings {
 /// <summary>
+/// Gets or sets whether runs keep the font family the resource gives them.
+/// </summary>
+public bool IncludeFontFamily {
+get { return m_includeFontFamily;}
+set { m_includeFontFamily = value;}
+}
+private bool m_includeFontFamily;
+/// <summary>
+/// Gets a copy of the settings, to change without touching these.
+/// </summary>
+public Sytato.DigitalLibrary.ResourceRichTextSettings Clone () {
+return (Sytato.DigitalLibrary.ResourceRichTextSettings) MemberwiseClone();
+}
+/// <summary>
 /// Gets whether to include resource anchors in the rich text.
 /// </summary>
 public bool IncludeAnchors {
 get { return m_includeAnchors;}
+set { m_includeAnchors = value;}
 }
 private bool m_includeAnchors;
 /// <summary>
@@ -462,6 +477,7 @@ private bool m_includeAnchors;
 /// </summary>
 public bool ExcludeMilestones {
 get { return m_excludeMilestones;}
+set { m_excludeMilestones = value;}
 }
 private bool m_excludeMilestones;
 /// <summary>
@@ -469,6 +485,7 @@ private bool m_excludeMilestones;
 /// </summary>
 public bool ExcludeFields {
 get { return m_excludeFields;}
+set { m_excludeFields = value;}
 }
 private bool m_excludeFields;
 /// <summary>
@@ -476,6 +493,7 @@ private bool m_excludeFields;
 /// </summary>
 public bool ExcludeLinks {
 get { return m_excludeLinks;}
+set { m_excludeLinks = value;}
 }
 private bool m_excludeLinks;
 /// <summary>
@@ -483,6 +501,7 @@ private bool m_excludeLinks;
 /// </summary>
 public bool ExcludeData {
 get { return m_excludeData;}
+set { m_excludeData = value;}
 }
 private bool m_excludeData;
 /// <summary>
@@ -490,6 +509,7 @@ private bool m_excludeData;
 /// </summary>
 public bool ExcludeAlternateText {
 get { return m_excludeAlternateText;}
+set { m_excludeAlternateText = value;}
 }
 private bool m_excludeAlternateText;
 /// <summary>
@@ -497,6 +517,7 @@ private bool m_excludeAlternateText;
 /// </summary>
 public Sytato.DigitalLibrary.ResourceRichTextInterlinearSetting InterlinearSetting {
 get { return m_interlinearSetting;}
+set { m_interlinearSetting = value;}
 }
 private Sytato.DigitalLibrary.ResourceRichTextInterlinearSetting m_interlinearSetting;
 /// <summary>
@@ -504,6 +525,7 @@ private Sytato.DigitalLibrary.ResourceRichTextInterlinearSetting m_interlinearSe
 /// </summary>
 public Sytato.DigitalLibrary.ResourceRichTextFontMappings FontMappings {
 get { return m_fontMappings;}
+set { m_fontMappings = value;}
 }
 private Sytato.DigitalLibrary.ResourceRichTextFontMappings m_fontMappings;
 /// <summary>
@@ -512,6 +534,7 @@ private Sytato.DigitalLibrary.ResourceRichTextFontMappings m_fontMappings;
 /// </summary>
 public bool InlinesOnly {
 get { return m_inlinesOnly;}
+set { m_inlinesOnly = value;}
 }
 private bool m_inlinesOnly;
 /// <summary>
@@ -519,6 +542,7 @@ private bool m_inlinesOnly;
 /// </summary>
 public bool IncludeInputRuns {
 get { return m_includeInputRuns;}
+set { m_includeInputRuns = value;}
 }
 private bool m_includeInputRuns;
 /// <summary>
@@ -526,6 +550,7 @@ private bool m_includeInputRuns;
 /// </summary>
 public System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> ParagraphEnd {
 get { return m_paragraphEnd;}
+set { m_paragraphEnd = value;}
 }
 private System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> m_paragraphEnd;
 /// <summary>
@@ -533,6 +558,7 @@ private System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTe
 /// </summary>
 public System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> LineBreak {
 get { return m_lineBreak;}
+set { m_lineBreak = value;}
 }
 private System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> m_lineBreak;
 /// <summary>
@@ -541,6 +567,7 @@ private System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTe
 /// </summary>
 public string PreferredDynamicTranslationSource {
 get { return m_preferredDynamicTranslationSource;}
+set { m_preferredDynamicTranslationSource = value;}
 }
 private string m_preferredDynamicTranslationSource;
 /// <summary>
