@@ -46,19 +46,20 @@ namespace Sytato.DigitalLibrary
 			Position = data.Position;
 			Offset = data.Offset;
 
-			var parameters = new ParametersDictionary(new[] { "ResourceId", ResourceId });
+			var keysAndValues = new System.Collections.Generic.List<string> { "ResourceId", ResourceId };
 			if (Reference != null)
-				parameters["Reference"] = Reference.SaveToString();
+				keysAndValues.AddRange(new[] { "Reference", Reference.SaveToString() });
 			if (Headword != null)
-				parameters["Headword"] = Headword;
+				keysAndValues.AddRange(new[] { "Headword", Headword });
 			if (OverrideReference != null)
-				parameters["OverrideReference"] = OverrideReference.SaveToString();
+				keysAndValues.AddRange(new[] { "OverrideReference", OverrideReference.SaveToString() });
 			if (Article != null)
-				parameters["Article"] = Article;
+				keysAndValues.AddRange(new[] { "Article", Article });
 			if (Position != null)
-				parameters["Position"] = Position;
+				keysAndValues.AddRange(new[] { "Position", Position });
 			if (Offset.HasValue)
-				parameters["Offset"] = Offset.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+				keysAndValues.AddRange(new[] { "Offset", Offset.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) });
+			var parameters = new ParametersDictionary(keysAndValues.ToArray());
 			Uri = new Uri(Scheme + ":" + Uri.EscapeDataString(parameters.ToString()));
 		}
 
