@@ -57,10 +57,10 @@ namespace Sytato.DigitalLibrary
 				// a rough breathing on the second vowel of an initial diphthong belongs to the word
 				if (!bRough && IsVowel(chLower) && nNext < str.Length && (chNext == 'υ' || chNext == 'ι') && HasMark(str, nNext, '\u0314'))
 					bRough = true;
-				if (bRough && bWordStart)
+				if (chLower == 'ρ' && bRough)
+					strLatin = bSpanish ? "r" : "rh";
+				else if (bRough && bWordStart)
 					strLatin = (bSpanish ? "j" : "h") + strLatin;
-				else if (chLower == 'ρ' && bRough)
-					strLatin = "rh";
 
 				sb.Append(char.IsUpper(ch) ? char.ToUpperInvariant(strLatin[0]) + strLatin.Substring(1) : strLatin);
 			}
