@@ -23,11 +23,14 @@ namespace Sytato.DigitalLibrary
 
 		/// <summary>
 		/// A vav with dagesh that follows a consonant without a vowel, or starts the word, is the vowel
-		/// sureq (&amp;srq;); one that follows a vowel stays a consonant with dagesh.
+		/// sureq (&amp;srq;); one that follows a vowel stays a consonant with dagesh. Every dagesh is first
+		/// put right after its letter.
 		/// </summary>
 		private static string ProcessSureq(string strInitial, ref bool bError)
 		{
-			string strResult = Regex.Replace(strInitial, "^וּ", "&srq;");
+			// the passes expect a dagesh right after its letter, before any vowel or accent
+			string strResult = Regex.Replace(strInitial, "([\u05D0-\u05EA])([\u0591-\u05BB\u05BD\u05BF\u05C1\u05C2\u05C4\u05C5\u05C7]+)\u05BC", "$1\u05BC$2");
+			strResult = Regex.Replace(strResult, "^וּ", "&srq;");
 			strResult = Regex.Replace(strResult, "((" + c_strConsonants + ")(" + c_strPointMarks + ")*)וּ(?!" + c_strVowelSigns + ")", "$1&srq;");
 			return strResult;
 		}
