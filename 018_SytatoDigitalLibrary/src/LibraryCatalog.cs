@@ -27,6 +27,7 @@ namespace Sytato.DigitalLibrary
 			m_recordsById = new Dictionary<long, LibraryCatalogRecord>();
 			m_recordsByResourceId = new Dictionary<string, LibraryCatalogRecord>(StringComparer.OrdinalIgnoreCase);
 			m_strLibraryCatalogId = GuidUtility.ToLowerNoDashString(Guid.NewGuid());
+			System.IO.Directory.CreateDirectory(strLibraryCatalogFolder);
 			m_index = new LibraryCatalogIndex(this, deviceResourceManager, strLibraryCatalogFolder);
 			m_index.IndexModified += (sender, e) => EventHandlerUtility.Raise(IndexModified, this);
 		}
