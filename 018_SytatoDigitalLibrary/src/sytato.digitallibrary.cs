@@ -169,6 +169,12 @@ return Sytato.Utility.ObjectImpl.OperatorInequality<Sytato.DigitalLibrary.Resour
 /// </summary>
 /// <param name="resource">The owning resource.</param>
 protected ResourceMilestone (Sytato.DigitalLibrary.Resource resource) : base(resource) { }
+/// <summary>
+/// Gets the position at the start of the milestone's text.
+/// </summary>
+public Sytato.DigitalLibrary.ResourcePosition Position {
+get { return TextRange.Position; }
+}
 } // class Sytato.DigitalLibrary.ResourceMilestone
 } // namespace Sytato.DigitalLibrary
 namespace Sytato.DigitalLibrary {
@@ -277,6 +283,18 @@ return Sytato.Utility.HashCodeUtility.CombineHashCodes (Sytato.Utility.ObjectUti
 /// The constructor is private, so instances come only from LoadFromString, and the private setters
 /// keep them unchanged afterwards.
 /// </summary>
+/// <summary>
+/// Creates the information of a reference index of the data type.
+/// </summary>
+public static Sytato.DigitalLibrary.ResourceMilestoneIndexInfo CreateForReferenceIndex (string strDataTypeName, int nPriority) {
+return new Sytato.DigitalLibrary.ResourceMilestoneIndexInfo { Kind = Sytato.DigitalLibrary.ResourceMilestoneKind.Reference, DataTypeName = strDataTypeName, Priority = nPriority };
+}
+/// <summary>
+/// Creates the information of a headword index in the language.
+/// </summary>
+public static Sytato.DigitalLibrary.ResourceMilestoneIndexInfo CreateForHeadwordIndex (Sytato.Utility.LanguageName language, int nPriority) {
+return new Sytato.DigitalLibrary.ResourceMilestoneIndexInfo { Kind = Sytato.DigitalLibrary.ResourceMilestoneKind.Headword, HeadwordLanguage = language, Priority = nPriority };
+}
 private ResourceMilestoneIndexInfo () {}
 } // class Sytato.DigitalLibrary.ResourceMilestoneIndexInfo
 } // namespace Sytato.DigitalLibrary
@@ -286,17 +304,36 @@ namespace Sytato.DigitalLibrary {
 /// </summary>
 public sealed class ResourceMilestoneQuery {
 /// <summary>
+/// An empty query; set <see cref="Reference"/>.
+/// </summary>
+public ResourceMilestoneQuery () {}
+/// <summary>
+/// A query for the milestones of a reference.
+/// </summary>
+public ResourceMilestoneQuery (Sytato.DataTypes.DataTypeReference reference) {
+m_reference = reference;
+}
+/// <summary>
+/// A query for the milestones of a headword in a language.
+/// </summary>
+public ResourceMilestoneQuery (string strHeadword, Sytato.Utility.LanguageName headwordLanguage) {
+m_headword = strHeadword;
+m_headwordLanguage = headwordLanguage;
+}
+/// <summary>
 /// Gets the reference for performing milestone lookup.
 /// </summary>
 public Sytato.DataTypes.DataTypeReference Reference {
 get { return m_reference;}
+set { m_reference = value;}
 }
-readonly private Sytato.DataTypes.DataTypeReference m_reference;
+private Sytato.DataTypes.DataTypeReference m_reference;
 /// <summary>
 /// Gets the explicit reference to use for constructing windows after a successful query.
 /// </summary>
 public Sytato.DataTypes.DataTypeReference OverrideReference {
 get { return m_overrideReference;}
+set { m_overrideReference = value;}
 }
 private Sytato.DataTypes.DataTypeReference m_overrideReference;
 /// <summary>
@@ -306,8 +343,33 @@ private Sytato.DataTypes.DataTypeReference m_overrideReference;
 /// </summary>
 public bool AllowFallback {
 get { return m_allowFallback;}
+set { m_allowFallback = value;}
 }
 private bool m_allowFallback;
+public string Headword {
+get { return m_headword;}
+}
+readonly private string m_headword;
+public Sytato.Utility.LanguageName? HeadwordLanguage {
+get { return m_headwordLanguage;}
+}
+readonly private Sytato.Utility.LanguageName? m_headwordLanguage;
+/// <summary>
+/// Gets or sets whether headwords that start with <see cref="Headword"/> match too.
+/// </summary>
+public bool IsHeadwordPrefix {
+get { return m_isHeadwordPrefix;}
+set { m_isHeadwordPrefix = value;}
+}
+private bool m_isHeadwordPrefix;
+/// <summary>
+/// Gets or sets the most results to return; null for no limit.
+/// </summary>
+public int? MaxResults {
+get { return m_maxResults;}
+set { m_maxResults = value;}
+}
+private int? m_maxResults;
 }
 /// <summary>
 /// Contains the result of <see cref="ResourceMilestoneQuery"/>.
@@ -331,6 +393,18 @@ this.m_range = range;
 this.m_reference = reference;
 this.m_headword = headword;
 this.m_isFallback = isFallback;
+}
+public Sytato.DigitalLibrary.ResourceMilestoneRange Range {
+get { return m_range;}
+}
+public Sytato.DataTypes.DataTypeReference Reference {
+get { return m_reference;}
+}
+public string Headword {
+get { return m_headword;}
+}
+public bool IsFallback {
+get { return m_isFallback;}
 }
 readonly private Sytato.DigitalLibrary.ResourceMilestoneRange m_range;
 readonly private Sytato.DataTypes.DataTypeReference m_reference;
@@ -377,10 +451,25 @@ namespace Sytato.DigitalLibrary {
 /// </summary>
 public sealed class ResourceRichTextSettings {
 /// <summary>
+/// Gets or sets whether runs keep the font family the resource gives them.
+/// </summary>
+public bool IncludeFontFamily {
+get { return m_includeFontFamily;}
+set { m_includeFontFamily = value;}
+}
+private bool m_includeFontFamily;
+/// <summary>
+/// Gets a copy of the settings, to change without touching these.
+/// </summary>
+public Sytato.DigitalLibrary.ResourceRichTextSettings Clone () {
+return (Sytato.DigitalLibrary.ResourceRichTextSettings) MemberwiseClone();
+}
+/// <summary>
 /// Gets whether to include resource anchors in the rich text.
 /// </summary>
 public bool IncludeAnchors {
 get { return m_includeAnchors;}
+set { m_includeAnchors = value;}
 }
 private bool m_includeAnchors;
 /// <summary>
@@ -388,6 +477,7 @@ private bool m_includeAnchors;
 /// </summary>
 public bool ExcludeMilestones {
 get { return m_excludeMilestones;}
+set { m_excludeMilestones = value;}
 }
 private bool m_excludeMilestones;
 /// <summary>
@@ -395,6 +485,7 @@ private bool m_excludeMilestones;
 /// </summary>
 public bool ExcludeFields {
 get { return m_excludeFields;}
+set { m_excludeFields = value;}
 }
 private bool m_excludeFields;
 /// <summary>
@@ -402,6 +493,7 @@ private bool m_excludeFields;
 /// </summary>
 public bool ExcludeLinks {
 get { return m_excludeLinks;}
+set { m_excludeLinks = value;}
 }
 private bool m_excludeLinks;
 /// <summary>
@@ -409,6 +501,7 @@ private bool m_excludeLinks;
 /// </summary>
 public bool ExcludeData {
 get { return m_excludeData;}
+set { m_excludeData = value;}
 }
 private bool m_excludeData;
 /// <summary>
@@ -416,6 +509,7 @@ private bool m_excludeData;
 /// </summary>
 public bool ExcludeAlternateText {
 get { return m_excludeAlternateText;}
+set { m_excludeAlternateText = value;}
 }
 private bool m_excludeAlternateText;
 /// <summary>
@@ -423,6 +517,7 @@ private bool m_excludeAlternateText;
 /// </summary>
 public Sytato.DigitalLibrary.ResourceRichTextInterlinearSetting InterlinearSetting {
 get { return m_interlinearSetting;}
+set { m_interlinearSetting = value;}
 }
 private Sytato.DigitalLibrary.ResourceRichTextInterlinearSetting m_interlinearSetting;
 /// <summary>
@@ -430,6 +525,7 @@ private Sytato.DigitalLibrary.ResourceRichTextInterlinearSetting m_interlinearSe
 /// </summary>
 public Sytato.DigitalLibrary.ResourceRichTextFontMappings FontMappings {
 get { return m_fontMappings;}
+set { m_fontMappings = value;}
 }
 private Sytato.DigitalLibrary.ResourceRichTextFontMappings m_fontMappings;
 /// <summary>
@@ -438,6 +534,7 @@ private Sytato.DigitalLibrary.ResourceRichTextFontMappings m_fontMappings;
 /// </summary>
 public bool InlinesOnly {
 get { return m_inlinesOnly;}
+set { m_inlinesOnly = value;}
 }
 private bool m_inlinesOnly;
 /// <summary>
@@ -445,6 +542,7 @@ private bool m_inlinesOnly;
 /// </summary>
 public bool IncludeInputRuns {
 get { return m_includeInputRuns;}
+set { m_includeInputRuns = value;}
 }
 private bool m_includeInputRuns;
 /// <summary>
@@ -452,6 +550,7 @@ private bool m_includeInputRuns;
 /// </summary>
 public System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> ParagraphEnd {
 get { return m_paragraphEnd;}
+set { m_paragraphEnd = value;}
 }
 private System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> m_paragraphEnd;
 /// <summary>
@@ -459,6 +558,7 @@ private System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTe
 /// </summary>
 public System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> LineBreak {
 get { return m_lineBreak;}
+set { m_lineBreak = value;}
 }
 private System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> m_lineBreak;
 /// <summary>
@@ -467,6 +567,7 @@ private System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTe
 /// </summary>
 public string PreferredDynamicTranslationSource {
 get { return m_preferredDynamicTranslationSource;}
+set { m_preferredDynamicTranslationSource = value;}
 }
 private string m_preferredDynamicTranslationSource;
 /// <summary>
@@ -770,6 +871,72 @@ return Sytato.Utility.ObjectImpl.OperatorInequality<Sytato.DigitalLibrary.Resour
 /// </summary>
 /// <param name="resource">The resource this text range belongs.</param>
 protected ResourceTextRange (Sytato.DigitalLibrary.Resource resource) : base(resource) { }
+/// <summary>
+/// Gets the position at the start of the range.
+/// </summary>
+public abstract Sytato.DigitalLibrary.ResourcePosition Position {get;}
+/// <summary>
+/// Gets the range grown to whole units (never smaller than this range).
+/// </summary>
+public Sytato.DigitalLibrary.ResourceTextRange Expand (Sytato.DigitalLibrary.ResourceTextUnit unit) {
+return ExpandCore(unit);
+}
+/// <summary>
+/// Gets the range moved by a number of units (negative moves back; never larger than this range).
+/// </summary>
+public Sytato.DigitalLibrary.ResourceTextRange Move (Sytato.DigitalLibrary.ResourceTextUnit unit, int nUnitsToMove) {
+return MoveCore(unit, nUnitsToMove);
+}
+/// <summary>
+/// Finds the text near this range in the direction, or returns null.
+/// </summary>
+public Sytato.DigitalLibrary.ResourceTextRange FindNearby (string strFindText, Sytato.DigitalLibrary.TextDirection direction) {
+if (strFindText == null)
+throw new System.ArgumentNullException ("strFindText");
+return FindNearbyCore(strFindText, direction, Sytato.Utility.Threading.WorkState.None);
+}
+/// <summary>
+/// Finds each of the texts within this range (in the field, if one is named).
+/// </summary>
+public System.Collections.ObjectModel.ReadOnlyCollection<Sytato.DigitalLibrary.ResourceTextRange> MultiFindText (System.Collections.Generic.IEnumerable<string> seqText, string strFieldFilter) {
+if (seqText == null)
+throw new System.ArgumentNullException ("seqText");
+return MultiFindTextCore(seqText, strFieldFilter);
+}
+public bool Intersects (Sytato.DigitalLibrary.ResourceTextRange tr) {
+VerifyArgumentResource (tr.Resource, "tr");
+return IntersectsCore(tr);
+}
+public Sytato.DigitalLibrary.ResourceTextRange Intersect (Sytato.DigitalLibrary.ResourceTextRange tr) {
+VerifyArgumentResource (tr.Resource, "tr");
+return IntersectCore(tr);
+}
+/// <summary>
+/// Gets the range from the start of the earlier range to the end of the later one.
+/// </summary>
+public Sytato.DigitalLibrary.ResourceTextRange Union (Sytato.DigitalLibrary.ResourceTextRange tr) {
+VerifyArgumentResource (tr.Resource, "tr");
+return UnionCore(tr);
+}
+/// <summary>
+/// Gets what is left of this range without the other (none, one or two ranges).
+/// </summary>
+public System.Collections.ObjectModel.ReadOnlyCollection<Sytato.DigitalLibrary.ResourceTextRange> Minus (Sytato.DigitalLibrary.ResourceTextRange tr) {
+VerifyArgumentResource (tr.Resource, "tr");
+return MinusCore(tr);
+}
+/// <summary>
+/// Gets the rich text of the range with the default settings.
+/// </summary>
+public System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> GetRichTextContent () {
+return GetRichTextContent(new Sytato.DigitalLibrary.ResourceRichTextSettings(), Sytato.Utility.Threading.WorkState.None);
+}
+public System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> GetRichTextContent (Sytato.Utility.Threading.IWorkState state) {
+return GetRichTextContent(new Sytato.DigitalLibrary.ResourceRichTextSettings(), state);
+}
+public System.Collections.ObjectModel.ReadOnlyCollection<Sytato.RichText.RichTextElement> GetRichTextContent (Sytato.DigitalLibrary.ResourceRichTextSettings settings, Sytato.Utility.Threading.IWorkState state) {
+return GetRichTextContentCore(settings ?? new Sytato.DigitalLibrary.ResourceRichTextSettings(), state);
+}
 } // class Sytato.DigitalLibrary.ResourceTextRange
 } // namespace Sytato.DigitalLibrary
 namespace Sytato.DigitalLibrary {

@@ -1,6 +1,7 @@
 namespace Sytato.DigitalLibrary.Atlas
 {
     using System;
+    using Lorvinix.AtlasServices;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
@@ -21,7 +22,8 @@ namespace Sytato.DigitalLibrary.Atlas
         {
             Story = 0,
             Base = 1,
-            HotSpot = 2
+            HotSpot = 2,
+            All = 3
         };
 
         #endregion

@@ -1,0 +1,14 @@
+namespace Sytato.DigitalLibrary.Searching
+{
+	/// <summary>
+	/// The kind of a segment of a search result preview.
+	/// </summary>
+	public enum PreviewSegmentType
+	{
+		Context,
+		Hit,
+		Ellipsis,
+		/// <summary>The name 025 gives the context kind.</summary>
+		Segment = Context,
+	}
+}
