@@ -32,6 +32,11 @@ namespace Sytato.DataTypes.Date
 		protected const int DEFAULT_TOKEN_CHANNEL = DefaultTokenChannel;
 
 		/// <summary>
+		/// Which decisions can backtrack, for the generated rules' DebugEnterDecision calls (compiled only with ANTLR_DEBUG).
+		/// </summary>
+		protected static readonly bool[] decisionCanBacktrack = new bool[0];
+
+		/// <summary>
 		/// Chooses the token rule for the current input as ANTLR's Tokens rule does: the rule that matches the most
 		/// characters wins, and of rules matching the same length the one listed first. Each rule is tried from the
 		/// current position and the input is rewound; the winner is then run again to produce the token.

@@ -8,10 +8,13 @@ namespace Sytato.DataTypes.Date
     /// <summary>
     /// Generated lexer for Spanish date reference grammar.
     /// </summary>
+#if false // Sytato.DataTypes builds this file beside 012's copy of the lexer, whose DateReferenceGrammarEsLexer.cs carries these attributes.
     [System.CodeDom.Compiler.GeneratedCode("ANTLR", "3.5.0.1")]
     [CLSCompliant(false)]
+#endif
     internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBase
     {
+#if false // DIECINUEVE to DIECIOCHOAVO are built from 012's DateReferenceGrammarEsLexer.3.cs.
         [GrammarRule("DIECINUEVE")]
         private void mDIECINUEVE()
         {
@@ -383,6 +386,7 @@ namespace Sytato.DataTypes.Date
             {
             }
         }
+#endif
 
         [GrammarRule("DIECISEIS")]
         private void mDIECISEIS()
