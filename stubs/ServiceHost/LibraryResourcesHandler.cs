@@ -29,23 +29,7 @@ namespace ServiceStandIns
 
 		public InMemoryLibrary Library { get; }
 
-		public override bool TryHandle(HttpListenerContext context, string path)
-		{
-			var request = new HttpRequestMessage(new HttpMethod(context.Request.HttpMethod), new Uri(new Uri("http://localhost/"), path + context.Request.Url.Query));
-			var body = new MemoryStream();
-			context.Request.InputStream.CopyTo(body);
-			request.Content = new ByteArrayContent(body.ToArray());
-			var response = m_handler.TryHandleHttpRequestAsync(request, CancellationToken.None).GetAwaiter().GetResult();
-			if (response == null)
-				return false;
-			byte[] content = response.Content?.ReadAsByteArrayAsync().GetAwaiter().GetResult() ?? new byte[0];
-			context.Response.StatusCode = (int) response.StatusCode;
-			context.Response.ContentType = "application/json; charset=utf-8";
-			context.Response.ContentLength64 = content.Length;
-			context.Response.OutputStream.Write(content, 0, content.Length);
-			context.Response.Close();
-			return true;
-		}
+		public override bool TryHandle(HttpListenerContext context, string path) => TryHandleWith(m_handler, context, path);
 
 		protected override ServiceReply Handle(ServiceRequest request) => null;
 

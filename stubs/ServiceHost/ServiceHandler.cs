@@ -4,7 +4,10 @@ using System;
 using System.Collections.Specialized;
 using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Text;
+using System.Threading;
+using Facility.Core.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -32,6 +35,30 @@ namespace ServiceStandIns
 		/// The reply to a request, or null when the service has no such route.
 		/// </summary>
 		protected abstract ServiceReply Handle(ServiceRequest request);
+
+		/// <summary>
+		/// Hands a request, with its Authorization header, to a service's own HTTP handler and writes its response;
+		/// false when the handler has no such route.
+		/// </summary>
+		protected static bool TryHandleWith(ServiceHttpHandler handler, HttpListenerContext context, string path)
+		{
+			var request = new HttpRequestMessage(new HttpMethod(context.Request.HttpMethod), new Uri(new Uri("http://localhost/"), path + context.Request.Url.Query));
+			var body = new MemoryStream();
+			context.Request.InputStream.CopyTo(body);
+			request.Content = new ByteArrayContent(body.ToArray());
+			if (context.Request.Headers["Authorization"] is string authorization)
+				request.Headers.TryAddWithoutValidation("Authorization", authorization);
+			var response = handler.TryHandleHttpRequestAsync(request, CancellationToken.None).GetAwaiter().GetResult();
+			if (response == null)
+				return false;
+			byte[] content = response.Content?.ReadAsByteArrayAsync().GetAwaiter().GetResult() ?? new byte[0];
+			context.Response.StatusCode = (int) response.StatusCode;
+			context.Response.ContentType = "application/json; charset=utf-8";
+			context.Response.ContentLength64 = content.Length;
+			context.Response.OutputStream.Write(content, 0, content.Length);
+			context.Response.Close();
+			return true;
+		}
 	}
 
 	/// <summary>
