@@ -77,21 +77,7 @@ namespace Wintellect.PowerCollections
         /// </summary>
         public static int BinarySearch<T>(IList<T> list, T item, Comparison<T> comparison, out int index)
         {
-            int nLow = 0, nHigh = list.Count;
-            while (nLow < nHigh)
-            {
-                int nMid = nLow + (nHigh - nLow) / 2;
-                if (comparison(list[nMid], item) < 0)
-                    nLow = nMid + 1;
-                else
-                    nHigh = nMid;
-            }
-            index = nLow;
-
-            int nCount = 0;
-            while (nLow + nCount < list.Count && comparison(list[nLow + nCount], item) == 0)
-                nCount++;
-            return nCount;
+            return Sytato.Utility.ListUtility.BinarySearchForKey(list, item, comparison.Invoke, out index);
         }
 
         /// <summary>As the <see cref="Comparison{T}"/> overload.</summary>
