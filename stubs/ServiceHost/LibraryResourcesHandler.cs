@@ -3,10 +3,8 @@
 // contents entries, milestones, baggage, reference entities and pronunciations that a test adds to it.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Facility.Core;
