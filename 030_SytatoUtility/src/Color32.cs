@@ -6,7 +6,7 @@ namespace Sytato.Utility
 	/// <summary>
 	/// A 32-bit ARGB color, independent of any UI framework.
 	/// </summary>
-	[ObjectiveCVisible]
+	[ObjectiveCVisible, Newtonsoft.Json.JsonConverter(typeof(Color32JsonConverter))]
 	public struct Color32 : IEquatable<Color32>
 	{
 		/// <summary>
