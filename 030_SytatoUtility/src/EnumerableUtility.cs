@@ -73,7 +73,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// The sequence as a read-only list (copied unless it is already a list).
 		/// </summary>
-		public static ReadOnlyCollection<T> AsReadOnlyList<T>(this IEnumerable<T> sequence)
+		public static IReadOnlyList<T> AsReadOnlyList<T>(this IEnumerable<T> sequence)
 		{
 			return sequence as ReadOnlyCollection<T> ?? new ReadOnlyCollection<T>(sequence as IList<T> ?? sequence.ToList());
 		}

@@ -11,7 +11,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// The hash code of the value, or 0 if it is null.
 		/// </summary>
-		public static int GetHashCode<T>(T value)
+		public static int GetHashCode<T>(this T value)
 		{
 			return value == null ? 0 : value.GetHashCode();
 		}

@@ -24,6 +24,14 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Formats the string with the invariant culture (the same as <see cref="FormatInvariant"/>).
+		/// </summary>
+		public static string FormatWithInvariantCulture(this string format, params object[] args)
+		{
+			return FormatInvariant(format, args);
+		}
+
+		/// <summary>
 		/// Formats the string with the current culture.
 		/// </summary>
 		public static string Format(string format, params object[] args)

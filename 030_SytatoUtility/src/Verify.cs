@@ -64,6 +64,16 @@ namespace Sytato.Utility
 				throw new ArgumentOutOfRangeException(paramName, actualValue, message);
 		}
 
+		/// <summary>
+		/// Throws <see cref="ArgumentNullException"/> for the named argument when it is null.
+		/// </summary>
+		public static void VerifyArgumentNotNull<T>([CanBeNull] this T value, string paramName)
+			where T : class
+		{
+			if (value == null)
+				throw new ArgumentNullException(paramName);
+		}
+
 		private static void Fail(string message)
 		{
 			throw new InvalidOperationException(message ?? "Verification failed.");

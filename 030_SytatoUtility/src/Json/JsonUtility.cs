@@ -42,7 +42,7 @@ namespace Sytato.Utility.Json
         /// <summary>
         /// Returns the JSON as gzip-compressed UTF-8.
         /// </summary>
-        public static byte[] ToCompressedJson(object value)
+        public static byte[] ToCompressedJson(this object value)
         {
             using (var memoryStream = new MemoryStream())
             {
@@ -53,7 +53,7 @@ namespace Sytato.Utility.Json
             }
         }
 
-        public static T FromCompressedJson<T>(byte[] compressedJson)
+        public static T FromCompressedJson<T>(this byte[] compressedJson)
         {
             using (var reader = new StreamReader(new GZipStream(new MemoryStream(compressedJson), CompressionMode.Decompress), s_utf8))
             using (var jsonReader = new JsonTextReader(reader))

@@ -54,7 +54,7 @@ namespace Sytato.Utility.Net
         /// Reads the body of a successful response; returns the default value if the request
         /// fails or its status is not a success.
         /// </summary>
-        public static T ReadResponseStream<T>(HttpWebRequest request, Func<Stream, T> readResponseStream)
+        public static T ReadResponseStream<T>(this HttpWebRequest request, Func<Stream, T> readResponseStream)
         {
             return DoReadResponseStream(() => (HttpWebResponse) request.GetResponse(), Ownership.Owns, request.RequestUri, (response, stream) => readResponseStream(stream));
         }

@@ -285,6 +285,14 @@ namespace Sytato.Utility.Data
             return CreateConnector(m_poolConnectors);
         }
 
+        /// <summary>
+        /// Creates a new, unopened connection to the database file, outside the connector pool; the caller owns it.
+        /// </summary>
+        public IDbConnection CreateNewConnection()
+        {
+            return m_fnCreateConnection(m_strPath);
+        }
+
         private static IConnector CreateConnector(ObjectPool<IConnector> pool)
         {
             // Connectors come from the pool; disposing one returns it rather than closing the
