@@ -296,14 +296,11 @@ namespace Torbevex.NotesApi.ClientData
 			if (cancellationToken.IsCancellationRequested)
 				return new GetNotesMarkupResponse { IsCanceled = true };
 
-			using (var connector = OpenConnector())
-			{
-				var notesDataMapper = CreateNotesDataMapper(connector);
-				var result = await NotesDataUtility.GetNotesMarkupForRangesAsync(notesDataMapper, resourceId, resourceVersion, limit, next, ranges, sources, noteFields, anchorSettings, filterNoteIds, cancellationToken).ConfigureAwait(false);
-				if (cancellationToken.IsCancellationRequested)
-					return new GetNotesMarkupResponse { IsCanceled = true };
-				return result;
-			}
+			// The repository's own text-range query for ranges (offset and length), as FindNotesAsync uses it.
+			var result = await GetNotesMarkupForRangesAsync(resourceId, resourceVersion, limit, noteKindId: null, ranges.ToList(), sources.ToList(), noteFields?.ToList(), anchorSettings, filterNoteIds, cancellationToken).ConfigureAwait(false);
+			if (cancellationToken.IsCancellationRequested)
+				return new GetNotesMarkupResponse { IsCanceled = true };
+			return result;
 		}
 
 		public async Task<GetNotesMarkupResponse> GetSubsequentNotesMarkupAsync(string resourceId, string resourceVersion, int limit, int? next, int startOffset, bool backward, ICollection<NoteField>? noteFields, NoteAnchorSettings? anchorSettings, IReadOnlyList<string>? filterNoteIds, CancellationToken cancellationToken)

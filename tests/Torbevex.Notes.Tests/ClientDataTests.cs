@@ -97,5 +97,20 @@ namespace Torbevex.Notes.Tests
 			Assert.Equal(note.Id, inResource.Notes.Single().Id);
 			Assert.Empty((await api.FindNotesAsync(new FindNotesRequestDto { Resource = new NoteResourceDto { Id = "LLS:TWO", Version = "v1" } }, CancellationToken.None)).Value.Notes);
 		}
+
+		[Fact]
+		public async Task RangesGiveNotesMarkupOfOverlappingTextRangeAnchors()
+		{
+			var (repository, _) = TestLibrary.CreateRepository();
+			var api = new ClientNotesApi(new ClientNotesApiSettings { Repository = repository, LocaleManager = new NotesApiLocaleManager(null), DigitalLibraryService = new TestLibrary() });
+			var anchor = new NoteAnchorDto { TextRange = new NoteAnchorTextRangeDto { ResourceId = "LLS:ONE", Version = "v1", Offset = 10, Length = 5 } };
+			var note = (await NotesApiUtility.CreateNoteAsync(api, new NoteOperationDto { Note = new NoteDto { NoteKind = NoteKind.TextRange, Anchors = new[] { anchor } }, FieldsToSet = new[] { NoteField.NoteKind, NoteField.Anchors } },
+				new[] { NoteField.Id }, CancellationToken.None)).Value;
+
+			GetNotesMarkupResponseDto markup(int offset, int length) => api.GetNotesMarkupAsync(new GetNotesMarkupRequestDto { Resource = new NoteResourceDto { Id = "LLS:ONE", Version = "v1" },
+				Ranges = new[] { new NotesMarkupRangeDto { Offset = offset, Length = length } }, Sources = new[] { NotesMarkupSource.TextRange }, NoteFields = new[] { NoteField.Id } }, CancellationToken.None).Result.Value;
+			Assert.Equal((note.Id, 10, 5), markup(12, 20).Markups.Select(x => (x.NoteId, x.Offset.Value, x.Length.Value)).Single());
+			Assert.Empty(markup(0, 10).Markups);
+		}
 	}
 }
