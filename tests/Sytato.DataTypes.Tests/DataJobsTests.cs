@@ -56,6 +56,13 @@ namespace Sytato.DataTypes.Tests
 			Assert.Null(info.ParseReference("Nosuchbook 3:16"));
 		}
 
+		// A bare number after a one-chapter book is a verse of its only chapter.
+		[Fact]
+		public void ParseVerseOfSingleChapterBook()
+		{
+			Assert.Equal("bible.86.1.3", English(CommonDataTypes.Bible).ParseReference("Jude 3").SaveToString());
+		}
+
 		// Job 6: rendering in the Long and Short styles, and a range within one chapter.
 		[Fact]
 		public void RenderBibleReference()
