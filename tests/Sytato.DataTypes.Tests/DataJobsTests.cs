@@ -72,6 +72,7 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal("Jn 3:16", info.RenderReference(Load("bible.64.3.16"), DataTypeRenderStyle.Short));
 			Assert.Equal("John 3:16–18", info.RenderReference(Load("bible.64.3.16-64.3.18"), DataTypeRenderStyle.Long));
 			Assert.Equal("Psalms", info.RenderReference(Load("bible.19"), DataTypeRenderStyle.Long));
+			Assert.Equal("Psalm 23", info.RenderReference(Load("bible.19.23"), DataTypeRenderStyle.Long));
 		}
 
 		// Job 7: references found in running text, with their offsets.
