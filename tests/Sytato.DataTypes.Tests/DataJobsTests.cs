@@ -140,6 +140,15 @@ namespace Sytato.DataTypes.Tests
 			Assert.False(label.IsMatch(CommonDataTypes.Label.CreatePattern(new[] { new Specific.LabelClassNameConstraint("Place") })));
 		}
 
+		// Knowledgebase IDs and Strong's numbers render and parse in en-US.
+		[Fact]
+		public void RenderAndParseBkAndStrongs()
+		{
+			Assert.Equal("G3056a", English(CommonDataTypes.StrongsGreek).RenderReference(Load("strongs+g.3056a"), DataTypeRenderStyle.Long));
+			Assert.Equal("strongs+h.430", English(CommonDataTypes.StrongsHebrew).ParseReference("H430").SaveToString());
+			Assert.Equal("#Paul", English(CommonDataTypes.BibleKnowledgebase).RenderReference(English(CommonDataTypes.BibleKnowledgebase).ParseReference("#Paul"), DataTypeRenderStyle.Long));
+		}
+
 		// Job 15: Psalm 23:1 in the English numbering is Psalm 22:1 in the Greek one, and back.
 		[Fact]
 		public void ConvertBetweenVersifications()
