@@ -56,6 +56,13 @@ namespace Sytato.DataTypes.Tests
 			Assert.Null(info.ParseReference("Nosuchbook 3:16"));
 		}
 
+		// A bare number after a one-chapter book is a verse of its only chapter.
+		[Fact]
+		public void ParseVerseOfSingleChapterBook()
+		{
+			Assert.Equal("bible.86.1.3", English(CommonDataTypes.Bible).ParseReference("Jude 3").SaveToString());
+		}
+
 		// Job 6: rendering in the Long and Short styles, and a range within one chapter.
 		[Fact]
 		public void RenderBibleReference()
@@ -65,6 +72,7 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal("Jn 3:16", info.RenderReference(Load("bible.64.3.16"), DataTypeRenderStyle.Short));
 			Assert.Equal("John 3:16–18", info.RenderReference(Load("bible.64.3.16-64.3.18"), DataTypeRenderStyle.Long));
 			Assert.Equal("Psalms", info.RenderReference(Load("bible.19"), DataTypeRenderStyle.Long));
+			Assert.Equal("Psalm 23", info.RenderReference(Load("bible.19.23"), DataTypeRenderStyle.Long));
 		}
 
 		// Job 7: references found in running text, with their offsets.
@@ -130,6 +138,15 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal(label, Load(label.SaveToString()));
 			Assert.True(label.IsMatch(CommonDataTypes.Label.CreatePattern(new[] { new Specific.LabelClassNameConstraint("Person") })));
 			Assert.False(label.IsMatch(CommonDataTypes.Label.CreatePattern(new[] { new Specific.LabelClassNameConstraint("Place") })));
+		}
+
+		// Knowledgebase IDs and Strong's numbers render and parse in en-US.
+		[Fact]
+		public void RenderAndParseBkAndStrongs()
+		{
+			Assert.Equal("G3056a", English(CommonDataTypes.StrongsGreek).RenderReference(Load("strongs+g.3056a"), DataTypeRenderStyle.Long));
+			Assert.Equal("strongs+h.430", English(CommonDataTypes.StrongsHebrew).ParseReference("H430").SaveToString());
+			Assert.Equal("#Paul", English(CommonDataTypes.BibleKnowledgebase).RenderReference(English(CommonDataTypes.BibleKnowledgebase).ParseReference("#Paul"), DataTypeRenderStyle.Long));
 		}
 
 		// Job 15: Psalm 23:1 in the English numbering is Psalm 22:1 in the Greek one, and back.
