@@ -3,6 +3,7 @@ using System.Linq;
 using Lorvinix.Documents.Contracts.Bibliography;
 using Lorvinix.Documents.Contracts.ItemRevisions;
 using Lorvinix.Documents.Contracts.PassageLists;
+using Lorvinix.Documents.Contracts.Pbb;
 using Lorvinix.Documents.Contracts.ResourceLists;
 using ServiceStandIns;
 using Sytato.Utility;
@@ -49,6 +50,19 @@ namespace Lorvinix.Documents.Contracts.Tests
 
 			((TopResourceList) providers[0]).DataType = null;
 			Assert.Throws<Lorvinix.Sync.SyncItemException>(() => copy.Validate());
+		}
+
+		[Fact]
+		public void BookSyncItemsKeepTheirLanguageTagInJson()
+		{
+			var item = new BookSyncItem { Id = "b1", Title = "T", Language = new LanguageName("en-US"), Metadata = new BookMetadata { Publisher = "P" } };
+			var json = JsonUtility.ToJson(item);
+			Assert.Contains("\"language\":\"en-US\"", json);
+			var copy = JsonUtility.FromJson<BookSyncItem>(json);
+			Assert.Equal(item.Language, copy.Language);
+			Assert.True(copy.IsEquivalentTo(item));
+			copy.Metadata.Publisher = "Q";
+			Assert.False(copy.IsEquivalentTo(item));
 		}
 	}
 }

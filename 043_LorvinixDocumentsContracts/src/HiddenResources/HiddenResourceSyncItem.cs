@@ -38,8 +38,7 @@ namespace Lorvinix.Documents.Contracts.HiddenResources
 
 		protected override void ValidateCore()
 		{
-			if (StringUtility.IsNullOrEmpty(Id))
-				throw new SyncItemException("Id cannot be null or empty.");
+			// SyncItem.Validate already requires an id; nothing more is checked.
 		}
 
 		private HiddenResourceSyncItem(HiddenResourceSyncItem item)

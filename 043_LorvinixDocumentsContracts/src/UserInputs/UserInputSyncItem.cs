@@ -44,8 +44,7 @@ namespace Lorvinix.Documents.Contracts.UserInputs
 
 		protected override void ValidateCore()
 		{
-			if (StringUtility.IsNullOrEmpty(Id))
-				throw new SyncItemException("Id cannot be null or empty.");
+			// SyncItem.Validate already requires an id; nothing more is checked.
 		}
 
 		private UserInputSyncItem(UserInputSyncItem item)
