@@ -4,6 +4,7 @@ using Lorvinix.Documents.Contracts.Bibliography;
 using Lorvinix.Documents.Contracts.ItemRevisions;
 using Lorvinix.Documents.Contracts.PassageLists;
 using Lorvinix.Documents.Contracts.Pbb;
+using Lorvinix.Documents.Contracts.ReadingProgress;
 using Lorvinix.Documents.Contracts.ResourceLists;
 using ServiceStandIns;
 using Sytato.Utility;
@@ -63,6 +64,23 @@ namespace Lorvinix.Documents.Contracts.Tests
 			Assert.True(copy.IsEquivalentTo(item));
 			copy.Metadata.Publisher = "Q";
 			Assert.False(copy.IsEquivalentTo(item));
+		}
+
+		[Fact]
+		public void ReadingProgressRangesAreConsolidated()
+		{
+			var ranges = ReadingProgressSyncItem.ConsolidateRanges(new[]
+			{
+				new ReadingProgressRange { StartPosition = 500, EndPosition = 700 },
+				new ReadingProgressRange { StartPosition = 0, EndPosition = 300 },
+				new ReadingProgressRange { StartPosition = 200, EndPosition = 400 },
+				new ReadingProgressRange { StartPosition = 550, EndPosition = 600 },
+			});
+			Assert.Equal(new[] { 0, 400, 500, 700 }, ranges.SelectMany(x => new[] { x.StartPosition, x.EndPosition }));
+			var pair = ReadingProgressSyncItem.ConvertSyncIdToResourceVersionPair("LLS:1.0.2|2015-06-10T19:16:06Z");
+			Assert.Equal("LLS:1.0.2", pair.Resource);
+			Assert.Equal("2015-06-10T19:16:06Z", pair.Version);
+			Assert.Throws<Lorvinix.Sync.SyncItemException>(() => ReadingProgressSyncItem.ConvertSyncIdToResourceVersionPair("LLS:1.0.2"));
 		}
 	}
 }
