@@ -30,6 +30,8 @@ namespace Sytato.Utility.Windows
 			new FrameworkPropertyMetadata(false));
 		public static readonly DependencyProperty CloseOnClickOutsidePopupProperty = DependencyProperty.Register("CloseOnClickOutsidePopup", typeof(bool), typeof(PopupDecorator),
 			new FrameworkPropertyMetadata(true));
+		public static readonly DependencyProperty AutoFocusPopupProperty = DependencyProperty.Register("AutoFocusPopup", typeof(bool), typeof(PopupDecorator),
+			new FrameworkPropertyMetadata(true));
 
 		public PopupDecorator()
 		{
@@ -44,6 +46,7 @@ namespace Sytato.Utility.Windows
 			// A popup that does not stay open closes when the user clicks outside it.
 			m_popup.SetBinding(Popup.StaysOpenProperty, new Binding { Source = this, Path = new PropertyPath(CloseOnClickOutsidePopupProperty), Converter = s_not });
 			AddLogicalChild(m_popup);
+			m_popup.Opened += Popup_Opened;
 			CommandBindings.Add(new CommandBinding(PopupUtility.OpenPopupCommand, (s, e) => IsPopupOpen = true));
 			CommandBindings.Add(new CommandBinding(PopupUtility.ClosePopupCommand, (s, e) => IsPopupOpen = false));
 		}
@@ -102,9 +105,26 @@ namespace Sytato.Utility.Windows
 			set { SetValue(CloseOnClickOutsidePopupProperty, value); }
 		}
 
+		/// <summary>
+		/// Whether keyboard focus moves into the PopupChild when the popup opens; a popup that only shows tools for the
+		/// Child (such as a toolbar over an editor) turns this off so that focus stays in the Child.
+		/// </summary>
+		public bool AutoFocusPopup
+		{
+			get { return (bool) GetValue(AutoFocusPopupProperty); }
+			set { SetValue(AutoFocusPopupProperty, value); }
+		}
+
 		protected override IEnumerator LogicalChildren
 		{
 			get { return (Child == null ? new object[] { m_popup } : new object[] { Child, m_popup }).GetEnumerator(); }
+		}
+
+		private void Popup_Opened(object sender, System.EventArgs e)
+		{
+			// The PopupChild itself if it takes focus, else the first element inside it that does.
+			if (AutoFocusPopup && PopupChild != null && !PopupChild.Focus())
+				PopupChild.MoveFocus(new TraversalRequest(FocusNavigationDirection.First));
 		}
 
 		private void Bind(DependencyProperty popupProperty, DependencyProperty property, BindingMode mode)
