@@ -11,8 +11,8 @@ namespace Sytato.Utility.Windows.Controls
     /// <summary>
     /// A RichTextBox that tells its toolbar and subclasses what happens in it: PropertiesRefreshed after the selection
     /// or the text changes; DataPasted before pasted or dropped data goes in, then ProcessPastedContentCore over the
-    /// content that went in; CreateHyperlink (Ctrl+K), ChangeFontFamily (Ctrl+Shift+F) and ChangeFontSize (Ctrl+Shift+P)
-    /// for the toolbar to focus its matching field. It handles RichTextEditorCommands' selection colour commands.
+    /// content that went in; the CreateHyperlink, ChangeFontFamily and ChangeFontSize
+    /// routed events the toolbar listens for (raised by nothing here). It handles RichTextEditorCommands' selection colour commands.
     /// </summary>
     public class RichTextEditor : RichTextBox
     {
@@ -67,27 +67,6 @@ namespace Sytato.Utility.Windows.Controls
         {
             base.OnTextChanged(e);
             OnPropertiesRefreshed();
-        }
-
-        protected override void OnKeyDown(KeyEventArgs e)
-        {
-            base.OnKeyDown(e);
-            if (e.Handled)
-                return;
-
-            RoutedEvent routedEvent = null;
-            if (Keyboard.Modifiers == ModifierKeys.Control && e.Key == Key.K)
-                routedEvent = CreateHyperlinkRoutedEvent;
-            else if (Keyboard.Modifiers == (ModifierKeys.Control | ModifierKeys.Shift) && e.Key == Key.F)
-                routedEvent = ChangeFontFamilyRoutedEvent;
-            else if (Keyboard.Modifiers == (ModifierKeys.Control | ModifierKeys.Shift) && e.Key == Key.P)
-                routedEvent = ChangeFontSizeRoutedEvent;
-
-            if (routedEvent != null)
-            {
-                RaiseEvent(new RoutedEventArgs(routedEvent, this));
-                e.Handled = true;
-            }
         }
 
         void OnPropertiesRefreshed()
