@@ -137,7 +137,10 @@ namespace Lorvinix.Sync.Client
 				try
 				{
 					using (SyncClientRepository repository = m_openRepository())
+					{
+						repository.CurrentWorkState = workstate;
 						return Map(await SyncRepositoryAsync(repository, purpose, workstate).ConfigureAwait(false));
+					}
 				}
 				catch (WebServiceException ex)
 				{
@@ -157,11 +160,35 @@ namespace Lorvinix.Sync.Client
 		}
 
 		/// <summary>
-		/// The returned bool passes straight back through DetectMismatches.
+		/// Reads all of the server's items (through a download under a client id of its own, so that this
+		/// client's upload results stay with the server) and has the store compare them with its synced
+		/// items; false if nothing disagreed or the server couldn't be read.
 		/// </summary>
 		protected virtual bool DetectMismatchesCore(IWorkState state, SyncMismatchBehavior mismatchBehavior, ISyncMismatchReporter mismatchReporter)
 		{
-			return false;
+			if (m_openRepository == null)
+				return false;
+			state = state ?? WorkState.None;
+
+			m_syncLock.Wait();
+			try
+			{
+				using (SyncClientRepository repository = m_openRepository())
+				{
+					repository.CurrentWorkState = state;
+					ReadOnlyCollection<SyncItem> serverItems = Task.Run(() => GetAllServerItemsAsync(repository, state)).GetAwaiter().GetResult();
+					return serverItems != null && repository.DetectMismatches(serverItems, state, mismatchBehavior, mismatchReporter);
+				}
+			}
+			catch (WebServiceException ex)
+			{
+				Log.Error(ex, "Mismatch detection failed: {0}", ex.Message);
+				return false;
+			}
+			finally
+			{
+				m_syncLock.Release();
+			}
 		}
 
 		/// <summary>
@@ -467,7 +494,7 @@ namespace Lorvinix.Sync.Client
 					return result.Status;
 				status = MergeStatus(status, result.Status);
 				if (result.Status == SyncStatus.Success)
-					repository.IntegrateItem(result.SyncItem);
+					repository.IntegrateLatestItems(new[] { result.SyncItem }, workState);
 			}
 			return status;
 		}
@@ -497,21 +524,13 @@ namespace Lorvinix.Sync.Client
 						return SyncStatus.ServerError;
 					}
 
-					foreach (SuccessfulItem item in upload.Success.EmptyIfNull())
-						repository.SetItemAsSynced(item.Id, item.Version, item.Epoch, upload.Id);
-
 					foreach (ErrorItem item in upload.Errors.EmptyIfNull())
 						Log.Error("The server refused item {0} ({1}): {2}", item.Id, item.ErrorCode, item.Message);
-					if (upload.Errors.EmptyIfNull().Any())
-						repository.SetItemsAsSubmitError(upload.Errors.Select(x => x.Id), upload.Id);
 
 					// a conflict is resolved by keeping the version the server recommends; it goes up
 					// again in the next pass
-					foreach (ConflictingItem conflict in upload.Conflicts.EmptyIfNull())
-					{
-						repository.IntegrateItem(conflict.Recommended, upload.Id);
-						receivedConflicts = true;
-					}
+					repository.IntegrateUploadResult(upload, workState);
+					receivedConflicts |= upload.Conflicts.EmptyIfNull().Any();
 
 					repository.DeleteUpload(upload.Id);
 				}
@@ -532,7 +551,7 @@ namespace Lorvinix.Sync.Client
 							return parentStatus;
 					}
 				}
-				repository.IntegrateItems(items);
+				repository.IntegrateLatestItems(items, workState);
 
 				ReadOnlyCollection<string> requests = latest.Requests.EmptyIfNull();
 				if (requests.Any(x => !IsValidSyncId(x)))
@@ -556,6 +575,36 @@ namespace Lorvinix.Sync.Client
 				repository.SetMilestone(latest.Milestone);
 				if (!latest.Partial)
 					return receivedConflicts ? SyncStatus.NeedsResync : SyncStatus.Success;
+			}
+		}
+
+		/// <summary>
+		/// Every item of the server, in its latest version; null if the server couldn't be read.
+		/// </summary>
+		private async Task<ReadOnlyCollection<SyncItem>> GetAllServerItemsAsync(SyncClientRepository repository, IWorkState workState)
+		{
+			string serverId = repository.GetServerId();
+			if (serverId == null)
+				return null;
+
+			string clientId = "mismatch" + Guid.NewGuid().ToLowerNoDashString();
+			var items = new Dictionary<string, SyncItem>();
+			string milestone = null;
+			while (true)
+			{
+				if (workState.Canceled)
+					return null;
+				LatestItemsResponse response = await m_client.GetLatestItemsAsync(serverId, clientId, milestone).ConfigureAwait(false);
+				if (response.OK == null)
+				{
+					Log.Error("The server's items couldn't be read to look for mismatches.");
+					return null;
+				}
+				foreach (SyncItem item in response.OK.Items.EmptyIfNull())
+					items[item.RenderedSyncId] = item;
+				milestone = response.OK.Milestone;
+				if (!response.OK.Partial)
+					return items.Values.ToList().AsReadOnly();
 			}
 		}
 

@@ -1,9 +1,9 @@
 namespace Lorvinix.Sync.Client
 {
 	/// <summary>
-	/// The sync state of a row of a local store (stored as an integer). A row is either in step with the
-	/// service (0) or has local changes to sync up (1); the other names are the ones the stores use for
-	/// these two states.
+	/// The sync state of a row of a local store (stored as an integer). A row is in step with the service
+	/// (0), has local changes to sync up (1), or is being submitted (2: a change while it is submitted
+	/// makes it 1 again); the other names are the ones the stores use for these states.
 	/// </summary>
 	public enum SyncClientItemState
 	{
@@ -36,6 +36,11 @@ namespace Lorvinix.Sync.Client
 		AddedLocally = Modified,
 		ItemAdded = Modified,
 		Deleted = Modified,
-		Submitting = Modified,
+		/// <summary>The server lacks parts of the item: to be synced up again.</summary>
+		Stale = Modified,
+
+		/// <summary>Gathered by a sync and being submitted.</summary>
+		Submitting = 2,
+		Uploading = Submitting,
 	}
 }

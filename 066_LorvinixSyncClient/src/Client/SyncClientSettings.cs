@@ -14,5 +14,10 @@ namespace Lorvinix.Sync.Client
 		/// The user event (and short name) of the synced data.
 		/// </summary>
 		public string UserEventName { get; set; }
+
+		/// <summary>
+		/// The most items one submit sends; null leaves it to the engine.
+		/// </summary>
+		public int? MaxItemsPerSubmit { get; set; }
 	}
 }

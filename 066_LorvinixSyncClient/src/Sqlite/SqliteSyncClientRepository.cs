@@ -6,8 +6,11 @@ using System.Linq;
 using Sytato.Utility;
 using Sytato.Utility.Data;
 using Sytato.Utility.Logging;
+using Sytato.Utility.Threading;
 using Lorvinix.Sync.Client.Database;
 using Lorvinix.Sync.V3;
+using Lorvinix.Sync.V3.Responses;
+using Newtonsoft.Json;
 using V3SyncItem = Lorvinix.Sync.V3.SyncItem;
 
 namespace Lorvinix.Sync.Client.Sqlite
@@ -15,13 +18,17 @@ namespace Lorvinix.Sync.Client.Sqlite
 	/// <summary>
 	/// A local store of sync items in an SQLite table. The derived class names the table and its columns
 	/// (<see cref="ItemSchema"/>) and reads and writes the items' content; this class keeps the sync state:
-	/// rows whose state column is not 0 are submitted, the revision column holds the server's version, and
-	/// the SyncInfo table (see <see cref="SqliteSyncClientRepositoryUtility"/>) the client id, the server id
-	/// and the milestone.
+	/// rows whose state column is not 0 are submitted (a sync marks them Submitting; a local change
+	/// meanwhile makes them Modified again), the revision column holds the server's version, and the
+	/// SyncInfo table (see <see cref="SqliteSyncClientRepositoryUtility"/>) the client id, the server id,
+	/// the milestone and the sync contract version.
 	/// </summary>
 	/// <remarks>During a sync the store is open through <see cref="Connector"/>, which the item methods use.
 	/// An item received from the server replaces the local row unless that row has local changes; the
-	/// version the server recommends after a conflict replaces it in any case and is submitted again.</remarks>
+	/// version the server recommends after a conflict replaces it in any case and is submitted again.
+	/// The Pre/PostIntegrate hooks let a store fetch what documents refer to before they are written, and
+	/// a store that <see cref="SupportsPatchingCore">supports patching</see> keeps each item's last synced
+	/// version (<see cref="UpdateItemToPatch"/>) and submits its changes as a patch against it.</remarks>
 	public abstract class SqliteSyncClientRepository<TItem> : ISyncClientRepository, IDisposable
 		where TItem : SyncItem
 	{
@@ -129,6 +136,99 @@ namespace Lorvinix.Sync.Client.Sqlite
 		protected virtual object ConvertItemIdToDatabaseId(string itemId)
 		{
 			return itemId;
+		}
+
+		/// <summary>
+		/// Whether items are submitted as patches against their last synced versions (the store then has the
+		/// SyncItemsToPatch table of <see cref="SqliteSyncClientRepositoryUtility.CreateSyncItemsToPatchTable"/>).
+		/// </summary>
+		protected virtual bool SupportsPatchingCore()
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// The last synced version of an item, if it is at the revision given; null otherwise.
+		/// </summary>
+		protected virtual TItem ReadItemToPatch(string itemId, long? revisionNumber)
+		{
+			return SqliteSyncClientRepositoryUtility.ReadItemToPatch<TItem>(Connector, itemId, revisionNumber);
+		}
+
+		/// <summary>
+		/// Keeps an item as its last synced version.
+		/// </summary>
+		protected virtual void UpdateItemToPatch(TItem item)
+		{
+			SqliteSyncClientRepositoryUtility.UpdateItemToPatch(Connector, item);
+		}
+
+		/// <summary>
+		/// Called with the items gathered to submit (already marked Submitting); returns those to submit.
+		/// </summary>
+		protected virtual IEnumerable<TItem> PostGatherModifiedItems(SyncOptions options, ReadOnlyCollection<TItem> items, IWorkState state)
+		{
+			return items;
+		}
+
+		/// <summary>
+		/// Called before the conflicts and errors of an upload are integrated; a conflict whose items are
+		/// both set to null becomes a submit error.
+		/// </summary>
+		protected virtual void PreIntegrateSubmitResult(SyncSubmitResult<TItem> result, IWorkState state)
+		{
+		}
+
+		/// <summary>
+		/// Called after the result of an upload was integrated.
+		/// </summary>
+		protected virtual void PostIntegrateSubmitResult(IWorkState state)
+		{
+		}
+
+		/// <summary>
+		/// Called before a page of the server's items is integrated; an item whose revision number is set
+		/// to null is left out as a download error (fetched again by a repair sync).
+		/// </summary>
+		protected virtual void PreIntegrateLatestItems(ReadOnlyCollection<TItem> items, IWorkState state)
+		{
+		}
+
+		/// <summary>
+		/// Called after a page of the server's items was integrated.
+		/// </summary>
+		protected virtual void PostIntegrateLatestItems(IWorkState state)
+		{
+		}
+
+		/// <summary>
+		/// The sync state of a row; null if there is none (needs an open <see cref="Connector"/>).
+		/// </summary>
+		protected SyncClientItemState? GetItemState(string itemId)
+		{
+			return GetItemState(itemId, out long? _);
+		}
+
+		/// <summary>
+		/// This store's client id in the SyncInfo table (needs an open <see cref="Connector"/>).
+		/// </summary>
+		protected string GetDatabaseId()
+		{
+			return GetSyncInfoValue("ClientId");
+		}
+
+		/// <summary>
+		/// The version of the sync contract that the stored items follow (needs an open <see cref="Connector"/>).
+		/// </summary>
+		protected int GetExistingSyncContractVersion()
+		{
+			return (int) (Connector.ExecuteScalar<long?>("select SyncContractVersion from " + SyncInfoTableName + " where " + SqliteSyncClientRepositoryUtility.FirstRowCondition(SyncInfoTableName)) ??
+				SqliteSyncClientRepositoryUtility.DefaultSyncContractVersion);
+		}
+
+		protected void SetExistingSyncContractVersion(int version)
+		{
+			Connector.ExecuteNonQuery("update " + SyncInfoTableName + " set SyncContractVersion = @Version where " + SqliteSyncClientRepositoryUtility.FirstRowCondition(SyncInfoTableName), "Version", version);
 		}
 
 		protected virtual bool IsItemDeleted(string itemId)
@@ -252,12 +352,12 @@ namespace Lorvinix.Sync.Client.Sqlite
 
 		private string GetSyncInfoValue(string column)
 		{
-			return Connector.ExecuteScalar<string>("select " + column + " from " + SyncInfoTableName + " limit 1");
+			return Connector.ExecuteScalar<string>("select " + column + " from " + SyncInfoTableName + " where " + SqliteSyncClientRepositoryUtility.FirstRowCondition(SyncInfoTableName));
 		}
 
 		private void SetSyncInfoValue(string column, string value)
 		{
-			if (Connector.ExecuteNonQuery("update " + SyncInfoTableName + " set " + column + " = @Value", "Value", value) == 0)
+			if (Connector.ExecuteNonQuery("update " + SyncInfoTableName + " set " + column + " = @Value where " + SqliteSyncClientRepositoryUtility.FirstRowCondition(SyncInfoTableName), "Value", value) == 0)
 				Connector.ExecuteNonQuery("insert into " + SyncInfoTableName + " (" + column + ") values (@Value)", "Value", value);
 		}
 
@@ -298,6 +398,23 @@ namespace Lorvinix.Sync.Client.Sqlite
 		}
 
 		/// <summary>
+		/// Keeps the server's copy of an item as its last synced version, when the store patches.
+		/// </summary>
+		private void KeepItemToPatch(TItem item, long? revisionNumber)
+		{
+			if (item == null || !SupportsPatchingCore())
+				return;
+			var copy = (TItem) item.Clone();
+			copy.RevisionNumber = revisionNumber;
+			UpdateItemToPatch(copy);
+		}
+
+		private static string ToJson(TItem item)
+		{
+			return item == null ? null : JsonConvert.SerializeObject(item);
+		}
+
+		/// <summary>
 		/// The store opened for one sync: the V3 repository the engine works on.
 		/// </summary>
 		private sealed class SyncSession : SyncClientRepository
@@ -315,12 +432,28 @@ namespace Lorvinix.Sync.Client.Sqlite
 
 			protected override IEnumerable<V3SyncItem> GatherItemsToSubmitCore(bool includeErrorItems)
 			{
-				string state = m_owner.ItemSchema.StateColumnName;
-				return m_owner.GetItemIds(state + " <> @None", "None", (int) SyncClientItemState.None)
-					.Select(m_owner.ReadItemWithRevision)
-					.Where(x => x != null)
-					.Select(x => new WrappedSyncItem<TItem>(x, null))
-					.ToList();
+				SqliteSyncClientRepositoryItemSchema schema = m_owner.ItemSchema;
+				ReadOnlyCollection<TItem> items;
+				using (m_connector.BeginTransaction())
+				{
+					m_connector.ExecuteNonQuery("update " + schema.TableName + " set " + schema.StateColumnName + " = @Submitting where " + schema.StateColumnName + " = @Modified",
+						"Submitting", (int) SyncClientItemState.Submitting, "Modified", (int) SyncClientItemState.Modified);
+					items = m_owner.GetItemIds(schema.StateColumnName + " <> @None", "None", (int) SyncClientItemState.None)
+						.Select(m_owner.ReadItemWithRevision).Where(x => x != null).ToList().AsReadOnly();
+					m_connector.CommitTransaction();
+				}
+
+				List<TItem> toSubmit = m_owner.PostGatherModifiedItems(includeErrorItems ? SyncOptions.IncludeErrorItems : SyncOptions.None, items, SyncWorkState).ToList();
+				if (m_owner.SupportsPatchingCore())
+				{
+					foreach (TItem item in toSubmit.Where(x => !x.IsDeleted && x is IJsonPatchableSyncItem))
+					{
+						TItem original = m_owner.ReadItemToPatch(item.Id, item.RevisionNumber);
+						if (original != null)
+							((IJsonPatchableSyncItem) item).CreatePatch(original);
+					}
+				}
+				return toSubmit.Select(x => new WrappedSyncItem<TItem>(x, null)).ToList();
 			}
 
 			protected override ReadOnlyCollection<V3SyncItem> GetRequestedItemsCore(IEnumerable<string> syncIds)
@@ -344,7 +477,7 @@ namespace Lorvinix.Sync.Client.Sqlite
 
 				// local changes win over a plain download; they go up next and meet the server's
 				// version as a conflict
-				if (uploadId == null && localState == SyncClientItemState.Modified)
+				if (uploadId == null && localState != null && localState != SyncClientItemState.None)
 					return;
 				if (uploadId == null && localState == SyncClientItemState.None && localRevision == item.Version)
 					return;
@@ -373,6 +506,9 @@ namespace Lorvinix.Sync.Client.Sqlite
 							m_owner.CreateItem(id, state);
 						m_owner.UpdateItem(content, state);
 					}
+					if (uploadId == null)
+						m_owner.KeepItemToPatch(content, content.RevisionNumber);
+					m_owner.m_downloadErrors.Remove(id);
 					m_changes.Add(new SyncItemChange(id, kind, m_owner.CreateHintForChange(preInfo, content, state, kind)));
 					m_connector.CommitTransaction();
 				}
@@ -393,8 +529,9 @@ namespace Lorvinix.Sync.Client.Sqlite
 
 					// an item that changed again while it was submitted stays modified, now based on the
 					// version the server gave to the submitted content
-					bool unchanged = submitted != null && current.IsEquivalentTo(submitted, SyncItem.EquivalenceOptions.IgnoreRevisionNumber);
+					bool unchanged = m_owner.GetItemState(syncId) == SyncClientItemState.Submitting;
 					SyncClientItemState state = unchanged ? SyncClientItemState.None : SyncClientItemState.Modified;
+					m_owner.KeepItemToPatch(submitted ?? (unchanged ? current : null), version);
 					current.RevisionNumber = version;
 					if (unchanged && current.IsDeleted)
 						m_owner.DeleteItem(syncId);
@@ -408,8 +545,107 @@ namespace Lorvinix.Sync.Client.Sqlite
 
 			protected override void SetItemsAsSubmitErrorCore(IEnumerable<string> syncIds, string uploadId)
 			{
-				// the store has no error state: the items stay modified and go up again in the next sync
+				// the store has no error state: the items stay to submit and go up again in the next
+				// sync, whole (a patch may have been what the server refused)
 				s_log.Warn("The server refused items {0}.", StringUtility.Join(syncIds, ", "));
+				if (m_owner.SupportsPatchingCore())
+				{
+					foreach (string syncId in syncIds)
+						m_owner.KeepItemToPatch(m_owner.ReadItemWithRevision(syncId), null);
+				}
+			}
+
+			protected override void IntegrateUploadResultCore(UploadResult upload, IWorkState workState)
+			{
+				var conflicts = upload.Conflicts.EmptyIfNull().Select(x => new SyncConflict<TItem>(x.Id, Unwrap(x.Conflict), Unwrap(x.Recommended), GetRecommendation(x))).ToList();
+				var errors = upload.Errors.EmptyIfNull().Select(x => new SyncSubmitError(x.Id, x.ErrorCode, x.Message, x.Details)).ToList();
+				if (conflicts.Count != 0 || errors.Count != 0)
+					m_owner.PreIntegrateSubmitResult(new SyncSubmitResult<TItem>(conflicts.AsReadOnly(), errors.AsReadOnly()), workState);
+				try
+				{
+					foreach (SuccessfulItem item in upload.Success.EmptyIfNull())
+						SetItemAsSynced(item.Id, item.Version, item.Epoch, upload.Id);
+
+					var failed = errors.Select(x => x.SubmittedItemId).ToList();
+					foreach (SyncConflict<TItem> conflict in conflicts)
+					{
+						TItem item = conflict.RecommendedItem ?? conflict.ConflictingItem;
+						if (item == null)
+							failed.Add(conflict.SubmittedItemId);
+						else
+							IntegrateItem(new WrappedSyncItem<TItem>(item, null), upload.Id);
+					}
+					if (failed.Count != 0)
+						SetItemsAsSubmitError(failed, upload.Id);
+				}
+				finally
+				{
+					if (conflicts.Count != 0 || errors.Count != 0)
+						m_owner.PostIntegrateSubmitResult(workState);
+				}
+			}
+
+			protected override void IntegrateLatestItemsCore(ReadOnlyCollection<V3SyncItem> items, IWorkState workState)
+			{
+				ReadOnlyCollection<TItem> received = items.Select(Unwrap).Where(x => x != null).ToList().AsReadOnly();
+				if (received.Count != 0)
+					m_owner.PreIntegrateLatestItems(received, workState);
+				try
+				{
+					foreach (V3SyncItem item in items)
+					{
+						if (Unwrap(item) is TItem content && content.RevisionNumber == null)
+							m_owner.m_downloadErrors.Add(item.RenderedSyncId);
+						else
+							IntegrateItem(item);
+					}
+				}
+				finally
+				{
+					if (received.Count != 0)
+						m_owner.PostIntegrateLatestItems(workState);
+				}
+			}
+
+			protected override bool DetectMismatchesCore(ReadOnlyCollection<V3SyncItem> serverItems, IWorkState workState, SyncMismatchBehavior mismatchBehavior, ISyncMismatchReporter mismatchReporter)
+			{
+				Dictionary<string, TItem> server = serverItems.Select(Unwrap).Where(x => x != null).ToDictionary(x => x.Id);
+				var extended = m_owner as ISyncSupportsExtendedMismatchReporting;
+				bool found = false;
+
+				// items with local changes are left to the next sync
+				foreach (string id in m_owner.GetItemIds(m_owner.ItemSchema.StateColumnName + " = @None", "None", (int) SyncClientItemState.None))
+				{
+					if (workState.Canceled)
+						return found;
+					TItem local = m_owner.ReadItemWithRevision(id);
+					server.TryGetValue(id, out TItem remote);
+					server.Remove(id);
+					if (local == null || (local.IsDeleted && (remote == null || remote.IsDeleted)))
+						continue;
+
+					if (remote == null || !local.IsEquivalentTo(remote, SyncItem.EquivalenceOptions.IgnoreModifiedDate))
+					{
+						mismatchReporter.OnMismatch(ToJson(local), remote == null || remote.IsDeleted ? null : ToJson(remote));
+						found = true;
+						if (mismatchBehavior == SyncMismatchBehavior.CorrectClient)
+							CorrectItem(id, local, remote);
+					}
+					else if (extended != null && extended.DetectExtendedMismatches(workState, local, remote, mismatchBehavior, mismatchReporter))
+					{
+						found = true;
+					}
+				}
+
+				// the server's items that this store has never had
+				foreach (TItem remote in server.Values.Where(x => !x.IsDeleted && m_owner.GetItemState(x.Id) == null))
+				{
+					mismatchReporter.OnMismatch(null, ToJson(remote));
+					found = true;
+					if (mismatchBehavior == SyncMismatchBehavior.CorrectClient)
+						CorrectItem(remote.Id, null, remote);
+				}
+				return found;
 			}
 
 			protected override void SetItemsAsModifiedAfterEpochCore(int? epoch)
@@ -424,7 +660,7 @@ namespace Lorvinix.Sync.Client.Sqlite
 
 			protected override ReadOnlyCollection<string> GetDownloadErrorItemIdsCore()
 			{
-				return new ReadOnlyCollection<string>(new string[0]);
+				return m_owner.m_downloadErrors.ToList().AsReadOnly();
 			}
 
 			protected override bool HasItemsWithStateCore(SyncItemState state)
@@ -481,6 +717,7 @@ namespace Lorvinix.Sync.Client.Sqlite
 				{
 					try
 					{
+						ReleaseUnsubmittedItems();
 						if (m_newRevisionNumbers.Count != 0)
 							m_owner.ReportNewRevisionNumbers(m_newRevisionNumbers.AsReadOnly());
 						if (m_changes.Count != 0)
@@ -494,6 +731,63 @@ namespace Lorvinix.Sync.Client.Sqlite
 					}
 				}
 				base.Dispose(disposing);
+			}
+
+			/// <summary>
+			/// Items gathered but not in an upload the server accepted are Modified again.
+			/// </summary>
+			private void ReleaseUnsubmittedItems()
+			{
+				SqliteSyncClientRepositoryItemSchema schema = m_owner.ItemSchema;
+				var uploaded = new HashSet<string>(m_owner.m_uploads.Values.SelectMany(x => x.Items.Keys));
+				foreach (string id in m_owner.GetItemIds(schema.StateColumnName + " = @Submitting", "Submitting", (int) SyncClientItemState.Submitting).Where(x => !uploaded.Contains(x)))
+				{
+					m_connector.ExecuteNonQuery("update " + schema.TableName + " set " + schema.StateColumnName + " = @Modified where " + schema.IdColumnName + " = @Id and " + schema.StateColumnName + " = @Submitting",
+						"Modified", (int) SyncClientItemState.Modified, "Id", m_owner.ConvertItemIdToDatabaseId(id), "Submitting", (int) SyncClientItemState.Submitting);
+				}
+			}
+
+			/// <summary>
+			/// The client's copy takes the server's (or, if the server lacks the item, is submitted again).
+			/// </summary>
+			private void CorrectItem(string id, TItem local, TItem remote)
+			{
+				using (m_connector.BeginTransaction())
+				{
+					SyncItemChangeKind kind = local == null ? SyncItemChangeKind.Created : SyncItemChangeKind.Updated;
+					if (remote == null)
+					{
+						m_owner.UpdateItem(local, SyncClientItemState.Modified);
+					}
+					else
+					{
+						if (local == null)
+							m_owner.CreateItem(id, SyncClientItemState.None);
+						m_owner.UpdateItem(remote, SyncClientItemState.None);
+						m_owner.KeepItemToPatch(remote, remote.RevisionNumber);
+						m_changes.Add(new SyncItemChange(id, kind, null));
+					}
+					m_connector.CommitTransaction();
+				}
+			}
+
+			private static TItem Unwrap(V3SyncItem item)
+			{
+				return (item as WrappedSyncItem<TItem>)?.Item;
+			}
+
+			/// <summary>
+			/// Ours if the server recommends the submitted content, theirs if its own.
+			/// </summary>
+			private static SyncConflictResolution GetRecommendation(ConflictingItem conflict)
+			{
+				if (conflict.Recommended == null)
+					return SyncConflictResolution.Undetermined;
+				if (conflict.Submitted != null && conflict.Recommended.IsContentEquivalentTo(conflict.Submitted))
+					return SyncConflictResolution.ChooseOurs;
+				if (conflict.Conflict != null && conflict.Recommended.IsContentEquivalentTo(conflict.Conflict))
+					return SyncConflictResolution.ChooseTheirs;
+				return SyncConflictResolution.Undetermined;
 			}
 
 			readonly SqliteSyncClientRepository<TItem> m_owner;
@@ -522,6 +816,7 @@ namespace Lorvinix.Sync.Client.Sqlite
 		static readonly Logger s_log = LogManager.GetLogger("SqliteSyncClientRepository");
 
 		readonly Dictionary<string, PendingUpload> m_uploads;
+		readonly HashSet<string> m_downloadErrors = new HashSet<string>();
 		IConnector m_connector;
 		string m_clientId;
 		string m_serverRevision;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using Lorvinix.Sync.Patch;
@@ -11,7 +12,7 @@ namespace Lorvinix.Sync
 	/// A sync item that can travel as a patch against the revision it is based on. A patch carries the
 	/// <see cref="PatchCheck"/> of the whole item, so that the receiver can verify the item it rebuilds.
 	/// </summary>
-	public abstract class JsonPatchableSyncItem<T> : SyncItem
+	public abstract class JsonPatchableSyncItem<T> : SyncItem, IJsonPatchableSyncItem
 		where T : JsonPatchableSyncItem<T>
 	{
 		protected JsonPatchableSyncItem()
@@ -41,12 +42,24 @@ namespace Lorvinix.Sync
 		}
 
 		/// <summary>
-		/// The check of an item's JSON: the SHA-1 of its compact form, as lowercase hex.
+		/// Makes this item a patch against <paramref name="original"/>, the version it is based on.
+		/// </summary>
+		public void CreatePatch(SyncItem original)
+		{
+			JObject content = JsonPatch.GetContent(this);
+			Patch = JsonPatch.Create(JsonPatch.GetContent(original), content);
+			PatchCheck = CreatePatchCheck(content);
+		}
+
+		/// <summary>
+		/// The check of an item's JSON content: the SHA-1 of its compact form with the properties in
+		/// ordinal order (the order of a patched item is that of its original), as lowercase hex.
 		/// </summary>
 		protected static string CreatePatchCheck(JToken item)
 		{
+			JToken ordered = item is JObject obj ? new JObject(obj.Properties().OrderBy(x => x.Name, StringComparer.Ordinal).Select(x => new JProperty(x))) : item;
 			using (var sha1 = SHA1.Create())
-				return BitConverter.ToString(sha1.ComputeHash(Encoding.UTF8.GetBytes(item.ToString(Formatting.None)))).Replace("-", "").ToLowerInvariant();
+				return BitConverter.ToString(sha1.ComputeHash(Encoding.UTF8.GetBytes(ordered.ToString(Formatting.None)))).Replace("-", "").ToLowerInvariant();
 		}
 
 		/// <summary>
@@ -68,5 +81,17 @@ namespace Lorvinix.Sync
 			return that != null && that.PatchCheck == PatchCheck &&
 				JToken.DeepEquals(that.Patch?.Changes, Patch?.Changes);
 		}
+	}
+
+	/// <summary>
+	/// A sync item that a store submits as a patch when it keeps the version the item is based on.
+	/// </summary>
+	public interface IJsonPatchableSyncItem
+	{
+		JsonPatch Patch { get; }
+
+		string PatchCheck { get; }
+
+		void CreatePatch(SyncItem original);
 	}
 }

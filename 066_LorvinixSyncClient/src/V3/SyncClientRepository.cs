@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using Lorvinix.Sync.Client;
+using Lorvinix.Sync.V3.Responses;
+using Sytato.Utility.Threading;
 
 namespace Lorvinix.Sync.V3
 {
@@ -52,6 +55,41 @@ namespace Lorvinix.Sync.V3
 				throw new ArgumentNullException(nameof(items));
 			foreach (SyncItem item in items)
 				IntegrateItem(item);
+		}
+
+		/// <summary>
+		/// Stores a page of the server's changes.
+		/// </summary>
+		public void IntegrateLatestItems(IEnumerable<SyncItem> items, IWorkState workState)
+		{
+			if (items == null)
+				throw new ArgumentNullException(nameof(items));
+			IntegrateLatestItemsCore(items.ToList().AsReadOnly(), workState ?? WorkState.None);
+		}
+
+		/// <summary>
+		/// Applies the result of an upload: accepted items are synced, refused ones marked as submit
+		/// errors, and the version the server recommends for a conflict is stored to be submitted again.
+		/// </summary>
+		public void IntegrateUploadResult(UploadResult upload, IWorkState workState)
+		{
+			if (upload == null)
+				throw new ArgumentNullException(nameof(upload));
+			IntegrateUploadResultCore(upload, workState ?? WorkState.None);
+		}
+
+		/// <summary>
+		/// Compares the synced local items with the server's items, reports each item on which they
+		/// disagree and, with <see cref="SyncMismatchBehavior.CorrectClient"/>, corrects the local copy;
+		/// true if any disagreed.
+		/// </summary>
+		public bool DetectMismatches(IEnumerable<SyncItem> serverItems, IWorkState workState, SyncMismatchBehavior mismatchBehavior, ISyncMismatchReporter mismatchReporter)
+		{
+			if (serverItems == null)
+				throw new ArgumentNullException(nameof(serverItems));
+			if (mismatchReporter == null)
+				throw new ArgumentNullException(nameof(mismatchReporter));
+			return DetectMismatchesCore(serverItems.ToList().AsReadOnly(), workState ?? WorkState.None, mismatchBehavior, mismatchReporter);
 		}
 
 		/// <summary>
@@ -162,7 +200,37 @@ namespace Lorvinix.Sync.V3
 		{
 		}
 
+		/// <summary>
+		/// The work state of the current sync (set by the engine while it runs).
+		/// </summary>
+		protected IWorkState SyncWorkState => CurrentWorkState ?? WorkState.None;
+
+		internal IWorkState CurrentWorkState { get; set; }
+
 		protected abstract IEnumerable<SyncItem> GatherItemsToSubmitCore(bool includeErrorItems);
+
+		protected virtual void IntegrateLatestItemsCore(ReadOnlyCollection<SyncItem> items, IWorkState workState)
+		{
+			IntegrateItems(items);
+		}
+
+		protected virtual void IntegrateUploadResultCore(UploadResult upload, IWorkState workState)
+		{
+			foreach (SuccessfulItem item in upload.Success ?? Enumerable.Empty<SuccessfulItem>())
+				SetItemAsSynced(item.Id, item.Version, item.Epoch, upload.Id);
+			if (upload.Errors != null && upload.Errors.Count != 0)
+				SetItemsAsSubmitError(upload.Errors.Select(x => x.Id), upload.Id);
+			foreach (ConflictingItem conflict in upload.Conflicts ?? Enumerable.Empty<ConflictingItem>())
+				IntegrateItem(conflict.Recommended, upload.Id);
+		}
+
+		/// <summary>
+		/// Only stores that can list their synced items override this; by default nothing is compared.
+		/// </summary>
+		protected virtual bool DetectMismatchesCore(ReadOnlyCollection<SyncItem> serverItems, IWorkState workState, SyncMismatchBehavior mismatchBehavior, ISyncMismatchReporter mismatchReporter)
+		{
+			return false;
+		}
 
 		protected abstract ReadOnlyCollection<SyncItem> GetRequestedItemsCore(IEnumerable<string> syncIds);
 

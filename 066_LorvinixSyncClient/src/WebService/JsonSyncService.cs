@@ -24,7 +24,8 @@ namespace Lorvinix.Sync.WebService
 	/// <item>GET {uri}/down?serverId=&amp;clientId=&amp;milestone= → 200 {"items":[item…], "milestone", "partial", "requests":[id…],
 	/// "uploads":[{"id", "success":[{"id","version","epoch"}], "conflicts":[{"id","orig","con","sub","rec"}], "errors":[{"id","errorCode","message"}]}]}</item>
 	/// </list>
-	/// An item is the JSON of <typeparamref name="TItem"/> ("id", "del", "mod", "version" and its content), plus "epoch" from the server.
+	/// An item is the JSON of <typeparamref name="TItem"/> ("id", "del", "mod", "version" and its content), plus "epoch" from the server;
+	/// a submitted item may instead be a patch: {"id", "del", "version" (the one it is based on), "patch":{changed properties}, "patchCheck"}.
 	/// </summary>
 	public sealed class JsonSyncService<TItem> : DocumentClient
 		where TItem : SyncItem
@@ -113,6 +114,19 @@ namespace Lorvinix.Sync.WebService
 			var wrapped = item as WrappedSyncItem<TItem>;
 			if (wrapped == null)
 				throw new ArgumentException("The item is not a " + typeof(TItem).Name + ".", nameof(item));
+
+			// a patch goes with the version it is based on instead of the item's content
+			if (wrapped.Item is IJsonPatchableSyncItem patchable && patchable.Patch != null)
+			{
+				return new JObject
+				{
+					["id"] = wrapped.Item.Id,
+					["del"] = false,
+					["version"] = wrapped.Item.RevisionNumber,
+					["patch"] = patchable.Patch.Changes.DeepClone(),
+					["patchCheck"] = patchable.PatchCheck,
+				};
+			}
 			return JObject.FromObject(wrapped.Item);
 		}
 

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using Newtonsoft.Json.Linq;
 
 namespace Lorvinix.Sync.V3.Responses
 {
@@ -78,6 +79,11 @@ namespace Lorvinix.Sync.V3.Responses
 		public string ErrorCode { get; set; }
 
 		public string Message { get; set; }
+
+		/// <summary>
+		/// What the service tells about the error beyond its code; may be null.
+		/// </summary>
+		public JToken Details { get; set; }
 	}
 
 	/// <summary>
