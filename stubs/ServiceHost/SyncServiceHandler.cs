@@ -7,7 +7,9 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
+using System.Security.Cryptography;
 using System.Text;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace ServiceStandIns
@@ -17,7 +19,9 @@ namespace ServiceStandIns
 	/// GET {path} (server id), POST {path}/up, GET {path}/down, GET {path}/items/{id}. Items are kept per user (the Authorization
 	/// header) and collection. Each accepted item gets the next version of its store; the milestone is the
 	/// last version a client has seen. An item submitted from an older version than the stored one is a
-	/// conflict: the server keeps its version and recommends the one modified last.
+	/// conflict: the server keeps its version and recommends the one modified last. A submitted patch
+	/// ({"id","version","patch","patchCheck"}) is applied to the stored version it names and must give
+	/// the content its check was made from.
 	/// </summary>
 	public class SyncServiceHandler : ServiceHandler
 	{
@@ -119,19 +123,29 @@ namespace ServiceStandIns
 				return true;
 			}
 
-			JObject body = JObject.Parse(Encoding.UTF8.GetString(ReadBody(context.Request)));
+			JObject body = JsonConvert.DeserializeObject<JObject>(Encoding.UTF8.GetString(ReadBody(context.Request)), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
 
 			string uploadId = "u" + (++m_lastUploadId);
 			var success = new JArray();
 			var conflicts = new JArray();
 			var errors = new JArray();
-			foreach (JObject item in body["items"].Children<JObject>())
+			foreach (JObject submitted in body["items"].Children<JObject>())
 			{
+				JObject item = submitted;
 				string id = (string) item["id"];
 				if (string.IsNullOrEmpty(id))
 				{
 					errors.Add(new JObject { ["id"] = id, [m_errorCodeKey] = "invalidItem", [m_messageKey] = "The item has no id." });
 					continue;
+				}
+				if (item["patch"] is JObject patch)
+				{
+					item = ApplyPatch(store, id, (long?) item["version"], patch, (string) item["patchCheck"]);
+					if (item == null)
+					{
+						errors.Add(new JObject { ["id"] = id, [m_errorCodeKey] = "invalidPatch", [m_messageKey] = "The patch doesn't apply to the version it names." });
+						continue;
+					}
 				}
 
 				long? baseVersion = (long?) item["version"];
@@ -167,6 +181,36 @@ namespace ServiceStandIns
 
 			Reply(context, 202, new JObject { ["uploadId"] = uploadId });
 			return true;
+		}
+
+		/// <summary>
+		/// The item that a patch gives from the stored version it is based on; null if that version is
+		/// unknown or the result doesn't match the patch check (the SHA-1 of the content's compact JSON with
+		/// its properties in ordinal order, as lowercase hex).
+		/// </summary>
+		private static JObject ApplyPatch(Store store, string id, long? version, JObject patch, string patchCheck)
+		{
+			if (version == null || !store.History.TryGetValue(id + "@" + version, out JObject original))
+				return null;
+			var content = (JObject) original.DeepClone();
+			foreach (string name in new[] { "version", "epoch", "patchCheck" })
+				content.Remove(name);
+			foreach (JProperty property in patch.Properties())
+			{
+				if (property.Value.Type == JTokenType.Null)
+					content.Remove(property.Name);
+				else
+					content[property.Name] = property.Value.DeepClone();
+			}
+
+			var ordered = new JObject(content.Properties().OrderBy(x => x.Name, StringComparer.Ordinal).Select(x => new JProperty(x)));
+			string check;
+			using (var sha1 = SHA1.Create())
+				check = BitConverter.ToString(sha1.ComputeHash(Encoding.UTF8.GetBytes(ordered.ToString(Formatting.None)))).Replace("-", "").ToLowerInvariant();
+			if (check != patchCheck)
+				return null;
+			content["version"] = version;
+			return content;
 		}
 
 		private bool Download(HttpListenerContext context, Store store)

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Sytato.Utility;
 using Sytato.Utility.Data;
 using Sytato.Utility.SQLite;
+using Sytato.Utility.Threading;
 using Lorvinix.Sync;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.Client.Sqlite;
@@ -12,9 +14,9 @@ using Newtonsoft.Json;
 namespace Lorvinix.Sync.Client.Tests
 {
 	/// <summary>
-	/// The test's own synced item: a note with a text.
+	/// The test's own synced item: a note with a text (sent as a patch by a store that patches).
 	/// </summary>
-	public sealed class NoteItem : SyncItem
+	public sealed class NoteItem : JsonPatchableSyncItem<NoteItem>
 	{
 		public NoteItem()
 		{
@@ -23,7 +25,7 @@ namespace Lorvinix.Sync.Client.Tests
 		[JsonProperty("text")]
 		public string Text { get; set; }
 
-		protected override bool IsEquivalentToCore(SyncItem other) => ((NoteItem) other).Text == Text;
+		protected override bool IsEquivalentToCore(SyncItem other) => base.IsEquivalentToCore(other) && ((NoteItem) other).Text == Text;
 
 		protected override SyncItem CloneCore() => new NoteItem(this);
 
@@ -41,16 +43,46 @@ namespace Lorvinix.Sync.Client.Tests
 	/// </summary>
 	public sealed class NotesStore : SqliteSyncClientRepository<NoteItem>
 	{
-		public NotesStore(string path)
+		/// <param name="createSyncInfo">Creates the SyncInfo table (by default as a new store does).</param>
+		public NotesStore(string path, Action<IConnector> createSyncInfo = null)
 		{
 			m_database = SQLiteUtility.CreateLocalFileDatabase(path, c => true, c =>
 			{
 				c.ExecuteNonQuery("create table Notes (Id text primary key, Text text, Modified text, IsDeleted int not null, SyncState int not null, SyncRevision integer);");
-				SqliteSyncClientRepositoryUtility.CreateSyncInfoTable(c);
+				(createSyncInfo ?? (x => x.CreateSyncInfoTable()))(c);
+				SqliteSyncClientRepositoryUtility.CreateSyncItemsToPatchTable(c);
 			});
 		}
 
 		public int ChangedReports { get; private set; }
+
+		public bool Patches { get; set; }
+
+		/// <summary>
+		/// Whether a conflict keeps the server's version, whatever the server recommends.
+		/// </summary>
+		public bool KeepsServerVersion { get; set; }
+
+		/// <summary>
+		/// The recommendations of the conflicts seen, and how many submit results were integrated.
+		/// </summary>
+		public List<SyncConflictResolution> Conflicts { get; } = new List<SyncConflictResolution>();
+
+		public int IntegratedSubmitResults { get; private set; }
+
+		public int ContractVersion
+		{
+			get
+			{
+				using (OpenConnection())
+					return GetExistingSyncContractVersion();
+			}
+			set
+			{
+				using (OpenConnection())
+					SetExistingSyncContractVersion(value);
+			}
+		}
 
 		public SyncRevisionTokenSource Tokens { get; } = new SyncRevisionTokenSource();
 
@@ -60,6 +92,13 @@ namespace Lorvinix.Sync.Client.Tests
 				values (@Id, @Text, @Modified, 0, @State, (select SyncRevision from Notes where Id = @Id))",
 				"Id", id, "Text", text, "Modified", modified.ToIso8601(), "State", (int) SyncClientItemState.Modified);
 			RaiseItemModified();
+		}
+
+		public void Execute(string sql, params object[] parameters)
+		{
+			using (IConnector c = m_database.CreateConnector())
+			using (c.OpenConnection())
+				c.ExecuteNonQuery(sql, parameters);
 		}
 
 		public void Delete(string id)
@@ -142,18 +181,25 @@ namespace Lorvinix.Sync.Client.Tests
 			Tokens.UpdateTokens(newRevisionNumbers);
 		}
 
+		protected override bool SupportsPatchingCore() => Patches;
+
+		protected override void PreIntegrateSubmitResult(SyncSubmitResult<NoteItem> result, IWorkState state)
+		{
+			foreach (SyncConflict<NoteItem> conflict in result.Conflicts)
+			{
+				Conflicts.Add(conflict.Recommendation);
+				if (KeepsServerVersion)
+					conflict.RecommendedItem = conflict.ConflictingItem;
+			}
+		}
+
+		protected override void PostIntegrateSubmitResult(IWorkState state) => IntegratedSubmitResults++;
+
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing)
 				m_database.Dispose();
 			base.Dispose(disposing);
-		}
-
-		private void Execute(string sql, params object[] parameters)
-		{
-			using (IConnector c = m_database.CreateConnector())
-			using (c.OpenConnection())
-				c.ExecuteNonQuery(sql, parameters);
 		}
 
 		readonly LocalFileDatabase m_database;

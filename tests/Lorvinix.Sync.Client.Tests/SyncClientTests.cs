@@ -5,6 +5,7 @@ using Sytato.Utility;
 using Sytato.Utility.Net;
 using Sytato.Utility.Threading;
 using Lorvinix.Sync.Client;
+using Lorvinix.Sync.Client.Sqlite;
 using Lorvinix.Sync.WebService;
 using ServiceStandIns;
 using Xunit;
@@ -243,6 +244,95 @@ namespace Lorvinix.Sync.Client.Tests
 			m_a.Save("n1", "hello", DateTimeOffset.Now);
 			Assert.Equal(1, requests);
 			Assert.Equal("Notes", client.ShortName);
+		}
+
+		[Fact]
+		public void PatchedEditSyncsUpAndDown()
+		{
+			m_a.Patches = true;
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			Sync(m_a);
+			Sync(m_b);
+			m_a.Save("n1", "edited", DateTimeOffset.Now);
+			Assert.Equal(SyncResult.Success, Sync(m_a));
+			Sync(m_b);
+			Assert.Equal(Tuple.Create("edited", 0), m_b.Get("n1"));
+
+			// a patch against a version the server doesn't hold is refused; the item goes up whole next time
+			m_a.Save("n1", "third", DateTimeOffset.Now);
+			m_a.Execute("update SyncItemsToPatch set Json = replace(Json, 'edited', 'third')");
+			Sync(m_a);
+			Assert.Equal(Tuple.Create("third", (int) SyncClientItemState.Modified), m_a.Get("n1"));
+			Sync(m_a);
+			Sync(m_b);
+			Assert.Equal(Tuple.Create("third", 0), m_b.Get("n1"));
+		}
+
+		[Fact]
+		public void IntegrateHooksResolveConflict()
+		{
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			Sync(m_a);
+			Sync(m_b);
+
+			// the server recommends B's newer edit, but B's store keeps the server's version
+			m_b.KeepsServerVersion = true;
+			m_a.Save("n1", "from a", DateTimeOffset.Now.AddMinutes(1));
+			m_b.Save("n1", "from b", DateTimeOffset.Now.AddMinutes(2));
+			Sync(m_a);
+			Assert.Equal(SyncResult.Success, Sync(m_b));
+			Assert.Equal(SyncConflictResolution.ChooseOurs, m_b.Conflicts.Single());
+			Assert.NotEqual(0, m_b.IntegratedSubmitResults);
+			Assert.Equal(Tuple.Create("from a", 0), m_b.Get("n1"));
+		}
+
+		[Fact]
+		public void MigratedSyncInfoKeepsContractVersionAndResubmits()
+		{
+			string path = Path.Combine(m_folder, "m.db");
+			var store = new NotesStore(path, c => c.CreateSyncInfoTableWithServerId(MigrationUtility.UpgradedSyncServerId, 5, 2));
+			store.Execute("insert or replace into SyncInfo (Key, Value) values ('upgrade', '1')");
+			store.Execute("insert into Notes (Id, Text, IsDeleted, SyncState, SyncRevision) values ('n1', 'old', 0, 0, 5)");
+			Assert.Equal(2, store.ContractVersion);
+			store.ContractVersion = 3;
+			string clientId = store.ClientId;
+			store.Dispose();
+
+			store = new NotesStore(path);
+			Assert.Equal(3, store.ContractVersion);
+			Assert.Equal(clientId, store.ClientId);
+			Assert.Equal(MigrationUtility.UpgradedSyncServerId, store.GetSyncInfo("ServerId"));
+
+			// the host doesn't know the upgraded server id: the store takes the host's and submits its items again
+			Assert.Equal(SyncResult.Success, Sync(store));
+			Sync(m_b);
+			Assert.Equal(Tuple.Create("old", 0), m_b.Get("n1"));
+			store.Dispose();
+		}
+
+		[Fact]
+		public void DetectMismatchesReportsAndCorrectsClient()
+		{
+			m_a.Save("n1", "hello", DateTimeOffset.Now);
+			Sync(m_a);
+			m_a.Execute("update Notes set Text = 'changed' where Id = 'n1'");
+
+			var reporter = new MismatchReporter();
+			SyncClient client = CreateClient(m_a);
+			Assert.True(client.DetectMismatches(WorkState.None, SyncMismatchBehavior.ReportOnly, reporter));
+			Assert.Contains("changed", reporter.Mismatches.Single().Item1);
+			Assert.Contains("hello", reporter.Mismatches.Single().Item2);
+
+			Assert.True(client.DetectMismatches(WorkState.None, SyncMismatchBehavior.CorrectClient, reporter));
+			Assert.Equal(Tuple.Create("hello", 0), m_a.Get("n1"));
+			Assert.False(client.DetectMismatches(WorkState.None, SyncMismatchBehavior.ReportOnly, reporter));
+		}
+
+		private sealed class MismatchReporter : ISyncMismatchReporter
+		{
+			public System.Collections.Generic.List<Tuple<string, string>> Mismatches { get; } = new System.Collections.Generic.List<Tuple<string, string>>();
+
+			public void OnMismatch(string clientItemJson, string serverItemJson) => Mismatches.Add(Tuple.Create(clientItemJson, serverItemJson));
 		}
 
 		private SyncResult Sync(NotesStore store)

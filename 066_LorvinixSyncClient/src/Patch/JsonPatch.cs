@@ -60,9 +60,20 @@ namespace Lorvinix.Sync.Patch
 		/// </summary>
 		public static JObject GetContent(SyncItem item)
 		{
+			return GetContent(item, true);
+		}
+
+		/// <summary>
+		/// An item's JSON as it travels (dates kept as written), with or without what isn't content.
+		/// </summary>
+		internal static JObject GetContent(SyncItem item, bool contentOnly)
+		{
 			var content = JsonConvert.DeserializeObject<JObject>(JsonConvert.SerializeObject(item), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
-			foreach (string name in s_notContent)
-				content.Remove(name);
+			if (contentOnly)
+			{
+				foreach (string name in s_notContent)
+					content.Remove(name);
+			}
 			return content;
 		}
 

@@ -7,6 +7,7 @@ using Sytato.Utility;
 using Sytato.Utility.Json;
 using Sytato.Utility.Json.Web;
 using Sytato.Utility.Net;
+using Lorvinix.Sync.Patch;
 using Lorvinix.Sync.V3;
 using Lorvinix.Sync.V3.Responses;
 using Newtonsoft.Json;
@@ -127,7 +128,7 @@ namespace Lorvinix.Sync.WebService
 					["patchCheck"] = patchable.PatchCheck,
 				};
 			}
-			return JObject.FromObject(wrapped.Item);
+			return JsonPatch.GetContent(wrapped.Item, false);
 		}
 
 		private static LatestItems ToLatestItems(LatestItemsDto dto)
