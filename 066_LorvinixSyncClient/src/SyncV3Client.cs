@@ -34,7 +34,7 @@ namespace Lorvinix.Sync.Client
 		{
 		}
 
-		protected SyncV3Client(Func<SyncClientRepository> openRepository, DocumentClient client, TimeSpan? syncUploadDelay, IUserEventManager userEventManager)
+		protected SyncV3Client(Func<SyncClientRepository> openRepository, ISyncService client, TimeSpan? syncUploadDelay, IUserEventManager userEventManager)
 		{
 			m_openRepository = openRepository ?? throw new ArgumentNullException(nameof(openRepository));
 			m_client = client ?? throw new ArgumentNullException(nameof(client));
@@ -656,7 +656,7 @@ namespace Lorvinix.Sync.Client
 		const int c_maxPasses = 10;
 
 		readonly Func<SyncClientRepository> m_openRepository;
-		readonly DocumentClient m_client;
+		readonly ISyncService m_client;
 		readonly TimeSpan? m_syncUploadDelay;
 		readonly IUserEventManager m_userEventManager;
 		readonly SemaphoreSlim m_syncLock = new SemaphoreSlim(1, 1);

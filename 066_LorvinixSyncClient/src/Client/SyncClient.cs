@@ -20,7 +20,7 @@ namespace Lorvinix.Sync.Client
 			SyncClient CreateSyncClient();
 		}
 
-		public SyncClient(ISyncClientRepository repository, DocumentClient service, SyncClientSettings settings)
+		public SyncClient(ISyncClientRepository repository, ISyncService service, SyncClientSettings settings)
 			: base(repository.OpenSyncRepository, service, null, settings?.UserEventManager)
 		{
 			m_shortName = settings?.UserEventName;

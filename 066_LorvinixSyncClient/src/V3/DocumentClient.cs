@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Sytato.Utility.Json.Web;
+using Lorvinix.Sync.Client;
 
 namespace Lorvinix.Sync.V3
 {
@@ -10,7 +11,7 @@ namespace Lorvinix.Sync.V3
 	/// The web client of a V3 sync service: each service's client turns its own requests and replies into
 	/// the shared response types.
 	/// </summary>
-	public abstract class DocumentClient : JsonWebServiceClientBase
+	public abstract class DocumentClient : JsonWebServiceClientBase, ISyncService
 	{
 		protected DocumentClient(Uri baseUri, JsonWebServiceClientSettings settings)
 			: base(baseUri, settings)
