@@ -55,6 +55,7 @@ namespace ServiceStandIns
 				host.Register("documentsharing", new DocumentSharingHandler());
 				host.Register("interlinear", new InterlinearDocumentsHandler());
 				host.Register("bibliography", new ItemRevisionsHandler());
+				host.Register("custom", new CustomResourceMetadataHandler());
 				host.Register("touchpoints", new TouchPointsHandler());
 				host.Register("notes", new NotesHandler());
 				host.Register("libraryresources", new LibraryResourcesHandler());

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Lorvinix.Documents.Contracts.Bibliography;
 using Lorvinix.Documents.Contracts.ItemRevisions;
@@ -6,6 +7,7 @@ using Lorvinix.Documents.Contracts.PassageLists;
 using Lorvinix.Documents.Contracts.Pbb;
 using Lorvinix.Documents.Contracts.ReadingProgress;
 using Lorvinix.Documents.Contracts.ResourceLists;
+using Lorvinix.Documents.CustomResourceMetadata.Client;
 using ServiceStandIns;
 using Sytato.Utility;
 using Sytato.Utility.Json;
@@ -81,6 +83,30 @@ namespace Lorvinix.Documents.Contracts.Tests
 			Assert.Equal("LLS:1.0.2", pair.Resource);
 			Assert.Equal("2015-06-10T19:16:06Z", pair.Version);
 			Assert.Throws<Lorvinix.Sync.SyncItemException>(() => ReadingProgressSyncItem.ConvertSyncIdToResourceVersionPair("LLS:1.0.2"));
+		}
+
+		[Fact]
+		public void PagesThroughCustomResourceMetadataUpgradeData()
+		{
+			using (var host = new ServiceHost())
+			{
+				var handler = new CustomResourceMetadataHandler { PageSize = 1 };
+				host.Register("custom", handler);
+				handler.AddSeries(null, "LLS:1", "S1", 5);
+				handler.AddSeries(null, "LLS:2", "S2", 9);
+				handler.AddSeries(null, "LLS:3", "S3", 3);
+				var client = new CustomResourceMetadataClient(host.BaseUri, null);
+				var seen = new List<string>();
+				string milestone = "";
+				for (var page = client.GetV1ToV2UpgradeData(5, milestone).OK; page.Items.Count != 0; page = client.GetV1ToV2UpgradeData(5, milestone).OK)
+				{
+					seen.AddRange(page.Items.Select(x => x.ResourceId + "=" + x.CustomSeries));
+					milestone = page.Milestone;
+				}
+				// LLS:2 was stored after the client's revision: its next sync brings it.
+				Assert.Equal(new[] { "LLS:1=S1", "LLS:3=S3" }, seen);
+				Assert.True(new CustomResourceMetadataClient(new Uri(host.BaseUri, "none/"), null).GetV1ToV2UpgradeData(5, "").NotFound);
+			}
 		}
 	}
 }
