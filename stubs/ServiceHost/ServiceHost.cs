@@ -56,6 +56,7 @@ namespace ServiceStandIns
 				host.Register("interlinear", new InterlinearDocumentsHandler());
 				host.Register("bibliography", new ItemRevisionsHandler());
 				host.Register("custom", new CustomResourceMetadataHandler());
+				host.Register("styles", new HighlightingStylesHandler());
 				host.Register("touchpoints", new TouchPointsHandler());
 				host.Register("notes", new NotesHandler());
 				host.Register("libraryresources", new LibraryResourcesHandler());

@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Lorvinix.Documents.Contracts.Bibliography;
+using Lorvinix.Documents.Contracts.Highlighting;
 using Lorvinix.Documents.Contracts.ItemRevisions;
 using Lorvinix.Documents.Contracts.PassageLists;
 using Lorvinix.Documents.Contracts.Pbb;
 using Lorvinix.Documents.Contracts.ReadingProgress;
 using Lorvinix.Documents.Contracts.ResourceLists;
 using Lorvinix.Documents.CustomResourceMetadata.Client;
+using Newtonsoft.Json.Linq;
 using ServiceStandIns;
 using Sytato.Utility;
 using Sytato.Utility.Json;
@@ -107,6 +109,35 @@ namespace Lorvinix.Documents.Contracts.Tests
 				Assert.Equal(new[] { "LLS:1=S1", "LLS:3=S3" }, seen);
 				Assert.True(new CustomResourceMetadataClient(new Uri(host.BaseUri, "none/"), null).GetV1ToV2UpgradeData(5, "").NotFound);
 			}
+		}
+
+		[Fact]
+		public void PagesThroughHighlightingUpgradeData()
+		{
+			using (var host = new ServiceHost())
+			{
+				var handler = new HighlightingStylesHandler { PageSize = 1 };
+				host.Register("styles", handler);
+				handler.AddUpgradeData(null, "b", new JObject { ["name"] = "B", ["shouldPrompt"] = true }, new JObject { ["k"] = 1 });
+				handler.AddUpgradeData(null, "a", new JObject { ["name"] = "A" }, null);
+				var client = new HighlightingUpgradeClient(host.BaseUri, null);
+				var first = client.GetUpgradeData(null).OK;
+				var last = client.GetUpgradeData(first.Milestone).OK;
+				Assert.Equal(new[] { true, false }, new[] { first.IsPartial, last.IsPartial });
+				Assert.Equal(new[] { "a", "b" }, first.Items.Concat(last.Items).Select(x => x.Id));
+				Assert.True(last.Items[0].LabelTemplate.ShouldPrompt);
+				Assert.Equal(1, (int) last.Items[0].Extra["k"]);
+			}
+		}
+
+		[Fact]
+		public void StylePathsKeepSeparatorsInNames()
+		{
+			string path = HighlightingUtility.JoinStylePath("My/Palette", @"A\B");
+			HighlightingUtility.SplitStylePath(path, out string palette, out string title);
+			Assert.Equal(("My/Palette", @"A\B"), (palette, title));
+			Assert.False(HighlightingUtility.IsStylePath("YellowForeground"));
+			Assert.False(HighlightingUtility.IsStylePath("a/b/c"));
 		}
 	}
 }

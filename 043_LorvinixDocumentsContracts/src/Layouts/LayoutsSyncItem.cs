@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Sytato.Utility;
 using Sytato.Utility.Json.Converters;
 using Lorvinix.Sync;
@@ -25,6 +26,12 @@ namespace Lorvinix.Documents.Contracts.Layouts
 		[JsonConverter(typeof(IsoDateTimeOffsetJsonConverter))]
 		public DateTimeOffset? CreatedDate { get; set; }
 
+		/// <summary>
+		/// The layout's picture, sent as base64 (the desktop sends an empty one).
+		/// </summary>
+		[JsonProperty("thumbnail", NullValueHandling = NullValueHandling.Ignore)]
+		public byte[] Thumbnail { get; set; }
+
 		public static string ConvertGuidToId(Guid guid)
 		{
 			return guid.ToString();
@@ -41,7 +48,8 @@ namespace Lorvinix.Documents.Contracts.Layouts
 		protected override bool IsEquivalentToCore(SyncItem other)
 		{
 			var that = other as LayoutsSyncItem;
-			return that != null && that.Title == Title && that.Xml == Xml && that.CreatedDate == CreatedDate;
+			return that != null && that.Title == Title && that.Xml == Xml && that.CreatedDate == CreatedDate &&
+				(that.Thumbnail ?? new byte[0]).SequenceEqual(Thumbnail ?? new byte[0]);
 		}
 
 		protected override SyncItem CloneCore()
@@ -60,6 +68,7 @@ namespace Lorvinix.Documents.Contracts.Layouts
 			Title = item.Title;
 			Xml = item.Xml;
 			CreatedDate = item.CreatedDate;
+			Thumbnail = item.Thumbnail;
 		}
 	}
 }

@@ -10,8 +10,18 @@ namespace Lorvinix.Documents.Contracts.MobileResources.V1
     /// </summary>
     public sealed class MobileResourceSyncItem : SyncItem
     {
+        public const string ServiceName = "MobileResources";
+
         public MobileResourceSyncItem()
         {
+        }
+
+        /// <summary>
+        /// The id <see cref="SplitSyncItemId"/> takes apart.
+        /// </summary>
+        public static String JoinSyncItemId(int deviceAppId, String resourceId)
+        {
+            return deviceAppId.ToString(System.Globalization.CultureInfo.InvariantCulture) + "/" + resourceId;
         }
 
         public static void SplitSyncItemId(String itemId, out int deviceAppId, out String resourceId)
