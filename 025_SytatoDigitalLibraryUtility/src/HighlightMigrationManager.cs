@@ -5,7 +5,7 @@ using Sytato.DigitalLibrary.Documents.Notes;
 using Sytato.DigitalLibrary.VisualMarkup;
 using Sytato.Globalization;
 using Sytato.Utility;
-using Lorvinix.Documents.Contracts.NotesDocs;
+using Lorvinix.Documents.Contracts.NotesDocs.V1;
 
 namespace Sytato.DigitalLibrary.Utility
 {

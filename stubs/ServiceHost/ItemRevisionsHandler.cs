@@ -13,11 +13,19 @@ namespace ServiceStandIns
 {
 	/// <summary>
 	/// POST items stores the body's revisions (sent compressed: a version byte, the length as 4 bytes, then gzip
-	/// data) and answers 204; POST items/get answers the revisions named by the body's {"id", "rev"} items, 400 for a
+	/// data) and answers 204 (200 for the notes store); POST items/get answers the revisions named by the body's {"id", "rev"} items, 400 for a
 	/// missing one unless "allowPartial" is set.
 	/// </summary>
 	public sealed class ItemRevisionsHandler : ServiceHandler
 	{
+		/// <summary>
+		/// A store that answers a stored batch with the status given: 204 (bibliography, clippings) or 200 (notes).
+		/// </summary>
+		public ItemRevisionsHandler(int storedStatus = 204)
+		{
+			m_storedStatus = storedStatus;
+		}
+
 		protected override ServiceReply Handle(ServiceRequest request)
 		{
 			if (request.Method != "POST")
@@ -29,7 +37,7 @@ namespace ServiceStandIns
 					var body = JObject.Parse(Decompress(request.Content));
 					foreach (JObject item in (JArray) body["items"])
 						m_revisions[Key(item)] = item;
-					return new ServiceReply(204);
+					return new ServiceReply(m_storedStatus);
 				}
 				if (request.Path == "items/get")
 				{
@@ -61,5 +69,7 @@ namespace ServiceStandIns
 		}
 
 		readonly Dictionary<string, JObject> m_revisions = new Dictionary<string, JObject>();
+
+		readonly int m_storedStatus;
 	}
 }

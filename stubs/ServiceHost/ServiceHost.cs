@@ -55,6 +55,7 @@ namespace ServiceStandIns
 				host.Register("documentsharing", new DocumentSharingHandler());
 				host.Register("interlinear", new InterlinearDocumentsHandler());
 				host.Register("bibliography", new ItemRevisionsHandler());
+				host.Register("notesitems", new ItemRevisionsHandler(200));
 				host.Register("custom", new CustomResourceMetadataHandler());
 				host.Register("styles", new HighlightingStylesHandler());
 				host.Register("touchpoints", new TouchPointsHandler());

@@ -4,6 +4,7 @@ using System.Linq;
 using Lorvinix.Documents.Contracts.Bibliography;
 using Lorvinix.Documents.Contracts.Highlighting;
 using Lorvinix.Documents.Contracts.ItemRevisions;
+using Lorvinix.Documents.Contracts.NotesDocs.V1;
 using Lorvinix.Documents.Contracts.PassageLists;
 using Lorvinix.Documents.Contracts.Pbb;
 using Lorvinix.Documents.Contracts.ReadingProgress;
@@ -138,6 +139,25 @@ namespace Lorvinix.Documents.Contracts.Tests
 			Assert.Equal(("My/Palette", @"A\B"), (palette, title));
 			Assert.False(HighlightingUtility.IsStylePath("YellowForeground"));
 			Assert.False(HighlightingUtility.IsStylePath("a/b/c"));
+		}
+
+		[Fact]
+		public void StoresAndFetchesNotesItemRevisions()
+		{
+			using (var host = new ServiceHost())
+			{
+				var client = new NotesServiceClient(host.Register("notesitems", new ItemRevisionsHandler(200)), null);
+				var note = new NotesItemRevisionData { Id = Guid.NewGuid(), Revision = Guid.NewGuid(), DocumentId = "d1", Kind = NotesItemKind.TextRange, ResourceId = "LLS:1",
+					TextRange = "1-5", Color = Color32.FromArgb(255, 1, 2, 3), MarkupKind = NotesItemMarkupKind.Underline, IndicatorKind = NotesItemIndicatorKind.Star, CreatedDate = DateTimeOffset.UtcNow, ModifiedDate = DateTimeOffset.UtcNow };
+				note.Validate();
+				Assert.True(client.CreateNotesItems(new CreateNotesItemsRequest { Items = new[] { note } }, WorkState.None).OK);
+
+				var found = client.GetNotesItems(new GetNotesItemsRequest { Items = new[] { new NotesItemRevisionId { Id = note.Id, Revision = note.Revision } } }, WorkState.None).OK.Items.Single();
+				Assert.True(found.IsEquivalentTo(note));
+				// A text-range note may not carry a headword.
+				found.Headword = "logos";
+				Assert.Throws<Lorvinix.Sync.SyncItemException>(() => found.Validate());
+			}
 		}
 	}
 }

@@ -21,7 +21,7 @@ using Sytato.Utility.Data;
 using Sytato.Utility.Logging;
 using Sytato.Utility.Windows;
 using Lorvinix.Documents.Contracts;
-using Lorvinix.Documents.Contracts.NotesDocs;
+using Lorvinix.Documents.Contracts.NotesDocs.V1;
 using Lorvinix.InterlinearDocumentServices.Client;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.Client.Sqlite;

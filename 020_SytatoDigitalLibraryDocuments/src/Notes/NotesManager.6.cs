@@ -3,7 +3,7 @@ using Sytato.DigitalLibrary.Resources;
 using Sytato.RichText;
 using Sytato.Utility;
 using Sytato.Utility.Data;
-using Lorvinix.Documents.Contracts.NotesDocs;
+using Lorvinix.Documents.Contracts.NotesDocs.V1;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.WebService;
 using Lorvinix.UserEvents.Manager;

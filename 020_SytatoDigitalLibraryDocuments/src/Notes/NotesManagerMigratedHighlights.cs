@@ -17,7 +17,7 @@ using Sytato.Utility;
 using Sytato.Utility.Data;
 using Sytato.Utility.Logging;
 using Lorvinix.Documents.Contracts;
-using Lorvinix.Documents.Contracts.NotesDocs;
+using Lorvinix.Documents.Contracts.NotesDocs.V1;
 using Lorvinix.Sync;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.Client.Database;

@@ -17,7 +17,7 @@ using Sytato.Utility.Json.Web;
 using Sytato.Utility.Logging;
 using Sytato.Utility.Net;
 using Sytato.Utility.Threading;
-using Lorvinix.Documents.Contracts.NotesDocs;
+using Lorvinix.Documents.Contracts.NotesDocs.V1;
 using Lorvinix.Sync;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.Client.Database;

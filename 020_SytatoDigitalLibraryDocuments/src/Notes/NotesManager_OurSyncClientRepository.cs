@@ -21,7 +21,7 @@ using Sytato.Utility.Diagnostics.Tracing;
 using Sytato.Utility.Json;
 using Sytato.Utility.Threading;
 using Lorvinix.Documents.Contracts;
-using Lorvinix.Documents.Contracts.NotesDocs;
+using Lorvinix.Documents.Contracts.NotesDocs.V1;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.Client.Database;
 using Lorvinix.Sync.Mismatch;

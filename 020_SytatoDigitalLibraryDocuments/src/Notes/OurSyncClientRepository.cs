@@ -10,14 +10,14 @@ namespace Sytato.DigitalLibrary.Documents.Notes
     // Keeps all the sqlite and LorvinixDocsService interactions for sync together.
     public sealed partial class NotesManager
     {
-        private sealed partial class OurSyncClientRepository : ManageableDocumentSyncClientRepository<Lorvinix.Documents.Contracts.NotesDocs.NotesDocumentSyncItem>, Lorvinix.Sync.Client.ISyncSupportsExtendedMismatchReporting
+        private sealed partial class OurSyncClientRepository : ManageableDocumentSyncClientRepository<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesDocumentSyncItem>, Lorvinix.Sync.Client.ISyncSupportsExtendedMismatchReporting
         {
             #region Private Methods
 
-            protected override void PreIntegrateSubmitResult(Lorvinix.Sync.SyncSubmitResult<Lorvinix.Documents.Contracts.NotesDocs.NotesDocumentSyncItem> result, Sytato.Utility.Threading.IWorkState state)
+            protected override void PreIntegrateSubmitResult(Lorvinix.Sync.SyncSubmitResult<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesDocumentSyncItem> result, Sytato.Utility.Threading.IWorkState state)
             {
                 Lorvinix.Sync.Server.SyncClientIds clientIds = null;
-                List<KeyValuePair<Lorvinix.Sync.SyncConflict<Lorvinix.Documents.Contracts.NotesDocs.NotesDocumentSyncItem>, HashSet<Lorvinix.Documents.Contracts.NotesDocs.NotesItemRevisionId>>> itemRevisionIdsBySyncConflict = new List<KeyValuePair<Lorvinix.Sync.SyncConflict<Lorvinix.Documents.Contracts.NotesDocs.NotesDocumentSyncItem>, HashSet<Lorvinix.Documents.Contracts.NotesDocs.NotesItemRevisionId>>>();
+                List<KeyValuePair<Lorvinix.Sync.SyncConflict<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesDocumentSyncItem>, HashSet<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemRevisionId>>> itemRevisionIdsBySyncConflict = new List<KeyValuePair<Lorvinix.Sync.SyncConflict<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesDocumentSyncItem>, HashSet<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemRevisionId>>>();
 
                 // Use a DB transaction to update the NotesDocuments.SyncState column and the
                 // submitted items.
@@ -27,7 +27,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                     // Reset note items that the server doesn't have asking to be submitted.
                     foreach (var notesError in result.Errors.EmptyIfNull().Where(x => x.ErrorCode == "notesSubmitError" && x.Details != null))
                     {
-                        var errorDetails = Sytato.Utility.Json.JsonUtility.FromJToken<Lorvinix.Documents.Contracts.NotesDocs.NotesSubmitErrorDetails>(notesError.Details);
+                        var errorDetails = Sytato.Utility.Json.JsonUtility.FromJToken<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesSubmitErrorDetails>(notesError.Details);
                         var anyItemsReset = false;
                         // A missing list of revisions is treated as empty, and the document is
                         // then left unchanged.
@@ -53,7 +53,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                     }
 
                     // Update the clients to the recommendations of the server.
-                    var conflictedDocuments = new List<Lorvinix.Sync.SyncConflict<Lorvinix.Documents.Contracts.NotesDocs.NotesDocumentSyncItem>>();
+                    var conflictedDocuments = new List<Lorvinix.Sync.SyncConflict<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesDocumentSyncItem>>();
                     foreach (var conflict in result.Conflicts.EmptyIfNull())
                     {
                         if (conflict.Recommendation == Lorvinix.Sync.SyncConflictResolution.ChooseOurs ||
@@ -131,14 +131,14 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 }
             }
 
-            protected override void PreIntegrateLatestItems(System.Collections.ObjectModel.ReadOnlyCollection<Lorvinix.Documents.Contracts.NotesDocs.NotesDocumentSyncItem> items, Sytato.Utility.Threading.IWorkState state)
+            protected override void PreIntegrateLatestItems(System.Collections.ObjectModel.ReadOnlyCollection<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesDocumentSyncItem> items, Sytato.Utility.Threading.IWorkState state)
             {
                 // Deleted documents need no note items, so they are skipped.
                 var nonDeletedItems = items.Where(x => !x.IsDeleted).ToReadOnlyCollection();
                 if(nonDeletedItems.Count != 0)
                 {
                     Lorvinix.Sync.Server.SyncClientIds clientIds;
-                    var itemRevisionIdsByDocument = new List<KeyValuePair<Lorvinix.Documents.Contracts.NotesDocs.NotesDocumentSyncItem, HashSet<Lorvinix.Documents.Contracts.NotesDocs.NotesItemRevisionId>>>();
+                    var itemRevisionIdsByDocument = new List<KeyValuePair<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesDocumentSyncItem, HashSet<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemRevisionId>>>();
                     using(OpenConnection())
                     using(BeginTransaction())
                     {
@@ -196,7 +196,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 }
             }
 
-            protected override IEnumerable<Lorvinix.Documents.Contracts.NotesDocs.NotesDocumentSyncItem> PostGatherModifiedItems(Lorvinix.Sync.Client.SyncOptions options, System.Collections.ObjectModel.ReadOnlyCollection<Lorvinix.Documents.Contracts.NotesDocs.NotesDocumentSyncItem> items, Sytato.Utility.Threading.IWorkState state)
+            protected override IEnumerable<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesDocumentSyncItem> PostGatherModifiedItems(Lorvinix.Sync.Client.SyncOptions options, System.Collections.ObjectModel.ReadOnlyCollection<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesDocumentSyncItem> items, Sytato.Utility.Threading.IWorkState state)
             {
                 // Each document's note items are uploaded before the document itself is returned
                 // for submission. Documents seen after cancellation are not processed.
@@ -248,10 +248,10 @@ namespace Sytato.DigitalLibrary.Documents.Notes
             /// <summary>
             /// The action is called once per received chunk, with the items from that chunk.
             /// </summary>
-            private void GetServerNotesItems(Lorvinix.Sync.Server.SyncClientIds clientIds, System.Collections.Generic.IEnumerable<Lorvinix.Documents.Contracts.NotesDocs.NotesItemRevisionId> itemRevisionIds, Sytato.Utility.Threading.IWorkState state, Action<IEnumerable<Lorvinix.Documents.Contracts.NotesDocs.NotesItemRevisionData>, Sytato.Utility.Threading.IWorkState> action)
+            private void GetServerNotesItems(Lorvinix.Sync.Server.SyncClientIds clientIds, System.Collections.Generic.IEnumerable<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemRevisionId> itemRevisionIds, Sytato.Utility.Threading.IWorkState state, Action<IEnumerable<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemRevisionData>, Sytato.Utility.Threading.IWorkState> action)
             {
                 // Download in chunks since there may be a very large number of items.
-                var remainingItemRevisionIds = new HashSet<Lorvinix.Documents.Contracts.NotesDocs.NotesItemRevisionId>(itemRevisionIds, Lorvinix.Documents.Contracts.NotesDocs.NotesItemRevisionId.EquivalenceComparer);
+                var remainingItemRevisionIds = new HashSet<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemRevisionId>(itemRevisionIds, Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemRevisionId.EquivalenceComparer);
                 // Choosing 100 because it's probably a reasonable chunk size and it means there's a decent chance we'll be complete after a single download
                 const int withinGetSize = 100;
 
@@ -269,10 +269,10 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                     var requestChunkIds = remainingItemRevisionIds.Take(withinGetSize).ToList();
                     try
                     {
-                        Lorvinix.Documents.Contracts.NotesDocs.NotesServiceClient.GetNotesItemsResponse result;
+                        Lorvinix.Documents.Contracts.NotesDocs.V1.NotesServiceClient.GetNotesItemsResponse result;
                         using(Sytato.Utility.Logging.LogUtility.TimedInfo(NotesManager.Log, "Downloading {0} of {1} remaining note items.", requestChunkIds.Count, remainingItemRevisionIds.Count))
                         {
-                            result = m_notesServiceClient.GetNotesItems(new Lorvinix.Documents.Contracts.NotesDocs.GetNotesItemsRequest(){ClientIds = clientIds, Items = requestChunkIds, AllowPartial = true}, state);
+                            result = m_notesServiceClient.GetNotesItems(new Lorvinix.Documents.Contracts.NotesDocs.V1.GetNotesItemsRequest(){ClientIds = clientIds, Items = requestChunkIds, AllowPartial = true}, state);
                         }
 
                         // A response received after cancellation is discarded, and none of its
@@ -304,7 +304,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                             // returned are removed. The rest are asked for again on the next pass.
                             // Removal uses the set's equivalence comparer, keyed on Id and
                             // Revision.
-                            remainingItemRevisionIds.ExceptWith(items.Select(x => new Lorvinix.Documents.Contracts.NotesDocs.NotesItemRevisionId(){Id = x.Id, Revision = x.Revision}));
+                            remainingItemRevisionIds.ExceptWith(items.Select(x => new Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemRevisionId(){Id = x.Id, Revision = x.Revision}));
                         }
                     }
                     catch(Sytato.Utility.Net.WebServiceException error)
@@ -319,7 +319,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
             private bool UploadNotesItemsRevisions(string documentId, Sytato.Utility.Threading.IWorkState state)
             {
                 Lorvinix.Sync.Server.SyncClientIds clientIds;
-                System.Collections.ObjectModel.ReadOnlyCollection<Lorvinix.Documents.Contracts.NotesDocs.NotesItemRevisionData> items;
+                System.Collections.ObjectModel.ReadOnlyCollection<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemRevisionData> items;
                 long notesDocumentId;
 
                 // Chunk the uploads based on size as well as count since this goes over the internet and we
@@ -348,7 +348,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 if (items.Count != 0)
                 {
                     int itemIndex = 0;
-                    var batchTracker = new Sytato.Utility.BatchTracker<Lorvinix.Documents.Contracts.NotesDocs.NotesItemRevisionData>
+                    var batchTracker = new Sytato.Utility.BatchTracker<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemRevisionData>
                     {
                         MaxCountPerBatch = 100,
                         MaxSizePerBatch = c_maxBytesPerSubmit,
@@ -372,7 +372,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                             itemIndex += batch.Count;
                             using (Sytato.Utility.Logging.LogUtility.TimedInfo(NotesManager.Log, "Submitting items {0}-{1} of {2} note items for document {3}.", batchStartIndex, itemIndex - 1, items.Count, documentId))
                             {
-                                m_notesServiceClient.CreateNotesItems(new Lorvinix.Documents.Contracts.NotesDocs.CreateNotesItemsRequest(){ClientIds = clientIds, Items = batch}, state);
+                                m_notesServiceClient.CreateNotesItems(new Lorvinix.Documents.Contracts.NotesDocs.V1.CreateNotesItemsRequest(){ClientIds = clientIds, Items = batch}, state);
                             }
                         }
                         catch(Sytato.Utility.Net.WebServiceException error)
@@ -407,7 +407,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 return true;
             }
 
-            private System.Collections.ObjectModel.ReadOnlyCollection<Lorvinix.Documents.Contracts.NotesDocs.NotesItemRevisionData> GetClientNotesItemRevisionDataForDocument(string documentId, long notesDocumentId, bool includeSubmittedNotes)
+            private System.Collections.ObjectModel.ReadOnlyCollection<Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemRevisionData> GetClientNotesItemRevisionDataForDocument(string documentId, long notesDocumentId, bool includeSubmittedNotes)
             {
                 var queryText = @"select SyncId, Revision, Kind, ResourceId, SavedTextRange, DataTypeName, DataTypeReference, Headword, HeadwordLanguage, CompressedUserTitle, CompressedContent, IndicatorKind, Color, MarkupKind, MarkupStyleName, Created, Modified, ImportId, Level
 					from Notes where NotesDocumentId = @NotesDocumentId";
@@ -422,7 +422,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 {
                     return reader.ReadToEnd(r =>
                     {
-                        var item = new Lorvinix.Documents.Contracts.NotesDocs.NotesItemRevisionData()
+                        var item = new Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemRevisionData()
                         {
                             Id = r.GetValue<System.Guid>(0),
                             Revision = r.GetValue<System.Guid>(1),
@@ -461,19 +461,19 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 };
             }
 
-            private static NoteKind ToNoteKind(Lorvinix.Documents.Contracts.NotesDocs.NotesItemKind kind)
+            private static NoteKind ToNoteKind(Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemKind kind)
             {
                 switch(kind)
                 {
-                    case Lorvinix.Documents.Contracts.NotesDocs.NotesItemKind.TextRange:
+                    case Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemKind.TextRange:
                         return NoteKind.TextRange;
-                    case Lorvinix.Documents.Contracts.NotesDocs.NotesItemKind.Headword:
+                    case Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemKind.Headword:
                         return NoteKind.Headword;
-                    case Lorvinix.Documents.Contracts.NotesDocs.NotesItemKind.Reference:
+                    case Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemKind.Reference:
                         return NoteKind.Reference;
-                    case Lorvinix.Documents.Contracts.NotesDocs.NotesItemKind.Unattached:
+                    case Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemKind.Unattached:
                         return NoteKind.Unattached;
-                    case Lorvinix.Documents.Contracts.NotesDocs.NotesItemKind.None:
+                    case Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemKind.None:
                         return NoteKind.None;
                     default:
                         // Unknown kinds throw instead of mapping to a default.
@@ -481,25 +481,25 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 }
             }
 
-            private static NoteIndicatorKind ToNoteIndicatorKind(Lorvinix.Documents.Contracts.NotesDocs.NotesItemIndicatorKind kind)
+            private static NoteIndicatorKind ToNoteIndicatorKind(Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemIndicatorKind kind)
             {
                 switch(kind)
                 {
-                    case Lorvinix.Documents.Contracts.NotesDocs.NotesItemIndicatorKind.Box:
+                    case Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemIndicatorKind.Box:
                         return NoteIndicatorKind.Box;
-                    case Lorvinix.Documents.Contracts.NotesDocs.NotesItemIndicatorKind.Circle:
+                    case Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemIndicatorKind.Circle:
                         return NoteIndicatorKind.Circle;
-                    case Lorvinix.Documents.Contracts.NotesDocs.NotesItemIndicatorKind.Exclamation:
+                    case Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemIndicatorKind.Exclamation:
                         return NoteIndicatorKind.Exclamation;
-                    case Lorvinix.Documents.Contracts.NotesDocs.NotesItemIndicatorKind.Hidden:
+                    case Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemIndicatorKind.Hidden:
                         return NoteIndicatorKind.Hidden;
-                    case Lorvinix.Documents.Contracts.NotesDocs.NotesItemIndicatorKind.Question:
+                    case Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemIndicatorKind.Question:
                         return NoteIndicatorKind.Question;
-                    case Lorvinix.Documents.Contracts.NotesDocs.NotesItemIndicatorKind.Star:
+                    case Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemIndicatorKind.Star:
                         return NoteIndicatorKind.Star;
-                    case Lorvinix.Documents.Contracts.NotesDocs.NotesItemIndicatorKind.Triangle:
+                    case Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemIndicatorKind.Triangle:
                         return NoteIndicatorKind.Triangle;
-                    case Lorvinix.Documents.Contracts.NotesDocs.NotesItemIndicatorKind.X:
+                    case Lorvinix.Documents.Contracts.NotesDocs.V1.NotesItemIndicatorKind.X:
                         return NoteIndicatorKind.X;
                     default:
                         throw new ArgumentException(Sytato.Utility.StringUtility.FormatInvariant("Unhandled kind: {0}", kind), "kind");
