@@ -9,12 +9,14 @@ using Lorvinix.Documents.Contracts.PassageLists;
 using Lorvinix.Documents.Contracts.Pbb;
 using Lorvinix.Documents.Contracts.ReadingProgress;
 using Lorvinix.Documents.Contracts.ResourceLists;
+using Lorvinix.Documents.Contracts.Resources;
 using Lorvinix.Documents.CustomResourceMetadata.Client;
 using Newtonsoft.Json.Linq;
 using ServiceStandIns;
 using Sytato.Utility;
 using Sytato.Utility.Json;
 using Sytato.Utility.Net;
+using Sytato.Utility.Preferences;
 using Sytato.Utility.Threading;
 using Xunit;
 
@@ -158,6 +160,16 @@ namespace Lorvinix.Documents.Contracts.Tests
 				found.Headword = "logos";
 				Assert.Throws<Lorvinix.Sync.SyncItemException>(() => found.Validate());
 			}
+		}
+
+		[Fact]
+		public void MediaPositionsAreKeptPerResourceAndArticle()
+		{
+			var preferences = new PreferencesSource(new InMemoryPreferencesManager());
+			new ResourcePreferences(preferences, "LLS:1").GetMediaPosition("video1").SetValue(1500);
+			Assert.Equal(1500, new ResourcePreferences(preferences, "LLS:1").GetMediaPosition("video1").GetValue());
+			Assert.Equal(0, new ResourcePreferences(preferences, "LLS:2").GetMediaPosition("video1").GetValue());
+			Assert.Equal(0, new ResourcePreferences(preferences, "LLS:1").GetMediaPosition("video2").GetValue());
 		}
 	}
 }
