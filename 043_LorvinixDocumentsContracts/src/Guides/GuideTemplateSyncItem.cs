@@ -17,6 +17,14 @@ namespace Lorvinix.Documents.Contracts.Guides
 		[JsonProperty("xml", NullValueHandling = NullValueHandling.Ignore)]
 		public string Xml { get; set; }
 
+		/// <summary>
+		/// The name (and id) of a new template, made from a fresh GUID in its default form.
+		/// </summary>
+		public static string ConvertGuidToId(Guid guid)
+		{
+			return guid.ToString();
+		}
+
 		protected override bool IsEquivalentToCore(SyncItem other)
 		{
 			var that = other as GuideTemplateSyncItem;
