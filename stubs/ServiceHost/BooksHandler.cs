@@ -28,11 +28,18 @@ namespace ServiceStandIns
 			}
 		}
 
+		/// <summary>
+		/// While true, every request is answered 408 (a test sets it to try a service that gives up waiting).
+		/// </summary>
+		public bool TimesOut { get; set; }
+
 		protected override ServiceReply Handle(ServiceRequest request)
 		{
 			string[] s = request.Path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
 			if (request.Method != "GET" || s.Length == 0 || s[0] != "books")
 				return null;
+			if (TimesOut)
+				return new ServiceReply(408);
 			if (request.Headers["Authorization"] == null)
 				return ServiceReply.Error(401, "Sign in first.");
 

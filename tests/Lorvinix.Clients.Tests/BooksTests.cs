@@ -32,6 +32,9 @@ namespace Lorvinix.Clients.Tests
 				Assert.NotNull(client.GetBookPageAsync(3, 2).Result.NotFound);
 				Assert.NotNull(client.SearchBooksAsync(" ").Result.BadRequest);
 				Assert.NotNull(new BooksClient(uri).GetBookAsync(3).Result.Unauthorized);
+				handler.TimesOut = true;
+				Assert.True(client.GetBookAsync(3).Result.RequestTimeout);
+				Assert.True(client.SearchBooksAsync("whales").Result.RequestTimeout);
 			}
 		}
 	}
