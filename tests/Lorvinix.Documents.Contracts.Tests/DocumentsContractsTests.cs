@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Lorvinix.Documents.Contracts.Bibliography;
+using Lorvinix.Documents.Contracts.ClippingsDocs;
 using Lorvinix.Documents.Contracts.Highlighting;
 using Lorvinix.Documents.Contracts.ItemRevisions;
 using Lorvinix.Documents.Contracts.NotesDocs.V1;
@@ -12,6 +13,7 @@ using Lorvinix.Documents.Contracts.ResourceLists;
 using Lorvinix.Documents.Contracts.Resources;
 using Lorvinix.Documents.CustomResourceMetadata.Client;
 using Newtonsoft.Json.Linq;
+using Lorvinix.Sync;
 using ServiceStandIns;
 using Sytato.Utility;
 using Sytato.Utility.Json;
@@ -170,6 +172,20 @@ namespace Lorvinix.Documents.Contracts.Tests
 			Assert.Equal(1500, new ResourcePreferences(preferences, "LLS:1").GetMediaPosition("video1").GetValue());
 			Assert.Equal(0, new ResourcePreferences(preferences, "LLS:2").GetMediaPosition("video1").GetValue());
 			Assert.Equal(0, new ResourcePreferences(preferences, "LLS:1").GetMediaPosition("video2").GetValue());
+		}
+
+		[Fact]
+		public void ClippingsDocumentsKeepTheirClippingsInJson()
+		{
+			var id = Guid.NewGuid();
+			var item = new ClippingsSyncItem { Id = ClippingsSyncItem.ConvertIdToString(id), Title = "C", References = new[] { "Ge 1:1" }.ToReadOnlyCollection(),
+				Items = new[] { new ClippingsItemRevisionId { Id = Guid.NewGuid(), Revision = Guid.NewGuid() } }.ToReadOnlyCollection() };
+			var copy = JsonUtility.FromJson<ClippingsSyncItem>(JsonUtility.ToJson(item));
+			Assert.True(copy.IsEquivalentTo(item));
+			Assert.Equal(id, ClippingsSyncItem.ConvertIdToGuid(copy.Id));
+			copy.Validate();
+			copy.Id = DocumentSyncUtility.ConvertGuidToDocumentId("Notes", id);
+			Assert.Throws<Lorvinix.Sync.SyncItemException>(() => copy.Validate());
 		}
 	}
 }

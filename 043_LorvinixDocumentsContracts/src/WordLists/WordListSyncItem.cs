@@ -37,7 +37,7 @@ namespace Lorvinix.Documents.Contracts.WordLists
 		public ReadOnlyCollection<WordListSortOrder> SortOrder { get; set; }
 
 		[JsonProperty("entries", NullValueHandling = NullValueHandling.Ignore)]
-		public ReadOnlyDictionary<Guid, WordListEntrySync> Entries { get; set; }
+		public ReadOnlyDictionary<Guid, WordListEntry> Entries { get; set; }
 
 		public static Guid ConvertIdToGuid(string id)
 		{
@@ -93,7 +93,7 @@ namespace Lorvinix.Documents.Contracts.WordLists
 	/// <summary>
 	/// One word list entry as it is synced.
 	/// </summary>
-	public sealed class WordListEntrySync
+	public sealed class WordListEntry
 	{
 		[JsonProperty("count")]
 		public int Count { get; set; }
