@@ -1,24 +1,25 @@
 namespace Lorvinix.Documents.Contracts.LorvinixPreferences
 {
 	/// <summary>
-	/// The preferences database versions whose upgrade step carries a fix of the synced preferences; the
-	/// preferences manager's upgrade hook receives the version the step starts from.
+	/// The preferences database versions whose upgrade step also mends the synced preferences. The preferences
+	/// manager (062) hands its upgrade hook the version a step starts from, after the step's own SQL: 22 (adds
+	/// IsDeleted, to 23), 23 (to 24) and 24 (to 25), so each fix runs once on its way to the current version 25.
 	/// </summary>
 	public enum LorvinixPreferencesSchemaVersion
 	{
 		/// <summary>
-		/// From 23: preferences synced as "User/x/Name" by the 'session' pre-release builds get their own names.
+		/// Preferences synced as "User/x/Name" by the 'session' pre-release builds get their own names.
 		/// </summary>
-		Session = 23,
+		Session = 22,
 
 		/// <summary>
-		/// From 24: the remaining "User/x/Name" rows are dropped, their own rows submitted again where needed.
+		/// The remaining "User/x/Name" rows are dropped, their own rows submitted again where needed.
 		/// </summary>
-		RemoveSessionsFromPreferences = 24,
+		RemoveSessionsFromPreferences = 23,
 
 		/// <summary>
-		/// From 25: preference values naming the old embedded font path get the new one.
+		/// Preference values naming the old embedded font path get the new one.
 		/// </summary>
-		UpdateEmbedFontPaths = 25,
+		UpdateEmbedFontPaths = 24,
 	}
 }
