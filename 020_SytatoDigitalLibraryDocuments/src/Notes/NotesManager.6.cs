@@ -7,7 +7,7 @@ using Lorvinix.Documents.Contracts.NotesDocs.V1;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.WebService;
 using Lorvinix.UserEvents.Manager;
-using NotesDocsContracts = Lorvinix.Documents.Contracts.NotesDocs;
+using NotesDocsContracts = Lorvinix.Documents.Contracts.NotesDocs.V1;
 using System;
 using System.Collections.ObjectModel;
 using System.Data;
