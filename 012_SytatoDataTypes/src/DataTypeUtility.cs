@@ -1117,8 +1117,9 @@ namespace Sytato.DataTypes
         public static ReadOnlyCollection<Sytato.DataTypes.Bible.BibleDataType> GetBibleDataTypesForParsing()
         {
             // Every name must be registered and must be a BibleDataType, or the lookup or the cast
-            // throws.
-            string[] astr = { "bible", "bible+bhs", "bible+lxx", "bible+vul", "bible+bhs2", "bible+lxx2", "bible+vul2" };
+            // throws. The data pack ships no second BHS, LXX or Vulgate versification, so only
+            // the four that ship are listed.
+            string[] astr = { "bible", "bible+bhs", "bible+lxx", "bible+vul" };
             return astr.Select(d => (BibleDataType)DataTypeManager.Instance.DataTypes[d]).ToList().AsReadOnly();
         }
 

@@ -73,6 +73,7 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal("John 3:16–18", info.RenderReference(Load("bible.64.3.16-64.3.18"), DataTypeRenderStyle.Long));
 			Assert.Equal("Psalms", info.RenderReference(Load("bible.19"), DataTypeRenderStyle.Long));
 			Assert.Equal("Psalm 23", info.RenderReference(Load("bible.19.23"), DataTypeRenderStyle.Long));
+			Assert.Equal("Psalms 23–24", info.RenderReference(Load("bible.19.23-19.24"), DataTypeRenderStyle.Long));
 		}
 
 		// Job 7: references found in running text, with their offsets.
@@ -147,6 +148,37 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal("G3056a", English(CommonDataTypes.StrongsGreek).RenderReference(Load("strongs+g.3056a"), DataTypeRenderStyle.Long));
 			Assert.Equal("strongs+h.430", English(CommonDataTypes.StrongsHebrew).ParseReference("H430").SaveToString());
 			Assert.Equal("#Paul", English(CommonDataTypes.BibleKnowledgebase).RenderReference(English(CommonDataTypes.BibleKnowledgebase).ParseReference("#Paul"), DataTypeRenderStyle.Long));
+		}
+
+		// The Bible types a typed reference is tried against parse in their own numbering: Psalm 51:1 (English) is 51:3 in
+		// the Hebrew, where titles are verses, and Malachi 4 is the end of its chapter 3; the Vulgate adds the Greek chapters.
+		[Fact]
+		public void ParseAndConvertHebrewAndVulgateNumbering()
+		{
+			var types = DataTypeUtility.GetBibleDataTypesForParsing();
+			Assert.Equal(new[] { "bible", "bible+bhs", "bible+lxx", "bible+vul" }, types.Select(dt => dt.Name));
+			var bhs = types[1];
+			Assert.Equal("bible+bhs.19.51.3", English(bhs).ParseReference("Ps 51:3").SaveToString());
+			Assert.Equal("bible+bhs.19.51.3", Assert.Single(Load("bible.19.51.1").ConvertTo(bhs)).SaveToString());
+			Assert.Equal("bible+bhs.39.3.19", Assert.Single(Load("bible.39.4.1").ConvertTo(bhs)).SaveToString());
+			Assert.Equal("bible.29.2.28", Assert.Single(Load("bible+bhs.29.3.1").ConvertTo(CommonDataTypes.Bible)).SaveToString());
+			Assert.Equal("bible+vul.19.50.3", Assert.Single(Load("bible.19.51.1").ConvertTo(types[3])).SaveToString());
+			Assert.Contains(bhs.ReferenceRanges, r => r.Name == NamedBibleReferenceRange.AramaicPortions);
+		}
+
+		// The culture files of the other shipped types: labels, lemmas and morphology render in their own code, the
+		// numbered types through their formats, and each parses its rendered form back.
+		[Fact]
+		public void RenderAndParseOtherTypes()
+		{
+			var label = English(CommonDataTypes.Label);
+			Assert.Equal("Person { name: \"Paul\" }", label.RenderReference(label.ParseReference("Person { name: \"Paul\" }"), DataTypeRenderStyle.Long));
+			Assert.Equal("Noun, Nominative, Singular, Masculine", English(Load("mr-morph+el.NNSM").DataType).RenderReference(Load("mr-morph+el.NNSM"), DataTypeRenderStyle.Display));
+			Assert.Equal("lemma.lbs.el.λόγος", English(CommonDataTypes.Lemma).ParseReference("lbs/el/λόγος").SaveToString());
+			Assert.Equal("33.98", English(CommonDataTypes.LouwNida).RenderReference(Load("louw.33.98"), DataTypeRenderStyle.Long));
+			var dayOfYear = English(DataTypeManager.Instance.DataTypes["dayofyear"]);
+			Assert.Equal("dayofyear.3.5", dayOfYear.ParseReference("March 5").SaveToString());
+			Assert.Equal("March 5", dayOfYear.RenderReference(Load("dayofyear.3.5"), DataTypeRenderStyle.Long));
 		}
 
 		// Job 15: Psalm 23:1 in the English numbering is Psalm 22:1 in the Greek one, and back.

@@ -1740,6 +1740,15 @@ namespace Sytato.DataTypes.Bible
 		{
 			string strContext = base.DeterminePointRenderContextType ( point, pointEnd, context );
 
+			// RenderRange hands the start its end so that it renders with the range in view: the start
+			// of a range over several psalms names the book in the plural, as the book alone does
+			// (PsalmsBook), so "Psalms 23–24" beside "Psalm 23".
+			if ( strContext == "none" && pointEnd != null && point.HasChapter && pointEnd.HasChapter && point.Value.Book == m_nPsalmsBook
+				&& pointEnd.Value.Book == m_nPsalmsBook && pointEnd.Value.Chapter != point.Value.Chapter )
+			{
+				return "PsalmsRange";
+			}
+
 			if ( strContext != "reference" )
 			{
 				return strContext;

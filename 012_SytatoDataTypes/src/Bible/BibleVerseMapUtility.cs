@@ -81,8 +81,10 @@ namespace Sytato.DataTypes.Bible
 			{
 				// Each name needs a matching "<name>.dat" entry in the resource and becomes the
 				// key GetVerseMap accepts. The list holds the verse maps the data pack ships.
+				RegisterVerseMap(zip, "BHS");
 				RegisterVerseMap(zip, "KJV");
 				RegisterVerseMap(zip, "LXX");
+				RegisterVerseMap(zip, "VUL");
 			}
 		}
 

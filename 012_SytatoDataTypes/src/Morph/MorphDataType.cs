@@ -265,9 +265,9 @@ namespace Sytato.DataTypes.Morph
                 listResult.Add(RenderPartOfSpeech(reference.PartOfSpeech, infoCulture, style));
                 foreach (var val in reference.FieldValues)
                 {
-                    // AnyWildcard and Excludes values are left out of the display text. Includes
-                    // values show as "[multiple]".
-                    if (val.WildcardKind == MorphFieldWildcardKind.None || val.WildcardKind == MorphFieldWildcardKind.Includes)
+                    // Plain values show by name; Any, None ("-") and Excludes values are left out of
+                    // the display text, and Includes values show as "[multiple]".
+                    if (val.WildcardKind == MorphFieldWildcardKind.Normal || val.WildcardKind == MorphFieldWildcardKind.Includes)
                     {
                         string strFieldValue = RenderFieldValue(val, infoCulture, style);
                         if (strFieldValue != null)
@@ -350,7 +350,7 @@ namespace Sytato.DataTypes.Morph
 
         internal static string RenderFieldValue(MorphFieldValue val, StandardDataTypeCultureInfo infoCulture, DataTypeRenderStyle style)
         {
-            if (val.WildcardKind == MorphFieldWildcardKind.None)
+            if (val.WildcardKind == MorphFieldWildcardKind.Normal)
             {
                 string str = infoCulture.TitleTables.RenderValue(MakeRenderTableName(val), "names", style);
                 string strRender = infoCulture.TitleTables.RenderValue2(val.FieldKind.Name, "formats", style);
