@@ -166,14 +166,19 @@ namespace Sytato.DataTypes.Tests
 			Assert.Contains(bhs.ReferenceRanges, r => r.Name == NamedBibleReferenceRange.AramaicPortions);
 		}
 
-		// The culture files of the other shipped types: labels, lemmas and morphology render in their own code, the
-		// numbered types through their formats, and each parses its rendered form back.
+		// The culture files of the other shipped types: labels, lemmas and morphology (and a morphology field through its
+		// type) render in their own code, the numbered and string types through their formats; all 22 morphologies load.
 		[Fact]
 		public void RenderAndParseOtherTypes()
 		{
 			var label = English(CommonDataTypes.Label);
 			Assert.Equal("Person { name: \"Paul\" }", label.RenderReference(label.ParseReference("Person { name: \"Paul\" }"), DataTypeRenderStyle.Long));
-			Assert.Equal("Noun, Nominative, Singular, Masculine", English(Load("mr-morph+el.NNSM").DataType).RenderReference(Load("mr-morph+el.NNSM"), DataTypeRenderStyle.Display));
+			var morph = (Morph.MorphReference) Load("mr-morph+el.NNSM");
+			Assert.Equal("Noun, Nominative, Singular, Masculine", English(morph.DataType).RenderReference(morph, DataTypeRenderStyle.Display));
+			Assert.Equal("Nominative", English(CommonDataTypes.MorphField).RenderReference(CommonDataTypes.MorphField.CreateFieldValueReference(morph.FieldValues[0]), DataTypeRenderStyle.Long));
+			Assert.Equal(22, DataTypeUtility.GetMorphDataTypes().Count);
+			Assert.Equal("/m/abc", English(CommonMiscDataTypes.Freebase).RenderReference(Load("freebase.abc"), DataTypeRenderStyle.Long));
+			Assert.Equal("13.2.4.1.5", English(CommonDataTypes.ApostolicFathers).RenderReference(Load("af.13.2.4.1.5"), DataTypeRenderStyle.Long));
 			Assert.Equal("lemma.lbs.el.λόγος", English(CommonDataTypes.Lemma).ParseReference("lbs/el/λόγος").SaveToString());
 			Assert.Equal("33.98", English(CommonDataTypes.LouwNida).RenderReference(Load("louw.33.98"), DataTypeRenderStyle.Long));
 			var dayOfYear = English(DataTypeManager.Instance.DataTypes["dayofyear"]);
