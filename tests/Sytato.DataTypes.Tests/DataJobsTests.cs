@@ -163,7 +163,7 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal("bible+bhs.39.3.19", Assert.Single(Load("bible.39.4.1").ConvertTo(bhs)).SaveToString());
 			Assert.Equal("bible.29.2.28", Assert.Single(Load("bible+bhs.29.3.1").ConvertTo(CommonDataTypes.Bible)).SaveToString());
 			Assert.Equal("bible+vul.19.50.3", Assert.Single(Load("bible.19.51.1").ConvertTo(types[3])).SaveToString());
-			Assert.Contains(bhs.ReferenceRanges, r => r.Name == NamedBibleReferenceRange.AramaicPortions);
+			Assert.Single(bhs.ReferenceRanges, r => r.Name == NamedBibleReferenceRange.BibleAramaic);
 		}
 
 		// The culture files of the other shipped types: labels, lemmas and morphology (and a morphology field through its
@@ -178,9 +178,11 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal("Nominative", English(CommonDataTypes.MorphField).RenderReference(CommonDataTypes.MorphField.CreateFieldValueReference(morph.FieldValues[0]), DataTypeRenderStyle.Long));
 			Assert.Equal(22, DataTypeUtility.GetMorphDataTypes().Count);
 			Assert.Equal("/m/abc", English(CommonMiscDataTypes.Freebase).RenderReference(Load("freebase.abc"), DataTypeRenderStyle.Long));
+			Assert.Equal("freebase.abc", English(CommonMiscDataTypes.Freebase).ParseReference("/m/abc").SaveToString());
 			Assert.Equal("13.2.4.1.5", English(CommonDataTypes.ApostolicFathers).RenderReference(Load("af.13.2.4.1.5"), DataTypeRenderStyle.Long));
 			Assert.Equal("lemma.lbs.el.λόγος", English(CommonDataTypes.Lemma).ParseReference("lbs/el/λόγος").SaveToString());
 			Assert.Equal("33.98", English(CommonDataTypes.LouwNida).RenderReference(Load("louw.33.98"), DataTypeRenderStyle.Long));
+			Assert.Equal("louw.33.98", English(CommonDataTypes.LouwNida).ParseReference("LN 33.98").SaveToString());
 			var dayOfYear = English(DataTypeManager.Instance.DataTypes["dayofyear"]);
 			Assert.Equal("dayofyear.3.5", dayOfYear.ParseReference("March 5").SaveToString());
 			Assert.Equal("March 5", dayOfYear.RenderReference(Load("dayofyear.3.5"), DataTypeRenderStyle.Long));

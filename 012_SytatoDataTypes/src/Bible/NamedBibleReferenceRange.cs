@@ -53,6 +53,9 @@ namespace Sytato.DataTypes.Bible
         TheTwelve = 36,
         Torah = 37,
         WisdomAndPhilosophicLiterature = 38,
+
+        // The names 020's syntax-search import gives the Hebrew and Aramaic portions.
+        BibleHebrew = HebrewPortions, BibleAramaic = AramaicPortions,
         #endregion
     }
     #endregion
