@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
@@ -7,7 +8,7 @@ namespace Lorvinix.SermonWriterApi
 {
 	/// <summary>
 	/// The JSON form of the sync items as the service sends and keeps them: the item's properties in camel case
-	/// (nulls left out), with "id" (the rendered sync id), "del", "mod", "version" and "epoch".
+	/// (nulls left out, enums by name), with "id" (the rendered sync id), "del", "mod", "version" and "epoch".
 	/// </summary>
 	internal static class SermonWriterSyncItemJson
 	{
@@ -68,7 +69,7 @@ namespace Lorvinix.SermonWriterApi
 			ContractResolver = new CamelCasePropertyNamesContractResolver(),
 			NullValueHandling = NullValueHandling.Ignore,
 			DateParseHandling = DateParseHandling.None,
-			Converters = { new SyncIdConverter() },
+			Converters = { new SyncIdConverter(), new StringEnumConverter(new CamelCaseNamingStrategy()) },
 		});
 	}
 }

@@ -67,6 +67,7 @@ namespace ServiceStandIns
 				host.Register("usertagging", new UserTaggingHandler());
 				host.Register("websections", new WebSectionsHandler());
 				host.Register("flashcards", new FlashcardsHandler());
+				host.Register("sermonwriter", new SermonWriterHandler());
 				foreach (string prefix in host.m_handlers.Keys)
 					Console.WriteLine(host.GetServiceUri(prefix));
 				Console.ReadLine();

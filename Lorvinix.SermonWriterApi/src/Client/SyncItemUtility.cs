@@ -2,7 +2,7 @@ using Lorvinix.SermonWriterApi.Client.Dtos;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-namespace Lorvinix.SermonWriterApi.Client.Sync
+namespace Lorvinix.SermonWriterApi.Client
 {
 	/// <summary>
 	/// Converts the extra properties of sync items and the DTOs kept in them.
