@@ -41,10 +41,3 @@ namespace Lorvinix.Sync.ComponentModel
 	{
 	}
 }
-
-namespace Lorvinix.Sync.Client.Net
-{
-	internal static class NamespaceMarker
-	{
-	}
-}
