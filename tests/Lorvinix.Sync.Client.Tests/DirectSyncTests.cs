@@ -59,7 +59,9 @@ namespace Lorvinix.Sync.Client.Tests
 		public void DocumentWithTwoItemKindsSyncsUpAndDown()
 		{
 			CreateDocumentOnA();
+			SyncRevisionToken token = m_tokens.GetToken("Document-1", null);
 			Assert.Equal(SyncResult.Success, Sync(m_storeA));
+			Assert.Equal(Revision(m_a, "Document-1"), token.RevisionNumber);
 			Assert.Equal(SyncResult.Success, Sync(m_storeB));
 
 			Assert.Equal("Psalms", (string) Received(m_b, "Document-1")["content"]["Title"]);
@@ -96,7 +98,7 @@ namespace Lorvinix.Sync.Client.Tests
 		{
 			var repository = new DirectSqliteSyncClientRepository(db, "select MinimumSyncRevision from Documents",
 				(conn, id) => new Document { Title = conn.ExecuteScalar<string>("select Title from Documents where Id = @Id", "Id", id) },
-				new SyncRevisionTokenSource().TokenGenerator, new Scoped<bool>()) { UseIdsForTesting = true };
+				m_tokens.TokenGenerator, new Scoped<bool>()) { UseIdsForTesting = true };
 			repository.AddDocumentKind<Document>();
 			repository.AddItemKind<Comment>("Comment", (conn, id, document) => new Comment { Text = conn.ExecuteScalar<string>("select Text from Comments where Id = @Id", "Id", id) });
 			repository.AddItemKind<Link>("Link", (conn, id, document) => new Link { Url = conn.ExecuteScalar<string>("select Url from Links where Id = @Id", "Id", id) });
@@ -153,6 +155,7 @@ namespace Lorvinix.Sync.Client.Tests
 		readonly string m_folder = Path.Combine(Path.GetTempPath(), "DirectSyncTests-" + Guid.NewGuid().ToString("N"));
 		readonly ServiceHost m_host;
 		readonly Endpoints m_endpoints;
+		readonly SyncRevisionTokenSource m_tokens = new SyncRevisionTokenSource();
 		readonly LocalFileDatabase m_a;
 		readonly LocalFileDatabase m_b;
 		readonly DirectSqliteSyncClientRepository m_storeA;

@@ -31,6 +31,7 @@ namespace Lorvinix.Sync.Client.Sqlite
 			m_db = db ?? throw new ArgumentNullException(nameof(db));
 			m_minimumSyncRevisionSql = minimumSyncRevisionSql ?? throw new ArgumentNullException(nameof(minimumSyncRevisionSql));
 			m_loadDocument = loadDocument ?? throw new ArgumentNullException(nameof(loadDocument));
+			// the generator is a token source's TokenGenerator: its tokens follow submits and are let go on downloads
 			m_tokenSource = tokenGenerator?.Target as SyncRevisionTokenSource;
 			m_deletingDocument = deletingDocument ?? throw new ArgumentNullException(nameof(deletingDocument));
 			m_documentKinds = new HashSet<string>();
@@ -60,16 +61,16 @@ namespace Lorvinix.Sync.Client.Sqlite
 		}
 
 		/// <summary>
-		/// Registers a kind of item under a name, with the loader that reads an item by its row id from the
-		/// app's tables (given the item's document).
+		/// Registers a kind of item (of type <typeparamref name="T"/>) under a name, with the loader that reads
+		/// an item by its row id from the app's tables (given the item's document); kinds may share a loader.
 		/// </summary>
-		public void AddItemKind<T>(string kindName, Func<IConnector, long, object, T> loadItem)
+		public void AddItemKind<T>(string kindName, Func<IConnector, long, object, object> loadItem)
 		{
 			if (kindName == null)
 				throw new ArgumentNullException(nameof(kindName));
 			if (loadItem == null)
 				throw new ArgumentNullException(nameof(loadItem));
-			m_itemLoaders[kindName] = (connector, id, document) => loadItem(connector, id, document);
+			m_itemLoaders[kindName] = (connector, id, document) => (T) loadItem(connector, id, document);
 		}
 
 		protected override IConnector CreateConnector() => m_db.CreateConnector();
