@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Threading;
 using System.Linq;
 using Sytato.Utility;
 
@@ -85,6 +86,15 @@ namespace Sytato.Globalization
 		public StringComparer StringComparerIgnoreCase
 		{
 			get { return m_stringComparerIgnoreCase; }
+		}
+
+		/// <summary>
+		/// Makes this the culture of the current thread: its user interface (resource) culture and its format culture.
+		/// </summary>
+		public void ApplyToCurrentThread()
+		{
+			Thread.CurrentThread.CurrentUICulture = ResourceCultureInfo;
+			Thread.CurrentThread.CurrentCulture = FormatCultureInfo;
 		}
 
 		public string Format(string format, params object[] args)

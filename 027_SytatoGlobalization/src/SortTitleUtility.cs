@@ -33,6 +33,14 @@ namespace Sytato.Globalization
 			return sortTitle;
 		}
 
+		/// <summary>
+		/// The title with its sort form, made by <see cref="CreateSortTitle"/>.
+		/// </summary>
+		public static SortableTitle CreateSortableTitle(string title, LanguageName language)
+		{
+			return new SortableTitle(title, CreateSortTitle(title, language));
+		}
+
 		static readonly char[] s_achLeading = { '"', '\'', '\u2018', '\u201C', '\u201E', '\u00AB', '(', '[', '\u00BF', '\u00A1', '.', '-', '\u2026' };
 
 		static readonly Dictionary<string, string[]> s_dictArticles = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase)

@@ -29,6 +29,15 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// The value with the key, or the given default value if there is none.
+		/// </summary>
+		public static string GetValueOrDefault(this ParametersDictionary dictionary, string key, string defaultValue)
+		{
+			string value;
+			return dictionary.TryGetValue(key, out value) ? value : defaultValue;
+		}
+
+		/// <summary>
 		/// The value with the key, or null if there is none.
 		/// </summary>
 		public static TValue? GetNullableValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) where TValue : struct

@@ -23,7 +23,7 @@ namespace Sytato.Utility.Net
         /// Returns the response, also for an error status; throws <see cref="WebException"/> if
         /// no response arrived.
         /// </summary>
-        public static HttpWebResponse GetHttpResponse(HttpWebRequest request)
+        public static HttpWebResponse GetHttpResponse(this HttpWebRequest request)
         {
             try
             {
@@ -38,7 +38,7 @@ namespace Sytato.Utility.Net
         /// <summary>
         /// Ends an asynchronous <see cref="HttpWebRequest.BeginGetResponse"/> like <see cref="GetHttpResponse"/>.
         /// </summary>
-        public static HttpWebResponse EndGetHttpResponse(HttpWebRequest request, IAsyncResult asyncResult)
+        public static HttpWebResponse EndGetHttpResponse(this HttpWebRequest request, IAsyncResult asyncResult)
         {
             try
             {

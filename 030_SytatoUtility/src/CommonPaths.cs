@@ -1,0 +1,65 @@
+using System;
+using System.Configuration;
+using System.IO;
+
+namespace Sytato.Utility
+{
+	/// <summary>
+	/// Names and folders shared by the programs of one application module (brand): its module name, registry key,
+	/// resource keys of its titles and the folders of the earlier (LDLS3) version's documents.
+	/// </summary>
+	public static class CommonPaths
+	{
+		/// <summary>
+		/// The module (brand) name of the running application: the appSettings value "ModuleName", else "Lorvinix".
+		/// </summary>
+		public static string LorvinixModuleName
+		{
+			get { return s_moduleName.Value; }
+		}
+
+		/// <summary>
+		/// The name of the module's key under HKEY_CURRENT_USER\Software.
+		/// </summary>
+		public static string RegistryKeyName
+		{
+			get { return LorvinixModuleName; }
+		}
+
+		/// <summary>
+		/// The resource key of the module's application URI.
+		/// </summary>
+		public static string ApplicationUriKey
+		{
+			get { return "ApplicationUri" + ResourceKeySuffix; }
+		}
+
+		/// <summary>
+		/// The resource key of the module's long application title.
+		/// </summary>
+		public static string LongApplicationTitleKey
+		{
+			get { return "LongApplicationTitle" + ResourceKeySuffix; }
+		}
+
+		/// <summary>
+		/// The folder of the earlier version's documents of one kind (e.g. "VerseLists"), in the folder "Ldls3" under My Documents.
+		/// </summary>
+		public static string GetLdls3DocumentsPath(string documentKind)
+		{
+			if (documentKind == null)
+				throw new ArgumentNullException("documentKind");
+			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Ldls3", documentKind);
+		}
+
+		// The resources hold the default module's strings without a suffix and the other brands' with their name.
+		private static string ResourceKeySuffix
+		{
+			get { return LorvinixModuleName == c_defaultModuleName ? "" : LorvinixModuleName; }
+		}
+
+		const string c_defaultModuleName = "Lorvinix";
+
+		static readonly Lazy<string> s_moduleName = new Lazy<string>(() => ConfigurationManager.AppSettings["ModuleName"] ?? c_defaultModuleName);
+	}
+}
