@@ -221,7 +221,7 @@ namespace Sytato.DigitalLibrary
 				else if (s_hebrew.TryGetValue(str[i], out strHebrew))
 				{
 					int nNext = i + 1;
-					while (nNext < str.Length && !c_strHebrewLetters.Contains(str[nNext]) && s_hebrew.ContainsKey(str[nNext]))
+					while (nNext < str.Length && c_strHebrewLetters.IndexOf(str[nNext]) == -1 && s_hebrew.ContainsKey(str[nNext]))
 						nNext++;
 					bool bWordEnd = nNext >= str.Length || !s_hebrew.ContainsKey(str[nNext]);
 					string strFinal;

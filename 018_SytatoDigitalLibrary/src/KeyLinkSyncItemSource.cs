@@ -113,7 +113,7 @@ namespace Sytato.DigitalLibrary
 		private ISyncItem ToSyncItem(ResourcePriorityContent content, Guid guidId, DateTime dtSyncDate, bool bIsDeleted)
 		{
 			ISyncItem item = SyncItem.CreateRequest(bIsDeleted
-														? (string)null
+														? (byte[])null
 														: content.Save(Metadata.SchemaVersion));
 			item.Id = SyncUtility.CreateUuidSyncId(guidId);
 			item.ItemType = Metadata.ItemType;

@@ -812,7 +812,7 @@ internal sealed class LibraryCatalogIndex : IDisposable
 		{
 			node,
 			recordIdsCustomQueryNode
-		}.Enumerate<QueryNode>());
+		}.AsEnumerable());
 	}
 
 	private static readonly Logger Log = LogManager.GetLogger("LibraryCatalogIndex");

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Xml;
-
+using Sytato.Utility;
 using Sytato.Utility.Logging;
 using Sytato.Utility.Preferences;
 

@@ -217,7 +217,7 @@ namespace Sytato.DigitalLibrary
             // change raises ShowWordIndicator, because that getter depends on the narrator.
             set
             {
-                if (value != null && SetPropertyField(SelectedNarratorProperty, value, out m_selectedNarrator))
+                if (value != null && SetPropertyField(SelectedNarratorProperty, value, ref m_selectedNarrator))
                 {
                     RaisePropertyChanged(ShowWordIndicatorProperty);
                 }
@@ -271,7 +271,7 @@ namespace Sytato.DigitalLibrary
             {
                 // The engine is only told about the rate when the value actually changes, so
                 // setting the same rate again does nothing.
-                if (SetPropertyField(PlaybackRateProperty, value, out m_playbackRate))
+                if (SetPropertyField(PlaybackRateProperty, value, ref m_playbackRate))
                 {
                     SetPlaybackRateCore(value);
                 }

@@ -176,7 +176,7 @@ DELETE FROM ExcludedCollections WHERE ExcludedCollectionId=@ResourceCollectionId
 								long nVersion;
 								string strLibraryCatalogId;
 								reader.GetValues(out nVersion, out strLibraryCatalogId);
-								return LocalFileDatabaseInfo.Create(nVersion, strLibraryCatalogId);
+								return LocalFileDatabaseInfo.Create((int) nVersion, strLibraryCatalogId);
 							}
 						}
 						return default(LocalFileDatabaseInfo<string>);

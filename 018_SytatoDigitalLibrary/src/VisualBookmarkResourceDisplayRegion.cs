@@ -31,7 +31,8 @@ namespace Sytato.DigitalLibrary
         /// </summary>
         protected override ReadOnlyCollection<ResourceMilestoneRange> GetMilestonesCore(ResourceMilestoneIndex index)
         {
-            return ListUtility.CreateReadOnlyCollection(index.GetMilestonesInDisplayArticle(m_position.DisplayArticle));
+            var milestones = index.GetMilestonesInDisplayArticle(m_position.DisplayArticle);
+            return ListUtility.CreateReadOnlyCollection(milestones == null || milestones.Count == 0 ? null : index.CreateMilestoneRange(milestones[0], milestones[milestones.Count - 1]));
         }
 
         protected override ResourcePosition GetPositionCore()

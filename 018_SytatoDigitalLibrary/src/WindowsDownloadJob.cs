@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Security.Cryptography;
 using Sytato.Utility;
 using Sytato.Utility.Logging;
 
@@ -143,6 +146,43 @@ namespace Sytato.DigitalLibrary
 						checked((int)progress.FilesTotal), checked((long)progress.BytesTransferred), checked((long)progress.BytesTotal));
 				}
 			});
+		}
+
+		/// <summary>
+		/// Compares the downloaded file with the MD5 hash that the server gives in its Content-MD5 header; a server
+		/// that gives none (or cannot be asked) leaves the file as it is, and a missing file is incorrect.
+		/// </summary>
+		private bool IsDownloadedFileHashIncorrect(Uri uri)
+		{
+			string strPath = Path.Combine(DownloadFolder, Path.GetFileName(uri.LocalPath));
+			if (!File.Exists(strPath))
+				return true;
+
+			string strExpectedHash;
+			try
+			{
+				var request = (HttpWebRequest) WebRequest.Create(uri);
+				request.Method = "HEAD";
+				using (var response = (HttpWebResponse) request.GetResponse())
+					strExpectedHash = response.Headers["Content-MD5"];
+			}
+			catch (WebException ex)
+			{
+				Log.Warn("Could not get the hash of {0}: {1}", uri, ex.Message);
+				return false;
+			}
+			if (string.IsNullOrEmpty(strExpectedHash))
+				return false;
+
+			using (var md5 = MD5.Create())
+			using (var stream = File.OpenRead(strPath))
+			{
+				string strActualHash = Convert.ToBase64String(md5.ComputeHash(stream));
+				if (strActualHash == strExpectedHash)
+					return false;
+				Log.Error("The hash of {0} is {1}, but the server gives {2}.", strPath, strActualHash, strExpectedHash);
+				return true;
+			}
 		}
 	}
 }

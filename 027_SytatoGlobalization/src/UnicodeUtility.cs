@@ -13,7 +13,7 @@ namespace Sytato.Globalization
 		/// <summary>
 		/// 2 at the start of a surrogate pair, otherwise 1 (a lone surrogate counts as one character).
 		/// </summary>
-		public static int GetCharacterLength(string str, int nIndex)
+		public static int GetCharacterLength(this string str, int nIndex)
 		{
 			if (str == null)
 				throw new ArgumentNullException("str");

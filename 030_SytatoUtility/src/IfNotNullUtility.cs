@@ -19,6 +19,15 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// The function's result for a nullable value that has a value, otherwise default(TOutput).
+		/// </summary>
+		public static TOutput IfNotNull<TInput, TOutput>(this TInput? t, Func<TInput, TOutput> fn, VoidType unused = null)
+			where TInput : struct
+		{
+			return t.HasValue ? fn(t.Value) : default(TOutput);
+		}
+
+		/// <summary>
 		/// Runs the action for a non-null reference; does nothing for null.
 		/// </summary>
 		public static void IfNotNull<TInput>(this TInput t, Action<TInput> fn, VoidType unused = null)

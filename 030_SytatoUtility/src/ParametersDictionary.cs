@@ -156,6 +156,16 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Runs the action with the key's value if the key is present.
+		/// </summary>
+		public void WithValue(string key, Action<string> action)
+		{
+			string value;
+			if (TryGetValue(key, out value))
+				action(value);
+		}
+
+		/// <summary>
 		/// Returns a copy with each of the alternating keys and values set.
 		/// </summary>
 		public ParametersDictionary Replace(params string[] keysAndValues)

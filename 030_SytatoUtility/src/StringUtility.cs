@@ -32,6 +32,14 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// The number in the invariant culture.
+		/// </summary>
+		public static string ToStringInvariant(this int value)
+		{
+			return value.ToString(CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
 		/// Formats the string with the current culture.
 		/// </summary>
 		public static string Format(string format, params object[] args)

@@ -542,7 +542,7 @@ namespace Sytato.Utility.Windows
       /// <param name="constraint">Image size constraints.</param>
       /// <returns>scaled copy of the bitmap or <c>null</c> if failed to create the copy.</returns>
       [CanBeNull]
-      public static BitmapSource ScaleToUniformlyFitOrFill([NotNull] BitmapSource bitmap, BitmapSizeConstraint constraint)
+      public static BitmapSource ScaleToUniformlyFitOrFill([NotNull] this BitmapSource bitmap, BitmapSizeConstraint constraint)
       {
          if (bitmap == null) throw new ArgumentNullException("bitmap");
 
@@ -732,7 +732,7 @@ namespace Sytato.Utility.Windows
       }
 
       [CanBeNull]
-      public static byte[] ConvertToPngEncodedBytes([NotNull] BitmapSource bitmap)
+      public static byte[] ConvertToPngEncodedBytes([NotNull] this BitmapSource bitmap)
       {
          if (bitmap == null) throw new ArgumentNullException("bitmap");
 

@@ -1,0 +1,42 @@
+using System.Linq;
+using Sytato.DataTypes;
+using Sytato.Globalization;
+
+namespace Sytato.DigitalLibrary
+{
+	/// <summary>
+	/// Helpers for reading resource text aloud.
+	/// </summary>
+	public static class AudioUtility
+	{
+		/// <summary>
+		/// The text to read aloud: the range of focus when the display has a valid one, otherwise from the current
+		/// position to the end of the current display article (or just the position if there is no article).
+		/// </summary>
+		public static ResourceTextRange GetActiveReadingRange(StandardResourceDisplay display)
+		{
+			if (display.HasRangeOfFocus && display.IsRangeOfFocusValid && display.RangeOfFocusStart != null && display.RangeOfFocusEnd != null)
+				return display.RangeOfFocusStart.TextRange.Start.Union(display.RangeOfFocusEnd.TextRange.End);
+
+			ResourceTextRange start = display.CurrentPosition.TextRange.Start;
+			ResourceDisplayArticle article = display.CurrentDisplayArticle;
+			ResourceTextRange articleRange = article == null ? null : article.TextRange;
+			return articleRange == null || articleRange.End.CompareTo(start) < 0 ? start : start.Union(articleRange.End);
+		}
+
+		/// <summary>
+		/// The references of the resource's first reference index that the text range touches, rendered for the
+		/// current culture; "" if it touches none.
+		/// </summary>
+		public static string GetRenderedNameOfTextRange(ResourceTextRange textRange)
+		{
+			if (textRange == null)
+				return "";
+			ResourceMilestoneIndex index = textRange.Resource.MilestoneIndexes.FirstOrDefault(x => x.Kind == ResourceMilestoneIndexKind.Reference);
+			ResourceMilestoneRange milestones = index == null ? null : index.GetMilestonesInTextRange(textRange);
+			if (milestones == null || milestones.References.Count == 0)
+				return "";
+			return milestones.References[0].DataType.GetFormatInfo(Culture.Current).RenderReferences(milestones.References, DataTypeRenderStyle.Long).ToString();
+		}
+	}
+}
