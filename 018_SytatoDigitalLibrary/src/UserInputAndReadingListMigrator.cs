@@ -7,6 +7,7 @@ using Lorvinix.Documents.Contracts;
 using Lorvinix.Documents.Contracts.ReadingListStatuses;
 using Lorvinix.Documents.Contracts.UserInputs;
 using Lorvinix.Sync;
+using Lorvinix.Sync.Client;
 using Sytato.Globalization;
 using Sytato.Utility;
 using Sytato.Utility.Data;

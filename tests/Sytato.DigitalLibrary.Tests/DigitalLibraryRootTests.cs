@@ -64,7 +64,7 @@ namespace Sytato.DigitalLibrary.Tests
 				Assert.Equal(new[] { "favorite" }, info.UserTags);
 				Assert.Equal(new long[] { nId }, catalog.GetRecordIdsByUserTag("favorite"));
 				Assert.Null(catalog.GetResourceInfo("LLS:2", ResourceFieldSet.All));
-				Assert.ThrowsAny<ArgumentException>(() => catalog.SubmitRecord(new LibraryCatalogSubmitRecordInfo(), ResourceAvailability.Available));
+				Assert.Throws<InvalidOperationException>(() => catalog.SubmitRecord(new LibraryCatalogSubmitRecordInfo(), ResourceAvailability.Available));
 			}
 		}
 
@@ -108,15 +108,17 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.Throws<NotSupportedException>(() => ResourceMarkup.Create(new XElement("UnknownMarkup")));
 		}
 
-		// Local user accounts: a created user is found again by id and by Lorvinix id.
+		// Local user accounts: a created user (its id made safe as a file name) is found again, also as the last user.
 		[Fact]
 		public void UserManagerCreatesAndFindsUsers()
 		{
-			using (var manager = new UserManager(Path.Combine(m_strFolder, "users")))
+			using (var manager = new UserManager(Directory.CreateDirectory(Path.Combine(m_strFolder, "users")).FullName))
 			{
-				User user = manager.CreateNewUser("lx-1", "local");
-				Assert.Equal("lx-1", manager.GetUser(user.Id).LorvinixId);
-				Assert.Null(manager.GetUser(Guid.NewGuid().ToString()));
+				User user = manager.CreateNewUser("lx-1", "a/b");
+				Assert.Equal("a_b_lx-1", user.Id);
+				Assert.Equal(user.Id, manager.GetUser(user.Id).Id);
+				Assert.Equal(user.Id, manager.GetLastUser().Id);
+				Assert.Null(manager.GetUser("nobody"));
 			}
 		}
 
