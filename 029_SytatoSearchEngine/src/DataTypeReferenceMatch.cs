@@ -52,5 +52,10 @@ namespace Sytato.SearchEngine
         // The lemma term's names: a reference with a wildcard matches any it intersects, one without only the narrower ones.
         General = Intersect,
         Specific = NarrowIntersect,
+        EqualTo = Equal,
+        ExactRange = Equal,
+        GreaterThanOrEqualTo = GreaterThanEqual,
+        // A reference search finds the references inside the one asked for.
+        ContainsReference = Subset,
     }
 }

@@ -19,5 +19,10 @@ namespace Sytato.SearchEngine
         /// The media is a video.
         /// </summary>
         Video,
+
+        /// <summary>
+        /// The media is a whole page (a title and its content); it shares the image token.
+        /// </summary>
+        Page,
     }
 }

@@ -75,25 +75,22 @@ namespace Sytato.SearchEngine
         /// <summary>
         /// True when the index exists and its metadata can be read.
         /// </summary>
-        public bool IsValid
+        public bool IsValid()
         {
-            get
+            if (!Exists)
+                return false;
+            try
             {
-                if (!Exists)
-                    return false;
-                try
-                {
-                    IndexMetadata.Read(this);
-                    return true;
-                }
-                catch (CorruptIndexException)
-                {
-                    return false;
-                }
-                catch (IOException)
-                {
-                    return false;
-                }
+                IndexMetadata.Read(this);
+                return true;
+            }
+            catch (CorruptIndexException)
+            {
+                return false;
+            }
+            catch (IOException)
+            {
+                return false;
             }
         }
 

@@ -166,8 +166,9 @@ namespace Sytato.SearchEngine
 
 			public void AddMedia(DocumentMediaKind kind, int nOffset, int nLength, int nWordOffset, int nWordLength, string strFields, int nSubOffset, int nSubLength, int nSubWordOffset, int nSubWordLength)
 			{
-				string strPlaceholder = kind == DocumentMediaKind.Image ? SearchEngineImpl.ImagePlaceholder :
-					kind == DocumentMediaKind.Audio ? SearchEngineImpl.AudioPlaceholder : SearchEngineImpl.VideoPlaceholder;
+				// The same token per kind as QueryTerm.CreateMediaTermForFields: any kind but audio and video is an image.
+				string strPlaceholder = kind == DocumentMediaKind.Video ? SearchEngineImpl.VideoPlaceholder :
+					kind == DocumentMediaKind.Audio ? SearchEngineImpl.AudioPlaceholder : SearchEngineImpl.ImagePlaceholder;
 				BucketTermId termId = m_indexer.m_lexicon.GetOrAddTermId(strPlaceholder, SearchEngineImpl.ImageLanguage.ToString());
 				m_indexer.AddPosting(m_nDocumentId, termId, nOffset, nLength, nWordOffset, nWordLength, strFields, nSubOffset, nSubLength, nSubWordOffset, nSubWordLength, m_setFields);
 			}

@@ -12,5 +12,6 @@ namespace Sytato.SearchEngine
 		Before      = 0b0001,
 		After       = 0b0010,
 		Both        = 0b0011,
+		Either      = Both,
 	}
 }

@@ -7,6 +7,8 @@ namespace Sytato.SearchEngine
 	{
 		None = 0,
 		Character,
-		Word
+		Word,
+		Words = Word,
+		Scripture = Word
 	}
 }

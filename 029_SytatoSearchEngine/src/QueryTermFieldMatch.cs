@@ -9,6 +9,10 @@ namespace Sytato.SearchEngine
 		RequireAny, // any field must match
 		DenyAny, // any field must not match
 		DenyAll, // all fields must not match
-		Default = RequireAll
+		Default = RequireAll,
+		All = RequireAll,
+		ContainsAllTerms = RequireAll,
+		AllTermsMatchInOrder = RequireAll,
+		MatchInField = RequireAny
 	}
 }

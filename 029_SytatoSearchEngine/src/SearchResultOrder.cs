@@ -11,6 +11,9 @@ namespace Sytato.SearchEngine
 		Position = 0,
 		Relevance,
 		Index,
-		DocumentCount
+		DocumentCount,
+		// Catalog records are indexed in rank order; the atlas weights a map's references by repeating them.
+		Rank = Index,
+		Priority = Relevance
 	}
 }

@@ -59,6 +59,49 @@ namespace Sytato.SearchEngine
             return Read(reader => reader.Lexicon.GetDataTypeReferences(state, dataType).Where(predicate).ToList().AsReadOnly());
         }
 
+        /// <summary>
+        /// The field names that the documents' postings carry (all of the index's when the ids are null).
+        /// </summary>
+        public ReadOnlyCollection<string> GetResourceFields(IEnumerable<string> documentIds)
+        {
+            if (documentIds == null)
+                return GetAllResourceFields();
+            return Read(reader =>
+            {
+                var setCodes = GetFieldCodes(reader, documentIds).ToSet();
+                return reader.FieldManager.GetFields().Where(strField => reader.FieldManager.GetFieldCodesForField(strField).Any(setCodes.Contains)).ToList().AsReadOnly();
+            });
+        }
+
+        public ReadOnlyCollection<string> GetResourceFields(string documentId)
+        {
+            return GetResourceFields(new[] { documentId });
+        }
+
+        public ReadOnlyCollection<string> GetAllResourceFields()
+        {
+            return Read(reader => reader.FieldManager.GetFields().ToList().AsReadOnly());
+        }
+
+        /// <summary>
+        /// The combined fields (the space-separated field sets that postings were indexed with) of the documents.
+        /// </summary>
+        public ReadOnlyCollection<string> GetCombinedResourceFields(IEnumerable<string> documentIds)
+        {
+            return Read(reader => GetFieldCodes(reader, documentIds).Select(reader.FieldManager.GetFieldsForCode).ToList().AsReadOnly());
+        }
+
+        public ReadOnlyCollection<string> GetCombinedResourceFields()
+        {
+            return Read(reader => reader.FieldManager.GetCombinedFields().ToList().AsReadOnly());
+        }
+
+        static ReadOnlyCollection<int> GetFieldCodes(IIndexReader reader, IEnumerable<string> documentIds)
+        {
+            // Ids that the index does not hold (-1) are left out.
+            return reader.FieldManager.GetFieldCodesForDocuments(documentIds.Select(reader.DocumentMetadataManager.GetInternalDocumentId).Where(nId => nId >= 0).ToSet());
+        }
+
         public void Dispose()
         {
             DisposableUtility.Dispose(ref m_info);

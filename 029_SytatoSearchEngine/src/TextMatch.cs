@@ -12,6 +12,12 @@ namespace Sytato.SearchEngine
 		Regex,
 		Prefix,
 		Wildcard,
-		Stemmed = Stem
+		Stemmed = Stem,
+		StartsWith = Prefix,
+		WholeWord = Exact,
+		// A lone "*" parses as a Wildcard term that matches every word.
+		WildcardPattern = Wildcard,
+		WildcardText = Wildcard,
+		YearOnly = Wildcard
 	}
 }

@@ -10,6 +10,13 @@ namespace Sytato.SearchEngine
     public class TextMatchSettings
     {
         /// <summary>
+        /// Constructs a search engine settings object whose values are set afterwards.
+        /// </summary>
+        public TextMatchSettings()
+        {
+        }
+
+        /// <summary>
         /// Constructs a search engine settings object.
         /// </summary>
         /// <param name="caseSensitivity">Specifies whether or not searches will be case sensitive.</param>
@@ -51,18 +58,18 @@ namespace Sytato.SearchEngine
         /// <summary>
         /// Gets the case sensitivity rules used for matching.
         /// </summary>
-        public CaseSensitivity CaseSensitivity { get; }
+        public CaseSensitivity CaseSensitivity { get; set; }
 
         /// <summary>
         /// Gets the text matching behavior.
         /// </summary>
-        public TextMatch TextMatch { get; }
+        public TextMatch TextMatch { get; set; }
 
         /// <summary>
         /// Gets the <see cref="LanguageInfo" /> of the text being matched. Some text matching behaviors require language
         /// info to function. If <c>null</c>, the current application culture is assumed.
         /// </summary>
-        public LanguageInfo LanguageInfo { get; }
+        public LanguageInfo LanguageInfo { get; set; }
 
         /// <summary>
         /// Gets the equality comparer used to compare two terms based on their language.

@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using Sytato.DataTypes;
+using Sytato.DataTypes.Morph;
 using Sytato.Globalization;
 using Sytato.Utility;
 
@@ -61,6 +62,15 @@ namespace Sytato.SearchEngine.Parser
         {
             get;
             set;
+        }
+
+        /// <summary>
+        /// Gets or sets the single morphology to assume (the <see cref="AssumedMorphology" /> made of it), or null for none.
+        /// </summary>
+        public MorphDataType Morphology
+        {
+            get { return AssumedMorphology?.GetSingleMorphologyOrDefault(); }
+            set { AssumedMorphology = value == null ? null : AssumedMorphology.Create(value); }
         }
 
         /// <summary>
