@@ -57,6 +57,7 @@ namespace ServiceStandIns
 				host.Register("bibliography", new ItemRevisionsHandler());
 				host.Register("touchpoints", new TouchPointsHandler());
 				host.Register("notes", new NotesHandler());
+				host.Register("guidedlearning", new GuidedLearningHandler());
 				host.Register("libraryresources", new LibraryResourcesHandler());
 				host.Register("pbb", new PbbHandler());
 				host.Register("resourceviewtracking", new ResourceViewTrackingHandler());

@@ -92,18 +92,24 @@ namespace Torbevex.GuidedLearningApi.Sync.v1.Http
 		public GuidedLearningSyncApiHttpHandler(IGuidedLearningSyncApi service, ServiceHttpHandlerSettings settings = null)
 			: base(settings)
 		{
-			m_service = service ?? throw new ArgumentNullException(nameof(service));
+			m_getService = _ => service ?? throw new ArgumentNullException(nameof(service));
+		}
+
+		public GuidedLearningSyncApiHttpHandler(Func<HttpRequestMessage, IGuidedLearningSyncApi> getService, ServiceHttpHandlerSettings settings = null)
+			: base(settings)
+		{
+			m_getService = getService ?? throw new ArgumentNullException(nameof(getService));
 		}
 
 		public override async Task<HttpResponseMessage> TryHandleHttpRequestAsync(HttpRequestMessage httpRequest, CancellationToken cancellationToken)
 		{
-			return await AdaptTask(TryHandleServiceMethodAsync(GuidedLearningSyncApiHttpMapping.GetSyncServerInfoMapping, httpRequest, m_service.GetSyncServerInfoAsync, cancellationToken)).ConfigureAwait(true)
-				?? await AdaptTask(TryHandleServiceMethodAsync(GuidedLearningSyncApiHttpMapping.CreatePlansMapping, httpRequest, m_service.CreatePlansAsync, cancellationToken)).ConfigureAwait(true)
-				?? await AdaptTask(TryHandleServiceMethodAsync(GuidedLearningSyncApiHttpMapping.SyncUpMapping, httpRequest, m_service.SyncUpAsync, cancellationToken)).ConfigureAwait(true)
-				?? await AdaptTask(TryHandleServiceMethodAsync(GuidedLearningSyncApiHttpMapping.SyncDownMapping, httpRequest, m_service.SyncDownAsync, cancellationToken)).ConfigureAwait(true)
-				?? await AdaptTask(TryHandleServiceMethodAsync(GuidedLearningSyncApiHttpMapping.GetSyncItemsMapping, httpRequest, m_service.GetSyncItemsAsync, cancellationToken)).ConfigureAwait(true);
+			return await AdaptTask(TryHandleServiceMethodAsync(GuidedLearningSyncApiHttpMapping.GetSyncServerInfoMapping, httpRequest, m_getService(httpRequest).GetSyncServerInfoAsync, cancellationToken)).ConfigureAwait(true)
+				?? await AdaptTask(TryHandleServiceMethodAsync(GuidedLearningSyncApiHttpMapping.CreatePlansMapping, httpRequest, m_getService(httpRequest).CreatePlansAsync, cancellationToken)).ConfigureAwait(true)
+				?? await AdaptTask(TryHandleServiceMethodAsync(GuidedLearningSyncApiHttpMapping.SyncUpMapping, httpRequest, m_getService(httpRequest).SyncUpAsync, cancellationToken)).ConfigureAwait(true)
+				?? await AdaptTask(TryHandleServiceMethodAsync(GuidedLearningSyncApiHttpMapping.SyncDownMapping, httpRequest, m_getService(httpRequest).SyncDownAsync, cancellationToken)).ConfigureAwait(true)
+				?? await AdaptTask(TryHandleServiceMethodAsync(GuidedLearningSyncApiHttpMapping.GetSyncItemsMapping, httpRequest, m_getService(httpRequest).GetSyncItemsAsync, cancellationToken)).ConfigureAwait(true);
 		}
 
-		private readonly IGuidedLearningSyncApi m_service;
+		private readonly Func<HttpRequestMessage, IGuidedLearningSyncApi> m_getService;
 	}
 }
