@@ -58,6 +58,7 @@ namespace ServiceStandIns
 				host.Register("touchpoints", new TouchPointsHandler());
 				host.Register("notes", new NotesHandler());
 				host.Register("guidedlearning", new GuidedLearningHandler());
+				host.Register("deviceservices", new DeviceServicesHandler());
 				host.Register("libraryresources", new LibraryResourcesHandler());
 				host.Register("pbb", new PbbHandler());
 				host.Register("resourceviewtracking", new ResourceViewTrackingHandler());
