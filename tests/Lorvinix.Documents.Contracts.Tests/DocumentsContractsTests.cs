@@ -1,15 +1,22 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Lorvinix.Documents.Contracts.Bibliography;
+using Lorvinix.Documents.Contracts.Highlighting;
 using Lorvinix.Documents.Contracts.ItemRevisions;
+using Lorvinix.Documents.Contracts.NotesDocs.V1;
 using Lorvinix.Documents.Contracts.PassageLists;
 using Lorvinix.Documents.Contracts.Pbb;
 using Lorvinix.Documents.Contracts.ReadingProgress;
 using Lorvinix.Documents.Contracts.ResourceLists;
+using Lorvinix.Documents.Contracts.Resources;
+using Lorvinix.Documents.CustomResourceMetadata.Client;
+using Newtonsoft.Json.Linq;
 using ServiceStandIns;
 using Sytato.Utility;
 using Sytato.Utility.Json;
 using Sytato.Utility.Net;
+using Sytato.Utility.Preferences;
 using Sytato.Utility.Threading;
 using Xunit;
 
@@ -81,6 +88,88 @@ namespace Lorvinix.Documents.Contracts.Tests
 			Assert.Equal("LLS:1.0.2", pair.Resource);
 			Assert.Equal("2015-06-10T19:16:06Z", pair.Version);
 			Assert.Throws<Lorvinix.Sync.SyncItemException>(() => ReadingProgressSyncItem.ConvertSyncIdToResourceVersionPair("LLS:1.0.2"));
+		}
+
+		[Fact]
+		public void PagesThroughCustomResourceMetadataUpgradeData()
+		{
+			using (var host = new ServiceHost())
+			{
+				var handler = new CustomResourceMetadataHandler { PageSize = 1 };
+				host.Register("custom", handler);
+				handler.AddSeries(null, "LLS:1", "S1", 5);
+				handler.AddSeries(null, "LLS:2", "S2", 9);
+				handler.AddSeries(null, "LLS:3", "S3", 3);
+				var client = new CustomResourceMetadataClient(host.BaseUri, null);
+				var seen = new List<string>();
+				string milestone = "";
+				for (var page = client.GetV1ToV2UpgradeData(5, milestone).OK; page.Items.Count != 0; page = client.GetV1ToV2UpgradeData(5, milestone).OK)
+				{
+					seen.AddRange(page.Items.Select(x => x.ResourceId + "=" + x.CustomSeries));
+					milestone = page.Milestone;
+				}
+				// LLS:2 was stored after the client's revision: its next sync brings it.
+				Assert.Equal(new[] { "LLS:1=S1", "LLS:3=S3" }, seen);
+				Assert.True(new CustomResourceMetadataClient(new Uri(host.BaseUri, "none/"), null).GetV1ToV2UpgradeData(5, "").NotFound);
+			}
+		}
+
+		[Fact]
+		public void PagesThroughHighlightingUpgradeData()
+		{
+			using (var host = new ServiceHost())
+			{
+				var handler = new HighlightingStylesHandler { PageSize = 1 };
+				host.Register("styles", handler);
+				handler.AddUpgradeData(null, "b", new JObject { ["name"] = "B", ["shouldPrompt"] = true }, new JObject { ["k"] = 1 });
+				handler.AddUpgradeData(null, "a", new JObject { ["name"] = "A" }, null);
+				var client = new HighlightingUpgradeClient(host.BaseUri, null);
+				var first = client.GetUpgradeData(null).OK;
+				var last = client.GetUpgradeData(first.Milestone).OK;
+				Assert.Equal(new[] { true, false }, new[] { first.IsPartial, last.IsPartial });
+				Assert.Equal(new[] { "a", "b" }, first.Items.Concat(last.Items).Select(x => x.Id));
+				Assert.True(last.Items[0].LabelTemplate.ShouldPrompt);
+				Assert.Equal(1, (int) last.Items[0].Extra["k"]);
+			}
+		}
+
+		[Fact]
+		public void StylePathsKeepSeparatorsInNames()
+		{
+			string path = HighlightingUtility.JoinStylePath("My/Palette", @"A\B");
+			HighlightingUtility.SplitStylePath(path, out string palette, out string title);
+			Assert.Equal(("My/Palette", @"A\B"), (palette, title));
+			Assert.False(HighlightingUtility.IsStylePath("YellowForeground"));
+			Assert.False(HighlightingUtility.IsStylePath("a/b/c"));
+		}
+
+		[Fact]
+		public void StoresAndFetchesNotesItemRevisions()
+		{
+			using (var host = new ServiceHost())
+			{
+				var client = new NotesServiceClient(host.Register("notesitems", new ItemRevisionsHandler(200)), null);
+				var note = new NotesItemRevisionData { Id = Guid.NewGuid(), Revision = Guid.NewGuid(), DocumentId = "d1", Kind = NotesItemKind.TextRange, ResourceId = "LLS:1",
+					TextRange = "1-5", Color = Color32.FromArgb(255, 1, 2, 3), MarkupKind = NotesItemMarkupKind.Underline, IndicatorKind = NotesItemIndicatorKind.Star, CreatedDate = DateTimeOffset.UtcNow, ModifiedDate = DateTimeOffset.UtcNow };
+				note.Validate();
+				Assert.True(client.CreateNotesItems(new CreateNotesItemsRequest { Items = new[] { note } }, WorkState.None).OK);
+
+				var found = client.GetNotesItems(new GetNotesItemsRequest { Items = new[] { new NotesItemRevisionId { Id = note.Id, Revision = note.Revision } } }, WorkState.None).OK.Items.Single();
+				Assert.True(found.IsEquivalentTo(note));
+				// A text-range note may not carry a headword.
+				found.Headword = "logos";
+				Assert.Throws<Lorvinix.Sync.SyncItemException>(() => found.Validate());
+			}
+		}
+
+		[Fact]
+		public void MediaPositionsAreKeptPerResourceAndArticle()
+		{
+			var preferences = new PreferencesSource(new InMemoryPreferencesManager());
+			new ResourcePreferences(preferences, "LLS:1").GetMediaPosition("video1").SetValue(1500);
+			Assert.Equal(1500, new ResourcePreferences(preferences, "LLS:1").GetMediaPosition("video1").GetValue());
+			Assert.Equal(0, new ResourcePreferences(preferences, "LLS:2").GetMediaPosition("video1").GetValue());
+			Assert.Equal(0, new ResourcePreferences(preferences, "LLS:1").GetMediaPosition("video2").GetValue());
 		}
 	}
 }
