@@ -1,3 +1,5 @@
+using System.Collections.ObjectModel;
+using Lorvinix.DeviceServices.Models;
 using Sytato.Utility;
 
 namespace Sytato.DigitalLibrary
@@ -31,6 +33,14 @@ namespace Sytato.DigitalLibrary
 		{
 			string strDeviceId = string.IsNullOrEmpty(str) ? null : new ParametersDictionary(str).GetValueOrDefault("DeviceId");
 			return string.IsNullOrEmpty(strDeviceId) ? null : new DeviceInfo(strDeviceId);
+		}
+
+		/// <summary>
+		/// The device the device services report; the registrations are those of all the user's devices.
+		/// </summary>
+		public static DeviceInfo LoadFromDeviceDtoWithRegistrations(DeviceDto dto, ReadOnlyCollection<DeviceRegistrationInfo> registrations)
+		{
+			return new DeviceInfo(dto.Id);
 		}
 
 		public string SaveToString()

@@ -1,3 +1,5 @@
+using System.Collections.ObjectModel;
+using Lorvinix.DeviceServices.Models;
 using Sytato.Utility;
 
 namespace Sytato.DigitalLibrary
@@ -22,6 +24,14 @@ namespace Sytato.DigitalLibrary
 		{
 			string strRegistrationId = string.IsNullOrEmpty(str) ? null : new ParametersDictionary(str).GetValueOrDefault("RegistrationId");
 			return string.IsNullOrEmpty(strRegistrationId) ? null : new DeviceRegistrationInfo(strRegistrationId);
+		}
+
+		/// <summary>
+		/// The registration the device services report; the applications are those that can be registered.
+		/// </summary>
+		public static DeviceRegistrationInfo LoadFromRegistrationDto(RegistrationDto dto, ReadOnlyCollection<string> applications)
+		{
+			return new DeviceRegistrationInfo(dto.Id);
 		}
 
 		public string SaveToString()
