@@ -57,7 +57,7 @@ namespace Sytato.DigitalLibrary
 			AbbreviatedTitle = info.AbbreviatedTitle ?? "";
 			AlternativeTitles = ReadOnly(info.AlternativeTitles.EmptyIfNull().Select(TitleText));
 			AlternativeAbbreviatedTitles = ReadOnly(info.AlternativeAbbreviatedTitles);
-			Series = TitleText(info.SeriesTitle).NullIfEmpty();
+			Series = TitleText(info.SeriesTitle);
 			Authors = ReadOnly(info.Authors);
 			Subjects = ReadOnly(info.Subjects);
 			Languages = ReadOnly(info.Languages);
