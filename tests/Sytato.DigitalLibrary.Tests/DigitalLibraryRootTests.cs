@@ -92,6 +92,17 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.False(UntransliterationUtility.CanUntransliterate("x:abc"));
 		}
 
+		// Transliteration: Hebrew in the general and academic SBL forms, Greek in SBL, and Greek Beta Code both ways.
+		[Fact]
+		public void TransliteratesHebrewAndGreek()
+		{
+			Assert.Equal("shalom", HebrewTransliteration.TransliterateSpecialHebrew("\u05E9\u05C1\u05B8\u05DC\u05D5\u05B9\u05DD", HebrewTransliterationFormat.SBLGeneral, HebrewTransliterationOption.Normal));
+			Assert.Equal("\u0161\u0101l\u00F4m", HebrewTransliteration.TransliterateSpecialHebrew("\u05E9\u05C1\u05B8\u05DC\u05D5\u05B9\u05DD", HebrewTransliterationFormat.SBLAcademic, HebrewTransliterationOption.Normal));
+			Assert.Equal("I\u0113sous Christos", GreekTransliterator.TransliterateSbl("\u1F38\u03B7\u03C3\u03BF\u1FE6\u03C2 \u03A7\u03C1\u03B9\u03C3\u03C4\u03CC\u03C2"));
+			Assert.Equal("\u03BB\u03CC\u03B3\u03BF\u03C2", BetaCodeUtility.DecodeGreek("lo/gos"));
+			Assert.Equal("lo/gos", BetaCodeUtility.EncodeGreek("\u03BB\u03CC\u03B3\u03BF\u03C2"));
+		}
+
 		// Resource markup saved to XML loads back as the same markup.
 		[Fact]
 		public void ResourceMarkupRoundTripsThroughXml()
