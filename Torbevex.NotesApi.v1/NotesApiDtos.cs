@@ -333,7 +333,7 @@ namespace Torbevex.NotesApi.v1
 		public string Name { get; set; }
 		public string Type { get; set; }
 		public bool? IsRequired { get; set; }
-		public IReadOnlyList<string> ValidValues { get; set; }
+		public string ValidValues { get; set; }
 		public IReadOnlyList<string> Values { get; set; }
 
 		public override bool IsEquivalentTo(NoteLabelAttributeDto other)
@@ -342,7 +342,7 @@ namespace Torbevex.NotesApi.v1
 				&& Name == other.Name
 				&& Type == other.Type
 				&& IsRequired == other.IsRequired
-				&& ServiceDataUtility.AreEquivalentFieldValues(ValidValues, other.ValidValues)
+				&& ValidValues == other.ValidValues
 				&& ServiceDataUtility.AreEquivalentFieldValues(Values, other.Values);
 		}
 	}

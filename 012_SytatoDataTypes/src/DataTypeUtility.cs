@@ -231,6 +231,14 @@ namespace Sytato.DataTypes
         }
 
         /// <summary>
+        /// Renders a single reference in the long style in the current culture.
+        /// </summary>
+        public static string RenderCurrentCulture(this DataTypeReference reference)
+        {
+            return reference.RenderCurrentCulture(DataTypeRenderStyle.Long);
+        }
+
+        /// <summary>
         /// Renders a single reference to the specified style in the current culture with context
         /// </summary>
         public static string RenderCurrentCulture (this DataTypeReference reference, DataTypeRenderStyle style, object context)

@@ -23,6 +23,9 @@ namespace Sytato.RichText
 		/// <summary>All letters are capitalized.</summary>
 		AllCaps,
 
+		/// <summary>The first letter of each word is capitalized.</summary>
+		Capitalize,
+
 		/// <summary>Same as <see cref="SmallCaps"/>.</summary>
 		SmallCapitals = SmallCaps,
 

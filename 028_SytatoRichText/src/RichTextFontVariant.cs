@@ -17,6 +17,9 @@ namespace Sytato.RichText
 		/// <summary>Subscript</summary>
 		Subscript = 2,
 
+		/// <summary>Smaller text on the baseline.</summary>
+		Small = 3,
+
 		/// <summary>Same as <see cref="Normal"/>.</summary>
 		None = Normal,
 	}

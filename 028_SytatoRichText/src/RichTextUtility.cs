@@ -196,6 +196,25 @@ namespace Sytato.RichText
 		}
 
 		/// <summary>
+		/// Returns true if the rich text shows something: a run with text other than whitespace, or an inline object.
+		/// </summary>
+		/// <param name="seq">The sequence of rich text elements; null has no content.</param>
+		/// <returns>True if the rich text has content.</returns>
+		public static bool HasContent(this IEnumerable<RichTextElement> seq)
+		{
+			if (seq == null)
+				return false;
+
+			foreach (RichTextElement elem in seq)
+			{
+				RichTextRun run = elem as RichTextRun;
+				if (run != null ? !String.IsNullOrWhiteSpace(run.Text) : elem is RichTextInlineObject)
+					return true;
+			}
+			return false;
+		}
+
+		/// <summary>
 		/// Returns true if the specified rich text element is a link.
 		/// </summary>
 		/// <param name="elem">The rich text element.</param>

@@ -18,6 +18,14 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// A sequence of the array's items (not of the array itself, as <see cref="EnumerableUtility.Enumerate{T}(T)"/> would give).
+		/// </summary>
+		public static IEnumerable<T> Enumerate<T>(this T[] items)
+		{
+			return items;
+		}
+
+		/// <summary>
 		/// Returns a shallow copy of the array.
 		/// </summary>
 		public static T[] Clone<T>(T[] array)

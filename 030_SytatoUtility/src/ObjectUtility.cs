@@ -17,6 +17,14 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Applies a function to the value, so that a null-conditional call (<c>value?.Let(f)</c>) can feed it to any expression.
+		/// </summary>
+		public static TResult Let<T, TResult>(this T value, Func<T, TResult> func)
+		{
+			return func(value);
+		}
+
+		/// <summary>
 		/// Creates an equality comparer from an equality function; every value gets the same hash code,
 		/// so hashed collections compare every pair.
 		/// </summary>

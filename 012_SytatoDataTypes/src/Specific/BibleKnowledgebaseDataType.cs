@@ -243,6 +243,16 @@ namespace Sytato.DataTypes.Specific
 		}
 
 		/// <summary>
+		/// Gets the alias that search syntax shows for references of a given kind in the current culture.
+		/// </summary>
+		/// <param name="kind">The kind.</param>
+		/// <returns>The alias; the data type's primary alias, as the data type info names no alias per kind.</returns>
+		public string GetPrimaryAliasForKind(BibleKnowledgebaseKind kind)
+		{
+			return CurrentCultureFormatInfo.PrimaryAlias;
+		}
+
+		/// <summary>
 		/// Returns a reference constructed from given string data.
 		/// </summary>
 		/// <param name="strValue">The string to convert from.</param>

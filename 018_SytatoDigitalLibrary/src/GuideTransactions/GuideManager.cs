@@ -19,6 +19,7 @@ using Sytato.Utility;
 using Sytato.Utility.Data;
 using Sytato.Utility.Net;
 using Sytato.Utility.Threading;
+using Sytato.Utility.With;
 using Lorvinix.Documents.Contracts;
 using Lorvinix.Documents.Contracts.Guides;
 using Lorvinix.Sync;

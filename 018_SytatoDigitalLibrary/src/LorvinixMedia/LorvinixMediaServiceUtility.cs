@@ -12,6 +12,7 @@ namespace Sytato.DigitalLibrary.LorvinixMedia
     using Sytato.Utility.Net;
     using Sytato.Utility.Threading;
     using Sytato.Utility.Windows;
+    using OurResources = Sytato.DigitalLibrary.OurResources;
 
     /// <summary>
     /// Builds media items from service descriptors. Every builder prefers PreviewFormats over
