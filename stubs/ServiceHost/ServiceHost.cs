@@ -55,8 +55,13 @@ namespace ServiceStandIns
 				host.Register("documentsharing", new DocumentSharingHandler());
 				host.Register("interlinear", new InterlinearDocumentsHandler());
 				host.Register("bibliography", new ItemRevisionsHandler());
+				host.Register("notesitems", new ItemRevisionsHandler(200));
+				host.Register("custom", new CustomResourceMetadataHandler());
+				host.Register("styles", new HighlightingStylesHandler());
 				host.Register("touchpoints", new TouchPointsHandler());
 				host.Register("notes", new NotesHandler());
+				host.Register("guidedlearning", new GuidedLearningHandler());
+				host.Register("deviceservices", new DeviceServicesHandler());
 				host.Register("libraryresources", new LibraryResourcesHandler());
 				host.Register("pbb", new PbbHandler());
 				host.Register("resourceviewtracking", new ResourceViewTrackingHandler());
