@@ -10,6 +10,11 @@ namespace Sytato.DigitalLibrary.RichText
 	{
 		public static RichTextSerializer Serializer { get { return s_serializer; } }
 
+		/// <summary>
+		/// The clipboard format of rich text written by <see cref="Serializer"/> (the one the rich text editor pastes).
+		/// </summary>
+		public const string DataFormatName = "Sytato.DigitalLibrary.RichText";
+
 		public static RichTextContainer CreateContainer(string xml)
 		{
 			return new OurRichTextContainer { Xml = xml };
