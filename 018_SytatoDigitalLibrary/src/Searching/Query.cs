@@ -187,7 +187,7 @@ namespace Sytato.DigitalLibrary.Searching
 					.ToDictionary(group => group.Key, group => group
 						.Select(range => new Sytato.SearchEngine.Resource.TextSegment(range.IndexedOffset, range.IndexedLength))
 						.AsReadOnlyList())
-					.AsReadOnlyDictionary());
+					.AsReadOnly());
 		}
 
 		/// <summary>
