@@ -69,7 +69,7 @@ namespace Sytato.SearchEngine
             return Read(reader =>
             {
                 var setCodes = GetFieldCodes(reader, documentIds).ToSet();
-                return reader.FieldManager.GetFields().Where(strField => reader.FieldManager.GetFieldCodesForField(strField).Any(setCodes.Contains)).ToList().AsReadOnly();
+                return GetFieldNames(reader).Where(strField => reader.FieldManager.GetFieldCodesForField(strField).Any(setCodes.Contains)).ToList().AsReadOnly();
             });
         }
 
@@ -80,7 +80,7 @@ namespace Sytato.SearchEngine
 
         public ReadOnlyCollection<string> GetAllResourceFields()
         {
-            return Read(reader => reader.FieldManager.GetFields().ToList().AsReadOnly());
+            return Read(reader => GetFieldNames(reader).ToList().AsReadOnly());
         }
 
         /// <summary>
@@ -94,6 +94,12 @@ namespace Sytato.SearchEngine
         public ReadOnlyCollection<string> GetCombinedResourceFields()
         {
             return Read(reader => reader.FieldManager.GetCombinedFields().ToList().AsReadOnly());
+        }
+
+        static IEnumerable<string> GetFieldNames(IIndexReader reader)
+        {
+            // The empty field (postings indexed without fields) names no field.
+            return reader.FieldManager.GetFields().Where(strField => strField.Length != 0);
         }
 
         static ReadOnlyCollection<int> GetFieldCodes(IIndexReader reader, IEnumerable<string> documentIds)

@@ -202,5 +202,35 @@ namespace Sytato.SearchEngine.Tests
 			var query = new AndQueryNode(new QueryNode[] { new DocumentIdsQueryNode("doc2"), QueryParser.Parse("God") });
 			Assert.Equal("doc2", Assert.Single(Search(info, query).Results).DocumentId);
 		}
+
+		[Fact]
+		public void ResourceFieldsAndPageMediaReadBack()
+		{
+			var info = new FileSystemIndexInfo(m_folder, "fields");
+			using (var indexer = new Indexer(info))
+			{
+				int nCharacter = 0, nWord = 0;
+				using (IDocumentIndexer documentIndexer = indexer.BeginDocument("map1"))
+				{
+					DocumentIndexerUtility.IndexWords(documentIndexer, "Paul", new LanguageName("en"), "title surface", ref nCharacter, ref nWord);
+					documentIndexer.AddMedia(DocumentMediaKind.Page, 0, nCharacter, 0, nWord, "surface", 0, 0, 0, 0);
+				}
+				nCharacter = nWord = 0;
+				using (IDocumentIndexer documentIndexer = indexer.BeginDocument("map2"))
+					DocumentIndexerUtility.IndexWords(documentIndexer, "Rome", new LanguageName("en"), "content", ref nCharacter, ref nWord);
+				indexer.WritePostings(WorkState.None);
+			}
+
+			using (var searcher = new Searcher(info.Clone(), CacheOptions.Default))
+			{
+				Assert.Equal(new[] { "surface", "title" }, searcher.GetResourceFields("map1").OrderBy(f => f));
+				Assert.Equal(new[] { "content", "surface", "title" }, searcher.GetResourceFields((string[]) null).OrderBy(f => f));
+				Assert.Equal(new[] { "surface", "surface title" }, searcher.GetCombinedResourceFields(new[] { "map1", "unknown" }).OrderBy(f => f));
+			}
+
+			// A page is indexed with the image token, as the query side reads any kind but audio and video.
+			Assert.Equal("map1", Assert.Single(Search(info, "#image").Results).DocumentId);
+			Assert.Empty(Search(info, "#video").Results);
+		}
 	}
 }
