@@ -108,6 +108,15 @@ namespace Sytato.Utility
         }
 
         /// <summary>
+        /// Disposes the object if it is not null (the extension form; it cannot clear the caller's field).
+        /// </summary>
+        public static void DisposeAndNull<T>(this T obj)
+            where T : class, IDisposable
+        {
+            obj?.Dispose();
+        }
+
+        /// <summary>
         /// Dispose an object if it is disposable and set it to its default value
         /// </summary>
         /// <param name="obj">Object to dispose</param>

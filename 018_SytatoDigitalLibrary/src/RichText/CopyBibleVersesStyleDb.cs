@@ -5,6 +5,7 @@ using Sytato.Utility.Logging;
 using Lorvinix.Documents.Contracts;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.Client.Sqlite;
+using CbvStyles = Lorvinix.Documents.Contracts.CbvStyles;
 
 namespace Sytato.DigitalLibrary.RichText
 {

@@ -25,6 +25,8 @@ using Sytato.Utility.SQLite;
 using Newtonsoft.Json.Linq;
 using Sytato.Utility.Json.Web;
 using Lorvinix.Documents.Contracts.Labels;
+using HighlightingMigrationUtility = Lorvinix.Documents.Contracts.Highlighting.V1.HighlightingMigrationUtility;
+using Sytato.DigitalLibrary.LabelEntry;
 using static Sytato.Utility.Data.LocalFileDatabaseUtility;
 using static Sytato.Utility.Data.DataReaderUtility;
 
