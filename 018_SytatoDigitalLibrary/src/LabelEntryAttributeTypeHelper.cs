@@ -12,6 +12,14 @@ namespace Sytato.DigitalLibrary
     public sealed class LabelEntryAttributeTypeHelper
     {
         /// <summary>
+        /// Create a <see cref="LabelEntryAttribute"/> instance that lists no valid values.
+        /// </summary>
+        public static LabelEntryAttribute CreateTypedAttribute(string name, LabelEntryAttributeType type, ReadOnlyCollection<string> stringAttributeValues, bool isRequired)
+        {
+            return CreateTypedAttribute(name, type, stringAttributeValues, isRequired, null);
+        }
+
+        /// <summary>
         /// Create a <see cref="LabelEntryAttribute"/> instance using a string name and value collection.
         /// </summary>
         /// <param name="name">The label attribute name.</param>

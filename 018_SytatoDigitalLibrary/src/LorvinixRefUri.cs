@@ -36,11 +36,44 @@ namespace Sytato.DigitalLibrary
 		/// </summary>
 		public static LorvinixRefUri TryCreate(Uri uri)
 		{
-			DataTypeReference reference = uri == null ? null : Parse(uri);
-			return reference == null ? null : new LorvinixRefUri(reference);
+			if (uri == null || !uri.IsAbsoluteUri || uri.Scheme != Scheme)
+				return null;
+			DataTypeReference reference = Parse(uri);
+			if (reference != null)
+				return new LorvinixRefUri(reference);
+
+			// Otherwise the URI may name a headword, in the parameters form of LorvinixResUri
+			// ("Headword=…&Language=…").
+			string strBody = Uri.UnescapeDataString(uri.OriginalString.Substring(Scheme.Length + 1));
+			var parameters = new ParametersDictionary(strBody);
+			string strHeadword = parameters.GetValueOrDefault("Headword");
+			if (string.IsNullOrEmpty(strHeadword))
+				return null;
+			string strLanguage = parameters.GetValueOrDefault("Language");
+			return new LorvinixRefUri(uri, strHeadword, string.IsNullOrEmpty(strLanguage) ? default(LanguageName?) : new LanguageName(strLanguage));
 		}
 
+		private LorvinixRefUri(Uri uri, string strHeadword, LanguageName? headwordLanguage)
+		{
+			Uri = uri;
+			Headword = strHeadword;
+			HeadwordLanguage = headwordLanguage;
+		}
+
+		/// <summary>
+		/// The reference, or null for the URI of a headword.
+		/// </summary>
 		public DataTypeReference Reference { get; }
+
+		/// <summary>
+		/// The headword, or null for the URI of a reference.
+		/// </summary>
+		public string Headword { get; }
+
+		/// <summary>
+		/// The language of the headword, if the URI gives one.
+		/// </summary>
+		public LanguageName? HeadwordLanguage { get; }
 
 		public Uri Uri { get; }
 

@@ -451,6 +451,14 @@ namespace Sytato.DigitalLibrary
 			}
 		}
 
+		internal static string GuidePlaceholderTemplateTitle
+		{
+			get
+			{
+				return ResourceManager.GetString("GuidePlaceholderTemplateTitle", resourceCulture);
+			}
+		}
+
 		internal static string GuidedLearningPlanEndEntryTitle
 		{
 			get

@@ -48,6 +48,11 @@ namespace Sytato.DigitalLibrary
             return GetRichTextContentCore(new ResourceRichTextSettings(), WorkState.None);
         }
 
+        public ReadOnlyCollection<RichTextElement> GetRichTextContent(IWorkState state)
+        {
+            return GetRichTextContentCore(new ResourceRichTextSettings(), state);
+        }
+
         public ReadOnlyCollection<RichTextElement> GetRichTextContent(ResourceRichTextSettings settings, IWorkState state)
         {
             return GetRichTextContentCore(settings, state);
