@@ -11,7 +11,6 @@ using Sytato.Utility.Data;
 using Sytato.Utility.Json;
 using Sytato.Utility.SQLite;
 using Lorvinix.Sync.V3;
-using Lorvinix.Utility.Logging;
 using Newtonsoft.Json;
 
 

@@ -57,7 +57,7 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 							x.ScreenData!.IsLoadable);
 
 						var screenInfos = GetGuidedLearningPlanSessionInfos(screenEntries, planData.SessionDates);
-						item = GuidedLearningOverviewPlanInfo.CreateStarted(externalId, templateData.Token, lastModified, templateData.ThumbnailImage, templateData.Language, planData.Title, templateData.Authors, templateData.Description, templateData.Kind, templateData.Level, templateData.References, completedScreens, screenInfos, forceUnlocked: false, templateData.ThumbnailImageUrl);
+						item = GuidedLearningOverviewPlanInfo.CreateStarted(externalId, templateData.Token, lastModified, templateData.ThumbnailImage, templateData.Language, planData.Title, templateData.Authors, templateData.Description, templateData.Kind, templateData.Level, templateData.References, completedScreens, screenInfos, false, templateData.ThumbnailImageUrl);
 					}
 
 					items.Add(item);
@@ -92,7 +92,7 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 					}
 
 					var lockedRequirementCount = templateData.Requirements.Count(x => x.IsLocked);
-					items.Add(GuidedLearningOverviewPlanInfo.CreateTemplate(token, lastModified, templateData.ThumbnailImage, templateData.Language, templateData.Title, templateData.Authors, templateData.DefaultSessionsCount, templateData.AverageSessionMinutes, completedPercent: null, templateData.Description, templateData.Kind, templateData.Level, templateData.References, isNew, templateData.Requirements.Count, lockedRequirementCount, templateData.ThumbnailImageUrl));
+					items.Add(GuidedLearningOverviewPlanInfo.CreateTemplate(token, lastModified, templateData.ThumbnailImage, templateData.Language, templateData.Title, templateData.Authors, templateData.DefaultSessionsCount, templateData.AverageSessionMinutes, null, templateData.Description, templateData.Kind, templateData.Level, templateData.References, isNew, templateData.Requirements.Count, lockedRequirementCount, templateData.ThumbnailImageUrl));
 				}
 
 				// A canceled call returns an empty list instead of a partial one.
