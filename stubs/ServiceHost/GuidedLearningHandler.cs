@@ -142,7 +142,10 @@ namespace ServiceStandIns
 				foreach (var plan in request.Plans ?? new CreatePlanDto[0])
 				{
 					if (!m_docIds.TryGetValue(plan.ExternalId ?? "", out string docId))
+					{
 						m_docIds.Add(plan.ExternalId ?? "", docId = Guid.NewGuid().ToString("N"));
+						m_createdPlans.Add(docId, Copy(plan));
+					}
 					created.Add(new CreatedPlanDto { ExternalId = plan.ExternalId, DocId = docId, Version = 0 });
 				}
 				return Task.FromResult(ServiceResult.Success(new CreatePlansResponseDto { Plans = created }));
@@ -150,7 +153,8 @@ namespace ServiceStandIns
 		}
 
 		/// <summary>
-		/// Stores each item unless the server has another version of it (a conflict).
+		/// Stores each item unless the server has another version of it (a conflict). A plan's heading keeps the external id
+		/// and template that the plan was created with.
 		/// </summary>
 		public Task<ServiceResult<SyncUpResponseDto>> SyncUpAsync(SyncUpRequestDto request, CancellationToken cancellationToken)
 		{
@@ -207,6 +211,13 @@ namespace ServiceStandIns
 		private GuidedLearningSyncItemDto Store(GuidedLearningSyncItemDto item)
 		{
 			var stored = Copy(item);
+			// a plan's external id and template are the server's from its creation; a heading that leaves them out keeps them
+			if (stored.Heading != null && m_createdPlans.TryGetValue(item.Id.Substring(item.Id.IndexOf('/') + 1), out var created))
+			{
+				stored.Heading.ExternalId = stored.Heading.ExternalId ?? created.ExternalId;
+				stored.Heading.TemplateToken = stored.Heading.TemplateToken ?? created.TemplateToken;
+				stored.Heading.TemplateVersion = stored.Heading.TemplateVersion ?? created.TemplateVersion;
+			}
 			stored.Version = (m_items.TryGetValue(item.Id, out var old) ? old.Item.Version ?? 0 : item.Version ?? 0) + 1;
 			stored.Epoch = 1;
 			m_items[item.Id] = (stored, ++m_sequence);
@@ -220,6 +231,7 @@ namespace ServiceStandIns
 		private readonly object m_lock = new object();
 		private readonly string m_serverId;
 		private readonly Dictionary<string, string> m_docIds = new Dictionary<string, string>();
+		private readonly Dictionary<string, CreatePlanDto> m_createdPlans = new Dictionary<string, CreatePlanDto>();
 		private readonly Dictionary<string, (GuidedLearningSyncItemDto Item, long Sequence)> m_items = new Dictionary<string, (GuidedLearningSyncItemDto, long)>();
 		private long m_sequence;
 	}
