@@ -8,6 +8,8 @@ using System.Text;
 using System.Threading.Tasks;
 using Sytato.DataTypes;
 using Sytato.DigitalLibrary.Atlas;
+using Sytato.DigitalLibrary.Bookstore.Service;
+using Sytato.DigitalLibrary.UserInputData;
 using Sytato.DigitalLibrary.LibApi.Service;
 using Sytato.DigitalLibrary.ReferenceWordCounts;
 using Sytato.DigitalLibrary.ResourceAudit;
@@ -19,7 +21,7 @@ using Xunit;
 namespace Sytato.DigitalLibrary.Tests
 {
 	/// <summary>
-	/// Jobs of the 018 sub-namespaces Atlas, ResourceTracking and ResourceAudit.
+	/// Jobs of the 018 sub-namespaces Atlas, Bookstore, LibApi, ReferenceWordCounts, ResourceTracking, ResourceAudit and UserInputData.
 	/// </summary>
 	public sealed class DigitalLibraryBTests
 	{
@@ -140,33 +142,14 @@ namespace Sytato.DigitalLibrary.Tests
 		[Fact]
 		public void LibApiResourceHitsAndCommunicationFailure()
 		{
-			// A plain HttpListener stands in for the LibApi service at the base URI the client is given.
-			int port;
-			var socket = new TcpListener(IPAddress.Loopback, 0);
-			socket.Start();
-			port = ((IPEndPoint) socket.LocalEndpoint).Port;
-			socket.Stop();
-			string baseUri = "http://127.0.0.1:" + port + "/libapi/";
-			using (var listener = new HttpListener())
+			string requested = null;
+			string baseUri;
+			using (Serve("libapi/", request =>
 			{
-				listener.Prefixes.Add(baseUri);
-				listener.Start();
-				string requested = null;
-				Task.Run(() =>
-				{
-					for (int i = 0; i < 2; i++)
-					{
-						var context = listener.GetContext();
-						requested = requested ?? context.Request.Url.PathAndQuery;
-						bool fail = context.Request.QueryString["q"] == "fail";
-						context.Response.StatusCode = fail ? 500 : 200;
-						byte[] body = Encoding.UTF8.GetBytes(fail ? "{}" : "{\"resourceHits\":[{\"resourceId\":\"LLS:1\",\"resourceTitle\":\"Genesis\",\"hitCount\":3}],\"hitCount\":3}");
-						context.Response.ContentType = "application/json";
-						context.Response.OutputStream.Write(body, 0, body.Length);
-						context.Response.Close();
-					}
-				});
-
+				requested = requested ?? request.Url.PathAndQuery;
+				return request.QueryString["q"] == "fail" ? Tuple.Create(500, "{}") : Tuple.Create(200, "{\"resourceHits\":[{\"resourceId\":\"LLS:1\",\"resourceTitle\":\"Genesis\",\"hitCount\":3}],\"hitCount\":3}");
+			}, out baseUri))
+			{
 				var service = new LibApiService(new Uri(baseUri), new WebServiceRequestSettings());
 				var hits = service.GetResourceHitsAsync(WorkState.None, "love", null, 0, 10).Result;
 				Assert.Equal(LibApiServiceError.None, hits.Error);
@@ -176,6 +159,94 @@ namespace Sytato.DigitalLibrary.Tests
 				var failed = service.GetResourceHitsAsync(WorkState.None, "fail", null, 0, 10).Result;
 				Assert.Equal(LibApiServiceError.CommunicationFailure, failed.Error);
 			}
+		}
+
+		[Fact]
+		public void BookstoreSearchesAndListsProducts()
+		{
+			var requested = new System.Collections.Generic.List<string>();
+			string baseUri;
+			using (Serve("products/", request =>
+			{
+				requested.Add(request.RawUrl);
+				return request.QueryString["q"] == "fail" ? Tuple.Create(503, "{}") : Tuple.Create(200, "{\"total\":1,\"products\":[{\"id\":7,\"name\":\"Genesis Commentary\",\"skus\":[]}]}");
+			}, out baseUri))
+			{
+				var service = new ProductsApiService(new Uri(baseUri), new WebServiceRequestSettings());
+				var found = service.SearchProductsAsync(WorkState.None, "genesis", "lorvinix-desktop", false, false, 0, 10).Result;
+				Assert.True(found.Succeeded);
+				Assert.Equal(1, found.Products.Total);
+				Assert.Equal("Genesis Commentary", found.Products.Products.Single().Name);
+				Assert.StartsWith("/products/products/search?q=genesis&filter=", requested[0]);
+				Assert.EndsWith("&storefront=lorvinix-desktop&offset=0&limit=10", requested[0]);
+
+				Assert.True(service.GetProductsAsync(WorkState.None, new[] { 12, 34 }.ToList().AsReadOnly()).Result.Succeeded);
+				Assert.Equal("/products/products/12%2C34", requested[1]);
+
+				Assert.Equal(ProductsApiServiceError.CommunicationFailure, service.SearchProductsAsync(WorkState.None, "fail", null, true, true, null, null).Result.Error);
+			}
+		}
+
+		[Fact]
+		public void UserInputsAreStoredAndReadBack()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "dlB-inputs-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				using (var migrator = new UserInputAndReadingListMigrator(folder))
+				using (var manager = new UserInputManager(folder, migrator))
+				{
+					Assert.Null(manager.GetInputValue("q1"));
+					manager.SetInputValue("q1", "yes");
+					manager.SetInputValue("q1", "no");
+					Assert.Equal("no", manager.GetInputValue("q1"));
+				}
+
+				Assert.Throws<InvalidOperationException>(() => new UserInputManager(Path.Combine(folder, "missing"), null));
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+
+		/// <summary>
+		/// A plain HttpListener stands in for a web service at a free local port: each request gets the status and
+		/// JSON body that <paramref name="respond"/> gives.
+		/// </summary>
+		private static HttpListener Serve(string path, Func<HttpListenerRequest, Tuple<int, string>> respond, out string baseUri)
+		{
+			var socket = new TcpListener(IPAddress.Loopback, 0);
+			socket.Start();
+			int port = ((IPEndPoint) socket.LocalEndpoint).Port;
+			socket.Stop();
+			baseUri = "http://127.0.0.1:" + port + "/" + path;
+			var listener = new HttpListener();
+			listener.Prefixes.Add(baseUri);
+			listener.Start();
+			Task.Run(() =>
+			{
+				while (listener.IsListening)
+				{
+					HttpListenerContext context;
+					try
+					{
+						context = listener.GetContext();
+					}
+					catch (Exception)
+					{
+						return;
+					}
+					var answer = respond(context.Request);
+					byte[] body = Encoding.UTF8.GetBytes(answer.Item2);
+					context.Response.StatusCode = answer.Item1;
+					context.Response.ContentType = "application/json";
+					context.Response.OutputStream.Write(body, 0, body.Length);
+					context.Response.Close();
+				}
+			});
+			return listener;
 		}
 	}
 }

@@ -101,5 +101,21 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.StartsWith("In the", text);
 			Assert.True(text.Length <= 11);
 		}
+
+		[Fact]
+		public void SytatoDlsUriParsesOnlyItsScheme()
+		{
+			Assert.Null(SytatoDlsUri.Parse("http://x"));
+			Assert.Equal(SytatoDlsUriKind.NotSupported, SytatoDlsUri.Parse("sytatodls:foo=1").Kind);
+		}
+
+		[Fact]
+		public void Ldls3XhtmlConvertsToRichText()
+		{
+			var elements = Ldls3XhtmlToRichText.Convert("<p>In the <b>beginning</b></p>");
+			Assert.Single(elements.OfType<RichTextParagraph>());
+			Assert.Equal("In the beginning", string.Concat(elements.OfType<RichTextRun>().Select(r => r.Text)));
+			Assert.Contains(elements.OfType<RichTextContent>(), e => e.FontBold == true);
+		}
 	}
 }

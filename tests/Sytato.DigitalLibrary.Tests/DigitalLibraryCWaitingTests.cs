@@ -1,27 +1,16 @@
 using System.IO;
-using System.Linq;
 using System.Xml;
-using Sytato.DigitalLibrary.RichText;
 using Sytato.DigitalLibrary.Syntax;
-using Sytato.DigitalLibrary.Uris;
-using Sytato.RichText;
 using Xunit;
 
 namespace Sytato.DigitalLibrary.Tests
 {
 	/// <summary>
 	/// dlC jobs whose files are out of the build for now (see the dlC block of Sytato.DigitalLibrary.csproj):
-	/// SytatoDlsUri (BetaCodeUtility members), the syntax query (Sytato.Utility.To), LDLS3 XHTML (RichTextFontCapitals.Capitalize).
+	/// the syntax query (Syntax, out of the search block until SyntaxQueryUtility builds).
 	/// </summary>
 	public class DigitalLibraryCWaitingTests
 	{
-		[Fact]
-		public void SytatoDlsUriParsesOnlyItsScheme()
-		{
-			Assert.Null(SytatoDlsUri.Parse("http://x"));
-			Assert.Equal(SytatoDlsUriKind.NotSupported, SytatoDlsUri.Parse("sytatodls:foo=1").Kind);
-		}
-
 		[Fact]
 		public void SyntaxQueryBuildsMqlAndKeepsOperators()
 		{
@@ -39,15 +28,6 @@ namespace Sytato.DigitalLibrary.Tests
 
 			Assert.Equal(SyntaxFeatureOperator.NotEquals, SyntaxQueryUtility.EmdrosOperatorToSyntaxFeatureOperator("hasnot"));
 			Assert.Equal(SyntaxFeatureOperator.Equals, SyntaxQueryUtility.EmdrosOperatorToSyntaxFeatureOperator("unknown"));
-		}
-
-		[Fact]
-		public void Ldls3XhtmlConvertsToRichText()
-		{
-			var elements = Ldls3XhtmlToRichText.Convert("<p>In the <b>beginning</b></p>");
-			Assert.Single(elements.OfType<RichTextParagraph>());
-			Assert.Equal("In the beginning", string.Concat(elements.OfType<RichTextRun>().Select(r => r.Text)));
-			Assert.Contains(elements.OfType<RichTextContent>(), e => e.FontBold == true);
 		}
 	}
 }
