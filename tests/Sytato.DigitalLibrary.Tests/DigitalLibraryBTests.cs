@@ -1,27 +1,35 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Sytato.DataTypes;
 using Sytato.DigitalLibrary.Atlas;
 using Sytato.DigitalLibrary.Bookstore.Service;
 using Sytato.DigitalLibrary.UserInputData;
 using Sytato.DigitalLibrary.LibApi.Service;
+using Sytato.DigitalLibrary.NotesTool;
 using Sytato.DigitalLibrary.ReferenceWordCounts;
 using Sytato.DigitalLibrary.ResourceAudit;
 using Sytato.DigitalLibrary.ResourceTracking.OffsetMapping;
+using Sytato.Utility.Data;
 using Sytato.Utility.Net;
 using Sytato.Utility.Threading;
+using Facility.Core;
+using Torbevex.NotesApi.ClientData;
+using Torbevex.NotesApi.Core;
+using Torbevex.NotesApi.v1;
 using Xunit;
 
 namespace Sytato.DigitalLibrary.Tests
 {
 	/// <summary>
-	/// Jobs of the 018 sub-namespaces Atlas, Bookstore, LibApi, ReferenceWordCounts, ResourceTracking, ResourceAudit and UserInputData.
+	/// Jobs of the 018 sub-namespaces Atlas, Bookstore, LibApi, NotesTool, ReferenceWordCounts, ResourceTracking, ResourceAudit and UserInputData.
 	/// </summary>
 	public sealed class DigitalLibraryBTests
 	{
@@ -209,6 +217,50 @@ namespace Sytato.DigitalLibrary.Tests
 			{
 				Directory.Delete(folder, true);
 			}
+		}
+
+		[Fact]
+		public void NotesToolReadsANotesLabelsWithTheirValidValues()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "dlB-notes-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				using (var manager = new NotesToolManager(new NotesToolManagerSettings { UserId = 5, ConnectorProviderFactory = ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), NotesDigitalLibraryService = new NotesLibrary() }))
+				{
+					var label = new NoteLabelDto { Name = "Person", Attributes = new[] { new NoteLabelAttributeDto { Name = "who", Type = "listInstance", Values = new[] { "Paul" }, ValidValues = "Paul;Silas" } } };
+					var note = NotesApiUtility.CreateNoteAsync(manager.ClientNotesApi, new NoteOperationDto
+					{
+						Note = new NoteDto { NoteKind = NoteKind.Unattached, Content = new NoteContentDto { RichText = "<p>Acts 16</p>" }, Labels = new[] { label } },
+						FieldsToSet = new[] { NoteField.NoteKind, NoteField.Content, NoteField.Labels },
+					}, new[] { NoteField.Id }, CancellationToken.None).Result.Value;
+
+					var read = manager.GetLabelsForNoteAsync(Guid.Parse(note.Id), CancellationToken.None).Result.Single();
+					Assert.Equal("Person", read.Name);
+					var attribute = Assert.IsType<LabelEntryListInstanceAttribute>(read.Attributes.Single());
+					Assert.Equal(new[] { "Paul", "Silas" }, attribute.ValidValues);
+				}
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+
+		// The host's digital-library service as the notes stack needs it for notes without resources.
+		private sealed class NotesLibrary : INotesDigitalLibraryService
+		{
+			public Task<ServiceResult> ValidateRichTextXmlAsync(string richTextXml, CancellationToken cancellationToken) => Task.FromResult(ServiceResult.Success());
+			public Task<string> ConvertRichTextXmlToPlainTextAsync(string richTextXml, CancellationToken cancellationToken) => Task.FromResult(richTextXml);
+			public Task<IReadOnlyList<(string ResourceId, string Version)>> GetResourceVersionsAsync(IReadOnlyList<string> resourceIds, CancellationToken cancellationToken) => Task.FromResult<IReadOnlyList<(string, string)>>(resourceIds.Select(x => (x, "v1")).ToList());
+			public Task<DataTypePreferences> GetDataTypePreferencesAsync(CancellationToken cancellationToken) => Task.FromResult(new DataTypePreferences { BibleDataTypes = new string[0], BibleBooks = new int[0] });
+			public Task<IReadOnlyList<ReferenceMilestone>> GetReferenceMilestonesAsync(string reference, CancellationToken cancellationToken) => Task.FromResult<IReadOnlyList<ReferenceMilestone>>(new ReferenceMilestone[0]);
+			public Task<byte[]> GetReferenceSortKeyAsync(string reference, IReadOnlyList<string> bibleDataTypes, CancellationToken cancellationToken) => Task.FromResult(new byte[0]);
+			public Task<ServiceResult<IReadOnlyList<ServiceResult<TextRangeResponse>>>> GetTextRangeBatchAsync(IReadOnlyList<TextRangeRequest> requests, CancellationToken cancellationToken) => throw new NotSupportedException();
+			public Task<IReadOnlyDictionary<string, IReadOnlyList<string>>> GetWordNumberCorporaAsync(IReadOnlyList<string> resourceIds, CancellationToken cancellationToken) => Task.FromResult<IReadOnlyDictionary<string, IReadOnlyList<string>>>(new Dictionary<string, IReadOnlyList<string>>());
+			public WordNumberSet TryLoadWordNumberSet(byte[] data) => WordNumberSet.TryLoad(data);
+			public Task<IReadOnlyList<WordNumberSet>> GetWordNumbersForTextRangesAsync(IReadOnlyList<(string ResourceId, string Version, int Offset, int Length)> textRanges, CancellationToken cancellationToken) => throw new NotSupportedException();
+			public Task<IReadOnlyList<IReadOnlyList<(int, int)>>> GetTextRangesForWordNumbersAsync(string resourceId, string resourceVersion, IReadOnlyList<WordNumberSet> wordNumberSets, CancellationToken cancellationToken) => throw new NotSupportedException();
 		}
 
 		/// <summary>
