@@ -11,12 +11,14 @@ using System.Threading.Tasks;
 using Sytato.DataTypes;
 using Sytato.DigitalLibrary.Atlas;
 using Sytato.DigitalLibrary.Bookstore.Service;
+using Sytato.DigitalLibrary.Export;
 using Sytato.DigitalLibrary.UserInputData;
 using Sytato.DigitalLibrary.LibApi.Service;
 using Sytato.DigitalLibrary.NotesTool;
 using Sytato.DigitalLibrary.ReferenceWordCounts;
 using Sytato.DigitalLibrary.ResourceAudit;
 using Sytato.DigitalLibrary.ResourceTracking.OffsetMapping;
+using Sytato.RichText;
 using Sytato.Utility.Data;
 using Sytato.Utility.Net;
 using Sytato.Utility.Threading;
@@ -29,7 +31,7 @@ using Xunit;
 namespace Sytato.DigitalLibrary.Tests
 {
 	/// <summary>
-	/// Jobs of the 018 sub-namespaces Atlas, Bookstore, LibApi, NotesTool, ReferenceWordCounts, ResourceTracking, ResourceAudit and UserInputData.
+	/// Jobs of the 018 sub-namespaces Atlas, Bookstore, Export, LibApi, NotesTool, ReferenceWordCounts, ResourceTracking, ResourceAudit and UserInputData.
 	/// </summary>
 	public sealed class DigitalLibraryBTests
 	{
@@ -217,6 +219,23 @@ namespace Sytato.DigitalLibrary.Tests
 			{
 				Directory.Delete(folder, true);
 			}
+		}
+
+		[Fact]
+		public void ExportDocumentInlinesHeadersAndFootersForTextOnly()
+		{
+			Func<string, ReadOnlyCollection<RichTextElement>> text = t => new RichTextElement[] { new RichTextRun { Text = t } }.ToList().AsReadOnly();
+			var document = new RichTextDocument
+			{
+				Title = " Notes ",
+				Content = text("Body"),
+				HeadersAndFooters = new RichTextHeaderOrFooter[] { new RichTextFooter { RichText = text("Foot") }, new RichTextHeader { RichText = text("Head") } }.ToList().AsReadOnly(),
+			};
+			Func<ExportFormat, string> export = format => string.Join("|", ExportUtility.GetRichTextForDocument(document, format).OfType<RichTextRun>().Select(r => r.Text));
+
+			Assert.Equal("Head|Notes|Body|Foot", export(ExportFormat.Text));
+			Assert.Equal("Notes|Body", export(ExportFormat.Html));
+			Assert.Empty(ExportUtility.GetLorvinix4CitationFooter(ExportFormat.SpreadSheet));
 		}
 
 		[Fact]
