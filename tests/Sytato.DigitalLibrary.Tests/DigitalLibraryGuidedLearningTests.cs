@@ -48,7 +48,7 @@ namespace Sytato.DigitalLibrary.Tests
 			using (var manager = CreateManager("a"))
 			{
 				var template = manager.GetTemplateData("t1", Culture.EnglishUS);
-				Assert.Equal(("Intro", 2), (template.Title, template.DefaultSessionsCount));
+				Assert.Equal(("Intro", 2, "course"), (template.Title, template.DefaultSessionsCount, template.Kind.ToString()));
 
 				var plan = manager.CreatePlan("t1", "My plan", GuidedLearningPlanScheduleSettings.CreateOwnPace(),
 					new[] { new GuidedLearningPlanSessionData(0), new GuidedLearningPlanSessionData(2) }.ToList().AsReadOnly(), Culture.EnglishUS);
