@@ -67,6 +67,26 @@ namespace Torbevex.GuidedLearningApi.Tests
 			Assert.All(a.States.Values, x => Assert.Equal(SyncItemState.Synced, x));
 		}
 
+		[Fact]
+		public async Task ConflictingEditTakesTheServersVersion()
+		{
+			var a = new MemoryRepository();
+			a.AddNewPlan(Guid.NewGuid(), "t1", "1", "My plan", null, 0);
+			var b = new MemoryRepository();
+			await CreateClient(a).SyncAsync(SyncPurpose.Normal, WorkState.None);
+			await CreateClient(b).SyncAsync(SyncPurpose.Normal, WorkState.None);
+
+			// both edit the progress at the version they synced; a's edit reaches the server first
+			a.Edit(x => new ProgressSyncItem(x.SyncId, false, x.Version, x.Epoch, DateTimeOffset.UtcNow, null, 5, new[] { 0, 1, 2, 3, 4 }, 300));
+			b.Edit(x => new ProgressSyncItem(x.SyncId, false, x.Version, x.Epoch, DateTimeOffset.UtcNow, null, 1, new[] { 0 }, 10));
+			await CreateClient(a).SyncAsync(SyncPurpose.Normal, WorkState.None);
+			Assert.Equal(SyncResult.Success, await CreateClient(b).SyncAsync(SyncPurpose.Normal, WorkState.None));
+
+			var progress = b.Items.Values.OfType<ProgressSyncItem>().Single();
+			Assert.Equal((5, 300), (progress.CurrentScreenIndex, progress.ElapsedSeconds));
+			Assert.Equal(SyncItemState.Synced, b.States[progress.SyncId]);
+		}
+
 		private GuidedLearningSyncClient CreateClient(MemoryRepository repository) =>
 			new GuidedLearningSyncClient(() => repository, new HttpClientGuidedLearningSyncApi(m_settings), null, null);
 

@@ -17,6 +17,11 @@ namespace Torbevex.GuidedLearningApi.Tests
 		public void AddNewPlan(Guid externalId, string token, string version, string title, SessionRecurrence recurrence, int currentScreen) =>
 			m_newPlans.Add(new NewPlan { ExternalId = externalId, Token = token, Version = version, Title = title, Recurrence = recurrence, CurrentScreen = currentScreen });
 
+		/// <summary>
+		/// Replaces the progress item with an edit of it, to be submitted.
+		/// </summary>
+		public void Edit(Func<ProgressSyncItem, ProgressSyncItem> edit) => Put(edit(Items.Values.OfType<ProgressSyncItem>().Single()), SyncItemState.Modified);
+
 		protected override bool HasDocumentCore(string docId) => Items.ContainsKey(SyncId.CreateHeadingId(docId));
 
 		protected override ReadOnlyCollection<CreateDocumentRequestItem> GetDocumentsWithoutIdCore() =>
