@@ -92,7 +92,7 @@ namespace Sytato.Utility.Invariant
 		/// <summary>
 		/// Parses the string in the invariant culture, or returns null if it is null or not valid.
 		/// </summary>
-		public static int? TryParseInt32(string value)
+		public static int? TryParseInt32(this string value)
 		{
 			int result;
 			return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : default(int?);
