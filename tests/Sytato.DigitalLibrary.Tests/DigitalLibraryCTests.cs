@@ -7,6 +7,7 @@ using Sytato.DigitalLibrary.RichText.Dynamic;
 using Sytato.DigitalLibrary.RichText.Filters;
 using Sytato.DigitalLibrary.Synchronization;
 using Sytato.DigitalLibrary.Uris;
+using Sytato.DigitalLibrary.VisualMarkup;
 using Sytato.DigitalLibrary.Wikipedia;
 using Sytato.RichText;
 using Sytato.Utility;
@@ -17,7 +18,7 @@ using Xunit;
 namespace Sytato.DigitalLibrary.Tests
 {
 	/// <summary>
-	/// Jobs of the 018 namespaces RichText, Synchronization, Uris and Wikipedia (helper dlC).
+	/// Jobs of the 018 namespaces RichText, Synchronization, Uris, VisualMarkup and Wikipedia (helper dlC).
 	/// </summary>
 	public class DigitalLibraryCTests
 	{
@@ -116,6 +117,36 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.Single(elements.OfType<RichTextParagraph>());
 			Assert.Equal("In the beginning", string.Concat(elements.OfType<RichTextRun>().Select(r => r.Text)));
 			Assert.Contains(elements.OfType<RichTextContent>(), e => e.FontBold == true);
+		}
+
+		[Fact]
+		public void VisualMarkupKeepsLabelTemplatesByStylePath()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "dlC-markup-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				User user;
+				using (var users = new UserManager(Directory.CreateDirectory(Path.Combine(folder, "users")).FullName))
+					user = users.CreateNewUser("lx-1", "local");
+				using (var manager = new VisualMarkupManager(user, folder))
+				{
+					var template = new LabelTemplate("Person", "Mine/Yellow") { ShouldPromptForAttributes = true, Attributes = new[] { LabelEntryAttribute.CreateString("who", new[] { "Paul", "Silas" }, true) }.ToList().AsReadOnly() };
+					manager.SaveLabelTemplate(template);
+
+					LabelTemplate read = manager.GetTemplateForStylePath("Mine/Yellow");
+					Assert.Equal("Person", read.Name);
+					Assert.True(read.ShouldPromptForAttributes);
+					Assert.Equal(new[] { "Paul", "Silas" }, read.Attributes.Single().GetStringValues());
+					Assert.Null(manager.GetTemplateForStylePath("Mine/Green"));
+
+					Assert.Throws<ArgumentException>(() => manager.SaveLabelTemplate(new LabelTemplate(null, "Mine/Green")));
+				}
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
 		}
 	}
 }
