@@ -88,17 +88,17 @@ namespace Sytato.SearchEngine
         /// </summary>
         public ReadOnlyCollection<string> GetCombinedResourceFields(IEnumerable<string> documentIds)
         {
-            return Read(reader => GetFieldCodes(reader, documentIds).Select(reader.FieldManager.GetFieldsForCode).ToList().AsReadOnly());
+            return Read(reader => GetFieldCodes(reader, documentIds).Select(reader.FieldManager.GetFieldsForCode).Where(strFields => strFields.Length != 0).ToList().AsReadOnly());
         }
 
         public ReadOnlyCollection<string> GetCombinedResourceFields()
         {
-            return Read(reader => reader.FieldManager.GetCombinedFields().ToList().AsReadOnly());
+            return Read(reader => reader.FieldManager.GetCombinedFields().Where(strFields => strFields.Length != 0).ToList().AsReadOnly());
         }
 
         static IEnumerable<string> GetFieldNames(IIndexReader reader)
         {
-            // The empty field (postings indexed without fields) names no field.
+            // The empty field (postings indexed without fields) names no field, here and in the combined lists.
             return reader.FieldManager.GetFields().Where(strField => strField.Length != 0);
         }
 

@@ -226,6 +226,7 @@ namespace Sytato.SearchEngine.Tests
 				Assert.Equal(new[] { "surface", "title" }, searcher.GetResourceFields("map1").OrderBy(f => f));
 				Assert.Equal(new[] { "content", "surface", "title" }, searcher.GetResourceFields((string[]) null).OrderBy(f => f));
 				Assert.Equal(new[] { "surface", "surface title" }, searcher.GetCombinedResourceFields(new[] { "map1", "unknown" }).OrderBy(f => f));
+				Assert.Equal(new[] { "content", "surface", "surface title" }, searcher.GetCombinedResourceFields().OrderBy(f => f));
 			}
 
 			// A page is indexed with the image token, as the query side reads any kind but audio and video.
