@@ -6,7 +6,6 @@ using Sytato.DigitalLibrary;
 using Sytato.DigitalLibrary.Resources.Core;
 using Sytato.RichText;
 using Sytato.Utility;
-using Sytato.Utility.Volumes;
 
 namespace Sytato.DigitalLibrary.Resources
 {

@@ -3,8 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using Sytato.DigitalLibrary.Resources.BibleKnowledgebase;
 using Sytato.DigitalLibrary.Resources.Core;
 using Sytato.Utility;
-using Sytato.Utility.ComponentModel;
-using Sytato.Utility.Data.SQLite.Sql;
 using Sytato.Utility.Threading;
 
 namespace Sytato.DigitalLibrary.Resources.BibleKnowledgebase

@@ -3,7 +3,6 @@
 using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
 using Sytato.DataTypes.Specific;
-using Sytato.DataTypes.Specific.BibleKnowledgebase;
 using Sytato.DigitalLibrary.Resources.Events;
 using Sytato.DigitalLibrary.Resources.People;
 using Sytato.DigitalLibrary.Resources.Places;

@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using Sytato.DigitalLibrary.Common;
 using Sytato.DigitalLibrary.Resources.Core;
 using Sytato.Utility;
 using System.Collections.Generic;

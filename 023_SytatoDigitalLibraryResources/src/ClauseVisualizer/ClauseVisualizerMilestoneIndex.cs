@@ -1,6 +1,5 @@
 using System;
 using Sytato.DigitalLibrary.Resources.Core;
-using Sytato.DigitalLibrary.Resources.TextSegments;
 using Sytato.SearchEngine.Resource;
 using Sytato.Utility;
 

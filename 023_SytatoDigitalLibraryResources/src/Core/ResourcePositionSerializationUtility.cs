@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
+using JetBrains.Annotations;
 using Sytato.Utility;
 
 namespace Sytato.DigitalLibrary.Resources.Core

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Sytato.RichText;
+using JetBrains.Annotations;
 using Sytato.Utility;
 
 namespace Sytato.DigitalLibrary.Resources.Core

@@ -14,7 +14,6 @@ namespace Sytato.DigitalLibrary.Resources.Events
 	using Sytato.Utility;
 	using Sytato.Utility.Data;
 	using Sytato.Utility.Threading;
-	using Sytato.Utility.Xml.Linq;
 
 	/// <summary>
 	/// Each query opens its own connection and disposes it before returning, so no connection is

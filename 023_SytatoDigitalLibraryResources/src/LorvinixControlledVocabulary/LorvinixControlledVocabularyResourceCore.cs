@@ -7,7 +7,6 @@ using Sytato.DataTypes;
 using Sytato.Globalization;
 using Sytato.Utility;
 using Sytato.Utility.Data;
-using Sytato.Utility.Diagnostics;
 using Sytato.Utility.Threading;
 using Sytato.Utility.SQLite;
 using System.Data.SQLite;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Sytato.DigitalLibrary.Resources.Core;
-using Sytato.Utility.Diagnostics;
 using Sytato.Utility.IO;
 
 namespace Sytato.DigitalLibrary.Resources.LorvinixControlledVocabulary

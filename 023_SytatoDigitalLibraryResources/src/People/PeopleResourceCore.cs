@@ -4,11 +4,9 @@ using System.Linq;
 
 using Sytato.DataTypes;
 using Sytato.DigitalLibrary.Resources.Core;
-using Sytato.DigitalLibrary.Resources.Folder;
 using Sytato.DigitalLibrary.Resources.SemanticDataResources;
 using Sytato.Utility;
 using Sytato.Utility.Data;
-using Sytato.Utility.FileSystem;
 using Sytato.Utility.Logging;
 using Sytato.Utility.Threading;
 

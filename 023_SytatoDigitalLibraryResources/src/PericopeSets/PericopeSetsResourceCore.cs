@@ -10,10 +10,9 @@ using Sytato.Utility.Threading;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Converters;
 using Sytato.DataTypes.Bible;
-using Sytato.DataTypes.Topic;
 using Sytato.DigitalLibrary.Resources.Core;
 using DataType = Sytato.DataTypes.DataType;
-using Resource = Sytato.DigitalLibrary.Resources.Core.Resource;
+using Resource = Sytato.DigitalLibrary.Resource;
 
 namespace Sytato.DigitalLibrary.Resources.PericopeSets
 {

@@ -112,7 +112,7 @@ namespace Sytato.DigitalLibrary.Resources.ReferentDatabase
 			return mentionData.ToReadOnlyCollection();
 		}
 
-		protected override Sytato.DigitalLibrary.Resources.Resource CreateShim()
+		protected override Sytato.DigitalLibrary.Resource CreateShim()
 		{
 			return new ReferentDatabaseResource(this);
 		}

@@ -1,6 +1,5 @@
 using Sytato.RichText;
 using Sytato.Utility;
-using Sytato.Utility.Comparison;
 using Sytato.Utility.Threading;
 
 namespace Sytato.DigitalLibrary.Resources.RichText

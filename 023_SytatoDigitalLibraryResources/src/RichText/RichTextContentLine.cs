@@ -1,9 +1,6 @@
-using System.Deployment.Internal.CodeSigning;
 using System.Collections.ObjectModel;
 
 using Sytato.Utility;
-using Sytato.Utility.Comparison;
-using Sytato.Utility.Parsing;
 using Sytato.DataTypes;
 
 namespace Sytato.DigitalLibrary.Resources.RichText

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using Sytato.DataTypes;
-using Sytato.Utility.Comparison;
 using Sytato.Utility;
 
 namespace Sytato.DigitalLibrary.Resources.RichText

@@ -5,7 +5,6 @@ using Sytato.Utility;
 using Sytato.Utility.Threading;
 using System.Collections.ObjectModel;
 using Sytato.Utility.SQLite;
-using Sytato.Utility.Auditing;
 
 namespace Sytato.DigitalLibrary.Resources.RichText
 {

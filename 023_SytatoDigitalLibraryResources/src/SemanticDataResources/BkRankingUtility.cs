@@ -1,5 +1,4 @@
 using Sytato.DataTypes;
-using Sytato.DataTypes.DataModel;
 using Sytato.DigitalLibrary.Resources.People;
 using Sytato.DigitalLibrary.Resources.Places;
 using Sytato.DigitalLibrary.Resources.Things;

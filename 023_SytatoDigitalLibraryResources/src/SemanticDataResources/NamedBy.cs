@@ -8,7 +8,6 @@ using Sytato.DataTypes;
 using Sytato.Globalization;
 using Sytato.Utility;
 using Sytato.Utility.Data;
-using Debug = Sytato.Utility.Debug;
 
 #endregion
 

@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
-using Sytato.DigitalLibrary.DataTypes;
 using Sytato.Globalization;
 using Sytato.RichText;
 using Sytato.Utility;

@@ -2,7 +2,6 @@ using System.IO;
 using Sytato.DigitalLibrary.Resources.Core;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
-using Sytato.Utility.Validation;
 
 namespace Sytato.DigitalLibrary.Resources.StudyTemplate
 {

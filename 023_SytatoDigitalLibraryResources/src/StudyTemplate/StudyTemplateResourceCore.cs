@@ -3,7 +3,6 @@ using System.Xml;
 using Sytato.DigitalLibrary.Resources.Core;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
-using Sytato.Utility.Validation;
 
 namespace Sytato.DigitalLibrary.Resources.StudyTemplate
 {

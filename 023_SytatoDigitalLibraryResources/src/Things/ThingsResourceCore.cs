@@ -5,7 +5,6 @@ using System.Linq;
 
 using Sytato.DataTypes;
 using Sytato.DigitalLibrary;
-using Sytato.DigitalLibrary.Resources.BibleVersions;
 using Sytato.DigitalLibrary.Resources.Core;
 using Sytato.DigitalLibrary.Resources.SemanticDataResources;
 using Sytato.Utility;

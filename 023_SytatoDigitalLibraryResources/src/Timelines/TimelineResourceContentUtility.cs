@@ -6,7 +6,6 @@ namespace Sytato.DigitalLibrary.Resources.Timelines
     using System.Xml.Linq;
     using Sytato.DigitalLibrary.RichText;
     using Sytato.Utility;
-    using Sytato.Utility.Parsers;
     using LegacyRichText = Sytato.RichText;
 
     /// <summary>

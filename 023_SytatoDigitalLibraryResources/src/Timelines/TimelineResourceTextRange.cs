@@ -9,7 +9,6 @@ using System.Xml;
 using System.Xml.Linq;
 using Sytato.RichText;
 using Sytato.Utility;
-using Sytato.Utility.Model;
 using Sytato.Utility.Threading;
 #if DEBUG
 #endif

@@ -6,7 +6,6 @@ using Sytato.DataTypes.Date;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Resources.Core;
 using Sytato.Utility;
-using Sytato.Utility.Diagnostics;
 using Sytato.Utility.Threading;
 
 namespace Sytato.DigitalLibrary.Resources.UniversalTimeline

@@ -16,7 +16,6 @@ using Sytato.Utility.Data;
 using Sytato.Utility.Threading;
 using Sytato.DigitalLibrary.SearchFieldInfo;
 using Sytato.Globalization;
-using Sytato.DigitalLibrary.SearchEngine;
 
 namespace Sytato.DigitalLibrary.Resources.UniversalTimeline
 {

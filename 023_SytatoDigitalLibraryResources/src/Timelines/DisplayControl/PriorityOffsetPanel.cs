@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Sytato.Utility;
-using Sytato.Utility.ListExtensions;
 
 namespace Sytato.DigitalLibrary.Resources.Timelines.DisplayControl
 {
