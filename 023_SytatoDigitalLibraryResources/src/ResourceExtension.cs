@@ -22,7 +22,7 @@ namespace Sytato.DigitalLibrary.Resources
 		/// <summary>
 		/// Every lookup made by the base class goes through this manager.
 		/// </summary>
-		protected override ResourceManager ResourceManager
+		protected override System.Resources.ResourceManager ResourceManager
 		{
 			get
 			{

@@ -19,6 +19,6 @@ namespace Sytato.DigitalLibrary.Resources.Timelines.DisplayControl
         /// <summary>
         /// Keys passed to the constructor are looked up through OurResources.ResourceManager.
         /// </summary>
-        protected override ResourceManager ResourceManager { get { return OurResources.ResourceManager; } }
+        protected override System.Resources.ResourceManager ResourceManager { get { return OurResources.ResourceManager; } }
     }
 }
