@@ -83,6 +83,15 @@ namespace Sytato.DigitalLibrary.Resources.Core
 		{
 		}
 
+		/// <summary>
+		/// Throws ObjectDisposedException once the core has been disposed.
+		/// </summary>
+		protected void VerifyNotDisposed()
+		{
+			if (m_bDisposed)
+				throw new ObjectDisposedException(GetType().Name);
+		}
+
 		private readonly object m_lock = new object();
 		private WeakReference m_weakShim;
 		private bool m_bDisposed;

@@ -41,7 +41,7 @@ namespace Sytato.DigitalLibrary.Resources.SemanticDataResources
 		/// Returns null if neither finds a row. The language parameter is added to cmd, so one
 		/// command can go through this only once.
 		/// </summary>
-		internal static T GetBestMatchingForCurrentLanguage<T>(IDbCommand cmd, string strLanguageParameter, SemanticDataResourceMetadata metadata)
+		internal static T GetBestMatchingForCurrentLanguage<T>(this IDbCommand cmd, string strLanguageParameter, SemanticDataResourceMetadata metadata)
 			where T: class
 		{
 			if (cmd == null)
