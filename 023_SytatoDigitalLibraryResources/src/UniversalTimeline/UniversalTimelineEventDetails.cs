@@ -200,6 +200,13 @@ namespace Sytato.DigitalLibrary.Resources.UniversalTimeline {
 		}
 
 		/// <summary>
+		/// Copies the info of another event, for subclasses that add details to it.
+		/// </summary>
+		internal UniversalTimelineEventInfo(UniversalTimelineEventInfo info)
+			: this(info.m_rowId, info.m_id, info.m_title, info.m_subtitle, info.m_importance, info.m_date, info.m_hasParentEvents, info.m_hasChildrenEvents) {
+		}
+
+		/// <summary>
 		/// This is the database row id, which is kept internal.
 		/// </summary>
 		internal long RowId {
