@@ -8,11 +8,11 @@ namespace Sytato.Utility.To
 	public static class ToUtility
 	{
 		/// <summary>
-		/// Returns the result of the function on the value.
+		/// Returns the function's result for the value.
 		/// </summary>
-		public static TResult To<T, TResult>(this T value, Func<T, TResult> func)
+		public static TOutput To<TInput, TOutput>(this TInput value, Func<TInput, TOutput> fn)
 		{
-			return func(value);
+			return fn(value);
 		}
 	}
 }
