@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -7,6 +8,8 @@ using Sytato.DigitalLibrary.Searching;
 using Sytato.DigitalLibrary.Syntax;
 using Sytato.SearchEngine;
 using Sytato.SearchEngine.Parser;
+using Sytato.Utility;
+using Sytato.Utility.Threading;
 using Xunit;
 
 namespace Sytato.DigitalLibrary.Tests
@@ -14,21 +17,52 @@ namespace Sytato.DigitalLibrary.Tests
 	/// <summary>
 	/// 018 searching jobs (Searching, Syntax): queries built from the user's text, a syntax query turned into MQL.
 	/// </summary>
-	public class DigitalLibrarySearchTests
+	public sealed class DigitalLibrarySearchTests : IDisposable
 	{
+		readonly string m_folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		readonly CultureInfo m_culture = Thread.CurrentThread.CurrentUICulture;
+
+		public DigitalLibrarySearchTests()
+		{
+			Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
+		}
+
+		public void Dispose()
+		{
+			Thread.CurrentThread.CurrentUICulture = m_culture;
+			if (Directory.Exists(m_folder))
+				Directory.Delete(m_folder, true);
+		}
+
 		[Fact]
 		public void BasicQueryBuilderSearchesAReference()
 		{
-			CultureInfo culture = Thread.CurrentThread.CurrentUICulture;
-			Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
-			try
+			var reference = (TermQueryNode) BasicQueryBuilder.BuildQuery(null, "John 3:16", SearchMatchSettings.StemCurrentCulture, new UnfilteredReferenceRange(), null).Root;
+			Assert.Equal(DataTypeReferenceMatch.Subset, Assert.IsType<DataTypeReferenceQueryTerm>(reference.Term).Match);
+		}
+
+		[Fact]
+		public void HitsByResourceSearcherGroupsHitsByResource()
+		{
+			var info = new FileSystemIndexInfo(m_folder, "library");
+			using (var indexer = new Indexer(info))
 			{
-				var reference = (TermQueryNode) BasicQueryBuilder.BuildQuery(null, "John 3:16", SearchMatchSettings.StemCurrentCulture, new UnfilteredReferenceRange(), null).Root;
-				Assert.Equal(DataTypeReferenceMatch.Subset, Assert.IsType<DataTypeReferenceQueryTerm>(reference.Term).Match);
+				foreach (var (strId, strText) in new[] { ("R1", "In the beginning God created"), ("R2", "God so loved the world, God") })
+				{
+					int nCharacter = 0, nWord = 0;
+					using (IDocumentIndexer documentIndexer = indexer.BeginDocument(strId))
+						DocumentIndexerUtility.IndexWords(documentIndexer, strText, new LanguageName("en"), "", ref nCharacter, ref nWord);
+				}
+				indexer.WritePostings(WorkState.None);
 			}
-			finally
+
+			var query = new Query("God", QueryParser.Parse("God"), new QueryRange(new EntireLibraryResourceRange()));
+			using (var searcher = new Searcher(info, CacheOptions.Default))
 			{
-				Thread.CurrentThread.CurrentUICulture = culture;
+#pragma warning disable 618 // the one-searcher form of HitsByResourceLibrarySearcher
+				var results = new HitsByResourceSearcher(searcher, SearchProcessors.Library, StringComparer.Ordinal, query).GetResults(WorkState.None, 0, 10, out SearchResultSummary summary);
+#pragma warning restore 618
+				Assert.Equal(new[] { ("R1", 1), ("R2", 2) }, results.Resources.Select(r => (r.ResourceId, r.HitCount)));
 			}
 		}
 
