@@ -1,25 +1,35 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Sytato.DataTypes;
 using Sytato.DigitalLibrary.Atlas;
+using Sytato.DigitalLibrary.Bookstore.Service;
+using Sytato.DigitalLibrary.UserInputData;
 using Sytato.DigitalLibrary.LibApi.Service;
+using Sytato.DigitalLibrary.NotesTool;
 using Sytato.DigitalLibrary.ReferenceWordCounts;
 using Sytato.DigitalLibrary.ResourceAudit;
 using Sytato.DigitalLibrary.ResourceTracking.OffsetMapping;
+using Sytato.Utility.Data;
 using Sytato.Utility.Net;
 using Sytato.Utility.Threading;
+using Facility.Core;
+using Torbevex.NotesApi.ClientData;
+using Torbevex.NotesApi.Core;
+using Torbevex.NotesApi.v1;
 using Xunit;
 
 namespace Sytato.DigitalLibrary.Tests
 {
 	/// <summary>
-	/// Jobs of the 018 sub-namespaces Atlas, ResourceTracking and ResourceAudit.
+	/// Jobs of the 018 sub-namespaces Atlas, Bookstore, LibApi, NotesTool, ReferenceWordCounts, ResourceTracking, ResourceAudit and UserInputData.
 	/// </summary>
 	public sealed class DigitalLibraryBTests
 	{
@@ -140,33 +150,14 @@ namespace Sytato.DigitalLibrary.Tests
 		[Fact]
 		public void LibApiResourceHitsAndCommunicationFailure()
 		{
-			// A plain HttpListener stands in for the LibApi service at the base URI the client is given.
-			int port;
-			var socket = new TcpListener(IPAddress.Loopback, 0);
-			socket.Start();
-			port = ((IPEndPoint) socket.LocalEndpoint).Port;
-			socket.Stop();
-			string baseUri = "http://127.0.0.1:" + port + "/libapi/";
-			using (var listener = new HttpListener())
+			string requested = null;
+			string baseUri;
+			using (Serve("libapi/", request =>
 			{
-				listener.Prefixes.Add(baseUri);
-				listener.Start();
-				string requested = null;
-				Task.Run(() =>
-				{
-					for (int i = 0; i < 2; i++)
-					{
-						var context = listener.GetContext();
-						requested = requested ?? context.Request.Url.PathAndQuery;
-						bool fail = context.Request.QueryString["q"] == "fail";
-						context.Response.StatusCode = fail ? 500 : 200;
-						byte[] body = Encoding.UTF8.GetBytes(fail ? "{}" : "{\"resourceHits\":[{\"resourceId\":\"LLS:1\",\"resourceTitle\":\"Genesis\",\"hitCount\":3}],\"hitCount\":3}");
-						context.Response.ContentType = "application/json";
-						context.Response.OutputStream.Write(body, 0, body.Length);
-						context.Response.Close();
-					}
-				});
-
+				requested = requested ?? request.Url.PathAndQuery;
+				return request.QueryString["q"] == "fail" ? Tuple.Create(500, "{}") : Tuple.Create(200, "{\"resourceHits\":[{\"resourceId\":\"LLS:1\",\"resourceTitle\":\"Genesis\",\"hitCount\":3}],\"hitCount\":3}");
+			}, out baseUri))
+			{
 				var service = new LibApiService(new Uri(baseUri), new WebServiceRequestSettings());
 				var hits = service.GetResourceHitsAsync(WorkState.None, "love", null, 0, 10).Result;
 				Assert.Equal(LibApiServiceError.None, hits.Error);
@@ -176,6 +167,138 @@ namespace Sytato.DigitalLibrary.Tests
 				var failed = service.GetResourceHitsAsync(WorkState.None, "fail", null, 0, 10).Result;
 				Assert.Equal(LibApiServiceError.CommunicationFailure, failed.Error);
 			}
+		}
+
+		[Fact]
+		public void BookstoreSearchesAndListsProducts()
+		{
+			var requested = new System.Collections.Generic.List<string>();
+			string baseUri;
+			using (Serve("products/", request =>
+			{
+				requested.Add(request.RawUrl);
+				return request.QueryString["q"] == "fail" ? Tuple.Create(503, "{}") : Tuple.Create(200, "{\"total\":1,\"products\":[{\"id\":7,\"name\":\"Genesis Commentary\",\"skus\":[]}]}");
+			}, out baseUri))
+			{
+				var service = new ProductsApiService(new Uri(baseUri), new WebServiceRequestSettings());
+				var found = service.SearchProductsAsync(WorkState.None, "genesis", "lorvinix-desktop", false, false, 0, 10).Result;
+				Assert.True(found.Succeeded);
+				Assert.Equal(1, found.Products.Total);
+				Assert.Equal("Genesis Commentary", found.Products.Products.Single().Name);
+				Assert.StartsWith("/products/products/search?q=genesis&filter=", requested[0]);
+				Assert.EndsWith("&storefront=lorvinix-desktop&offset=0&limit=10", requested[0]);
+
+				Assert.True(service.GetProductsAsync(WorkState.None, new[] { 12, 34 }.ToList().AsReadOnly()).Result.Succeeded);
+				Assert.Equal("/products/products/12%2C34", requested[1]);
+
+				Assert.Equal(ProductsApiServiceError.CommunicationFailure, service.SearchProductsAsync(WorkState.None, "fail", null, true, true, null, null).Result.Error);
+			}
+		}
+
+		[Fact]
+		public void UserInputsAreStoredAndReadBack()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "dlB-inputs-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				using (var migrator = new UserInputAndReadingListMigrator(folder))
+				using (var manager = new UserInputManager(folder, migrator))
+				{
+					Assert.Null(manager.GetInputValue("q1"));
+					manager.SetInputValue("q1", "yes");
+					manager.SetInputValue("q1", "no");
+					Assert.Equal("no", manager.GetInputValue("q1"));
+				}
+
+				Assert.Throws<InvalidOperationException>(() => new UserInputManager(Path.Combine(folder, "missing"), null));
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+
+		[Fact]
+		public void NotesToolReadsANotesLabelsWithTheirValidValues()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "dlB-notes-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				using (var manager = new NotesToolManager(new NotesToolManagerSettings { UserId = 5, ConnectorProviderFactory = ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), NotesDigitalLibraryService = new NotesLibrary() }))
+				{
+					var label = new NoteLabelDto { Name = "Person", Attributes = new[] { new NoteLabelAttributeDto { Name = "who", Type = "listInstance", Values = new[] { "Paul" }, ValidValues = "Paul;Silas" } } };
+					var note = NotesApiUtility.CreateNoteAsync(manager.ClientNotesApi, new NoteOperationDto
+					{
+						Note = new NoteDto { NoteKind = NoteKind.Unattached, Content = new NoteContentDto { RichText = "<p>Acts 16</p>" }, Labels = new[] { label } },
+						FieldsToSet = new[] { NoteField.NoteKind, NoteField.Content, NoteField.Labels },
+					}, new[] { NoteField.Id }, CancellationToken.None).Result.Value;
+
+					var read = manager.GetLabelsForNoteAsync(Guid.Parse(note.Id), CancellationToken.None).Result.Single();
+					Assert.Equal("Person", read.Name);
+					var attribute = Assert.IsType<LabelEntryListInstanceAttribute>(read.Attributes.Single());
+					Assert.Equal(new[] { "Paul", "Silas" }, attribute.ValidValues);
+				}
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+
+		// The host's digital-library service as the notes stack needs it for notes without resources.
+		private sealed class NotesLibrary : INotesDigitalLibraryService
+		{
+			public Task<ServiceResult> ValidateRichTextXmlAsync(string richTextXml, CancellationToken cancellationToken) => Task.FromResult(ServiceResult.Success());
+			public Task<string> ConvertRichTextXmlToPlainTextAsync(string richTextXml, CancellationToken cancellationToken) => Task.FromResult(richTextXml);
+			public Task<IReadOnlyList<(string ResourceId, string Version)>> GetResourceVersionsAsync(IReadOnlyList<string> resourceIds, CancellationToken cancellationToken) => Task.FromResult<IReadOnlyList<(string, string)>>(resourceIds.Select(x => (x, "v1")).ToList());
+			public Task<DataTypePreferences> GetDataTypePreferencesAsync(CancellationToken cancellationToken) => Task.FromResult(new DataTypePreferences { BibleDataTypes = new string[0], BibleBooks = new int[0] });
+			public Task<IReadOnlyList<ReferenceMilestone>> GetReferenceMilestonesAsync(string reference, CancellationToken cancellationToken) => Task.FromResult<IReadOnlyList<ReferenceMilestone>>(new ReferenceMilestone[0]);
+			public Task<byte[]> GetReferenceSortKeyAsync(string reference, IReadOnlyList<string> bibleDataTypes, CancellationToken cancellationToken) => Task.FromResult(new byte[0]);
+			public Task<ServiceResult<IReadOnlyList<ServiceResult<TextRangeResponse>>>> GetTextRangeBatchAsync(IReadOnlyList<TextRangeRequest> requests, CancellationToken cancellationToken) => throw new NotSupportedException();
+			public Task<IReadOnlyDictionary<string, IReadOnlyList<string>>> GetWordNumberCorporaAsync(IReadOnlyList<string> resourceIds, CancellationToken cancellationToken) => Task.FromResult<IReadOnlyDictionary<string, IReadOnlyList<string>>>(new Dictionary<string, IReadOnlyList<string>>());
+			public WordNumberSet TryLoadWordNumberSet(byte[] data) => WordNumberSet.TryLoad(data);
+			public Task<IReadOnlyList<WordNumberSet>> GetWordNumbersForTextRangesAsync(IReadOnlyList<(string ResourceId, string Version, int Offset, int Length)> textRanges, CancellationToken cancellationToken) => throw new NotSupportedException();
+			public Task<IReadOnlyList<IReadOnlyList<(int, int)>>> GetTextRangesForWordNumbersAsync(string resourceId, string resourceVersion, IReadOnlyList<WordNumberSet> wordNumberSets, CancellationToken cancellationToken) => throw new NotSupportedException();
+		}
+
+		/// <summary>
+		/// A plain HttpListener stands in for a web service at a free local port: each request gets the status and
+		/// JSON body that <paramref name="respond"/> gives.
+		/// </summary>
+		private static HttpListener Serve(string path, Func<HttpListenerRequest, Tuple<int, string>> respond, out string baseUri)
+		{
+			var socket = new TcpListener(IPAddress.Loopback, 0);
+			socket.Start();
+			int port = ((IPEndPoint) socket.LocalEndpoint).Port;
+			socket.Stop();
+			baseUri = "http://127.0.0.1:" + port + "/" + path;
+			var listener = new HttpListener();
+			listener.Prefixes.Add(baseUri);
+			listener.Start();
+			Task.Run(() =>
+			{
+				while (listener.IsListening)
+				{
+					HttpListenerContext context;
+					try
+					{
+						context = listener.GetContext();
+					}
+					catch (Exception)
+					{
+						return;
+					}
+					var answer = respond(context.Request);
+					byte[] body = Encoding.UTF8.GetBytes(answer.Item2);
+					context.Response.StatusCode = answer.Item1;
+					context.Response.ContentType = "application/json";
+					context.Response.OutputStream.Write(body, 0, body.Length);
+					context.Response.Close();
+				}
+			});
+			return listener;
 		}
 	}
 }
