@@ -20,7 +20,7 @@ namespace Sytato.DigitalLibrary.Documents
 			return Guid.ParseExact(documentId.Substring(documentId.LastIndexOf(':') + 1), "N");
 		}
 
-		public static string ConvertGuidToDocumentId(string kindName, Guid guid)
+		public static string ConvertGuidToDocumentId(this string kindName, Guid guid)
 		{
 			return DocumentManager.GetDocumentId(kindName, guid);
 		}
