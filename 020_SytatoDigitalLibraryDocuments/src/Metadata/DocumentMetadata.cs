@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Sytato.Globalization;
+using Sytato.Utility;
 
 namespace Sytato.DigitalLibrary.Documents.Metadata
 {

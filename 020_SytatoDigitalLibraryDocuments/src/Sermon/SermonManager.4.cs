@@ -21,6 +21,7 @@ using Lorvinix.SermonWriterApi.Client.Sync.Dtos;
 using Newtonsoft.Json.Linq;
 using JsonInputSettings = Sytato.Utility.Json.JsonInputSettings;
 using SyncId = Lorvinix.SermonWriterApi.SyncId;
+using SyncItem = Lorvinix.Sync.V3.SyncItem;
 
 namespace Sytato.DigitalLibrary.Documents.Sermon
 {

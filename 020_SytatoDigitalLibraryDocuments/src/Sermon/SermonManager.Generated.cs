@@ -14,7 +14,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
         /// <summary>
         /// SQL helpers for the Blocks table, used when sync results are applied to the local store.
         /// </summary>
-        private static class DatabaseActions
+        private static partial class DatabaseActions
         {
             /// <summary>
             /// Writes the synced block only when at least one stored column differs, and also
