@@ -138,6 +138,19 @@ namespace Sytato.DigitalLibrary.Documents
 				OnPropertyChanged(strPropertyName);
 		}
 
+		/// <summary>
+		/// Sets the field and raises PropertyChanged when the value differs; returns whether it did.
+		/// </summary>
+		protected bool SetPropertyField<T>(string strPropertyName, T value, ref T field)
+		{
+			if (EqualityComparer<T>.Default.Equals(field, value))
+				return false;
+
+			field = value;
+			RaisePropertyChanged(strPropertyName);
+			return true;
+		}
+
 		protected void SetModified()
 		{
 			if (!m_bModified)

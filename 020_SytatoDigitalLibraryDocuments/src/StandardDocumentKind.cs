@@ -18,6 +18,45 @@ namespace Sytato.DigitalLibrary.Documents
         /// <param name="fnCreateManager">The delegate for creating a <see cref="DocumentKindManager"/> object for the document kind.</param>
         /// <param name="supportsPublication">Whether the document kind supports publication via Desktop platform.</param>
         /// <param name="supportsCollaboration">Whether the document kind supports collaboration.</param>
+        /// <summary>
+        /// A kind that supports neither publication nor collaboration.
+        /// </summary>
+        public StandardDocumentKind(
+            string strName,
+            Func<DocumentManager, DocumentKindManager> fnCreateManager)
+            : this(strName, fnCreateManager, null, false, false)
+        {
+        }
+
+        /// <summary>
+        /// A kind that supports neither publication nor collaboration, named with whether its documents
+        /// show list previews and take part in search.
+        /// </summary>
+        public StandardDocumentKind(
+            string strName,
+            Func<DocumentManager, DocumentKindManager> fnCreateManager,
+            bool supportsListPreviews,
+            bool supportsSearch,
+            DocumentKindFeatureAvailabilitySettings featureAvailabilitySettings = null)
+            : this(strName, fnCreateManager, featureAvailabilitySettings, false, false)
+        {
+        }
+
+        /// <summary>
+        /// A kind that supports neither publication nor collaboration, named with whether it syncs and
+        /// whether it is reached through a stub proxy.
+        /// </summary>
+        public StandardDocumentKind(
+            string kindName,
+            Func<DocumentManager, DocumentKindManager> managerTypeFactory,
+            bool syncable,
+            bool stubProxy,
+            ApplicationFamily? applicationFamily = null)
+            : this(kindName, managerTypeFactory, null, false, false)
+        {
+            m_applicationFamily = applicationFamily;
+        }
+
         public StandardDocumentKind(
             string strName,
             Func<DocumentManager, DocumentKindManager> fnCreateManager,
@@ -56,6 +95,11 @@ namespace Sytato.DigitalLibrary.Documents
         }
 
         #endregion
+
+        /// <summary>
+        /// The sync item types under which older versions synced documents of this kind.
+        /// </summary>
+        public string[] ObsoleteSyncItemTypes { get; set; }
 
         #region DocumentKind implementation
 

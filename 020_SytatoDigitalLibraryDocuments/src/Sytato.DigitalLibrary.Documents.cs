@@ -96,6 +96,11 @@ namespace Sytato.DigitalLibrary.Documents
 
                 public abstract Boolean SupportsCollaboration { get; }
 
+                /// <summary>
+                /// The licence feature (resource id) that unlocks the kind's documents; null when none does.
+                /// </summary>
+                public string CommerceId { get; set; }
+
         /// <summary>
         /// Uses the current culture in title case. GetSingularTitle gives control over culture and
         /// case.
