@@ -173,7 +173,16 @@ namespace Sytato.DigitalLibrary.Documents
 			}
 		}
 
-		protected void SetImportId(string strImportId)
+		/// <summary>
+		/// Marks the document modified from within <see cref="LoadCore"/>: what was loaded already
+		/// differs from what is stored, so the document stays modified after the load.
+		/// </summary>
+		protected void SetModifiedWhileLoading()
+		{
+			m_bModifiedWhileLoading = true;
+		}
+
+		protected internal void SetImportId(string strImportId)
 		{
 			VerifyNotDisposed();
 			if (m_strImportId != strImportId)
@@ -191,8 +200,9 @@ namespace Sytato.DigitalLibrary.Documents
 		internal void InternalLoad(IWorkState state)
 		{
 			VerifyNotDisposed();
+			m_bModifiedWhileLoading = false;
 			LoadCore(state);
-			m_bModified = false;
+			m_bModified = m_bModifiedWhileLoading;
 		}
 
 		internal void InternalSave()
@@ -208,5 +218,6 @@ namespace Sytato.DigitalLibrary.Documents
 		string m_strImportId;
 		ReadOnlyCollection<DataTypeReference> m_references;
 		bool m_bModified;
+		bool m_bModifiedWhileLoading;
 	}
 }

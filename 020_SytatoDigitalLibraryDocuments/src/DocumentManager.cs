@@ -168,6 +168,11 @@ namespace Sytato.DigitalLibrary.Documents
 
 		public IConnectorProviderFactory ConnectorProviderFactory => m_connectorProviderFactory;
 
+		/// <summary>
+		/// The folder of the document databases (the connector provider factory's base path).
+		/// </summary>
+		public string DocumentManagerFolder => m_documentManagerFolderPath;
+
 		public ReadOnlyDictionary<string, DocumentKind> DocumentKinds
 		{
 			get { return m_kindsByName; }
@@ -663,6 +668,11 @@ namespace Sytato.DigitalLibrary.Documents
 		internal void RaiseDocumentChanged(DocumentInfo documentInfo, DocumentChangedOperation operation)
 		{
 			RaiseDocumentChanged(documentInfo, operation, true);
+		}
+
+		internal void RaiseDocumentsChanged(params string[] documentIds)
+		{
+			RaiseDocumentsChanged((IEnumerable<string>) documentIds);
 		}
 
 		internal void RaiseDocumentsChanged(IEnumerable<string> documentIds)

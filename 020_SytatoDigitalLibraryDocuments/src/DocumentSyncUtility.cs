@@ -12,7 +12,7 @@ namespace Sytato.DigitalLibrary.Documents
 		/// Reads the Guid after the last ':' of the document id; throws <see cref="FormatException"/>
 		/// when it is not one.
 		/// </summary>
-		public static Guid ConvertDocumentIdToGuid(string documentId)
+		public static Guid ConvertDocumentIdToGuid(this string documentId)
 		{
 			if (documentId == null)
 				throw new ArgumentNullException(nameof(documentId));

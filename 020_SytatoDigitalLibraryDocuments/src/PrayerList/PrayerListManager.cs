@@ -554,7 +554,7 @@ namespace Sytato.DigitalLibrary.Documents.PrayerList
 		/// Deletes and reinserts rather than merging, so the rows always match the given set
 		/// exactly.
 		/// </summary>
-		private static void SavePrayers(IEnumerable<KeyValuePair<Guid, Prayer>> prayersWithIds, Guid documentSyncId,
+		private static void SavePrayers(IEnumerable<KeyValuePair<Guid, Lorvinix.Documents.Contracts.PrayerLists.Prayer>> prayersWithIds, Guid documentSyncId,
 			IConnector connector)
 		{
 			// wipe out anything with this document id
@@ -572,7 +572,7 @@ namespace Sytato.DigitalLibrary.Documents.PrayerList
 			}
 		}
 
-		private static Dictionary<Guid, Prayer> LoadPrayersWithDocumentId(Guid documentSyncId, IConnector connector)
+		private static Dictionary<Guid, Lorvinix.Documents.Contracts.PrayerLists.Prayer> LoadPrayersWithDocumentId(Guid documentSyncId, IConnector connector)
 		{
 			using (var reader = connector.ExecuteReader(
 				@"select PrayerId, Prayer from Prayers where DocumentSyncId = @DocumentSyncId",
@@ -580,7 +580,7 @@ namespace Sytato.DigitalLibrary.Documents.PrayerList
 				return reader.ReadToEnd(r => new
 					{
 						Key = reader.GetValue<Guid>(0), Value = reader.GetValue<string>(1)
-					}).ToDictionary(v => v.Key, v => v.Value.FromJson<Prayer>());
+					}).ToDictionary(v => v.Key, v => v.Value.FromJson<Lorvinix.Documents.Contracts.PrayerLists.Prayer>());
 		}
 
 		private bool UpgradeDatabase(IConnector conn, int currentSchemaVersion)

@@ -122,7 +122,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
                                         // The item is Synced before this check runs, so only other
                                         // unsynced data or the delete flag can keep the document
                                         // alive.
-                                        if (this.ShouldDeleteDocumentAndAssociatedData(conn, id.Value))
+                                        if (ShouldDeleteDocumentAndAssociatedData(conn, id.Value))
                                         {
                                             // Deleting inside the same transaction lets the Synced
                                             // update and the removal commit or roll back together.
@@ -228,7 +228,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
                                         // The && short-circuits, so a null docId skips the delete
                                         // check and leaves shouldDeleteBlock false.
                                         bool shouldDeleteBlock = docId != null &&
-                                            this.ShouldDeleteDocumentAndAssociatedData(conn, docId.Value);
+                                            ShouldDeleteDocumentAndAssociatedData(conn, docId.Value);
                                         if (shouldDeleteBlock)
                                         {
                                             // This removes the whole owning document and all its
