@@ -17,7 +17,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
         /// <summary> Creates and returns a list of new content items with given rich text elements.</summary>
         /// <param name="elements"> The rich text elements to use.</param>
         /// <returns> The newly created list of content items.</returns>
-        public static ReadOnlyCollection<SermonBlockContentItemDto> CreateContentFromRichText(IEnumerable<RichTextElement> elements)
+        public static ReadOnlyCollection<SermonBlockContentItemDto> CreateContentFromRichText(this IEnumerable<RichTextElement> elements)
         {
             // Blocks synchronously on the async conversion; no cancellation is possible through
             // this method.
@@ -30,7 +30,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
         /// <summary> Creates and returns a list of new blocks with given rich text elements.</summary>
         /// <param name="elements"> The rich text elements to use.</param>
         /// <returns> The newly created list of blocks. </returns>
-        public static ReadOnlyCollection<SermonBlockDto> CreateBlocksFromRichText(IEnumerable<RichTextElement> elements)
+        public static ReadOnlyCollection<SermonBlockDto> CreateBlocksFromRichText(this IEnumerable<RichTextElement> elements)
         {
             // Same synchronous wrapper as above, producing whole blocks rather than content items,
             // using the shared data type renderer.
