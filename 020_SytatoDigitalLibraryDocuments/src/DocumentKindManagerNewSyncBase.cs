@@ -26,7 +26,7 @@ namespace Sytato.DigitalLibrary.Documents
 			TableName = kind.Name;
 			m_tokenSource = new SyncRevisionTokenSource();
 			m_database = documentManager.ConnectorProviderFactory.GetProviderForPath(Path.Combine(kind.Name, kind.Name + ".db"),
-				SQLiteUtility.CreateDefaultConnection, conn => false, conn =>
+				SQLiteUtility.CreateDefaultConnection, conn => true, conn =>
 				{
 					conn.ExecuteNonQuery(FormatWithTableName(@"
 						create table {0} (

@@ -29,7 +29,7 @@ namespace Sytato.DigitalLibrary.Documents.ReadingPlan
 
 			string kind = ReadingPlanDocument.DocumentKind.Name;
 			m_database = documentManager.ConnectorProviderFactory.GetProviderForPath(Path.Combine(kind, kind + ".db"),
-				SQLiteUtility.CreateDefaultConnection, conn => false, conn =>
+				SQLiteUtility.CreateDefaultConnection, conn => true, conn =>
 				{
 					conn.ExecuteNonQuery(@"
 						create table ReadingPlans (
@@ -46,6 +46,7 @@ namespace Sytato.DigitalLibrary.Documents.ReadingPlan
 							SyncRevision integer,
 							SyncState int not null);");
 					SqliteSyncClientRepositoryUtility.CreateSyncInfoTable(conn);
+					SqliteSyncClientRepositoryUtility.CreateSyncInfoTable(conn, c_statusSyncInfoTableName);
 				}, SQLiteUtility.IsDatabaseCorrupt);
 
 			m_documentManager.DocumentChanged += OnDocumentChanged;
@@ -259,7 +260,7 @@ namespace Sytato.DigitalLibrary.Documents.ReadingPlan
 			{
 			}
 
-			protected override string SyncInfoTableName => "StatusSyncInfo";
+			protected override string SyncInfoTableName => c_statusSyncInfoTableName;
 
 			protected override SqliteSyncClientRepositoryItemSchema ItemSchema => new SqliteSyncClientRepositoryItemSchema
 			{
@@ -302,6 +303,8 @@ namespace Sytato.DigitalLibrary.Documents.ReadingPlan
 					DocumentManager.RaiseDocumentsChanged(documentIds);
 			}
 		}
+
+		const string c_statusSyncInfoTableName = "StatusSyncInfo";
 
 		readonly DocumentManager m_documentManager;
 		IConnectorProvider m_database;
