@@ -42,6 +42,15 @@ namespace Sytato.DigitalLibrary.Tests
 		}
 
 		[Fact]
+		public void QueryUtilityParsesWithEveryDefaultDataType()
+		{
+			// the default settings name bible, josl, josw, strongs, louw and af: each must load
+			var node = (TermQueryNode) QueryUtility.Parse("<John 3:16>");
+			Assert.IsType<DataTypeReferenceQueryTerm>(node.Term);
+			Assert.Equal("love", QueryUtility.Render(QueryUtility.Parse("love")));
+		}
+
+		[Fact]
 		public void HitsByResourceSearcherGroupsHitsByResource()
 		{
 			var info = new FileSystemIndexInfo(m_folder, "library");

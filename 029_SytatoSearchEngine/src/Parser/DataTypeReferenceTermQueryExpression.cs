@@ -333,9 +333,10 @@ namespace Sytato.SearchEngine.Parser
 		static IEnumerable<ISearchDataTypeFormatInfo> GetFormatInfos(DataType dataType)
 		{
 			// The Bible type expands into every Bible data type available for parsing, each with
-			// its own format info.
+			// its own format info. DataTypeUtility's list (the Bible types the data ships) is read; BibleDataTypeUtility's
+			// other copy also names bible+bhs2, +lxx2 and +vul2, which are not registered.
 			if (dataType == CommonBibleDataTypes.Bible)
-				return BibleDataTypeUtility.GetBibleDataTypesForParsing().Select(dt => new SearchDataTypeFormatInfo(dt));
+				return Sytato.DataTypes.DataTypeUtility.GetBibleDataTypesForParsing().Select(dt => new SearchDataTypeFormatInfo(dt));
 
 			return new SearchDataTypeFormatInfo(dataType).Enumerate();
 		}
