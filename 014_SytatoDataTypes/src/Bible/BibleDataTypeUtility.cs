@@ -16,13 +16,13 @@ namespace Sytato.DataTypes.Bible
         /// </summary>
         public static ReadOnlyCollection<BibleDataType> GetBibleDataTypesForParsing()
         {
-            // The cast throws if a registered entry is not a BibleDataType.
+            // The cast throws if a registered entry is not a BibleDataType. The data pack ships no
+            // second BHS, LXX or Vulgate versification, so only the four that ship are listed.
             return
             (from d in
                  new[]
                      {
-                         "bible", "bible+bhs", "bible+lxx", "bible+vul",
-                         "bible+bhs2", "bible+lxx2", "bible+vul2"
+                         "bible", "bible+bhs", "bible+lxx", "bible+vul"
                      }
              select (BibleDataType)DataTypeManager.Instance.DataTypes[d])
                 .ToList().AsReadOnly();

@@ -333,10 +333,9 @@ namespace Sytato.SearchEngine.Parser
 		static IEnumerable<ISearchDataTypeFormatInfo> GetFormatInfos(DataType dataType)
 		{
 			// The Bible type expands into every Bible data type available for parsing, each with
-			// its own format info. DataTypeUtility's list (the Bible types the data ships) is read; BibleDataTypeUtility's
-			// other copy also names bible+bhs2, +lxx2 and +vul2, which are not registered.
+			// its own format info.
 			if (dataType == CommonBibleDataTypes.Bible)
-				return Sytato.DataTypes.DataTypeUtility.GetBibleDataTypesForParsing().Select(dt => new SearchDataTypeFormatInfo(dt));
+				return BibleDataTypeUtility.GetBibleDataTypesForParsing().Select(dt => new SearchDataTypeFormatInfo(dt));
 
 			return new SearchDataTypeFormatInfo(dataType).Enumerate();
 		}
