@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
+using Sytato.Utility.Windows;
 
 namespace Sytato.DigitalLibrary.ViewModels.PasteTarget
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using Sytato.Utility;
 using Sytato.Utility.Threading;
 
 namespace Sytato.DigitalLibrary.ViewModels.ResourceList
