@@ -26,7 +26,7 @@ namespace Sytato.DigitalLibrary
 		/// <summary>
 		/// The most frequent variant.
 		/// </summary>
-		public string Value
+		public string Content
 		{
 			get { return m_variants.Count == 0 ? null : m_variants[0].Value; }
 		}
@@ -38,7 +38,7 @@ namespace Sytato.DigitalLibrary
 
 		public override string ToString()
 		{
-			return Value;
+			return Content;
 		}
 
 		readonly ReadOnlyCollection<WordVariant> m_variants;

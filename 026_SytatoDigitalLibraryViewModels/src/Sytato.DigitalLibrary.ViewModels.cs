@@ -50,6 +50,13 @@ namespace Sytato.DigitalLibrary.ViewModels {
 		Oval = 0,
 		Rectangle,
 		Capsule,
+		Diamond,
+
+		/// <summary>
+		/// The first and last layouts: TagCloudSettings.Validate accepts the layouts from Compact through Sparse.
+		/// </summary>
+		Compact = Oval,
+		Sparse = Diamond,
 	}
 
 	[Sytato.Utility.ObjectiveCVisibleAttribute()]
@@ -63,6 +70,12 @@ namespace Sytato.DigitalLibrary.ViewModels {
 		Normal,
 		Better,
 		Best,
+
+		/// <summary>
+		/// The lowest and highest qualities: TagCloudSettings.Validate accepts the qualities from Low through VeryHigh.
+		/// </summary>
+		Low = Fastest,
+		VeryHigh = Best,
 	}
 }
 

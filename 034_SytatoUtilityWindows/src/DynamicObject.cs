@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 
-namespace Sytato.Utility.Windows
+namespace Sytato.Utility
 {
 	/// <summary>
 	/// Wraps a late-bound (COM automation) object, so that its properties and methods are reached by name through

@@ -549,6 +549,14 @@ namespace Sytato.Utility.Windows
             SendToProclaimOrOpenInstaller(data, state);
         }
 
+        /// <summary>
+        /// Sends the rich text that the data object holds in the Proclaim rich text format.
+        /// </summary>
+        public static void SendDataToProclaim(IDataObject dataObject, IWorkState state)
+        {
+            SendDataToProclaim(new SendToProclaimData { SentTime = DateTime.UtcNow, DataFormatName = RichTextDataFormatName }, null, dataObject, state);
+        }
+
         public static void SendDataToProclaim(SendToProclaimData data, IWorkState state)
         {
             if (state == WorkState.None || state == WorkState.ToDo)
