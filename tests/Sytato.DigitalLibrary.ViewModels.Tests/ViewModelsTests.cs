@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Sytato.DataTypes;
+using Sytato.DigitalLibrary.Resources;
+using Sytato.DigitalLibrary.ViewModels.ResourceList;
+using Sytato.Globalization;
+using Sytato.Utility;
+using Sytato.Utility.Threading;
+using Xunit;
+
+namespace Sytato.DigitalLibrary.ViewModels.Tests
+{
+	/// <summary>
+	/// Jobs of Sytato.DigitalLibrary.ViewModels.
+	/// </summary>
+	public sealed class ViewModelsTests : IDisposable
+	{
+		public ViewModelsTests()
+		{
+			m_strFolder = Path.Combine(Path.GetTempPath(), "dl-vm-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(m_strFolder);
+		}
+
+		public void Dispose()
+		{
+			try { Directory.Delete(m_strFolder, true); } catch (IOException) { }
+		}
+
+		// Resource list by data type: saved, loaded back through its registered kind, it lists the catalog's resources
+		// that support the morphology; a saved data type that no longer exists loads nothing.
+		[Fact]
+		public void ResourceListByDataTypeSavesLoadsAndListsMorphResources()
+		{
+			using (var catalog = new LibraryCatalog(Path.Combine(m_strFolder, "catalog")))
+			{
+				DataType dt = DataTypeManager.Instance.DataTypes["wivu-morph"];
+				catalog.SubmitRecord(Record("LLS:SBLGNT", new[] { "supports-wivu-morph" }), ResourceAvailability.Available);
+				catalog.SubmitRecord(Record("LLS:ESV", new[] { "supports-lemma" }), ResourceAvailability.Available);
+
+				var manager = new ResourceListProviderManager();
+				manager.Register(ResourceListByDataTypeProvider.ProviderKind);
+				var services = new ResourceListServices(manager, catalog, null, new ResourceLists(catalog), null);
+
+				string strSaved = new ResourceListByDataTypeProvider("Morph", dt, services.ResourceLists).Save();
+				ResourceListProvider loaded = manager.Load(services, strSaved);
+
+				Assert.Equal("Morph", loaded.Title);
+				Assert.Equal(new[] { "LLS:SBLGNT" }, loaded.GetSortedResourceIds(WorkState.None));
+				Assert.Null(manager.Load(services, strSaved.Replace("wivu-morph", "no-such-type")));
+			}
+		}
+
+		// Tag cloud: font sizes follow importance linearly between the minimum and maximum (importance 6 in 2..10 is
+		// halfway); settings without a quality are refused.
+		[Fact]
+		public void TagCloudScalesFontSizesByImportance()
+		{
+			var settings = new TagCloudSettings { Width = 800, Height = 600, FontFamily = "Arial", MinFontSize = 10, MaxFontSize = 30,
+				IsFlatCloud = true, Layout = TagCloudLayout.Oval, Quality = TagCloudQuality.Fast, Measurer = new NoMeasurer() };
+			var cloud = new TagCloudViewModel(new[] { new TagCloudElement("a", 2), new TagCloudElement("b", 6), new TagCloudElement("c", 10) }, settings);
+
+			cloud.ComputeWordHeights();
+
+			Assert.Equal(new[] { 10.0, 20.0, 30.0 }, cloud.Elements.Select(e => e.FontSize));
+			settings.Quality = 0;
+			Assert.Throws<ArgumentException>(() => new TagCloudViewModel(cloud.Elements, settings));
+		}
+
+		// Comparison panel: words in common and the difference as a percentage with one decimal.
+		[Fact]
+		public void ComparisonInformationPanelDescribesTheComparison()
+		{
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+			try
+			{
+				var panel = new ComparisonInformationPanel(12, 40, 0.125);
+				Assert.Equal("12 of 40 words in common", panel.WordsInCommon);
+				Assert.Equal("12.5% difference", panel.PercentDifferent);
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = culture;
+			}
+		}
+
+		// Resource picker: a fragment group is titled from Sytato.DigitalLibrary's string table.
+		[Fact]
+		public void FragmentGroupTraitGetsItsTitle()
+		{
+			Assert.Equal("Cairo Geniza", OurResourcesUtility.GetTitleFromTrait("ResourceTrait-fragment-group-cairo-geniza"));
+		}
+
+		private static LibraryCatalogSubmitRecordInfo Record(string strResourceId, string[] traits)
+		{
+			return new LibraryCatalogSubmitRecordInfo { ResourceId = strResourceId, Title = SortTitleUtility.CreateSortableTitle(strResourceId, new LanguageName("en")),
+				Type = "text.monograph.bible", AbbreviatedTitle = strResourceId, Traits = traits };
+		}
+
+		private sealed class NoMeasurer : ITagCloudMeasurer
+		{
+			public IEnumerable<AsyncAction> BuildBitGridFromWordRender(BitGrid grid, string strText, string strFontFamily, int nSampleDensity, int nRenderWidth, int nRenderHeight, int nPadding)
+			{
+				yield break;
+			}
+		}
+
+		readonly string m_strFolder;
+	}
+}
