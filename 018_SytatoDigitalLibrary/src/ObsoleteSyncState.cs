@@ -11,6 +11,8 @@ namespace Sytato.DigitalLibrary
         Requested,
         Pending,
         Synchronized,
-        Disabled
+        Disabled,
+        New,
+        Modified
     }
 }

@@ -7,9 +7,39 @@ namespace Sytato.Utility
 	/// <summary>
 	/// One batch of items read from an enumerator: as many items as fit in maxCount items and maxSize total size
 	/// (a first item larger than maxSize still forms a batch of its own). GetNextBatch continues with the next item.
+	/// Built with an object initializer instead, it is the predicate of EnumerateBatches: StartsNewBatch.
 	/// </summary>
 	public sealed class BatchTracker<T>
 	{
+		public BatchTracker()
+		{
+			TrackedItems = new List<T>().AsReadOnly();
+		}
+
+		public int MaxCountPerBatch { get; set; }
+
+		public int MaxSizePerBatch { get; set; }
+
+		public Func<T, int> ItemSizeGetter { get; set; }
+
+		/// <summary>
+		/// Counts the item into the current batch; true when it does not fit (MaxCountPerBatch items or MaxSizePerBatch
+		/// total size) and so starts the next batch, which it then opens.
+		/// </summary>
+		public bool StartsNewBatch(T item)
+		{
+			int itemSize = ItemSizeGetter != null ? ItemSizeGetter(item) : 0;
+			bool startsNewBatch = m_batchCount != 0 && (m_batchCount >= MaxCountPerBatch || m_batchSize + itemSize > MaxSizePerBatch);
+			if (startsNewBatch)
+			{
+				m_batchCount = 0;
+				m_batchSize = 0;
+			}
+			m_batchCount++;
+			m_batchSize += itemSize;
+			return startsNewBatch;
+		}
+
 		public BatchTracker(int maxCount, int maxSize, IEnumerator<T> enumerator, Func<T, int> getItemSize)
 			: this(maxCount, maxSize, enumerator, getItemSize, default(T), false)
 		{
@@ -61,5 +91,7 @@ namespace Sytato.Utility
 		readonly Func<T, int> m_getItemSize;
 		readonly T m_pendingItem;
 		readonly bool m_hasPendingItem;
+		int m_batchCount;
+		int m_batchSize;
 	}
 }

@@ -238,13 +238,14 @@ namespace Sytato.Utility
 
 		/// <summary>
 		/// Splits the sequence into batches, starting a new batch before each item for which the predicate is true.
+		/// The predicate sees every item, the first included (a <see cref="BatchTracker{T}"/> counts them).
 		/// </summary>
 		public static IEnumerable<ReadOnlyCollection<T>> EnumerateBatches<T>(this IEnumerable<T> sequence, Func<T, bool> startsNewBatch)
 		{
 			var listBatch = new List<T>();
 			foreach (T item in sequence)
 			{
-				if (listBatch.Count != 0 && startsNewBatch(item))
+				if (startsNewBatch(item) && listBatch.Count != 0)
 				{
 					yield return listBatch.AsReadOnly();
 					listBatch = new List<T>();

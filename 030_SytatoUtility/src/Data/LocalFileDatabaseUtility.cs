@@ -20,11 +20,11 @@ namespace Sytato.Utility.Data
 
         /// <summary>
         /// As <see cref="UpgradeDatabase(IConnector, int, Func{IConnector, int}, Func{IConnector, int, bool})"/>, calling
-        /// <paramref name="fnBeforeUpgrade"/> with the old version (e.g. to back the file up) before the first step.
+        /// <paramref name="backupDatabaseAction"/> with the old version (e.g. to back the file up) before the first step.
         /// </summary>
-        public static bool UpgradeDatabase(this IConnector conn, int nCurrentSchemaVersion, Func<IConnector, int> fnGetVersion, Func<IConnector, int, bool> fnUpgrade, Action<int> fnBeforeUpgrade)
+        public static bool UpgradeDatabase(this IConnector connector, int currentSchemaVersion, Func<IConnector, int> databaseVersionReader, Func<IConnector, int, bool> databaseUpgrader, Action<int> backupDatabaseAction)
         {
-            return UpgradeDatabase(conn, nCurrentSchemaVersion, c => LocalFileDatabaseInfo.Create(fnGetVersion(c)), fnUpgrade, fnBeforeUpgrade, null);
+            return UpgradeDatabase(connector, currentSchemaVersion, c => LocalFileDatabaseInfo.Create(databaseVersionReader(c)), databaseUpgrader, backupDatabaseAction, null);
         }
 
         /// <summary>

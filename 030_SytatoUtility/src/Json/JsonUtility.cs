@@ -29,7 +29,7 @@ namespace Sytato.Utility.Json
             return FromJson<T>(json, null);
         }
 
-        public static T FromJson<T>(string json, JsonInputSettings settings)
+        public static T FromJson<T>(this string json, JsonInputSettings settings)
         {
             return (T) FromJson(json, typeof(T), settings);
         }
@@ -73,7 +73,7 @@ namespace Sytato.Utility.Json
             return value == null ? null : JToken.FromObject(value, CreateSerializer(null));
         }
 
-        public static T FromJToken<T>(JToken token)
+        public static T FromJToken<T>(this JToken token)
         {
             return token == null ? default(T) : token.ToObject<T>(CreateSerializer(null));
         }

@@ -1,10 +1,11 @@
 using System;
 using System.Threading;
 
-namespace Sytato.Utility.Threading
+namespace Sytato.Utility
 {
 	/// <summary>
-	/// Takes a <see cref="ReaderWriterLockSlim"/> for the length of a using block.
+	/// Takes a <see cref="ReaderWriterLockSlim"/> for the length of a using block. In the root namespace, where 020's
+	/// callers see it without importing Sytato.Utility.Threading.
 	/// </summary>
 	public static class ReaderWriterLockSlimUtility
 	{
@@ -24,6 +25,15 @@ namespace Sytato.Utility.Threading
 		{
 			rwLock.EnterWriteLock();
 			return Scope.Create(rwLock.ExitWriteLock);
+		}
+
+		/// <summary>
+		/// Enters the upgradeable read lock; disposing the result exits it.
+		/// </summary>
+		public static IDisposable AcquireUpgradeableReadLock(this ReaderWriterLockSlim rwLock)
+		{
+			rwLock.EnterUpgradeableReadLock();
+			return Scope.Create(rwLock.ExitUpgradeableReadLock);
 		}
 	}
 }

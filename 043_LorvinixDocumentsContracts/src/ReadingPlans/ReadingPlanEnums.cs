@@ -40,12 +40,12 @@ namespace Lorvinix.Documents.Contracts.ReadingPlans
 	}
 
 	/// <summary>
-	/// Where a plan may break the text between sessions.
+	/// Where a plan may break the text between sessions: the strings ReadingPlanSettings.BoundaryKind holds (null
+	/// when unspecified).
 	/// </summary>
-	public enum ReadingPlanSettingsBoundaryKind
+	public static class ReadingPlanSettingsBoundaryKind
 	{
-		Unspecified,
-		Chapter,
-		Pericope,
+		public const string Chapter = "chapter";
+		public const string Pericope = "pericope";
 	}
 }

@@ -13,7 +13,7 @@ namespace Lorvinix.Documents.Contracts.ReadingPlans
 		public string ResourceId { get; set; }
 
 		[JsonProperty("boundaryKind")]
-		public ReadingPlanSettingsBoundaryKind BoundaryKind { get; set; }
+		public string BoundaryKind { get; set; }
 
 		/// <summary>
 		/// The part of the resource read; null reads the entire resource.

@@ -50,6 +50,8 @@ namespace Lorvinix.Sync
 			None = 0,
 			IgnoreModifiedDate = 1,
 			IgnoreRevisionNumber = 2,
+			/// <summary>The name 020 compares under: equivalent though the modification dates differ.</summary>
+			ModificationDateDifferent = IgnoreModifiedDate,
 		}
 
 		/// <summary>

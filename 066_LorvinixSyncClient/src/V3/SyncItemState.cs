@@ -20,6 +20,8 @@ namespace Lorvinix.Sync.V3
 		DownloadError = 5,
 		/// <summary>The item was deleted on the server.</summary>
 		Deleted = 6,
+		/// <summary>A placeholder row (a downloaded block's document before its own data arrives); never submitted.</summary>
+		StubModified = 7,
 
 		Changed = Modified,
 		New = Modified,
