@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using Sytato.DigitalLibrary.Documents.PrayerList;
+using Sytato.Utility;
+using Sytato.Utility.Data;
+using Sytato.Utility.Threading;
+using Xunit;
+
+namespace Sytato.DigitalLibrary.Documents.Tests
+{
+	public sealed class DocumentsTests : IDisposable
+	{
+		public DocumentsTests()
+		{
+			Directory.CreateDirectory(m_folder);
+			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true,
+				new NoResourceManager(), new[] { PrayerListDocument.DocumentKind }, null);
+		}
+
+		public void Dispose()
+		{
+			m_manager.Dispose();
+			Directory.Delete(m_folder, true);
+		}
+
+		// The registry over SQLite: new documents get unique titles, a rename is stored, deletion drops the row.
+		[Fact]
+		public void CreatesListsRenamesAndDeletesDocuments()
+		{
+			var changes = new List<DocumentChangedOperation>();
+			m_manager.DocumentChanged += (s, e) => changes.Add(e.Operation);
+			Document first = m_manager.CreateNewDocument(PrayerListDocument.DocumentKind);
+			Document second = m_manager.CreateNewDocument(PrayerListDocument.DocumentKind);
+			Assert.IsType<PrayerListDocument>(first);
+			Assert.StartsWith("Document:PrayerList:", first.Info.DocumentId);
+			Assert.NotEqual(first.Title, second.Title);
+
+			first.Title = "Missions";
+			first.Save();
+			Assert.Equal("Missions", m_manager.GetDocumentInfo(first.Info.DocumentId).Title);
+			Assert.NotEqual("Missions", m_manager.GenerateUniqueDocumentTitle("missions", second.Info));
+			Assert.Equal("Missions", m_manager.GenerateUniqueDocumentTitle("Missions", first.Info));
+			Assert.Equal(2, m_manager.GetDocuments(PrayerListDocument.DocumentKind).Count);
+
+			m_manager.DeleteDocument(second.Info);
+			Assert.Equal(new[] { first.Info.DocumentId }, m_manager.GetDocuments().Select(x => x.DocumentId));
+			Assert.Contains(DocumentChangedOperation.Created, changes);
+			Assert.Equal(DocumentChangedOperation.Deleted, changes.Last());
+		}
+
+		sealed class NoResourceManager : ResourceManager
+		{
+			protected override void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden) => throw new NotSupportedException();
+			protected override string GetResourceManagerIdCore() => "test";
+			protected override ReadOnlyCollection<ResourceManagerRevision> GetRevisionsCore(long nOldestKnownRevision, int nMaxRevisions) => throw new NotSupportedException();
+			protected override long GetLatestRevisionNumberCore() => 0;
+			protected override Scope OpenResourceCore(string strResourceId, bool bScoped, out Resource resource) => throw new NotSupportedException();
+			protected override HashSet<string> GetHiddenResourceIdsCore(IWorkState state) => new HashSet<string>();
+			protected override ReadOnlyCollection<HiddenResourceInfo> GetHiddenResourcesCore(IWorkState state) => new ReadOnlyCollection<HiddenResourceInfo>(new HiddenResourceInfo[0]);
+			protected override bool IsResourceHiddenCore(string strResourceId) => false;
+		}
+
+		readonly string m_folder = Path.Combine(Path.GetTempPath(), "d020-" + Guid.NewGuid().ToString("N"));
+		readonly DocumentManager m_manager;
+	}
+}
