@@ -3,6 +3,11 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using Lorvinix.DocumentSharing.Client;
+using Lorvinix.DocumentSharing.Client.Dtos;
+using ServiceStandIns;
+using Sytato.DigitalLibrary.Documents.Metadata;
 using Sytato.DigitalLibrary.Documents.PrayerList;
 using Sytato.Utility;
 using Sytato.Utility.Data;
@@ -49,6 +54,56 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			Assert.Equal(new[] { first.Info.DocumentId }, m_manager.GetDocuments().Select(x => x.DocumentId));
 			Assert.Contains(DocumentChangedOperation.Created, changes);
 			Assert.Equal(DocumentChangedOperation.Deleted, changes.Last());
+		}
+
+		// A prayer list is stored in its kind's database and read back; its fortnightly Monday/Wednesday prayer recurs on those days.
+		[Fact]
+		public void SavesAndReopensPrayerList()
+		{
+			var document = (PrayerListDocument) m_manager.CreateNewDocument(PrayerListDocument.DocumentKind);
+			var prayer = new Prayer("user", DateTimeOffset.Now) { Title = "Missionaries" };
+			prayer.Frequency.StartDate = new DateTime(2024, 3, 4);
+			prayer.Frequency.EndDate = new DateTime(2024, 3, 31);
+			prayer.Frequency.Limiter = new PrayerFrequencyWeek { Sunday = false, Tuesday = false, Thursday = false, Friday = false, Saturday = false, Monday = true, Wednesday = true, RecurrenceInterval = 2 };
+			document.PrayerList.Add(prayer);
+			document.Save();
+			string documentId = document.Info.DocumentId;
+			document.Dispose();
+
+			using (var reopened = m_manager.TryOpenDocument<PrayerListDocument>(documentId))
+			{
+				Prayer stored = reopened.PrayerList.Prayers.Single();
+				Assert.Equal("Missionaries", stored.Title);
+				Assert.Equal(new[] { 4, 6, 18, 20 }, stored.Frequency.EnumerateDates().Select(x => x.Day));
+				Assert.True(stored.Frequency.AppliesForDate(new DateTime(2024, 3, 18)));
+				Assert.False(stored.Frequency.AppliesForDate(new DateTime(2024, 3, 11)));
+			}
+		}
+
+		// A language update keeps the document's other metadata (the whole set is replaced) and the next read sees it.
+		[Fact]
+		public void UpdatesLanguageKeepingTags()
+		{
+			using (var host = new ServiceHost())
+			{
+				var service = new DocumentSharingHandler();
+				var client = new DocumentSharingClient(host.Register("documentsharing", service), null);
+				Guid id = Guid.NewGuid();
+				service.AddDocument(id, "Sermon");
+				client.UpdateDocumentMetadataAsync(id, new CollectionChangeSetDto<DocumentMetadataItemDto>
+				{
+					Replace = new[] { new DocumentMetadataItemDto { Kind = "Tag", Tag = new TagDto { Value = "easter" } } }.ToReadOnlyCollection(),
+				}, CancellationToken.None).Wait();
+
+				using (var metadataManager = new DocumentMetadataManager(client))
+				{
+					string documentId = id.ToString("N");
+					metadataManager.UpdateLanguage(new Dictionary<string, LanguageName> { { documentId, new LanguageName("de") } }, CancellationToken.None).Wait();
+					DocumentMetadata metadata = metadataManager.GetMetadataWhenAvailable(documentId, CancellationToken.None).Result;
+					Assert.Equal(new LanguageName("de"), metadata.Language);
+					Assert.Equal(new[] { "easter" }, metadata.Tags);
+				}
+			}
 		}
 
 		sealed class NoResourceManager : ResourceManager

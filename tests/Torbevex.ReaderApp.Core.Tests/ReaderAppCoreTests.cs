@@ -1,15 +1,21 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Facility.Core.Http;
+using Lorvinix.DocumentSharing.Client;
+using Lorvinix.DocumentSharing.Client.Dtos;
+using MvvmCross.Platform;
 using ServiceStandIns;
 using Sytato.Utility;
+using Sytato.DigitalLibrary.Documents.Metadata;
 using Sytato.Utility.Data;
 using Torbevex.LibraryResourcesApi.v1;
 using Torbevex.LibraryResourcesApi.v1.Http;
 using Torbevex.ReaderApp.Core.DataTypes;
+using Torbevex.ReaderApp.Core.NotesTool;
 using Torbevex.ReaderApp.Core.Utility;
 using Xunit;
 
@@ -59,6 +65,38 @@ namespace Torbevex.ReaderApp.Core.Tests
 			finally
 			{
 				CultureInfo.CurrentUICulture = old;
+			}
+		}
+
+		// With a supported UI language other than en-US, the notebooks get it as their language once their metadata is there.
+		[Fact]
+		public async Task SetsNotebooksDefaultLanguage()
+		{
+			var old = CultureInfo.CurrentUICulture;
+			using (var host = new ServiceHost())
+			{
+				var service = new DocumentSharingHandler();
+				var client = new DocumentSharingClient(host.Register("documentsharing", service), null);
+				Guid id = Guid.NewGuid();
+				service.AddDocument(id, "Notebook");
+				await client.UpdateDocumentMetadataAsync(id, new CollectionChangeSetDto<DocumentMetadataItemDto> { Replace = new[] { new DocumentMetadataItemDto { Kind = "Tag", Tag = new TagDto { Value = "prayer" } } }.ToReadOnlyCollection() }, CancellationToken.None);
+				using (var metadataManager = new DocumentMetadataManager(client))
+				{
+					MvxSimpleIoCContainer.Initialize();
+					Mvx.RegisterSingleton(metadataManager);
+					try
+					{
+						CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
+						await NotesToolUtility.SetNotebooksDefaultLanguageAsync(new[] { id.ToString("N") }, CancellationToken.None);
+					}
+					finally
+					{
+						CultureInfo.CurrentUICulture = old;
+					}
+				}
+				var items = (await client.GetDocumentMetadataAsync(id, CancellationToken.None)).Ok.Items;
+				Assert.Equal("de", items.Single(x => x.Kind == "Language").Language.Value);
+				Assert.Equal("prayer", items.Single(x => x.Kind == "Tag").Tag.Value);
 			}
 		}
 
