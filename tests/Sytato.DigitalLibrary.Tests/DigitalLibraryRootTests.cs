@@ -64,7 +64,7 @@ namespace Sytato.DigitalLibrary.Tests
 				Assert.Equal(new[] { "favorite" }, info.UserTags);
 				Assert.Equal(new long[] { nId }, catalog.GetRecordIdsByUserTag("favorite"));
 				Assert.Null(catalog.GetResourceInfo("LLS:2", ResourceFieldSet.All));
-				Assert.ThrowsAny<ArgumentException>(() => catalog.SubmitRecord(new LibraryCatalogSubmitRecordInfo(), ResourceAvailability.Available));
+				Assert.Throws<InvalidOperationException>(() => catalog.SubmitRecord(new LibraryCatalogSubmitRecordInfo(), ResourceAvailability.Available));
 			}
 		}
 
@@ -92,6 +92,17 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.False(UntransliterationUtility.CanUntransliterate("x:abc"));
 		}
 
+		// Transliteration: Hebrew in the general and academic SBL forms, Greek in SBL, and Greek Beta Code both ways.
+		[Fact]
+		public void TransliteratesHebrewAndGreek()
+		{
+			Assert.Equal("shalom", HebrewTransliteration.TransliterateSpecialHebrew("\u05E9\u05C1\u05B8\u05DC\u05D5\u05B9\u05DD", HebrewTransliterationFormat.SBLGeneral, HebrewTransliterationOption.Normal));
+			Assert.Equal("\u0161\u0101l\u00F4m", HebrewTransliteration.TransliterateSpecialHebrew("\u05E9\u05C1\u05B8\u05DC\u05D5\u05B9\u05DD", HebrewTransliterationFormat.SBLAcademic, HebrewTransliterationOption.Normal));
+			Assert.Equal("I\u0113sous Christos", GreekTransliterator.TransliterateSbl("\u1F38\u03B7\u03C3\u03BF\u1FE6\u03C2 \u03A7\u03C1\u03B9\u03C3\u03C4\u03CC\u03C2"));
+			Assert.Equal("\u03BB\u03CC\u03B3\u03BF\u03C2", BetaCodeUtility.DecodeGreek("lo/gos"));
+			Assert.Equal("lo/gos", BetaCodeUtility.EncodeGreek("\u03BB\u03CC\u03B3\u03BF\u03C2"));
+		}
+
 		// Resource markup saved to XML loads back as the same markup.
 		[Fact]
 		public void ResourceMarkupRoundTripsThroughXml()
@@ -108,15 +119,17 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.Throws<NotSupportedException>(() => ResourceMarkup.Create(new XElement("UnknownMarkup")));
 		}
 
-		// Local user accounts: a created user is found again by id and by Lorvinix id.
+		// Local user accounts: a created user (its id made safe as a file name) is found again, also as the last user.
 		[Fact]
 		public void UserManagerCreatesAndFindsUsers()
 		{
-			using (var manager = new UserManager(Path.Combine(m_strFolder, "users")))
+			using (var manager = new UserManager(Directory.CreateDirectory(Path.Combine(m_strFolder, "users")).FullName))
 			{
-				User user = manager.CreateNewUser("lx-1", "local");
-				Assert.Equal("lx-1", manager.GetUser(user.Id).LorvinixId);
-				Assert.Null(manager.GetUser(Guid.NewGuid().ToString()));
+				User user = manager.CreateNewUser("lx-1", "a/b");
+				Assert.Equal("a_b_lx-1", user.Id);
+				Assert.Equal(user.Id, manager.GetUser(user.Id).Id);
+				Assert.Equal(user.Id, manager.GetLastUser().Id);
+				Assert.Null(manager.GetUser("nobody"));
 			}
 		}
 
