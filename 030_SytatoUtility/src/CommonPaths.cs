@@ -43,6 +43,22 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// The module's folder for data kept on this machine: its name under the user's local application data.
+		/// </summary>
+		public static string GetLocalDataPath()
+		{
+			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), LorvinixModuleName);
+		}
+
+		/// <summary>
+		/// The module's log folder, "Logs" in its local data folder.
+		/// </summary>
+		public static string LogFolderPath
+		{
+			get { return Path.Combine(GetLocalDataPath(), "Logs"); }
+		}
+
+		/// <summary>
 		/// The folder of the earlier version's documents of one kind (e.g. "VerseLists"), in the folder "Ldls3" under My Documents.
 		/// </summary>
 		public static string GetLdls3DocumentsPath(string documentKind)
