@@ -24,7 +24,7 @@ namespace Sytato.SearchEngine
 		/// Indexes each word of the text at the current offsets; afterwards the character offset is
 		/// past the text and the word offset past its last word.
 		/// </summary>
-		public static void IndexWords(IDocumentIndexer indexer, string strText, LanguageName language, string strFields, ref int nCharacterOffset, ref int nWordOffset)
+		public static void IndexWords(this IDocumentIndexer indexer, string strText, LanguageName language, string strFields, ref int nCharacterOffset, ref int nWordOffset)
 		{
 			if (string.IsNullOrEmpty(strText))
 				return;
@@ -40,7 +40,7 @@ namespace Sytato.SearchEngine
 		/// <summary>
 		/// Indexes the text as one word.
 		/// </summary>
-		public static void IndexWord(IDocumentIndexer indexer, string strWord, LanguageName language, string strFields, ref int nCharacterOffset, ref int nWordOffset)
+		public static void IndexWord(this IDocumentIndexer indexer, string strWord, LanguageName language, string strFields, ref int nCharacterOffset, ref int nWordOffset)
 		{
 			if (string.IsNullOrEmpty(strWord))
 				return;

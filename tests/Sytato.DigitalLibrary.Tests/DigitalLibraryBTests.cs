@@ -12,6 +12,7 @@ using Sytato.DataTypes;
 using Sytato.DigitalLibrary.Atlas;
 using Sytato.DigitalLibrary.Bookstore.Service;
 using Sytato.DigitalLibrary.Export;
+using Sytato.DigitalLibrary.GuideTransactions;
 using Sytato.DigitalLibrary.UserInputData;
 using Sytato.DigitalLibrary.LibApi.Service;
 using Sytato.DigitalLibrary.NotesTool;
@@ -19,6 +20,7 @@ using Sytato.DigitalLibrary.ReferenceWordCounts;
 using Sytato.DigitalLibrary.ResourceAudit;
 using Sytato.DigitalLibrary.ResourceTracking.OffsetMapping;
 using Sytato.RichText;
+using Sytato.Utility;
 using Sytato.Utility.Data;
 using Sytato.Utility.Net;
 using Sytato.Utility.Threading;
@@ -31,7 +33,7 @@ using Xunit;
 namespace Sytato.DigitalLibrary.Tests
 {
 	/// <summary>
-	/// Jobs of the 018 sub-namespaces Atlas, Bookstore, Export, LibApi, NotesTool, ReferenceWordCounts, ResourceTracking, ResourceAudit and UserInputData.
+	/// Jobs of the 018 sub-namespaces Atlas, Bookstore, Export, GuideTransactions, LibApi, NotesTool, ReferenceWordCounts, ResourceTracking, ResourceAudit and UserInputData.
 	/// </summary>
 	public sealed class DigitalLibraryBTests
 	{
@@ -258,6 +260,29 @@ namespace Sytato.DigitalLibrary.Tests
 					Assert.Equal("Person", read.Name);
 					var attribute = Assert.IsType<LabelEntryListInstanceAttribute>(read.Attributes.Single());
 					Assert.Equal(new[] { "Paul", "Silas" }, attribute.ValidValues);
+				}
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+
+		[Fact]
+		public void GuideTransactionsSavesAWordGuideAndFindsItByItsFoldedKey()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "dlB-guides-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				using (var manager = new GuideManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder)))
+				{
+					Assert.Equal(3, manager.GetAllTemplates().Count(t => t.IsSystem));
+					manager.SaveGuide(new GuideDocumentData("g1", WordGuideKey.Create("Logos", LanguageName.Neutral), GuideManager.BibleWordStudyGuideTemplateName, "<guide />"));
+
+					var found = manager.GetFirstGuideByTemplateAndKey(GuideManager.BibleWordStudyGuideTemplateName, WordGuideKey.Create("LOGOS", LanguageName.Neutral), null);
+					Assert.Equal("g1", found.GuideId);
+					Assert.Null(manager.GetFirstGuideByTemplateAndKey(GuideManager.PassageGuideTemplateName, WordGuideKey.Create("logos", LanguageName.Neutral), null));
 				}
 			}
 			finally

@@ -54,6 +54,11 @@ namespace Lorvinix.Sync.Client.Sqlite
 			CreateSyncInfoTableCore(connector, DefaultSyncInfoTableName, serverId, milestone.ToString(CultureInfo.InvariantCulture), contractVersion);
 		}
 
+		public static void CreateSyncInfoTableWithServerId(this IConnector connector, string tableName, string serverId, long milestone)
+		{
+			CreateSyncInfoTableCore(connector, tableName, serverId, milestone.ToString(CultureInfo.InvariantCulture), DefaultSyncContractVersion);
+		}
+
 		/// <summary>
 		/// Sets the milestone the next sync asks the server's changes from.
 		/// </summary>
