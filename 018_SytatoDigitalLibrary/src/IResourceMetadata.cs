@@ -36,7 +36,7 @@ namespace Sytato.DigitalLibrary
 		IDictionary<string, string> CitationFields { get; }
 		ReadOnlyCollection<IResourceMilestoneIndexMetadata> MilestoneIndexes { get; }
 		ReadOnlyCollection<KeyValuePair<string, string>> AlternateIsbnWithTypePairs { get; }
-		ReadOnlyCollection<IResourceDisplayPartMetadata> ResourceDisplayParts { get; }
+		IEnumerable<IResourceDisplayPartMetadata> ResourceDisplayParts { get; }
 	}
 
 	/// <summary>

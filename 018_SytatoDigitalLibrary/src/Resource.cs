@@ -220,7 +220,10 @@ namespace Sytato.DigitalLibrary
 			return ResourceId;
 		}
 
-		protected abstract ReadOnlyCollection<ResourceMilestoneIndex> GetMilestoneIndexesCore();
+		protected virtual ReadOnlyCollection<ResourceMilestoneIndex> GetMilestoneIndexesCore()
+		{
+			return null;
+		}
 
 		protected virtual ReadOnlyCollection<IResourceDisplayPartMetadata> GetResourceDisplayPartsCore()
 		{

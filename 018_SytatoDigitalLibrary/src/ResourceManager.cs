@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
 
@@ -91,6 +92,25 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Gets the folders in which drivers look for resource files.
+		/// </summary>
+		public ReadOnlyCollection<string> GetDiscoveryPaths()
+		{
+			VerifyNotDisposed();
+			return GetDiscoveryPathsCore();
+		}
+
+		/// <summary>
+		/// Gets the folder in which the specified driver keeps its cache.
+		/// </summary>
+		public DirectoryInfo GetCacheFolderForDriver(ResourceDriver driver)
+		{
+			VerifyNotDisposed();
+			Verify.IsNotNull(driver, "driver");
+			return GetCacheFolderForDriverCore(driver);
+		}
+
+		/// <summary>
 		/// Hides or shows a resource and raises <see cref="ResourceHidden"/> when that changes it.
 		/// </summary>
 		public void UpdateHiddenResource(string strResourceId, string strTitle, bool bIsHidden)
@@ -106,6 +126,10 @@ namespace Sytato.DigitalLibrary
 		/// Raised when a resource is hidden or shown.
 		/// </summary>
 		public event EventHandler<ResourceManagerResourceHiddenEventArgs> ResourceHidden;
+
+		protected abstract ReadOnlyCollection<string> GetDiscoveryPathsCore();
+
+		protected abstract DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver);
 
 		protected abstract void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden);
 

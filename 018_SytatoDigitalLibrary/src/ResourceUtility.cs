@@ -42,6 +42,43 @@ namespace Sytato.DigitalLibrary
 			ResourceMilestone msLast = positionEnd != null ? index.GetMilestoneAtPosition(positionEnd) : msFirst;
 			return msFirst == null || msLast == null ? null : index.CreateMilestoneRange(msFirst, msLast);
 		}
+
+		/// <summary>
+		/// Loads a saved position, or returns null if it is malformed, from another resource or from
+		/// another version of this one.
+		/// </summary>
+		public static ResourcePosition TryLoadPosition(Resource resource, string strSaved)
+		{
+			try
+			{
+				return resource.LoadPosition(strSaved);
+			}
+			catch (FormatException)
+			{
+				return null;
+			}
+			catch (ResourceVersionException)
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Orders headword results best first: the headword equal to the query (case folded), then
+		/// those that start with it, then the rest; otherwise in their given order.
+		/// </summary>
+		public static IEnumerable<ResourceMilestoneQueryResult> OrderByBestMatch(IEnumerable<ResourceMilestoneQueryResult> seqResults, string strQuery, LanguageName language)
+		{
+			string strFolded = StringUtility.FoldCase(strQuery);
+			return seqResults.OrderBy(x => GetMatchRank(StringUtility.FoldCase(x.Headword ?? ""), strFolded));
+		}
+
+		private static int GetMatchRank(string strFoldedHeadword, string strFoldedQuery)
+		{
+			if (strFoldedHeadword == strFoldedQuery)
+				return 0;
+			return strFoldedHeadword.StartsWith(strFoldedQuery, StringComparison.Ordinal) ? 1 : 2;
+		}
 	}
 
 	/// <summary>
@@ -59,6 +96,30 @@ namespace Sytato.DigitalLibrary
 			: base(strMessage, innerException)
 		{
 		}
+
+		public ResourceFailureException(string strResourceId, string strFile, string strMessage)
+			: this(strResourceId, strFile, strMessage, null)
+		{
+		}
+
+		public ResourceFailureException(string strResourceId, string strFile, Exception innerException)
+			: this(strResourceId, strFile, innerException.Message, innerException)
+		{
+		}
+
+		/// <summary>
+		/// A failure of the specified resource (empty if not yet known) reading the specified file (empty if none).
+		/// </summary>
+		public ResourceFailureException(string strResourceId, string strFile, string strMessage, Exception innerException)
+			: base(strMessage, innerException)
+		{
+			ResourceId = strResourceId;
+			File = strFile;
+		}
+
+		public string ResourceId { get; }
+
+		public string File { get; }
 
 		private ResourceFailureException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
 			: base(info, context)

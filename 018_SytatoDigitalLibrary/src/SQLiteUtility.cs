@@ -24,7 +24,7 @@ namespace Sytato.DigitalLibrary
 		/// <summary>
 		/// Read-only connections keep the journal in memory, since they never write.
 		/// </summary>
-		public static string CreateReadOnlyConnectionString(string strDataSource)
+		public static string CreateReadOnlyConnectionString(this string strDataSource)
 		{
 			return DoCreateConnectionString(strDataSource,
 										    "Journal Mode", "memory",

@@ -384,9 +384,10 @@ public sealed class ResourceMilestoneQueryResult {
 /// <param name="bIsFallback">Whether the query used the fallback.</param>
 public ResourceMilestoneQueryResult (Sytato.DigitalLibrary.ResourceMilestoneRange range, Sytato.DataTypes.DataTypeReference reference, bool bIsFallback): this(range, reference, null, bIsFallback) {}
 /// <summary>
-/// The public constructor always passes a null headword, so only Reference results can be built
-/// from outside this class.
+/// Creates a new <see cref="ResourceMilestoneQueryResult"/> representing
+/// a Headword milestone query result.
 /// </summary>
+public ResourceMilestoneQueryResult (Sytato.DigitalLibrary.ResourceMilestoneRange range, string headword, bool bIsFallback): this(range, null, headword, bIsFallback) {}
 private ResourceMilestoneQueryResult (Sytato.DigitalLibrary.ResourceMilestoneRange range, Sytato.DataTypes.DataTypeReference reference, string headword, bool isFallback) {
 // All four values are stored as given, with no checks, and are readonly afterwards.
 this.m_range = range;
@@ -950,6 +951,10 @@ public sealed class ResourceVersionException : System.Exception {
 /// Creates a new ResourceVersionException.
 /// </summary>
 public ResourceVersionException () : base ("This operation could not be performed with this version of the resource.") {}
+/// <summary>
+/// Creates a new ResourceVersionException with the specified message.
+/// </summary>
+public ResourceVersionException (string message) : base (message) {}
 /// <summary>
 /// This constructor is for deserialization only. It is private because the class is sealed and no
 /// subclass needs it.

@@ -12,8 +12,26 @@ namespace Sytato.SearchEngine
     /// </summary>
     public abstract partial class IndexInfo
     {
+        protected IndexInfo()
+        {
+        }
+
+        /// <summary>For storages that keep the base name here (a clone passes its original).</summary>
+        protected IndexInfo(string strBaseName)
+        {
+            m_strBaseName = strBaseName ?? throw new ArgumentNullException("strBaseName");
+        }
+
+        protected IndexInfo(IndexInfo info)
+            : this(info.BaseName)
+        {
+        }
+
         /// <summary>A short name of the index, used in messages and exceptions.</summary>
-        public abstract string BaseName { get; }
+        public virtual string BaseName
+        {
+            get { return m_strBaseName; }
+        }
 
         public IndexInfo Clone()
         {
@@ -123,5 +141,6 @@ namespace Sytato.SearchEngine
         }
 
         IDocumentMetadataManager m_cachedDocumentMetadata;
+        readonly string m_strBaseName;
     }
 }

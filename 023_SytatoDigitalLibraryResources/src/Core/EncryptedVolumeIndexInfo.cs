@@ -45,16 +45,16 @@ namespace Sytato.DigitalLibrary.Resources.Core
 		protected override Stream OpenStreamCore( IndexComponent component, IndexMode mode )
 		{
 			// volume is open read-only for the life of the index
-			if( mode != IndexMode.Read )
+			if( mode != IndexMode.ReadOnly )
 				throw new NotSupportedException();
 
 			// The component file name is BaseName plus the component extension, so "text" with
 			// "idx" becomes "text.idx".
 			return m_volume.OpenStream( BaseName + "." + component.Extension );
 		}
-		protected override SQLiteConnection OpenConnectionCore( IndexComponent component, IndexMode mode )
+		protected override System.Data.IDbConnection OpenConnectionCore( IndexComponent component, IndexMode mode )
 		{
-			if( mode != IndexMode.Read )
+			if( mode != IndexMode.ReadOnly )
 				throw new NotSupportedException();
 
 			return m_volume.OpenDatabase( BaseName + "." + component.Extension );

@@ -236,7 +236,7 @@ namespace Sytato.DigitalLibrary.Resources.Core
 			// indexes come before headword indexes.
 			listMilestoneIndexes.AddRange(EnumerableUtility.DistinctBy(
 				seqMilestoneIndexes
-					.Where(x => x.Kind == ResourceMilestoneKind.DataType)
+					.Where(x => x.Kind != ResourceMilestoneIndexKind.Headword)
 					.Select<ResourceMilestoneIndex, IResourceMilestoneIndexMetadata>(x => new StandardResourceMilestoneIndexMetadata
 					{
 						DataTypeName = x.DataTypeName,
@@ -246,7 +246,7 @@ namespace Sytato.DigitalLibrary.Resources.Core
 				x => x.DataTypeName));
 			listMilestoneIndexes.AddRange(EnumerableUtility.DistinctBy(
 				seqMilestoneIndexes
-					.Where(x => x.Kind == ResourceMilestoneKind.Headword)
+					.Where(x => x.Kind == ResourceMilestoneIndexKind.Headword)
 					.Select<ResourceMilestoneIndex, IResourceMilestoneIndexMetadata>(x => new StandardResourceMilestoneIndexMetadata
 					{
 						HeadwordLanguage = x.HeadwordLanguage,

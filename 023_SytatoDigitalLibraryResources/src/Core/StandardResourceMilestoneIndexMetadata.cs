@@ -20,7 +20,7 @@ namespace Sytato.DigitalLibrary.Resources.Core
 				// A data type name is allowed only while the headword language is still Neutral.
 				Verify.IsTrue( m_language == LanguageName.Neutral );
 				m_strDataTypeName = value;
-				Kind = ResourceMilestoneKind.StandardMilestone;
+				Kind = ResourceMilestoneKind.Reference;
 			}
 		}
 
@@ -31,7 +31,7 @@ namespace Sytato.DigitalLibrary.Resources.Core
 			{
 				Verify.IsNull( m_strDataTypeName );
 				m_language = value;
-				Kind = ResourceMilestoneKind.HeadwordMilestone;
+				Kind = ResourceMilestoneKind.Headword;
 			}
 		}
 

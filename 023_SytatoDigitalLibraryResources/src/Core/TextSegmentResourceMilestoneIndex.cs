@@ -66,7 +66,7 @@ namespace Sytato.DigitalLibrary.Resources.Core
             // A missing MaxResults means no limit.
             int nMaxResults = query.MaxResults ?? int.MaxValue;
 
-            if (Kind == ResourceMilestoneKind.Headword)
+            if (Kind == ResourceMilestoneIndexKind.Headword)
                 return GetMilestonesForHeadword(query.Headword, query.IsHeadwordPrefix, nMaxResults);
 
             DataTypeReference reference = query.Reference;
@@ -92,7 +92,7 @@ namespace Sytato.DigitalLibrary.Resources.Core
             if (tsmsLast == null || tsmsLast.TextSegmentIndex != m_index)
                 throw new ArgumentException("The ResourceMilestone is from a different ResourceMilestoneIndex.", "msLast");
 
-            if (Kind == ResourceMilestoneKind.Headword)
+            if (Kind == ResourceMilestoneIndexKind.Headword)
             {
                 var indexHeadword = (TextSegmentHeadwordIndex)m_index;
                 // The range runs from the first segment's start to the end of the last segment, so
@@ -196,7 +196,8 @@ namespace Sytato.DigitalLibrary.Resources.Core
 
                     DataTypeReference refIntersects = null;
 
-                    var pair = indexReference.FindInsertPosition(reference);
+                    var position = indexReference.FindInsertPosition(reference);
+                    var pair = TupleStruct.Create(position.refPrior, position.refNext);
                     // The neighbours on either side of where the reference would be inserted are
                     // checked; the earlier one is preferred when both intersect.
                     if (pair.First != null && pair.First.CompareToRange(reference).Intersects)

@@ -77,7 +77,7 @@ namespace Sytato.DigitalLibrary.Resources.StudyTemplate
         /// Maps element local names to item constructors. Namespaces are ignored and several names
         /// map to a differently named item class, such as ArticleLinkList to StudyItemSearch.
         /// </summary>
-        private static readonly Sytato.Utility.ReadOnlyDictionary<string, Func<XElement, IEnumerable<StudyItem>, StudyItem>>
+        private static readonly ReadOnlyDictionary<string, Func<XElement, IEnumerable<StudyItem>, StudyItem>>
             s_dictNameToStudyItem = new Dictionary<string, Func<XElement, IEnumerable<StudyItem>, StudyItem>>
             {
                 { "ArticleLinkList", (element, seqChildren) => new StudyItemSearch(element, seqChildren) },

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Data;
 using Sytato.DigitalLibrary.Resources.SemanticDataResources;
 using Sytato.Globalization;

@@ -281,7 +281,7 @@ namespace Sytato.DigitalLibrary.Resources.Things
 			return SemanticDataResourcesUtility.GetEntityCountInReference(CreateConnector, c_strSqlCountEntitiesInReferenceFormat, strId, reference, m_metadata);
 		}
 
-		internal Sytato.Utility.ReadOnlyDictionary<string, int> GetPericopeCountByKey(ReadOnlyCollection<DataTypeReference> listPericopeReferences)
+		internal ReadOnlyDictionary<string, int> GetPericopeCountByKey(ReadOnlyCollection<DataTypeReference> listPericopeReferences)
 		{
 			using (Sytato.Utility.Data.IConnector conn = CreateConnector())
 			{
@@ -296,7 +296,7 @@ namespace Sytato.DigitalLibrary.Resources.Things
 		/// Static so that it can run on a connection the caller already holds, without this
 		/// resource core.
 		/// </summary>
-		internal static Sytato.Utility.ReadOnlyDictionary<string, int> GetPericopeCountByKey(Sytato.Utility.Data.IConnector conn, ReadOnlyCollection<DataTypeReference> listPericopeReferences, SemanticDataResourceMetadata metadata, Sytato.Utility.Logging.Logger logger = null)
+		internal static ReadOnlyDictionary<string, int> GetPericopeCountByKey(Sytato.Utility.Data.IConnector conn, ReadOnlyCollection<DataTypeReference> listPericopeReferences, SemanticDataResourceMetadata metadata, Sytato.Utility.Logging.Logger logger = null)
 		{
 			return SemanticDataResourcesUtility.GetPericopeCountByKey(conn, c_strSqlGetKeysInReferencesFormat, listPericopeReferences, metadata, logger);
 		}
