@@ -32,6 +32,15 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Hands on to <see cref="Sytato.Utility.SQLite.SQLiteUtility.EscapeLikeParameter"/>, which this class hides
+		/// from code in this namespace.
+		/// </summary>
+		public static string EscapeLikeParameter(string strValue)
+		{
+			return Sytato.Utility.SQLite.SQLiteUtility.EscapeLikeParameter(strValue);
+		}
+
+		/// <summary>
 		/// The number of parameters one SQLite statement may hold (SQLITE_MAX_VARIABLE_NUMBER's default).
 		/// </summary>
 		public const int DefaultMaxParameters = 999;

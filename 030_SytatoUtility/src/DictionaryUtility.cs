@@ -70,6 +70,14 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// The value with the key; if there is none, the value that the function creates from the key is added and returned.
+		/// </summary>
+		public static TValue GetOrAddValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Func<TKey, TValue> createValue)
+		{
+			return GetOrAddValue(dictionary, key, () => createValue(key));
+		}
+
+		/// <summary>
 		/// Adds the value if the dictionary has no value with the key.
 		/// </summary>
 		/// <returns>True if the value was added.</returns>

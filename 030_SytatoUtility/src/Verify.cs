@@ -74,6 +74,16 @@ namespace Sytato.Utility
 				throw new ArgumentNullException(paramName);
 		}
 
+		/// <summary>
+		/// Throws <see cref="ArgumentNullException"/> when the parameter's value is null.
+		/// </summary>
+		public static void VerifyParameterIsNotNull<T>([CanBeNull] this T value, string paramName)
+			where T : class
+		{
+			if (value == null)
+				throw new ArgumentNullException(paramName);
+		}
+
 		private static void Fail(string message)
 		{
 			throw new InvalidOperationException(message ?? "Verification failed.");

@@ -135,7 +135,7 @@ namespace Sytato.DigitalLibrary.Metadata
                 }
 
                 dictDublinCore.GetOrAddValue(strKey,
-                    delegate { return new List<SortableTitle>(); }).Add(value);
+                    () => new List<SortableTitle>()).Add(value);
             }
 
             return dictDublinCore
