@@ -294,7 +294,15 @@ namespace Sytato.Utility
 		/// </summary>
 		public static IEnumerable<T> DistinctBy<T, TKey>(this IEnumerable<T> sequence, Func<T, TKey> keySelector)
 		{
-			var setKeys = new HashSet<TKey>();
+			return DistinctBy(sequence, keySelector, null);
+		}
+
+		/// <summary>
+		/// As <see cref="DistinctBy{T, TKey}(IEnumerable{T}, Func{T, TKey})"/>, with keys compared by the comparer.
+		/// </summary>
+		public static IEnumerable<T> DistinctBy<T, TKey>(this IEnumerable<T> sequence, Func<T, TKey> keySelector, IEqualityComparer<TKey> comparer)
+		{
+			var setKeys = new HashSet<TKey>(comparer);
 			return sequence.Where(x => setKeys.Add(keySelector(x)));
 		}
 

@@ -23,6 +23,14 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Combines two hash codes, as <see cref="CombineHashCodes(int[])"/> does (so it can fold a sequence).
+		/// </summary>
+		public static int CombineHashCodes(int nHashCode1, int nHashCode2)
+		{
+			return CombineHashCodes(new[] { nHashCode1, nHashCode2 });
+		}
+
+		/// <summary>
 		/// Combines the hash codes of the sequence, as <see cref="CombineHashCodes(int[])"/> does.
 		/// </summary>
 		public static int CombineHashCodes(this IEnumerable<int> hashCodes)

@@ -17,7 +17,7 @@ namespace Sytato.Utility
 		/// Includes consideration of null as well as a check for reference equality (both objects are the same)
 		/// and if not reference equal, the value is then checked.
 		/// </remarks>
-		public static bool OperatorEquality<T>(T left, T right) where T : class, IEquatable<T>
+		public static bool OperatorEquality<T>(this T left, T right) where T : class, IEquatable<T>
 		{
 			// Covers null, null and object reference equality case.
 			if (Object.ReferenceEquals(left, right))
@@ -45,7 +45,7 @@ namespace Sytato.Utility
 		/// Includes consideration of null as well as a check for reference equality (both objects are the same)
 		/// and if not reference equal, the value is then checked.
 		/// </remarks>
-		public static bool OperatorInequality<T>(T left, T right) where T : class, IEquatable<T>
+		public static bool OperatorInequality<T>(this T left, T right) where T : class, IEquatable<T>
 		{
 			// Covers null, null and object reference equality case.
 			if (Object.ReferenceEquals(left, right))

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Sytato.DigitalLibrary;
 using Sytato.DigitalLibrary.Resources.Core;
 using Xunit;
@@ -34,6 +35,28 @@ namespace Sytato.DigitalLibrary.Resources.Tests
 			Assert.Equal("in the beginning", context.Context);
 			Assert.Equal(3u, context.OffsetInContext);
 			Assert.Equal(500u, context.ArticleLength);
+		}
+
+		[Fact]
+		public void MetadataIsReadFromTheResourceDocument()
+		{
+			var doc = System.Xml.Linq.XDocument.Parse(
+				"<resource xmlns='http://sytato.net/schemas/resource'><metadata xmlns='http://sytato.net/schemas/metadata' xml:lang='en' version='2014-03-01T00:00:00Z'>" +
+				"<titles><title>Test Bible</title></titles><languages><language>en</language><language>grc</language></languages>" +
+				"<milestone-indexes><milestone-index data-type='bible' priority='1' supersets='a b' /><milestone-index language='en' priority='2' /></milestone-indexes>" +
+				"</metadata></resource>");
+
+			var metadata = StandardResourceMetadataUtility.MetadataFromXml("LLS:TEST", doc);
+
+			Assert.Equal("LLS:TEST", metadata.ResourceId);
+			Assert.Equal("2014-03-01T00:00:00Z", metadata.Version);
+			Assert.Equal(new[] { "Test Bible" }, metadata.Titles);
+			Assert.Equal(new[] { "en", "grc" }, metadata.Languages.Select(x => x.FullName));
+			IResourceMilestoneIndexMetadata[] indexes = metadata.MilestoneIndexes.ToArray();
+			Assert.Equal(ResourceMilestoneKind.Reference, indexes[0].Kind);
+			Assert.Equal(new[] { "a", "b" }, indexes[0].Supersets);
+			Assert.Equal(ResourceMilestoneKind.Headword, indexes[1].Kind);
+			Assert.Equal(2, indexes[1].Priority);
 		}
 
 		[Fact]

@@ -347,7 +347,7 @@ namespace Sytato.DigitalLibrary.Resources.Timelines
         /// <param name="strFindText">The text to find in the resource</param>
         /// <param name="direction">A value indicating if the find goes to the right or left of this range</param>
         /// <returns>The found range or empty if none found</returns>
-        protected override ResourceTextRange FindNearbyCore(string strFindText, TextDirection direction)
+        protected override ResourceTextRange FindNearbyCore(string strFindText, TextDirection direction, Sytato.Utility.Threading.IWorkState state)
         {
             throw new NotImplementedException();
         }
