@@ -41,6 +41,15 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Hands on to <see cref="Sytato.Utility.SQLite.SQLiteUtility.FormatBytesForString"/>, which this class hides
+		/// from code in this namespace.
+		/// </summary>
+		public static string FormatBytesForString(byte[] bytes)
+		{
+			return Sytato.Utility.SQLite.SQLiteUtility.FormatBytesForString(bytes);
+		}
+
+		/// <summary>
 		/// The number of parameters one SQLite statement may hold (SQLITE_MAX_VARIABLE_NUMBER's default).
 		/// </summary>
 		public const int DefaultMaxParameters = 999;

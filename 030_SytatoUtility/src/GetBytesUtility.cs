@@ -120,6 +120,15 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Reads a string written by <see cref="GetLengthPrefixedBytesForString"/> at the start of the bytes.
+		/// </summary>
+		/// <exception cref="FormatException">The bytes end before the string does.</exception>
+		public static string GetStringFromLengthPrefixedBytes(this byte[] aby)
+		{
+			return GetStringFromLengthPrefixedBytes(aby, 0, out int nBytesRead);
+		}
+
+		/// <summary>
 		/// Reads a string written by <see cref="GetLengthPrefixedBytesForString"/>.
 		/// </summary>
 		/// <exception cref="FormatException">The bytes end before the string does.</exception>
