@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
 
@@ -39,6 +40,22 @@ namespace Sytato.DigitalLibrary
 		public abstract string Title { get; }
 
 		public abstract ReferenceRange ConvertTo(DataType dtConvertTo);
+
+		/// <summary>
+		/// True if a reference of the range, converted to the reference's data type, intersects it.
+		/// </summary>
+		public bool Intersects(DataTypeReference reference)
+		{
+			return reference != null && ConvertTo(reference.DataType).References.Any(x => x.Intersects(reference));
+		}
+
+		/// <summary>
+		/// The references (in their order) that intersect the range.
+		/// </summary>
+		public ReadOnlyCollection<DataTypeReference> GetIntersectingReferences(ReadOnlyCollection<DataTypeReference> references)
+		{
+			return references.Where(Intersects).ToList().AsReadOnly();
+		}
 
 		public abstract bool Equals(ReferenceRange other);
 
