@@ -18,7 +18,7 @@ namespace Sytato.DigitalLibrary.Resources.BibleKnowledgebase
         /// A result is returned for each remaining key for which one word index can be chosen per word
         /// such that all chosen word indexes are distinct.
         /// </summary>
-        internal static ReadOnlyCollection<WordMatchResult<TKey, TMatch>> GetValidWordMatchResults<TKey, TMatch>(IEnumerable<IEnumerable<TMatch>> wordMatchesSequence, Func<TMatch, TKey> getKey, Func<TMatch, int> getWordIndex)
+        internal static ReadOnlyCollection<WordMatchResult<TKey, TMatch>> GetValidWordMatchResults<TKey, TMatch>(this IEnumerable<IEnumerable<TMatch>> wordMatchesSequence, Func<TMatch, TKey> getKey, Func<TMatch, int> getWordIndex)
         {
             // Stays null until the first word list is seen, so an empty input sequence yields an
             // empty result.
