@@ -24,11 +24,29 @@ namespace Sytato.DigitalLibrary
 		/// <summary>
 		/// Read-only connections keep the journal in memory, since they never write.
 		/// </summary>
-		public static string CreateReadOnlyConnectionString(string strDataSource)
+		public static string CreateReadOnlyConnectionString(this string strDataSource)
 		{
 			return DoCreateConnectionString(strDataSource,
 										    "Journal Mode", "memory",
 											"Read Only", true);
+		}
+
+		/// <summary>
+		/// Hands on to <see cref="Sytato.Utility.SQLite.SQLiteUtility.EscapeLikeParameter"/>, which this class hides
+		/// from code in this namespace.
+		/// </summary>
+		public static string EscapeLikeParameter(string strValue)
+		{
+			return Sytato.Utility.SQLite.SQLiteUtility.EscapeLikeParameter(strValue);
+		}
+
+		/// <summary>
+		/// Hands on to <see cref="Sytato.Utility.SQLite.SQLiteUtility.FormatBytesForString"/>, which this class hides
+		/// from code in this namespace.
+		/// </summary>
+		public static string FormatBytesForString(byte[] bytes)
+		{
+			return Sytato.Utility.SQLite.SQLiteUtility.FormatBytesForString(bytes);
 		}
 
 		/// <summary>
