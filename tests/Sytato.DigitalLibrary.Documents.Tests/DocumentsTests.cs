@@ -116,6 +116,8 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			protected override HashSet<string> GetHiddenResourceIdsCore(IWorkState state) => new HashSet<string>();
 			protected override ReadOnlyCollection<HiddenResourceInfo> GetHiddenResourcesCore(IWorkState state) => new ReadOnlyCollection<HiddenResourceInfo>(new HiddenResourceInfo[0]);
 			protected override bool IsResourceHiddenCore(string strResourceId) => false;
+			protected override ReadOnlyCollection<string> GetDiscoveryPathsCore() => new ReadOnlyCollection<string>(new string[0]);
+			protected override DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver) => throw new NotSupportedException();
 		}
 
 		readonly string m_folder = Path.Combine(Path.GetTempPath(), "d020-" + Guid.NewGuid().ToString("N"));
