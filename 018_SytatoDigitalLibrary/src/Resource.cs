@@ -161,6 +161,15 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Loads a contents entry saved with <see cref="ResourceContentsEntry.SaveToString"/>.
+		/// </summary>
+		public ResourceContentsEntry LoadContentsEntry(string strSaved)
+		{
+			Verify.IsNotNull(strSaved, "strSaved");
+			return LoadContentsEntryCore(strSaved);
+		}
+
+		/// <summary>
 		/// Loads a saved milestone.
 		/// </summary>
 		public ResourceMilestone LoadMilestone(string strSaved)
@@ -256,6 +265,11 @@ namespace Sytato.DigitalLibrary
 		}
 
 		protected virtual ResourceTextRange LoadTextRangeCore(string strSaved)
+		{
+			throw new NotSupportedException();
+		}
+
+		protected virtual ResourceContentsEntry LoadContentsEntryCore(string strSaved)
 		{
 			throw new NotSupportedException();
 		}

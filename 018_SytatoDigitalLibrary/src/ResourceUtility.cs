@@ -64,6 +64,50 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Loads a saved text range, or returns null if it is malformed, from another resource or from
+		/// another version of this one.
+		/// </summary>
+		public static ResourceTextRange TryLoadTextRange(Resource resource, string strSaved)
+		{
+			try
+			{
+				return resource.LoadTextRange(strSaved);
+			}
+			catch (FormatException)
+			{
+				return null;
+			}
+			catch (ResourceVersionException)
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Gets the text that a contents entry covers: from its position up to the position of the entry
+		/// that follows it in reading order (its next sibling, or the next sibling of the nearest ancestor
+		/// that has one); null if the resource has no text ranges or no entry follows.
+		/// </summary>
+		public static ResourceTextRange CreateTextRangeFromContentsEntry(ResourceContentsEntry entry)
+		{
+			Resource resource = entry.Resource;
+			int? nStart = entry.Position == null ? null : entry.Position.IndexedOffset;
+			if (!resource.SupportsTextRanges || nStart == null)
+				return null;
+			for (ResourceContentsEntry current = entry; current.Parent != null; current = current.Parent)
+			{
+				var siblings = current.Parent.Children;
+				int nIndex = siblings.IndexOf(current);
+				if (nIndex >= 0 && nIndex + 1 < siblings.Count)
+				{
+					int? nEnd = siblings[nIndex + 1].Position == null ? null : siblings[nIndex + 1].Position.IndexedOffset;
+					return nEnd == null || nEnd.Value < nStart.Value ? null : resource.CreateTextRangeFromIndexedOffset(nStart.Value, nEnd.Value - nStart.Value);
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// Orders headword results best first: the headword equal to the query (case folded), then
 		/// those that start with it, then the rest; otherwise in their given order.
 		/// </summary>
