@@ -32,7 +32,16 @@ namespace Sytato.DigitalLibrary.Synchronization
 		Requested,
 		Pending,
 		Synchronized,
-		Disabled
+		Disabled,
+
+		/// <summary>
+		/// The states of an item in the old (v1) document sync tables: not yet known, waiting for
+		/// upload, being uploaded, and kept back from upload.
+		/// </summary>
+		Undefined,
+		ReadyToUpload,
+		ReadyToUploadInProgress,
+		WillNotBeUploaded
 	}
 
 	/// <summary>
