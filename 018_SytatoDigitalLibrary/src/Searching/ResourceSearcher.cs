@@ -10,7 +10,16 @@ namespace Sytato.DigitalLibrary.Searching
 		public IMarkupSearcher MarkupSearcher { get; set; }
 
 		/// <summary>
-		/// Only Section and Hit are accepted; any other value throws ArgumentOutOfRangeException.
+		/// A search of the user's documents (their query transforms are those of
+		/// <see cref="SearchProcessors.UserDocuments"/>); None reports the result count.
+		/// </summary>
+		protected ResourceSearcher(Sytato.SearchEngine.Searcher searcher, Query query, ResultType resultType)
+			: this(searcher, SearchProcessors.UserDocuments, query, resultType)
+		{
+		}
+
+		/// <summary>
+		/// Only Section, Hit and None are accepted; any other value throws ArgumentOutOfRangeException.
 		/// </summary>
 		protected ResourceSearcher(Sytato.SearchEngine.Searcher searcher, SearchProcessors searchProcessor, Query query, ResultType resultType)
 		{
@@ -18,7 +27,7 @@ namespace Sytato.DigitalLibrary.Searching
 				throw new ArgumentNullException("searcher");
 			if (query == null)
 				throw new ArgumentNullException("query");
-			if (resultType != ResultType.Section && resultType != ResultType.Hit)
+			if (resultType != ResultType.Section && resultType != ResultType.Hit && resultType != ResultType.None)
 				throw new ArgumentOutOfRangeException("resultType");
 
 			m_searcher = searcher;
@@ -74,6 +83,7 @@ namespace Sytato.DigitalLibrary.Searching
 		{
 			Section,
 			Hit,
+			None,
 		}
 
 		private readonly Sytato.SearchEngine.Searcher m_searcher;
