@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using Lorvinix.DeviceServices.Models;
 using Sytato.Utility;
@@ -16,6 +17,12 @@ namespace Sytato.DigitalLibrary
 		}
 
 		public string DeviceId { get; }
+
+		/// <summary>
+		/// When the device last reached the device services; the device services report no such
+		/// time, so it is the earliest date for every device.
+		/// </summary>
+		public DateTime LastAccess { get; }
 
 		/// <summary>
 		/// The label given to the device by the user in the key manager or mobile preferences screens.

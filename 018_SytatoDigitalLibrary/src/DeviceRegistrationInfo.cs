@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Windows.Media.Imaging;
 using Lorvinix.DeviceServices.Models;
 using Sytato.Utility;
 
@@ -18,6 +19,40 @@ namespace Sytato.DigitalLibrary
 		public string RegistrationId { get; }
 
 		/// <summary>
+		/// The name of the registered application.
+		/// </summary>
+		public string Name { get; private set; }
+
+		/// <summary>
+		/// The id of the device the application is registered on.
+		/// </summary>
+		public string DeviceId { get; private set; }
+
+		/// <summary>
+		/// The label shown for the application: its name.
+		/// </summary>
+		public string GetLabel()
+		{
+			return Name;
+		}
+
+		/// <summary>
+		/// The icon of the application; no icons are shipped, so null.
+		/// </summary>
+		public BitmapSource GetBitmap()
+		{
+			return null;
+		}
+
+		/// <summary>
+		/// An application not registered on the device: it has a name and a device but no registration id.
+		/// </summary>
+		public static DeviceRegistrationInfo CreateUnregisteredPlaceholder(string strDeviceId, string strName)
+		{
+			return new DeviceRegistrationInfo(null) { DeviceId = strDeviceId, Name = strName };
+		}
+
+		/// <summary>
 		/// Reads the form <see cref="SaveToString"/> writes; null if it has no registration id.
 		/// </summary>
 		public static DeviceRegistrationInfo LoadFromString(string str)
@@ -31,7 +66,7 @@ namespace Sytato.DigitalLibrary
 		/// </summary>
 		public static DeviceRegistrationInfo LoadFromRegistrationDto(RegistrationDto dto, ReadOnlyCollection<string> applications)
 		{
-			return new DeviceRegistrationInfo(dto.Id);
+			return new DeviceRegistrationInfo(dto.Id) { DeviceId = dto.DeviceId, Name = dto.Application };
 		}
 
 		public string SaveToString()

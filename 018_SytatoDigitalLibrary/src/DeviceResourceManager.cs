@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using Sytato.Utility;
 
 namespace Sytato.DigitalLibrary
@@ -79,6 +80,67 @@ namespace Sytato.DigitalLibrary
 		}
 
 
+
+		/// <summary>
+		/// The user's mobile devices; like the queries above, none are known to this manager.
+		/// </summary>
+		public ReadOnlyCollection<DeviceInfo> MobileDevices
+		{
+			get { return ListUtility.CreateReadOnlyCollection<DeviceInfo>(); }
+		}
+
+		/// <summary>
+		/// The registrations of applications on the user's mobile devices; none are known to this manager.
+		/// </summary>
+		public ReadOnlyCollection<DeviceRegistrationInfo> MobileRegistrations
+		{
+			get { return ListUtility.CreateReadOnlyCollection<DeviceRegistrationInfo>(); }
+		}
+
+		/// <summary>
+		/// Whether the resource can be sent to a mobile application: only while the user has a registered application.
+		/// </summary>
+		public bool IsResourceMobileManageable(string resourceId)
+		{
+			return MobileRegistrations.Count != 0;
+		}
+
+		/// <summary>
+		/// The numeric registration ids that the resource is set to be downloaded to.
+		/// </summary>
+		public IEnumerable<int> GetDeviceAppIdsWithResourceDownloaded(string resourceId)
+		{
+			lock (m_setDownloaded)
+			{
+				var listIds = new List<int>();
+				foreach (KeyValuePair<string, string> pair in m_setDownloaded)
+				{
+					int nId;
+					if (pair.Key == resourceId && int.TryParse(pair.Value, NumberStyles.None, CultureInfo.InvariantCulture, out nId))
+						listIds.Add(nId);
+				}
+				return listIds;
+			}
+		}
+
+		/// <summary>
+		/// Sets whether each resource (key) is to be downloaded to each registration (value).
+		/// </summary>
+		public void SetDownloadedState(IEnumerable<KeyValuePair<string, string>> resourceRegistrationIds, bool isDownloaded)
+		{
+			lock (m_setDownloaded)
+			{
+				foreach (KeyValuePair<string, string> pair in resourceRegistrationIds)
+				{
+					if (isDownloaded)
+						m_setDownloaded.Add(pair);
+					else
+						m_setDownloaded.Remove(pair);
+				}
+			}
+		}
+
+		readonly HashSet<KeyValuePair<string, string>> m_setDownloaded = new HashSet<KeyValuePair<string, string>>();
 
 		/// <summary>
 		/// Nothing in this class raises either event, so handlers attached here never run.

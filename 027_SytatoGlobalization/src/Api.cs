@@ -236,6 +236,9 @@ namespace Sytato.Globalization
         AnatolianHieroglyphs,
         Khojki,
         Tirhuta,
+        European,
+        Complex,
+        Punctuation,
 
         // ISO 15924 codes and other names that callers use for the scripts above.
         Lat = Latin,

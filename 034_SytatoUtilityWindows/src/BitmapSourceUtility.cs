@@ -231,7 +231,7 @@ namespace Sytato.Utility.Windows
       /// <param name="qualityDesired">The quality of the returned bitmap.</param>
       /// <returns>A new <see cref="BitmapSource"/> object, or <c>null</c> if operation cannot create the bitmap itself, e.g., out of memory.</returns>
       [CanBeNull]
-      public static BitmapSource CreateFromImageSourceWithBestQuality([NotNull]ImageSource image, BitmapRenderQuality qualityDesired)
+      public static BitmapSource CreateFromImageSourceWithBestQuality([NotNull]this ImageSource image, BitmapRenderQuality qualityDesired = BitmapRenderQuality.Screen)
       {
          if (image == null) throw new ArgumentNullException("image");
 
@@ -756,7 +756,7 @@ namespace Sytato.Utility.Windows
       }
 
       [CanBeNull]
-      public static string ConvertToPngEncodedBase64String([NotNull] BitmapSource bitmap)
+      public static string ConvertToPngEncodedBase64String([NotNull] this BitmapSource bitmap)
       {
          byte[] by = ConvertToPngEncodedBytes(bitmap);
          return by == null ? null : NullIfOutOfMemory(() => Convert.ToBase64String(by));

@@ -95,6 +95,19 @@ namespace Sytato.DigitalLibrary.ViewModels.Tests
 			Assert.Equal("Cairo Geniza", OurResourcesUtility.GetTitleFromTrait("ResourceTrait-fragment-group-cairo-geniza"));
 		}
 
+		// Mobile devices: ticking an application stores the resource's download to its registration, unticking clears it.
+		[Fact]
+		public void RegistrationDownloadStateIsKept()
+		{
+			var manager = new DeviceResourceManager();
+			var registration = new MobileRegistrationViewModel(new DeviceRegistrationInfo("42"), manager, "LLS:1", true, false);
+			registration.ShouldDownload = true;
+			Assert.Equal(new[] { 42 }, manager.GetDeviceAppIdsWithResourceDownloaded("LLS:1"));
+			Assert.Empty(manager.GetDeviceAppIdsWithResourceDownloaded("LLS:2"));
+			registration.ShouldDownload = false;
+			Assert.Empty(manager.GetDeviceAppIdsWithResourceDownloaded("LLS:1"));
+		}
+
 		private static LibraryCatalogSubmitRecordInfo Record(string strResourceId, string[] traits)
 		{
 			return new LibraryCatalogSubmitRecordInfo { ResourceId = strResourceId, Title = SortTitleUtility.CreateSortableTitle(strResourceId, new LanguageName("en")),
