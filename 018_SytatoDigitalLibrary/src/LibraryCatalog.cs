@@ -318,6 +318,14 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Sets (or with null clears) the user's rating of the resource of the info.
+		/// </summary>
+		public void SetUserRating(ResourceInfo info, double? fRating)
+		{
+			SetUserRating(info.ResourceId, fRating);
+		}
+
+		/// <summary>
 		/// Sets the user's tags of a resource.
 		/// </summary>
 		public void SetUserTags(string strResourceId, IEnumerable<string> seqTags)
