@@ -6,7 +6,8 @@ namespace Sytato.DigitalLibrary
 	public enum ResourceMilestoneKind
 	{
 		Reference,
-		Headword
+		Headword,
+		Chapter
 	}
 
 	[Flags]
@@ -19,5 +20,7 @@ namespace Sytato.DigitalLibrary
 		/// Any combines both bits, so Before and After each test true.
 		/// </summary>
 		Any = Before | After,
+		// Falls back to the milestone before the position, never to the one after it.
+		EarlierNotLater = Before,
 	}
 }

@@ -126,6 +126,14 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Creates the range that holds one milestone of this index.
+		/// </summary>
+		public ResourceMilestoneRange CreateMilestoneRange(ResourceMilestone milestone)
+		{
+			return CreateMilestoneRange(milestone, milestone);
+		}
+
+		/// <summary>
 		/// Gets the milestone whose text contains the position (the last one starting at or before it), or null.
 		/// </summary>
 		public ResourceMilestone GetMilestoneAtPosition(ResourcePosition position)

@@ -572,7 +572,11 @@ namespace Sytato.DigitalLibrary.Resources.Places
         /// <summary>
         /// The layer content is XAML.
         /// </summary>
-        Xaml
+        Xaml,
+        /// <summary>
+        /// The layer content is a (binary) image.
+        /// </summary>
+        BinaryImage = Image
     }
 }
 

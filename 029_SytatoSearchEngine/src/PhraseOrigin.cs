@@ -6,6 +6,7 @@ namespace Sytato.SearchEngine
 	public enum PhraseOrigin
 	{
 		Explicit = 0,
-		Implicit
+		Implicit,
+		Wildcard
 	}
 }

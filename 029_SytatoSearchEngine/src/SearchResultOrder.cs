@@ -14,6 +14,8 @@ namespace Sytato.SearchEngine
 		DocumentCount,
 		// Catalog records are indexed in rank order; the atlas weights a map's references by repeating them.
 		Rank = Index,
-		Priority = Relevance
+		Priority = Relevance,
+		DocumentOrder = Position,
+		RelevanceThenDocument = Relevance
 	}
 }

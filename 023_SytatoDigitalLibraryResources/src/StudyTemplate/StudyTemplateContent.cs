@@ -7,6 +7,7 @@ namespace Sytato.DigitalLibrary.Resources.StudyTemplate {
 	}
 
 	public enum StudyTemplateKind {
-		Person, Reference
+		Person, Reference,
+		Standard = Reference
 	}
 }
