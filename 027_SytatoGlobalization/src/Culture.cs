@@ -65,6 +65,14 @@ namespace Sytato.Globalization
 		}
 
 		/// <summary>
+		/// The culture's language, where a language name is asked for.
+		/// </summary>
+		public static implicit operator LanguageName(Culture culture)
+		{
+			return culture.LanguageName;
+		}
+
+		/// <summary>
 		/// Formats numbers and dates; a language .NET doesn't know falls back to its base language,
 		/// then to the invariant culture.
 		/// </summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Sytato.Utility
 {
@@ -44,6 +45,14 @@ namespace Sytato.Utility
 			where TCollection : class, System.Collections.ICollection
 		{
 			return collection == null || collection.Count == 0 ? null : collection;
+		}
+
+		/// <summary>
+		/// The sequence, or null if it is empty.
+		/// </summary>
+		public static IEnumerable<T> NullIfEmpty<T>(this IEnumerable<T> sequence)
+		{
+			return sequence == null || !sequence.Any() ? null : sequence;
 		}
 	}
 }
