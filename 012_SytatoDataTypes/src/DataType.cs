@@ -100,6 +100,14 @@ namespace Sytato.DataTypes
             }
         }
 
+        /// <summary>
+        /// Whether references of this data type can be converted to the other one.
+        /// </summary>
+        public bool CanConvertTo(DataType dt)
+        {
+            return CanConvertReferencesTo(dt);
+        }
+
         public bool CanConvertReferencesTo(DataType dt)
         {
             if (dt == null)

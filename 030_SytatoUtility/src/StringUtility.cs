@@ -239,7 +239,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// How similar two strings are, from 0 (nothing in common) to 100 (equal), from their edit distance.
 		/// </summary>
-		public static int CalculateSimilarity(string left, string right)
+		public static int CalculateSimilarity(this string left, string right)
 		{
 			left = left ?? string.Empty;
 			right = right ?? string.Empty;
