@@ -4,6 +4,7 @@ namespace Sytato.DigitalLibrary.Documents.WordFind
 
     using Sytato.Globalization;
     using Sytato.Utility;
+    using Lorvinix.Documents.Contracts.WordFinds;
 
     /// <summary>
     /// Representation of a WordFind Word.

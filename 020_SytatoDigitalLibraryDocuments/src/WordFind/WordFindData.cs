@@ -11,6 +11,7 @@ namespace Sytato.DigitalLibrary.Documents.WordFind
 	using Sytato.RichText.Conversions;
 	using Sytato.RichText.Filters;
 	using Sytato.Utility;
+	using Lorvinix.Documents.Contracts.WordFinds;
 	using Sytato.Utility.Threading;
 
 	[ObjectiveCVisibleAttribute]

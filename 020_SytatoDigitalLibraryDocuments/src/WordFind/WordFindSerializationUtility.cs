@@ -117,7 +117,7 @@ namespace Sytato.DigitalLibrary.Documents.WordFind
                 wordItem.Value.Content,
                 wordItem.Key,
                 wordItem.Value.Weight,
-                (WordDirection)wordItem.Value.Direction,
+                wordItem.Value.Direction,
                 (int)wordItem.Value.Angle,
                 wordItem.Value.RowStart,
                 wordItem.Value.RowEnd,
@@ -133,7 +133,7 @@ namespace Sytato.DigitalLibrary.Documents.WordFind
             {
                 Culture = sourceWord.Culture.LanguageName.ToString(),
                 Angle = (LorvinixWordFinds.WordAngle)(int)sourceWord.Angle,
-                Direction = (LorvinixWordFinds.WordDirection)sourceWord.Direction,
+                Direction = sourceWord.Direction,
                 Content = sourceWord.Content,
                 Weight = sourceWord.Weight,
                 RowStart = sourceWord.RowStart,
