@@ -260,6 +260,14 @@ namespace Sytato.DataTypes
         }
 
         /// <summary>
+        /// Renders a series of references in the long style in the current culture.
+        /// </summary>
+        public static string RenderCurrentCulture(this IEnumerable<DataTypeReference> seqReferences)
+        {
+            return seqReferences.RenderCurrentCulture(DataTypeRenderStyle.Long);
+        }
+
+        /// <summary>
         /// Renders a series of references to the specified style in the current culture.
         /// </summary>
         public static string RenderCurrentCulture(this IEnumerable<DataTypeReference> seqReferences, DataTypeRenderStyle style, object context)

@@ -7,6 +7,7 @@ using Sytato.DataTypes.Bible;
 using Sytato.RichText;
 using Sytato.RichText.Conversions;
 using Sytato.RichText.Filters;
+using Sytato.DigitalLibrary.Resources;
 using Sytato.Utility;
 using Sytato.Utility.Logging;
 using Sytato.Utility.Threading;
@@ -29,7 +30,7 @@ namespace Sytato.DigitalLibrary.Utility
         /// but the BibleSet and THEMEBIBG are Strongs hybrid Bibles, which don't have that. Hopefully in the
         /// future, we'll have language in the $(ResourceContentChunk) and we can delete this info.
         /// </remarks>
-        private static readonly Sytato.Utility.ReadOnlyDictionary<string, LanguageName> s_dictBibleLanguages = new Dictionary<string, LanguageName>
+        private static readonly ReadOnlyDictionary<string, LanguageName> s_dictBibleLanguages = new Dictionary<string, LanguageName>
         {
             { "LLS:1.0.150",  new LanguageName("en")  }, // BibleSet /MBA
             { "LLS:1.0.200",  new LanguageName("he")  }, // THEMEBIBH

@@ -1328,7 +1328,7 @@ namespace Sytato.DigitalLibrary.Utility
 				if ( !m_bLoggedHtml )
 				{
 					m_bLoggedHtml = true;
-					fnLog( "Warning generating html is:\n{0}", m_document.DocumentNode.OuterHtml );
+					fnLog( "Warning generating html is:\n{0}", new object[] { m_document.DocumentNode.OuterHtml } );
 				}
 			}
 

@@ -7,6 +7,7 @@ using Sytato.DataTypes.Morph;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Resources.LemmaList;
 using Sytato.Globalization;
+using Sytato.DigitalLibrary.Resources;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
 

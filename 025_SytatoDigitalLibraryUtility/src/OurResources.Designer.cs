@@ -109,5 +109,104 @@ namespace Sytato.DigitalLibrary.Utility {
                 return ResourceManager.GetString("SearchResultPreviewOffset", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Bible Text Only.
+        /// </summary>
+        internal static string CopyBibleVersesStyleTitle_BibleTextOnly {
+            get {
+                return ResourceManager.GetString("CopyBibleVersesStyleTitle_BibleTextOnly", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Fully Formatted.
+        /// </summary>
+        internal static string CopyBibleVersesStyleTitle_FullyFormatted {
+            get {
+                return ResourceManager.GetString("CopyBibleVersesStyleTitle_FullyFormatted", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Fully Formatted with Footnotes.
+        /// </summary>
+        internal static string CopyBibleVersesStyleTitle_FullyFormattedWithFootnotes {
+            get {
+                return ResourceManager.GetString("CopyBibleVersesStyleTitle_FullyFormattedWithFootnotes", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Observation Worksheet.
+        /// </summary>
+        internal static string CopyBibleVersesStyleTitle_ObservationWorksheet {
+            get {
+                return ResourceManager.GetString("CopyBibleVersesStyleTitle_ObservationWorksheet", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to One Verse per Line.
+        /// </summary>
+        internal static string CopyBibleVersesStyleTitle_OneVersePerLine {
+            get {
+                return ResourceManager.GetString("CopyBibleVersesStyleTitle_OneVersePerLine", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to One Verse per Line Full Reference.
+        /// </summary>
+        internal static string CopyBibleVersesStyleTitle_OneVersePerLineFullReference {
+            get {
+                return ResourceManager.GetString("CopyBibleVersesStyleTitle_OneVersePerLineFullReference", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Oration Bible Paragraphs.
+        /// </summary>
+        internal static string CopyBibleVersesStyleTitle_OrationBibleParagraphs {
+            get {
+                return ResourceManager.GetString("CopyBibleVersesStyleTitle_OrationBibleParagraphs", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Oration One Paragraph.
+        /// </summary>
+        internal static string CopyBibleVersesStyleTitle_OrationOneParagraph {
+            get {
+                return ResourceManager.GetString("CopyBibleVersesStyleTitle_OrationOneParagraph", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Oration One Verse per Line.
+        /// </summary>
+        internal static string CopyBibleVersesStyleTitle_OrationOneVersePerLine {
+            get {
+                return ResourceManager.GetString("CopyBibleVersesStyleTitle_OrationOneVersePerLine", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Quotation.
+        /// </summary>
+        internal static string CopyBibleVersesStyleTitle_Quotation {
+            get {
+                return ResourceManager.GetString("CopyBibleVersesStyleTitle_Quotation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Simple Paragraphs.
+        /// </summary>
+        internal static string CopyBibleVersesStyleTitle_SimpleParagraphs {
+            get {
+                return ResourceManager.GetString("CopyBibleVersesStyleTitle_SimpleParagraphs", resourceCulture);
+            }
+        }
     }
 }

@@ -56,7 +56,7 @@ namespace Sytato.DigitalLibrary.Utility {
             base.WriteXmlAttributes(writer, serializer);
 
             // TermId is always written, even when it is 0.
-            writer.WriteAttribute(RichTextAttributeName.TermId, RichTextSerializer.ToString(TermId));
+            writer.WriteAttribute(RichTextAttributeName.TermId, RichTextSerializer.ToString((int?) TermId));
         }
 
         private static void InheritResourceSearchHitLinkProperties(RichTextResourceSearchHitLink from, RichTextResourceSearchHitLink to) {

@@ -7,6 +7,7 @@ using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
 using Sytato.DigitalLibrary;
 using Sytato.Globalization;
+using Sytato.DigitalLibrary.Resources;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
 using Wintellect.PowerCollections;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Sytato.DigitalLibrary.Utility.LibraryCatalogExtensions;
 using Sytato.DataTypes;
 using Sytato.RichText;
 using Sytato.Utility;

@@ -7,6 +7,7 @@ using Sytato.Utility;
 using Sytato.Utility.Data;
 using Sytato.Utility.Logging;
 using Lorvinix.Documents.Contracts;
+using CbvStyles = Lorvinix.Documents.Contracts.CbvStyles;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.Client.Sqlite;
 

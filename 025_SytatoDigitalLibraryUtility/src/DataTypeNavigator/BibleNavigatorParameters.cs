@@ -1,6 +1,5 @@
 using Sytato.DataTypes.Bible;
 using Sytato.DataTypes;
-using Sytato.DigitalLibrary.Utility.Properties;
 
 namespace Sytato.DigitalLibrary.Utility.DataTypeNavigator
 {

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Sytato.DataTypes;
 using Sytato.DigitalLibrary.BookStore;
+using Sytato.DigitalLibrary.Resources;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
 using Newtonsoft.Json;

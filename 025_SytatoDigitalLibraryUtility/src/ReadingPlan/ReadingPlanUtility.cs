@@ -11,7 +11,6 @@ using Sytato.Utility.Threading;
 using Sytato.DigitalLibrary.Documents;
 using Sytato.DigitalLibrary.Documents.ReadingPlan;
 using Sytato.DigitalLibrary.Resources;
-using Sytato.DigitalLibrary.Utility.References;
 
 namespace Sytato.DigitalLibrary.Utility.ReadingPlan
 {

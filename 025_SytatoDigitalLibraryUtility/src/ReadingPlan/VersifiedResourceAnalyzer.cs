@@ -6,7 +6,6 @@ using Sytato.DataTypes;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
 using Sytato.DigitalLibrary.Resources;
-using Sytato.DigitalLibrary.Utility.References;
 
 namespace Sytato.DigitalLibrary.Utility.ReadingPlan
 {
