@@ -10,6 +10,7 @@ using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
 using Sytato.DataTypes.RichText;
 using Sytato.DigitalLibrary;
+using Sytato.DigitalLibrary.RichText;
 using Sytato.Globalization;
 using Sytato.RichText;
 using Sytato.RichText.Filters;

@@ -1,0 +1,43 @@
+using System;
+using Sytato.DigitalLibrary.Utility.BibleVerseText;
+using Xunit;
+
+namespace Sytato.DigitalLibrary.Utility.Tests
+{
+	public sealed class CopyBibleVersesFormatTests
+	{
+		[Fact]
+		public void ParseSplitsTheSectionsAndKeepsTheFootersLeadingSpace()
+		{
+			var format = CopyBibleVersesFormat.Parse("%NoFootnotes %HeaderStyle = Bold =Header H =ForEachVerse {text} =Footer F  ");
+
+			Assert.Equal("H", format.Header);
+			Assert.Equal("{text}", format.ForEachVerse);
+			Assert.Equal(" F", format.Footer);
+			Assert.True(format.Settings.NoFootnotes);
+			Assert.False(format.Settings.NoCitation);
+			Assert.Equal("Bold", format.Settings.HeaderStyle);
+		}
+
+		[Theory]
+		[InlineData("=ForEachVerse {text}", "", "{text}", "")]
+		[InlineData("=Header A =Footer\r\nB \r\n", "A", "", "B")]
+		public void SectionsAreOptional(string spec, string header, string forEachVerse, string footer)
+		{
+			var format = CopyBibleVersesFormat.Parse(spec);
+
+			Assert.Equal(header, format.Header);
+			Assert.Equal(forEachVerse, format.ForEachVerse);
+			Assert.Equal(footer, format.Footer);
+			Assert.Equal(spec, format.FormatSpecification);
+		}
+
+		[Fact]
+		public void RenderingNeedsAResourceAndReferences()
+		{
+			var format = CopyBibleVersesFormat.Parse("=ForEachVerse {text}");
+
+			Assert.Throws<ArgumentNullException>(() => format.RenderRichText(null, null, null, new Sytato.DataTypes.DataTypeReference[0], "sbl", null));
+		}
+	}
+}
