@@ -85,6 +85,14 @@ namespace Sytato.Globalization
 			return TextScriptUtility.GetTextScript(str);
 		}
 
+		/// <summary>
+		/// The script of the code point at nIndex (see <see cref="TextScriptUtility.GetTextScript(string, int)"/>).
+		/// </summary>
+		public static TextScript GetCharacterScriptCode(this string str, int nIndex)
+		{
+			return TextScriptUtility.GetTextScript(str, nIndex);
+		}
+
 		public static IEnumerable<LanguageName> GetLanguages(TextScript script)
 		{
 			return TextScriptUtility.GetLanguages(script);
