@@ -139,6 +139,46 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Gets the resources preferred for the query's data type (or headword language), the most preferred
+		/// first: the resources that the rules which apply name, in rank order, then the other resources that can
+		/// be linked to, by title; at most the query's result limit.
+		/// </summary>
+		public ReadOnlyCollection<KeyLinkPrioritizedResourceId> GetPreferredResourcesForDataType(IWorkState state, KeyLinkPriorityQuery query)
+		{
+			VerifyNotDisposed();
+			if (query == null)
+				throw new ArgumentNullException("query");
+			if (NeedsUpdateFromLibraryCatalog())
+				UpdateFromLibraryCatalog(state);
+
+			List<ResourceInfo> candidates;
+			List<RankedRule> rules;
+			lock (m_lock)
+			{
+				candidates = m_candidates.Where(x => x.IsAvailable && CanLinkTo(x, query.DataType, query.HeadwordLanguage)).ToList();
+				rules = m_rules.OrderBy(x => x.Rank).ToList();
+			}
+			if (query.ResourceLimit != null && m_collectionManager != null)
+			{
+				var setRecordIds = new HashSet<long>(m_collectionManager.EvaluateResourceFilter(state, query.ResourceLimit));
+				candidates = candidates.Where(x => setRecordIds.Contains(x.RecordId)).ToList();
+			}
+
+			var ordered = new List<string>();
+			var setCandidates = new HashSet<string>(candidates.Select(x => x.ResourceId), StringComparer.OrdinalIgnoreCase);
+			foreach (RankedRule ranked in rules.Where(x => RuleApplies(x.Rule, query)))
+			{
+				foreach (string strResourceId in GetRuleResourceIds(state, ranked.Rule))
+				{
+					if (setCandidates.Contains(strResourceId) && !ordered.Contains(strResourceId, StringComparer.OrdinalIgnoreCase))
+						ordered.Add(strResourceId);
+				}
+			}
+			ordered.AddRange(candidates.Select(x => x.ResourceId).Where(x => !ordered.Contains(x, StringComparer.OrdinalIgnoreCase)));
+			return ordered.Take(query.ResultLimit ?? int.MaxValue).Select(x => new KeyLinkPrioritizedResourceId(x)).ToList().AsReadOnly();
+		}
+
+		/// <summary>
 		/// Lets a subclass add to the milestone query for a resource (e.g. an override reference for a
 		/// headword); called only when the query has no override reference. The resource is null when
 		/// the query is not yet tied to one.
@@ -253,6 +293,35 @@ namespace Sytato.DigitalLibrary
 					DataTypeManager.Instance.DataTypes.GetValueOrDefault(x.DataTypeName).IfNotNull(dt => DataTypeUtility.FindBestMatch(query.Reference.DataType, new[] { dt }) != null)));
 			}
 			return info.MilestoneIndexes.Any(x => x.Kind == ResourceMilestoneKind.Headword && x.HeadwordLanguage == query.HeadwordLanguage.Value);
+		}
+
+		private static bool CanLinkTo(ResourceInfo info, DataType dataType, LanguageName? headwordLanguage)
+		{
+			if (dataType != null)
+			{
+				return info.MilestoneIndexes.Any(x => x.Kind == ResourceMilestoneKind.Reference && (x.DataTypeName == dataType.Name ||
+					DataTypeManager.Instance.DataTypes.GetValueOrDefault(x.DataTypeName).IfNotNull(dt => DataTypeUtility.FindBestMatch(dataType, new[] { dt }) != null)));
+			}
+			return info.MilestoneIndexes.Any(x => x.Kind == ResourceMilestoneKind.Headword && x.HeadwordLanguage == headwordLanguage.Value);
+		}
+
+		/// <summary>
+		/// A rule limited to a reference applies to that reference only, so it sets no preference for a whole data type.
+		/// </summary>
+		private static bool RuleApplies(KeyLinkRule rule, KeyLinkPriorityQuery query)
+		{
+			KeyLinkRuleConstraints constraints = rule.Constraints;
+			if (constraints == null)
+				return true;
+			if (constraints.DataType != null && constraints.DataType != query.DataType)
+				return false;
+			if (constraints.Language.HasValue && (!query.HeadwordLanguage.HasValue || constraints.Language.Value != query.HeadwordLanguage.Value))
+				return false;
+			if (constraints.Reference != null)
+				return false;
+			if (constraints.SourceResourceId != null && constraints.SourceResourceId != query.SourceResourceId)
+				return false;
+			return true;
 		}
 
 		private static bool RuleApplies(KeyLinkRule rule, KeyLinkQuery query)

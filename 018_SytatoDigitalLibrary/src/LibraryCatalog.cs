@@ -168,6 +168,22 @@ namespace Sytato.DigitalLibrary
 			}
 		}
 
+		/// <summary>
+		/// Gets the current record of the info's resource (by its record id) with all fields.
+		/// </summary>
+		public ResourceInfo GetResourceInfo(ResourceInfo info)
+		{
+			return GetResourceInfo(info.RecordId, ResourceFieldSet.All);
+		}
+
+		/// <summary>
+		/// Gets the current record of the info's resource (by its record id) with the fields.
+		/// </summary>
+		public ResourceInfo GetResourceInfo(ResourceInfo info, ResourceFieldSet fields)
+		{
+			return GetResourceInfo(info.RecordId, fields);
+		}
+
 		public ResourceInfo GetResourceInfo(long nRecordId)
 		{
 			return GetResourceInfo(nRecordId, ResourceFieldSet.All);
@@ -334,6 +350,38 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Sets the user's tags of the resource of the info.
+		/// </summary>
+		public void SetUserTags(ResourceInfo info, IEnumerable<string> seqTags)
+		{
+			SetUserTags(info.ResourceId, seqTags);
+		}
+
+		/// <summary>
+		/// Sets (or with null clears) the user's own title of the resource of the info.
+		/// </summary>
+		public void SetResourceUserTitle(ResourceInfo info, string strUserTitle)
+		{
+			ModifyRecord(info.ResourceId, record => record.UserTitle = strUserTitle.NullIfEmpty());
+		}
+
+		/// <summary>
+		/// Sets (or with null clears) the user's own abbreviated title of the resource of the info.
+		/// </summary>
+		public void SetResourceUserAbbreviatedTitle(ResourceInfo info, string strUserAbbreviatedTitle)
+		{
+			ModifyRecord(info.ResourceId, record => record.UserAbbreviatedTitle = strUserAbbreviatedTitle.NullIfEmpty());
+		}
+
+		/// <summary>
+		/// Sets (or with null clears) the user's own series of the resource of the info.
+		/// </summary>
+		public void SetUserSeries(ResourceInfo info, string strUserSeries)
+		{
+			ModifyRecord(info.ResourceId, record => record.UserSeries = strUserSeries.NullIfEmpty());
+		}
+
+		/// <summary>
 		/// Applies what the user set on another device (rating, own title, abbreviation, tags, series);
 		/// a resource not in the catalog is skipped.
 		/// </summary>
@@ -411,6 +459,20 @@ namespace Sytato.DigitalLibrary
 				return "";
 			string strLast = strType.Substring(strType.LastIndexOf('.') + 1).Replace('-', ' ');
 			return culture.TextInfo.ToTitleCase(strLast);
+		}
+
+		/// <summary>
+		/// Gets the display name of a resource type followed by its language in parentheses ("Bible (Greek)");
+		/// the neutral language adds nothing.
+		/// </summary>
+		public static string GetResourceTypeWithLanguageDisplayName(string strType, LanguageName language)
+		{
+			string strTypeName = GetResourceTypeDisplayName(strType);
+			if (language == LanguageName.Neutral)
+				return strTypeName;
+			CultureInfo culture = language.CreateSpecificCulture();
+			string strLanguage = culture.Equals(CultureInfo.InvariantCulture) ? language.ToString() : culture.Parent.DisplayName;
+			return Culture.Current.Format("{0} ({1})", strTypeName, strLanguage);
 		}
 
 		public void Dispose()

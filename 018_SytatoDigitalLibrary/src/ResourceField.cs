@@ -60,6 +60,19 @@ namespace Sytato.DigitalLibrary
 		SubjectReferences,
 		IsAvailable,
 		IsHidden,
+		// The names the catalog view models ask for (026): the record id, the catalog view's default
+		// columns and the fields of resource info and resource-list providers.
+		RecordId,
+		Record_Id,
+		SysTitle,
+		AuthorName,
+		OriginalPublicationDate,
+		StrongsSearchedMobyWordsCount,
+		DistinctStrongsSearchedMobyWordsCount,
+		SourceText,
+		DownloadUrl,
+		ClassificationDescription,
+		TranslationAbbreviation,
 	}
 
 	/// <summary>
@@ -96,6 +109,16 @@ namespace Sytato.DigitalLibrary
 		public ResourceFieldSet Union(ResourceFieldSet other)
 		{
 			return new ResourceFieldSet(m_fields.Concat(other.m_fields));
+		}
+
+		public ResourceFieldSet Union(params ResourceField[] fields)
+		{
+			return Union((IEnumerable<ResourceField>) fields);
+		}
+
+		public ResourceFieldSet Union(IEnumerable<ResourceField> fields)
+		{
+			return new ResourceFieldSet(m_fields.Concat(fields));
 		}
 
 		readonly HashSet<ResourceField> m_fields;

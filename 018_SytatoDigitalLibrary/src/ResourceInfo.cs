@@ -50,6 +50,7 @@ namespace Sytato.DigitalLibrary
 		public string PublicationDate { get { return Record.PublicationDate; } }
 		public string ElectronicPublicationDate { get { return Record.ElectronicPublicationDate; } }
 		public string Series { get { return Record.UserSeries ?? Record.Series; } }
+		public string UserSeries { get { return Record.UserSeries; } }
 		public ReadOnlyCollection<string> AlternativeTitles { get { return Record.AlternativeTitles; } }
 		public ReadOnlyCollection<string> AlternativeAbbreviatedTitles { get { return Record.AlternativeAbbreviatedTitles; } }
 		public ReadOnlyCollection<string> Subjects { get { return Record.Subjects; } }
@@ -62,8 +63,8 @@ namespace Sytato.DigitalLibrary
 		public double? EffectiveRating { get { return Record.UserRating ?? Record.CommunityRating; } }
 		public ReadOnlyCollection<CommunityTag> CommunityTags { get { return Record.CommunityTags; } }
 		public ReadOnlyCollection<string> UserTags { get { return Record.UserTags; } }
-		public IDictionary<string, string> CitationFields { get { return Record.CitationFields; } }
-		public DateTimeOffset? PurchaseDate { get { return Record.PurchaseDate; } }
+		public System.Collections.ObjectModel.ReadOnlyDictionary<string, string> CitationFields { get { return Record.CitationFields == null ? null : new System.Collections.ObjectModel.ReadOnlyDictionary<string, string>(Record.CitationFields); } }
+		public DateTime? PurchaseDate { get { return Record.PurchaseDate?.LocalDateTime; } }
 		public DateTimeOffset? LastUpdated { get { return Record.LastUpdated; } }
 		public DateTimeOffset? Added { get { return Record.Added; } }
 		public ReadOnlyCollection<ResourceMilestoneIndexInfo> MilestoneIndexes { get { return Record.MilestoneIndexes; } }
@@ -139,6 +140,9 @@ namespace Sytato.DigitalLibrary
 		LorvinixReader,
 		LorvinixResearch,
 		PersonalBook,
+		Library,
+		Missionary,
+		Bible,
 	}
 
 	public static class ResourceInfoUtility

@@ -108,6 +108,24 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Gets a short title for a resource that has no abbreviated title: a title of at most
+		/// <see cref="c_nMaxSimulatedAbbreviatedTitleLength"/> characters is kept; a longer one gives the initials
+		/// of its capitalized words ("English Standard Version" gives "ESV"), or its first word when fewer than two
+		/// words are capitalized.
+		/// </summary>
+		public static string SimulateAbbreviatedTitleIfNecessary(string strTitle)
+		{
+			if (strTitle == null || strTitle.Length <= c_nMaxSimulatedAbbreviatedTitleLength)
+				return strTitle;
+
+			string[] astrWords = strTitle.Split(new[] { ' ', '\t', ',', ':', ';' }, StringSplitOptions.RemoveEmptyEntries);
+			string strInitials = new string(astrWords.Where(x => char.IsUpper(x[0]) || char.IsDigit(x[0])).Select(x => x[0]).ToArray());
+			return strInitials.Length >= 2 ? strInitials : astrWords[0];
+		}
+
+		const int c_nMaxSimulatedAbbreviatedTitleLength = 12;
+
+		/// <summary>
 		/// Orders headword results best first: the headword equal to the query (case folded), then
 		/// those that start with it, then the rest; otherwise in their given order.
 		/// </summary>

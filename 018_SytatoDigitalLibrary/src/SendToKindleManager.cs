@@ -58,6 +58,56 @@ namespace Sytato.DigitalLibrary
 			RetrieveKindleAccountEmail(OnSendToKindleEmailRetrieved);
 		}
 
+		/// <summary>
+		/// As <see cref="RetrieveKindleAccountEmail(Action{string})"/>, but a web error runs the failure callback
+		/// instead of passing a null address.
+		/// </summary>
+		public void RetrieveKindleAccountEmail(Action<string> onEmailRetrieved, Action onSendToKindleFailed)
+		{
+			if (onEmailRetrieved == null || onSendToKindleFailed == null)
+			{
+				throw new ArgumentNullException();
+			}
+
+			if (IsWorkingOnline)
+			{
+				DispatcherAsyncWorker.Start(m_workGroup, DoRetrieveKindleAccountEmailWork(m_sendToKindleClient, onEmailRetrieved, onSendToKindleFailed));
+			}
+		}
+
+		/// <summary>
+		/// Creates a job that sends the resource (see <see cref="CreateJob"/>); runs to its end (no token to cancel it).
+		/// </summary>
+		public void CreateTask(string resourceId, Action<string> onTaskCreated, Action onSendToKindleFailed)
+		{
+			AsyncWorkToken token = null;
+			CreateJob(resourceId, onTaskCreated, onSendToKindleFailed, ref token);
+		}
+
+		/// <summary>
+		/// Polls a job until it completes (see <see cref="PollJob"/>); runs to its end (no token to cancel it).
+		/// </summary>
+		public void PollTask(string taskId, Action<bool> onSendToKindleCompleted, Action onSendToKindleFailed)
+		{
+			AsyncWorkToken token = null;
+			PollJob(taskId, onSendToKindleCompleted, onSendToKindleFailed, ref token);
+		}
+
+		/// <summary>
+		/// Gets the state, last send date and job id of the resource's most recent job
+		/// (see <see cref="RetrieveMostRecentJobForResource"/>).
+		/// </summary>
+		public void RetrieveMostRecentTaskForResource(string resourceId, Action<SendToKindleState, DateTime?, string> onMostRecentTaskRetrieved, Action onSendToKindleFailed)
+		{
+			if (onMostRecentTaskRetrieved == null)
+			{
+				throw new ArgumentNullException();
+			}
+
+			AsyncWorkToken token = null;
+			RetrieveMostRecentJobForResource(resourceId, state => onMostRecentTaskRetrieved(state.State, state.LastSendDate, state.JobId), onSendToKindleFailed, ref token);
+		}
+
 		public void RetrieveKindleAccountEmail(Action<string> onEmailRetrieved)
 		{
 			if (onEmailRetrieved == null)
@@ -67,11 +117,11 @@ namespace Sytato.DigitalLibrary
 
 			if (IsWorkingOnline)
 			{
-				DispatcherAsyncWorker.Start(m_workGroup, DoRetrieveKindleAccountEmailWork(m_sendToKindleClient, onEmailRetrieved));
+				DispatcherAsyncWorker.Start(m_workGroup, DoRetrieveKindleAccountEmailWork(m_sendToKindleClient, onEmailRetrieved, null));
 			}
 		}
 
-		static IEnumerable<AsyncAction> DoRetrieveKindleAccountEmailWork(ISendToKindleClient sendToKindleClient, Action<string> onEmailRetrieved)
+		static IEnumerable<AsyncAction> DoRetrieveKindleAccountEmailWork(ISendToKindleClient sendToKindleClient, Action<string> onEmailRetrieved, Action onSendToKindleFailed)
 		{
 			// The service calls block, so each worker moves to the thread pool first and switches
 			// back to the sync context before invoking a callback.
@@ -96,7 +146,10 @@ namespace Sytato.DigitalLibrary
 			if (hadWebError)
 			{
 				yield return AsyncActions.SwitchToSyncContext;
-				onEmailRetrieved(null);
+				if (onSendToKindleFailed != null)
+					onSendToKindleFailed();
+				else
+					onEmailRetrieved(null);
 			}
 			else
 			{

@@ -3,7 +3,10 @@ using Sytato.DataTypes.Bible;
 using System.Linq;
 using Sytato.Utility;
 using Sytato.Utility.Data;
+using Sytato.Utility.Threading;
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace Sytato.DigitalLibrary
 {
@@ -21,6 +24,81 @@ namespace Sytato.DigitalLibrary
 
 		public VersifiedResourceManager()
 		{
+		}
+
+		/// <summary>
+		/// A manager that lists the versified resources of the catalog and the collections holding them.
+		/// </summary>
+		public VersifiedResourceManager(LibraryCatalog catalog, ResourceCollectionManager collectionManager)
+		{
+			m_catalog = catalog;
+			m_collectionManager = collectionManager;
+		}
+
+		/// <summary>
+		/// Gets the groups of versified data types whose references convert to each other (e.g. the Bible
+		/// versifications), each group headed by the first of its types that the data type manager lists.
+		/// </summary>
+		public ReadOnlyCollection<ReadOnlyCollection<DataType>> GetDataTypeGroups()
+		{
+			var listGroups = new List<ReadOnlyCollection<DataType>>();
+			var listTypes = DataTypeManager.Instance.DataTypes.Values.Where(x => x.IsVersified && !x.IsGeneric).ToList();
+			var setGrouped = new HashSet<DataType>();
+			foreach (DataType dt in listTypes)
+			{
+				if (setGrouped.Contains(dt))
+					continue;
+				var group = new[] { dt }.Concat(listTypes.Where(x => x != dt && !setGrouped.Contains(x) && dt.CanConvertReferencesTo(x) && x.CanConvertReferencesTo(dt))).ToList();
+				setGrouped.UnionWith(group);
+				listGroups.Add(group.AsReadOnly());
+			}
+			return listGroups.AsReadOnly();
+		}
+
+		/// <summary>
+		/// Gets the group of the data type (the data type alone if it is in no group).
+		/// </summary>
+		public ReadOnlyCollection<DataType> GetDataTypeGroup(DataType dataType)
+		{
+			return GetDataTypeGroups().FirstOrDefault(x => x.Contains(dataType)) ?? new[] { dataType }.ToList().AsReadOnly();
+		}
+
+		/// <summary>
+		/// Gets the catalog's resources that are versified for any of the data types, by title.
+		/// </summary>
+		public ReadOnlyCollection<VersifiedResourceInfo> GetVersifiedResources(IEnumerable<DataType> dataTypes, IWorkState state)
+		{
+			VerifyNotDisposed();
+			var listDataTypes = dataTypes.ToList();
+			return GetVersifiedResourceInfos(listDataTypes, state)
+				.Select(x => new VersifiedResourceInfo(x.ResourceId, x.Title, x.AbbreviatedTitle, x.Languages.Count != 0 ? x.Languages[0] : LanguageName.Neutral))
+				.ToList().AsReadOnly();
+		}
+
+		/// <summary>
+		/// Gets the resource collections that hold a resource versified for any of the data types.
+		/// </summary>
+		public ReadOnlyCollection<ResourceCollectionInfo> GetCollections(IEnumerable<DataType> dataTypes, IWorkState state)
+		{
+			VerifyNotDisposed();
+			var setRecordIds = new HashSet<long>(GetVersifiedResourceInfos(dataTypes.ToList(), state).Select(x => x.RecordId));
+			var listCollections = new List<ResourceCollectionInfo>();
+			foreach (ResourceCollectionInfo collection in m_collectionManager.GetResourceCollections())
+			{
+				if (state.Canceled)
+					break;
+				if (m_collectionManager.EvaluateResourceFilter(state, collection.GetResourceFilter()).Any(setRecordIds.Contains))
+					listCollections.Add(collection);
+			}
+			return listCollections.AsReadOnly();
+		}
+
+		private IEnumerable<ResourceInfo> GetVersifiedResourceInfos(List<DataType> listDataTypes, IWorkState state)
+		{
+			var fields = new ResourceFieldSet(ResourceField.ResourceId, ResourceField.Title, ResourceField.AbbreviatedTitle, ResourceField.Type,
+				ResourceField.Languages, ResourceField.MilestoneIndexes);
+			return m_catalog.GetSortedResourceInfos(new[] { new LibraryCatalogSortDescription(ResourceField.Title, LibraryCatalogSortDirection.Ascending) },
+				fields, LibraryCatalogRecordOptions.Default).Where(info => listDataTypes.Any(dt => IsResourceVersifiedForDataType(info, dt)));
 		}
 
 		/// <summary>
@@ -52,5 +130,8 @@ namespace Sytato.DigitalLibrary
 			}
 			return bFoundMatch;
 		}
+
+		readonly LibraryCatalog m_catalog;
+		readonly ResourceCollectionManager m_collectionManager;
 	}
 }

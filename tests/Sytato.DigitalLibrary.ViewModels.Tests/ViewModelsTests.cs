@@ -108,6 +108,55 @@ namespace Sytato.DigitalLibrary.ViewModels.Tests
 			Assert.Empty(manager.GetDeviceAppIdsWithResourceDownloaded("LLS:1"));
 		}
 
+		// Composite resource list: its title joins the singles' abbreviated titles (one simulated from a long title
+		// that has none) and the collection's title.
+		[Fact]
+		public void CompositeProviderTitleJoinsAbbreviationsAndCollectionTitle()
+		{
+			using (var catalog = new LibraryCatalog(Path.Combine(m_strFolder, "catalog")))
+			using (var collections = new ResourceCollectionManager(Directory.CreateDirectory(Path.Combine(m_strFolder, "collections")).FullName, catalog))
+			{
+				catalog.SubmitRecord(Record("LLS:GEN", new string[0]), ResourceAvailability.Available);
+				var exod = Record("LLS:EXOD", new string[0]);
+				exod.AbbreviatedTitle = null;
+				exod.Title = SortTitleUtility.CreateSortableTitle("Exodus", new LanguageName("en"));
+				catalog.SubmitRecord(exod, ResourceAvailability.Available);
+				var esv = Record("LLS:ESV", new string[0]);
+				esv.AbbreviatedTitle = null;
+				esv.Title = SortTitleUtility.CreateSortableTitle("English Standard Version", new LanguageName("en"));
+				catalog.SubmitRecord(esv, ResourceAvailability.Available);
+				catalog.SetResourceUserAbbreviatedTitle(catalog.GetResourceInfo("LLS:GEN", ResourceFieldSet.All).Value, "Gen");
+
+				var singles = new[] { "LLS:GEN", "LLS:EXOD", "LLS:ESV" }.Select(x => (ResourceListProvider) new ResourceListSingleProvider(catalog.GetResourceInfo(x, ResourceListSingleProvider.RequiredFields).Value));
+				var collection = new ResourceListCollectionProvider(collections.CreateResourceCollection("My Notes", new ResourceFilter { IncludeRules = new ResourceFilterRules { RecordIds = new long[0] } }), catalog);
+				var composite = new ResourceListCompositeProvider(singles.Concat(new[] { collection }));
+
+				Assert.Equal("Gen, Exodus, ESV, My Notes", composite.Title);
+			}
+		}
+
+		// Top provider: the key-link rule's resource comes first, then the other Bibles by title, cut at the result count.
+		[Fact]
+		public void TopProviderListsPreferredBiblesFirst()
+		{
+			using (var catalog = new LibraryCatalog(Path.Combine(m_strFolder, "catalog")))
+			using (var keyLinks = new KeyLinkManager(Path.Combine(m_strFolder, "keylinks"), null, null, null, catalog))
+			{
+				foreach (string strId in new[] { "LLS:ASV", "LLS:KJV", "LLS:NIV" })
+				{
+					var record = Record(strId, new string[0]);
+					record.MilestoneIndexes = new[] { ResourceMilestoneIndexInfo.LoadFromString("Reference;bible;1") };
+					catalog.SubmitRecord(record, ResourceAvailability.Available);
+				}
+				catalog.SubmitRecord(Record("LLS:NOTBIBLE", new string[0]), ResourceAvailability.Available);
+				keyLinks.CreateOrUpdateRule(1, Guid.NewGuid(), "LLS:NIV", null, "bible", null, null, null);
+
+				var top = new ResourceListTopProvider("Top Bibles", keyLinks, new ResourceLists(catalog), null, DataTypeManager.Instance.DataTypes["bible"], 2);
+
+				Assert.Equal(new[] { "LLS:NIV", "LLS:ASV" }, top.GetSortedResourceIds(WorkState.None));
+			}
+		}
+
 		private static LibraryCatalogSubmitRecordInfo Record(string strResourceId, string[] traits)
 		{
 			return new LibraryCatalogSubmitRecordInfo { ResourceId = strResourceId, Title = SortTitleUtility.CreateSortableTitle(strResourceId, new LanguageName("en")),
