@@ -39,5 +39,6 @@ namespace Sytato.DigitalLibrary
 		WavySmooth,
 		WavyTight,
 		WavyLoose,
+		Hidden,
 	}
 }

@@ -21,7 +21,7 @@ namespace Sytato.DigitalLibrary.Controls
         /// <summary>
         /// Gets the resource manager 
         /// </summary>
-        protected override ResourceManager ResourceManager
+        protected override System.Resources.ResourceManager ResourceManager
         {
             // Every lookup through this extension is served by the OurResources manager, so the
             // keys used in markup must be defined there.

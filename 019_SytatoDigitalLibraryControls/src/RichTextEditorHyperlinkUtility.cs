@@ -171,10 +171,10 @@ namespace Sytato.DigitalLibrary.Controls
                     if (runInfoCollection.IntersectsHyperlink(nInsertionPointOffset, nInsertionPointOffset + nTextLength))
                         continue;
 
-                    var start = RichTextEditorUtility.GetInsertionPositionAtCharacterOffset(parsedReferenceContext.Start, nInsertionPointOffset, LogicalDirection.Forward);
+                    var start = Sytato.Utility.Windows.Controls.RichTextEditorUtility.GetInsertionPositionAtCharacterOffset(parsedReferenceContext.Start, nInsertionPointOffset, LogicalDirection.Forward);
                     // Each end is kept here. After the loop it holds the end of the last reference
                     // handled, which becomes the next context start.
-                    insertionPointOfFirstReference = RichTextEditorUtility.GetInsertionPositionAtCharacterOffset(start, nTextLength, LogicalDirection.Forward);
+                    insertionPointOfFirstReference = Sytato.Utility.Windows.Controls.RichTextEditorUtility.GetInsertionPositionAtCharacterOffset(start, nTextLength, LogicalDirection.Forward);
 
                     var link = new DetectedReference(start, insertionPointOfFirstReference, reference.Reference);
                     if (link.IsValid)
@@ -264,8 +264,8 @@ namespace Sytato.DigitalLibrary.Controls
                     // reference, and the start is counted back from the end by the reference
                     // length. With Text length 20 and EndOffset 18, the end is 2 back from the
                     // caret, and a length of 5 puts the start 5 further back.
-                    var end = RichTextEditorUtility.GetInsertionPositionAtCharacterOffset(tpCaret, runInfoCollection.Text.Length - info.EndOffset, LogicalDirection.Backward);
-                    var start = RichTextEditorUtility.GetInsertionPositionAtCharacterOffset(end, info.ParsedReference.TextLength, LogicalDirection.Backward);
+                    var end = Sytato.Utility.Windows.Controls.RichTextEditorUtility.GetInsertionPositionAtCharacterOffset(tpCaret, runInfoCollection.Text.Length - info.EndOffset, LogicalDirection.Backward);
+                    var start = Sytato.Utility.Windows.Controls.RichTextEditorUtility.GetInsertionPositionAtCharacterOffset(end, info.ParsedReference.TextLength, LogicalDirection.Backward);
                     var link = new DetectedReference(start, end, info.ParsedReference.Reference);
                     if (link.IsValid)
                         detected.Add(link);
@@ -359,7 +359,7 @@ namespace Sytato.DigitalLibrary.Controls
             {
                 get
                 {
-                    return RichTextEditorUtility.GetInsertionPositionAtCharacterOffset(m_startRunInfo.Start, m_nStartOffset, LogicalDirection.Forward);
+                    return Sytato.Utility.Windows.Controls.RichTextEditorUtility.GetInsertionPositionAtCharacterOffset(m_startRunInfo.Start, m_nStartOffset, LogicalDirection.Forward);
                 }
             }
 
@@ -367,7 +367,7 @@ namespace Sytato.DigitalLibrary.Controls
             {
                 get
                 {
-                    return RichTextEditorUtility.GetInsertionPositionAtCharacterOffset(m_startRunInfo.Start, m_nEndOffset, LogicalDirection.Forward);
+                    return Sytato.Utility.Windows.Controls.RichTextEditorUtility.GetInsertionPositionAtCharacterOffset(m_startRunInfo.Start, m_nEndOffset, LogicalDirection.Forward);
                 }
             }
 
@@ -627,7 +627,7 @@ namespace Sytato.DigitalLibrary.Controls
 
             hyperlink = null;
 
-            TextPointer poAtCharacter = RichTextEditorUtility.GetInsertionPositionAtCharacterOffset(caretPosition, bLookTwoBehind ? 1 : 0, LogicalDirection.Backward);
+            TextPointer poAtCharacter = Sytato.Utility.Windows.Controls.RichTextEditorUtility.GetInsertionPositionAtCharacterOffset(caretPosition, bLookTwoBehind ? 1 : 0, LogicalDirection.Backward);
             if (poAtCharacter == null)
                 return false;
 

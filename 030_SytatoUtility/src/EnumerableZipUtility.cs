@@ -13,7 +13,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Pairs the items of two sequences by position, stopping at the shorter one.
 		/// </summary>
-		public static IEnumerable<(TFirst First, TSecond Second)> Zip<TFirst, TSecond>(this IEnumerable<TFirst> first, IEnumerable<TSecond> second) =>
-			Enumerable.Zip(first, second, (x, y) => (x, y));
+		public static IEnumerable<TupleStruct<TFirst, TSecond>> Zip<TFirst, TSecond>(this IEnumerable<TFirst> first, IEnumerable<TSecond> second) =>
+			Enumerable.Zip(first, second, TupleStruct.Create);
 	}
 }

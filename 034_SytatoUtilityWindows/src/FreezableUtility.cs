@@ -9,7 +9,7 @@ namespace Sytato.Utility.Windows
         /// Returns false rather than throwing when the object cannot be frozen, e.g. one bound to
         /// an expression.
         /// </summary>
-        public static bool TryFreeze(Freezable freezable)
+        public static bool TryFreeze(this Freezable freezable)
         {
             if (freezable == null)
             {

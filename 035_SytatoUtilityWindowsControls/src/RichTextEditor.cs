@@ -43,6 +43,12 @@ namespace Sytato.Utility.Windows.Controls
         /// </summary>
         public event EventHandler PropertiesRefreshed;
 
+        /// <summary>
+        /// The settings for converting the editor's text elements to rich text; their reverse settings convert rich
+        /// text that goes into the editor.
+        /// </summary>
+        public TextElementsToRichTextSettings TextElementsToRichTextSettings { get; set; } = new TextElementsToRichTextSettings();
+
         public ReadOnlyCollection<double> FontSizes
         {
             get { return (ReadOnlyCollection<double>)GetValue(FontSizesProperty); }
