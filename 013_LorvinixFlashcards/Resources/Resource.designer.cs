@@ -1,6 +1,8 @@
 // The Flashcards app's Resource class (Resources/Resource.designer.cs of a Xamarin.Android app), written by hand:
 // aapt cannot make R here, as no Android platform (android.jar) is served. Ids are numbered as aapt numbers them
 // (0x7f, type, entry) for the resources under Resources/; ids are const, as 013's switch labels need.
+[assembly: global::Android.Runtime.ResourceDesignerAttribute("Lorvinix.Flashcards.Resource", IsApplication=true)]
+
 namespace Lorvinix.Flashcards
 {
 	public partial class Resource

@@ -1,6 +1,8 @@
 // Stands in for Mono.Android's Android.App, Android.Content(.PM/.Res) and Android.OS: only the types and
 // members the mobile parts use. There is no device or Android host here: activities, dialogs and services
-// are plain objects whose members keep what is set on them and otherwise do nothing.
+// are plain objects whose members keep what is set on them and otherwise do nothing. Instrumentation does the
+// host's part: it creates the application and the activities that StartActivity names and takes them through their
+// lifecycle; an activity's SetContentView builds the views of the app's layout (see Android.Views.LayoutInflater).
 using System;
 using System.Collections.Generic;
 using Android.Runtime;
@@ -45,12 +47,22 @@ namespace Android.App
 		public static Android.Content.Context Context { get; set; } = new Application ();
 
 		public virtual void OnCreate () { }
+
+		/// <summary>The host that created this application (null for one a test makes itself).</summary>
+		internal Instrumentation Instrumentation { get; set; }
 	}
 
 	public class Activity : Android.Content.Context
 	{
+		Android.Views.View m_contentView;
+		Android.Views.LayoutInflater m_layoutInflater;
+
 		public Activity () { }
 		public Activity (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
+
+		/// <summary>The intent that started this activity.</summary>
+		public Android.Content.Intent Intent { get; set; }
+		public virtual Android.Views.LayoutInflater LayoutInflater => m_layoutInflater ?? (m_layoutInflater = new Android.Views.LayoutInflater (this));
 
 		public Application Application => Android.App.Application.Context as Application;
 		public Android.Views.Window Window { get; } = new Android.Views.Window ();
@@ -76,16 +88,97 @@ namespace Android.App
 		public virtual bool OnCreateOptionsMenu (Android.Views.IMenu menu) => true;
 		public virtual bool OnOptionsItemSelected (Android.Views.IMenuItem item) => false;
 
-		public virtual void SetContentView (int layoutResID) { }
-		public virtual void SetContentView (Android.Views.View view) { }
-		/// <summary>There are no inflated layouts here, so no view is found.</summary>
-		public virtual Android.Views.View FindViewById (int id) => null;
+		/// <summary>Shows the views of the app's layout of that id, built by the activity's <see cref="LayoutInflater"/>.</summary>
+		public virtual void SetContentView (int layoutResID) => SetContentView (LayoutInflater.Inflate (layoutResID, null));
+		public virtual void SetContentView (Android.Views.View view) => m_contentView = view;
+		/// <summary>The view of that id among the shown views, or null.</summary>
+		public virtual Android.Views.View FindViewById (int id) => m_contentView?.FindViewById (id);
 		public T FindViewById<T> (int id) where T : Android.Views.View => (T) FindViewById (id);
 		public void RunOnUiThread (Action action) => action ();
 		public bool RequestWindowFeature (Android.Views.WindowFeatures featureId) => true;
 		public void RegisterForContextMenu (Android.Views.View view) { }
 		public void OpenContextMenu (Android.Views.View view) { }
 		public virtual void Finish () { }
+
+		internal void PerformCreate (Android.OS.Bundle savedInstanceState) => OnCreate (savedInstanceState);
+		internal void PerformStart () => OnStart ();
+		internal void PerformResume () => OnResume ();
+		internal void PerformPause () => OnPause ();
+		internal void PerformStop () => OnStop ();
+		internal void PerformDestroy () => OnDestroy ();
+	}
+
+	/// <summary>
+	/// The host's calls into the app, as Android's Instrumentation makes them: it creates the application (which
+	/// becomes <see cref="Application.Context"/>) and the activities, and takes them through their lifecycle. An activity
+	/// started in front pauses the one it covers, which is stopped once the new one is resumed (and destroyed if it is
+	/// NoHistory); there is no back stack.
+	/// </summary>
+	public class Instrumentation : Java.Lang.Object
+	{
+		/// <summary>The activity in front (the one last resumed).</summary>
+		public Activity ResumedActivity { get; private set; }
+
+		/// <summary>Creates the application of that type (stand-in form of newApplication) as the process's application.</summary>
+		public Application NewApplication (Type applicationType)
+		{
+			var application = applicationType.GetConstructor (new[] { typeof (IntPtr), typeof (JniHandleOwnership) }) != null
+				? (Application) Activator.CreateInstance (applicationType, IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+				: (Application) Activator.CreateInstance (applicationType);
+			application.Instrumentation = this;
+			Application.Context = application;
+			return application;
+		}
+
+		public void CallApplicationOnCreate (Application app) => app.OnCreate ();
+
+		/// <summary>Creates the activity of that type for the intent (stand-in form of newActivity).</summary>
+		public Activity NewActivity (Type activityType, Android.Content.Intent intent)
+		{
+			var activity = (Activity) Activator.CreateInstance (activityType);
+			activity.Intent = intent;
+			return activity;
+		}
+
+		public void CallActivityOnCreate (Activity activity, Android.OS.Bundle icicle) => activity.PerformCreate (icicle);
+		public void CallActivityOnStart (Activity activity) => activity.PerformStart ();
+		public void CallActivityOnResume (Activity activity) => activity.PerformResume ();
+		public void CallActivityOnPause (Activity activity) => activity.PerformPause ();
+		public void CallActivityOnStop (Activity activity) => activity.PerformStop ();
+		public void CallActivityOnDestroy (Activity activity) => activity.PerformDestroy ();
+
+		/// <summary>
+		/// Starts the activity whose Java class name (see Java.Lang.Class.Name) is the intent's action: creates it and
+		/// takes it through OnCreate, OnStart and OnResume in front of the one it covers. An intent that names no activity
+		/// of the app (such as the home screen's) opens nothing here, and null comes back.
+		/// </summary>
+		public Activity ExecStartActivity (Android.Content.Intent intent)
+		{
+			Type type;
+			try {
+				type = intent.Action == null ? null : Java.Lang.Class.ForName (intent.Action).Type;
+			} catch (Java.Lang.ClassNotFoundException) {
+				type = null;
+			}
+			if (type == null || !typeof (Activity).IsAssignableFrom (type) || type.IsAbstract)
+				return null;
+
+			var activity = NewActivity (type, intent);
+			var covered = ResumedActivity;
+			if (covered != null)
+				CallActivityOnPause (covered);
+			CallActivityOnCreate (activity, null);
+			CallActivityOnStart (activity);
+			ResumedActivity = activity;
+			CallActivityOnResume (activity);
+			if (covered != null) {
+				CallActivityOnStop (covered);
+				var attribute = (ActivityAttribute) Attribute.GetCustomAttribute (covered.GetType (), typeof (ActivityAttribute));
+				if (attribute != null && attribute.NoHistory)
+					CallActivityOnDestroy (covered);
+			}
+			return activity;
+		}
 	}
 
 	public class Dialog : Java.Lang.Object, Android.Content.IDialogInterface
@@ -174,14 +267,15 @@ namespace Android.Content
 		protected Context () { }
 		protected Context (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
 
-		/// <summary>No system services run here: every lookup answers null.</summary>
-		public virtual Java.Lang.Object GetSystemService (string name) => null;
+		/// <summary>The connectivity service (this machine's network state); no other system service runs here (null).</summary>
+		public virtual Java.Lang.Object GetSystemService (string name) => name == ConnectivityService ? new Android.Net.ConnectivityManager () : null;
 		public virtual Context ApplicationContext => Android.App.Application.Context;
 		public virtual Android.Content.PM.PackageManager PackageManager { get; } = new Android.Content.PM.PackageManager ();
 		public virtual string PackageName => "";
 		public virtual Android.Content.Res.Resources Resources { get; } = new Android.Content.Res.Resources ();
 		public virtual Android.Content.Res.Resources.Theme Theme => null;
-		public virtual void StartActivity (Intent intent) { }
+		/// <summary>Hands the intent to the host that created the application (see Instrumentation.ExecStartActivity); without one, nothing starts.</summary>
+		public virtual void StartActivity (Intent intent) => (Android.App.Application.Context as Android.App.Application)?.Instrumentation?.ExecStartActivity (intent);
 		public Android.Content.Res.TypedArray ObtainStyledAttributes (Android.Util.IAttributeSet set, int[] attrs) => new Android.Content.Res.TypedArray ();
 	}
 
@@ -199,9 +293,22 @@ namespace Android.Content
 
 		public Intent () { }
 		public Intent (string action) { Action = action; }
+		readonly Dictionary<string, string> m_extras = new Dictionary<string, string> ();
+
 		public string Action { get; set; }
 		public ActivityFlags Flags { get; private set; }
 		public Intent AddCategory (string category) => this;
+		public Intent SetAction (string action)
+		{
+			Action = action;
+			return this;
+		}
+		public Intent PutExtra (string name, string value)
+		{
+			m_extras[name] = value;
+			return this;
+		}
+		public string GetStringExtra (string name) => m_extras.TryGetValue (name, out var value) ? value : null;
 		public Intent SetFlags (ActivityFlags flags)
 		{
 			Flags = flags;
@@ -277,6 +384,11 @@ namespace Android.Content.Res
 		public Android.Graphics.Drawables.Drawable GetDrawable (int id, Theme theme) => new Android.Graphics.Drawables.BitmapDrawable ();
 
 		public sealed class Theme : Java.Lang.Object { }
+
+		public class NotFoundException : Exception
+		{
+			public NotFoundException (string name) : base (name) { }
+		}
 	}
 
 	public class TypedArray : Java.Lang.Object

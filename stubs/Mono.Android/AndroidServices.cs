@@ -1,7 +1,7 @@
 // Stands in for Mono.Android's Android.Media, Android.Net, Android.Locations, Android.Database and
 // Android.Webkit, and for the Android support library (Android.Support.V4.*): only the types and members
 // the mobile parts use. There is no device: players, managers and fragments are plain objects, and a
-// Location is a plain data object.
+// Location is a plain data object; the connectivity manager reports this machine's network interfaces.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -65,14 +65,27 @@ namespace Android.Media
 
 namespace Android.Net
 {
+	/// <summary>This machine's network state: the default network is its first network interface that is up (not loopback or a tunnel).</summary>
 	public class ConnectivityManager : Java.Lang.Object
 	{
-		public NetworkInfo ActiveNetworkInfo => null;
+		public NetworkInfo ActiveNetworkInfo {
+			get {
+				var network = System.Array.Find (System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces (),
+					x => x.OperationalStatus == System.Net.NetworkInformation.OperationalStatus.Up
+						&& x.NetworkInterfaceType != System.Net.NetworkInformation.NetworkInterfaceType.Loopback
+						&& x.NetworkInterfaceType != System.Net.NetworkInformation.NetworkInterfaceType.Tunnel);
+				return network == null ? null : new NetworkInfo (network);
+			}
+		}
 	}
 
 	public class NetworkInfo : Java.Lang.Object
 	{
-		public bool IsConnected => false;
+		readonly System.Net.NetworkInformation.NetworkInterface m_network;
+
+		internal NetworkInfo (System.Net.NetworkInformation.NetworkInterface network) { m_network = network; }
+
+		public bool IsConnected => m_network.OperationalStatus == System.Net.NetworkInformation.OperationalStatus.Up;
 	}
 
 	public abstract class Uri : Java.Lang.Object

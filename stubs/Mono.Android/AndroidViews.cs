@@ -1,8 +1,12 @@
 // Stands in for Mono.Android's Android.Views, Android.Views.Animations and Android.Views.InputMethods: only
 // the types and members the mobile parts use. Views keep the state set on them; nothing is drawn.
 // MeasureSpec packs size and mode as Android does, and KeyEvent carries its action and key code.
+// LayoutInflater builds the views of the app's layout files (which the app assembly carries as resources).
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
 using Android.Content;
 using Android.Runtime;
 
@@ -23,6 +27,7 @@ namespace Android.Views
 
 		public Context Context { get; }
 		public Android.Content.Res.Resources Resources => Context?.Resources;
+		public virtual int Id { get; set; }
 		public virtual ViewStates Visibility { get; set; }
 		public virtual bool Enabled { get; set; } = true;
 		public virtual bool Selected { get; set; }
@@ -36,6 +41,11 @@ namespace Android.Views
 
 		public event EventHandler Click;
 		public event EventHandler<TouchEventArgs> Touch;
+
+		/// <summary>This view or, in a group, the first of its descendants with that id; null if none has it.</summary>
+		public View FindViewById (int id) => FindViewTraversal (id);
+		public T FindViewById<T> (int id) where T : View => (T) FindViewById (id);
+		internal virtual View FindViewTraversal (int id) => Id == id ? this : null;
 
 		public void SetBackgroundResource (int resid) { }
 		public void StartAnimation (Android.Views.Animations.Animation animation) => Animation = animation;
@@ -87,9 +97,13 @@ namespace Android.Views
 		public ViewGroup (Context context) : base (context) { }
 		public ViewGroup (Context context, Android.Util.IAttributeSet attrs) : base (context, attrs) { }
 
-		/// <summary>No layout is inflated here, so a group has no children.</summary>
-		public int ChildCount => 0;
-		public View GetChildAt (int index) => null;
+		readonly List<View> m_children = new List<View> ();
+
+		public int ChildCount => m_children.Count;
+		public View GetChildAt (int index) => index >= 0 && index < m_children.Count ? m_children[index] : null;
+		public virtual void AddView (View child) => m_children.Add (child);
+
+		internal override View FindViewTraversal (int id) => base.FindViewTraversal (id) ?? m_children.Select (x => x.FindViewTraversal (id)).FirstOrDefault (x => x != null);
 	}
 
 	public sealed class MotionEvent : Java.Lang.Object
@@ -133,10 +147,96 @@ namespace Android.Views
 		public void Inflate (int menuRes, IMenu menu) { }
 	}
 
+	public class InflateException : Exception
+	{
+		public InflateException (string message) : base (message) { }
+	}
+
+	/// <summary>
+	/// Builds the views a layout file of the app declares. The layout id is found by value in the Layout class of the
+	/// app's Resource class (the one its assembly names with ResourceDesignerAttribute, IsApplication); that field's
+	/// name names the file, which the app assembly carries as the resource "res/layout/{name}.xml". Each element
+	/// becomes a view of the class it names, made with (Context, IAttributeSet): a dotted name is a Java class name
+	/// (see Java.Lang.Class.ForName); a plain one is offered to the Factory first, then looked for in Android.Widget,
+	/// Android.Views and Android.Webkit. android:id ("@+id/name": the Resource.Id field of that name),
+	/// android:visibility and a TextView's android:text are set on the view, and children are added to their group.
+	/// </summary>
 	public class LayoutInflater : Java.Lang.Object
 	{
-		public View Inflate (int resource, ViewGroup root) => null;
-		public View Inflate (int resource, ViewGroup root, bool attachToRoot) => null;
+		const string c_android = "http://schemas.android.com/apk/res/android";
+
+		public LayoutInflater (Context context) { Context = context; }
+
+		public Context Context { get; }
+		public IFactory Factory { get; set; }
+
+		public static LayoutInflater From (Context context) => context is Android.App.Activity activity ? activity.LayoutInflater : new LayoutInflater (context);
+
+		public View Inflate (int resource, ViewGroup root) => Inflate (resource, root, root != null);
+
+		public View Inflate (int resource, ViewGroup root, bool attachToRoot)
+		{
+			Type resourceClass = AppDomain.CurrentDomain.GetAssemblies ()
+				.Where (a => !a.IsDynamic)
+				.SelectMany (a => a.GetCustomAttributes (typeof (ResourceDesignerAttribute), false).Cast<ResourceDesignerAttribute> ().Where (x => x.IsApplication).Select (x => a.GetType (x.FullName)))
+				.FirstOrDefault (x => x != null);
+			FieldInfo layout = resourceClass?.GetNestedType ("Layout")?.GetFields ().FirstOrDefault (x => x.IsLiteral && (int) x.GetRawConstantValue () == resource);
+			var stream = layout == null ? null : resourceClass.Assembly.GetManifestResourceStream ("res/layout/" + layout.Name + ".xml");
+			if (stream == null)
+				throw new Android.Content.Res.Resources.NotFoundException ("Resource ID #0x" + resource.ToString ("x"));
+			XElement element;
+			using (stream)
+				element = XDocument.Load (stream).Root;
+			View view = Create (element, resourceClass.GetNestedType ("Id"));
+			if (root == null || !attachToRoot)
+				return view;
+			root.AddView (view);
+			return root;
+		}
+
+		View Create (XElement element, Type ids)
+		{
+			string name = element.Name.LocalName;
+			var attributes = new XmlAttributeSet (element);
+			View view = name.Contains ('.') ? (View) Activator.CreateInstance (Java.Lang.Class.ForName (name).Type, Context, attributes)
+				: Factory?.OnCreateView (name, Context, attributes);
+			if (view == null) {
+				Type type = new[] { "Android.Widget.", "Android.Views.", "Android.Webkit." }.Select (x => typeof (View).Assembly.GetType (x + name)).FirstOrDefault (x => x != null)
+					?? throw new InflateException ("Error inflating class " + name);
+				view = (View) Activator.CreateInstance (type, Context, attributes);
+			}
+
+			string id = attributes.GetAttributeValue (c_android, "id");
+			if (id != null) {
+				string idName = id.Substring (id.IndexOf ('/') + 1);
+				view.Id = (int) (ids?.GetField (idName)?.GetRawConstantValue () ?? throw new Android.Content.Res.Resources.NotFoundException ("id/" + idName));
+			}
+			string visibility = attributes.GetAttributeValue (c_android, "visibility");
+			if (visibility != null)
+				view.Visibility = (ViewStates) Enum.Parse (typeof (ViewStates), visibility, true);
+			string text = attributes.GetAttributeValue (c_android, "text");
+			if (text != null && view is Android.Widget.TextView textView)
+				textView.Text = text;
+
+			foreach (XElement child in element.Elements ())
+				((ViewGroup) view).AddView (Create (child, ids));
+			return view;
+		}
+
+		public interface IFactory : IJavaObject
+		{
+			/// <summary>The view for that element name, or null to leave it to the inflater.</summary>
+			View OnCreateView (string name, Context context, Android.Util.IAttributeSet attrs);
+		}
+
+		sealed class XmlAttributeSet : Java.Lang.Object, Android.Util.IAttributeSet
+		{
+			readonly XElement m_element;
+
+			public XmlAttributeSet (XElement element) { m_element = element; }
+
+			public string GetAttributeValue (string namespaceUri, string name) => (string) m_element.Attribute (XName.Get (name, namespaceUri ?? ""));
+		}
 	}
 
 	[Flags]

@@ -359,7 +359,11 @@ namespace Android.Text.Style
 
 namespace Android.Util
 {
-	public interface IAttributeSet : IJavaObject { }
+	public interface IAttributeSet : IJavaObject
+	{
+		/// <summary>The attribute's text as the layout file gives it, or null.</summary>
+		string GetAttributeValue (string namespaceUri, string name);
+	}
 
 	public enum ComplexUnitType
 	{

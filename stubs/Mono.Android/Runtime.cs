@@ -89,6 +89,15 @@ namespace Android.Runtime
 		public XAPeerMembers (string jniPeerTypeName, Type managedPeerType) : base (jniPeerTypeName, managedPeerType) { }
 	}
 
+	/// <summary>Names an assembly's Resource class (the app's when IsApplication), as Resource.designer.cs does.</summary>
+	[AttributeUsage (AttributeTargets.Assembly)]
+	public sealed class ResourceDesignerAttribute : Attribute
+	{
+		public ResourceDesignerAttribute (string fullName) { FullName = fullName; }
+		public string FullName { get; }
+		public bool IsApplication { get; set; }
+	}
+
 	public static class ResourceIdManager
 	{
 		/// <summary>Resource ids come from the app's own Resource class; there is no other assembly to merge them from.</summary>

@@ -1,6 +1,7 @@
 // Stands in for MvvmCross 4.x's Android layers: the setup and its singleton, the event-source activities,
-// the Android target binding and the bindable views, with only the members the mobile parts use. There is
-// no Android host: the setup runs its steps in order when asked, and activities raise their lifecycle events.
+// the Android target binding and the bindable views, with only the members the mobile parts use. The setup
+// runs its steps in order when asked; an activity sets it up, loads its view model from the request its intent
+// carries and raises its lifecycle events; the splash screen starts the app once it is resumed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -65,13 +66,21 @@ namespace MvvmCross.Droid.Platform
 			app.Initialize ();
 			var presenter = CreateViewPresenter ();
 			Mvx.RegisterSingleton (presenter);
-			Mvx.RegisterSingleton<MvvmCross.Core.Views.IMvxViewDispatcher> (new ViewDispatcher (presenter));
+			var dispatcher = new ViewDispatcher (presenter);
+			Mvx.RegisterSingleton<MvvmCross.Core.Views.IMvxViewDispatcher> (dispatcher);
+			Mvx.RegisterSingleton<IMvxMainThreadDispatcher> (dispatcher);
+			var views = new ViewsContainer ();
+			Mvx.RegisterSingleton<IMvxAndroidViewModelRequestTranslator> (views);
+			Mvx.RegisterSingleton<IMvxAndroidViewModelLoader> (views);
 			InitializeLastChance ();
 		}
 	}
 
-	/// <summary>Hands each view model request to the setup's presenter.</summary>
-	sealed class ViewDispatcher : MvvmCross.Core.Views.IMvxViewDispatcher
+	/// <summary>
+	/// Hands each view model request to the setup's presenter, and is the main-thread dispatcher: with no looper
+	/// here, an action runs at once on the calling thread (as Activity.RunOnUiThread does here).
+	/// </summary>
+	sealed class ViewDispatcher : MvvmCross.Core.Views.IMvxViewDispatcher, IMvxMainThreadDispatcher
 	{
 		readonly IMvxAndroidViewPresenter m_presenter;
 
@@ -82,20 +91,66 @@ namespace MvvmCross.Droid.Platform
 			m_presenter.Show (request);
 			return true;
 		}
+
+		public bool RequestMainThreadAction (Action action)
+		{
+			action ();
+			return true;
+		}
+	}
+
+	/// <summary>
+	/// Carries a view model request in an intent's extras (the view model's type and its parameters as a string
+	/// dictionary) and loads the view model from them as MvvmCross does: constructed from the container, Init with
+	/// the parameters, the saved state reloaded, then Start.
+	/// </summary>
+	sealed class ViewsContainer : IMvxAndroidViewModelRequestTranslator, IMvxAndroidViewModelLoader
+	{
+		const string c_viewModelTypeKey = "MvxViewModelType";
+		const string c_launchDataKey = "MvxLaunchData";
+
+		public Intent GetIntentFor (MvxViewModelRequest request)
+		{
+			var intent = new Intent ();
+			intent.PutExtra (c_viewModelTypeKey, request.ViewModelType.AssemblyQualifiedName);
+			intent.PutExtra (c_launchDataKey, new MvvmCross.Core.Parse.StringDictionary.MvxStringDictionaryWriter ().Write (request.ParameterValues));
+			intent.SetFlags (ActivityFlags.NewTask);
+			return intent;
+		}
+
+		public IMvxViewModel Load (Intent intent, IMvxBundle savedState)
+		{
+			string typeName = intent?.GetStringExtra (c_viewModelTypeKey);
+			if (typeName == null)
+				return null;
+			var parameters = new MvxBundle (new MvvmCross.Core.Parse.StringDictionary.MvxStringDictionaryParser ().Parse (intent.GetStringExtra (c_launchDataKey)));
+			var viewModel = (IMvxViewModel) MvxSimpleIoCContainer.Instance.IoCConstruct (Type.GetType (typeName, true));
+			viewModel.CallBundleMethods ("Init", parameters);
+			viewModel.Init (parameters);
+			if (savedState != null) {
+				viewModel.CallBundleMethods ("ReloadState", savedState);
+				viewModel.ReloadState (savedState);
+			}
+			viewModel.Start ();
+			return viewModel;
+		}
 	}
 
 	/// <summary>The process's one setup: the application's MvxAndroidSetup subclass, constructed with the application context.</summary>
 	public sealed class MvxAndroidSetupSingleton
 	{
 		static MvxAndroidSetupSingleton s_instance;
+		static MvxSimpleIoCContainer s_container;
 		readonly MvxAndroidSetup m_setup;
 
 		MvxAndroidSetupSingleton (MvxAndroidSetup setup) { m_setup = setup; }
 
+		/// <summary>The setup, made once per IoC container (a new container, as a test's, starts a new setup).</summary>
 		public static MvxAndroidSetupSingleton EnsureSingletonAvailable (Context applicationContext)
 		{
-			if (s_instance != null)
+			if (s_instance != null && s_container == MvxSimpleIoCContainer.Instance)
 				return s_instance;
+			s_container = MvxSimpleIoCContainer.Instance;
 			var setupType = AppDomain.CurrentDomain.GetAssemblies ()
 				.SelectMany (a => { try { return a.GetTypes (); } catch (ReflectionTypeLoadException e) { return e.Types.Where (t => t != null).ToArray (); } })
 				.FirstOrDefault (t => !t.IsAbstract && typeof (MvxAndroidSetup).IsAssignableFrom (t))
@@ -112,6 +167,28 @@ namespace MvvmCross.Droid.Views
 	public interface IMvxAndroidViewPresenter
 	{
 		void Show (MvxViewModelRequest request);
+	}
+
+	public interface IMvxAndroidViewModelRequestTranslator
+	{
+		/// <summary>An intent carrying the request; the presenter names the activity (its action).</summary>
+		Intent GetIntentFor (MvxViewModelRequest request);
+	}
+
+	public interface IMvxAndroidViewModelLoader
+	{
+		/// <summary>The view model of the request the intent carries, or null when it carries none.</summary>
+		IMvxViewModel Load (Intent intent, IMvxBundle savedState);
+	}
+
+	/// <summary>Makes MvvmCross's bindable views (MvxListView, MvxImageView) for the layout inflater; the bindings in the layout are not applied.</summary>
+	sealed class MvxLayoutInflaterFactory : Java.Lang.Object, Android.Views.LayoutInflater.IFactory
+	{
+		public Android.Views.View OnCreateView (string name, Context context, Android.Util.IAttributeSet attrs)
+		{
+			var type = typeof (MvvmCross.Binding.Droid.Views.MvxListView).Assembly.GetType (typeof (MvvmCross.Binding.Droid.Views.MvxListView).Namespace + "." + name);
+			return type == null ? null : (Android.Views.View) Activator.CreateInstance (type, context, attrs);
+		}
 	}
 
 	/// <summary>An activity with a view model that raises its lifecycle events.</summary>
@@ -133,11 +210,20 @@ namespace MvvmCross.Droid.Views
 			}
 		}
 
+		public MvxActivity () { LayoutInflater.Factory = new MvxLayoutInflaterFactory (); }
+
 		protected virtual void OnViewModelSet () { }
 
+		/// <summary>Makes sure the app's setup ran, then loads the view model of the request in the intent (if any).</summary>
 		protected override void OnCreate (Bundle savedInstanceState)
 		{
 			base.OnCreate (savedInstanceState);
+			MvvmCross.Droid.Platform.MvxAndroidSetupSingleton.EnsureSingletonAvailable (ApplicationContext).EnsureInitialized ();
+			if (m_viewModel == null && Mvx.TryResolve (out IMvxAndroidViewModelLoader loader)) {
+				var viewModel = loader.Load (Intent, null);
+				if (viewModel != null)
+					ViewModel = viewModel;
+			}
 			CreateCalled?.Invoke (this, new MvxValueEventArgs<Bundle> (savedInstanceState));
 		}
 
@@ -154,10 +240,24 @@ namespace MvvmCross.Droid.Views
 		}
 	}
 
+	/// <summary>The launcher screen: sets the app up and shows its layout; once resumed, starts the app (IMvxAppStart).</summary>
 	public class MvxSplashScreenActivity : MvxActivity
 	{
 		protected MvxSplashScreenActivity (int resourceId) { ResourceId = resourceId; }
 		protected int ResourceId { get; }
+
+		protected override void OnCreate (Bundle savedInstanceState)
+		{
+			RequestWindowFeature (Android.Views.WindowFeatures.NoTitle);
+			base.OnCreate (savedInstanceState);
+			SetContentView (ResourceId);
+		}
+
+		protected override void OnResume ()
+		{
+			base.OnResume ();
+			Mvx.Resolve<IMvxAppStart> ().Start ();
+		}
 	}
 }
 

@@ -61,7 +61,7 @@ namespace Lorvinix.Flashcards.Tests
 		[Fact]
 		public void TheAppStartsOnTheStacksScreenThroughItsSetup()
 		{
-			MvxSimpleIoCContainer.Initialize();
+			LauncherTests.NewProcess();
 			var context = new StartContext();
 			Android.App.Application.Context = context;
 			new FlashcardsApp(IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer);
