@@ -54,7 +54,6 @@ namespace Android.App
 
 	public class Activity : Android.Content.Context
 	{
-		Android.Views.View m_contentView;
 		Android.Views.LayoutInflater m_layoutInflater;
 
 		public Activity () { }
@@ -90,15 +89,16 @@ namespace Android.App
 
 		/// <summary>Shows the views of the app's layout of that id, built by the activity's <see cref="LayoutInflater"/>.</summary>
 		public virtual void SetContentView (int layoutResID) => SetContentView (LayoutInflater.Inflate (layoutResID, null));
-		public virtual void SetContentView (Android.Views.View view) => m_contentView = view;
+		public virtual void SetContentView (Android.Views.View view) => Window.SetContentView (view);
 		/// <summary>The view of that id among the shown views, or null.</summary>
-		public virtual Android.Views.View FindViewById (int id) => m_contentView?.FindViewById (id);
+		public virtual Android.Views.View FindViewById (int id) => Window.DecorView?.FindViewById (id);
 		public T FindViewById<T> (int id) where T : Android.Views.View => (T) FindViewById (id);
 		public void RunOnUiThread (Action action) => action ();
 		public bool RequestWindowFeature (Android.Views.WindowFeatures featureId) => true;
 		public void RegisterForContextMenu (Android.Views.View view) { }
 		public void OpenContextMenu (Android.Views.View view) { }
-		public virtual void Finish () { }
+		/// <summary>Closes the activity: the host that started it destroys it and brings back the one below.</summary>
+		public virtual void Finish () => (Android.App.Application.Context as Application)?.Instrumentation?.FinishActivity (this);
 
 		internal void PerformCreate (Android.OS.Bundle savedInstanceState) => OnCreate (savedInstanceState);
 		internal void PerformStart () => OnStart ();
@@ -112,12 +112,14 @@ namespace Android.App
 	/// The host's calls into the app, as Android's Instrumentation makes them: it creates the application (which
 	/// becomes <see cref="Application.Context"/>) and the activities, and takes them through their lifecycle. An activity
 	/// started in front pauses the one it covers, which is stopped once the new one is resumed (and destroyed if it is
-	/// NoHistory); there is no back stack.
+	/// NoHistory); a finished activity is destroyed and the one below it comes back (one back stack).
 	/// </summary>
 	public class Instrumentation : Java.Lang.Object
 	{
+		readonly List<Activity> m_backStack = new List<Activity> ();
+
 		/// <summary>The activity in front (the one last resumed).</summary>
-		public Activity ResumedActivity { get; private set; }
+		public Activity ResumedActivity => m_backStack.Count == 0 ? null : m_backStack[m_backStack.Count - 1];
 
 		/// <summary>Creates the application of that type (stand-in form of newApplication) as the process's application.</summary>
 		public Application NewApplication (Type applicationType)
@@ -169,15 +171,35 @@ namespace Android.App
 				CallActivityOnPause (covered);
 			CallActivityOnCreate (activity, null);
 			CallActivityOnStart (activity);
-			ResumedActivity = activity;
+			m_backStack.Add (activity);
 			CallActivityOnResume (activity);
 			if (covered != null) {
 				CallActivityOnStop (covered);
 				var attribute = (ActivityAttribute) Attribute.GetCustomAttribute (covered.GetType (), typeof (ActivityAttribute));
-				if (attribute != null && attribute.NoHistory)
+				if (attribute != null && attribute.NoHistory) {
+					m_backStack.Remove (covered);
 					CallActivityOnDestroy (covered);
+				}
 			}
 			return activity;
+		}
+
+		/// <summary>Destroys the activity (pausing and stopping it first if in front) and resumes the one below it.</summary>
+		public void FinishActivity (Activity activity)
+		{
+			if (!m_backStack.Contains (activity))
+				return;
+			bool inFront = activity == ResumedActivity;
+			if (inFront)
+				CallActivityOnPause (activity);
+			m_backStack.Remove (activity);
+			if (inFront && ResumedActivity != null) {
+				CallActivityOnStart (ResumedActivity);
+				CallActivityOnResume (ResumedActivity);
+			}
+			if (inFront)
+				CallActivityOnStop (activity);
+			CallActivityOnDestroy (activity);
 		}
 	}
 

@@ -22,7 +22,17 @@ namespace Android.Views
 	public class View : Java.Lang.Object
 	{
 		public View (Context context) { Context = context; }
-		public View (Context context, Android.Util.IAttributeSet attrs) : this (context) { }
+
+		/// <summary>Takes android:id and android:visibility from the layout's attributes, as Android's View does.</summary>
+		public View (Context context, Android.Util.IAttributeSet attrs) : this (context)
+		{
+			if (attrs == null)
+				return;
+			Id = attrs.GetAttributeResourceValue (LayoutInflater.AndroidNamespace, "id", Id);
+			string visibility = attrs.GetAttributeValue (LayoutInflater.AndroidNamespace, "visibility");
+			if (visibility != null)
+				Visibility = (ViewStates) Enum.Parse (typeof (ViewStates), visibility, true);
+		}
 		protected View (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
 
 		public Context Context { get; }
@@ -40,6 +50,13 @@ namespace Android.Views
 		public Android.Views.Animations.Animation Animation { get; private set; }
 
 		public event EventHandler Click;
+
+		/// <summary>A tap: raises Click; false when nothing handles it.</summary>
+		public virtual bool PerformClick ()
+		{
+			Click?.Invoke (this, EventArgs.Empty);
+			return Click != null;
+		}
 		public event EventHandler<TouchEventArgs> Touch;
 
 		/// <summary>This view or, in a group, the first of its descendants with that id; null if none has it.</summary>
@@ -155,15 +172,14 @@ namespace Android.Views
 	/// <summary>
 	/// Builds the views a layout file of the app declares. The layout id is found by value in the Layout class of the
 	/// app's Resource class (the one its assembly names with ResourceDesignerAttribute, IsApplication); that field's
-	/// name names the file, which the app assembly carries as the resource "res/layout/{name}.xml". Each element
-	/// becomes a view of the class it names, made with (Context, IAttributeSet): a dotted name is a Java class name
-	/// (see Java.Lang.Class.ForName); a plain one is offered to the Factory first, then looked for in Android.Widget,
-	/// Android.Views and Android.Webkit. android:id ("@+id/name": the Resource.Id field of that name),
-	/// android:visibility and a TextView's android:text are set on the view, and children are added to their group.
+	/// name names the file, which the app assembly carries as the resource "res/layout/{name}.xml". Each element is
+	/// offered to the Factory first, else becomes a view of the class it names (see <see cref="CreateView"/>), made
+	/// with (Context, IAttributeSet); an "@+id/name" attribute is the Resource.Id field of that name. Children are added
+	/// to their group.
 	/// </summary>
 	public class LayoutInflater : Java.Lang.Object
 	{
-		const string c_android = "http://schemas.android.com/apk/res/android";
+		public const string AndroidNamespace = "http://schemas.android.com/apk/res/android";
 
 		public LayoutInflater (Context context) { Context = context; }
 
@@ -194,30 +210,22 @@ namespace Android.Views
 			return root;
 		}
 
+		/// <summary>
+		/// The view of the class an element names: a dotted name is a Java class name (see Java.Lang.Class.ForName), a
+		/// plain one a class of Android.Widget, Android.Views or Android.Webkit.
+		/// </summary>
+		public View CreateView (string name, Android.Util.IAttributeSet attrs)
+		{
+			Type type = name.Contains ('.') ? Java.Lang.Class.ForName (name).Type
+				: new[] { "Android.Widget.", "Android.Views.", "Android.Webkit." }.Select (x => typeof (View).Assembly.GetType (x + name)).FirstOrDefault (x => x != null)
+					?? throw new InflateException ("Error inflating class " + name);
+			return (View) Activator.CreateInstance (type, Context, attrs);
+		}
+
 		View Create (XElement element, Type ids)
 		{
-			string name = element.Name.LocalName;
-			var attributes = new XmlAttributeSet (element);
-			View view = name.Contains ('.') ? (View) Activator.CreateInstance (Java.Lang.Class.ForName (name).Type, Context, attributes)
-				: Factory?.OnCreateView (name, Context, attributes);
-			if (view == null) {
-				Type type = new[] { "Android.Widget.", "Android.Views.", "Android.Webkit." }.Select (x => typeof (View).Assembly.GetType (x + name)).FirstOrDefault (x => x != null)
-					?? throw new InflateException ("Error inflating class " + name);
-				view = (View) Activator.CreateInstance (type, Context, attributes);
-			}
-
-			string id = attributes.GetAttributeValue (c_android, "id");
-			if (id != null) {
-				string idName = id.Substring (id.IndexOf ('/') + 1);
-				view.Id = (int) (ids?.GetField (idName)?.GetRawConstantValue () ?? throw new Android.Content.Res.Resources.NotFoundException ("id/" + idName));
-			}
-			string visibility = attributes.GetAttributeValue (c_android, "visibility");
-			if (visibility != null)
-				view.Visibility = (ViewStates) Enum.Parse (typeof (ViewStates), visibility, true);
-			string text = attributes.GetAttributeValue (c_android, "text");
-			if (text != null && view is Android.Widget.TextView textView)
-				textView.Text = text;
-
+			var attributes = new XmlAttributeSet (element, ids);
+			View view = Factory?.OnCreateView (element.Name.LocalName, Context, attributes) ?? CreateView (element.Name.LocalName, attributes);
 			foreach (XElement child in element.Elements ())
 				((ViewGroup) view).AddView (Create (child, ids));
 			return view;
@@ -232,10 +240,24 @@ namespace Android.Views
 		sealed class XmlAttributeSet : Java.Lang.Object, Android.Util.IAttributeSet
 		{
 			readonly XElement m_element;
+			readonly Type m_ids;
 
-			public XmlAttributeSet (XElement element) { m_element = element; }
+			public XmlAttributeSet (XElement element, Type ids)
+			{
+				m_element = element;
+				m_ids = ids;
+			}
 
 			public string GetAttributeValue (string namespaceUri, string name) => (string) m_element.Attribute (XName.Get (name, namespaceUri ?? ""));
+
+			public int GetAttributeResourceValue (string namespaceUri, string attribute, int defaultValue)
+			{
+				string value = GetAttributeValue (namespaceUri, attribute);
+				if (value == null || !value.StartsWith ("@+id/") && !value.StartsWith ("@id/"))
+					return defaultValue;
+				string name = value.Substring (value.IndexOf ('/') + 1);
+				return (int) (m_ids?.GetField (name)?.GetRawConstantValue () ?? throw new Android.Content.Res.Resources.NotFoundException ("id/" + name));
+			}
 		}
 	}
 
@@ -272,6 +294,9 @@ namespace Android.Views
 		public void AddFlags (WindowManagerFlags flags) => Flags |= flags;
 		public void SetFlags (WindowManagerFlags flags, WindowManagerFlags mask) => Flags = (Flags & ~mask) | (flags & mask);
 		public void SetSoftInputMode (SoftInput mode) { }
+		/// <summary>The shown views (here just the content view: no decor is drawn around it).</summary>
+		public View DecorView { get; private set; }
+		public void SetContentView (View view) => DecorView = view;
 	}
 
 	public interface IWindowManager : IJavaObject

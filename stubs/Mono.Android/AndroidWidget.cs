@@ -12,7 +12,7 @@ namespace Android.Widget
 	public class TextView : View
 	{
 		public TextView (Context context) : base (context) { }
-		public TextView (Context context, Android.Util.IAttributeSet attrs) : base (context, attrs) { }
+		public TextView (Context context, Android.Util.IAttributeSet attrs) : base (context, attrs) { Text = attrs?.GetAttributeValue (LayoutInflater.AndroidNamespace, "text"); }
 
 		public string Text { get; set; }
 		public virtual Java.Lang.ICharSequence TextFormatted { get; set; }
@@ -114,6 +114,10 @@ namespace Android.Widget
 	public class AdapterView : ViewGroup
 	{
 		public AdapterView (Context context) : base (context) { }
+		public AdapterView (Context context, Android.Util.IAttributeSet attrs) : base (context, attrs) { }
+
+		/// <summary>A tap on the row at that position; false when nothing handles it.</summary>
+		public virtual bool PerformItemClick (View view, int position, long id) => false;
 
 		public class AdapterContextMenuInfo : Java.Lang.Object, IContextMenuContextMenuInfo
 		{
@@ -363,6 +367,8 @@ namespace Android.Util
 	{
 		/// <summary>The attribute's text as the layout file gives it, or null.</summary>
 		string GetAttributeValue (string namespaceUri, string name);
+		/// <summary>The id of the resource the attribute names ("@+id/name"), or the default.</summary>
+		int GetAttributeResourceValue (string namespaceUri, string attribute, int defaultValue);
 	}
 
 	public enum ComplexUnitType

@@ -1,7 +1,8 @@
 // Stands in for MvvmCross 4.x's Android layers: the setup and its singleton, the event-source activities,
 // the Android target binding and the bindable views, with only the members the mobile parts use. The setup
 // runs its steps in order when asked; an activity sets it up, loads its view model from the request its intent
-// carries and raises its lifecycle events; the splash screen starts the app once it is resumed.
+// carries, binds its layout's MvxBind attributes and raises its lifecycle events; the splash screen starts the
+// app once it is resumed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -181,13 +182,53 @@ namespace MvvmCross.Droid.Views
 		IMvxViewModel Load (Intent intent, IMvxBundle savedState);
 	}
 
-	/// <summary>Makes MvvmCross's bindable views (MvxListView, MvxImageView) for the layout inflater; the bindings in the layout are not applied.</summary>
+	/// <summary>
+	/// Makes the views of an MvvmCross activity's layout: MvvmCross's bindable views (MvxListView, MvxImageView) by
+	/// name, the others through the inflater; then applies the element's MvxBind ("Target Source; …") to the activity's
+	/// view model. Click runs the source command; any other target property takes the source property's value (as text
+	/// for a string target), again whenever the view model raises that property's change. A binding whose target or
+	/// source property does not exist is passed over, as MvvmCross does.
+	/// </summary>
 	sealed class MvxLayoutInflaterFactory : Java.Lang.Object, Android.Views.LayoutInflater.IFactory
 	{
+		const string c_appNamespace = "http://schemas.android.com/apk/res-auto";
+		readonly MvxActivity m_activity;
+
+		public MvxLayoutInflaterFactory (MvxActivity activity) { m_activity = activity; }
+
 		public Android.Views.View OnCreateView (string name, Context context, Android.Util.IAttributeSet attrs)
 		{
 			var type = typeof (MvvmCross.Binding.Droid.Views.MvxListView).Assembly.GetType (typeof (MvvmCross.Binding.Droid.Views.MvxListView).Namespace + "." + name);
-			return type == null ? null : (Android.Views.View) Activator.CreateInstance (type, context, attrs);
+			var view = type == null ? Android.Views.LayoutInflater.From (context).CreateView (name, attrs) : (Android.Views.View) Activator.CreateInstance (type, context, attrs);
+			object source = m_activity.DataContext;
+			string bindings = attrs.GetAttributeValue (c_appNamespace, "MvxBind");
+			if (bindings == null || source == null)
+				return view;
+			foreach (string[] binding in bindings.Split (';').Select (x => x.Trim ().Split (new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries)).Where (x => x.Length == 2)) {
+				string path = binding[1].Trim ();
+				PropertyInfo sourceProperty = source.GetType ().GetProperty (path);
+				PropertyInfo targetProperty = view.GetType ().GetProperty (binding[0]);
+				if (sourceProperty == null)
+					continue;
+				if (binding[0] == "Click") {
+					view.Click += (sender, e) => {
+						var command = (System.Windows.Input.ICommand) sourceProperty.GetValue (source);
+						if (command != null && command.CanExecute (null))
+							command.Execute (null);
+					};
+					continue;
+				}
+				if (targetProperty == null)
+					continue;
+				Action update = () => {
+					object value = sourceProperty.GetValue (source);
+					targetProperty.SetValue (view, targetProperty.PropertyType == typeof (string) ? Convert.ToString (value, System.Globalization.CultureInfo.InvariantCulture) : value);
+				};
+				update ();
+				if (source is System.ComponentModel.INotifyPropertyChanged notifying)
+					notifying.PropertyChanged += (sender, e) => { if (e.PropertyName == path) update (); };
+			}
+			return view;
 		}
 	}
 
@@ -210,7 +251,7 @@ namespace MvvmCross.Droid.Views
 			}
 		}
 
-		public MvxActivity () { LayoutInflater.Factory = new MvxLayoutInflaterFactory (); }
+		public MvxActivity () { LayoutInflater.Factory = new MvxLayoutInflaterFactory (this); }
 
 		protected virtual void OnViewModelSet () { }
 
@@ -288,9 +329,23 @@ namespace MvvmCross.Binding.Droid.Target
 
 namespace MvvmCross.Binding.Droid.Views
 {
+	/// <summary>A list of the items of its ItemsSource; a tap on a row runs ItemClick with that row's item.</summary>
 	public class MvxListView : Android.Widget.AdapterView
 	{
-		public MvxListView (Context context, Android.Util.IAttributeSet attrs) : base (context) { }
+		public MvxListView (Context context, Android.Util.IAttributeSet attrs) : base (context, attrs) { }
+
+		public System.Collections.IEnumerable ItemsSource { get; set; }
+		public System.Windows.Input.ICommand ItemClick { get; set; }
+		public System.Windows.Input.ICommand ItemLongClick { get; set; }
+
+		public override bool PerformItemClick (Android.Views.View view, int position, long id)
+		{
+			object item = ItemsSource?.Cast<object> ().ElementAtOrDefault (position);
+			if (item == null || ItemClick == null || !ItemClick.CanExecute (item))
+				return false;
+			ItemClick.Execute (item);
+			return true;
+		}
 	}
 
 	public class MvxImageView : Android.Widget.ImageView

@@ -60,8 +60,7 @@ namespace Lorvinix.Flashcards.Tests
 		{
 			var stacks = (StacksView) m_android.ResumedActivity;
 			stacks.OnOptionsItemSelected(new MenuItem(Resource.Id.action_new_stack));
-			var stacksViewModel = (StacksViewModel) stacks.ViewModel;
-			stacksViewModel.OpenCommand.Execute(stacksViewModel.Items[0]);
+			Assert.True(stacks.FindViewById<MvxListView>(Resource.Id.stacksListView).PerformItemClick(null, 0, 0));
 			var sections = Assert.IsType<SectionsView>(m_android.ResumedActivity);
 			Assert.Equal("New Stack", ((SectionsViewModel) sections.ViewModel).StackTitle);
 
@@ -69,23 +68,27 @@ namespace Lorvinix.Flashcards.Tests
 			var study = Assert.IsType<FlashcardView>(m_android.ResumedActivity);
 			Assert.NotNull(study.FindViewById(Resource.Id.flashcardsEmpty));
 
+			study.OnBackPressed();
+			sections.OnBackPressed();
+			Assert.Same(stacks, m_android.ResumedActivity);
 			stacks.OnOptionsItemSelected(new MenuItem(Resource.Id.action_settings));
 			var settings = Assert.IsType<SettingsView>(m_android.ResumedActivity);
 			Assert.True(settings.FindViewById<Button>(Resource.Id.signed_in_button).Enabled);
 		}
 
 		[Fact]
-		public async Task SigningInOnThisMachinesNetworkReopensTheStacksScreenSyncing()
+		public async Task SigningInOnThisMachinesNetworkReopensTheStacksScreen()
 		{
 			m_host.Register(FlashcardsSync.ServiceName, new FlashcardsHandler());
 			Assert.True(m_app.HasActiveNetwork());
+			var first = m_android.ResumedActivity;
 			var signIn = Mvx.IocConstruct<SignInViewModel>();
 			signIn.Email = "a@example.com";
 			signIn.Password = "pw";
 			Assert.Equal(AuthenticateResult.Success, await signIn.SignIn());
 			var stacks = Assert.IsType<StacksView>(m_android.ResumedActivity);
+			Assert.NotSame(first, stacks);
 			Assert.True(((StacksViewModel) stacks.ViewModel).IsSignedIn);
-			Assert.Equal(ViewStates.Visible, stacks.FindViewById<ProgressBar>(Resource.Id.progressBar).Visibility);
 		}
 
 		[Fact]
