@@ -3,7 +3,8 @@
 // (MainLauncher), taking them through start-up on the Mono.Android stand-in's Instrumentation; then it prints the
 // screen in front and passes on the user's input, read one line at a time:
 //   menu <id>     the options-menu item of that Resource.Id (e.g. action_new_stack, action_sync, action_settings)
-//   tap <name>    a tap on the view of that Resource.Id name or text (e.g. Study)
+//   tap <name>    a tap on the view of that Resource.Id name or text (e.g. Study), on the screen or its dialog
+//   type <hint> <text>  the text typed into the field with that hint (e.g. Password)
 //   row <n>       a tap on row n (from 0) of the screen's list
 //   back          the back button
 // and ends at "quit" or the end of the input.
@@ -34,16 +35,19 @@ namespace AndroidHost
 				Activity activity = host.ResumedActivity;
 				string[] words = line.Trim().Split(new[] { ' ' }, 2);
 				string argument = words.Length == 2 ? words[1].Trim() : "";
+				var views = Views(Content(activity)).Concat(Dialogs(activity).SelectMany(x => Views(x.Window.DecorView))).ToList();
 				if (words[0] == "menu")
 					activity.OnOptionsItemSelected(new MenuItem(Id(argument)));
 				else if (words[0] == "tap")
-					Views(Content(activity)).FirstOrDefault(x => x.Id == Id(argument) || (x as TextView)?.Text == argument)?.PerformClick();
+					views.LastOrDefault(x => x.Id == Id(argument) || (x as TextView)?.Text == argument)?.PerformClick();
+				else if (words[0] == "type")
+					views.OfType<EditText>().Where(x => x.Hint != null && argument.StartsWith(x.Hint + " ")).ToList().ForEach(x => x.Text = argument.Substring(x.Hint.Length + 1));
 				else if (words[0] == "row")
-					Views(Content(activity)).OfType<AdapterView>().FirstOrDefault()?.PerformItemClick(null, int.Parse(argument), int.Parse(argument));
+					views.OfType<AdapterView>().FirstOrDefault()?.PerformItemClick(null, int.Parse(argument), int.Parse(argument));
 				else if (words[0] == "back")
 					activity.OnBackPressed();
 				else if (line.Length != 0)
-					Console.WriteLine("? menu <id> | tap <name> | row <n> | back | quit");
+					Console.WriteLine("? menu <id> | tap <name> | type <hint> <text> | row <n> | back | quit");
 				Print(host.ResumedActivity);
 			}
 		}
@@ -53,16 +57,27 @@ namespace AndroidHost
 		{
 			System.Threading.Thread.Sleep(500);
 			Console.WriteLine("== " + activity?.GetType().Name);
-			if (activity != null)
-				Print(Content(activity), "  ");
+			if (activity == null)
+				return;
+			Print(Content(activity), "  ");
+			foreach (Dialog dialog in Dialogs(activity))
+			{
+				Console.WriteLine("  -- dialog");
+				Print(dialog.Window.DecorView, "    ");
+			}
 		}
+
+		/// <summary>The dialogs shown on the activity (by its dialog fragments).</summary>
+		static System.Collections.Generic.IEnumerable<Dialog> Dialogs(Activity activity)
+			=> ((activity as Android.Support.V4.App.FragmentActivity)?.SupportFragmentManager.Fragments ?? new Android.Support.V4.App.Fragment[0])
+				.OfType<Android.Support.V4.App.DialogFragment>().Select(x => x.Dialog).Where(x => x != null && x.IsShowing);
 
 		static void Print(View view, string indent)
 		{
 			if (view == null)
 				return;
 			string id = s_ids.GetFields().FirstOrDefault(x => (int) x.GetRawConstantValue() == view.Id)?.Name;
-			Console.WriteLine("{0}{1}{2} {3}{4}", indent, view.GetType().Name, id == null ? "" : " #" + id, view.Visibility, (view as TextView)?.Text == null ? "" : " \"" + ((TextView) view).Text + "\"");
+			Console.WriteLine("{0}{1}{2} {3}{4}{5}", indent, view.GetType().Name, id == null ? "" : " #" + id, view.Visibility, (view as TextView)?.Text == null ? "" : " \"" + ((TextView) view).Text + "\"", (view as TextView)?.Hint == null ? "" : " (" + ((TextView) view).Hint + ")");
 			var items = view.GetType().GetProperty("ItemsSource")?.GetValue(view) as IEnumerable;
 			int row = 0;
 			foreach (object item in items ?? new object[0])

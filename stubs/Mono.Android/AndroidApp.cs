@@ -207,6 +207,8 @@ namespace Android.App
 	{
 		public Dialog (Android.Content.Context context) { Context = context; }
 		public Android.Content.Context Context { get; }
+		public Android.Views.Window Window { get; } = new Android.Views.Window ();
+		public void SetContentView (Android.Views.View view) => Window.SetContentView (view);
 		public bool IsShowing { get; private set; }
 		public event EventHandler<Android.Content.DialogKeyEventArgs> KeyPress;
 		public event EventHandler CancelEvent;

@@ -220,6 +220,7 @@ namespace Android.Support.V4.App
 		{
 			manager.BeginTransaction ().Add (this, tag).Commit ();
 			Dialog = OnCreateDialog (null);
+			Dialog.Show ();
 		}
 
 		public void Dismiss () => DismissAllowingStateLoss ();
@@ -233,9 +234,10 @@ namespace Android.Support.V4.App
 	/// <summary>Keeps the fragments added to it by tag; transactions apply at Commit.</summary>
 	public class FragmentManager : Java.Lang.Object
 	{
-		internal readonly Dictionary<string, Fragment> Fragments = new Dictionary<string, Fragment> ();
+		internal readonly Dictionary<string, Fragment> ByTag = new Dictionary<string, Fragment> ();
 
-		public Fragment FindFragmentByTag (string tag) => tag != null && Fragments.TryGetValue (tag, out var fragment) ? fragment : null;
+		public IList<Fragment> Fragments => new List<Fragment> (ByTag.Values);
+		public Fragment FindFragmentByTag (string tag) => tag != null && ByTag.TryGetValue (tag, out var fragment) ? fragment : null;
 		public FragmentTransaction BeginTransaction () => new FragmentTransaction (this);
 		public bool ExecutePendingTransactions () => false;
 	}
@@ -247,9 +249,9 @@ namespace Android.Support.V4.App
 
 		internal FragmentTransaction (FragmentManager manager) { m_manager = manager; }
 
-		public FragmentTransaction Add (Fragment fragment, string tag) => Step (() => { fragment.Tag = tag; m_manager.Fragments[tag] = fragment; });
+		public FragmentTransaction Add (Fragment fragment, string tag) => Step (() => { fragment.Tag = tag; m_manager.ByTag[tag] = fragment; });
 		public FragmentTransaction Add (int containerViewId, Fragment fragment, string tag) => Add (fragment, tag);
-		public FragmentTransaction Remove (Fragment fragment) => Step (() => { if (fragment.Tag != null) m_manager.Fragments.Remove (fragment.Tag); });
+		public FragmentTransaction Remove (Fragment fragment) => Step (() => { if (fragment.Tag != null) m_manager.ByTag.Remove (fragment.Tag); });
 		public FragmentTransaction Hide (Fragment fragment) => this;
 		public FragmentTransaction Show (Fragment fragment) => this;
 		public FragmentTransaction SetCustomAnimations (int enter, int exit) => this;

@@ -15,6 +15,7 @@ namespace Android.Widget
 		public TextView (Context context, Android.Util.IAttributeSet attrs) : base (context, attrs) { Text = attrs?.GetAttributeValue (LayoutInflater.AndroidNamespace, "text"); }
 
 		public string Text { get; set; }
+		public string Hint { get; set; }
 		public virtual Java.Lang.ICharSequence TextFormatted { get; set; }
 		public Android.Graphics.Typeface Typeface { get; set; }
 		public Android.Text.Method.IMovementMethod MovementMethod { get; set; }

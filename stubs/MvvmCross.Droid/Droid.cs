@@ -18,6 +18,15 @@ using MvvmCross.Platform.Core;
 using MvvmCross.Platform.Droid.Views;
 using MvvmCross.Platform.Platform;
 
+namespace MvvmCross.Platform.Droid.Platform
+{
+	public interface IMvxAndroidCurrentTopActivity
+	{
+		/// <summary>The activity last resumed.</summary>
+		Android.App.Activity Activity { get; }
+	}
+}
+
 namespace MvvmCross.Platform.Droid.Views
 {
 	public interface IMvxEventSourceActivity
@@ -30,8 +39,12 @@ namespace MvvmCross.Platform.Droid.Views
 
 namespace MvvmCross.Droid.Platform
 {
-	public class MvxAndroidLifetimeMonitor
+	/// <summary>Knows the activity in front: each MvvmCross activity tells it when it is resumed.</summary>
+	public class MvxAndroidLifetimeMonitor : MvvmCross.Platform.Droid.Platform.IMvxAndroidCurrentTopActivity
 	{
+		public Android.App.Activity Activity { get; private set; }
+
+		internal void OnResume (Android.App.Activity activity) => Activity = activity;
 	}
 
 	/// <summary>Sets MvvmCross up for an Android application: trace, platform services, the app, the presenter, then the last chance.</summary>
@@ -60,7 +73,9 @@ namespace MvvmCross.Droid.Platform
 			var trace = CreateDebugTrace ();
 			if (trace != null)
 				Mvx.RegisterSingleton (trace);
-			Mvx.RegisterSingleton (CreateLifetimeMonitor ());
+			var monitor = CreateLifetimeMonitor ();
+			Mvx.RegisterSingleton (monitor);
+			Mvx.RegisterSingleton<MvvmCross.Platform.Droid.Platform.IMvxAndroidCurrentTopActivity> (monitor);
 			InitializePlatformServices ();
 			var app = CreateApp ();
 			Mvx.RegisterSingleton (app);
@@ -272,6 +287,13 @@ namespace MvvmCross.Droid.Views
 		{
 			base.OnStart ();
 			StartCalled?.Invoke (this, EventArgs.Empty);
+		}
+
+		protected override void OnResume ()
+		{
+			base.OnResume ();
+			if (Mvx.TryResolve (out MvvmCross.Platform.Droid.Platform.IMvxAndroidCurrentTopActivity top))
+				(top as MvvmCross.Droid.Platform.MvxAndroidLifetimeMonitor)?.OnResume (this);
 		}
 
 		protected override void OnStop ()

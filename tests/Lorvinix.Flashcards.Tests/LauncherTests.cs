@@ -9,7 +9,6 @@ using Android.Widget;
 using Lorvinix.Flashcards.Core;
 using Lorvinix.Mobile;
 using Lorvinix.Mobile.Accounts;
-using Lorvinix.Mobile.Accounts.ViewModels;
 using Lorvinix.Mobile.Accounts.ViewModels.Android;
 using Lorvinix.Mobile.Android.Utility.Java;
 using MvvmCross.Binding.Droid.Views;
@@ -41,8 +40,14 @@ namespace Lorvinix.Flashcards.Tests
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
 			Application.Context = new Application();
 			m_host.Dispose();
-			if (Directory.Exists(m_folder))
+			try
+			{
 				Directory.Delete(m_folder, true);
+			}
+			catch (IOException)
+			{
+				// A screen's background load may still hold a file: the temporary folder stays.
+			}
 		}
 
 		[Fact]
@@ -77,15 +82,20 @@ namespace Lorvinix.Flashcards.Tests
 		}
 
 		[Fact]
-		public async Task SigningInOnThisMachinesNetworkReopensTheStacksScreen()
+		public async Task SigningInFromTheSettingsOnThisMachinesNetworkReopensTheStacksScreen()
 		{
 			m_host.Register(FlashcardsSync.ServiceName, new FlashcardsHandler());
 			Assert.True(m_app.HasActiveNetwork());
-			var first = m_android.ResumedActivity;
-			var signIn = Mvx.IocConstruct<SignInViewModel>();
-			signIn.Email = "a@example.com";
-			signIn.Password = "pw";
-			Assert.Equal(AuthenticateResult.Success, await signIn.SignIn());
+			var first = (StacksView) m_android.ResumedActivity;
+			first.OnOptionsItemSelected(new MenuItem(Resource.Id.action_settings));
+			var settings = (SettingsView) m_android.ResumedActivity;
+			Assert.True(settings.FindViewById<Button>(Resource.Id.signed_in_button).PerformClick());
+			var fields = (ViewGroup) ((SignInView) settings.SupportFragmentManager.FindFragmentByTag(nameof(SignInView))).Dialog.Window.DecorView;
+			((EditText) fields.GetChildAt(0)).Text = "a@example.com";
+			((EditText) fields.GetChildAt(1)).Text = "pw";
+			fields.GetChildAt(2).PerformClick();
+			for (int i = 0; i < 200 && m_android.ResumedActivity == settings; i++)
+				await Task.Delay(50);
 			var stacks = Assert.IsType<StacksView>(m_android.ResumedActivity);
 			Assert.NotSame(first, stacks);
 			Assert.True(((StacksViewModel) stacks.ViewModel).IsSignedIn);

@@ -1,6 +1,7 @@
 using Android.App;
 using Android.OS;
 using Android.Support.V4.App;
+using Android.Widget;
 using MvvmCross.Core.ViewModels;
 using Lorvinix.Mobile.ViewModels.Android.MvvmCross;
 using ViewModelLoader = Lorvinix.Mobile.ViewModels.Util.MvxViewModelUtility;
@@ -8,7 +9,8 @@ using ViewModelLoader = Lorvinix.Mobile.ViewModels.Util.MvxViewModelUtility;
 namespace Lorvinix.Mobile.Accounts.ViewModels.Android
 {
     /// <summary>
-    /// The sign-in dialog: its view model is loaded from the request in the fragment's arguments.
+    /// The sign-in dialog: its view model is loaded from the request in the fragment's arguments; it asks for the
+    /// e-mail address and password.
     /// </summary>
     public class SignInView : DialogFragment
     {
@@ -21,6 +23,22 @@ namespace Lorvinix.Mobile.Accounts.ViewModels.Android
 
             Dialog dialog = base.OnCreateDialog(savedInstanceState);
             dialog.SetTitle(ViewModel.Title);
+
+            // The e-mail address and password fields; the button hands them to the view model and signs in.
+            var email = new EditText(Activity) { Hint = OurResources.UserNameHint };
+            var password = new EditText(Activity) { Hint = OurResources.PasswordHint };
+            var signIn = new Button(Activity) { Text = OurResources.SignInTitle };
+            signIn.Click += (sender, e) =>
+            {
+                ViewModel.Email = email.Text;
+                ViewModel.Password = password.Text;
+                ViewModel.SignInCommand.Execute(null);
+            };
+            var layout = new LinearLayout(Activity);
+            layout.AddView(email);
+            layout.AddView(password);
+            layout.AddView(signIn);
+            dialog.SetContentView(layout);
             return dialog;
         }
     }
