@@ -52,7 +52,7 @@ namespace AndroidHost
 			}
 		}
 
-		/// <summary>The screen: its activity, then each view with its id and what it shows.</summary>
+		/// <summary>The screen, after a moment for the app's background work: its activity, then each view with its id and what it shows.</summary>
 		static void Print(Activity activity)
 		{
 			System.Threading.Thread.Sleep(500);
