@@ -1,7 +1,7 @@
 // Stands in for Mono.Android's Android.Media, Android.Net, Android.Locations, Android.Database and
 // Android.Webkit, and for the Android support library (Android.Support.V4.*): only the types and members
 // the mobile parts use. There is no device: players, managers and fragments are plain objects, and a
-// Location is a plain data object.
+// Location is a plain data object; the connectivity manager reports this machine's network interfaces.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -65,14 +65,27 @@ namespace Android.Media
 
 namespace Android.Net
 {
+	/// <summary>This machine's network state: the default network is its first network interface that is up (not loopback or a tunnel).</summary>
 	public class ConnectivityManager : Java.Lang.Object
 	{
-		public NetworkInfo ActiveNetworkInfo => null;
+		public NetworkInfo ActiveNetworkInfo {
+			get {
+				var network = System.Array.Find (System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces (),
+					x => x.OperationalStatus == System.Net.NetworkInformation.OperationalStatus.Up
+						&& x.NetworkInterfaceType != System.Net.NetworkInformation.NetworkInterfaceType.Loopback
+						&& x.NetworkInterfaceType != System.Net.NetworkInformation.NetworkInterfaceType.Tunnel);
+				return network == null ? null : new NetworkInfo (network);
+			}
+		}
 	}
 
 	public class NetworkInfo : Java.Lang.Object
 	{
-		public bool IsConnected => false;
+		readonly System.Net.NetworkInformation.NetworkInterface m_network;
+
+		internal NetworkInfo (System.Net.NetworkInformation.NetworkInterface network) { m_network = network; }
+
+		public bool IsConnected => m_network.OperationalStatus == System.Net.NetworkInformation.OperationalStatus.Up;
 	}
 
 	public abstract class Uri : Java.Lang.Object
@@ -207,6 +220,7 @@ namespace Android.Support.V4.App
 		{
 			manager.BeginTransaction ().Add (this, tag).Commit ();
 			Dialog = OnCreateDialog (null);
+			Dialog.Show ();
 		}
 
 		public void Dismiss () => DismissAllowingStateLoss ();
@@ -220,9 +234,10 @@ namespace Android.Support.V4.App
 	/// <summary>Keeps the fragments added to it by tag; transactions apply at Commit.</summary>
 	public class FragmentManager : Java.Lang.Object
 	{
-		internal readonly Dictionary<string, Fragment> Fragments = new Dictionary<string, Fragment> ();
+		internal readonly Dictionary<string, Fragment> ByTag = new Dictionary<string, Fragment> ();
 
-		public Fragment FindFragmentByTag (string tag) => tag != null && Fragments.TryGetValue (tag, out var fragment) ? fragment : null;
+		public IList<Fragment> Fragments => new List<Fragment> (ByTag.Values);
+		public Fragment FindFragmentByTag (string tag) => tag != null && ByTag.TryGetValue (tag, out var fragment) ? fragment : null;
 		public FragmentTransaction BeginTransaction () => new FragmentTransaction (this);
 		public bool ExecutePendingTransactions () => false;
 	}
@@ -234,9 +249,9 @@ namespace Android.Support.V4.App
 
 		internal FragmentTransaction (FragmentManager manager) { m_manager = manager; }
 
-		public FragmentTransaction Add (Fragment fragment, string tag) => Step (() => { fragment.Tag = tag; m_manager.Fragments[tag] = fragment; });
+		public FragmentTransaction Add (Fragment fragment, string tag) => Step (() => { fragment.Tag = tag; m_manager.ByTag[tag] = fragment; });
 		public FragmentTransaction Add (int containerViewId, Fragment fragment, string tag) => Add (fragment, tag);
-		public FragmentTransaction Remove (Fragment fragment) => Step (() => { if (fragment.Tag != null) m_manager.Fragments.Remove (fragment.Tag); });
+		public FragmentTransaction Remove (Fragment fragment) => Step (() => { if (fragment.Tag != null) m_manager.ByTag.Remove (fragment.Tag); });
 		public FragmentTransaction Hide (Fragment fragment) => this;
 		public FragmentTransaction Show (Fragment fragment) => this;
 		public FragmentTransaction SetCustomAnimations (int enter, int exit) => this;
