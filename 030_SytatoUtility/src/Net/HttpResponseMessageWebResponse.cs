@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Mime;
@@ -22,8 +23,9 @@ namespace Sytato.Utility.Net
             if ( webHeadersField == null )
                 throw new InvalidOperationException( "Could not find expected webHeaders property of HttpWebResponse." );
 
+            // The content headers (Content-Type with its charset) are copied too, so CharacterSet follows them.
             var headers = new WebHeaderCollection();
-            foreach ( var originalHeader in response.Headers )
+            foreach ( var originalHeader in response.Headers.Concat( response.Content.Headers ) )
             {
                 // Here each header value is added separately, unlike CreateHeaders below, which
                 // joins them with ", ".
@@ -69,7 +71,8 @@ namespace Sytato.Utility.Net
 
         public override string ContentType
         {
-            get { return m_response.Content.Headers.ContentType?.MediaType; }
+            // The whole header with its charset, as HttpWebResponse gives it (Mono reads CharacterSet from it).
+            get { return m_response.Content.Headers.ContentType?.ToString(); }
         }
 
         public override WebHeaderCollection Headers
