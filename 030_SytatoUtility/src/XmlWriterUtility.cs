@@ -15,7 +15,8 @@ namespace Sytato.Utility
 		/// </summary>
 		public static Scope WriteScopedElement(this XmlWriter writer, string name, params string[] attributeNamesAndValues)
 		{
-			writer.WriteStartElement(name);
+			// An "xmlns" attribute names the element's own namespace, so the element starts in it.
+			writer.WriteStartElement(name, GetDefaultNamespace(attributeNamesAndValues, attributeNamesAndValues.Length));
 			WriteAttributes(writer, attributeNamesAndValues, attributeNamesAndValues.Length);
 			return Scope.Create(writer.WriteEndElement);
 		}
@@ -35,8 +36,8 @@ namespace Sytato.Utility
 		/// </summary>
 		public static void WriteElement(this XmlWriter writer, string name, params string[] attributeNamesAndValuesAndText)
 		{
-			writer.WriteStartElement(name);
 			int nAttributeCount = attributeNamesAndValuesAndText.Length & ~1;
+			writer.WriteStartElement(name, GetDefaultNamespace(attributeNamesAndValuesAndText, nAttributeCount));
 			WriteAttributes(writer, attributeNamesAndValuesAndText, nAttributeCount);
 			if (nAttributeCount != attributeNamesAndValuesAndText.Length)
 				writer.WriteString(attributeNamesAndValuesAndText[nAttributeCount]);
@@ -72,6 +73,17 @@ namespace Sytato.Utility
 				throw new ArgumentException("Attribute names and values must come in pairs.", "namesAndValues");
 			for (int i = 0; i < nCount; i += 2)
 				WriteAttribute(writer, namesAndValues[i], namesAndValues[i + 1]);
+		}
+
+		// The value of an "xmlns" name among the pairs, else null (the namespace in scope).
+		private static string GetDefaultNamespace(IList<string> namesAndValues, int nCount)
+		{
+			for (int i = 0; i + 1 < nCount; i += 2)
+			{
+				if (namesAndValues[i] == "xmlns")
+					return namesAndValues[i + 1];
+			}
+			return null;
 		}
 
 		const string c_strXmlNamespace = "http://www.w3.org/XML/1998/namespace";

@@ -89,6 +89,16 @@ namespace Sytato.RichText.Tests
 		}
 
 		[Fact]
+		public void R4_ToXamlWithXmlnsDeclaration()
+		{
+			var sb = new StringBuilder();
+			using (var writer = XmlWriter.Create(sb, new XmlWriterSettings { ConformanceLevel = ConformanceLevel.Fragment }))
+				RichTextToXaml.Convert(BoldParagraph("Hi"), writer, WorkState.None, new RichTextToXamlSettings { EmitXmlnsDeclaration = true });
+			Assert.StartsWith("<Paragraph xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\"", sb.ToString());
+			Assert.Contains("<Run FontWeight=\"Bold\">Hi</Run></Paragraph>", sb.ToString());
+		}
+
+		[Fact]
 		public void R5_ToApxl()
 		{
 			Assert.Contains("Hi", RichTextToApxl.Convert(BoldParagraph("Hi")));
