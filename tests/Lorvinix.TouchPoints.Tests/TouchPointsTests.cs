@@ -6,6 +6,7 @@ using System.Threading;
 using Lorvinix.TelemetryServices;
 using Lorvinix.TouchPoints.Models.LogV2;
 using Lorvinix.TouchPoints.Models.Telemetry;
+using Lorvinix.TouchPoints.Services;
 using Lorvinix.TouchPoints.V2.Client;
 using Newtonsoft.Json.Linq;
 using ServiceStandIns;
@@ -72,6 +73,20 @@ namespace Lorvinix.TouchPoints.Tests
 				manager.TrySendAllCachedEventsAsync();
 				Assert.Equal("Opened", (string) P(WaitFor(() => m_handler.Received("v2/events"), x => x.Count == 1)[0], "EventType"));
 				WaitFor(() => Count("TouchPointsManager.db", "TouchPoints"), x => x == 0);
+			}
+		}
+
+		[Fact]
+		public void CachedEventsAreRemovedWhileAnotherConnectorIsLent()
+		{
+			using (var cache = new LocalSqlCache(m_factory))
+			{
+				var events = Enumerable.Range(0, 3).Select(i => cache.AddEvent(new Models.EventWithRegistrationDto())).ToList();
+				// S11: a second connector lent at once is a new one, whose connection the transaction must open.
+				var database = (IConnectorProvider) typeof(LocalSqlCache).GetField("m_database", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(cache);
+				using (database.CreateConnector())
+					cache.RemoveEvents(events);
+				Assert.Empty(cache.GetAllEvents());
 			}
 		}
 

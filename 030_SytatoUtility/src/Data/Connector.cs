@@ -7,7 +7,8 @@ namespace Sytato.Utility.Data
     /// The default <see cref="IConnector"/> over one <see cref="IDbConnection"/>, which it owns.
     /// </summary>
     /// <remarks>
-    /// Once opened, the connection stays open until the connector is disposed, so a pooled connector keeps it.
+    /// Commands and transactions open the connection when it is not open; once opened, it stays open until the
+    /// connector is disposed, so a pooled connector keeps it.
     /// Transactions nest: only the outermost one begins, commits or rolls back the database transaction.
     /// </remarks>
     public sealed class Connector : IConnector
@@ -41,7 +42,10 @@ namespace Sytato.Utility.Data
         public Scope BeginTransaction(IsolationLevel isolationLevel)
         {
             if (m_transactionDepth == 0)
+            {
+                OpenConnection();
                 m_transaction = m_connection.BeginTransaction(isolationLevel);
+            }
             m_transactionDepth++;
 
             return Scope.Create(() =>
@@ -89,6 +93,7 @@ namespace Sytato.Utility.Data
         /// <see cref="IConnector.CreateCommand" />
         public IDbCommand CreateCommand(string text, params object[] parameterNamesAndValues)
         {
+            OpenConnection();
             return ConnectionUtility.CreateCommand(m_connection, m_transaction, text, parameterNamesAndValues);
         }
 
