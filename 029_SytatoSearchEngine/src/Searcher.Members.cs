@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Sytato.DataTypes;
@@ -131,11 +132,23 @@ namespace Sytato.SearchEngine
                 }
                 catch (CorruptIndexException exception)
                 {
-                    EventHandlerUtility.Raise(CorruptIndexDetected, this, new CorruptIndexEventArgs(exception, m_info));
-                    SearchUtility.RaiseCorruptIndexDetected(exception, m_info);
+                    RaiseCorruptIndexDetected(exception);
                     throw;
                 }
+                catch (EndOfStreamException exception)
+                {
+                    // A file cut short is read past its end: the index is corrupt too.
+                    var corrupt = new CorruptIndexException("The index ended unexpectedly.", exception);
+                    RaiseCorruptIndexDetected(corrupt);
+                    throw corrupt;
+                }
             }
+        }
+
+        void RaiseCorruptIndexDetected(CorruptIndexException exception)
+        {
+            EventHandlerUtility.Raise(CorruptIndexDetected, this, new CorruptIndexEventArgs(exception, m_info));
+            SearchUtility.RaiseCorruptIndexDetected(exception, m_info);
         }
 
         IndexInfo m_info;

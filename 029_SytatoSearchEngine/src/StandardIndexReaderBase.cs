@@ -75,7 +75,7 @@ namespace Sytato.SearchEngine {
                 throw new CorruptIndexException("Couldn't set BitReader stream position.", e);
             }
 
-            return new BitReader(stream);
+            return new BitReader(stream, Ownership.Owns);
         }
 
         public SearchResultReader CreateSearchResultReader(int queryTermId, IBitReader bitReader,
@@ -86,6 +86,8 @@ namespace Sytato.SearchEngine {
                     setSubTermIds, fieldMatcher, defaultWeight, markupMatcher);
             }
             catch(EndOfStreamException ex) {
+                // the reader was not taken over, so its stream is closed here
+                bitReader.Dispose();
                 throw new CorruptIndexException("Couldn't create SearchResultReader.", ex);
             }
         }

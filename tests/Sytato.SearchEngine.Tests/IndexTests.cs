@@ -117,6 +117,24 @@ namespace Sytato.SearchEngine.Tests
 			}
 		}
 
+		[Theory]
+		[InlineData(16)]
+		[InlineData(0)]
+		public void S9_CutPostingsAreACorruptIndexAndTheFileIsReleased(int nLength)
+		{
+			var info = BuildIndex("cut", ("doc1", "In the beginning God created"), ("doc2", "God so loved the world"));
+			string postings = Path.Combine(m_folder, "cut.idx");
+			File.WriteAllBytes(postings, File.ReadAllBytes(postings).Take(nLength).ToArray());
+			CorruptIndexEventArgs detected = null;
+			using (var searcher = new Searcher(info.Clone(), CacheOptions.Default))
+			{
+				searcher.CorruptIndexDetected += (sender, e) => detected = e;
+				Assert.Throws<CorruptIndexException>(() => searcher.ExecuteQuery(WorkState.None, QueryParser.Parse("God"), new QueryOptions()));
+			}
+			Assert.NotNull(detected);
+			File.WriteAllBytes(postings, new byte[0]);
+		}
+
 		[Fact]
 		public void NamedSectionsAreResults()
 		{
