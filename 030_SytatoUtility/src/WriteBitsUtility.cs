@@ -2,7 +2,8 @@ namespace Sytato.Utility
 {
 	/// <summary>
 	/// Joins <see cref="WriteBitsHandler"/>s and fixed bit fields within a budget of available bits. A null writer
-	/// only measures: the result has the length and is not a success.
+	/// only measures: the result has the length and is not a success. Handlers always get the caller's writer and
+	/// check the budget themselves; once something does not fit, the result is not a success.
 	/// </summary>
 	public static class WriteBitsUtility
 	{
@@ -30,16 +31,16 @@ namespace Sytato.Utility
 			bool bSuccess = writer != null;
 
 			if (prefixHandler != null)
-				Add(prefixHandler(bSuccess ? writer : null, ref nAvailableBits), ref nLength, ref bSuccess);
+				Add(prefixHandler(writer, ref nAvailableBits), ref nLength, ref bSuccess);
 			Add(WriteField(bSuccess ? writer : null, ref nAvailableBits, nPrefix, nPrefixBitCount), ref nLength, ref bSuccess);
 			for (int i = 0; i < handlers.Length; i++)
 			{
 				if (i != 0)
 					Add(WriteField(bSuccess ? writer : null, ref nAvailableBits, nSeparator, nSeparatorBitCount), ref nLength, ref bSuccess);
-				Add(handlers[i](bSuccess ? writer : null, ref nAvailableBits), ref nLength, ref bSuccess);
+				Add(handlers[i](writer, ref nAvailableBits), ref nLength, ref bSuccess);
 			}
 			if (suffixHandler != null)
-				Add(suffixHandler(bSuccess ? writer : null, ref nAvailableBits), ref nLength, ref bSuccess);
+				Add(suffixHandler(writer, ref nAvailableBits), ref nLength, ref bSuccess);
 
 			return new WriteBitsResult(nLength, bSuccess);
 		}

@@ -118,6 +118,30 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal("date.b44.3.15+c", date.SaveToString());
 		}
 
+		// Job 10: a date's sort key is measured (no buffer) and then written; later dates sort after earlier ones.
+		[Fact]
+		public void DateSortKeyIsMeasuredThenWritten()
+		{
+			Func<int, byte[]> key = nYear =>
+			{
+				var date = Date.DateReferenceUtility.CreateDateReferencePoint(nYear, 3, 5);
+				var aby = new byte[date.GetSortKey(null, 0).Length];
+				Assert.True(date.GetSortKey(aby, 0).Success);
+				return aby;
+			};
+			Assert.True(ByteArrayCompare(key(2001), key(2024)) < 0);
+		}
+
+		static int ByteArrayCompare(byte[] a, byte[] b)
+		{
+			for (int i = 0; i < Math.Min(a.Length, b.Length); i++)
+			{
+				if (a[i] != b[i])
+					return a[i].CompareTo(b[i]);
+			}
+			return a.Length.CompareTo(b.Length);
+		}
+
 		// Job 11: date phrases parse through the en-US grammar and render back; Spanish has no parser, so nothing parses there.
 		[Fact]
 		public void ParseDatePhrase()
