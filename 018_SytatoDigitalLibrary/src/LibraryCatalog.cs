@@ -84,7 +84,7 @@ namespace Sytato.DigitalLibrary
 				foreach (ResourceManagerRevision revision in revisions)
 				{
 					Resource resource = revision.ResourceVersion == null ? null : resourceManager.OpenResource(revision.ResourceId);
-					long? nRecordId = resource == null ? RemoveRecord(revision.ResourceId) : SubmitRecord(resource.GetLibraryCatalogInfo(), ResourceAvailability.Available);
+					long? nRecordId = resource == null ? RemoveRecord(revision.ResourceId) : SubmitRecordCore(resource.GetLibraryCatalogInfo(), ResourceAvailability.Available);
 					if (nRecordId.HasValue)
 						listModified.Add(nRecordId.Value);
 					nKnownRevision = Math.Max(nKnownRevision, revision.Revision);
@@ -105,6 +105,14 @@ namespace Sytato.DigitalLibrary
 		/// Adds or replaces the record of a resource; returns its record id.
 		/// </summary>
 		public long SubmitRecord(LibraryCatalogSubmitRecordInfo info, ResourceAvailability availability)
+		{
+			long nRecordId = SubmitRecordCore(info, availability);
+			OnRecordsModified(new[] { nRecordId }, LibraryCatalogRecordsModifiedSource.ResourceManager);
+			return nRecordId;
+		}
+
+		// UpdateFromResourceManager reports its records in one batch.
+		private long SubmitRecordCore(LibraryCatalogSubmitRecordInfo info, ResourceAvailability availability)
 		{
 			Verify.IsNotNull(info, "info");
 			Verify.IsTrue(!string.IsNullOrEmpty(info.ResourceId), "info");

@@ -68,6 +68,25 @@ namespace Sytato.DigitalLibrary.Tests
 			}
 		}
 
+		// A submitted record is indexed (RecordsModified starts the catalog index) and found by a query.
+		[Fact]
+		public void LibraryCatalogSubmittedRecordIsFoundByQuery()
+		{
+			using (var catalog = new LibraryCatalog(Path.Combine(m_strFolder, "catalog")))
+			{
+				int nModified = 0;
+				catalog.RecordsModified += (sender, e) => nModified++;
+				using (var indexed = new System.Threading.ManualResetEventSlim())
+				{
+					catalog.IndexModified += (sender, e) => indexed.Set();
+					catalog.SubmitRecord(Record("LLS:GEN", "Genesis Commentary", "text.monograph.commentary"), ResourceAvailability.Available);
+					Assert.Equal(1, nModified);
+					Assert.True(indexed.Wait(TimeSpan.FromSeconds(20)));
+				}
+				Assert.Equal("LLS:GEN", catalog.GetResourcesMatchingQuery(Sytato.Utility.Threading.WorkState.None, "title:genesis", ResourceFieldSet.ResourceId, LibraryCatalogQueryOptions.None).Single().ResourceId);
+			}
+		}
+
 		// Static hash-table files: a stored key gives its values, a missing key none.
 		[Fact]
 		public void StaticHashTableRoundTrips()
