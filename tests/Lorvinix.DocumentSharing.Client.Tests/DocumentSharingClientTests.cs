@@ -73,7 +73,7 @@ namespace Lorvinix.DocumentSharing.Client.Tests
 			Assert.Equal(2, m_client.UpdateDocumentMetadataAsync(m_id, changeSet, CancellationToken.None).Result.Ok.Items.Count);
 			var items = m_client.GetDocumentMetadataAsync(m_id, CancellationToken.None).Result.Ok.Items;
 			Assert.Equal(new[] { "easter", null }, items.Select(x => x.Tag?.Value));
-			Assert.Equal("de", items[1].Language.Value);
+			Assert.Equal("de-DE", items[1].Language.Value);
 
 			changeSet.Replace = new[] { new DocumentMetadataItemDto { Kind = "Color" } }.ToReadOnlyCollection();
 			Assert.Equal("Unknown metadata kind 'Color'.", m_client.UpdateDocumentMetadataAsync(m_id, changeSet, CancellationToken.None).Result.BadRequest.Message);

@@ -52,7 +52,8 @@ namespace Torbevex.ReaderApp.Core.Tests
 		}
 
 		[Theory]
-		[InlineData("de-AT", "de")]
+		[InlineData("de-DE", "de-DE")]
+		[InlineData("en-US", "en-US")]
 		[InlineData("ja-JP", "")]
 		public void SupportedUiLanguage(string uiCulture, string expected)
 		{
@@ -68,9 +69,12 @@ namespace Torbevex.ReaderApp.Core.Tests
 			}
 		}
 
-		// With a supported UI language other than en-US, the notebooks get it as their language once their metadata is there.
-		[Fact]
-		public async Task SetsNotebooksDefaultLanguage()
+		// With a supported UI language other than en-US, the notebooks get it as their language once their metadata is there;
+		// an en-US user's notebooks are left without one.
+		[Theory]
+		[InlineData("de-DE", "de-DE")]
+		[InlineData("en-US", null)]
+		public async Task SetsNotebooksDefaultLanguage(string uiCulture, string expected)
 		{
 			var old = CultureInfo.CurrentUICulture;
 			using (var host = new ServiceHost())
@@ -86,7 +90,7 @@ namespace Torbevex.ReaderApp.Core.Tests
 					Mvx.RegisterSingleton(metadataManager);
 					try
 					{
-						CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
+						CultureInfo.CurrentUICulture = new CultureInfo(uiCulture);
 						await NotesToolUtility.SetNotebooksDefaultLanguageAsync(new[] { id.ToString("N") }, CancellationToken.None);
 					}
 					finally
@@ -95,7 +99,7 @@ namespace Torbevex.ReaderApp.Core.Tests
 					}
 				}
 				var items = (await client.GetDocumentMetadataAsync(id, CancellationToken.None)).Ok.Items;
-				Assert.Equal("de", items.Single(x => x.Kind == "Language").Language.Value);
+				Assert.Equal(expected, items.SingleOrDefault(x => x.Kind == "Language")?.Language.Value);
 				Assert.Equal("prayer", items.Single(x => x.Kind == "Tag").Tag.Value);
 			}
 		}
