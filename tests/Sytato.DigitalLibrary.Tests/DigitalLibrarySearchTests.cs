@@ -41,6 +41,16 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.Equal(DataTypeReferenceMatch.Subset, Assert.IsType<DataTypeReferenceQueryTerm>(reference.Term).Match);
 		}
 
+		// The root SearchFieldManager resolves a field's title (in any case) to its name; an unknown alias stays as it is.
+		[Theory]
+		[InlineData("Abbreviation", "abbrev")]
+		[InlineData("title", "title")]
+		[InlineData("nosuch", "nosuch")]
+		public void SearchFieldManagerResolvesTitles(string alias, string expected)
+		{
+			Assert.Equal(expected, Sytato.DigitalLibrary.SearchFieldManager.Instance.ResolveField(alias));
+		}
+
 		[Fact]
 		public void QueryUtilityParsesWithEveryDefaultDataType()
 		{
