@@ -41,6 +41,21 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.Equal(DataTypeReferenceMatch.Subset, Assert.IsType<DataTypeReferenceQueryTerm>(reference.Term).Match);
 		}
 
+		// Book abbreviations are detected in text as the full names are, by the detector and the query builder.
+		[Theory]
+		[InlineData("Rom 8:28", "bible.66.8.28")]
+		[InlineData("Gen 1:1", "bible.1.1.1")]
+		[InlineData("John 3:16", "bible.64.3.16")]
+		public void ReferencesAreDetectedInText(string text, string expected)
+		{
+			var detected = Assert.Single(new ReferenceDetector.ReferenceDetector().DetectReferences("Read " + text + " today.", true));
+			Assert.Equal(5, detected.Offset);
+			Assert.Equal(text.Length, detected.Length);
+			Assert.Contains(expected, detected.Reference);
+			var term = (TermQueryNode) BasicQueryBuilder.BuildQuery(null, text, SearchMatchSettings.StemCurrentCulture, new UnfilteredReferenceRange(), null).Root;
+			Assert.Equal(expected, Assert.IsType<DataTypeReferenceQueryTerm>(term.Term).Reference.SaveToString());
+		}
+
 		// The root SearchFieldManager resolves a field's title (in any case) to its name; an unknown alias stays as it is.
 		[Theory]
 		[InlineData("Abbreviation", "abbrev")]
