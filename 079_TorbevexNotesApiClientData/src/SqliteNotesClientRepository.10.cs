@@ -351,6 +351,10 @@ namespace Torbevex.NotesApi.ClientData
 			/// </summary>
 			public string GetCachedString(string value) => m_cache.CachedStrings.GetOrAdd(value, m_inner.GetCachedString);
 
+			public IReadOnlyList<(int Offset, int PastEnd, NoteRecord Note)> GetTextRangeAnchors(long resourceVersionId, int offset, int pastEnd, bool backward,
+				IReadOnlyCollection<string> noteColumns, IReadOnlyList<string> filterNoteIds) =>
+				m_inner.GetTextRangeAnchors(resourceVersionId, offset, pastEnd, backward, noteColumns, filterNoteIds);
+
 			private readonly INotesDataMapper m_inner;
 			private readonly NotesDataMapperCache m_cache;
 		}

@@ -112,5 +112,25 @@ namespace Torbevex.Notes.Tests
 			Assert.Equal((note.Id, 10, 5), markup(12, 20).Markups.Select(x => (x.NoteId, x.Offset.Value, x.Length.Value)).Single());
 			Assert.Empty(markup(0, 10).Markups);
 		}
+
+		// Markup from an offset goes through NotesDataUtility's markup for ranges: forward from an offset, or backward from it.
+		[Theory]
+		[InlineData(0, false, true)]
+		[InlineData(16, false, false)]
+		[InlineData(20, true, true)]
+		[InlineData(5, true, false)]
+		public async Task SubsequentNotesMarkupReadsFromAnOffset(int startOffset, bool backward, bool found)
+		{
+			var (repository, _) = TestLibrary.CreateRepository();
+			var api = new ClientNotesApi(new ClientNotesApiSettings { Repository = repository, LocaleManager = new NotesApiLocaleManager(null), DigitalLibraryService = new TestLibrary() });
+			var anchor = new NoteAnchorDto { TextRange = new NoteAnchorTextRangeDto { ResourceId = "LLS:ONE", Version = "v1", Offset = 10, Length = 5 } };
+			var note = (await NotesApiUtility.CreateNoteAsync(api, new NoteOperationDto { Note = new NoteDto { NoteKind = NoteKind.TextRange, Anchors = new[] { anchor } }, FieldsToSet = new[] { NoteField.NoteKind, NoteField.Anchors } },
+				new[] { NoteField.Id }, CancellationToken.None)).Value;
+
+			var markup = await repository.GetSubsequentNotesMarkupAsync("LLS:ONE", "v1", 10, null, startOffset, backward, new[] { NoteField.Id }, null, null, CancellationToken.None);
+			Assert.Equal(found ? new[] { (10, 5, note.Id) } : new (int, int, string)[0], markup.Markups.Select(x => (x.offset, x.length, x.noteId)));
+			Assert.Equal(found ? new[] { note.Id } : new string[0], markup.Notes.Select(x => x.Id));
+			Assert.False(markup.Partial);
+		}
 	}
 }

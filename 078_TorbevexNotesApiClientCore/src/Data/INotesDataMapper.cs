@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Torbevex.NotesApi.ClientCore.Data
 {
 	/// <summary>
@@ -25,6 +27,14 @@ namespace Torbevex.NotesApi.ClientCore.Data
 		string GetLanguageName(int id);
 		string GetResourceId(int id);
 		string GetGuideSection(int id);
+
+		/// <summary>
+		/// The text range anchors of a resource version that overlap [offset, pastEnd), of notes that are not deleted,
+		/// trashed or in a hidden notebook (only those of filterNoteIds when given), by offset (descending when
+		/// backward), each with its note record holding the columns named.
+		/// </summary>
+		IReadOnlyList<(int Offset, int PastEnd, NoteRecord Note)> GetTextRangeAnchors(long resourceVersionId, int offset, int pastEnd, bool backward,
+			IReadOnlyCollection<string> noteColumns, IReadOnlyList<string> filterNoteIds);
 
 		/// <summary>
 		/// One shared instance of an often repeated string.

@@ -368,14 +368,48 @@ namespace Torbevex.NotesApi.ClientCore.Data
 		#endregion
 
 		/// <summary>
-		/// Notes markup for ranges of a resource version. The markup rows are read from the notes database, which a data
-		/// mapper does not query, so this form cannot produce them.
+		/// Notes markup for ranges of a resource version: the text range anchors that overlap each range (a range whose
+		/// end comes before its start is read backward from its start), paged by limit with next as the offset into
+		/// them, as the repository's markup from an offset pages its rows.
 		/// </summary>
-		/// <remarks>The notes database's text-range markup is the repository's own (INotesCommonRepository.GetNotesMarkupAsync).</remarks>
-		public static Task<GetNotesMarkupResponse> GetNotesMarkupForRangesAsync(INotesDataMapper mapper, string resourceId, string resourceVersion, int limit, int? next,
+		public static async Task<GetNotesMarkupResponse> GetNotesMarkupForRangesAsync(INotesDataMapper mapper, string resourceId, string resourceVersion, int limit, int? next,
 			ICollection<(int StartOffset, int EndOffset)> ranges, ICollection<NotesMarkupSource> sources = null, ICollection<NoteField> noteFields = null,
-			NoteAnchorSettings anchorSettings = null, IReadOnlyList<string> filterNoteIds = null, CancellationToken cancellationToken = default) =>
-			throw new NotSupportedException("Notes markup for ranges needs the notes database, which the data mapper does not query.");
+			NoteAnchorSettings anchorSettings = null, IReadOnlyList<string> filterNoteIds = null, CancellationToken cancellationToken = default)
+		{
+			var anchors = new List<(int Offset, int PastEnd, NoteRecord Note)>();
+			if ((sources == null || sources.Contains(NotesMarkupSource.TextRange)) && TryGetResourceVersionId(mapper, resourceId, resourceVersion) is long resourceVersionId)
+			{
+				var columns = new HashSet<string> { nameof(NoteRecord.NoteId), nameof(NoteRecord.ExternalId) };
+				AddNoteRecordColumnsForFields(columns, noteFields);
+				foreach (var (startOffset, endOffset) in ranges)
+				{
+					cancellationToken.ThrowIfCancellationRequested();
+					anchors.AddRange(mapper.GetTextRangeAnchors(resourceVersionId, Math.Min(startOffset, endOffset), Math.Max(startOffset, endOffset),
+						endOffset < startOffset, columns, filterNoteIds));
+				}
+			}
+
+			// One row past the page tells whether more follow.
+			var page = anchors.Skip(next ?? 0).Take(limit + 1).ToList();
+			var partial = page.Count > limit;
+			page = page.Take(limit).ToList();
+			// A null field list means only markups are returned; each note is loaded once (no user is handed in, so
+			// the records' own CreatedBy and ModifiedBy stand).
+			List<NoteDto> notes = null;
+			if (noteFields != null)
+			{
+				notes = new List<NoteDto>();
+				foreach (var record in page.Select(x => x.Note).GroupBy(x => x.NoteId).Select(x => x.First()))
+					notes.Add(await GetNoteFromRecordAsync(record, 0, noteFields, mapper, cancellationToken).ConfigureAwait(false));
+			}
+			return new GetNotesMarkupResponse
+			{
+				Markups = page.Select(x => (x.Offset, x.PastEnd - x.Offset, x.Note.ExternalId, false, false)).ToList(),
+				Notes = notes,
+				Next = partial ? (next ?? 0) + limit : (int?) null,
+				Partial = partial,
+			};
+		}
 
 		#region record updates
 
