@@ -142,6 +142,15 @@ namespace Sytato.DataTypes.Tests
 			return a.Length.CompareTo(b.Length);
 		}
 
+		// Grammar-driven types build their own grammar: the Pseudepigrapha's numbered points, ranges and lists parse.
+		[Theory]
+		[InlineData("1.2.3", "pseud.1.2.3")]
+		[InlineData("4.5-4.7", "pseud.4.5-4.7")]
+		public void GrammarDrivenTypeParsesItsNumbers(string text, string expected)
+		{
+			Assert.Equal(expected, English(DataTypeManager.Instance.DataTypes["pseud"]).ParseReference(text)?.SaveToString());
+		}
+
 		// Job 11: date phrases parse through the en-US grammar and render back; Spanish has no parser, so nothing parses there.
 		[Fact]
 		public void ParseDatePhrase()

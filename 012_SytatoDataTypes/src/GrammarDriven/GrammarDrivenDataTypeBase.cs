@@ -947,12 +947,8 @@ namespace Sytato.DataTypes.GrammarDriven
 		/// </summary>
 		/// <param name="culture">The Culture to generate the grammar for.</param>
 		/// <param name="parseType">The parse type.</param>
-		/// <returns>A dictionary of context name to production element; by default none, so a type that builds no
-		/// grammar parses nothing.</returns>
-		protected virtual Dictionary<string, IProductionElement<string, GrammarParsingResult>> GenerateGrammar(Culture culture, ParseType parseType)
-		{
-			return new Dictionary<string, IProductionElement<string, GrammarParsingResult>>();
-		}
+		/// <returns>A dictionary of context name to production element.</returns>
+		protected abstract Dictionary<string, IProductionElement<string, GrammarParsingResult>> GenerateGrammar(Culture culture, ParseType parseType);
 
 		/// <summary>
 		/// Scores a successfully detected reference from a LALR parsing result.
