@@ -87,6 +87,20 @@ namespace Sytato.DigitalLibrary.Tests
 			}
 		}
 
+		// MARC-8 text decodes through the lookup tables (ANSEL's combining acute before its base, a set switched to by
+		// an escape) and encodes back.
+		[Theory]
+		[InlineData(new byte[] { 0x43, 0x61, 0x66, 0xE2, 0x65 }, "Caf\u00E9")]
+		[InlineData(new byte[] { 0x41, 0x1B, 0x24, 0x31, 0x21, 0x30, 0x21, 0x1B, 0x28, 0x42, 0x42 }, "A\u4E00B")]
+		[InlineData(new byte[] { 0x1B, 0x28, 0x4E, 0x4C, 0x4F, 0x47, 0x1B, 0x28, 0x42, 0x21 }, "\u043B\u043E\u0433!")]
+		public void Marc8TextDecodesAndEncodes(byte[] abyMarc8, string expected)
+		{
+			var encoding = new Marc8Encoding();
+			string text = encoding.GetString(abyMarc8);
+			Assert.Equal(expected, text.Normalize());
+			Assert.Equal(expected, encoding.GetString(encoding.GetBytes(expected)).Normalize());
+		}
+
 		// Static hash-table files: a stored key gives its values, a missing key none.
 		[Fact]
 		public void StaticHashTableRoundTrips()
