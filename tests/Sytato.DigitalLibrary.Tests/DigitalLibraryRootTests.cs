@@ -101,6 +101,23 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.Equal(expected, encoding.GetString(encoding.GetBytes(expected)).Normalize());
 		}
 
+		// A MARC record (MARC-8 text) converts to Dublin Core: its 245 $a becomes the title.
+		[Fact]
+		public void MarcRecordConvertsToDublinCore()
+		{
+			var field = new List<byte>(Encoding.ASCII.GetBytes("10\u001Fa"));
+			field.AddRange(new byte[] { 0x43, 0x61, 0x66, 0xE2, 0x65, 0x1E });
+			int nBase = 24 + 12 + 1;
+			var record = new List<byte>();
+			record.AddRange(Encoding.ASCII.GetBytes((nBase + field.Count + 1).ToString("00000") + "nam a22" + nBase.ToString("00000") + "   4500"));
+			record.AddRange(Encoding.ASCII.GetBytes("245" + field.Count.ToString("0000") + "00000\u001E"));
+			record.AddRange(field);
+			record.Add(0x1D);
+
+			var dublinCore = MetadataUtility.ConvertMarcRecordToDublinCore(record.ToArray(), MetadataUtilityCitationLength.Full);
+			Assert.Equal("Caf\u00E9", dublinCore["dc.title"].Single().Text.Normalize());
+		}
+
 		// Static hash-table files: a stored key gives its values, a missing key none.
 		[Fact]
 		public void StaticHashTableRoundTrips()
