@@ -22,5 +22,13 @@ namespace Sytato.DigitalLibrary
 		Any = Before | After,
 		// Falls back to the milestone before the position, never to the one after it.
 		EarlierNotLater = Before,
+		/// <summary>
+		/// Falls back to the next milestone after the position when none holds it.
+		/// </summary>
+		Last = 0x04,
+		/// <summary>
+		/// Falls back to the nearest milestone starting before the position when none holds it.
+		/// </summary>
+		LastBefore = Last | Before,
 	}
 }

@@ -172,8 +172,14 @@ protected ResourceMilestone (Sytato.DigitalLibrary.Resource resource) : base(res
 /// <summary>
 /// Gets the position at the start of the milestone's text.
 /// </summary>
-public Sytato.DigitalLibrary.ResourcePosition Position {
+public virtual Sytato.DigitalLibrary.ResourcePosition Position {
 get { return TextRange.Position; }
+}
+/// <summary>
+/// Gets the display articles holding the milestone's first and last character; by default both are the article of its position.
+/// </summary>
+public virtual void GetDisplayArticles (out Sytato.DigitalLibrary.ResourceDisplayArticle articleFirst, out Sytato.DigitalLibrary.ResourceDisplayArticle articleLast) {
+articleFirst = articleLast = Position.DisplayArticle;
 }
 } // class Sytato.DigitalLibrary.ResourceMilestone
 } // namespace Sytato.DigitalLibrary

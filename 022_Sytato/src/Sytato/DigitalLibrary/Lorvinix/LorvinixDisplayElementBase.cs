@@ -17,13 +17,9 @@ namespace Sytato.DigitalLibrary.Lorvinix
     using global::System.Windows.Media;
     using global::System.Windows.Media.Effects;
     using global::System.Windows.Shapes;
-    using global::Sytato.DigitalLibrary.Collections;
-    using global::Sytato.DigitalLibrary.Controls;
-    using global::Sytato.DigitalLibrary.Interaction;
     using global::Sytato.DigitalLibrary.Resources.Core;
     using global::Sytato.Utility;
-    using Resource = global::Sytato.DigitalLibrary.Resources.Resource;
-    using global::Sytato.DigitalLibrary.Interaction.ReferencedInteractions;
+    using Resource = global::Sytato.DigitalLibrary.Resource;
 
     /// <summary>
     /// Base for display elements that a derived class can ask to show an input box.
@@ -44,6 +40,11 @@ namespace Sytato.DigitalLibrary.Lorvinix
 [global::System.Runtime.InteropServices.StructLayout(global::System.Runtime.InteropServices.LayoutKind.Sequential, Size = 12)]
 internal struct LorvinixTextRangeEndPoint
 {
+    // The three 32-bit fields the native end point holds, at bytes 0, 4 and 8.
+    internal uint TotalCharOffset;
+    internal uint nArticle;
+    internal uint nOffset;
+
     /// <summary>
     /// Copies one end point into another through native code and is used as the assignment
     /// operator.

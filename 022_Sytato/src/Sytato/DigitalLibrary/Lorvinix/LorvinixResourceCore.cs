@@ -19,12 +19,10 @@ namespace Sytato.DigitalLibrary.Lorvinix
     using global::System.Windows.Media;
     using global::System.Windows.Media.Effects;
     using global::System.Windows.Shapes;
-    using global::Sytato.DigitalLibrary.Collections;
-    using global::Sytato.DigitalLibrary.Controls;
     using global::Sytato.DigitalLibrary.Resources.Core;
     using global::Sytato.Utility;
     using ResourceCore = global::Sytato.DigitalLibrary.Resources.Core.ResourceCore;
-    using Resource = global::Sytato.DigitalLibrary.Resources.Resource;
+    using Resource = global::Sytato.DigitalLibrary.Resource;
 
     /// <summary>
     /// Owns the index handle and both core data handles, and releases them when disposed with
@@ -40,9 +38,22 @@ namespace Sytato.DigitalLibrary.Lorvinix
         private readonly global::msclr.TextSegmentIndexHandle m_indexManager;
         private bool m_bInitialized;
         /// <summary>
+        /// Takes ownership of the opened book's core data (full and lite) and of its text-segment index manager.
+        /// </summary>
+        internal unsafe LorvinixResourceCore(global::Sytato.DigitalLibrary.Lorvinix.LorvinixResourceDriver driver, string strResourceId, string strVersion, global::Sytato.DigitalLibrary.Lorvinix.LorvinixResourceCoreData* pCoreData, global::Sytato.DigitalLibrary.Lorvinix.LorvinixResourceCoreData* pCoreDataLite, global::Sytato.SearchEngine.Resource.TextSegmentIndexManager indexManager)
+        {
+            m_driver = driver;
+            m_strResourceId = strResourceId;
+            m_strVersion = strVersion;
+            m_npCoreData = new global::ClrUtil.ResourceCoreDataHandle(pCoreData);
+            m_npCoreDataLite = new global::ClrUtil.ResourceCoreDataHandle(pCoreDataLite);
+            m_indexManager = new global::msclr.TextSegmentIndexHandle(indexManager);
+            m_bInitialized = true;
+        }
+        /// <summary>
         /// Each call returns a new LorvinixResource that wraps this core.
         /// </summary>
-        protected sealed override global::Sytato.DigitalLibrary.Resources.Resource CreateShim()
+        protected sealed override global::Sytato.DigitalLibrary.Resource CreateShim()
         {
             return new global::Sytato.DigitalLibrary.Lorvinix.LorvinixResource(this);
         }

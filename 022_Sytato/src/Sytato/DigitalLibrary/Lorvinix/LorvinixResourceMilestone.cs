@@ -81,7 +81,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
     #endregion
 
     #region Public methods
-    public sealed override void GetDisplayArticles (ref ResourceDisplayArticle articleFirst, ref ResourceDisplayArticle articleLast)
+    public sealed override void GetDisplayArticles (out ResourceDisplayArticle articleFirst, out ResourceDisplayArticle articleLast)
     {
       TextSegment ts = TextSegment;
       articleFirst = m_resource.CreatePositionFromIndexedOffset (ts.Offset).DisplayArticle;

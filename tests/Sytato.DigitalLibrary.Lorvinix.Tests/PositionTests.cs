@@ -1,0 +1,127 @@
+using System;
+using System.IO;
+using System.Linq;
+using Sytato.SearchEngine.Resource;
+using Sytato.Utility;
+using Xunit;
+
+namespace Sytato.DigitalLibrary.Lorvinix.Tests
+{
+	public class PositionTests
+	{
+		[Fact]
+		public void PositionsCompareByArticleThenOffsetAndRefuseAnotherBook()
+		{
+			using (var book = new TestBook("LLS:TEST", new[] { "A", "B", "C", "D" }, new uint[] { 0, 100, 200, 300 }, 400))
+			using (var other = new TestBook("LLS:OTHER", new[] { "A" }, new uint[] { 0 }, 10))
+			{
+				ResourcePosition first = new LorvinixResourcePosition(book.Resource, 2, 5);
+				ResourcePosition second = new LorvinixResourcePosition(book.Resource, 3, 0);
+
+				Assert.True(first.CompareTo(second) < 0);
+				Assert.True(second.CompareTo(first) > 0);
+				Assert.Equal(first, new LorvinixResourcePosition(book.Resource, 2, 5));
+				Assert.Equal(205, first.IndexedOffset);
+				Assert.Throws<ArgumentException>(() => first.CompareTo(new LorvinixResourcePosition(other.Resource, 2, 5)));
+			}
+		}
+
+		[Fact]
+		public void SaveToLegacyStringJumpsToTheArticleIdAndOffset()
+		{
+			using (var book = new TestBook("LLS:TEST", new[] { "A0", "A1", "A2" }, new uint[] { 0, 100, 200 }, 300))
+			{
+#pragma warning disable 618
+				string saved = new LorvinixResourcePosition(book.Resource, 2, 42).SaveToLegacyString();
+#pragma warning restore 618
+				var pd = new ParametersDictionary(saved);
+
+				Assert.Equal("jump", pd["pty"]);
+				Assert.Equal("LLS-AOL:0<A2>.42.0", pd["pos"]);
+				Assert.Equal("LLS:TEST", pd["res"]);
+			}
+		}
+
+		[Fact]
+		public void IndexedOffsetFindsTheArticleAndSavedPositionLoadsBack()
+		{
+			using (var book = new TestBook("LLS:TEST", new[] { "A0", "A1", "A2" }, new uint[] { 0, 100, 200 }, 300))
+			{
+				var position = (LorvinixResourcePosition) book.Resource.CreatePositionFromIndexedOffset(142);
+
+				Assert.Equal(1u, position.GetArticle());
+				Assert.Equal(42u, position.GetOffset());
+				Assert.Equal(position, book.Resource.LoadPosition(position.SaveToString()));
+			}
+		}
+
+		[Fact]
+		public unsafe void EndPointsCopyThroughTheEngineAndCompareByTotalOffset()
+		{
+			var endpoint = new LorvinixResourceTextRangeEndpoint();
+			endpoint.TotalCharacterOffset = 142;
+			endpoint.Article = 1;
+			endpoint.Offset = 42;
+			LorvinixTextRangeEndPoint native;
+			LorvinixTextRangeEndPoint copy;
+			endpoint.ToUnmanaged(&native);
+			LorvinixTextRangeEndPoint.Assign(&copy, &native);
+
+			var back = new LorvinixResourceTextRangeEndpoint(&copy);
+
+			Assert.Equal((142u, 1u, 42u), (back.TotalCharacterOffset, back.Article, back.Offset));
+			Assert.True(back.CompareTo(new LorvinixResourceTextRangeEndpoint { TotalCharacterOffset = 200 }) < 0);
+		}
+
+		[Theory]
+		[InlineData(10, 5, 15, 0)]
+		[InlineData(15, 5, 25, 10)]
+		[InlineData(25, 5, -1, 15)]
+		public void MilestonesStepToTheNextAndPreviousSegment(int nOffset, int nLength, int nNextOffset, int nPreviousOffset)
+		{
+			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			try
+			{
+				using (var manager = TestBook.CreateHeadwordIndex(path, (0, 10, "alpha"), (10, 5, "beta"), (15, 5, "gamma"), (25, 5, "delta")))
+				using (var book = new TestBook("LLS:TEST", new[] { "A0" }, new uint[] { 0 }, 30, manager))
+				{
+					TextSegmentIndex index = manager.HeadwordIndexes.Values.Single();
+					var milestone = new LorvinixResourceMilestone(book.Resource, index, new TextSegment(nOffset, nLength));
+
+					ResourceMilestone next = milestone.NextMilestone;
+					Assert.Equal(nNextOffset, next == null ? -1 : next.IndexedOffset);
+					Assert.Equal(nPreviousOffset, milestone.PreviousMilestone.IndexedOffset);
+				}
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
+		public void SavedHeadwordMilestoneLoadsBackFromTheBooksIndex()
+		{
+			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			try
+			{
+				using (var manager = TestBook.CreateHeadwordIndex(path, (0, 10, "alpha"), (10, 5, "beta")))
+				using (var book = new TestBook("LLS:TEST", new[] { "A0" }, new uint[] { 0 }, 15, manager))
+				{
+					TextSegmentIndex index = manager.HeadwordIndexes.Values.Single();
+					var milestone = new LorvinixResourceMilestone(book.Resource, index, new TextSegment(10, 5));
+
+					string saved = milestone.SaveToString();
+
+					Assert.Equal("en", new ParametersDictionary(saved)["Language"]);
+					Assert.Equal(milestone, book.Resource.LoadMilestone(saved));
+					Assert.Equal(new[] { "beta" }, milestone.Headwords);
+				}
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+	}
+}
