@@ -17,12 +17,6 @@ namespace Sytato.DigitalLibrary
 		Before = 0x01,
 		After = 0x02,
 		/// <summary>
-		/// Any combines both bits, so Before and After each test true.
-		/// </summary>
-		Any = Before | After,
-		// Falls back to the milestone before the position, never to the one after it.
-		EarlierNotLater = Before,
-		/// <summary>
 		/// Falls back to the next milestone after the position when none holds it.
 		/// </summary>
 		Last = 0x04,
@@ -30,5 +24,11 @@ namespace Sytato.DigitalLibrary
 		/// Falls back to the nearest milestone starting before the position when none holds it.
 		/// </summary>
 		LastBefore = Last | Before,
+		/// <summary>
+		/// Any combines both bits, so Before and After each test true.
+		/// </summary>
+		Any = Before | After,
+		// Falls back to the milestone before the position, never to the one after it.
+		EarlierNotLater = Before,
 	}
 }

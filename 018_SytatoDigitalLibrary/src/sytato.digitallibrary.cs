@@ -176,10 +176,11 @@ public virtual Sytato.DigitalLibrary.ResourcePosition Position {
 get { return TextRange.Position; }
 }
 /// <summary>
-/// Gets the display articles holding the milestone's first and last character; by default both are the article of its position.
+/// Gets the display articles holding the first and the last character of the milestone.
 /// </summary>
 public virtual void GetDisplayArticles (out Sytato.DigitalLibrary.ResourceDisplayArticle articleFirst, out Sytato.DigitalLibrary.ResourceDisplayArticle articleLast) {
-articleFirst = articleLast = Position.DisplayArticle;
+articleFirst = Position.DisplayArticle;
+articleLast = Resource.CreatePositionFromIndexedOffset(IndexedOffset + System.Math.Max(IndexedLength - 1, 0)).DisplayArticle;
 }
 } // class Sytato.DigitalLibrary.ResourceMilestone
 } // namespace Sytato.DigitalLibrary
