@@ -389,7 +389,7 @@ namespace Sytato.DigitalLibrary
 		/// <summary>
 		/// Normalizes a resource id: trimmed and upper-case prefix ("lls:1" → "LLS:1").
 		/// </summary>
-		public static string NormalizeResourceId(string strResourceId)
+		public string NormalizeResourceId(string strResourceId)
 		{
 			strResourceId = strResourceId.Trim();
 			int nColon = strResourceId.IndexOf(':');

@@ -7,7 +7,6 @@ using System.Windows.Threading;
 using Sytato.DataTypes;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.DigitalLibrary.Resources.Media.Display;
-using Sytato.DigitalLibrary.Utility;
 using Sytato.Globalization;
 using Sytato.RichText;
 using Sytato.Utility;

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using Sytato.DataTypes;
 using Sytato.DigitalLibrary.Resources;
-using Sytato.DigitalLibrary.Utility;
 using Sytato.RichText;
 using Sytato.Utility;
 using Sytato.Utility.Logging;
