@@ -67,5 +67,13 @@ namespace Sytato.SearchEngine
 		{
 			indexer.AddPosting(reference, nOffset, nLength, nWordOffset, nWordLength, strFields, 0, 0, 0, 0);
 		}
+
+		/// <summary>
+		/// An image posting (media of kind <see cref="DocumentMediaKind.Image"/>).
+		/// </summary>
+		public static void AddImage(this IDocumentIndexer indexer, int nOffset, int nLength, int nWordOffset, int nWordLength, string strFields, int nSubOffset, int nSubLength, int nSubWordOffset, int nSubWordLength)
+		{
+			indexer.AddMedia(DocumentMediaKind.Image, nOffset, nLength, nWordOffset, nWordLength, strFields, nSubOffset, nSubLength, nSubWordOffset, nSubWordLength);
+		}
 	}
 }

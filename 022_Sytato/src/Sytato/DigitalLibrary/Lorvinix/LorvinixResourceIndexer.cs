@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 using Sytato.DataTypes;
-using SinaiLib;
 using Sytato.DataTypes.Morph;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Resources;
@@ -17,7 +16,7 @@ using Sytato.Utility.Windows;
 namespace Sytato.DigitalLibrary.Lorvinix
 {
 	// This class is called from unmanaged code
-	class LorvinixResourceIndexer
+	partial class LorvinixResourceIndexer
 	{
 		/// <summary>
 		/// Receives postings from the native indexer and forwards them to m_documentIndexer, which
