@@ -57,5 +57,7 @@ namespace Sytato.SearchEngine
         GreaterThanOrEqualTo = GreaterThanEqual,
         // A reference search finds the references inside the one asked for.
         ContainsReference = Subset,
+        // The media search's name: media whose references intersect the one asked for.
+        Inclusive = Intersect,
     }
 }

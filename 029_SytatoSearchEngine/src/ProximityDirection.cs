@@ -13,5 +13,7 @@ namespace Sytato.SearchEngine
 		After       = 0b0010,
 		Both        = 0b0011,
 		Either      = Both,
+		// The media search's name: the other term comes before.
+		Left        = Before,
 	}
 }

@@ -9,6 +9,8 @@ namespace Sytato.SearchEngine
 		Character,
 		Word,
 		Words = Word,
-		Scripture = Word
+		Scripture = Word,
+		// Within the same article (the media search's unit).
+		Articles = 3
 	}
 }

@@ -342,6 +342,17 @@ namespace Sytato.SearchEngine
             : this(strText, language, match, ConvertCaseSensitivityToRegexOptions(caseSensitivity), collFields, collMarkup, collMatchFilters)
         { }
 
+        /// <summary>
+        /// A simple, case-insensitive term in any field.
+        /// </summary>
+        public TextQueryTerm(string strText, LanguageName? language)
+            : this(strText, language, TextMatch.Simple, CaseSensitivity.CaseInsensitive, null, null)
+        { }
+
+        public TextQueryTerm(string strText, LanguageName? language, TextMatch match, CaseSensitivity caseSensitivity, IEnumerable<QueryTermFields> collFields)
+            : this(strText, language, match, caseSensitivity, collFields, null)
+        { }
+
         public TextQueryTerm(TextQueryTerm term, IEnumerable<QueryTermFields> collFields, IEnumerable<QueryTermMarkup> collMarkup)
             : this(term.Text, term.Language, term.Match, term.RegexOptions, collFields, collMarkup, term.MatchFilters)
         { }

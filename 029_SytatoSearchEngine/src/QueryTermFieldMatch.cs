@@ -13,6 +13,8 @@ namespace Sytato.SearchEngine
 		All = RequireAll,
 		ContainsAllTerms = RequireAll,
 		AllTermsMatchInOrder = RequireAll,
-		MatchInField = RequireAny
+		MatchInField = RequireAny,
+		// The media search's name: the term occurs in one of the fields.
+		Inclusive = RequireAny
 	}
 }

@@ -14,6 +14,8 @@ namespace Sytato.SearchEngine
 		Wildcard,
 		Stemmed = Stem,
 		StartsWith = Prefix,
+		// The media search's name: tags match from the start of a word.
+		StartWord = Prefix,
 		WholeWord = Exact,
 		// A lone "*" parses as a Wildcard term that matches every word.
 		WildcardPattern = Wildcard,

@@ -45,7 +45,7 @@ namespace Sytato.Utility.Windows {
 		}
 
 
-		public static void Invoke(Dispatcher dispatcher, IWorkState state, Action fn) {
+		public static void Invoke(this Dispatcher dispatcher, IWorkState state, Action fn) {
 			Invoke(dispatcher, DispatcherPriority.Normal, state, fn);
 		}
 

@@ -66,6 +66,14 @@ namespace Sytato.DigitalLibrary.Searching
 		{
 		}
 
+		/// <summary>
+		/// Covers the entire library, with no reference, markup or field limit.
+		/// </summary>
+		public QueryRange()
+			: this(new EntireLibraryResourceRange())
+		{
+		}
+
 		public QueryRange(IQueryResourceRange resourceRange)
 			: this(resourceRange, new UnfilteredReferenceRange(), new UnfilteredReferenceRange(), new UnfilteredReferenceRange(), null)
 		{
