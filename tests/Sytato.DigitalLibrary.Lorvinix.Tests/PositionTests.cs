@@ -99,6 +99,57 @@ namespace Sytato.DigitalLibrary.Lorvinix.Tests
 			}
 		}
 
+		[Theory]
+		[InlineData("10", true)]
+		[InlineData("+10", false)]
+		[InlineData(" 10", false)]
+		[InlineData("-1", false)]
+		public void SavedMilestoneNeedsPlainDigitsForItsStartSegment(string strStart, bool bLoads)
+		{
+			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			try
+			{
+				using (var manager = TestBook.CreateHeadwordIndex(path, (0, 10, "alpha"), (10, 5, "beta")))
+				using (var book = new TestBook("LLS:TEST", new[] { "A0" }, new uint[] { 0 }, 15, manager))
+				{
+					string saved = book.Resource.CreateResourceParameters("Language", "en", "StartSegment", strStart).ToString();
+
+					Assert.Equal(bLoads, book.Resource.LoadMilestone(saved) != null);
+				}
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
+		public void MilestonesCompareOnlyWithinOneBookAndIndex()
+		{
+			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			try
+			{
+				using (var manager = TestBook.CreateHeadwordIndex(path, (0, 10, "alpha"), (10, 5, "beta")))
+				using (var book = new TestBook("LLS:TEST", new[] { "A0" }, new uint[] { 0 }, 15, manager))
+				using (var other = new TestBook("LLS:OTHER", new[] { "A0" }, new uint[] { 0 }, 15, manager))
+				{
+					TextSegmentIndex index = manager.HeadwordIndexes.Values.Single();
+					manager.AddHeadwordIndex(new LanguageName("de"), new[] { (new TextSegment(0, 10), "alpha") }, Sytato.Utility.Threading.WorkState.None);
+					TextSegmentIndex indexGerman = manager.HeadwordIndexes[new LanguageName("de")];
+					var first = new LorvinixResourceMilestone(book.Resource, index, new TextSegment(0, 10));
+					var second = new LorvinixResourceMilestone(book.Resource, index, new TextSegment(10, 5));
+
+					Assert.True(first.CompareTo(second) < 0);
+					Assert.Throws<ArgumentException>(() => first.CompareTo(new LorvinixResourceMilestone(other.Resource, index, new TextSegment(10, 5))));
+					Assert.Throws<ArgumentException>(() => first.CompareTo(new LorvinixResourceMilestone(book.Resource, indexGerman, new TextSegment(0, 10))));
+				}
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+
 		[Fact]
 		public void SavedHeadwordMilestoneLoadsBackFromTheBooksIndex()
 		{
