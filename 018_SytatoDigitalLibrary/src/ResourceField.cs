@@ -60,6 +60,8 @@ namespace Sytato.DigitalLibrary
 		SubjectReferences,
 		IsAvailable,
 		IsHidden,
+		Properties,
+		TitleJson,
 	}
 
 	/// <summary>

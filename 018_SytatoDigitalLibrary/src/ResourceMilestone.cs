@@ -7,7 +7,8 @@ namespace Sytato.DigitalLibrary
 	{
 		Reference,
 		Headword,
-		Chapter
+		Chapter,
+		ImpliedMilestone,
 	}
 
 	[Flags]
@@ -22,5 +23,7 @@ namespace Sytato.DigitalLibrary
 		Any = Before | After,
 		// Falls back to the milestone before the position, never to the one after it.
 		EarlierNotLater = Before,
+		// Falls back to the nearest milestone on either side.
+		Closest = Any,
 	}
 }

@@ -30,6 +30,23 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Gets the text ranges of the milestones that match each of the references, in order.
+		/// </summary>
+		public static IEnumerable<ResourceTextRange> CreateTextRangesFromReferences(Resource resource, IEnumerable<DataTypeReference> references)
+		{
+			return references.SelectMany(x => CreateTextRangesFromReference(resource, x));
+		}
+
+		/// <summary>
+		/// As LoadMilestonesFromIndex, for an index that may be missing (null gives null); the index's
+		/// milestone at each position is the one that contains it, whatever the fallback.
+		/// </summary>
+		public static ResourceMilestoneRange LoadMilestonesFromIndex(ResourceMilestoneIndex index, Resource resource, ResourcePosition positionStart, ResourcePosition positionEnd, ResourceMilestoneFallback fallback)
+		{
+			return index == null ? null : LoadMilestonesFromIndex(index, resource, positionStart, positionEnd);
+		}
+
+		/// <summary>
 		/// Gets the milestones of the index from the start position to the end position (or the start
 		/// alone); null if there is no start or no milestone there.
 		/// </summary>

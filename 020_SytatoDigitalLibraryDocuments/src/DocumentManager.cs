@@ -41,6 +41,8 @@ namespace Sytato.DigitalLibrary.Documents
 			Documents.ReadingPlan.ReadingPlanDocument.DocumentKind,
 			Documents.Sermon.SermonDocument.DocumentKind,
 			Documents.PrayerList.PrayerListDocument.DocumentKind,
+			Documents.WordFind.WordFindDocument.DocumentKind,
+			Documents.TextAlignment.TextAlignmentDocument.DocumentKind,
 		});
 
 		public DocumentManager(IConnectorProviderFactory connectorProviderFactory,

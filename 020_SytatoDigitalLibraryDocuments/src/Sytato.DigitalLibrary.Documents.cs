@@ -145,14 +145,17 @@ namespace Sytato.DigitalLibrary.Documents
         private readonly Func<ILicenseChecker, FeatureAvailability.IFeatureAvailabilitySource> m_createAvailabilitySource;
 
         /// <summary>
-        /// A null settings object makes the kind available under every licence. Otherwise each call
-        /// builds a new source that checks the licence for the settings' resource.
+        /// A null settings object makes the kind available under every licence (or, for a kind with a CommerceId, where
+        /// that id is unlocked). Otherwise each call builds a new source that checks the licence for the settings' resource.
         /// </summary>
         protected DocumentKind(DocumentKindFeatureAvailabilitySettings featureAvailabilitySettings)
         {
             m_createAvailabilitySource = (featureAvailabilitySettings == null)
                 ? (Func<ILicenseChecker, FeatureAvailability.IFeatureAvailabilitySource>)
-                    (licenseChecker => new FeatureAvailability.AlwaysAvailableFeatureAvailabilitySource())
+                    // A kind sold on its own (a CommerceId) is available only where the licence unlocks it.
+                    (licenseChecker => CommerceId == null
+                        ? (FeatureAvailability.IFeatureAvailabilitySource) new FeatureAvailability.AlwaysAvailableFeatureAvailabilitySource()
+                        : new DocumentKindFeatureAvailabilitySource(new DocumentKindFeatureAvailabilitySettings(CommerceId, true, false), this, licenseChecker))
                 : (
                     licenseChecker => new DocumentKindFeatureAvailabilitySource(featureAvailabilitySettings,
                         this, licenseChecker)

@@ -16,13 +16,13 @@ using Xunit;
 
 namespace Sytato.DigitalLibrary.Documents.Tests
 {
-	public sealed class DocumentsTests : IDisposable
+	public sealed partial class DocumentsTests : IDisposable
 	{
 		public DocumentsTests()
 		{
 			Directory.CreateDirectory(m_folder);
 			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true,
-				new NoResourceManager(), new[] { PrayerListDocument.DocumentKind }, null);
+				new NoResourceManager(), s_kinds, null);
 		}
 
 		public void Dispose()
@@ -119,6 +119,8 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			protected override ReadOnlyCollection<string> GetDiscoveryPathsCore() => new ReadOnlyCollection<string>(new string[0]);
 			protected override DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver) => throw new NotSupportedException();
 		}
+
+		static readonly DocumentKind[] s_kinds = { PrayerListDocument.DocumentKind, WordFind.WordFindDocument.DocumentKind, TextAlignment.TextAlignmentDocument.DocumentKind };
 
 		readonly string m_folder = Path.Combine(Path.GetTempPath(), "d020-" + Guid.NewGuid().ToString("N"));
 		readonly DocumentManager m_manager;

@@ -114,7 +114,7 @@ namespace Sytato.DigitalLibrary.Documents.Clippings
             // then worked out without that bound.
             ResourcePosition startPosition = clipping.StartPosition != null ? ResourceUtility.TryLoadPosition(resource, clipping.StartPosition) : null;
             ResourcePosition endPosition = clipping.EndPosition != null ? ResourceUtility.TryLoadPosition(resource, clipping.EndPosition) : null;
-            dictCitationFields = CitationUtility.GetActiveCitationFields(dictCitationFields, resource, ResourceUtility.LoadMilestonesFromIndex, startPosition, endPosition);
+            dictCitationFields = CitationUtility.GetActiveCitationFields(dictCitationFields, resource, startPosition, endPosition);
             return GetRenderedCitationAsRichText(dictCitationFields);
         }
 
@@ -140,7 +140,7 @@ namespace Sytato.DigitalLibrary.Documents.Clippings
             ResourceMilestoneIndex index = resource.MilestoneIndexes.FirstOrDefault(
                 delegate(ResourceMilestoneIndex idx)
                 {
-                    return idx.Kind == ResourceMilestoneKind.ImpliedMilestone &&
+                    return idx.MilestoneKind == ResourceMilestoneKind.ImpliedMilestone &&
                         (idx.DataType is Sytato.DataTypes.Specific.VolumeNumberPageDataType || idx.DataType is Sytato.DataTypes.Specific.VolumePageDataType || idx.DataType is Sytato.DataTypes.Specific.PageDataType);
                 });
             // With Closest fallback, a position that falls between milestones maps to the nearest

@@ -20,6 +20,8 @@ namespace Sytato.DigitalLibrary.Documents.WordFind
 	using Lorvinix.Sync.Client.Sqlite;
 	using Lorvinix.Sync.WebService;
 	using Lorvinix.UserEvents.Manager;
+	// The document ids here are DocumentManager's ("Document:WordFind:" + Guid), not the sync services' uniform ids.
+	using DocumentSyncUtility = Sytato.DigitalLibrary.Documents.DocumentSyncUtility;
 
 	public class WordFindManager : DocumentKindManager
 	{
