@@ -43,6 +43,7 @@ namespace Sytato.DigitalLibrary.Documents
 			Documents.PrayerList.PrayerListDocument.DocumentKind,
 			Documents.WordFind.WordFindDocument.DocumentKind,
 			Documents.TextAlignment.TextAlignmentDocument.DocumentKind,
+			Documents.Handout.HandoutDocument.DocumentKind,
 		});
 
 		public DocumentManager(IConnectorProviderFactory connectorProviderFactory,

@@ -120,7 +120,8 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			protected override DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver) => throw new NotSupportedException();
 		}
 
-		static readonly DocumentKind[] s_kinds = { PrayerListDocument.DocumentKind, WordFind.WordFindDocument.DocumentKind, TextAlignment.TextAlignmentDocument.DocumentKind };
+		static readonly DocumentKind[] s_kinds = { PrayerListDocument.DocumentKind, WordFind.WordFindDocument.DocumentKind, TextAlignment.TextAlignmentDocument.DocumentKind,
+			Handout.HandoutDocument.DocumentKind };
 
 		readonly string m_folder = Path.Combine(Path.GetTempPath(), "d020-" + Guid.NewGuid().ToString("N"));
 		readonly DocumentManager m_manager;
