@@ -139,6 +139,14 @@ namespace Sytato.DigitalLibrary.Documents
 		}
 
 		/// <summary>
+		/// Raises PropertyChanged for the properties when the returned scope is disposed, after the changes made within it.
+		/// </summary>
+		protected Scope ScopedPropertyChange(params string[] propertyNames)
+		{
+			return Scope.Create(() => RaisePropertyChanged(propertyNames));
+		}
+
+		/// <summary>
 		/// Sets the field and raises PropertyChanged when the value differs; returns whether it did.
 		/// </summary>
 		protected bool SetPropertyField<T>(string strPropertyName, T value, ref T field)

@@ -44,6 +44,7 @@ namespace Sytato.DigitalLibrary.Documents
 			Documents.WordFind.WordFindDocument.DocumentKind,
 			Documents.TextAlignment.TextAlignmentDocument.DocumentKind,
 			Documents.Handout.HandoutDocument.DocumentKind,
+			Documents.WordList.WordListDocument.DocumentKind,
 		});
 
 		public DocumentManager(IConnectorProviderFactory connectorProviderFactory,

@@ -41,5 +41,14 @@ namespace Sytato.DigitalLibrary.Documents {
                 return ResourceManager.GetString("NewDocumentTitle", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0}: {1}.
+        /// </summary>
+        internal static string WordListChildSection {
+            get {
+                return ResourceManager.GetString("WordListChildSection", resourceCulture);
+            }
+        }
     }
 }
