@@ -45,6 +45,8 @@ namespace Sytato.DigitalLibrary.Documents
 			Documents.TextAlignment.TextAlignmentDocument.DocumentKind,
 			Documents.Handout.HandoutDocument.DocumentKind,
 			Documents.WordList.WordListDocument.DocumentKind,
+			Documents.PassageList.PassageListDocument.DocumentKind,
+			Documents.Study.StudyDocument.DocumentKind,
 		});
 
 		public DocumentManager(IConnectorProviderFactory connectorProviderFactory,

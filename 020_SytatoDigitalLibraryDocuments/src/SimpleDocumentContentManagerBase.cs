@@ -4,7 +4,10 @@ using System;
 using System.Data.SQLite;
 using System.Linq;
 using System.Collections.Generic;
+using System.IO;
 using Sytato.DataTypes;
+using Sytato.DigitalLibrary.Synchronization;
+using Sytato.Utility.SQLite;
 using Sytato.Utility;
 using Sytato.Utility.IfNotNull;
 
@@ -119,6 +122,33 @@ insert into Info (Version) values (@Version);
 		{
 			get { return c_nSchemaVersion; }
 		}
+
+		/// <summary>
+		/// Opens the kind's database (the folder and file named by the kind, created at the current schema version or
+		/// upgraded to it) and creates the kind's sync item source over it. Derived classes call this from their
+		/// constructor.
+		/// </summary>
+		/// <param name="fnCreateSyncItemSource">Creates the sync item source of the kind over its database.</param>
+		protected void Initialize(Func<IConnectorProvider, ISyncItemSource> fnCreateSyncItemSource)
+		{
+			string strFolder = Path.Combine(m_strDocumentsFolder, DocumentKind.Name);
+			Directory.CreateDirectory(strFolder);
+			m_database = SQLiteUtility.CreateLocalFileDatabase(Path.Combine(strFolder, DocumentKind.Name + ".db"),
+				conn =>
+				{
+					while (UpgradeDatabase(conn, conn.ExecuteScalar<int>(c_strSqlGetInfo)))
+					{
+					}
+					return true;
+				},
+				conn => conn.ExecuteNonQuery(string.Format(c_strCreateDatabaseFormat, DocumentKind.Name), "Version", c_nSchemaVersion));
+			SyncItemSource = fnCreateSyncItemSource(m_database);
+		}
+
+		/// <summary>
+		/// The (version 1) sync item source of the kind, created by <see cref="Initialize"/>.
+		/// </summary>
+		public ISyncItemSource SyncItemSource { get; private set; }
 
 		/// <summary>
 		/// Returns the content of the specified document.

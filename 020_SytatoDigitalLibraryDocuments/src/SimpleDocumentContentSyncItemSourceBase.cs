@@ -11,7 +11,6 @@ using Sytato.DigitalLibrary.Synchronization;
 using Sytato.RichText;
 using Sytato.Utility;
 using Sytato.Utility.Data;
-using Sytato.Utility.Parsing;
 
 namespace Sytato.DigitalLibrary.Documents
 {
