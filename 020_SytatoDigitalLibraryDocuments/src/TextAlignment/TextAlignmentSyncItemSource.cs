@@ -1,6 +1,5 @@
 using Sytato.RichText;
 using Sytato.DigitalLibrary.Synchronization;
-using Sytato.DigitalLibrary.Universals;
 using Sytato.Utility;
 using Sytato.Utility.Data;
 

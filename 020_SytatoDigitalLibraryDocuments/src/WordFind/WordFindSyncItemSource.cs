@@ -2,7 +2,6 @@ using Sytato.Utility;
 using Sytato.Utility.Data;
 using Sytato.DigitalLibrary.Synchronization;
 using Sytato.DigitalLibrary.Documents;
-using Lorvinix.ItemSynchronization;
 using Lorvinix.Sync;
 
 namespace Sytato.DigitalLibrary.Documents.WordFind
