@@ -47,6 +47,7 @@ namespace Sytato.DigitalLibrary.Documents
 			Documents.WordList.WordListDocument.DocumentKind,
 			Documents.PassageList.PassageListDocument.DocumentKind,
 			Documents.Study.StudyDocument.DocumentKind,
+			Documents.Bibliography.BibliographyDocument.DocumentKind,
 		});
 
 		public DocumentManager(IConnectorProviderFactory connectorProviderFactory,

@@ -7,7 +7,7 @@ namespace Sytato.Utility
 	/// An equality comparer from an equality function and, optionally, a matching hash function. Without one, it
 	/// gives every value the same hash code, so hashed collections stay correct (if slow).
 	/// </summary>
-	public sealed class GenericEqualityComparer<T> : IEqualityComparer<T>
+	public sealed class GenericEqualityComparer<T> : EqualityComparer<T>
 	{
 		public GenericEqualityComparer(Func<T, T, bool> fnEquals)
 		{
@@ -20,12 +20,12 @@ namespace Sytato.Utility
 			m_fnGetHashCode = fnGetHashCode ?? throw new ArgumentNullException(nameof(fnGetHashCode));
 		}
 
-		public bool Equals(T x, T y)
+		public override bool Equals(T x, T y)
 		{
 			return m_fnEquals(x, y);
 		}
 
-		public int GetHashCode(T obj)
+		public override int GetHashCode(T obj)
 		{
 			return m_fnGetHashCode != null ? m_fnGetHashCode(obj) : 0;
 		}
