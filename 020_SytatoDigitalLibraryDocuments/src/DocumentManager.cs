@@ -48,6 +48,7 @@ namespace Sytato.DigitalLibrary.Documents
 			Documents.PassageList.PassageListDocument.DocumentKind,
 			Documents.Study.StudyDocument.DocumentKind,
 			Documents.Bibliography.BibliographyDocument.DocumentKind,
+			Documents.SyntaxSearch.SyntaxSearchDocument.DocumentKind,
 		});
 
 		public DocumentManager(IConnectorProviderFactory connectorProviderFactory,
