@@ -3,7 +3,8 @@ using System.Collections.Generic;
 namespace Sytato.DigitalLibrary.Searching
 {
 	/// <summary>
-	/// Orders items by their position in a list; items not in the list sort after all that are.
+	/// Orders items by their position in a list; items not in the list sort after all that are (or, with
+	/// <see cref="MissingItemBehavior.First"/>, before them).
 	/// </summary>
 	public sealed class ByIndexComparer<T> : IComparer<T>
 	{
@@ -19,6 +20,8 @@ namespace Sytato.DigitalLibrary.Searching
 			}
 		}
 
+		public MissingItemBehavior MissingItemBehavior { get; set; } = MissingItemBehavior.Last;
+
 		public int Compare(T x, T y)
 		{
 			return GetIndex(x).CompareTo(GetIndex(y));
@@ -27,9 +30,18 @@ namespace Sytato.DigitalLibrary.Searching
 		private int GetIndex(T item)
 		{
 			int nIndex;
-			return item != null && m_dictIndexes.TryGetValue(item, out nIndex) ? nIndex : int.MaxValue;
+			return item != null && m_dictIndexes.TryGetValue(item, out nIndex) ? nIndex : MissingItemBehavior == MissingItemBehavior.First ? -1 : int.MaxValue;
 		}
 
 		private readonly Dictionary<T, int> m_dictIndexes;
+	}
+
+	/// <summary>
+	/// Where a <see cref="ByIndexComparer{T}"/> sorts the items its list does not hold.
+	/// </summary>
+	public enum MissingItemBehavior
+	{
+		First,
+		Last,
 	}
 }

@@ -467,6 +467,11 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 			{
 			}
 
+			// The indexer interface now takes images (and other media) through AddMedia; this fake ignores them too.
+			public void AddMedia(DocumentMediaKind kind, int nOffset, int nLength, int nWordOffset, int nWordLength, string strFields, int nSubOffset, int nSubLength, int nSubWordOffset, int nSubWordLength)
+			{
+			}
+
 			public void SetProgress(double fProgress)
 			{
 			}

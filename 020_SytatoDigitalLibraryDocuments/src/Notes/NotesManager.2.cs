@@ -9,6 +9,7 @@ using System.Linq;
 using Sytato.DigitalLibrary.VisualMarkup;
 using Sytato.RichText;
 using Sytato.RichText.Filters;
+using JetBrains.Annotations;
 using Sytato.Utility;
 using Sytato.Utility.Data;
 using Sytato.Utility.Threading;

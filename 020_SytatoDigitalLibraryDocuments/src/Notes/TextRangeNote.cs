@@ -1,6 +1,7 @@
 using Sytato.DataTypes;
 using Sytato.DataTypes.RichText;
 using Sytato.DigitalLibrary.RichText;
+using Sytato.DigitalLibrary.Searching;
 using Sytato.RichText;
 using Sytato.RichText.Filters;
 using Sytato.SearchEngine;
