@@ -43,6 +43,15 @@ namespace Sytato.DigitalLibrary.Documents {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Key Passages.
+        /// </summary>
+        internal static string SermonDocumentFacetKeyPassages {
+            get {
+                return ResourceManager.GetString("SermonDocumentFacetKeyPassages", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to {0}: {1}.
         /// </summary>
         internal static string WordListChildSection {

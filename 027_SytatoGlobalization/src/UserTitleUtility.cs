@@ -42,6 +42,19 @@ namespace Sytato.Globalization
 		}
 
 		/// <summary>
+		/// Whether every word of the (normalized) filter occurs in the title, ignoring case and marks as the culture
+		/// compares them; an empty filter matches every title.
+		/// </summary>
+		public static bool TitleMatchesFilter(string title, string normalizedFilter, CultureInfo culture)
+		{
+			if (string.IsNullOrEmpty(normalizedFilter))
+				return true;
+			if (title == null)
+				return false;
+			return normalizedFilter.Split(' ').All(word => culture.CompareInfo.IndexOf(title, word, CompareOptions.IgnoreCase | CompareOptions.IgnoreNonSpace) >= 0);
+		}
+
+		/// <summary>
 		/// The title itself if it is not taken, else the first of "title (2)", "title (3)" … that
 		/// is not.
 		/// </summary>

@@ -11,6 +11,7 @@ using Sytato.DigitalLibrary.Documents.Sermon.Dtos;
 using Sytato.Utility;
 using Sytato.Utility.Logging;
 using Lorvinix.SermonWriterApi;
+using TitleUtility = Sytato.Globalization.UserTitleUtility;
 
 namespace Sytato.DigitalLibrary.Documents.Sermon
 {
