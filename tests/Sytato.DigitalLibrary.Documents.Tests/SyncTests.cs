@@ -3,6 +3,7 @@ using System.IO;
 using Lorvinix.Sync.Client;
 using ServiceStandIns;
 using Sytato.DigitalLibrary.Documents.WordFind;
+using Sytato.DigitalLibrary.Documents.WordList;
 using Sytato.Utility;
 using Sytato.Utility.Data;
 using Sytato.Utility.Net;
@@ -13,9 +14,10 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 {
 	public sealed partial class DocumentsTests
 	{
-		// A word find saved on one computer reaches another through its kind's sync client and the service stand-in.
+		// A word find and a vocabulary list (with its entries) saved on one computer reach another through their kinds'
+		// sync clients and the service stand-in.
 		[Fact]
-		public void WordFindSyncsToAnotherComputer()
+		public void DocumentsSyncToAnotherComputer()
 		{
 			string folder = m_folder + "-b";
 			Directory.CreateDirectory(folder);
@@ -31,14 +33,27 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 					document.Save();
 					string documentId = document.Info.DocumentId;
 					document.Dispose();
+					var list = (WordListDocument) m_manager.CreateNewDocument(WordListDocument.DocumentKind);
+					list.Title = "Greek 1";
+					WordListEntry entry = list.CreateNewEntry();
+					entry.CardFront = "logos"; entry.Gloss = "word"; entry.Section = "1"; entry.LemmaText = "logos";
+					list.AddEntries(new[] { entry });
+					list.Save();
+					string listId = list.Info.DocumentId;
+					list.Dispose();
 
-					Sync(m_manager, endpoints);
-					Sync(other, endpoints);
+					Sync(m_manager, endpoints, WordFindDocument.DocumentKind, WordListDocument.DocumentKind);
+					Sync(other, endpoints, WordFindDocument.DocumentKind, WordListDocument.DocumentKind);
 
 					using (var received = other.TryOpenDocument<WordFindDocument>(documentId))
 					{
 						Assert.Equal("Psalm 23", received.Title);
 						Assert.Equal(WordListDisplay.Grouped, received.Display);
+					}
+					using (var received = other.TryOpenDocument<WordListDocument>(listId))
+					{
+						Assert.Equal("Greek 1", received.Title);
+						Assert.Equal("word", Assert.Single(received.GetEntries()).Gloss);
 					}
 				}
 			}
@@ -48,10 +63,13 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			}
 		}
 
-		static void Sync(DocumentManager manager, IServiceEndpointProvider endpoints)
+		static void Sync(DocumentManager manager, IServiceEndpointProvider endpoints, params DocumentKind[] kinds)
 		{
-			foreach (SyncClient client in manager.GetDocumentKindManager(WordFindDocument.DocumentKind).CreateSyncClients(new WebServiceRequestSettings(), null, endpoints))
-				Assert.Equal(SyncResult.Success, client.SyncAsync(SyncPurpose.Normal, WorkState.None).Result);
+			foreach (DocumentKind kind in kinds)
+			{
+				foreach (SyncClient client in manager.GetDocumentKindManager(kind).CreateSyncClients(new WebServiceRequestSettings(), null, endpoints))
+					Assert.Equal(SyncResult.Success, client.SyncAsync(SyncPurpose.Normal, WorkState.None).Result);
+			}
 		}
 
 		sealed class Endpoints : IServiceEndpointProvider
