@@ -1,4 +1,3 @@
-using Sytato.DigitalLibrary.Documents.SentenceDiagram;
 using Sytato.Utility.Windows;
 using System;
 using System.Collections.Generic;
@@ -10,7 +9,6 @@ using System.Xml;
 using System.Xml.Linq;
 using Sytato.Utility;
 using Sytato.RichText;
-using Resources = Sytato.DigitalLibrary.Resources.Properties.Resources;
 using Sytato.DigitalLibrary.RichText;
 
 namespace Sytato.DigitalLibrary.Documents.SelfTest
