@@ -73,6 +73,9 @@ namespace Sytato.DigitalLibrary
 		DownloadUrl,
 		ClassificationDescription,
 		TranslationAbbreviation,
+		// 020's documents.
+		Properties,
+		TitleJson,
 	}
 
 	/// <summary>

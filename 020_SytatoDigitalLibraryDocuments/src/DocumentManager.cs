@@ -41,6 +41,14 @@ namespace Sytato.DigitalLibrary.Documents
 			Documents.ReadingPlan.ReadingPlanDocument.DocumentKind,
 			Documents.Sermon.SermonDocument.DocumentKind,
 			Documents.PrayerList.PrayerListDocument.DocumentKind,
+			Documents.WordFind.WordFindDocument.DocumentKind,
+			Documents.TextAlignment.TextAlignmentDocument.DocumentKind,
+			Documents.Handout.HandoutDocument.DocumentKind,
+			Documents.WordList.WordListDocument.DocumentKind,
+			Documents.PassageList.PassageListDocument.DocumentKind,
+			Documents.Study.StudyDocument.DocumentKind,
+			Documents.Bibliography.BibliographyDocument.DocumentKind,
+			Documents.SyntaxSearch.SyntaxSearchDocument.DocumentKind,
 		});
 
 		public DocumentManager(IConnectorProviderFactory connectorProviderFactory,
