@@ -127,6 +127,77 @@ namespace Sytato.DigitalLibrary
 		/// </summary>
 		public event EventHandler<ResourceManagerResourceHiddenEventArgs> ResourceHidden;
 
+		/// <summary>
+		/// Whether the discovery paths must be scanned (again) before the resources are up to date.
+		/// </summary>
+		public bool IsDiscoveryRequired()
+		{
+			VerifyNotDisposed();
+			return IsDiscoveryRequiredCore();
+		}
+
+		/// <summary>
+		/// Starts discovering the resources in the discovery paths; false if discovery did not start (it is running
+		/// already). <see cref="IsDiscoveringChanged"/> is raised when it starts and when it ends.
+		/// </summary>
+		public bool StartResourceDiscovery()
+		{
+			VerifyNotDisposed();
+			return StartResourceDiscoveryCore();
+		}
+
+		/// <summary>
+		/// Adds folders to scan, besides the discovery paths, at the next discovery.
+		/// </summary>
+		public void SetExtraDiscoveryPaths(IEnumerable<string> paths)
+		{
+			VerifyNotDisposed();
+			SetExtraDiscoveryPathsCore(paths.ToReadOnlyCollection());
+		}
+
+		/// <summary>
+		/// Whether discovery is running.
+		/// </summary>
+		public bool IsDiscovering
+		{
+			get { return m_bIsDiscovering; }
+		}
+
+		/// <summary>
+		/// Raised when <see cref="IsDiscovering"/> changes.
+		/// </summary>
+		public event EventHandler IsDiscoveringChanged;
+
+		/// <summary>
+		/// Sets <see cref="IsDiscovering"/> and raises <see cref="IsDiscoveringChanged"/> when that changes it.
+		/// </summary>
+		protected void SetIsDiscovering(bool bIsDiscovering)
+		{
+			if (m_bIsDiscovering == bIsDiscovering)
+				return;
+			m_bIsDiscovering = bIsDiscovering;
+			EventHandlerUtility.Raise(IsDiscoveringChanged, this);
+		}
+
+		/// <summary>
+		/// No discovery by default.
+		/// </summary>
+		protected virtual bool IsDiscoveryRequiredCore()
+		{
+			return false;
+		}
+
+		protected virtual bool StartResourceDiscoveryCore()
+		{
+			return false;
+		}
+
+		protected virtual void SetExtraDiscoveryPathsCore(ReadOnlyCollection<string> paths)
+		{
+		}
+
+		private volatile bool m_bIsDiscovering;
+
 		protected abstract ReadOnlyCollection<string> GetDiscoveryPathsCore();
 
 		protected abstract DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver);

@@ -1,19 +1,13 @@
 using System.Linq;
 using Sytato.Utility;
-using Sytato.Utility.File;
-using Sytato.DigitalLibrary.Utility.DataConnection;
-using Sytato.DigitalLibrary.Utility.Json;
-using Sytato.DigitalLibrary.Utility.Properties;
-using Sytato.DigitalLibrary.Utility.System;
 using Sytato.DigitalLibrary.Resources;
-using Sytato.DigitalLibrary.Resources.HighlightsAndNotes;
 using Sytato.DigitalLibrary.Resources.RichText;
 using Sytato.DigitalLibrary.Documents;
-using Sytato.DigitalLibrary.PrintableLayout;
 using Sytato.DigitalLibrary.RichText;
-using Sytato.DigitalLibrary.Guides;
+using Sytato.DigitalLibrary.GuideTransactions;
 using Sytato.DigitalLibrary.VisualMarkup;
 using Sytato.DigitalLibrary.PanelFeedback;
+using Sytato.DigitalLibrary.Synchronization;
 using Lorvinix.ResourceViewTracking.Client;
 using Lorvinix.Sync.Client;
 
@@ -38,7 +32,9 @@ namespace Sytato.DigitalLibrary.Utility
         /// </summary>
         BibleIndex BibleIndex { get; }
         CopyBibleVersesManager CopyBibleVersesManager { get; }
+#if DATA_TYPE_LISTS_BUILDS
         DataTypeLists DataTypeLists { get; }
+#endif
         DeviceResourceManager DeviceResourceManager { get; }
         DocumentManager DocumentManager { get; }
         DownloadManager DownloadManager { get; }
@@ -59,7 +55,9 @@ namespace Sytato.DigitalLibrary.Utility
         ResourceManager ResourceManager { get; }
         ResourceViewTracker ResourceViewTracker { get; }
         ReverseInterlinearManager ReverseInterlinearManager { get; }
+#if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS
         RichTextContentExtractor RichTextContentExtractor { get; }
+#endif
         GuideManager GuideManager { get; }
         TransliterationManager TransliterationManager { get; }
         UpdateManager UpdateManager { get; }
