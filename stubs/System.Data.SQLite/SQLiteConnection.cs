@@ -40,6 +40,9 @@ namespace System.Data.SQLite
 			var builder = new DbConnectionStringBuilder { ConnectionString = ConnectionString };
 			if (builder.TryGetValue("Password", out object password) && !string.IsNullOrEmpty(password as string))
 				throw new SQLiteException(SQLiteErrorCode.Error, "Encrypted databases (Password) are not supported by this SQLite provider.");
+			// An empty password means a plain database; Mono's provider refuses the empty key, so it is left out.
+			if (System.Text.RegularExpressions.Regex.IsMatch(ConnectionString, @"(^|;)\s*Password\s*=\s*(;|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+				Inner.ConnectionString = builder.ConnectionString;
 			SQLiteException.Wrap(Inner.Open);
 		}
 

@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Linq;
+using Sytato.DigitalLibrary;
+using Sytato.DigitalLibrary.Utility;
+using Sytato.Utility.Threading;
+using Xunit;
+
+namespace Sytato.DigitalLibrary.Utility.Tests
+{
+	/// <summary>
+	/// The services of a user (DigitalLibraryServices).
+	/// </summary>
+	public sealed class DigitalLibraryServicesTests : IDisposable
+	{
+		public DigitalLibraryServicesTests()
+		{
+			m_strFolder = Path.Combine(Path.GetTempPath(), "dl-services-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(m_strFolder);
+		}
+
+		public void Dispose()
+		{
+			try { Directory.Delete(m_strFolder, true); } catch (IOException) { }
+		}
+
+		// The services are created for a user: the resource manager keeps its data and discovers resources under the
+		// user's data folder, and the library catalog follows that resource manager.
+		[Fact]
+		public void ServicesAreCreatedForTheUser()
+		{
+			User user;
+			using (var users = new UserManager(Directory.CreateDirectory(Path.Combine(m_strFolder, "users")).FullName))
+				user = users.CreateNewUser("lx-1", "local");
+
+			using (var services = new DigitalLibraryServices(user))
+			{
+				string strDataPath = Path.GetFullPath(user.DataPath);
+				Assert.All(services.ResourceManager.GetDiscoveryPaths(), path => Assert.StartsWith(strDataPath, path));
+				Assert.True(services.ResourceManager.IsDiscoveryRequired());
+				Assert.True(services.LibraryCatalog.NeedsUpdateFromResourceManager(services.ResourceManager));
+
+				services.LibraryCatalog.UpdateFromResourceManager(services.ResourceManager, WorkState.None);
+				Assert.False(services.LibraryCatalog.NeedsUpdateFromResourceManager(services.ResourceManager));
+			}
+		}
+
+		readonly string m_strFolder;
+	}
+}
