@@ -45,6 +45,28 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 			}
 		}
 
+		// A resource file of a kind the services' drivers read (a pericope set) is an encrypted volume that needs a
+		// licence; with none, discovery passes over it and the library stays empty.
+		[Fact]
+		public void UnlicensedResourceStaysClosed()
+		{
+			User user;
+			using (var users = new UserManager(Directory.CreateDirectory(Path.Combine(m_strFolder, "users")).FullName))
+				user = users.CreateNewUser("lx-1", "local");
+
+			using (var services = new DigitalLibraryServices(user))
+			{
+				string strPath = services.ResourceManager.GetDiscoveryPaths().First();
+				File.WriteAllText(Path.Combine(Directory.CreateDirectory(strPath).FullName, "PERICOPES.lbspsd"), "not a volume this licence manager opens");
+
+				((LocalResourceManager) services.ResourceManager).DiscoverResources(WorkState.None);
+
+				Assert.False(services.ResourceManager.IsDiscoveryRequired());
+				Assert.Equal(0, services.ResourceManager.GetLatestRevisionNumber());
+				Assert.False(services.LicenseManager.IsFeatureUnlocked("{A71442CF-555C-49B2-8372-4F23C8F2B174}"));
+			}
+		}
+
 		readonly string m_strFolder;
 	}
 }
