@@ -73,6 +73,9 @@ namespace Sytato.SearchEngine
 		/// </summary>
 		public static bool IsIndexCorrupt(IndexInfo infoMain, FileSystemIndexInfo infoSupplemental, IWorkState state)
 		{
+			// A missing main index counts too (LibraryIndex re-indexes when the index "is corrupt or missing").
+			if (!infoMain.Exists)
+				return true;
 			try
 			{
 				if (infoMain.Exists)

@@ -74,7 +74,9 @@ namespace Sytato.SearchEngine
 					if (i % 65536 == 0)
 						m_progress.SetPostingsIndexingProgress((double) i / m_listPostings.Count);
 				}
-				writer.FinishWriting();
+				// An index of no postings (an empty library) has no last term to close.
+				if (m_listPostings.Count != 0)
+					writer.FinishWriting();
 			}
 			m_progress.SetPostingsIndexingProgress(1.0);
 			m_listPostings.Clear();

@@ -67,6 +67,58 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 			}
 		}
 
+		// J1's work on a fresh user, in the indexer's order: discovery, the catalog, key links, reverse interlinears,
+		// then the Bible, personal-book and library indexes are built; afterwards none needs an update.
+		[Fact]
+		public void EmptyLibraryIsIndexedForTheUser()
+		{
+			User user;
+			using (var users = new UserManager(Directory.CreateDirectory(Path.Combine(m_strFolder, "users")).FullName))
+				user = users.CreateNewUser("lx-1", "local");
+
+			using (var services = new DigitalLibraryServices(user))
+			{
+				var state = new RunningWorkState();
+				((LocalResourceManager) services.ResourceManager).DiscoverResources(state);
+				services.LibraryCatalog.UpdateFromResourceManager(services.ResourceManager, state);
+				services.KeyLinkManager.UpdateFromLibraryCatalog(state);
+				services.ReverseInterlinearManager.UpdateFromLibraryCatalog(state);
+				foreach (LibraryIndex index in new LibraryIndex[] { services.BibleIndex, services.PersonalBookIndex, services.LibraryIndex })
+				{
+					index.UpdateFromResourceManager(services.LibraryCatalog, services.ResourceManager, services.ReverseInterlinearManager, state, out int nIndexable, out int nMergeSources);
+					Assert.Equal(0, nIndexable);
+					using (var done = new System.Threading.ManualResetEvent(false))
+					{
+						LibraryIndexCreationResult? result = null;
+						index.BuildAfterUpdate(services.ResourceManager, services.ReverseInterlinearManager, services.LibraryCatalog, state, null, r => { result = r; done.Set(); });
+						Assert.True(done.WaitOne(TimeSpan.FromSeconds(60)));
+						Assert.Equal(LibraryIndexCreationResult.Success, result);
+					}
+				}
+
+				var needingUpdate = new[]
+				{
+					services.ResourceManager.IsDiscoveryRequired() ? "discovery" : null,
+					services.LibraryCatalog.NeedsUpdateFromResourceManager(services.ResourceManager) ? "catalog" : null,
+					services.KeyLinkManager.NeedsUpdateFromLibraryCatalog() ? "key links" : null,
+					services.ReverseInterlinearManager.NeedsUpdateFromLibraryCatalog() ? "reverse interlinears" : null,
+					services.BibleIndex.NeedsUpdateFromResourceManager(services.ResourceManager) ? "Bible index" : null,
+					services.PersonalBookIndex.NeedsUpdateFromResourceManager(services.ResourceManager) ? "personal-book index" : null,
+					services.LibraryIndex.NeedsUpdateFromResourceManager(services.ResourceManager) ? "library index" : null,
+				};
+				Assert.Empty(needingUpdate.Where(x => x != null));
+			}
+		}
+
+		/// <summary>
+		/// Work that is never paused or canceled.
+		/// </summary>
+		private sealed class RunningWorkState : IPausableWorkState
+		{
+			public bool Canceled => false;
+			public void WaitWhilePaused() { }
+		}
+
 		readonly string m_strFolder;
 	}
 }
