@@ -64,6 +64,7 @@ namespace Sytato.DigitalLibrary
 				m_rules.RemoveAll(x => x.Rule.Id == guidId);
 				m_rules.Add(new RankedRule(rank, rule));
 			}
+			EventHandlerUtility.Raise(RulesChanged, this);
 		}
 
 		public void DeleteRule(Guid guidId)
@@ -71,7 +72,13 @@ namespace Sytato.DigitalLibrary
 			VerifyNotDisposed();
 			lock (m_lock)
 				m_rules.RemoveAll(x => x.Rule.Id == guidId);
+			EventHandlerUtility.Raise(RulesChanged, this);
 		}
+
+		/// <summary>
+		/// Raised when a rule is added, replaced or deleted.
+		/// </summary>
+		public event EventHandler RulesChanged;
 
 		/// <summary>
 		/// True if the library catalog has changed since the resources that can be linked to were last read.
@@ -136,6 +143,47 @@ namespace Sytato.DigitalLibrary
 					results.Add(range);
 			}
 			return results.AsReadOnly();
+		}
+
+		/// <summary>
+		/// Gets the resources that can be linked to for the query's data type (or headword language), the preferred
+		/// first: those the matching rules name, in rank order, then the rest by title.
+		/// </summary>
+		public ReadOnlyCollection<KeyLinkPrioritizedResourceId> GetPreferredResourcesForDataType(IWorkState state, KeyLinkPriorityQuery query)
+		{
+			VerifyNotDisposed();
+			if (query == null)
+				throw new ArgumentNullException("query");
+			if (NeedsUpdateFromLibraryCatalog())
+				UpdateFromLibraryCatalog(state);
+
+			List<ResourceInfo> candidates;
+			List<RankedRule> rules;
+			lock (m_lock)
+			{
+				candidates = m_candidates.Where(x => x.IsAvailable && CanLinkTo(x, query)).ToList();
+				rules = m_rules.OrderBy(x => x.Rank).ToList();
+			}
+			if (query.ResourceLimit != null && m_collectionManager != null)
+			{
+				var setRecordIds = new HashSet<long>(m_collectionManager.EvaluateResourceFilter(state, query.ResourceLimit));
+				candidates = candidates.Where(x => setRecordIds.Contains(x.RecordId)).ToList();
+			}
+
+			var ordered = new List<string>();
+			var setCandidates = new HashSet<string>(candidates.Select(x => x.ResourceId), StringComparer.OrdinalIgnoreCase);
+			foreach (RankedRule ranked in rules.Where(x => RuleApplies(x.Rule, query)))
+			{
+				foreach (string strResourceId in GetRuleResourceIds(state, ranked.Rule))
+				{
+					if (setCandidates.Contains(strResourceId) && !ordered.Contains(strResourceId, StringComparer.OrdinalIgnoreCase))
+						ordered.Add(strResourceId);
+				}
+			}
+			ordered.AddRange(candidates.Select(x => x.ResourceId).Where(x => !ordered.Contains(x, StringComparer.OrdinalIgnoreCase)));
+
+			IEnumerable<string> results = query.ResultLimit.HasValue ? ordered.Take(query.ResultLimit.Value) : ordered;
+			return results.Select(x => new KeyLinkPrioritizedResourceId(x)).ToList().AsReadOnly();
 		}
 
 		/// <summary>
@@ -255,6 +303,35 @@ namespace Sytato.DigitalLibrary
 			return info.MilestoneIndexes.Any(x => x.Kind == ResourceMilestoneKind.Headword && x.HeadwordLanguage == query.HeadwordLanguage.Value);
 		}
 
+		private static bool CanLinkTo(ResourceInfo info, KeyLinkPriorityQuery query)
+		{
+			if (query.DataType != null)
+			{
+				return info.MilestoneIndexes.Any(x => x.Kind == ResourceMilestoneKind.Reference && (x.DataTypeName == query.DataType.Name ||
+					DataTypeManager.Instance.DataTypes.GetValueOrDefault(x.DataTypeName).IfNotNull(dt => DataTypeUtility.FindBestMatch(query.DataType, new[] { dt }) != null)));
+			}
+			return info.MilestoneIndexes.Any(x => x.Kind == ResourceMilestoneKind.Headword && x.HeadwordLanguage == query.HeadwordLanguage.Value);
+		}
+
+		/// <summary>
+		/// A rule limited to a reference never applies to a priority query, which has none.
+		/// </summary>
+		private static bool RuleApplies(KeyLinkRule rule, KeyLinkPriorityQuery query)
+		{
+			KeyLinkRuleConstraints constraints = rule.Constraints;
+			if (constraints == null)
+				return true;
+			if (constraints.DataType != null && constraints.DataType != query.DataType)
+				return false;
+			if (constraints.Language.HasValue && (!query.HeadwordLanguage.HasValue || constraints.Language.Value != query.HeadwordLanguage.Value))
+				return false;
+			if (constraints.Reference != null)
+				return false;
+			if (constraints.SourceResourceId != null && constraints.SourceResourceId != query.SourceResourceId)
+				return false;
+			return true;
+		}
+
 		private static bool RuleApplies(KeyLinkRule rule, KeyLinkQuery query)
 		{
 			KeyLinkRuleConstraints constraints = rule.Constraints;
@@ -295,6 +372,19 @@ namespace Sytato.DigitalLibrary
 		List<ResourceInfo> m_candidates;
 		string m_strCatalogId;
 		long m_nCatalogRevision;
+	}
+
+	/// <summary>
+	/// A resource in the order the KeyLink preferences give it.
+	/// </summary>
+	public sealed class KeyLinkPrioritizedResourceId
+	{
+		public KeyLinkPrioritizedResourceId(string strResourceId)
+		{
+			ResourceId = strResourceId;
+		}
+
+		public string ResourceId { get; }
 	}
 
 	/// <summary>

@@ -23,6 +23,42 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         /// <summary>
+        /// Creates the lists over the specified library catalog and the user's KeyLink preferences.
+        /// </summary>
+        public ResourceLists(LibraryCatalog libraryCatalog, KeyLinkManager keyLinkManager)
+            : this(libraryCatalog)
+        {
+            if (keyLinkManager == null)
+                throw new ArgumentNullException("keyLinkManager");
+
+            m_keyLinkManager = keyLinkManager;
+        }
+
+        /// <summary>
+        /// The library catalog the lists are taken from.
+        /// </summary>
+        public LibraryCatalog LibraryCatalog
+        {
+            get { return m_libraryCatalog; }
+        }
+
+        /// <summary>
+        /// The user's KeyLink preferences.
+        /// </summary>
+        public KeyLinkManager KeyLinkManager
+        {
+            get { return m_keyLinkManager; }
+        }
+
+        /// <summary>
+        /// A filter that includes the catalog's Bibles (resource type "text.monograph.bible").
+        /// </summary>
+        public ResourceFilter BibleFilter
+        {
+            get { return GetFilterForResourceType(c_strBibleResourceType); }
+        }
+
+        /// <summary>
         /// Gets the resources that support the morphology data type: those with the trait "supports-" and its name
         /// (for example "supports-lbs-morph").
         /// </summary>
@@ -48,7 +84,9 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         const string c_strSupportsTraitPrefix = "supports-";
+        const string c_strBibleResourceType = "text.monograph.bible";
 
         readonly LibraryCatalog m_libraryCatalog;
+        readonly KeyLinkManager m_keyLinkManager;
     }
 }

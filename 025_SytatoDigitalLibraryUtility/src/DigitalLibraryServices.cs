@@ -65,10 +65,8 @@ namespace Sytato.DigitalLibrary.Utility
 			m_guideManager = Add(new GuideManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(GetFolder("GuideManager"))));
 			m_visualMarkupManager = Add(new VisualMarkupManager(user, GetFolder("VisualMarkupManager")));
 			m_panelFeedbackManager = Add(new PanelFeedbackManager());
-			m_resourceLists = new ResourceLists(m_libraryCatalog);
-#if DATA_TYPE_LISTS_BUILDS
+			m_resourceLists = new ResourceLists(m_libraryCatalog, m_keyLinkManager);
 			m_dataTypeLists = new DataTypeLists(m_resourceLists);
-#endif
 #if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS
 			m_richTextContentExtractor = new RichTextContentExtractor(m_resourceManager, m_libraryCatalog, m_reverseInterlinearManager, m_resourceLists, m_transliterationManager);
 #endif
@@ -89,9 +87,7 @@ namespace Sytato.DigitalLibrary.Utility
 
 		public BibleIndex BibleIndex { get { return m_bibleIndex; } }
 		public CopyBibleVersesManager CopyBibleVersesManager { get { return m_copyBibleVersesManager; } }
-#if DATA_TYPE_LISTS_BUILDS
 		public DataTypeLists DataTypeLists { get { return m_dataTypeLists; } }
-#endif
 		public DeviceResourceManager DeviceResourceManager { get { return m_deviceResourceManager; } }
 		public DocumentManager DocumentManager { get { return m_documentManager; } }
 		public DownloadManager DownloadManager { get { return m_downloadManager; } }
@@ -210,9 +206,7 @@ namespace Sytato.DigitalLibrary.Utility
 		readonly List<IDisposable> m_listServices;
 		readonly BibleIndex m_bibleIndex;
 		readonly CopyBibleVersesManager m_copyBibleVersesManager;
-#if DATA_TYPE_LISTS_BUILDS
 		readonly DataTypeLists m_dataTypeLists;
-#endif
 		readonly DeviceResourceManager m_deviceResourceManager;
 		readonly DocumentManager m_documentManager;
 		readonly DownloadManager m_downloadManager;

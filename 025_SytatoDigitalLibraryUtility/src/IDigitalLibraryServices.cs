@@ -32,9 +32,7 @@ namespace Sytato.DigitalLibrary.Utility
         /// </summary>
         BibleIndex BibleIndex { get; }
         CopyBibleVersesManager CopyBibleVersesManager { get; }
-#if DATA_TYPE_LISTS_BUILDS
         DataTypeLists DataTypeLists { get; }
-#endif
         DeviceResourceManager DeviceResourceManager { get; }
         DocumentManager DocumentManager { get; }
         DownloadManager DownloadManager { get; }
