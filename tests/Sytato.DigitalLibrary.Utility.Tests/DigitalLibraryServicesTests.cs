@@ -56,13 +56,16 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 
 			using (var services = new DigitalLibraryServices(user))
 			{
-				string strPath = services.ResourceManager.GetDiscoveryPaths().First();
-				File.WriteAllText(Path.Combine(Directory.CreateDirectory(strPath).FullName, "PERICOPES.lbspsd"), "not a volume this licence manager opens");
+				string strPath = Directory.CreateDirectory(Path.Combine(m_strFolder, "extra")).FullName;
+				File.WriteAllText(Path.Combine(strPath, "PERICOPES.lbspsd"), "not a volume this licence manager opens");
 
-				((LocalResourceManager) services.ResourceManager).DiscoverResources(WorkState.None);
+				services.ResourceManager.DiscoverPathsSynchronously(strPath);
 
+				Assert.Contains(strPath, services.ResourceManager.GetDiscoveryPaths());
 				Assert.False(services.ResourceManager.IsDiscoveryRequired());
 				Assert.Equal(0, services.ResourceManager.GetLatestRevisionNumber());
+				// The pericope-set driver looked at the file (its discoverer keeps what it saw).
+				Assert.True(File.Exists(Path.Combine(user.DataPath, "ResourceManager", "Cache", "PericopeSets", "Discovered.db")));
 				Assert.False(services.LicenseManager.IsFeatureUnlocked("{A71442CF-555C-49B2-8372-4F23C8F2B174}"));
 			}
 		}
