@@ -65,6 +65,21 @@ namespace Sytato.DigitalLibrary.Tests
 			}
 		}
 
+		// A canceled discovery changes nothing: no revision, and discovery is still required.
+		[Fact]
+		public void CanceledDiscoveryChangesNothing()
+		{
+			File.WriteAllText(Path.Combine(m_strResources, "a.testres"), "TEST:A|1");
+			using (var manager = CreateManager(out TestDriver driver))
+			using (var cancellation = new CancellationTokenSource())
+			{
+				cancellation.Cancel();
+				manager.DiscoverResources(WorkState.FromCancellationToken(cancellation.Token));
+				Assert.Equal(0, manager.GetLatestRevisionNumber());
+				Assert.True(manager.IsDiscoveryRequired());
+			}
+		}
+
 		// Hiding a resource is remembered (with its title) until it is shown again; each change raises ResourceHidden.
 		[Fact]
 		public void HiddenResourcesAreKeptUntilShown()
