@@ -67,7 +67,7 @@ namespace Sytato.DigitalLibrary.Utility
 			m_panelFeedbackManager = Add(new PanelFeedbackManager());
 			m_resourceLists = new ResourceLists(m_libraryCatalog, m_keyLinkManager);
 			m_dataTypeLists = new DataTypeLists(m_resourceLists);
-#if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS
+#if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS // out until RichTextContentExtractor builds (see the csproj)
 			m_richTextContentExtractor = new RichTextContentExtractor(m_resourceManager, m_libraryCatalog, m_reverseInterlinearManager, m_resourceLists, m_transliterationManager);
 #endif
 			m_documentManager = Add(new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(GetFolder("Documents")), user.LorvinixId,
@@ -104,7 +104,7 @@ namespace Sytato.DigitalLibrary.Utility
 		public ResourceManager ResourceManager { get { return m_resourceManager; } }
 		public ResourceViewTracker ResourceViewTracker { get { return m_resourceViewTracker; } }
 		public ReverseInterlinearManager ReverseInterlinearManager { get { return m_reverseInterlinearManager; } }
-#if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS
+#if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS // out until RichTextContentExtractor builds (see the csproj)
 		public RichTextContentExtractor RichTextContentExtractor { get { return m_richTextContentExtractor; } }
 #endif
 		public GuideManager GuideManager { get { return m_guideManager; } }
@@ -223,7 +223,7 @@ namespace Sytato.DigitalLibrary.Utility
 		readonly ResourceManager m_resourceManager;
 		readonly ResourceViewTracker m_resourceViewTracker;
 		readonly ReverseInterlinearManager m_reverseInterlinearManager;
-#if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS
+#if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS // out until RichTextContentExtractor builds (see the csproj)
 		readonly RichTextContentExtractor m_richTextContentExtractor;
 #endif
 		readonly GuideManager m_guideManager;
