@@ -64,7 +64,7 @@ namespace Sytato.DigitalLibrary.Utility
 			m_syncManager = Add(SyncManager.CreateSyncManager(user, m_oldUserPreferences, new Func<ISyncItemSource>[0], new string[0]));
 			m_guideManager = Add(new GuideManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(GetFolder("GuideManager"))));
 			m_visualMarkupManager = Add(new VisualMarkupManager(user, GetFolder("VisualMarkupManager")));
-			m_panelFeedbackManager = Add(new PanelFeedbackManager());
+			m_panelFeedbackManager = new PanelFeedbackManager();
 			m_resourceLists = new ResourceLists(m_libraryCatalog, m_keyLinkManager);
 			m_dataTypeLists = new DataTypeLists(m_resourceLists);
 #if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS // out until RichTextContentExtractor builds (see the csproj)

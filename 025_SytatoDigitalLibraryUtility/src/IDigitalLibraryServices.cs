@@ -1,13 +1,16 @@
 using System.Linq;
 using Sytato.Utility;
+using Sytato.Utility.File;
 using Sytato.DigitalLibrary.Resources;
+using Sytato.DigitalLibrary.Resources.HighlightsAndNotes;
 using Sytato.DigitalLibrary.Resources.RichText;
 using Sytato.DigitalLibrary.Documents;
+using Sytato.DigitalLibrary.PrintableLayout;
 using Sytato.DigitalLibrary.RichText;
 using Sytato.DigitalLibrary.GuideTransactions;
+using Sytato.DigitalLibrary.Synchronization;
 using Sytato.DigitalLibrary.VisualMarkup;
 using Sytato.DigitalLibrary.PanelFeedback;
-using Sytato.DigitalLibrary.Synchronization;
 using Lorvinix.ResourceViewTracking.Client;
 using Lorvinix.Sync.Client;
 

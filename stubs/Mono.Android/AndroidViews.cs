@@ -1,8 +1,12 @@
 // Stands in for Mono.Android's Android.Views, Android.Views.Animations and Android.Views.InputMethods: only
 // the types and members the mobile parts use. Views keep the state set on them; nothing is drawn.
 // MeasureSpec packs size and mode as Android does, and KeyEvent carries its action and key code.
+// LayoutInflater builds the views of the app's layout files (which the app assembly carries as resources).
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
 using Android.Content;
 using Android.Runtime;
 
@@ -18,11 +22,22 @@ namespace Android.Views
 	public class View : Java.Lang.Object
 	{
 		public View (Context context) { Context = context; }
-		public View (Context context, Android.Util.IAttributeSet attrs) : this (context) { }
+
+		/// <summary>Takes android:id and android:visibility from the layout's attributes, as Android's View does.</summary>
+		public View (Context context, Android.Util.IAttributeSet attrs) : this (context)
+		{
+			if (attrs == null)
+				return;
+			Id = attrs.GetAttributeResourceValue (LayoutInflater.AndroidNamespace, "id", Id);
+			string visibility = attrs.GetAttributeValue (LayoutInflater.AndroidNamespace, "visibility");
+			if (visibility != null)
+				Visibility = (ViewStates) Enum.Parse (typeof (ViewStates), visibility, true);
+		}
 		protected View (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
 
 		public Context Context { get; }
 		public Android.Content.Res.Resources Resources => Context?.Resources;
+		public virtual int Id { get; set; }
 		public virtual ViewStates Visibility { get; set; }
 		public virtual bool Enabled { get; set; } = true;
 		public virtual bool Selected { get; set; }
@@ -35,7 +50,19 @@ namespace Android.Views
 		public Android.Views.Animations.Animation Animation { get; private set; }
 
 		public event EventHandler Click;
+
+		/// <summary>A tap: raises Click; false when nothing handles it.</summary>
+		public virtual bool PerformClick ()
+		{
+			Click?.Invoke (this, EventArgs.Empty);
+			return Click != null;
+		}
 		public event EventHandler<TouchEventArgs> Touch;
+
+		/// <summary>This view or, in a group, the first of its descendants with that id; null if none has it.</summary>
+		public View FindViewById (int id) => FindViewTraversal (id);
+		public T FindViewById<T> (int id) where T : View => (T) FindViewById (id);
+		internal virtual View FindViewTraversal (int id) => Id == id ? this : null;
 
 		public void SetBackgroundResource (int resid) { }
 		public void StartAnimation (Android.Views.Animations.Animation animation) => Animation = animation;
@@ -87,9 +114,13 @@ namespace Android.Views
 		public ViewGroup (Context context) : base (context) { }
 		public ViewGroup (Context context, Android.Util.IAttributeSet attrs) : base (context, attrs) { }
 
-		/// <summary>No layout is inflated here, so a group has no children.</summary>
-		public int ChildCount => 0;
-		public View GetChildAt (int index) => null;
+		readonly List<View> m_children = new List<View> ();
+
+		public int ChildCount => m_children.Count;
+		public View GetChildAt (int index) => index >= 0 && index < m_children.Count ? m_children[index] : null;
+		public virtual void AddView (View child) => m_children.Add (child);
+
+		internal override View FindViewTraversal (int id) => base.FindViewTraversal (id) ?? m_children.Select (x => x.FindViewTraversal (id)).FirstOrDefault (x => x != null);
 	}
 
 	public sealed class MotionEvent : Java.Lang.Object
@@ -133,10 +164,101 @@ namespace Android.Views
 		public void Inflate (int menuRes, IMenu menu) { }
 	}
 
+	public class InflateException : Exception
+	{
+		public InflateException (string message) : base (message) { }
+	}
+
+	/// <summary>
+	/// Builds the views a layout file of the app declares. The layout id is found by value in the Layout class of the
+	/// app's Resource class (the one its assembly names with ResourceDesignerAttribute, IsApplication); that field's
+	/// name names the file, which the app assembly carries as the resource "res/layout/{name}.xml". Each element is
+	/// offered to the Factory first, else becomes a view of the class it names (see <see cref="CreateView"/>), made
+	/// with (Context, IAttributeSet); an "@+id/name" attribute is the Resource.Id field of that name. Children are added
+	/// to their group.
+	/// </summary>
 	public class LayoutInflater : Java.Lang.Object
 	{
-		public View Inflate (int resource, ViewGroup root) => null;
-		public View Inflate (int resource, ViewGroup root, bool attachToRoot) => null;
+		public const string AndroidNamespace = "http://schemas.android.com/apk/res/android";
+
+		public LayoutInflater (Context context) { Context = context; }
+
+		public Context Context { get; }
+		public IFactory Factory { get; set; }
+
+		public static LayoutInflater From (Context context) => context is Android.App.Activity activity ? activity.LayoutInflater : new LayoutInflater (context);
+
+		public View Inflate (int resource, ViewGroup root) => Inflate (resource, root, root != null);
+
+		public View Inflate (int resource, ViewGroup root, bool attachToRoot)
+		{
+			Type resourceClass = AppDomain.CurrentDomain.GetAssemblies ()
+				.Where (a => !a.IsDynamic)
+				.SelectMany (a => a.GetCustomAttributes (typeof (ResourceDesignerAttribute), false).Cast<ResourceDesignerAttribute> ().Where (x => x.IsApplication).Select (x => a.GetType (x.FullName)))
+				.FirstOrDefault (x => x != null);
+			FieldInfo layout = resourceClass?.GetNestedType ("Layout")?.GetFields ().FirstOrDefault (x => x.IsLiteral && (int) x.GetRawConstantValue () == resource);
+			var stream = layout == null ? null : resourceClass.Assembly.GetManifestResourceStream ("res/layout/" + layout.Name + ".xml");
+			if (stream == null)
+				throw new Android.Content.Res.Resources.NotFoundException ("Resource ID #0x" + resource.ToString ("x"));
+			XElement element;
+			using (stream)
+				element = XDocument.Load (stream).Root;
+			View view = Create (element, resourceClass.GetNestedType ("Id"));
+			if (root == null || !attachToRoot)
+				return view;
+			root.AddView (view);
+			return root;
+		}
+
+		/// <summary>
+		/// The view of the class an element names: a dotted name is a Java class name (see Java.Lang.Class.ForName), a
+		/// plain one a class of Android.Widget, Android.Views or Android.Webkit.
+		/// </summary>
+		public View CreateView (string name, Android.Util.IAttributeSet attrs)
+		{
+			Type type = name.Contains ('.') ? Java.Lang.Class.ForName (name).Type
+				: new[] { "Android.Widget.", "Android.Views.", "Android.Webkit." }.Select (x => typeof (View).Assembly.GetType (x + name)).FirstOrDefault (x => x != null)
+					?? throw new InflateException ("Error inflating class " + name);
+			return (View) Activator.CreateInstance (type, Context, attrs);
+		}
+
+		View Create (XElement element, Type ids)
+		{
+			var attributes = new XmlAttributeSet (element, ids);
+			View view = Factory?.OnCreateView (element.Name.LocalName, Context, attributes) ?? CreateView (element.Name.LocalName, attributes);
+			foreach (XElement child in element.Elements ())
+				((ViewGroup) view).AddView (Create (child, ids));
+			return view;
+		}
+
+		public interface IFactory : IJavaObject
+		{
+			/// <summary>The view for that element name, or null to leave it to the inflater.</summary>
+			View OnCreateView (string name, Context context, Android.Util.IAttributeSet attrs);
+		}
+
+		sealed class XmlAttributeSet : Java.Lang.Object, Android.Util.IAttributeSet
+		{
+			readonly XElement m_element;
+			readonly Type m_ids;
+
+			public XmlAttributeSet (XElement element, Type ids)
+			{
+				m_element = element;
+				m_ids = ids;
+			}
+
+			public string GetAttributeValue (string namespaceUri, string name) => (string) m_element.Attribute (XName.Get (name, namespaceUri ?? ""));
+
+			public int GetAttributeResourceValue (string namespaceUri, string attribute, int defaultValue)
+			{
+				string value = GetAttributeValue (namespaceUri, attribute);
+				if (value == null || !value.StartsWith ("@+id/") && !value.StartsWith ("@id/"))
+					return defaultValue;
+				string name = value.Substring (value.IndexOf ('/') + 1);
+				return (int) (m_ids?.GetField (name)?.GetRawConstantValue () ?? throw new Android.Content.Res.Resources.NotFoundException ("id/" + name));
+			}
+		}
 	}
 
 	[Flags]
@@ -172,6 +294,9 @@ namespace Android.Views
 		public void AddFlags (WindowManagerFlags flags) => Flags |= flags;
 		public void SetFlags (WindowManagerFlags flags, WindowManagerFlags mask) => Flags = (Flags & ~mask) | (flags & mask);
 		public void SetSoftInputMode (SoftInput mode) { }
+		/// <summary>The shown views (here just the content view: no decor is drawn around it).</summary>
+		public View DecorView { get; private set; }
+		public void SetContentView (View view) => DecorView = view;
 	}
 
 	public interface IWindowManager : IJavaObject

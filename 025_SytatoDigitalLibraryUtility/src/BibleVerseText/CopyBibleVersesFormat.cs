@@ -10,6 +10,7 @@ using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
 using Sytato.DataTypes.RichText;
 using Sytato.DigitalLibrary;
+using Sytato.DigitalLibrary.RichText;
 using Sytato.Globalization;
 using Sytato.RichText;
 using Sytato.RichText.Filters;
@@ -874,7 +875,7 @@ namespace Sytato.DigitalLibrary.Utility.BibleVerseText
                 if (!m_format.Settings.NoCitation)
                 {
                     filterChain.Filters.Add(new RichTextAppendCitationFilter(
-                                                            m_libcat.GetResourceInfo(m_resource.ResourceId, new ResourceFieldSet(ResourceField.FullTitle)).Value,
+                                                            m_libcat.GetResourceInfo(m_resource.ResourceId, new ResourceFieldSet(ResourceField.Title)).Value,
                                                             m_references,
                                                             m_strCitationFormat)
                                                     );
