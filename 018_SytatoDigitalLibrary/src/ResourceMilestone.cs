@@ -17,6 +17,14 @@ namespace Sytato.DigitalLibrary
 		Before = 0x01,
 		After = 0x02,
 		/// <summary>
+		/// Falls back to the next milestone after the position when none holds it.
+		/// </summary>
+		Last = 0x04,
+		/// <summary>
+		/// Falls back to the nearest milestone starting before the position when none holds it.
+		/// </summary>
+		LastBefore = Last | Before,
+		/// <summary>
 		/// Any combines both bits, so Before and After each test true.
 		/// </summary>
 		Any = Before | After,
