@@ -126,10 +126,12 @@ namespace Sytato.DigitalLibrary.Utility
 		}
 
 		/// <summary>
-		/// The drivers of the resource kinds 023 builds; each takes the resource manager and the licence manager.
+		/// The drivers of the resource kinds 022 (Lorvinix books) and 023 build; each takes the resource manager and the
+		/// licence manager.
 		/// </summary>
 		private static IEnumerable<ResourceDriver> CreateResourceDrivers(ResourceManager resourceManager, LicenseManager licenseManager)
 		{
+			yield return new Lorvinix.LorvinixResourceDriver(resourceManager, licenseManager);
 			yield return new Resources.Audio.AudioResourceDriver(resourceManager, licenseManager);
 			yield return new Resources.LiteraryTyping.LiteraryTypingResourceDriver(resourceManager, licenseManager);
 			yield return new Resources.PericopeSets.PericopeSetsResourceDriver(resourceManager, licenseManager);

@@ -45,8 +45,8 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 			}
 		}
 
-		// A resource file of a kind the services' drivers read (a pericope set) is an encrypted volume that needs a
-		// licence; with none, discovery passes over it and the library stays empty.
+		// Resource files of the kinds the services' drivers read (a pericope set, a Lorvinix book) need a licence (an
+		// encrypted volume) or the book engine; with neither, discovery passes over them and the library stays empty.
 		[Fact]
 		public void UnlicensedResourceStaysClosed()
 		{
@@ -58,6 +58,7 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 			{
 				string strPath = Directory.CreateDirectory(Path.Combine(m_strFolder, "extra")).FullName;
 				File.WriteAllText(Path.Combine(strPath, "PERICOPES.lbspsd"), "not a volume this licence manager opens");
+				File.WriteAllText(Path.Combine(strPath, "BOOK.lbxlls"), "not a book the engine opens");
 
 				services.ResourceManager.DiscoverPathsSynchronously(strPath);
 
