@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using Lorvinix.Sync.Client;
+using ServiceStandIns;
+using Sytato.DigitalLibrary.Documents.WordFind;
+using Sytato.DigitalLibrary.Documents.WordList;
+using Sytato.Utility;
+using Sytato.Utility.Data;
+using Sytato.Utility.Net;
+using Sytato.Utility.Threading;
+using Xunit;
+
+namespace Sytato.DigitalLibrary.Documents.Tests
+{
+	public sealed partial class DocumentsTests
+	{
+		// A word find and a vocabulary list (with its entries) saved on one computer reach another through their kinds'
+		// sync clients and the service stand-in.
+		[Fact]
+		public void DocumentsSyncToAnotherComputer()
+		{
+			string folder = m_folder + "-b";
+			Directory.CreateDirectory(folder);
+			try
+			{
+				using (var host = new ServiceHost())
+				using (var other = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => true, new NoResourceManager(), s_kinds, null))
+				{
+					var endpoints = new Endpoints(host.Register("sync", new SyncServiceHandler()));
+					var document = (WordFindDocument) m_manager.CreateNewDocument(WordFindDocument.DocumentKind);
+					document.Title = "Psalm 23";
+					document.Display = WordListDisplay.Grouped;
+					document.Save();
+					string documentId = document.Info.DocumentId;
+					document.Dispose();
+					var list = (WordListDocument) m_manager.CreateNewDocument(WordListDocument.DocumentKind);
+					list.Title = "Greek 1";
+					WordListEntry entry = list.CreateNewEntry();
+					entry.CardFront = "logos"; entry.Gloss = "word"; entry.Section = "1"; entry.LemmaText = "logos";
+					list.AddEntries(new[] { entry });
+					list.Save();
+					string listId = list.Info.DocumentId;
+					list.Dispose();
+
+					Sync(m_manager, endpoints, WordFindDocument.DocumentKind, WordListDocument.DocumentKind);
+					Sync(other, endpoints, WordFindDocument.DocumentKind, WordListDocument.DocumentKind);
+
+					using (var received = other.TryOpenDocument<WordFindDocument>(documentId))
+					{
+						Assert.Equal("Psalm 23", received.Title);
+						Assert.Equal(WordListDisplay.Grouped, received.Display);
+					}
+					using (var received = other.TryOpenDocument<WordListDocument>(listId))
+					{
+						Assert.Equal("Greek 1", received.Title);
+						Assert.Equal("word", Assert.Single(received.GetEntries()).Gloss);
+					}
+				}
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+
+		static void Sync(DocumentManager manager, IServiceEndpointProvider endpoints, params DocumentKind[] kinds)
+		{
+			foreach (DocumentKind kind in kinds)
+			{
+				foreach (SyncClient client in manager.GetDocumentKindManager(kind).CreateSyncClients(new WebServiceRequestSettings(), null, endpoints))
+					Assert.Equal(SyncResult.Success, client.SyncAsync(SyncPurpose.Normal, WorkState.None).Result);
+			}
+		}
+
+		sealed class Endpoints : IServiceEndpointProvider
+		{
+			public Endpoints(Uri baseUri) => m_baseUri = baseUri;
+
+			public Uri GetUri(string endpointName, string relativePath) => new Uri(m_baseUri, relativePath);
+
+			readonly Uri m_baseUri;
+		}
+	}
+}
