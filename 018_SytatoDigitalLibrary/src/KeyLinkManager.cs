@@ -64,6 +64,7 @@ namespace Sytato.DigitalLibrary
 				m_rules.RemoveAll(x => x.Rule.Id == guidId);
 				m_rules.Add(new RankedRule(rank, rule));
 			}
+			EventHandlerUtility.Raise(RulesChanged, this);
 		}
 
 		public void DeleteRule(Guid guidId)
@@ -71,7 +72,13 @@ namespace Sytato.DigitalLibrary
 			VerifyNotDisposed();
 			lock (m_lock)
 				m_rules.RemoveAll(x => x.Rule.Id == guidId);
+			EventHandlerUtility.Raise(RulesChanged, this);
 		}
+
+		/// <summary>
+		/// Raised when a rule is added, replaced or deleted.
+		/// </summary>
+		public event EventHandler RulesChanged;
 
 		/// <summary>
 		/// True if the library catalog has changed since the resources that can be linked to were last read.
