@@ -56,7 +56,7 @@ namespace Sytato.DigitalLibrary.Utility
 			m_resourceCollectionManager = Add(new ResourceCollectionManager(GetFolder("ResourceCollectionManager"), m_libraryCatalog));
 			m_keyLinkManager = Add(new KeyLinkManager(GetFolder("KeyLinkManager"), factory, m_resourceManager, m_resourceCollectionManager, m_libraryCatalog));
 			m_reverseInterlinearManager = Add(new ReverseInterlinearManager(GetFolder("ReverseInterlinearManager"), m_resourceManager, m_libraryCatalog));
-			m_versifiedResourceManager = Add(new VersifiedResourceManager());
+			m_versifiedResourceManager = Add(new VersifiedResourceManager(m_libraryCatalog, m_resourceCollectionManager));
 			m_transliterationManager = Add(new TransliterationManager(m_userPreferencesManager.UserPreferences));
 			m_copyBibleVersesManager = new CopyBibleVersesManager(new CopyBibleVersesStyleManager(GetFolder("CopyBibleVerses")), m_userPreferencesManager.UserPreferences, m_keyLinkManager, m_libraryCatalog);
 			m_downloadManager = Add(new WindowsDownloadManager(GetFolder("DownloadManager"), m_httpWebRequestFactory));
