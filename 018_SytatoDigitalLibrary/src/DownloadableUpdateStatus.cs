@@ -46,6 +46,17 @@ namespace Sytato.DigitalLibrary
 		Superseded,
 
 		/// <summary>
+		/// The download monitor's statuses (074's StatusToUpdateDictionary keys them): the update's download job was
+		/// created, is starting, is out of date, succeeded, was aborted or was canceled.
+		/// </summary>
+		Initialized,
+		StartingDownload,
+		OutOfDate,
+		Succeeded,
+		Aborted,
+		Canceled,
+
+		/// <summary>
 		/// The update has been downloaded (the same state as <see cref="WaitingToInstall"/>).
 		/// </summary>
 		Downloaded = WaitingToInstall,

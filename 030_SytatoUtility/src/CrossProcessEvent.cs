@@ -35,6 +35,33 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Creates (or joins) the named event; <paramref name="createdNew"/> tells whether no other holder (in any
+		/// process) had it open. Each holder is marked by a file beside the signal, removed when it is disposed; the
+		/// marks of processes that no longer run are ignored.
+		/// </summary>
+		public CrossProcessEvent(string name, out bool createdNew)
+			: this(name)
+		{
+			string folder = Path.GetDirectoryName(m_path);
+			string prefix = Path.GetFileNameWithoutExtension(m_path) + ".";
+			createdNew = true;
+			foreach (string holder in Directory.GetFiles(folder, prefix + "*.holder"))
+			{
+				string[] parts = Path.GetFileName(holder).Split('.');
+				int processId;
+				if (parts.Length == 4 && int.TryParse(parts[1], out processId) && IsProcessRunning(processId))
+				{
+					createdNew = false;
+					break;
+				}
+				TryDelete(holder);
+			}
+
+			m_holderPath = Path.Combine(folder, prefix + System.Diagnostics.Process.GetCurrentProcess().Id + "." + Guid.NewGuid().ToString("N") + ".holder");
+			File.WriteAllBytes(m_holderPath, new byte[0]);
+		}
+
+		/// <summary>
 		/// Raised (on a thread-pool thread) each time any holder of the event raises it.
 		/// </summary>
 		public event EventHandler EventRaised;
@@ -58,6 +85,8 @@ namespace Sytato.Utility
 				watcher.Changed -= Watcher_Changed;
 				watcher.Dispose();
 			}
+			if (m_holderPath != null)
+				TryDelete(m_holderPath);
 		}
 
 		private void Watcher_Changed(object sender, FileSystemEventArgs e)
@@ -111,6 +140,37 @@ namespace Sytato.Utility
 			}
 		}
 
+		private static bool IsProcessRunning(int processId)
+		{
+			try
+			{
+				using (System.Diagnostics.Process process = System.Diagnostics.Process.GetProcessById(processId))
+					return !process.HasExited;
+			}
+			catch (ArgumentException)
+			{
+				return false;
+			}
+			catch (InvalidOperationException)
+			{
+				return false;
+			}
+		}
+
+		private static void TryDelete(string path)
+		{
+			try
+			{
+				File.Delete(path);
+			}
+			catch (IOException)
+			{
+			}
+			catch (UnauthorizedAccessException)
+			{
+			}
+		}
+
 		private static string CreateFileName(string name)
 		{
 			using (SHA1 sha1 = SHA1.Create())
@@ -123,6 +183,7 @@ namespace Sytato.Utility
 		}
 
 		readonly string m_path;
+		string m_holderPath;
 		FileSystemWatcher m_watcher;
 		string m_lastSignal;
 	}

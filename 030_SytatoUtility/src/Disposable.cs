@@ -117,6 +117,15 @@ namespace Sytato.Utility
         }
 
         /// <summary>
+        /// Disposes the object if it is not null (the name IndexerProcess calls; see <see cref="DisposeAndNull{T}"/>).
+        /// </summary>
+        public static void DisposeAndNullOutReference<T>(this T obj)
+            where T : class, IDisposable
+        {
+            DisposeAndNull(obj);
+        }
+
+        /// <summary>
         /// Dispose an object if it is disposable and set it to its default value
         /// </summary>
         /// <param name="obj">Object to dispose</param>

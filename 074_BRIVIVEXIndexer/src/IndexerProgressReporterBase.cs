@@ -228,6 +228,11 @@ namespace BRIVIVEX.Indexer
 				double fPostingsMergeProgress = fProgress * c_fPostingsMergeLimit;
 				m_progressReporter.SetProgress(m_baseIndex + 1, c_fOtherMergeScale + fPostingsMergeProgress);
 			}
+
+			// The search engine's interface gained this phase later; no index builder reports it, so it has no slot here.
+			public void SetTermDocumentIndexingProgress(double fProgress)
+			{
+			}
 		}
 
 		private void Timer_Tick(object state)

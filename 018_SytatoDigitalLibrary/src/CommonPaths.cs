@@ -2,7 +2,7 @@ using System;
 using System.Configuration;
 using System.IO;
 
-namespace Sytato.Utility
+namespace Sytato.DigitalLibrary
 {
 	/// <summary>
 	/// Names and folders shared by the programs of one application module (brand): its module name, registry key,
@@ -19,11 +19,59 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Whether the running module is the default one ("Lorvinix").
+		/// </summary>
+		public static bool IsModuleLorvinix
+		{
+			get { return LorvinixModuleName == c_defaultModuleName; }
+		}
+
+		/// <summary>
 		/// The name of the module's key under HKEY_CURRENT_USER\Software.
 		/// </summary>
 		public static string RegistryKeyName
 		{
 			get { return LorvinixModuleName; }
+		}
+
+		/// <summary>
+		/// The name of the key under HKEY_CURRENT_USER\Software that the modules share (database-upgrade switch).
+		/// </summary>
+		public static string Lorvinix4RegistryKeyName
+		{
+			get { return "Lorvinix4"; }
+		}
+
+		/// <summary>
+		/// The name of the module's tray icon, embedded by the Indexer as "&lt;IconName&gt;.ico" (and "&lt;IconName&gt;Paused.ico").
+		/// </summary>
+		public static string IconName
+		{
+			get { return LorvinixModuleName; }
+		}
+
+		/// <summary>
+		/// The file name of the module's splash screen (the program that discovers new resources), in the local data folder.
+		/// </summary>
+		public static string SplashscreenName
+		{
+			get { return LorvinixModuleName + ".exe"; }
+		}
+
+		/// <summary>
+		/// The file name of a downloaded application update's installer.
+		/// </summary>
+		public static string BootstrapperName
+		{
+			get { return LorvinixModuleName + "Setup.exe"; }
+		}
+
+		/// <summary>
+		/// The file name of the Indexer program, beside the assemblies that start it.
+		/// </summary>
+		public static string IndexerFileName
+		{
+			get { return "BRIVIVEX.Indexer.exe"; }
 		}
 
 		/// <summary>
