@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using Sytato.DigitalLibrary;
+using Sytato.DigitalLibrary.Utility;
+
+namespace BRIVIVEX.Indexer.Tests
+{
+	/// <summary>
+	/// An indexer program whose front end records what the base asks of it; its work runs on the test's threads.
+	/// </summary>
+	sealed class TestIndexerProgram : IndexerProgram
+	{
+		public TestIndexerProgram(string userId)
+		{
+			UserId = userId;
+		}
+
+		public TestIndexerProgram(string userId, IEnumerable<IndexerProcessCommand> commands)
+		{
+			CommandLineUserId = userId;
+			CommandLineCommands = commands;
+			FinishInitialization();
+		}
+
+		public readonly List<string> Calls = new List<string>();
+		public readonly ManualResetEvent Exited = new ManualResetEvent(false);
+		public DigitalLibraryServices Services { get; private set; }
+		public User User { get; private set; }
+
+		public void Start() { StartWork(); }
+
+		void Record(string call) { lock (Calls) Calls.Add(call); }
+
+		protected override void ApplicationExit() { Record("ApplicationExit"); Exited.Set(); }
+		protected override void SetUpStartupHandlers() { Record("SetUpStartupHandlers"); }
+		protected override void RemoveStartupHandler() { }
+		protected override void ExitAlreadyRunning() { Record("ExitAlreadyRunning"); Exited.Set(); }
+		protected override IndexerProgressReporterBase GetIndexerProgressReporter() { throw new NotSupportedException(); }
+		protected override void ExitApplicationIfFinished_Done() { Record("Done"); }
+		protected override string ProcessFinishedApplicationUpdate_GetInstallerPath(string strDownloadPath) { return ""; }
+		protected override void InstallUpdate() { Record("InstallUpdate"); }
+		protected override void BeginInvoke(Action fn) { ThreadPool.QueueUserWorkItem(_ => fn()); }
+		protected override SynchronizationContext GetSynchronizationContext() { return new SynchronizationContext(); }
+		protected override void PauseIndexing_SetNotifyIcon() { Record("PausedIcon"); }
+		protected override void FinishResumeIndexing() { Record("ResumedIcon"); }
+		protected override void OnServicesCreated(DigitalLibraryServices services, User user) { Services = services; User = user; }
+	}
+}
