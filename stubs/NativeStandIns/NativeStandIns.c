@@ -1,8 +1,8 @@
 /* Stands in for the Windows and native entry points on the Indexer's start-up path that Mono on Linux lacks
    (mapped here by the dllmaps in the *.dll.config / *.exe.config files beside it):
    kernel32 SetThreadExecutionState (030 PowerManagement), user32 GetAsyncKeyState (074's tray menu: no key is held),
-   Sytato.DigitalLibrary.Native EnableLogging/DisableLogging and EVRPresenter EnableMessageLogging/DisableMessageLogging
-   (018 DigitalLibraryUtility: the native engines are not here, so nothing logs through the callback). */
+   EVRPresenter EnableMessageLogging/DisableMessageLogging (018 DigitalLibraryUtility: the video presenter is not
+   here, so nothing logs through the callback). */
 
 #define ES_CONTINUOUS 0x80000000u
 
@@ -23,7 +23,5 @@ short GetAsyncKeyState(int vKey)
 	return 0;
 }
 
-void EnableLogging(void *callback) { (void) callback; }
-void DisableLogging(void) { }
 void EnableMessageLogging(void *callback) { (void) callback; }
 void DisableMessageLogging(void) { }
