@@ -102,6 +102,9 @@ namespace Sytato.SearchEngine
 		/// </summary>
 		public static bool IsIndexTooObsoleteToMerge(IndexInfo info)
 		{
+			// An index not built yet has nothing to merge (a library's first indexing asks this of its missing index).
+			if (!info.Exists)
+				return false;
 			using (Lexicon lexicon = new Lexicon(IndexParameters.OpenReadOnly(info)))
 				return lexicon.IsTooObsoleteToMerge;
 		}
