@@ -94,6 +94,60 @@ namespace BRIVIVEX.Indexer.Tests
 			}
 		}
 
+		// J5: the tray menu shows the items the state allows, and its clicks pause, resume, cancel and download now.
+		[Fact]
+		public void TrayMenuFollowsTheState()
+		{
+			using (var program = new WindowsIndexerProgram(new[] { "/user:" + m_userId, "/lang:en" }))
+			{
+				typeof(IndexerProgram).GetProperty("SynchronizationContext").SetValue(program, new SynchronizationContext());
+				Set(program, "Indexing", true);
+				Assert.Equal(new[] { "Pause Indexing" }, VisibleItems(program));
+
+				Click(program, "Pause Indexing");
+				Assert.True(program.IndexingPaused);
+				Assert.Equal(new[] { "Resume Indexing" }, VisibleItems(program));
+				Click(program, "Resume Indexing");
+				Assert.False(program.IndexingPaused);
+
+				Set(program, "DownloadInProgress", true);
+				Set(program, "DownloadPaused", true);
+				Assert.Equal(new[] { "Cancel downloading", "Download Now", "Pause Indexing" }, VisibleItems(program));
+				Click(program, "Download Now");
+				Click(program, "Cancel downloading");
+				Assert.False(program.DownloadInProgress);
+				Assert.False(program.DownloadPaused);
+
+				Set(program, "DownloadedResourcesReady", true);
+				Assert.Equal(new[] { "Restart Application", "Pause Indexing" }, VisibleItems(program));
+				Set(program, "ApplicationUpdateReady", true);
+				Assert.Equal(new[] { "Install Update and Restart", "Pause Indexing" }, VisibleItems(program));
+			}
+		}
+
+		static void Set(IndexerProgram program, string property, bool value)
+		{
+			typeof(IndexerProgram).GetProperty(property).SetValue(program, value);
+		}
+
+		static System.Windows.Forms.ContextMenuStrip Menu(WindowsIndexerProgram program)
+		{
+			const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			object icon = typeof(WindowsIndexerProgram).GetField("m_notification", flags).GetValue(program);
+			icon.GetType().GetMethod("UpdateContextMenu", flags).Invoke(icon, null);
+			return (System.Windows.Forms.ContextMenuStrip) icon.GetType().GetProperty("ContextMenu", flags).GetValue(icon);
+		}
+
+		static string[] VisibleItems(WindowsIndexerProgram program)
+		{
+			return Menu(program).Items.Cast<System.Windows.Forms.ToolStripItem>().Where(item => item.Available).Select(item => item.Text).ToArray();
+		}
+
+		static void Click(WindowsIndexerProgram program, string caption)
+		{
+			Menu(program).Items.Cast<System.Windows.Forms.ToolStripItem>().Single(item => item.Text == caption).PerformClick();
+		}
+
 		static bool WaitFor(Func<bool> condition)
 		{
 			for (int i = 0; i < 100; i++)
