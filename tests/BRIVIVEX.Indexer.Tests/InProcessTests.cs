@@ -79,6 +79,22 @@ namespace BRIVIVEX.Indexer.Tests
 			}
 		}
 
+		// J8: with the disk full before discovery the indexer publishes the low storage, tells the user and stops.
+		[Fact]
+		public void LowDiskStopsBeforeDiscovery()
+		{
+			using (var program = new TestIndexerProgram(m_userId, Enumerable.Empty<IndexerProcessCommand>()))
+			using (var memory = IndexerProcess.CreateStorageMemory(m_userId))
+			{
+				program.FreeSpace = 0;
+				program.Start();
+				Assert.True(WaitFor(() => program.Calls.Contains("Done")));
+				Assert.Contains("LowStorage", program.Calls);
+				Assert.Equal(StorageStatus.DiscoveryLow, (StorageStatus) BitConverter.ToInt32(memory.GetBytes(), 0));
+				Assert.True(program.Services.LibraryIndex.NeedsUpdateFromResourceManager(program.Services.ResourceManager));
+			}
+		}
+
 		// Commands sent while the indexer is not running are dropped (nothing is started for them).
 		[Fact]
 		public void PauseForAUserWithoutIndexerDoesNothing()

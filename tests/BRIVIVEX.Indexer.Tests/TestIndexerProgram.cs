@@ -30,6 +30,10 @@ namespace BRIVIVEX.Indexer.Tests
 
 		public void Start() { StartWork(); }
 
+		public long FreeSpace = long.MaxValue;
+		protected override long GetAvailableFreeSpace() { return FreeSpace; }
+		protected override void ShowLowStorageMessage() { Record("LowStorage"); }
+
 		void Record(string call) { lock (Calls) Calls.Add(call); }
 
 		protected override void ApplicationExit() { Record("ApplicationExit"); Exited.Set(); }
