@@ -30,8 +30,8 @@ namespace BRIVIVEX.Indexer.Tests
 			using (var first = new TestIndexerProgram(m_userId, Enumerable.Empty<IndexerProcessCommand>()))
 			using (var second = new TestIndexerProgram(m_userId, Enumerable.Empty<IndexerProcessCommand>()))
 			{
-				Assert.DoesNotContain("ExitAlreadyRunning", first.Calls);
-				Assert.Contains("ExitAlreadyRunning", second.Calls);
+				Assert.False(first.Called("ExitAlreadyRunning"));
+				Assert.True(second.Called("ExitAlreadyRunning"));
 				Assert.Null(second.Services);
 			}
 		}
@@ -45,7 +45,7 @@ namespace BRIVIVEX.Indexer.Tests
 				Assert.False(program.IndexingPaused);
 				program.Start();
 				Assert.True(program.IndexingPaused);
-				Assert.Contains("PausedIcon", program.Calls);
+				Assert.True(program.Called("PausedIcon"));
 			}
 		}
 
@@ -64,7 +64,7 @@ namespace BRIVIVEX.Indexer.Tests
 
 				IndexerProcess.ResumeIndexingForUser(program.User, program.Services);
 				Assert.True(WaitFor(() => !program.IndexingPaused));
-				Assert.Contains("ResumedIcon", program.Calls);
+				Assert.True(WaitFor(() => program.Called("ResumedIcon")));
 
 				IndexerProcess.BeginStopForUser(program.User, null, null);
 				Assert.True(program.Exited.WaitOne(TimeSpan.FromSeconds(10)));
@@ -88,8 +88,8 @@ namespace BRIVIVEX.Indexer.Tests
 			{
 				program.FreeSpace = 0;
 				program.Start();
-				Assert.True(WaitFor(() => program.Calls.Contains("Done")));
-				Assert.Contains("LowStorage", program.Calls);
+				Assert.True(WaitFor(() => program.Called("Done")));
+				Assert.True(program.Called("LowStorage"));
 				Assert.Equal(StorageStatus.DiscoveryLow, (StorageStatus) BitConverter.ToInt32(memory.GetBytes(), 0));
 				Assert.True(program.Services.LibraryIndex.NeedsUpdateFromResourceManager(program.Services.ResourceManager));
 			}

@@ -36,6 +36,8 @@ namespace BRIVIVEX.Indexer.Tests
 
 		void Record(string call) { lock (Calls) Calls.Add(call); }
 
+		public bool Called(string call) { lock (Calls) return Calls.Contains(call); }
+
 		protected override void ApplicationExit() { Record("ApplicationExit"); Exited.Set(); }
 		protected override void SetUpStartupHandlers() { Record("SetUpStartupHandlers"); }
 		protected override void RemoveStartupHandler() { }
