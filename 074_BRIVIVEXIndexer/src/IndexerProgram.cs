@@ -439,6 +439,7 @@ namespace BRIVIVEX.Indexer
 		{
 			Log.Info("Shut down requested.");
 			m_workState.Cancel();
+			m_eventWake.Set();
 			if (SynchronizationContext != null)
 				BeginInvoke(ApplicationExit);
 			else
@@ -1004,6 +1005,7 @@ namespace BRIVIVEX.Indexer
 			m_bDisposed = true;
 
 			m_workState.Cancel();
+			m_eventWake.Set();
 			DisposableUtility.Dispose(ref m_timerResume);
 			if (m_threadWorker != null && !m_threadWorker.Join(TimeSpan.FromSeconds(30)))
 				Log.Warn("The indexer's worker did not stop.");
