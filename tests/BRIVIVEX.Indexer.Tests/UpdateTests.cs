@@ -70,4 +70,22 @@ namespace BRIVIVEX.Indexer.Tests
 			return typeof(WindowsIndexerProgram).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(program, args);
 		}
 	}
+
+	// Downloads wait for UpdateManagerPreferences' hours: equal hours mean any time; a stop hour before the start hour
+	// spans midnight.
+	public class DownloadHoursTests
+	{
+		[Theory]
+		[InlineData(13, 0, 0, true)]
+		[InlineData(13, 9, 17, true)]
+		[InlineData(17, 9, 17, false)]
+		[InlineData(8, 9, 17, false)]
+		[InlineData(23, 22, 6, true)]
+		[InlineData(5, 22, 6, true)]
+		[InlineData(12, 22, 6, false)]
+		public void DownloadsRunWithinTheHours(int hour, int startHour, int stopHour, bool expected)
+		{
+			Assert.Equal(expected, IndexerProgram.IsWithinDownloadHours(hour, startHour, stopHour));
+		}
+	}
 }
