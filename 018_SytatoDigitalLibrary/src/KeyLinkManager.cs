@@ -146,8 +146,9 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
-		/// Gets the resources that can be linked to for the query's data type (or headword language), the preferred
-		/// first: those the matching rules name, in rank order, then the rest by title.
+		/// Gets the resources preferred for the query's data type (or headword language), the most preferred
+		/// first: the resources that the rules which apply name, in rank order, then the other resources that can
+		/// be linked to, by title; at most the query's result limit.
 		/// </summary>
 		public ReadOnlyCollection<KeyLinkPrioritizedResourceId> GetPreferredResourcesForDataType(IWorkState state, KeyLinkPriorityQuery query)
 		{
@@ -161,7 +162,7 @@ namespace Sytato.DigitalLibrary
 			List<RankedRule> rules;
 			lock (m_lock)
 			{
-				candidates = m_candidates.Where(x => x.IsAvailable && CanLinkTo(x, query)).ToList();
+				candidates = m_candidates.Where(x => x.IsAvailable && CanLinkTo(x, query.DataType, query.HeadwordLanguage)).ToList();
 				rules = m_rules.OrderBy(x => x.Rank).ToList();
 			}
 			if (query.ResourceLimit != null && m_collectionManager != null)
@@ -181,9 +182,7 @@ namespace Sytato.DigitalLibrary
 				}
 			}
 			ordered.AddRange(candidates.Select(x => x.ResourceId).Where(x => !ordered.Contains(x, StringComparer.OrdinalIgnoreCase)));
-
-			IEnumerable<string> results = query.ResultLimit.HasValue ? ordered.Take(query.ResultLimit.Value) : ordered;
-			return results.Select(x => new KeyLinkPrioritizedResourceId(x)).ToList().AsReadOnly();
+			return ordered.Take(query.ResultLimit ?? int.MaxValue).Select(x => new KeyLinkPrioritizedResourceId(x)).ToList().AsReadOnly();
 		}
 
 		/// <summary>
@@ -303,18 +302,18 @@ namespace Sytato.DigitalLibrary
 			return info.MilestoneIndexes.Any(x => x.Kind == ResourceMilestoneKind.Headword && x.HeadwordLanguage == query.HeadwordLanguage.Value);
 		}
 
-		private static bool CanLinkTo(ResourceInfo info, KeyLinkPriorityQuery query)
+		private static bool CanLinkTo(ResourceInfo info, DataType dataType, LanguageName? headwordLanguage)
 		{
-			if (query.DataType != null)
+			if (dataType != null)
 			{
-				return info.MilestoneIndexes.Any(x => x.Kind == ResourceMilestoneKind.Reference && (x.DataTypeName == query.DataType.Name ||
-					DataTypeManager.Instance.DataTypes.GetValueOrDefault(x.DataTypeName).IfNotNull(dt => DataTypeUtility.FindBestMatch(query.DataType, new[] { dt }) != null)));
+				return info.MilestoneIndexes.Any(x => x.Kind == ResourceMilestoneKind.Reference && (x.DataTypeName == dataType.Name ||
+					DataTypeManager.Instance.DataTypes.GetValueOrDefault(x.DataTypeName).IfNotNull(dt => DataTypeUtility.FindBestMatch(dataType, new[] { dt }) != null)));
 			}
-			return info.MilestoneIndexes.Any(x => x.Kind == ResourceMilestoneKind.Headword && x.HeadwordLanguage == query.HeadwordLanguage.Value);
+			return info.MilestoneIndexes.Any(x => x.Kind == ResourceMilestoneKind.Headword && x.HeadwordLanguage == headwordLanguage.Value);
 		}
 
 		/// <summary>
-		/// A rule limited to a reference never applies to a priority query, which has none.
+		/// A rule limited to a reference applies to that reference only, so it sets no preference for a whole data type.
 		/// </summary>
 		private static bool RuleApplies(KeyLinkRule rule, KeyLinkPriorityQuery query)
 		{
@@ -372,19 +371,6 @@ namespace Sytato.DigitalLibrary
 		List<ResourceInfo> m_candidates;
 		string m_strCatalogId;
 		long m_nCatalogRevision;
-	}
-
-	/// <summary>
-	/// A resource in the order the KeyLink preferences give it.
-	/// </summary>
-	public sealed class KeyLinkPrioritizedResourceId
-	{
-		public KeyLinkPrioritizedResourceId(string strResourceId)
-		{
-			ResourceId = strResourceId;
-		}
-
-		public string ResourceId { get; }
 	}
 
 	/// <summary>

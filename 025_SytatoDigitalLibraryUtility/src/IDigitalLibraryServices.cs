@@ -1,13 +1,16 @@
 using System.Linq;
 using Sytato.Utility;
+using Sytato.Utility.File;
 using Sytato.DigitalLibrary.Resources;
+using Sytato.DigitalLibrary.Resources.HighlightsAndNotes;
 using Sytato.DigitalLibrary.Resources.RichText;
 using Sytato.DigitalLibrary.Documents;
+using Sytato.DigitalLibrary.PrintableLayout;
 using Sytato.DigitalLibrary.RichText;
 using Sytato.DigitalLibrary.GuideTransactions;
+using Sytato.DigitalLibrary.Synchronization;
 using Sytato.DigitalLibrary.VisualMarkup;
 using Sytato.DigitalLibrary.PanelFeedback;
-using Sytato.DigitalLibrary.Synchronization;
 using Lorvinix.ResourceViewTracking.Client;
 using Lorvinix.Sync.Client;
 
@@ -53,7 +56,7 @@ namespace Sytato.DigitalLibrary.Utility
         ResourceManager ResourceManager { get; }
         ResourceViewTracker ResourceViewTracker { get; }
         ReverseInterlinearManager ReverseInterlinearManager { get; }
-#if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS
+#if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS // out until RichTextContentExtractor builds (see the csproj)
         RichTextContentExtractor RichTextContentExtractor { get; }
 #endif
         GuideManager GuideManager { get; }

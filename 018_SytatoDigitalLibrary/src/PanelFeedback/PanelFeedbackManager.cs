@@ -1,12 +1,9 @@
-using Sytato.Utility;
-
 namespace Sytato.DigitalLibrary.PanelFeedback
 {
 	/// <summary>
-	/// The service behind the panels' feedback, one of the digital-library services of a user (nothing in the tree asks
-	/// it for more than being created and disposed).
+	/// The service that collects feedback on panels; 025's IDigitalLibraryServices hands it out (its callers use no member yet).
 	/// </summary>
-	public sealed class PanelFeedbackManager : DisposableService
+	public sealed class PanelFeedbackManager
 	{
 	}
 }
