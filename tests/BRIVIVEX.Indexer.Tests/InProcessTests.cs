@@ -16,6 +16,7 @@ namespace BRIVIVEX.Indexer.Tests
 			m_dataHome = Path.Combine(Path.GetTempPath(), "indexer-data-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", m_dataHome);
 			m_userId = "u-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			XDisplay.Hold();
 		}
 
 		public void Dispose()

@@ -98,6 +98,7 @@ namespace BRIVIVEX.Indexer.Tests
 
 		internal static Process StartIndexer(string home, string arguments)
 		{
+			XDisplay.Hold();
 			var startInfo = new ProcessStartInfo("mono", "\"" + typeof(IndexerProcess).Assembly.Location + "\" " + arguments)
 			{
 				UseShellExecute = false,

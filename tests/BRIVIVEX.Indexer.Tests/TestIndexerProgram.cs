@@ -52,4 +52,23 @@ namespace BRIVIVEX.Indexer.Tests
 		protected override void FinishResumeIndexing() { Record("ResumedIcon"); }
 		protected override void OnServicesCreated(DigitalLibraryServices services, User user) { Services = services; User = user; }
 	}
+
+	/// <summary>
+	/// Keeps this process connected to the X display (Xvfb resets itself, refusing connections for a moment, whenever its
+	/// last client leaves, as each indexer started by a test does when it exits).
+	/// </summary>
+	static class XDisplay
+	{
+		public static void Hold()
+		{
+			lock (s_lock)
+			{
+				if (!s_held)
+					s_held = System.Windows.Forms.Screen.PrimaryScreen != null;
+			}
+		}
+
+		static readonly object s_lock = new object();
+		static bool s_held;
+	}
 }
