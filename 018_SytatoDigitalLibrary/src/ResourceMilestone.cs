@@ -7,7 +7,8 @@ namespace Sytato.DigitalLibrary
 	{
 		Reference,
 		Headword,
-		Chapter
+		Chapter,
+		ImpliedMilestone,
 	}
 
 	[Flags]
@@ -17,10 +18,20 @@ namespace Sytato.DigitalLibrary
 		Before = 0x01,
 		After = 0x02,
 		/// <summary>
+		/// Falls back to the next milestone after the position when none holds it.
+		/// </summary>
+		Last = 0x04,
+		/// <summary>
+		/// Falls back to the nearest milestone starting before the position when none holds it.
+		/// </summary>
+		LastBefore = Last | Before,
+		/// <summary>
 		/// Any combines both bits, so Before and After each test true.
 		/// </summary>
 		Any = Before | After,
 		// Falls back to the milestone before the position, never to the one after it.
 		EarlierNotLater = Before,
+		// Falls back to the nearest milestone on either side.
+		Closest = Any,
 	}
 }

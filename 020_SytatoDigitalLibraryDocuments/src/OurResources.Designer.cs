@@ -41,5 +41,23 @@ namespace Sytato.DigitalLibrary.Documents {
                 return ResourceManager.GetString("NewDocumentTitle", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Key Passages.
+        /// </summary>
+        internal static string SermonDocumentFacetKeyPassages {
+            get {
+                return ResourceManager.GetString("SermonDocumentFacetKeyPassages", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0}: {1}.
+        /// </summary>
+        internal static string WordListChildSection {
+            get {
+                return ResourceManager.GetString("WordListChildSection", resourceCulture);
+            }
+        }
     }
 }

@@ -68,6 +68,56 @@ namespace Sytato.DigitalLibrary.Tests
 			}
 		}
 
+		// A submitted record is indexed (RecordsModified starts the catalog index) and found by a query.
+		[Fact]
+		public void LibraryCatalogSubmittedRecordIsFoundByQuery()
+		{
+			using (var catalog = new LibraryCatalog(Path.Combine(m_strFolder, "catalog")))
+			{
+				int nModified = 0;
+				catalog.RecordsModified += (sender, e) => nModified++;
+				using (var indexed = new System.Threading.ManualResetEventSlim())
+				{
+					catalog.IndexModified += (sender, e) => indexed.Set();
+					catalog.SubmitRecord(Record("LLS:GEN", "Genesis Commentary", "text.monograph.commentary"), ResourceAvailability.Available);
+					Assert.Equal(1, nModified);
+					Assert.True(indexed.Wait(TimeSpan.FromSeconds(20)));
+				}
+				Assert.Equal("LLS:GEN", catalog.GetResourcesMatchingQuery(Sytato.Utility.Threading.WorkState.None, "title:genesis", ResourceFieldSet.ResourceId, LibraryCatalogQueryOptions.None).Single().ResourceId);
+			}
+		}
+
+		// MARC-8 text decodes through the lookup tables (ANSEL's combining acute before its base, a set switched to by
+		// an escape) and encodes back.
+		[Theory]
+		[InlineData(new byte[] { 0x43, 0x61, 0x66, 0xE2, 0x65 }, "Caf\u00E9")]
+		[InlineData(new byte[] { 0x41, 0x1B, 0x24, 0x31, 0x21, 0x30, 0x21, 0x1B, 0x28, 0x42, 0x42 }, "A\u4E00B")]
+		[InlineData(new byte[] { 0x1B, 0x28, 0x4E, 0x4C, 0x4F, 0x47, 0x1B, 0x28, 0x42, 0x21 }, "\u043B\u043E\u0433!")]
+		public void Marc8TextDecodesAndEncodes(byte[] abyMarc8, string expected)
+		{
+			var encoding = new Marc8Encoding();
+			string text = encoding.GetString(abyMarc8);
+			Assert.Equal(expected, text.Normalize());
+			Assert.Equal(expected, encoding.GetString(encoding.GetBytes(expected)).Normalize());
+		}
+
+		// A MARC record (MARC-8 text) converts to Dublin Core: its 245 $a becomes the title.
+		[Fact]
+		public void MarcRecordConvertsToDublinCore()
+		{
+			var field = new List<byte>(Encoding.ASCII.GetBytes("10\u001Fa"));
+			field.AddRange(new byte[] { 0x43, 0x61, 0x66, 0xE2, 0x65, 0x1E });
+			int nBase = 24 + 12 + 1;
+			var record = new List<byte>();
+			record.AddRange(Encoding.ASCII.GetBytes((nBase + field.Count + 1).ToString("00000") + "nam a22" + nBase.ToString("00000") + "   4500"));
+			record.AddRange(Encoding.ASCII.GetBytes("245" + field.Count.ToString("0000") + "00000\u001E"));
+			record.AddRange(field);
+			record.Add(0x1D);
+
+			var dublinCore = MetadataUtility.ConvertMarcRecordToDublinCore(record.ToArray(), MetadataUtilityCitationLength.Full);
+			Assert.Equal("Caf\u00E9", dublinCore["dc.title"].Single().Text.Normalize());
+		}
+
 		// Static hash-table files: a stored key gives its values, a missing key none.
 		[Fact]
 		public void StaticHashTableRoundTrips()
