@@ -1,0 +1,183 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+namespace BRIVIVEX.Indexer.Tests
+{
+	// Jobs of a running indexer driven in this process: Mono keeps IndexerProcess's named "already running" event inside
+	// one process, so another app's IndexerProcess reaches an indexer of the same process only.
+	public class InProcessTests : IDisposable
+	{
+		public InProcessTests()
+		{
+			m_oldDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+			m_dataHome = Path.Combine(Path.GetTempPath(), "indexer-data-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", m_dataHome);
+			m_userId = "u-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			XDisplay.Hold();
+		}
+
+		public void Dispose()
+		{
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", m_oldDataHome);
+		}
+
+		// J3: a second indexer for the same user exits at once and runs nothing.
+		[Fact]
+		public void SecondInstanceExitsAtOnce()
+		{
+			using (var first = new TestIndexerProgram(m_userId, Enumerable.Empty<IndexerProcessCommand>()))
+			using (var second = new TestIndexerProgram(m_userId, Enumerable.Empty<IndexerProcessCommand>()))
+			{
+				Assert.False(first.Called("ExitAlreadyRunning"));
+				Assert.True(second.Called("ExitAlreadyRunning"));
+				Assert.Null(second.Services);
+			}
+		}
+
+		// J4: started with /commands:6, the indexer starts paused and publishes when it resumes.
+		[Fact]
+		public void StartsPausedWithThePauseCommand()
+		{
+			using (var program = new TestIndexerProgram(m_userId, new[] { IndexerProcessCommand.PauseIndexing }))
+			{
+				Assert.False(program.IndexingPaused);
+				program.Start();
+				Assert.True(program.IndexingPaused);
+				Assert.True(program.Called("PausedIcon"));
+			}
+		}
+
+		// J6: another app pauses, resumes and stops the indexer through IndexerProcess.
+		[Fact]
+		public void RemoteControlThroughIndexerProcess()
+		{
+			using (var program = new TestIndexerProgram(m_userId, Enumerable.Empty<IndexerProcessCommand>()))
+			{
+				program.Start();
+
+				IndexerProcess.PauseIndexingForUser(program.User, program.Services);
+				Assert.True(WaitFor(() => program.IndexingPaused));
+				using (var memory = IndexerProcess.CreateCommandMemory(m_userId))
+					Assert.True(WaitFor(() => memory.GetBytes().Length == 0));
+
+				IndexerProcess.ResumeIndexingForUser(program.User, program.Services);
+				Assert.True(WaitFor(() => !program.IndexingPaused));
+				Assert.True(WaitFor(() => program.Called("ResumedIcon")));
+
+				IndexerProcess.BeginStopForUser(program.User, null, null);
+				Assert.True(program.Exited.WaitOne(TimeSpan.FromSeconds(10)));
+
+				program.Dispose();
+				using (var memory = IndexerProcess.CreateStatusMemory(m_userId))
+				{
+					byte[] bytes = memory.GetBytes();
+					Assert.Equal(IndexerStatus.NotRunning, (IndexerStatus) BitConverter.ToInt32(bytes, 0));
+					Assert.Equal(System.Diagnostics.Process.GetCurrentProcess().Id, BitConverter.ToInt32(bytes, 4));
+				}
+			}
+		}
+
+		// J8: with the disk full before discovery the indexer publishes the low storage, tells the user and stops.
+		[Fact]
+		public void LowDiskStopsBeforeDiscovery()
+		{
+			using (var program = new TestIndexerProgram(m_userId, Enumerable.Empty<IndexerProcessCommand>()))
+			using (var memory = IndexerProcess.CreateStorageMemory(m_userId))
+			{
+				program.FreeSpace = 0;
+				program.Start();
+				Assert.True(WaitFor(() => program.Called("Done")));
+				Assert.True(program.Called("LowStorage"));
+				Assert.Equal(StorageStatus.DiscoveryLow, (StorageStatus) BitConverter.ToInt32(memory.GetBytes(), 0));
+				Assert.True(program.Services.LibraryIndex.NeedsUpdateFromResourceManager(program.Services.ResourceManager));
+			}
+		}
+
+		// Commands sent while the indexer is not running are dropped (nothing is started for them).
+		[Fact]
+		public void PauseForAUserWithoutIndexerDoesNothing()
+		{
+			using (var program = new TestIndexerProgram(m_userId, Enumerable.Empty<IndexerProcessCommand>()))
+			{
+				var user = program.User;
+				var services = program.Services;
+				program.Dispose();
+				IndexerProcess.PauseIndexingForUser(user, services);
+				using (var memory = IndexerProcess.CreateCommandMemory(m_userId))
+					Assert.Empty(memory.GetBytes());
+			}
+		}
+
+		// J5: the tray menu shows the items the state allows, and its clicks pause, resume, cancel and download now.
+		[Fact]
+		public void TrayMenuFollowsTheState()
+		{
+			using (var program = new WindowsIndexerProgram(new[] { "/user:" + m_userId, "/lang:en" }))
+			{
+				typeof(IndexerProgram).GetProperty("SynchronizationContext").SetValue(program, new SynchronizationContext());
+				Set(program, "Indexing", true);
+				Assert.Equal(new[] { "Pause Indexing" }, VisibleItems(program));
+
+				Click(program, "Pause Indexing");
+				Assert.True(program.IndexingPaused);
+				Assert.Equal(new[] { "Resume Indexing" }, VisibleItems(program));
+				Click(program, "Resume Indexing");
+				Assert.False(program.IndexingPaused);
+
+				Set(program, "DownloadInProgress", true);
+				Set(program, "DownloadPaused", true);
+				Assert.Equal(new[] { "Cancel downloading", "Download Now", "Pause Indexing" }, VisibleItems(program));
+				Click(program, "Download Now");
+				Click(program, "Cancel downloading");
+				Assert.False(program.DownloadInProgress);
+				Assert.False(program.DownloadPaused);
+
+				Set(program, "DownloadedResourcesReady", true);
+				Assert.Equal(new[] { "Restart Application", "Pause Indexing" }, VisibleItems(program));
+				Set(program, "ApplicationUpdateReady", true);
+				Assert.Equal(new[] { "Install Update and Restart", "Pause Indexing" }, VisibleItems(program));
+			}
+		}
+
+		static void Set(IndexerProgram program, string property, bool value)
+		{
+			typeof(IndexerProgram).GetProperty(property).SetValue(program, value);
+		}
+
+		static System.Windows.Forms.ContextMenuStrip Menu(WindowsIndexerProgram program)
+		{
+			const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			object icon = typeof(WindowsIndexerProgram).GetField("m_notification", flags).GetValue(program);
+			icon.GetType().GetMethod("UpdateContextMenu", flags).Invoke(icon, null);
+			return (System.Windows.Forms.ContextMenuStrip) icon.GetType().GetProperty("ContextMenu", flags).GetValue(icon);
+		}
+
+		static string[] VisibleItems(WindowsIndexerProgram program)
+		{
+			return Menu(program).Items.Cast<System.Windows.Forms.ToolStripItem>().Where(item => item.Available).Select(item => item.Text).ToArray();
+		}
+
+		static void Click(WindowsIndexerProgram program, string caption)
+		{
+			Menu(program).Items.Cast<System.Windows.Forms.ToolStripItem>().Single(item => item.Text == caption).PerformClick();
+		}
+
+		static bool WaitFor(Func<bool> condition)
+		{
+			for (int i = 0; i < 100; i++)
+			{
+				if (condition())
+					return true;
+				Thread.Sleep(100);
+			}
+			return false;
+		}
+
+		readonly string m_oldDataHome;
+		readonly string m_dataHome;
+		readonly string m_userId;
+	}
+}
