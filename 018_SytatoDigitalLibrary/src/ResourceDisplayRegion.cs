@@ -29,7 +29,10 @@ namespace Sytato.DigitalLibrary
 
         public abstract bool IsEmpty { get; }
         public abstract bool IsUserSelection { get; }
-        public abstract ResourceSmartSelectionType SelectionType { get; }
+        /// <summary>
+        /// The kind of smart selection the region holds; Undefined unless a region says otherwise.
+        /// </summary>
+        public virtual ResourceSmartSelectionType SelectionType { get { return ResourceSmartSelectionType.Undefined; } }
         public abstract bool IsVisible { get; }
         public abstract bool CanCopyToClipboard { get; }
 
@@ -159,6 +162,25 @@ namespace Sytato.DigitalLibrary
         }
 
         protected virtual ReadOnlyCollection<ResourceTextRange> GetTextRangesCore()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The single text range of the region; null unless a subclass overrides GetTextRangeCore.
+        /// </summary>
+        public ResourceTextRange TextRange
+        {
+            get
+            {
+                VerifyAccess();
+                m_display.VerifyNotDisposed();
+
+                return GetTextRangeCore();
+            }
+        }
+
+        protected virtual ResourceTextRange GetTextRangeCore()
         {
             return null;
         }

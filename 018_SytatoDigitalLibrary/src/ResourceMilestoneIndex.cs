@@ -150,6 +150,14 @@ namespace Sytato.DigitalLibrary
 		{
 			Verify.IsNotNull(textRange, "textRange");
 			VerifyArgumentResource(textRange.Resource, "textRange");
+			return GetMilestonesInTextRangeCore(textRange);
+		}
+
+		/// <summary>
+		/// The default takes the milestones at the range's first and last character.
+		/// </summary>
+		protected virtual ResourceMilestoneRange GetMilestonesInTextRangeCore(ResourceTextRange textRange)
+		{
 			ResourceMilestone msFirst = GetMilestoneAtPosition(Resource.CreatePositionFromIndexedOffset(textRange.IndexedOffset));
 			ResourceMilestone msLast = GetMilestoneAtPosition(Resource.CreatePositionFromIndexedOffset(textRange.IndexedOffset + Math.Max(textRange.IndexedLength - 1, 0)));
 			if (msFirst == null || msLast == null)
@@ -163,11 +171,17 @@ namespace Sytato.DigitalLibrary
 		public ReadOnlyCollection<ResourceMilestone> GetMilestonesInDisplayArticle(ResourceDisplayArticle article)
 		{
 			Verify.IsNotNull(article, "article");
-			ResourceTextRange range = article.TextRange;
-			if (range == null)
-				return null;
-			ResourceMilestoneRange milestones = GetMilestonesInTextRange(range);
+			ResourceMilestoneRange milestones = GetMilestonesInDisplayArticleCore(article);
 			return milestones == null ? null : GetMilestonesInRange(milestones.First, milestones.Last);
+		}
+
+		/// <summary>
+		/// The default takes the milestones in the article's text range, or null if it has none.
+		/// </summary>
+		protected virtual ResourceMilestoneRange GetMilestonesInDisplayArticleCore(ResourceDisplayArticle article)
+		{
+			ResourceTextRange range = article.TextRange;
+			return range == null ? null : GetMilestonesInTextRange(range);
 		}
 
 		public override string ToString()
@@ -205,6 +219,14 @@ namespace Sytato.DigitalLibrary
 		protected virtual ResourceMilestone GetMilestoneAtPositionCore(ResourcePosition position)
 		{
 			throw new NotSupportedException();
+		}
+
+		/// <summary>
+		/// The milestone at the position, with a fallback for positions between milestones; the default ignores the fallback.
+		/// </summary>
+		protected virtual ResourceMilestone GetMilestoneAtPositionCore(ResourcePosition position, ResourceMilestoneFallback fallback)
+		{
+			return GetMilestoneAtPositionCore(position);
 		}
 
 		ResourceMilestoneIndexKind m_kind;

@@ -14,6 +14,12 @@ namespace Sytato.DigitalLibrary
 		Full = Default,
 		TopLine,
 		DisplayedLines,
-		AllLines
+		AllLines,
+		/// <summary>
+		/// Only the surface text, without the interlinear lines under it (what the reverse interlinear's word counts and
+		/// the surface-text settings read): the top line.
+		/// </summary>
+		RemoveInterlinear = TopLine,
+		HideInterlinear = TopLine
 	}
 }

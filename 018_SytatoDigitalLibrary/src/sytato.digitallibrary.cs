@@ -172,8 +172,15 @@ protected ResourceMilestone (Sytato.DigitalLibrary.Resource resource) : base(res
 /// <summary>
 /// Gets the position at the start of the milestone's text.
 /// </summary>
-public Sytato.DigitalLibrary.ResourcePosition Position {
+public virtual Sytato.DigitalLibrary.ResourcePosition Position {
 get { return TextRange.Position; }
+}
+/// <summary>
+/// Gets the display articles holding the first and the last character of the milestone.
+/// </summary>
+public virtual void GetDisplayArticles (out Sytato.DigitalLibrary.ResourceDisplayArticle articleFirst, out Sytato.DigitalLibrary.ResourceDisplayArticle articleLast) {
+articleFirst = Position.DisplayArticle;
+articleLast = Resource.CreatePositionFromIndexedOffset(IndexedOffset + System.Math.Max(IndexedLength - 1, 0)).DisplayArticle;
 }
 } // class Sytato.DigitalLibrary.ResourceMilestone
 } // namespace Sytato.DigitalLibrary

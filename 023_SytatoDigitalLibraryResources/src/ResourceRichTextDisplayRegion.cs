@@ -88,7 +88,7 @@ namespace Sytato.DigitalLibrary.Resources
         {
             return null;
         }
-        protected override ResourceMilestoneRange GetMilestonesCore(ResourceMilestoneIndex index)
+        protected override ReadOnlyCollection<ResourceMilestoneRange> GetMilestonesCore(ResourceMilestoneIndex index)
         {
             return null;
         }

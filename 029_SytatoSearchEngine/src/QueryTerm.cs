@@ -342,6 +342,10 @@ namespace Sytato.SearchEngine
             : this(strText, language, match, ConvertCaseSensitivityToRegexOptions(caseSensitivity), collFields, collMarkup, collMatchFilters)
         { }
 
+        public TextQueryTerm(string strText, LanguageName? language, TextMatch match, CaseSensitivity caseSensitivity)
+            : this(strText, language, match, caseSensitivity, null, null)
+        { }
+
         public TextQueryTerm(TextQueryTerm term, IEnumerable<QueryTermFields> collFields, IEnumerable<QueryTermMarkup> collMarkup)
             : this(term.Text, term.Language, term.Match, term.RegexOptions, collFields, collMarkup, term.MatchFilters)
         { }

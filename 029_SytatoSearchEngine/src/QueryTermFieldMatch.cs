@@ -13,6 +13,7 @@ namespace Sytato.SearchEngine
 		All = RequireAll,
 		ContainsAllTerms = RequireAll,
 		AllTermsMatchInOrder = RequireAll,
-		MatchInField = RequireAny
+		MatchInField = RequireAny,
+		Prefix = RequireAll // the fields as a path from its outermost: all must match
 	}
 }

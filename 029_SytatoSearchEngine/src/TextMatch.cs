@@ -18,6 +18,10 @@ namespace Sytato.SearchEngine
 		// A lone "*" parses as a Wildcard term that matches every word.
 		WildcardPattern = Wildcard,
 		WildcardText = Wildcard,
-		YearOnly = Wildcard
+		YearOnly = Wildcard,
+		// A word matched by its stem, so every inflection of it matches.
+		MatchWordStemsEvenAcrossInflections = Stem,
+		// A whole word, from boundary to boundary.
+		Boundary = Exact
 	}
 }

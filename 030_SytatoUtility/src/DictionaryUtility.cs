@@ -29,6 +29,15 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// The value with the key, or the value the function creates if there is none (nothing is added).
+		/// </summary>
+		public static TValue GetValueOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Func<TValue> getDefaultValue)
+		{
+			TValue value;
+			return dictionary.TryGetValue(key, out value) ? value : getDefaultValue();
+		}
+
+		/// <summary>
 		/// The value with the key, or the given default value if there is none.
 		/// </summary>
 		public static string GetValueOrDefault(this ParametersDictionary dictionary, string key, string defaultValue)

@@ -10,6 +10,14 @@ namespace Sytato.Utility
 	public static class StreamUtility
 	{
 		/// <summary>
+		/// Wraps the stream so that the object stays alive while the stream is in use (see <see cref="KeepAliveStream"/>).
+		/// </summary>
+		public static Stream Wrap(this Stream stream, object keepAlive)
+		{
+			return KeepAliveStream.Wrap(stream, keepAlive);
+		}
+
+		/// <summary>
 		/// Copies the rest of the source to the destination; returns the number of bytes copied.
 		/// </summary>
 		public static long CopyStream(this Stream source, Stream destination)

@@ -114,7 +114,7 @@ namespace Sytato.DigitalLibrary.Interlinear
                 /// stops at the first hit, leaving the reader mid-stream. Rows that load null are
                 /// skipped.
                 /// </summary>
-                public static bool AnyIntersect(System.Collections.ObjectModel.ReadOnlyCollection<DataTypeReference> references, IDataReader reader, Func<IDataRecord, DataTypeReference> fnLoadReference) {
+                public static bool AnyIntersect(this System.Collections.ObjectModel.ReadOnlyCollection<DataTypeReference> references, IDataReader reader, Func<IDataRecord, DataTypeReference> fnLoadReference) {
                         bool result = false;
                         while (reader.Read()) {
                                 DataTypeReference loadedReference = fnLoadReference(reader);

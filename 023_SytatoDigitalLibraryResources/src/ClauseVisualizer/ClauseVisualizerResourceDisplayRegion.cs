@@ -78,7 +78,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
          return null;
       }
 
-      protected override ResourceMilestoneRange GetMilestonesCore( ResourceMilestoneIndex index )
+      protected override ReadOnlyCollection<ResourceMilestoneRange> GetMilestonesCore( ResourceMilestoneIndex index )
       {
          return null;
       }

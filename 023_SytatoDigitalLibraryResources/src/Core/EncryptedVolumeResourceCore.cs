@@ -40,6 +40,22 @@ namespace Sytato.DigitalLibrary.Resources.Core
             m_volume = volume;
         }
 
+        /// <summary>
+        /// Opens the volume at the path under the licence manager for the driver, as the driver's own
+        /// CreateResourceCore does: null unless the volume opens, the driver reads its driver name and
+        /// version, and the id and version (where given) match.
+        /// </summary>
+        protected static EncryptedVolume OpenVolume(EncryptedVolumeResourceDriver driver, LicenseManager licenseManager, string strPath, string strResourceId, string strResourceVersion)
+        {
+            EncryptedVolume volume = EncryptedVolume.TryOpen(licenseManager, strPath);
+            if (volume != null && driver.CanReadResourceVersion(volume) && (strResourceId == null || strResourceId == volume.ResourceId) &&
+                (strResourceVersion == null || strResourceVersion == volume.ResourceVersion))
+                return volume;
+
+            DisposableUtility.Dispose(ref volume);
+            return null;
+        }
+
         internal string ResourceId
         {
             get

@@ -114,7 +114,7 @@ namespace Sytato.DigitalLibrary.Resources.Core
         /// Array.IndexOf compares strings with ordinal, case-sensitive equality, so the version
         /// must match character for character.
         /// </summary>
-        private bool CanReadResourceVersion(EncryptedVolume volume)
+        internal bool CanReadResourceVersion(EncryptedVolume volume)
         {
             // ReSharper disable SimplifyConditionalTernaryExpression
             return volume != null ? this.Names.Contains(volume.ResourceDriverName) && Array.IndexOf(ValidDriverVersions, volume.ResourceDriverVersion) >= 0 : false;

@@ -250,7 +250,7 @@ namespace Sytato.DigitalLibrary.Resources.ReverseInterlinear
 			}
 			else
 			{
-				return RichText.DigitalLibraryRichText.Serializer.ReadRichTextFromXml(m_strValueRichText);
+				return global::Sytato.DigitalLibrary.RichText.DigitalLibraryRichText.Serializer.ReadRichTextFromXml(m_strValueRichText);
 			}
 		}
 	}

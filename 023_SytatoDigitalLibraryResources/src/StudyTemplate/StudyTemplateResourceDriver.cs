@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using Sytato.DigitalLibrary.Resources.Core;
 using Sytato.Utility;
@@ -33,7 +35,17 @@ namespace Sytato.DigitalLibrary.Resources.StudyTemplate
         {
         }
 
-        public override string Name { get { return DriverName; } }
+        public override string InternalName { get { return DriverName; } }
+
+        public override ReadOnlyCollection<string> Names { get { return ListUtility.CreateReadOnlyCollection(DriverName); } }
+
+        /// <summary>
+        /// Not reached: this driver's CreateResourceCore opens the volume through its core's Create.
+        /// </summary>
+        protected override ResourceCore CreateSpecificResourceCore(EncryptedVolume volume)
+        {
+            throw new NotSupportedException();
+        }
 
         protected override ResourceCore CreateResourceCore(string strPath, string strResourceId,
             string strResourceVersion, IWorkState state)

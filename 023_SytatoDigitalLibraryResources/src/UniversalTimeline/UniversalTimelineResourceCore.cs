@@ -483,7 +483,7 @@ namespace Sytato.DigitalLibrary.Resources.UniversalTimeline
 				var settings = new QueryParserSettings
 				{
 					CaseSensitivity = CaseSensitivity.CaseInsensitive,
-					ParseableDataTypes = ListUtility.CreateReadOnlyCollection(CommonDataTypes.Number),
+					ParseableDataTypes = ListUtility.CreateReadOnlyCollection<DataType>(CommonDataTypes.Number),
 					FieldNameResolver = SearchFieldManager.Instance
 				};
 
