@@ -63,6 +63,10 @@ namespace Sytato.DigitalLibrary.Resources.InterlinearDatabase
 
 		public ReadOnlyCollection<WordNumberReference> GetFirstWordNumbersInFragments(ReadOnlyCollection<DataTypeReference> references)
 		{
+			// No reference matches no fragment (and would give the invalid "where ()").
+			if (references.Count == 0)
+				return new List<WordNumberReference>().AsReadOnly();
+
 			string whereClause;
 			object[] namesAndValues;
 			using (IConnector connector = CreateConnector())
