@@ -289,5 +289,86 @@ namespace Sytato.DigitalLibrary.Resources {
                 return ResourceManager.GetString("VisualBookmarkSaveCaption", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to GoToDate.
+        /// </summary>
+        internal static string GoToDate {
+            get {
+                return ResourceManager.GetString("GoToDate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SkinCartoonTitle.
+        /// </summary>
+        internal static string SkinCartoonTitle {
+            get {
+                return ResourceManager.GetString("SkinCartoonTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SkinClassicTitle.
+        /// </summary>
+        internal static string SkinClassicTitle {
+            get {
+                return ResourceManager.GetString("SkinClassicTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SkinComicTitle.
+        /// </summary>
+        internal static string SkinComicTitle {
+            get {
+                return ResourceManager.GetString("SkinComicTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SkinGraffitiTitle.
+        /// </summary>
+        internal static string SkinGraffitiTitle {
+            get {
+                return ResourceManager.GetString("SkinGraffitiTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SkinInformalTitle.
+        /// </summary>
+        internal static string SkinInformalTitle {
+            get {
+                return ResourceManager.GetString("SkinInformalTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SkinMinimalTitle.
+        /// </summary>
+        internal static string SkinMinimalTitle {
+            get {
+                return ResourceManager.GetString("SkinMinimalTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SkinThinTitle.
+        /// </summary>
+        internal static string SkinThinTitle {
+            get {
+                return ResourceManager.GetString("SkinThinTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SkinVibrantTitle.
+        /// </summary>
+        internal static string SkinVibrantTitle {
+            get {
+                return ResourceManager.GetString("SkinVibrantTitle", resourceCulture);
+            }
+        }
     }
 }

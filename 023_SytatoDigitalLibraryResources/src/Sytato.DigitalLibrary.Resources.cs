@@ -886,7 +886,12 @@ namespace Sytato.DigitalLibrary.Resources.Timelines.DisplayControl
         /// <summary>
         /// Indicates no change should occur.
         /// </summary>
-        None
+        None,
+
+        /// <summary>
+        /// The name the offset panel uses for the vertical stretch: the range grows downward in its own space.
+        /// </summary>
+        Down = Vertical
     }
 
     /// <summary>

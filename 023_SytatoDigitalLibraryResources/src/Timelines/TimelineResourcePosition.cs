@@ -37,7 +37,7 @@ namespace Sytato.DigitalLibrary.Resources.Timelines {
             if(tdtDisplayedDates == null) {
                 throw new ArgumentNullException("tdtDisplayedDates");
             }
-            if(type == TimelineResourcePositionType.FitAll && tdtDisplayedDates.Type == TimelineDateType.Span) {
+            if(type == TimelineResourcePositionType.FitAll && tdtDisplayedDates.Type == DateType.Span) {
                 throw new ArgumentException("Cannot specify both DateType=Span and TimelineResourcePositionType=FitAll");
             }
         }
