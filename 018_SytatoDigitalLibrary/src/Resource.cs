@@ -132,6 +132,17 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Creates the text range of the element with the tag (a run's Tag in the resource's rich text), or null if
+		/// the resource has no such element.
+		/// </summary>
+		public ResourceTextRange CreateTextRangeFromTag(string strTag)
+		{
+			VerifySupportsTextRanges();
+			Verify.IsNotNull(strTag, "strTag");
+			return CreateTextRangeFromTagCore(strTag);
+		}
+
+		/// <summary>
 		/// Creates a text range from an indexed text offset and length.
 		/// </summary>
 		public ResourceTextRange CreateTextRangeFromIndexedOffset(int nOffset, int nLength)
@@ -257,6 +268,14 @@ namespace Sytato.DigitalLibrary
 		protected virtual ResourceTextRange CreateTextRangeFromIndexedOffsetCore(int nOffset, int nLength)
 		{
 			throw new NotSupportedException();
+		}
+
+		/// <summary>
+		/// The default: the resource's rich text carries no tags it can find.
+		/// </summary>
+		protected virtual ResourceTextRange CreateTextRangeFromTagCore(string strTag)
+		{
+			return null;
 		}
 
 		protected virtual ResourcePosition LoadPositionCore(string strSaved)

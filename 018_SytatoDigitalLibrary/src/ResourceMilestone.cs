@@ -7,7 +7,9 @@ namespace Sytato.DigitalLibrary
 	{
 		Reference,
 		Headword,
-		Chapter
+		Chapter,
+		// A reference milestone, as the rich-text content extractor looks for the verse it is in.
+		Verse = Reference
 	}
 
 	[Flags]

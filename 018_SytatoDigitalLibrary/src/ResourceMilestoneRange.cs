@@ -26,6 +26,14 @@ namespace Sytato.DigitalLibrary
 			get { return m_index; }
 		}
 
+		/// <summary>
+		/// The kind of the range's milestones.
+		/// </summary>
+		public ResourceMilestoneKind Kind
+		{
+			get { return First.Kind; }
+		}
+
 		public ResourceMilestone First
 		{
 			get { return m_first; }

@@ -473,6 +473,14 @@ public Sytato.DigitalLibrary.ResourceRichTextSettings Clone () {
 return (Sytato.DigitalLibrary.ResourceRichTextSettings) MemberwiseClone();
 }
 /// <summary>
+/// Gets whether to keep the tags of the rich text's runs (the filter leaves them as they are).
+/// </summary>
+public bool IncludeTags {
+get { return m_includeTags;}
+set { m_includeTags = value;}
+}
+private bool m_includeTags;
+/// <summary>
 /// Gets whether to include resource anchors in the rich text.
 /// </summary>
 public bool IncludeAnchors {

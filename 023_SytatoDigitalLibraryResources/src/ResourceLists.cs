@@ -2,6 +2,18 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Sytato.DataTypes;
+using Sytato.DigitalLibrary.Resources.Events;
+using Sytato.DigitalLibrary.Resources.LorvinixControlledVocabulary;
+using Sytato.DigitalLibrary.Resources.People;
+using Sytato.DigitalLibrary.Resources.PericopeSets;
+using Sytato.DigitalLibrary.Resources.PhraseConcordance;
+using Sytato.DigitalLibrary.Resources.Places;
+using Sytato.DigitalLibrary.Resources.ReferentDatabase;
+using Sytato.DigitalLibrary.Resources.ThematicOutlines;
+using Sytato.DigitalLibrary.Resources.Things;
+using Sytato.DigitalLibrary.Resources.WordSenses;
+using Sytato.Utility;
+using Sytato.Utility.Threading;
 
 namespace Sytato.DigitalLibrary.Resources
 {
@@ -20,6 +32,95 @@ namespace Sytato.DigitalLibrary.Resources
                 throw new ArgumentNullException("libraryCatalog");
 
             m_libraryCatalog = libraryCatalog;
+        }
+
+        /// <summary>
+        /// Creates the lists over the library catalog, opening the resources of a list through the resource manager
+        /// (the key-link manager, when given, is handed on to the callers that ask for it).
+        /// </summary>
+        public ResourceLists(ResourceManager resourceManager, LibraryCatalog libraryCatalog, KeyLinkManager keyLinkManager = null)
+            : this(libraryCatalog)
+        {
+            if (resourceManager == null)
+                throw new ArgumentNullException("resourceManager");
+
+            m_resourceManager = resourceManager;
+            m_keyLinkManager = keyLinkManager;
+        }
+
+        public ResourceManager ResourceManager
+        {
+            get { return m_resourceManager; }
+        }
+
+        public LibraryCatalog LibraryCatalog
+        {
+            get { return m_libraryCatalog; }
+        }
+
+        public KeyLinkManager KeyLinkManager
+        {
+            get { return m_keyLinkManager; }
+        }
+
+        /// <summary>
+        /// Gets the catalog's Bibles (resource type "text.monograph.bible").
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetBibles(ResourceFieldSet fields, IWorkState state)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType(c_strBibleType, fields).UntilCanceled(state).ToReadOnlyCollection();
+        }
+
+        /// <summary>
+        /// Gets the catalog's lemma lists.
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetLemmaLists(ResourceFieldSet fields)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType("zenmevio.lemmalist", fields);
+        }
+
+        public PeopleResource OpenBiblicalPeople() { return OpenFirst<PeopleResource>("zenmevio.biblicalpeople"); }
+
+        public PlacesResource OpenBiblicalPlaces() { return OpenFirst<PlacesResource>("zenmevio.biblicalplaces"); }
+
+        public ThingsResource OpenBiblicalThings() { return OpenFirst<ThingsResource>("zenmevio.biblicalthings"); }
+
+        public EventsResource OpenBiblicalEvents() { return OpenFirst<EventsResource>("zenmevio.biblicalevents"); }
+
+        public ReferentDatabaseResource OpenReferentDatabase() { return OpenFirst<ReferentDatabaseResource>("zenmevio.biblicalreferents"); }
+
+        public WordSensesResource OpenWordSense() { return OpenFirst<WordSensesResource>("zenmevio.wordsenses"); }
+
+        public LorvinixControlledVocabularyResource OpenControlledVocabulary() { return OpenFirst<LorvinixControlledVocabularyResource>("zenmevio.logoscontrolledvocabulary"); }
+
+        public ThematicOutlinesResource OpenThematicOutlines() { return OpenFirst<ThematicOutlinesResource>("zenmevio.thematicoutlines"); }
+
+        public PericopeSetsResource OpenPericopeSets() { return OpenFirst<PericopeSetsResource>("zenmevio.pericopesets"); }
+
+        public PhraseConcordanceResource OpenPhraseConcordance() { return OpenFirst<PhraseConcordanceResource>("zenmevio.phraseconcordance"); }
+
+        /// <summary>
+        /// Opens every available Biblical places map resource that opens.
+        /// </summary>
+        public ReadOnlyCollection<MapsResource> OpenAllBiblicalPlacesMaps()
+        {
+            return GetAvailable("zenmevio.biblicalplacesmaps").Select(info => m_resourceManager.OpenResource<MapsResource>(info)).WhereNotNull().ToReadOnlyCollection();
+        }
+
+        /// <summary>
+        /// Opens the first available catalog resource of the type that opens as the family's resource; null if there is
+        /// none (or no resource manager).
+        /// </summary>
+        private TResource OpenFirst<TResource>(string strResourceType) where TResource : Resource
+        {
+            return GetAvailable(strResourceType).Select(info => m_resourceManager.OpenResource<TResource>(info)).FirstOrDefault(resource => resource != null);
+        }
+
+        private System.Collections.Generic.IEnumerable<ResourceInfo> GetAvailable(string strResourceType)
+        {
+            if (m_resourceManager == null)
+                return Enumerable.Empty<ResourceInfo>();
+            return m_libraryCatalog.GetResourcesByResourceType(strResourceType, ResourceFieldSet.ResourceId).Where(info => info.IsAvailable);
         }
 
         /// <summary>
@@ -48,7 +149,10 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         const string c_strSupportsTraitPrefix = "supports-";
+        const string c_strBibleType = "text.monograph.bible";
 
         readonly LibraryCatalog m_libraryCatalog;
+        readonly ResourceManager m_resourceManager;
+        readonly KeyLinkManager m_keyLinkManager;
     }
 }

@@ -109,7 +109,7 @@ namespace Sytato.DigitalLibrary.Resources.Media
 				return null;
 			// The resource ID goes through the catalog so that an alternate ID written by the save
 			// method resolves back.
-			var strResourceId = libraryCatalog.NormalizeResourceId(aDecoded[0]);
+			var strResourceId = LibraryCatalog.NormalizeResourceId(aDecoded[0]);
 			if (strResourceId == null || strResourceId == "")
 				return null;
 			int offset;
