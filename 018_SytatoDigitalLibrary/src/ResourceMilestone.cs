@@ -24,5 +24,12 @@ namespace Sytato.DigitalLibrary
 		Any = Before | After,
 		// Falls back to the milestone before the position, never to the one after it.
 		EarlierNotLater = Before,
+		// The names the clause visualizer uses: no fallback (the default), the previous or the next milestone, and
+		// backwards to the one displayed before the position.
+		NoFallback = None,
+		Default = None,
+		PreviousMilestone = Before,
+		NextMilestone = After,
+		BackwardsToDisplayable = Before,
 	}
 }

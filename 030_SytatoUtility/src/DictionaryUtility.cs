@@ -29,6 +29,21 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// Gets the value with the key converted by the function; false (and the default) if there is none.
+		/// </summary>
+		public static bool TryGetValueWithConversion<T>(this IDictionary<string, string> dictionary, string key, out T value, Func<string, T> convert)
+		{
+			string strValue;
+			if (!dictionary.TryGetValue(key, out strValue))
+			{
+				value = default(T);
+				return false;
+			}
+			value = convert(strValue);
+			return true;
+		}
+
+		/// <summary>
 		/// The value with the key, or the value the function creates if there is none (nothing is added).
 		/// </summary>
 		public static TValue GetValueOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Func<TValue> getDefaultValue)

@@ -192,6 +192,11 @@ namespace Sytato.Utility.Windows
 			return FindDescendant<T>(obj, TreeTraversal.Default, fnTest);
 		}
 
+		public static IEnumerable<T> FindDescendants<T>(this DependencyObject obj) where T : DependencyObject
+		{
+			return FindDescendants<T>(obj, TreeTraversal.Default);
+		}
+
 		public static IEnumerable<T> FindDescendants<T>(this DependencyObject obj, TreeTraversal treeTraversal) where T : DependencyObject
 		{
 			return FindDescendants<T>(obj, treeTraversal, null, false);

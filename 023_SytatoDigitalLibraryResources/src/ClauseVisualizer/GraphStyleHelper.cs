@@ -78,7 +78,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
         /// The throw is only reachable if GetDashStyleName starts returning a name not handled
         /// below; keep the two in step.
         /// </summary>
-        public static DashStyle GetDashStyle(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static DashStyle GetDashStyle(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             switch (GetDashStyleName(stylesheet, seqClasses))
             {
@@ -97,7 +97,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
         /// Any value other than "dash" or "dot" collapses to "solid", so GetDashStyle never reaches
         /// its throw for sheets read through here.
         /// </summary>
-        public static string GetDashStyleName(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static string GetDashStyleName(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             string strValue = stylesheet.GetValueOrDefault(c_strLineType, seqClasses, c_strSolid);
             if (strValue != c_strDash && strValue != c_strDot)
@@ -106,12 +106,12 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
             return strValue;
         }
 
-        public static Color GetColor(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static Color GetColor(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             return stylesheet.GetColorValueOrDefault(c_strColor, seqClasses, s_colorForegroundDefault);
         }
 
-        public static Color GetBorderColor(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static Color GetBorderColor(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             return stylesheet.GetColorValueOrDefault(c_strBorderColor, seqClasses, s_colorBorderDefault);
         }
@@ -120,7 +120,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
         /// The secondary colour defaults to the primary one, so a gradient style with no secondary
         /// colour paints as a flat fill.
         /// </summary>
-        public static Brush GetBackground(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static Brush GetBackground(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             Color color = stylesheet.GetColorValueOrDefault(c_strBackgroundColor, seqClasses, s_colorBackgroundDefault);
             Color secondaryColor = stylesheet.GetColorValueOrDefault(c_strSecondaryBackgroundColor, seqClasses, color);
@@ -140,7 +140,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
             return new SolidColorBrush(color);
         }
 
-        public static double GetLineWidth(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static double GetLineWidth(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             // Style sheet lengths are in twips; the default of 1 twip is a fraction of a pixel.
             return LengthUtility.TwipsToPixels(stylesheet.GetValueDoubleOrDefault(c_strLineWidth, seqClasses, c_fDefaultBorderSize));
@@ -149,22 +149,22 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
         /// <summary>
         /// Arrow sizes are passed through unconverted, unlike line width, and default to 0.
         /// </summary>
-        public static double GetArrowWidth(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static double GetArrowWidth(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             return stylesheet.GetValueDoubleOrDefault(c_strArrowWidth, seqClasses, 0);
         }
 
-        public static double GetArrowHeight(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static double GetArrowHeight(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             return stylesheet.GetValueDoubleOrDefault(c_strArrowHeight, seqClasses, 0);
         }
 
-        public static double GetArrowInset(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static double GetArrowInset(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             return stylesheet.GetValueDoubleOrDefault(c_strArrowInset, seqClasses, 0);
         }
 
-        public static Thickness GetMargin(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static Thickness GetMargin(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             // The shorthand "margin" supplies the default for each side, so a side-specific value
             // overrides it only for that side.
@@ -178,7 +178,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
                 LengthUtility.TwipsToPixels(fRight), LengthUtility.TwipsToPixels(fBottom));
         }
 
-        public static Thickness GetPadding(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static Thickness GetPadding(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             // Same shorthand-then-side resolution as GetMargin, applied to padding.
             double fPadding = stylesheet.GetValueDouble(c_strPadding, seqClasses);
@@ -190,7 +190,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
                 LengthUtility.TwipsToPixels(fRight), LengthUtility.TwipsToPixels(fBottom));
         }
 
-        public static TextAlignment GetTextAlignment(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses,
+        public static TextAlignment GetTextAlignment(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses,
             string strLanguage)
         {
             // GetTextAlignmentName only returns left, center or right, so the throw is reached
@@ -212,7 +212,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
         /// Unknown values, including "justify", fall back to "left" rather than to the language
         /// default.
         /// </summary>
-        public static string GetTextAlignmentName(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses,
+        public static string GetTextAlignmentName(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses,
             string strLanguage)
         {
             // The language only sets the default; an explicit text-align in the sheet wins even
@@ -228,7 +228,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
         /// Same lookup and fallback as GetTextAlignmentName, but mapped to a layout alignment
         /// instead of a text alignment.
         /// </summary>
-        public static HorizontalAlignment GetHorizontalAlignment(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses,
+        public static HorizontalAlignment GetHorizontalAlignment(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses,
             string strLanguage)
         {
             string strValue = stylesheet.GetValueOrDefault(c_strTextAlign, seqClasses, GetAlignmentForLanguage(strLanguage));
@@ -244,7 +244,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
         /// Only "rounded-rectangle" gives rounded corners; any other shape, or none, gives square
         /// ones.
         /// </summary>
-        public static CornerRadius GetCornerRadius(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static CornerRadius GetCornerRadius(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             var strShape = stylesheet.GetValueOrDefault(c_strBorderShape, seqClasses, c_strDefault);
             if (strShape == c_strRoundedRectangle)
@@ -256,26 +256,26 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
         /// <summary>
         /// Border width is not converted from twips, unlike line width, margin and padding.
         /// </summary>
-        public static Thickness GetThickness(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static Thickness GetThickness(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             return new Thickness(stylesheet.GetValueDoubleOrDefault(c_strBorderWidth, seqClasses, c_fDefaultBorderSize));
         }
 
-        public static FontFamily GetFontFamily(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses, string strLanguage)
+        public static FontFamily GetFontFamily(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses, string strLanguage)
         {
             // The language-based font is only a default; an explicit font-family in the sheet
             // overrides it.
             return new FontFamily(stylesheet.GetValueOrDefault(c_strFontFamily, seqClasses, GetFontFamilyForLanguage(stylesheet, strLanguage)));
         }
 
-        public static double GetFontSize(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static double GetFontSize(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             // Font size is read in points; the default of 12 points is converted to pixels like
             // any sheet value.
             return LengthUtility.PointsToPixels(stylesheet.GetValueDoubleOrDefault(c_strFontSize, seqClasses, c_fDefaultFontSize));
         }
 
-        public static FontStyle GetFontStyle(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static FontStyle GetFontStyle(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             var strStyle = stylesheet.GetValueOrDefault(c_strFontStyle, seqClasses, c_strNormal);
             if (strStyle == c_strItalic)
@@ -284,7 +284,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
                 return FontStyles.Normal;
         }
 
-        public static FontWeight GetFontWeight(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static FontWeight GetFontWeight(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             var strWeight = stylesheet.GetValueOrDefault(c_strFontWeight, seqClasses, c_strNormal);
             if (strWeight == c_strBold)
@@ -297,7 +297,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
         /// Returns null, not an empty collection, when there is no recognised decoration; callers
         /// must allow for that.
         /// </summary>
-        public static TextDecorationCollection GetTextDecorations(GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
+        public static TextDecorationCollection GetTextDecorations(this GraphStyleSheet stylesheet, IEnumerable<string> seqClasses)
         {
             var strDecoration = stylesheet.GetValueOrDefault(c_strTextDecoration, seqClasses, c_strNone);
             if (strDecoration == c_strUnderline)
