@@ -8,6 +8,9 @@ using Sytato.DataTypes;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Resources.BibleKnowledgebase;
 using Sytato.DigitalLibrary.Resources.Places;
+using Sytato.DigitalLibrary.Resources.ReferentDatabase;
+using Sytato.DigitalLibrary.Resources.WordSenses;
+using Sytato.DataTypes.Bible;
 using Sytato.DigitalLibrary.Resources.StudyTemplate;
 using Sytato.DigitalLibrary.Resources.InterlinearDatabase;
 using Sytato.DigitalLibrary.Resources.ThematicOutlines;
@@ -99,6 +102,54 @@ namespace Sytato.DigitalLibrary.Resources.Tests
 			string saved = reference.SaveToLorvinixUriEncodedParameter(null);
 			Assert.DoesNotContain(" ", saved);
 			Assert.Equal("Journeys of Paul, 1st", ((BiblicalPlacesMapReference) BiblicalPlacesMapReference.TryLoadFromLorvinixUriEncodedParameter(saved)).MapId);
+		}
+
+		[Fact]
+		public void WordSensesMatchALabelExactlyInThePreferredLanguageByImportance()
+		{
+			string love = ((DataTypeReference) CommonDataTypes.WordSense.CreateReference("love")).SaveToString();
+			string charity = ((DataTypeReference) CommonDataTypes.WordSense.CreateReference("charity")).SaveToString();
+			var core = FixtureCore.Create<WordSensesResourceCore>(FixtureCore.CreateDatabase(
+				"create table Senses (SenseId integer, Name text, Importance real)",
+				"create table Expressions (SenseId integer, Label text, Language text)",
+				"insert into Senses values (1, '" + charity + "', 1.0), (2, '" + love + "', 9.0), (3, 'unused', 5.0)",
+				"insert into Expressions values (1, 'love', 'en'), (2, 'love', 'en'), (3, 'lovely', 'en'), (3, 'love', 'de')"));
+			FixtureCore.SetField(core, "m_preferredLanguage", new LanguageName("en"));
+
+			var senses = core.FindSensesByLabel("love", WorkState.None);
+
+			Assert.Equal(new[] { love, charity }, senses.Select(x => ((DataTypeReference) x).SaveToString()).ToArray());
+			Assert.Single(core.FindSensesByLabel("love", WorkState.None, 1));
+		}
+
+		[Fact]
+		public void ReferentMentionsGroupByKindAndLabelAndCountEachPassage()
+		{
+			int quality;
+			var genesis = (BibleReference) CommonDataTypes.Bible.GetFormatInfo(Culture.EnglishUS).ParseReference("Genesis 12:1", out quality);
+			var exodus = (BibleReference) CommonDataTypes.Bible.GetFormatInfo(Culture.EnglishUS).ParseReference("Exodus 3:6", out quality);
+			var abraham = CommonDataTypes.BibleKnowledgebase.CreateReference("#abraham");
+			string path = FixtureCore.CreateDatabase(
+				"create table Entities (EntityId integer, Reference blob)",
+				"create table Mentions (MentionId integer, EntityId integer, ReferenceId integer, Kind integer)",
+				"create table BibleReferences (ReferenceId integer, Reference blob, DataType text)",
+				"create table MentionLabels (MentionId integer, LabelId integer, Language text)",
+				"create table Labels (LabelId integer, Text text)",
+				"insert into Mentions values (1, 1, 1, 3), (2, 1, 1, 3), (3, 1, 2, 3), (4, 1, 2, 0)",
+				"insert into MentionLabels values (1, 1, 'en'), (2, 1, 'en'), (3, 1, 'en')",
+				"insert into Labels values (1, 'Abram')");
+			foreach (var row in new[] { Tuple.Create(1, (DataTypeReference) genesis), Tuple.Create(2, (DataTypeReference) exodus) })
+				FixtureCore.Execute(path, "insert into BibleReferences values (@Id, @Reference, @DataType)", "Id", row.Item1, "Reference", row.Item2.SaveToBytes(), "DataType", row.Item2.DataType.Name);
+			FixtureCore.Execute(path, "insert into Entities values (1, @Reference)", "Reference", ((DataTypeReference) abraham).SaveToBytes());
+			var core = FixtureCore.Create<ReferentDatabaseResourceCore>(path);
+			FixtureCore.SetField(core, "m_preferredLanguage", new LanguageName("en"));
+
+			var groups = core.GetMentionGroupsForEntity(abraham, WorkState.None);
+
+			var labelled = groups.Single(x => x.Kind == ReferentMentionKind.Label);
+			Assert.Equal("Abram", labelled.DisplayText.OfType<Sytato.RichText.RichTextRun>().Single().Text);
+			Assert.Equal(new[] { 2, 1 }, labelled.References.Select(x => x.Count).ToArray());
+			Assert.Equal(ReferentMentionKind.Pronoun, groups.Single(x => x != labelled).Kind);
 		}
 }
 }

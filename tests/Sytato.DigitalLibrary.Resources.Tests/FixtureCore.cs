@@ -32,6 +32,29 @@ namespace Sytato.DigitalLibrary.Resources.Tests
 			return path;
 		}
 
+		/// <summary>
+		/// Runs one statement on the fixture database with its parameters as name, value pairs.
+		/// </summary>
+		public static void Execute(string databasePath, string sql, params object[] namesAndValues)
+		{
+			using (var connection = new SQLiteConnection("Data Source=" + databasePath))
+			{
+				connection.Open();
+				using (var command = connection.CreateCommand())
+				{
+					command.CommandText = sql;
+					for (int i = 0; i < namesAndValues.Length; i += 2)
+					{
+						var parameter = command.CreateParameter();
+						parameter.ParameterName = "@" + namesAndValues[i];
+						parameter.Value = namesAndValues[i + 1];
+						command.Parameters.Add(parameter);
+					}
+					command.ExecuteNonQuery();
+				}
+			}
+		}
+
 		public static T Create<T>(string databasePath) where T : class
 		{
 			var core = (T) FormatterServices.GetUninitializedObject(typeof(T));
