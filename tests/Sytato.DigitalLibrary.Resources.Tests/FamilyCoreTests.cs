@@ -9,6 +9,8 @@ using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Resources.BibleKnowledgebase;
 using Sytato.DigitalLibrary.Resources.Places;
 using Sytato.DigitalLibrary.Resources.ReferentDatabase;
+using Sytato.DigitalLibrary.Resources.RichText;
+using Sytato.RichText;
 using Sytato.DigitalLibrary.Resources.WordSenses;
 using Sytato.DataTypes.Bible;
 using Sytato.DigitalLibrary.Resources.StudyTemplate;
@@ -150,6 +152,19 @@ namespace Sytato.DigitalLibrary.Resources.Tests
 			Assert.Equal("Abram", labelled.DisplayText.OfType<Sytato.RichText.RichTextRun>().Single().Text);
 			Assert.Equal(new[] { 2, 1 }, labelled.References.Select(x => x.Count).ToArray());
 			Assert.Equal(ReferentMentionKind.Pronoun, groups.Single(x => x != labelled).Kind);
+		}
+
+		[Fact]
+		public void RichTextContentIsExtractedAsUnitsInOrder()
+		{
+			var text = new ReadOnlyCollection<RichTextElement>(new RichTextElement[] { new RichTextRun { Text = "In the beginning, God" } });
+			var source = RichTextContentSource.FromRichText(text, new ReadOnlyCollection<Sytato.DigitalLibrary.ResourceMilestoneRange>(new Sytato.DigitalLibrary.ResourceMilestoneRange[0]));
+			var settings = new RichTextContentExtractorSettings { ExcludeAutomaticPeoplePlacesThings = true, ExcludeAutomaticSenses = true, ExcludeReverseInterlinears = true };
+
+			var units = new RichTextContentExtractor(null, null, null, null, null).ExtractUnits(source, WorkState.None, settings).ToList();
+
+			Assert.Equal("In the beginning, God", string.Concat(units.Select(x => x.Text)));
+			Assert.Contains(units, x => x.Text == "beginning");
 		}
 }
 }
