@@ -81,6 +81,8 @@ namespace Sytato.DigitalLibrary.Resources
 
         public PeopleResource OpenBiblicalPeople() { return OpenFirst<PeopleResource>("zenmevio.biblicalpeople"); }
 
+        public PeopleDiagramsResource OpenBiblicalPeopleDiagrams() { return OpenFirst<PeopleDiagramsResource>("zenmevio.biblicalpeoplediagrams"); }
+
         public PlacesResource OpenBiblicalPlaces() { return OpenFirst<PlacesResource>("zenmevio.biblicalplaces"); }
 
         public ThingsResource OpenBiblicalThings() { return OpenFirst<ThingsResource>("zenmevio.biblicalthings"); }
