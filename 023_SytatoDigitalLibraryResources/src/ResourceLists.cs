@@ -7,6 +7,7 @@ using Sytato.DigitalLibrary.Resources.LorvinixControlledVocabulary;
 using Sytato.DigitalLibrary.Resources.People;
 using Sytato.DigitalLibrary.Resources.PericopeSets;
 using Sytato.DigitalLibrary.Resources.PhraseConcordance;
+using Sytato.DigitalLibrary.Resources.PreachingThemes;
 using Sytato.DigitalLibrary.Resources.Places;
 using Sytato.DigitalLibrary.Resources.ReferentDatabase;
 using Sytato.DigitalLibrary.Resources.ThematicOutlines;
@@ -82,6 +83,8 @@ namespace Sytato.DigitalLibrary.Resources
         public PeopleResource OpenBiblicalPeople() { return OpenFirst<PeopleResource>("zenmevio.biblicalpeople"); }
 
         public PeopleDiagramsResource OpenBiblicalPeopleDiagrams() { return OpenFirst<PeopleDiagramsResource>("zenmevio.biblicalpeoplediagrams"); }
+
+        public PreachingThemesResource OpenPreachingThemes() { return OpenFirst<PreachingThemesResource>("zenmevio.preachingthemes"); }
 
         public PlacesResource OpenBiblicalPlaces() { return OpenFirst<PlacesResource>("zenmevio.biblicalplaces"); }
 

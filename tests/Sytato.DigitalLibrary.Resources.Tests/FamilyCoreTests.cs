@@ -8,6 +8,7 @@ using Sytato.DataTypes;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Resources.BibleKnowledgebase;
 using Sytato.DigitalLibrary.Resources.Places;
+using Sytato.DigitalLibrary.Resources.PreachingThemes;
 using Sytato.DigitalLibrary.Resources.ReferentDatabase;
 using Sytato.DigitalLibrary.Resources.RichText;
 using Sytato.RichText;
@@ -165,6 +166,33 @@ namespace Sytato.DigitalLibrary.Resources.Tests
 
 			Assert.Equal("In the beginning, God", string.Concat(units.Select(x => x.Text)));
 			Assert.Contains(units, x => x.Text == "beginning");
+		}
+
+		[Fact]
+		public void PreachingThemesAreFoundByKeyVersesAndByReference()
+		{
+			int quality;
+			var format = CommonDataTypes.Bible.GetFormatInfo(Culture.EnglishUS);
+			var john316 = (DataTypeReference) format.ParseReference("John 3:16", out quality);
+			string path = FixtureCore.CreateDatabase(
+				"create table Themes (ThemeId integer, Reference text)",
+				"create table ThemeTitles (ThemeId integer, Language text, Title text, Description text)",
+				"create table AlternateTerms (ThemeId integer, Language text, Term text)",
+				"create table KeyVerses (ThemeId integer, StartSortKey blob, PastEndSortKey blob, Reference blob, DataType text)",
+				"insert into Themes values (1, '%love'), (2, '%grace')",
+				"insert into ThemeTitles values (1, 'en', 'Love of God', 'God loves.'), (2, 'en', 'Grace', null)",
+				"insert into AlternateTerms values (1, 'en', 'Divine love'), (1, 'de', 'Liebe')");
+			FixtureCore.Execute(path, "insert into KeyVerses values (1, @Start, @End, @Reference, @DataType)",
+				"Start", john316.GetStartSortKey(), "End", john316.GetPastEndSortKey(), "Reference", john316.SaveToBytes(), "DataType", john316.DataType.Name);
+			var core = FixtureCore.Create<PreachingThemesResourceCore>(path);
+			var english = new LanguageName("en");
+
+			var themes = core.GetThemesByPassage("KeyVerses", (BibleReference) format.ParseReference("John 3", out quality), english);
+			Assert.Equal(new[] { "Love of God" }, themes.Select(x => x.Title).ToArray());
+			Assert.Equal(new[] { "Divine love" }, themes[0].AlternateTerms.ToArray());
+			Assert.Equal(john316.SaveToString(), ((DataTypeReference) core.GetPassagesForTheme("KeyVerses", themes[0]).Single()).SaveToString());
+			Assert.Empty(core.GetThemesByPassage("KeyVerses", (BibleReference) format.ParseReference("Romans 5", out quality), english));
+			Assert.Equal("Grace", core.GetThemeByReference(CommonDataTypes.BibleKnowledgebase.CreateReference("%grace"), english).Title);
 		}
 }
 }
