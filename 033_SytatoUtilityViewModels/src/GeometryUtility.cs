@@ -90,7 +90,7 @@ namespace Sytato.Utility.ViewModels
 		///   A drawing context used to construct the geometry.</param>
 		/// <param name="figure">
 		///   The figure to construct.</param>
-		public static IGeometry CreateBezierGeometry(IDrawingContext drawingContext, BezierFigureData figure)
+		public static IGeometry CreateBezierGeometry(this IDrawingContext drawingContext, BezierFigureData figure)
 		{
 			return drawingContext.BuildGeometry(geometry =>
 			{
@@ -186,7 +186,7 @@ namespace Sytato.Utility.ViewModels
 		///   If true, then the ellipse will be filled. Else false.</param>
 		/// <param name="bIsStroked">
 		///   If true, then the ellipse will be outlined. Else false.</param>
-		public static IGeometry CreateEllipseGeometry(IDrawingContext drawingContext, double fRadiusX, double fRadiusY,
+		public static IGeometry CreateEllipseGeometry(this IDrawingContext drawingContext, double fRadiusX, double fRadiusY,
 			bool bIsFilled, bool bIsStroked)
 		{
 			return drawingContext.BuildGeometry(geometry =>
