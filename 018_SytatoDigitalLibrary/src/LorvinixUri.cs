@@ -1,44 +1,48 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
 namespace Sytato.DigitalLibrary
 {
 	/// <summary>
-	/// Encodes the parameters of the program's own URIs (the media references saved in them) and decodes them back.
+	/// Builds "lorvinix4:" style URIs and encodes the values carried in their parameters.
 	/// </summary>
 	public static class LorvinixUri
 	{
 		/// <summary>
-		/// Percent-encodes the value as URI data, and also the extra characters given (e.g. the ',' that joins fields).
-		/// Null encodes as "".
+		/// Percent-encodes a value for a URI parameter (every character outside the unreserved set).
 		/// </summary>
-		public static string Encode(string strValue, params char[] achExtra)
+		public static string Encode(string str)
 		{
-			if (string.IsNullOrEmpty(strValue))
-				return "";
-
-			string strEncoded = Uri.EscapeDataString(strValue);
-			if (achExtra == null || achExtra.Length == 0)
-				return strEncoded;
-
-			var sb = new StringBuilder(strEncoded.Length);
-			foreach (char ch in strEncoded)
-			{
-				if (achExtra.Contains(ch))
-					sb.Append('%').Append(((int) ch).ToString("X2"));
-				else
-					sb.Append(ch);
-			}
-			return sb.ToString();
+			return Uri.EscapeDataString(str);
 		}
 
 		/// <summary>
-		/// Decodes a percent-encoded value; null stays null.
+		/// Percent-encodes a value and also the given separator, so values joined with it can be split again.
 		/// </summary>
-		public static string Decode(string strEncoded)
+		public static string Encode(string str, char chSeparator)
 		{
-			return strEncoded == null ? null : Uri.UnescapeDataString(strEncoded);
+			string strSeparator = chSeparator.ToString();
+			return Encode(str).Replace(strSeparator, Uri.HexEscape(chSeparator));
+		}
+
+		/// <summary>
+		/// Decodes a value encoded by <see cref="Encode(string)"/>.
+		/// </summary>
+		public static string Decode(string str)
+		{
+			return Uri.UnescapeDataString(str);
+		}
+
+		/// <summary>
+		/// Builds a URI from a scheme, a host and query parameters (each key and value encoded).
+		/// </summary>
+		public static UriBuilder Build(string strScheme, string strHost, IEnumerable<KeyValuePair<string, string>> parameters)
+		{
+			var builder = new UriBuilder(strScheme, strHost);
+			builder.Query = string.Join("&", parameters.Select(pair => Encode(pair.Key) + "=" + Encode(pair.Value)));
+			return builder;
 		}
 	}
 }

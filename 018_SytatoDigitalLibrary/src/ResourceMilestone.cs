@@ -8,8 +8,9 @@ namespace Sytato.DigitalLibrary
 		Reference,
 		Headword,
 		Chapter,
+		ImpliedMilestone,
 		// A reference milestone, as the rich-text content extractor looks for the verse it is in.
-		Verse = Reference
+		Verse = Reference,
 	}
 
 	[Flags]
@@ -18,6 +19,14 @@ namespace Sytato.DigitalLibrary
 		None = 0x00,
 		Before = 0x01,
 		After = 0x02,
+		/// <summary>
+		/// Falls back to the next milestone after the position when none holds it.
+		/// </summary>
+		Last = 0x04,
+		/// <summary>
+		/// Falls back to the nearest milestone starting before the position when none holds it.
+		/// </summary>
+		LastBefore = Last | Before,
 		/// <summary>
 		/// Any combines both bits, so Before and After each test true.
 		/// </summary>
@@ -31,5 +40,7 @@ namespace Sytato.DigitalLibrary
 		PreviousMilestone = Before,
 		NextMilestone = After,
 		BackwardsToDisplayable = Before,
+		// Falls back to the nearest milestone on either side.
+		Closest = Any,
 	}
 }

@@ -30,6 +30,23 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Gets the text ranges of the milestones that match each of the references, in order.
+		/// </summary>
+		public static IEnumerable<ResourceTextRange> CreateTextRangesFromReferences(Resource resource, IEnumerable<DataTypeReference> references)
+		{
+			return references.SelectMany(x => CreateTextRangesFromReference(resource, x));
+		}
+
+		/// <summary>
+		/// As LoadMilestonesFromIndex, for an index that may be missing (null gives null); the index's
+		/// milestone at each position is the one that contains it, whatever the fallback.
+		/// </summary>
+		public static ResourceMilestoneRange LoadMilestonesFromIndex(ResourceMilestoneIndex index, Resource resource, ResourcePosition positionStart, ResourcePosition positionEnd, ResourceMilestoneFallback fallback)
+		{
+			return index == null ? null : LoadMilestonesFromIndex(index, resource, positionStart, positionEnd);
+		}
+
+		/// <summary>
 		/// Gets the milestones of the index from the start position to the end position (or the start
 		/// alone); null if there is no start or no milestone there.
 		/// </summary>
@@ -106,6 +123,24 @@ namespace Sytato.DigitalLibrary
 			}
 			return null;
 		}
+
+		/// <summary>
+		/// Gets a short title for a resource that has no abbreviated title: a title of at most
+		/// <see cref="c_nMaxSimulatedAbbreviatedTitleLength"/> characters is kept; a longer one gives the initials
+		/// of its capitalized words ("English Standard Version" gives "ESV"), or its first word when fewer than two
+		/// words are capitalized.
+		/// </summary>
+		public static string SimulateAbbreviatedTitleIfNecessary(string strTitle)
+		{
+			if (strTitle == null || strTitle.Length <= c_nMaxSimulatedAbbreviatedTitleLength)
+				return strTitle;
+
+			string[] astrWords = strTitle.Split(new[] { ' ', '\t', ',', ':', ';' }, StringSplitOptions.RemoveEmptyEntries);
+			string strInitials = new string(astrWords.Where(x => char.IsUpper(x[0]) || char.IsDigit(x[0])).Select(x => x[0]).ToArray());
+			return strInitials.Length >= 2 ? strInitials : astrWords[0];
+		}
+
+		const int c_nMaxSimulatedAbbreviatedTitleLength = 12;
 
 		/// <summary>
 		/// Orders headword results best first: the headword equal to the query (case folded), then
