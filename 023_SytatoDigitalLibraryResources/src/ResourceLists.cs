@@ -2,6 +2,19 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Sytato.DataTypes;
+using Sytato.DigitalLibrary.Resources.Events;
+using Sytato.DigitalLibrary.Resources.LorvinixControlledVocabulary;
+using Sytato.DigitalLibrary.Resources.People;
+using Sytato.DigitalLibrary.Resources.PericopeSets;
+using Sytato.DigitalLibrary.Resources.PhraseConcordance;
+using Sytato.DigitalLibrary.Resources.PreachingThemes;
+using Sytato.DigitalLibrary.Resources.Places;
+using Sytato.DigitalLibrary.Resources.ReferentDatabase;
+using Sytato.DigitalLibrary.Resources.ThematicOutlines;
+using Sytato.DigitalLibrary.Resources.Things;
+using Sytato.DigitalLibrary.Resources.WordSenses;
+using Sytato.Utility;
+using Sytato.Utility.Threading;
 
 namespace Sytato.DigitalLibrary.Resources
 {
@@ -23,20 +36,24 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         /// <summary>
-        /// Creates the lists over the specified library catalog and the user's KeyLink preferences.
+        /// Creates the lists over the library catalog, opening the resources of a list through the resource manager
+        /// (the key-link manager, when given, is handed on to the callers that ask for it).
         /// </summary>
-        public ResourceLists(LibraryCatalog libraryCatalog, KeyLinkManager keyLinkManager)
+        public ResourceLists(ResourceManager resourceManager, LibraryCatalog libraryCatalog, KeyLinkManager keyLinkManager = null)
             : this(libraryCatalog)
         {
-            if (keyLinkManager == null)
-                throw new ArgumentNullException("keyLinkManager");
+            if (resourceManager == null)
+                throw new ArgumentNullException("resourceManager");
 
+            m_resourceManager = resourceManager;
             m_keyLinkManager = keyLinkManager;
         }
 
-        /// <summary>
-        /// The library catalog the lists are taken from.
-        /// </summary>
+        public ResourceManager ResourceManager
+        {
+            get { return m_resourceManager; }
+        }
+
         public LibraryCatalog LibraryCatalog
         {
             get { return m_libraryCatalog; }
@@ -55,7 +72,71 @@ namespace Sytato.DigitalLibrary.Resources
         /// </summary>
         public ResourceFilter BibleFilter
         {
-            get { return GetFilterForResourceType(c_strBibleResourceType); }
+            get { return GetFilterForResourceType(c_strBibleType); }
+        }
+
+        /// <summary>
+        /// Gets the catalog's Bibles (resource type "text.monograph.bible").
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetBibles(ResourceFieldSet fields, IWorkState state)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType(c_strBibleType, fields).UntilCanceled(state).ToReadOnlyCollection();
+        }
+
+        /// <summary>
+        /// Gets the catalog's lemma lists.
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetLemmaLists(ResourceFieldSet fields)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType("zenmevio.lemmalist", fields);
+        }
+
+        public PeopleResource OpenBiblicalPeople() { return OpenFirst<PeopleResource>("zenmevio.biblicalpeople"); }
+
+        public PeopleDiagramsResource OpenBiblicalPeopleDiagrams() { return OpenFirst<PeopleDiagramsResource>("zenmevio.biblicalpeoplediagrams"); }
+
+        public PreachingThemesResource OpenPreachingThemes() { return OpenFirst<PreachingThemesResource>("zenmevio.preachingthemes"); }
+
+        public PlacesResource OpenBiblicalPlaces() { return OpenFirst<PlacesResource>("zenmevio.biblicalplaces"); }
+
+        public ThingsResource OpenBiblicalThings() { return OpenFirst<ThingsResource>("zenmevio.biblicalthings"); }
+
+        public EventsResource OpenBiblicalEvents() { return OpenFirst<EventsResource>("zenmevio.biblicalevents"); }
+
+        public ReferentDatabaseResource OpenReferentDatabase() { return OpenFirst<ReferentDatabaseResource>("zenmevio.biblicalreferents"); }
+
+        public WordSensesResource OpenWordSense() { return OpenFirst<WordSensesResource>("zenmevio.wordsenses"); }
+
+        public LorvinixControlledVocabularyResource OpenControlledVocabulary() { return OpenFirst<LorvinixControlledVocabularyResource>("zenmevio.logoscontrolledvocabulary"); }
+
+        public ThematicOutlinesResource OpenThematicOutlines() { return OpenFirst<ThematicOutlinesResource>("zenmevio.thematicoutlines"); }
+
+        public PericopeSetsResource OpenPericopeSets() { return OpenFirst<PericopeSetsResource>("zenmevio.pericopesets"); }
+
+        public PhraseConcordanceResource OpenPhraseConcordance() { return OpenFirst<PhraseConcordanceResource>("zenmevio.phraseconcordance"); }
+
+        /// <summary>
+        /// Opens every available Biblical places map resource that opens.
+        /// </summary>
+        public ReadOnlyCollection<MapsResource> OpenAllBiblicalPlacesMaps()
+        {
+            return GetAvailable("zenmevio.biblicalplacesmaps").Select(info => m_resourceManager.OpenResource<MapsResource>(info)).WhereNotNull().ToReadOnlyCollection();
+        }
+
+        /// <summary>
+        /// Opens the first available catalog resource of the type that opens as the family's resource; null if there is
+        /// none (or no resource manager).
+        /// </summary>
+        private TResource OpenFirst<TResource>(string strResourceType) where TResource : Resource
+        {
+            return GetAvailable(strResourceType).Select(info => m_resourceManager.OpenResource<TResource>(info)).FirstOrDefault(resource => resource != null);
+        }
+
+        private System.Collections.Generic.IEnumerable<ResourceInfo> GetAvailable(string strResourceType)
+        {
+            if (m_resourceManager == null)
+                return Enumerable.Empty<ResourceInfo>();
+            return m_libraryCatalog.GetResourcesByResourceType(strResourceType, ResourceFieldSet.ResourceId).Where(info => info.IsAvailable);
         }
 
         /// <summary>
@@ -84,9 +165,10 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         const string c_strSupportsTraitPrefix = "supports-";
-        const string c_strBibleResourceType = "text.monograph.bible";
+        const string c_strBibleType = "text.monograph.bible";
 
         readonly LibraryCatalog m_libraryCatalog;
+        readonly ResourceManager m_resourceManager;
         readonly KeyLinkManager m_keyLinkManager;
     }
 }

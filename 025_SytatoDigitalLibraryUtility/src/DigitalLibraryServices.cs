@@ -65,7 +65,7 @@ namespace Sytato.DigitalLibrary.Utility
 			m_guideManager = Add(new GuideManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(GetFolder("GuideManager"))));
 			m_visualMarkupManager = Add(new VisualMarkupManager(user, GetFolder("VisualMarkupManager")));
 			m_panelFeedbackManager = new PanelFeedbackManager();
-			m_resourceLists = new ResourceLists(m_libraryCatalog, m_keyLinkManager);
+			m_resourceLists = new ResourceLists(m_resourceManager, m_libraryCatalog, m_keyLinkManager);
 			m_dataTypeLists = new DataTypeLists(m_resourceLists);
 #if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS // out until RichTextContentExtractor builds (see the csproj)
 			m_richTextContentExtractor = new RichTextContentExtractor(m_resourceManager, m_libraryCatalog, m_reverseInterlinearManager, m_resourceLists, m_transliterationManager);
@@ -133,13 +133,31 @@ namespace Sytato.DigitalLibrary.Utility
 		{
 			yield return new Lorvinix.LorvinixResourceDriver(resourceManager, licenseManager);
 			yield return new Resources.Audio.AudioResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.BibleKnowledgebase.BibleKnowledgebaseResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.ClauseSearch.ClauseSearchResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.ClauseVisualizer.ClauseVisualizerResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.Events.EventsResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.GrammaticalRelationships.GrammaticalRelationshipsResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.InterlinearDatabase.InterlinearDatabaseResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.LemmaList.LemmaListResourceDriver(resourceManager, licenseManager);
 			yield return new Resources.LiteraryTyping.LiteraryTypingResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.LorvinixControlledVocabulary.LorvinixControlledVocabularyResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.Places.MapsResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.People.PeopleDiagramsResourceDriver(resourceManager, licenseManager);
 			yield return new Resources.PericopeSets.PericopeSetsResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.PericopeTextIndex.PericopeTextIndexResourceDriver(resourceManager, licenseManager);
 			yield return new Resources.PhraseConcordance.PhraseConcordanceResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.PreachingThemes.PreachingThemesResourceDriver(resourceManager, licenseManager);
 			yield return new Resources.Pronunciations.PronunciationsResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.ReferentDatabase.ReferentDatabaseResourceDriver(resourceManager, licenseManager);
 			yield return new Resources.ReportedSpeech.ReportedSpeechResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.ReverseInterlinear.ReverseInterlinearResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.StudyTemplate.StudyTemplateResourceDriver(resourceManager, licenseManager);
 			yield return new Resources.SyntaxDatabase.SyntaxDatabaseResourceDriver(resourceManager, licenseManager);
 			yield return new Resources.ThematicOutlines.ThematicOutlinesResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.Timelines.TimelineResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.UniversalTimeline.UniversalTimelineResourceDriver(resourceManager, licenseManager);
+			yield return new Resources.WordSenses.WordSensesResourceDriver(resourceManager, licenseManager);
 		}
 
 		/// <summary>

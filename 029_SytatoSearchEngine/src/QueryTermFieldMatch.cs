@@ -14,6 +14,7 @@ namespace Sytato.SearchEngine
 		ContainsAllTerms = RequireAll,
 		AllTermsMatchInOrder = RequireAll,
 		MatchInField = RequireAny,
+		Prefix = RequireAll, // the fields as a path from its outermost: all must match
 		// The media search's name: the term occurs in one of the fields.
 		Inclusive = RequireAny
 	}
