@@ -50,6 +50,16 @@ namespace Sytato.DigitalLibrary.Guides
         }
 
         /// <summary>
+        /// The same key in the form 018's guide store (GuideTransactions.GuideManager) keeps: both
+        /// save to the same string. Null for null, and for the kinds that store doesn't know
+        /// (topic and sermon-theme keys).
+        /// </summary>
+        public static implicit operator Sytato.DigitalLibrary.GuideTransactions.GuideKey(GuideKey key)
+        {
+            return key == null ? null : Sytato.DigitalLibrary.GuideTransactions.GuideKeyUtility.LoadKeyFromString(key.SaveToString());
+        }
+
+        /// <summary>
         /// Gets the GuideKeyKind for this key.
         /// </summary>
         public abstract GuideKeyKind Kind { get; }

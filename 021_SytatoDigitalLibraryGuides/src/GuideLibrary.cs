@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Threading;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Guides;
+using Sytato.DigitalLibrary.GuideTransactions;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.DigitalLibrary.Resources.LemmaList;
 using Sytato.Utility;
@@ -86,7 +87,8 @@ namespace Sytato.DigitalLibrary.Guides
 			m_dictActiveGuides = new Dictionary<string, List<GuideKey>>();
 
 			// Hook up events
-			m_guideManager.UserTemplateChanged += GuideManager_UserTemplateChanged;
+			m_guideManager.UserTemplateChanged += (sender, e) => GuideManager_UserTemplateChanged(sender,
+				new UserGuideTemplateChangedEventArgs((GuideTemplateChangedOperation) e.Operation, e.Name, (GuideTemplateData) e.Data));
 		}
 
 		#endregion
@@ -574,7 +576,7 @@ namespace Sytato.DigitalLibrary.Guides
 						let theKey = GuideKeyUtility.LoadKeyFromString(xeGuide.Attribute("key").Value)
 						where (template != null) && (theKey != null)
 						select new GuideLink(data.GuideId, strTitle, dtLastModified, template, theKey,
-							key.Equals(data.Key), m_resourceLists)).ToList().AsReadOnly();
+							key.Equals(data.Key.ToGuideKey()), m_resourceLists)).ToList().AsReadOnly();
 		}
 
 		/// <summary>Gets the guide of the given id.</summary>

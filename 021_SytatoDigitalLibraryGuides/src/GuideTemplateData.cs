@@ -46,5 +46,17 @@ namespace Sytato.DigitalLibrary.Guides
 		{
 			get { return m_xml; }
 		}
+
+		/// <summary>The same template in the form 018's guide store (GuideTransactions.GuideManager) keeps (null for null).</summary>
+		public static implicit operator Sytato.DigitalLibrary.GuideTransactions.GuideTemplateData(GuideTemplateData data)
+		{
+			return data == null ? null : new Sytato.DigitalLibrary.GuideTransactions.GuideTemplateData(data.Name, data.IsSystem, data.Xml);
+		}
+
+		/// <summary>A template read from 018's guide store in this form (null for null).</summary>
+		public static explicit operator GuideTemplateData(Sytato.DigitalLibrary.GuideTransactions.GuideTemplateData data)
+		{
+			return data == null ? null : new GuideTemplateData(data.Name, data.IsSystem, data.Xml);
+		}
 	}
 }

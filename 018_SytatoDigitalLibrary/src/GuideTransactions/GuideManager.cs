@@ -163,6 +163,22 @@ namespace Sytato.DigitalLibrary.GuideTransactions
 			                      new SyncClientSettings {UserEventManager = userEventManager, UserEventName = "GuideTemplates"});
 		}
 
+		/// <summary>
+		/// Raised for user templates created, modified or deleted (by this client or a sync): the
+		/// same events as <see cref="TemplateChanged"/>, which system templates never raise.
+		/// </summary>
+		public event EventHandler<GuideTemplateChangedEventArgs> UserTemplateChanged
+		{
+			add { TemplateChanged += value; }
+			remove { TemplateChanged -= value; }
+		}
+
+		/// <summary>Gets the templates that are not system templates.</summary>
+		public IEnumerable<GuideTemplateData> GetUserTemplates()
+		{
+			return GetAllTemplates().Where(template => !template.IsSystem).ToList();
+		}
+
 		public IEnumerable<GuideTemplateData> GetAllTemplates()
 		{
 			return DoTransaction(

@@ -1,0 +1,291 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using Sytato.DigitalLibrary.Resources;
+using Sytato.RichText;
+using Sytato.Utility;
+using Sytato.Utility.Threading;
+using Sytato.Utility.Windows;
+
+namespace Sytato.DigitalLibrary.Guides
+{
+	/// <summary>
+	/// The base of every section of a guide. A <see cref="GuideLibrary"/> registers one prototype of
+	/// each section; templates copy it with their saved settings (<see cref="CopyWithXml"/>) and a
+	/// guide document copies those again for its key (<see cref="CopyForKey"/>), then starts the
+	/// section's work (<see cref="StartWork"/>).
+	/// </summary>
+	[ObjectiveCVisible]
+	public abstract class GuideSection : DataModel
+	{
+		public static readonly string IsExpandedProperty = ExpressionUtility.GetPropertyName((GuideSection x) => x.IsExpanded);
+
+		const string c_strSection = "section";
+		const string c_strName = "name";
+		const string c_strVersion = "version";
+		const string c_strExpanded = "expanded";
+
+		/// <summary>Gets the section's internal name (unique among the registered sections; saved in templates).</summary>
+		public abstract string Name { get; }
+
+		/// <summary>Gets the section's title.</summary>
+		public abstract string Title { get; }
+
+		/// <summary>Gets the title sections are sorted by.</summary>
+		public abstract string SortTitle { get; }
+
+		/// <summary>Gets the section's description.</summary>
+		public abstract string Description { get; }
+
+		/// <summary>Gets the version of the section's saved settings.</summary>
+		public abstract int Version { get; }
+
+		/// <summary>Gets whether a template may hold the section more than once.</summary>
+		public virtual bool SupportsManyPerTemplate
+		{
+			get { return false; }
+		}
+
+		/// <summary>Gets whether the section has settings (<see cref="OpenSettings"/>).</summary>
+		public virtual bool HasSettings
+		{
+			get { return false; }
+		}
+
+		/// <summary>Gets the title of the section's settings.</summary>
+		public virtual string SettingsName
+		{
+			get { return Title; }
+		}
+
+		/// <summary>Gets whether the section's results can be refreshed.</summary>
+		public virtual bool SupportsRefresh
+		{
+			get { return true; }
+		}
+
+		/// <summary>Gets whether the section's references can be saved as a passage list.</summary>
+		public virtual bool SupportsSaveAsPassageList
+		{
+			get { return false; }
+		}
+
+		/// <summary>Gets whether notes can be attached to the section's results.</summary>
+		public virtual bool AcceptsNotes
+		{
+			get { return false; }
+		}
+
+		/// <summary>Gets the title of a passage list saved from the section.</summary>
+		public virtual string GetPassageListTitle(ResourceLists resourceLists)
+		{
+			return Key == null ? OurResources.GuideSectionPassageListTitle :
+				OurResources.GuideSectionPassageListTitleAndSubtitle.FormatWithInvariantCulture(Key.Render(resourceLists));
+		}
+
+		/// <summary>Gets whether the user's library holds what the section needs.</summary>
+		public virtual bool HasRequiredResources(ResourceManager resourceManager, LibraryCatalog libraryCatalog, ResourceLists resourceLists, HashSet<string> availableResourceTypes, IWorkState workState)
+		{
+			return true;
+		}
+
+		/// <summary>Gets whether the section may be offered under the given licences; sections that are not are never registered.</summary>
+		public virtual bool IsAvailable(LicenseManager licenseManager)
+		{
+			return true;
+		}
+
+		/// <summary>Gets the work that yields the section's reference groups (each action's result a collection of <see cref="ReferenceGroup"/>).</summary>
+		public virtual IEnumerable<AsyncAction> GetReferenceGroups()
+		{
+			return Enumerable.Empty<AsyncAction>();
+		}
+
+		/// <summary>Gets the key of the guide the section shows, or null for a template's section.</summary>
+		public GuideKey Key
+		{
+			get { return m_key; }
+		}
+
+		/// <summary>Gets the guide that holds the section, or null.</summary>
+		public IGuideSectionContainer Parent
+		{
+			get { return m_parent; }
+		}
+
+		/// <summary>Gets or sets whether the section is shown expanded.</summary>
+		public bool IsExpanded
+		{
+			get
+			{
+				VerifyAccess();
+				return m_bIsExpanded;
+			}
+			set
+			{
+				VerifyAccess();
+				SetPropertyField(IsExpandedProperty, value, ref m_bIsExpanded);
+			}
+		}
+
+		/// <summary>Gets whether the section supports guides of the given kind.</summary>
+		public bool SupportsKind(GuideKeyKind kind)
+		{
+			return OnSupportsKind(kind);
+		}
+
+		/// <summary>Gets whether the section supports a guide of the given key.</summary>
+		public bool SupportsKey(GuideKey key)
+		{
+			if (key == null)
+				throw new ArgumentNullException("key");
+			return SupportsKind(key.Kind) && OnSupportsKey(key);
+		}
+
+		/// <summary>Makes a new section of this kind with this one's settings.</summary>
+		public GuideSection Copy()
+		{
+			GuideSection section = OnCopy();
+			section.m_bIsExpanded = m_bIsExpanded;
+			return section;
+		}
+
+		/// <summary>Makes a new section of this kind with the settings saved in the given section element.</summary>
+		/// <param name="reader">A reader positioned on a <c>section</c> element.</param>
+		public GuideSection CopyWithXml(XmlReader reader)
+		{
+			if (reader == null)
+				throw new ArgumentNullException("reader");
+			GuideSection section = OnCopy();
+			string strExpanded = reader.GetAttribute(c_strExpanded);
+			if (strExpanded != null)
+				section.m_bIsExpanded = XmlConvert.ToBoolean(strExpanded);
+			using (XmlReader subtree = reader.ReadSubtree())
+				section.InitializeFromXml(subtree);
+			return section;
+		}
+
+		/// <summary>Makes a copy of this section for the guide of the given key, held by the given container.</summary>
+		public GuideSection CopyForKey(GuideKey key, IGuideSectionContainer parent)
+		{
+			if (key == null)
+				throw new ArgumentNullException("key");
+			GuideSection section = Copy();
+			section.Attach(key, parent);
+			return section;
+		}
+
+		/// <summary>Writes the section as a <c>section</c> element.</summary>
+		public void Save(XmlWriter writer, GuideSectionXmlOptions options)
+		{
+			if (writer == null)
+				throw new ArgumentNullException("writer");
+			writer.WriteStartElement(c_strSection);
+			writer.WriteAttributeString(c_strName, Name);
+			writer.WriteAttributeString(c_strVersion, Version.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			if (m_bIsExpanded)
+				writer.WriteAttributeString(c_strExpanded, XmlConvert.ToString(true));
+			OnSave(writer, options);
+			writer.WriteEndElement();
+		}
+
+		/// <summary>Starts the section's work (clearing earlier results).</summary>
+		public IEnumerable<AsyncAction> StartWork()
+		{
+			if (m_key == null)
+				throw new InvalidOperationException("The section is not part of a guide.");
+			Clear();
+			return OnStartWork() ?? Enumerable.Empty<AsyncAction>();
+		}
+
+		/// <summary>Exports the section's results as rich text.</summary>
+		public IEnumerable<RichTextElement> ExportToRichText(IWorkState workState)
+		{
+			return ExportToRichTextCore(workState) ?? Enumerable.Empty<RichTextElement>();
+		}
+
+		/// <summary>Opens the section's settings.</summary>
+		public void OpenSettings()
+		{
+			OnSettingsOpen();
+		}
+
+		/// <summary>Closes the section's settings.</summary>
+		public void CloseSettings()
+		{
+			OnSettingsClose();
+		}
+
+		/// <summary>Finds more results.</summary>
+		public void LoadMore()
+		{
+			FindMore();
+		}
+
+		internal void Attach(GuideKey key, IGuideSectionContainer parent)
+		{
+			m_key = key;
+			m_parent = parent;
+			InitializeFromKey(key);
+		}
+
+		/// <summary>When overridden, gets whether the section supports guides of the given kind.</summary>
+		protected abstract bool OnSupportsKind(GuideKeyKind kind);
+
+		/// <summary>When overridden, gets whether the section supports the given key (its kind is supported).</summary>
+		protected virtual bool OnSupportsKey(GuideKey key)
+		{
+			return true;
+		}
+
+		/// <summary>When overridden, makes a new section of this kind with this one's settings.</summary>
+		protected abstract GuideSection OnCopy();
+
+		/// <summary>When overridden, clears the section's results.</summary>
+		protected abstract void Clear();
+
+		/// <summary>When overridden, gets the section's work for its key.</summary>
+		protected abstract IEnumerable<AsyncAction> OnStartWork();
+
+		/// <summary>When overridden, exports the section's results as rich text.</summary>
+		protected virtual IEnumerable<RichTextElement> ExportToRichTextCore(IWorkState workState)
+		{
+			return Enumerable.Empty<RichTextElement>();
+		}
+
+		/// <summary>When overridden, writes the section's settings (and, unless configuration only, its saved results).</summary>
+		protected virtual void OnSave(XmlWriter writer, GuideSectionXmlOptions options)
+		{
+		}
+
+		/// <summary>When overridden, reads the settings written by <see cref="OnSave"/> from a reader over the section element.</summary>
+		protected virtual void InitializeFromXml(XmlReader reader)
+		{
+		}
+
+		/// <summary>When overridden, prepares the section for the guide of the given key.</summary>
+		protected virtual void InitializeFromKey(GuideKey key)
+		{
+		}
+
+		/// <summary>When overridden, finds more results.</summary>
+		protected virtual void FindMore()
+		{
+		}
+
+		/// <summary>When overridden, opens the section's settings.</summary>
+		protected virtual void OnSettingsOpen()
+		{
+		}
+
+		/// <summary>When overridden, closes the section's settings.</summary>
+		protected virtual void OnSettingsClose()
+		{
+		}
+
+		GuideKey m_key;
+		IGuideSectionContainer m_parent;
+		bool m_bIsExpanded;
+	}
+}
