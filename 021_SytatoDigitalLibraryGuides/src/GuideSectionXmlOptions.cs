@@ -10,6 +10,16 @@ namespace Sytato.DigitalLibrary.Guides
     {
         None = 0,
 
-        ConfigurationOnly = 0x0001
+        ConfigurationOnly = 0x0001,
+
+        /// <summary>
+        /// The names sections give the full save (settings and saved results, as a guide is saved):
+        /// the same value as <see cref="None"/>.
+        /// </summary>
+        Full = None,
+        All = None,
+        Content = None,
+        Everything = None,
+        Standard = None
     }
 }
