@@ -37,7 +37,7 @@ namespace Sytato.DigitalLibrary.Guides
 		{
 			m_dtModified = DateTime.UtcNow;
 			foreach (GuideSection section in template.Sections.Where(s => s.SupportsKey(key)))
-				m_sections.Add(section.CopyForKey(key, this));
+				AddSectionCore(m_sections.Count, section.CopyForKey(key, this));
 		}
 
 		/// <summary>Reads a saved guide (written by <see cref="Save(XmlWriter)"/>) of a template registered in the library.</summary>
@@ -66,7 +66,7 @@ namespace Sytato.DigitalLibrary.Guides
 						sectionReader.MoveToContent();
 						GuideSection section = prototype.CopyWithXml(sectionReader);
 						section.Attach(m_key, this);
-						m_sections.Add(section);
+						AddSectionCore(m_sections.Count, section);
 					}
 				}
 			}
@@ -211,7 +211,7 @@ namespace Sytato.DigitalLibrary.Guides
 			VerifyAccess();
 			if (!section.SupportsKey(m_key))
 				throw new InvalidOperationException("Section does not support the key of this guide.");
-			m_sections.Insert(nIndex, section.Key == null ? section.CopyForKey(m_key, this) : section);
+			AddSectionCore(nIndex, section.Key == null ? section.CopyForKey(m_key, this) : section);
 		}
 
 		public void MoveSection(int nNewIndex, GuideSection section)
@@ -249,13 +249,16 @@ namespace Sytato.DigitalLibrary.Guides
 		{
 			VerifyAccess();
 			m_sections.RemoveAt(IndexOf(section));
+			section.NotifyRemoved();
 		}
 
 		/// <summary>Removes every section (a guide saved without sections is deleted).</summary>
 		public void RemoveAllSections()
 		{
 			VerifyAccess();
+			List<GuideSection> listRemoved = m_sections.ToList();
 			m_sections.Clear();
+			listRemoved.ForEach(section => section.NotifyRemoved());
 		}
 
 		Scope IGuideSectionContainer.StartWorking()
@@ -293,6 +296,12 @@ namespace Sytato.DigitalLibrary.Guides
 		{
 			m_workGroup.Dispose();
 			m_template.ReleaseGuide(this);
+		}
+
+		void AddSectionCore(int nIndex, GuideSection section)
+		{
+			m_sections.Insert(nIndex, section);
+			section.NotifyAdded();
 		}
 
 		int IndexOf(GuideSection section)

@@ -20,6 +20,11 @@ namespace Sytato.DigitalLibrary.Guides
 	public abstract class GuideSection : DataModel
 	{
 		public static readonly string IsExpandedProperty = ExpressionUtility.GetPropertyName((GuideSection x) => x.IsExpanded);
+		public static readonly string SubtitleProperty = ExpressionUtility.GetPropertyName((GuideSection x) => x.Subtitle);
+		public static readonly string HasContentProperty = ExpressionUtility.GetPropertyName((GuideSection x) => x.HasContent);
+		public static readonly string CanContinueProperty = ExpressionUtility.GetPropertyName((GuideSection x) => x.CanContinue);
+		public static readonly string CanRestartProperty = ExpressionUtility.GetPropertyName((GuideSection x) => x.CanRestart);
+		public static readonly string IsWorkCompletedProperty = ExpressionUtility.GetPropertyName((GuideSection x) => x.IsWorkCompleted);
 
 		const string c_strSection = "section";
 		const string c_strName = "name";
@@ -129,6 +134,53 @@ namespace Sytato.DigitalLibrary.Guides
 			}
 		}
 
+		/// <summary>Gets or sets the line shown under the section's title (e.g. the chosen collection).</summary>
+		public string Subtitle
+		{
+			get { return m_strSubtitle; }
+			protected set { SetPropertyField(SubtitleProperty, value, ref m_strSubtitle); }
+		}
+
+		/// <summary>Gets or sets whether the section has results to show.</summary>
+		public bool HasContent
+		{
+			get { return m_bHasContent; }
+			protected set { SetPropertyField(HasContentProperty, value, ref m_bHasContent); }
+		}
+
+		/// <summary>Gets or sets whether more results can be found (<see cref="LoadMore"/>).</summary>
+		public bool CanContinue
+		{
+			get { return m_bCanContinue; }
+			protected set { SetPropertyField(CanContinueProperty, value, ref m_bCanContinue); }
+		}
+
+		/// <summary>Gets or sets whether the section's work can be started again.</summary>
+		public bool CanRestart
+		{
+			get { return m_bCanRestart; }
+			protected set { SetPropertyField(CanRestartProperty, value, ref m_bCanRestart); }
+		}
+
+		/// <summary>Gets whether the section's last work ran to its end.</summary>
+		public bool IsWorkCompleted
+		{
+			get { return m_bIsWorkCompleted; }
+			private set { SetPropertyField(IsWorkCompletedProperty, value, ref m_bIsWorkCompleted); }
+		}
+
+		/// <summary>Gets the behavior that (re)starts the section's work in its guide's work group.</summary>
+		public IBehavior RefreshBehavior
+		{
+			get { return m_refreshBehavior ?? (m_refreshBehavior = new Behavior(Refresh, () => m_parent != null)); }
+		}
+
+		/// <summary>Gets the behavior that cancels the section's running work.</summary>
+		public IBehavior CancelBehavior
+		{
+			get { return m_cancelBehavior ?? (m_cancelBehavior = new Behavior(Cancel, () => m_work != null && !m_work.AsyncWorkItem.IsCompleted)); }
+		}
+
 		/// <summary>Gets whether the section supports guides of the given kind.</summary>
 		public bool SupportsKind(GuideKeyKind kind)
 		{
@@ -140,7 +192,21 @@ namespace Sytato.DigitalLibrary.Guides
 		{
 			if (key == null)
 				throw new ArgumentNullException("key");
-			return SupportsKind(key.Kind) && OnSupportsKey(key);
+			if (!SupportsKind(key.Kind))
+				return false;
+			switch (key.Kind)
+			{
+			case GuideKeyKind.BibleReference:
+				return OnSupportsKey((BibleReferenceGuideKey) key);
+			case GuideKeyKind.Word:
+				return OnSupportsKey((WordGuideKey) key);
+			case GuideKeyKind.Topic:
+				return OnSupportsKey((TopicGuideKey) key);
+			case GuideKeyKind.SermonTheme:
+				return OnSupportsKey((SermonThemeGuideKey) key);
+			default:
+				return false;
+			}
 		}
 
 		/// <summary>Makes a new section of this kind with this one's settings.</summary>
@@ -190,13 +256,33 @@ namespace Sytato.DigitalLibrary.Guides
 			writer.WriteEndElement();
 		}
 
-		/// <summary>Starts the section's work (clearing earlier results).</summary>
+		/// <summary>Gets the section's work (clearing earlier results); none when the section declines to start.</summary>
 		public IEnumerable<AsyncAction> StartWork()
 		{
 			if (m_key == null)
 				throw new InvalidOperationException("The section is not part of a guide.");
 			Clear();
-			return OnStartWork() ?? Enumerable.Empty<AsyncAction>();
+			IsWorkCompleted = false;
+			if (!OnStartingWork())
+				return Enumerable.Empty<AsyncAction>();
+			return RunWork(OnStartWork() ?? Enumerable.Empty<AsyncAction>());
+		}
+
+		/// <summary>Cancels any running work of the section and starts it again in its guide's work group.</summary>
+		public void Refresh()
+		{
+			if (m_parent == null)
+				throw new InvalidOperationException("The section is not part of a guide.");
+			Cancel();
+			m_work = AsyncWorker.Start(m_parent.WorkGroup, StartWork());
+		}
+
+		/// <summary>Cancels the section's running work.</summary>
+		public void Cancel()
+		{
+			if (m_work != null)
+				m_work.Cancel();
+			m_work = null;
 		}
 
 		/// <summary>Exports the section's results as rich text.</summary>
@@ -228,15 +314,73 @@ namespace Sytato.DigitalLibrary.Guides
 			m_key = key;
 			m_parent = parent;
 			InitializeFromKey(key);
+			OnAttachedCore();
+		}
+
+		internal void NotifyAdded()
+		{
+			OnAddedCore();
+		}
+
+		internal void NotifyRemoved()
+		{
+			Cancel();
+			OnRemovedCore();
+		}
+
+		IEnumerable<AsyncAction> RunWork(IEnumerable<AsyncAction> seqWork)
+		{
+			foreach (AsyncAction action in seqWork)
+				yield return action;
+			IsWorkCompleted = true;
 		}
 
 		/// <summary>When overridden, gets whether the section supports guides of the given kind.</summary>
 		protected abstract bool OnSupportsKind(GuideKeyKind kind);
 
-		/// <summary>When overridden, gets whether the section supports the given key (its kind is supported).</summary>
-		protected virtual bool OnSupportsKey(GuideKey key)
+		/// <summary>When overridden, gets whether the section supports the given Bible reference key (its kind is supported).</summary>
+		protected virtual bool OnSupportsKey(BibleReferenceGuideKey key)
 		{
 			return true;
+		}
+
+		/// <summary>When overridden, gets whether the section supports the given word key (its kind is supported).</summary>
+		protected virtual bool OnSupportsKey(WordGuideKey key)
+		{
+			return true;
+		}
+
+		/// <summary>When overridden, gets whether the section supports the given topic key (its kind is supported).</summary>
+		protected virtual bool OnSupportsKey(TopicGuideKey key)
+		{
+			return true;
+		}
+
+		/// <summary>When overridden, gets whether the section supports the given sermon-theme key (its kind is supported).</summary>
+		protected virtual bool OnSupportsKey(SermonThemeGuideKey key)
+		{
+			return true;
+		}
+
+		/// <summary>When overridden, prepares a new run of the work; returning false starts none.</summary>
+		protected virtual bool OnStartingWork()
+		{
+			return true;
+		}
+
+		/// <summary>When overridden, reacts to the section being given its guide (after <see cref="InitializeFromKey"/>).</summary>
+		protected virtual void OnAttachedCore()
+		{
+		}
+
+		/// <summary>When overridden, reacts to the section being added to its guide's sections.</summary>
+		protected virtual void OnAddedCore()
+		{
+		}
+
+		/// <summary>When overridden, reacts to the section being removed from its guide's sections.</summary>
+		protected virtual void OnRemovedCore()
+		{
 		}
 
 		/// <summary>When overridden, makes a new section of this kind with this one's settings.</summary>
@@ -287,5 +431,13 @@ namespace Sytato.DigitalLibrary.Guides
 		GuideKey m_key;
 		IGuideSectionContainer m_parent;
 		bool m_bIsExpanded;
+		string m_strSubtitle;
+		bool m_bHasContent;
+		bool m_bCanContinue;
+		bool m_bCanRestart;
+		bool m_bIsWorkCompleted;
+		IBehavior m_refreshBehavior;
+		IBehavior m_cancelBehavior;
+		AsyncWorkItemController m_work;
 	}
 }
