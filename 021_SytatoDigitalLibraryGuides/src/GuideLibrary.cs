@@ -8,6 +8,7 @@ using Sytato.DigitalLibrary.Guides;
 using Sytato.DigitalLibrary.GuideTransactions;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.DigitalLibrary.Resources.LemmaList;
+using Sytato.DigitalLibrary.Utility;
 using Sytato.Utility;
 using Sytato.Utility.IfNotNull;
 using Sytato.Utility.To;
@@ -447,7 +448,7 @@ namespace Sytato.DigitalLibrary.Guides
 			// no representative word number, searches by the key alone.
 			if (wordGuideKey != null && wordGuideKey.Lemma != null)
 			{
-				WordNumberReference dtrWordNumber =
+				Sytato.DataTypes.DataTypeReference dtrWordNumber =
 					LemmaUtility.GetRepresentativeWordNumberForLemma(wordGuideKey.Lemma, m_resourceLists,
 						WorkState.ToDo);
 				if (dtrWordNumber != null)
@@ -548,7 +549,7 @@ namespace Sytato.DigitalLibrary.Guides
 			WordGuideKey wordGuideKey = key as WordGuideKey;
 			if (wordGuideKey != null && wordGuideKey.Lemma != null)
 			{
-				WordNumberReference dtrWordNumber =
+				Sytato.DataTypes.DataTypeReference dtrWordNumber =
 					LemmaUtility.GetRepresentativeWordNumberForLemma(wordGuideKey.Lemma, m_resourceLists,
 						WorkState.ToDo);
 				if (dtrWordNumber != null)

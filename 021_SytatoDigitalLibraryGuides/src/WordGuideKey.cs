@@ -5,6 +5,7 @@ using Sytato.DataTypes;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.DigitalLibrary.Resources.LemmaList;
+using Sytato.DigitalLibrary.Utility;
 using Sytato.Globalization;
 using Sytato.Utility;
 using Sytato.Utility.Threading;

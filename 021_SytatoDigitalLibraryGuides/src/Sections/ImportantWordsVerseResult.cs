@@ -23,7 +23,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
     /// <summary>
     /// Represents a verse search result.
     /// </summary>
-    [Utility.ObjectiveCVisible]
+    [global::Sytato.Utility.ObjectiveCVisible]
     public sealed class ImportantWordsVerseResult
     {
         /// <summary>

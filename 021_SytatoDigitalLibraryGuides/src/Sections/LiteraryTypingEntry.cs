@@ -8,7 +8,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
     /// <summary>
     /// One entry in a literary typing category.
     /// </summary>
-    [Utility.ObjectiveCVisible]
+    [global::Sytato.Utility.ObjectiveCVisible]
     public sealed class LiteraryTypingEntry
     {
         public LiteraryTypingEntry(LiteraryTyping.LiteraryType literaryType)

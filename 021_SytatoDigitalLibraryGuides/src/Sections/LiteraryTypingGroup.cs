@@ -8,7 +8,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
     /// <summary>
     /// One category of literary typings.
     /// </summary>
-    [Utility.ObjectiveCVisible]
+    [global::Sytato.Utility.ObjectiveCVisible]
     public sealed class LiteraryTypingGroup
     {
         /// <summary>

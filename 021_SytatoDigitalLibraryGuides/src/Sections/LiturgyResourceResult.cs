@@ -8,7 +8,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
     /// This class represents a set of liturgy search results associated with a single
     /// resource (book).
     /// </summary>
-    [Utility.ObjectiveCVisible]
+    [global::Sytato.Utility.ObjectiveCVisible]
     public sealed class LiturgyResourceResult
     {
         /// <summary>

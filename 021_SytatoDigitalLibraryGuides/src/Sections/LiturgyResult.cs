@@ -3,7 +3,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
     /// <summary>
     /// This class represents a liturgy results item.
     /// </summary>
-    [Utility.ObjectiveCVisible]
+    [global::Sytato.Utility.ObjectiveCVisible]
     public sealed class LiturgyResult
     {
         /// <summary>

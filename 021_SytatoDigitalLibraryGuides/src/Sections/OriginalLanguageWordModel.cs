@@ -17,12 +17,12 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 	using Sytato.RichText;
 	using Sytato.RichText.Conversions;
 	using Sytato.RichText.Filters;
-	using Utility;
-	using Utility.IfNotNull;
-	using Utility.Threading;
-	using Utility.ViewModels;
-	using Utility.Windows;
-	using Utility.Windows.Threading;
+	using global::Sytato.Utility;
+	using global::Sytato.Utility.IfNotNull;
+	using global::Sytato.Utility.Threading;
+	using global::Sytato.Utility.ViewModels;
+	using global::Sytato.Utility.Windows;
+	using global::Sytato.Utility.Windows.Threading;
 
 	[ObjectiveCVisible]
 	public sealed class OriginalLanguageWordModel : LemmaWordModelBase
