@@ -276,7 +276,9 @@ namespace Sytato.DigitalLibrary.Guides
 			writer.WriteStartElement(c_strGuide);
 			writer.WriteAttributeString(c_strTemplate, m_template.Name);
 			writer.WriteAttributeString(c_strKey, m_key.SaveToString());
-			writer.WriteAttributeString(c_strTitle, Title);
+			// A title the user gave is kept; without one the title follows the template's title and the key.
+			if (m_strTitle != null)
+				writer.WriteAttributeString(c_strTitle, m_strTitle);
 			writer.WriteAttributeString(c_strModified, m_dtModified.ToIso8601());
 			writer.WriteStartElement(c_strSections);
 			foreach (GuideSection section in m_sections)
