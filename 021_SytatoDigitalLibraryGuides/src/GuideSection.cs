@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using Sytato.DigitalLibrary.Resources;
+using Sytato.DigitalLibrary.ViewModels.ResourceList;
 using Sytato.RichText;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
@@ -80,6 +81,18 @@ namespace Sytato.DigitalLibrary.Guides
 		public virtual bool AcceptsNotes
 		{
 			get { return false; }
+		}
+
+		/// <summary>Gets whether the section's results can be copied to the clipboard (as rich text, <see cref="ExportToRichText"/>).</summary>
+		public virtual bool CanCopyToClipboard
+		{
+			get { return true; }
+		}
+
+		/// <summary>Gets the resource list a passage list saved from the section should use instead of the user's default, or null.</summary>
+		public virtual ResourceListProvider GetPassageListResourceListProviderOverride()
+		{
+			return null;
 		}
 
 		/// <summary>Gets the title of a passage list saved from the section.</summary>
