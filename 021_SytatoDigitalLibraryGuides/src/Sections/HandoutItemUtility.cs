@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Threading;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
-using Sytato.DataTypes.CommonDataTypes;
+using static Sytato.DataTypes.CommonDataTypes;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Documents;
 using Sytato.DigitalLibrary.Documents.Clippings;
