@@ -33,7 +33,7 @@ namespace Sytato.DigitalLibrary.Guides
 
 		/// <summary>Creates a new guide of the given template for the given key, with the template's sections that support the key.</summary>
 		public GuideDocument(GuideTemplate template, GuideKey key, GuidePreferencesHelper preferencesHelper, ResourceLists resourceLists)
-			: this(Lorvinix.Documents.Contracts.Guides.GuideTemplateSyncItem.ConvertGuidToId(Guid.NewGuid()), template, key, preferencesHelper, resourceLists)
+			: this(global::Lorvinix.Documents.Contracts.Guides.GuideTemplateSyncItem.ConvertGuidToId(Guid.NewGuid()), template, key, preferencesHelper, resourceLists)
 		{
 			m_dtModified = DateTime.UtcNow;
 			foreach (GuideSection section in template.Sections.Where(s => s.SupportsKey(key)))

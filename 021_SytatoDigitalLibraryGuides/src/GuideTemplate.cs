@@ -694,14 +694,14 @@ namespace Sytato.DigitalLibrary.Guides
 
 		//_______________________________________________________________________
 		private GuideTemplate(GuideTemplate template)
-			: this(template.Kind, Lorvinix.Documents.Contracts.Guides.GuideTemplateSyncItem.ConvertGuidToId(Guid.NewGuid()), template!.m_library, false, template.GetSections(),
+			: this(template.Kind, global::Lorvinix.Documents.Contracts.Guides.GuideTemplateSyncItem.ConvertGuidToId(Guid.NewGuid()), template!.m_library, false, template.GetSections(),
 				CreateUniqueTitle(
 					String.Format(OurResources.GuideTemplateCopyOf, template.Title),
 					template!.m_library!.Templates.Select(t => t.Title)), "")
 		{ }
 
 		private GuideTemplate(GuideKeyKind kind, GuideLibrary library)
-			: this(kind, Lorvinix.Documents.Contracts.Guides.GuideTemplateSyncItem.ConvertGuidToId(Guid.NewGuid()), library, false, ObservableCollectionUtility.Create<GuideSection>(), "", OurResources.GuideUnknownAuthor)
+			: this(kind, global::Lorvinix.Documents.Contracts.Guides.GuideTemplateSyncItem.ConvertGuidToId(Guid.NewGuid()), library, false, ObservableCollectionUtility.Create<GuideSection>(), "", OurResources.GuideUnknownAuthor)
 		{ }
 
 		/// <summary>
