@@ -5,8 +5,10 @@ using System.Linq;
 using System.Windows.Threading;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Guides;
+using Sytato.DigitalLibrary.GuideTransactions;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.DigitalLibrary.Resources.LemmaList;
+using Sytato.DigitalLibrary.Utility;
 using Sytato.Utility;
 using Sytato.Utility.IfNotNull;
 using Sytato.Utility.To;
@@ -86,7 +88,8 @@ namespace Sytato.DigitalLibrary.Guides
 			m_dictActiveGuides = new Dictionary<string, List<GuideKey>>();
 
 			// Hook up events
-			m_guideManager.UserTemplateChanged += GuideManager_UserTemplateChanged;
+			m_guideManager.UserTemplateChanged += (sender, e) => GuideManager_UserTemplateChanged(sender,
+				new UserGuideTemplateChangedEventArgs((GuideTemplateChangedOperation) e.Operation, e.Name, (GuideTemplateData) e.Data));
 		}
 
 		#endregion
@@ -445,7 +448,7 @@ namespace Sytato.DigitalLibrary.Guides
 			// no representative word number, searches by the key alone.
 			if (wordGuideKey != null && wordGuideKey.Lemma != null)
 			{
-				WordNumberReference dtrWordNumber =
+				Sytato.DataTypes.DataTypeReference dtrWordNumber =
 					LemmaUtility.GetRepresentativeWordNumberForLemma(wordGuideKey.Lemma, m_resourceLists,
 						WorkState.ToDo);
 				if (dtrWordNumber != null)
@@ -546,7 +549,7 @@ namespace Sytato.DigitalLibrary.Guides
 			WordGuideKey wordGuideKey = key as WordGuideKey;
 			if (wordGuideKey != null && wordGuideKey.Lemma != null)
 			{
-				WordNumberReference dtrWordNumber =
+				Sytato.DataTypes.DataTypeReference dtrWordNumber =
 					LemmaUtility.GetRepresentativeWordNumberForLemma(wordGuideKey.Lemma, m_resourceLists,
 						WorkState.ToDo);
 				if (dtrWordNumber != null)
@@ -574,7 +577,7 @@ namespace Sytato.DigitalLibrary.Guides
 						let theKey = GuideKeyUtility.LoadKeyFromString(xeGuide.Attribute("key").Value)
 						where (template != null) && (theKey != null)
 						select new GuideLink(data.GuideId, strTitle, dtLastModified, template, theKey,
-							key.Equals(data.Key), m_resourceLists)).ToList().AsReadOnly();
+							key.Equals(data.Key.ToGuideKey()), m_resourceLists)).ToList().AsReadOnly();
 		}
 
 		/// <summary>Gets the guide of the given id.</summary>
