@@ -59,5 +59,122 @@ namespace Sytato.DigitalLibrary.Documents {
                 return ResourceManager.GetString("WordListChildSection", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0} ({1}).
+        /// </summary>
+        internal static string SentenceDiagramPassageTitleFormat {
+            get {
+                return ResourceManager.GetString("SentenceDiagramPassageTitleFormat", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Conjunct.
+        /// </summary>
+        internal static string SentenceDiagramConjunctionTopHintText {
+            get {
+                return ResourceManager.GetString("SentenceDiagramConjunctionTopHintText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Conjunct.
+        /// </summary>
+        internal static string SentenceDiagramConjunctionBottomHintText {
+            get {
+                return ResourceManager.GetString("SentenceDiagramConjunctionBottomHintText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Subject.
+        /// </summary>
+        internal static string SentenceDiagramSubjectHintText {
+            get {
+                return ResourceManager.GetString("SentenceDiagramSubjectHintText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Predicate.
+        /// </summary>
+        internal static string SentenceDiagramPredicateHintText {
+            get {
+                return ResourceManager.GetString("SentenceDiagramPredicateHintText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Subject.
+        /// </summary>
+        internal static string SentenceDiagramInfinitiveSubjectHintText {
+            get {
+                return ResourceManager.GetString("SentenceDiagramInfinitiveSubjectHintText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Infinitive.
+        /// </summary>
+        internal static string SentenceDiagramInfinitiveHintText {
+            get {
+                return ResourceManager.GetString("SentenceDiagramInfinitiveHintText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Direct Object.
+        /// </summary>
+        internal static string SentenceDiagramDirectObjectHintText {
+            get {
+                return ResourceManager.GetString("SentenceDiagramDirectObjectHintText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Indirect Object.
+        /// </summary>
+        internal static string SentenceDiagramIndirectObjectHintText {
+            get {
+                return ResourceManager.GetString("SentenceDiagramIndirectObjectHintText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Predicate Nominative.
+        /// </summary>
+        internal static string SentenceDiagramPredicateNominativeHintText {
+            get {
+                return ResourceManager.GetString("SentenceDiagramPredicateNominativeHintText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Predicate Adjective.
+        /// </summary>
+        internal static string SentenceDiagramPredicateAdjectiveHintText {
+            get {
+                return ResourceManager.GetString("SentenceDiagramPredicateAdjectiveHintText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Modifier.
+        /// </summary>
+        internal static string SentenceDiagramModifierHintText {
+            get {
+                return ResourceManager.GetString("SentenceDiagramModifierHintText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Object.
+        /// </summary>
+        internal static string SentenceDiagramObjectHintText {
+            get {
+                return ResourceManager.GetString("SentenceDiagramObjectHintText", resourceCulture);
+            }
+        }
     }
 }

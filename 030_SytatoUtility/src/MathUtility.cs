@@ -14,7 +14,7 @@ namespace Sytato.Utility
 		/// <summary>
 		/// Returns the value limited to the range from <paramref name="min"/> to <paramref name="max"/>.
 		/// </summary>
-		public static double Clamp(double value, double min, double max)
+		public static double Clamp(this double value, double min, double max)
 		{
 			return Math.Max(min, Math.Min(max, value));
 		}
@@ -29,7 +29,7 @@ namespace Sytato.Utility
 			return Math.Max(min, Math.Min(max, value));
 		}
 
-		public static double DegreesToRadians(double fDegrees)
+		public static double DegreesToRadians(this double fDegrees)
 		{
 			return fDegrees * Math.PI / 180.0;
 		}

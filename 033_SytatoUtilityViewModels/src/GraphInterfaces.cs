@@ -76,6 +76,7 @@ namespace Sytato.Utility.ViewModels
 		double Width { get; }
 		double Height { get; }
 		double LineHeight { get; }
+		double BaseLine { get; }
 		double MaxTextWidth { get; set; }
 	}
 

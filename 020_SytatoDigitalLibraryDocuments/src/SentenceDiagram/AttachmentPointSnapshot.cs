@@ -1,6 +1,5 @@
 using System.Windows;
 using Sytato.Utility;
-using Sytato.DigitalLibrary.Documents.MediaStorage;
 using Sytato.Utility.Windows;
 using System.Xml;
 using Sytato.Utility.Windows.Controls;

@@ -9,6 +9,8 @@ using Sytato.Utility.ViewModels;
 
 namespace Sytato.DigitalLibrary.Documents.SentenceDiagram
 {
+	using TextAlignment = System.Windows.TextAlignment;
+
 	/// <summary>
 	/// Holds settings that are used to define the style of one or more diagram shapes.
 	/// </summary>

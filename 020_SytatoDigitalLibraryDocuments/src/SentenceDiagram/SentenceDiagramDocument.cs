@@ -402,7 +402,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram
     /// example, rich "a b" with plain "a b c" gives true, and rich "a b c" with plain "a b" gives
     /// false.
     /// </summary>
-    static bool ShouldIndex(IEnumerable<StringSegment> richTextWords, IEnumerable<StringSegment> plainTextWords)
+    static bool ShouldIndex(IEnumerable<string> richTextWords, IEnumerable<string> plainTextWords)
     {
       using (var richEnumerator = richTextWords.GetEnumerator())
       using (var plainEnumerator = plainTextWords.GetEnumerator())

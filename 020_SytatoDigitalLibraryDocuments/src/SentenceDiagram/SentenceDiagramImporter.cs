@@ -19,6 +19,8 @@ using Sytato.Utility.Logging;
 
 namespace Sytato.DigitalLibrary.Documents.SentenceDiagram
 {
+    using TextAlignment = System.Windows.TextAlignment;
+
     /// <summary>
     /// Rebuilds a diagram from an "zenmevio-sentence-diagram" file. Shape lengths in the file are
     /// integers in units 15 times smaller than diagram units; every length and position read goes

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Media;
 using Sytato.Utility;
-using Sytato.Utility.Exceptions;
 using Sytato.Utility.Windows;
 
 namespace Sytato.DigitalLibrary.Documents.SentenceDiagram

@@ -5,11 +5,9 @@ using System.Linq;
 using System.Windows;
 using Sytato.Utility.Windows;
 using Sytato.Utility;
-using Sytato.DigitalLibrary.Documents.SentenceDiagram.Operations;
 using Sytato.Utility.With;
 using Sytato.Utility.IfNotNull;
 using Sytato.DigitalLibrary.Documents.SentenceDiagram.Parts;
-using Sytato.Utility.Structs;
 
 namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
 {

@@ -49,27 +49,27 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
 				return false;
 		}
 
-		public static bool AreEquivalent(Point ptFirst, Point ptSecond)
+		public static bool AreEquivalent(this Point ptFirst, Point ptSecond)
 		{ return (ptFirst - ptSecond).Length < HitTestUtility.GetEpsilon(HitTestKind.Equivalence); }
 
-		public static bool AreEquivalent(double fFirst, double fSecond)
+		public static bool AreEquivalent(this double fFirst, double fSecond)
 		{ return Math.Abs(fFirst - fSecond) < HitTestUtility.GetEpsilon(HitTestKind.Equivalence); }
 
 		/// <summary>
 		/// True only when the difference exceeds epsilon, so values within tolerance count as
 		/// neither greater nor less.
 		/// </summary>
-		public static bool IsGreaterThan(double fFirst, double fSecond)
+		public static bool IsGreaterThan(this double fFirst, double fSecond)
 		{ return fFirst - fSecond > HitTestUtility.GetEpsilon(HitTestKind.Equivalence); }
 
-		public static bool IsLessThan(double fFirst, double fSecond)
+		public static bool IsLessThan(this double fFirst, double fSecond)
 		{ return fFirst - fSecond < -HitTestUtility.GetEpsilon(HitTestKind.Equivalence); }
 
 		/// <summary>
 		/// Uses the drawing epsilon, which is looser or tighter than equivalence depending on
 		/// HitTestUtility settings.
 		/// </summary>
-		public static bool AreDrawingClose(Point ptFirst, Point ptSecond)
+		public static bool AreDrawingClose(this Point ptFirst, Point ptSecond)
 		{ return (ptFirst - ptSecond).Length < HitTestUtility.GetEpsilon(HitTestKind.Drawing); }
 	}
 }

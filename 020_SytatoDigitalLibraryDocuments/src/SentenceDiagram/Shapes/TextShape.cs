@@ -13,11 +13,12 @@ using Sytato.RichText;
 using Sytato.Utility;
 using Sytato.Utility.ViewModels;
 
-using Sytato.DigitalLibrary.Documents.SentenceDiagram.Commands;
 using Sytato.DigitalLibrary.Documents.SentenceDiagram.Parts;
 
 namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
 {
+	using TextAlignment = System.Windows.TextAlignment;
+
 	[ObjectiveCVisible]
 	public sealed class TextShape : DiagramShape
 	{

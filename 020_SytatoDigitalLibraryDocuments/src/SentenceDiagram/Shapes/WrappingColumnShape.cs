@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
+using Sytato.Utility;
 
 using Parts = Sytato.DigitalLibrary.Documents.SentenceDiagram.Parts;
 
@@ -442,7 +443,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
             var partResizePointMover = new Parts.ResizeHandlePart(m_resizePoint.Id, new Point(m_resizePoint.CurrentLocation.X, (m_rectBounds.Bottom - m_rectBounds.Top) / 2));
             var partRectangleStructure = new Parts.RectanglePart(Parts.PartPurpose.Structure | Parts.PartPurpose.NotAttachable | Parts.PartPurpose.NotRenderable, m_rectBounds);
 
-            m_listDiagramParts = ListUtility.CreateReadOnlyCollection(partMovementHandle, partResizeHandle, partResizePointMover, partRectangleStructure);
+            m_listDiagramParts = ListUtility.CreateReadOnlyCollection<DiagramPart>(partMovementHandle, partResizeHandle, partResizePointMover, partRectangleStructure);
 
             RaiseRenderingChanged();
         }
