@@ -49,6 +49,7 @@ namespace Sytato.DigitalLibrary.Documents
 			Documents.Study.StudyDocument.DocumentKind,
 			Documents.Bibliography.BibliographyDocument.DocumentKind,
 			Documents.SyntaxSearch.SyntaxSearchDocument.DocumentKind,
+			Documents.SentenceDiagram.SentenceDiagramDocument.DocumentKind,
 		});
 
 		public DocumentManager(IConnectorProviderFactory connectorProviderFactory,

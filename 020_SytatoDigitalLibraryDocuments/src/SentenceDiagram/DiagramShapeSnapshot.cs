@@ -19,7 +19,6 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram
 		protected DiagramShapeSnapshot(string strName)
 		{
 			Name = strName;
-			Style = new DiagramShapeStyleData();
 			Children = new ReadOnlyCollection<DiagramShapeSnapshot>(new DiagramShapeSnapshot[0]);
 		}
 
@@ -34,6 +33,9 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram
 
 		public SupportedShapeStyles SupportedStyles { get; set; }
 
+		/// <summary>
+		/// The shape's style (null: the default style).
+		/// </summary>
 		public DiagramShapeStyleData Style { get; set; }
 
 		public TextDisplayMode TextDisplayMode { get; set; }
@@ -88,7 +90,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram
 		{
 			DiagramShapeSerializerUtility.WriteElement(writer, "AttachedLocation", AttachedLocation);
 			if (Style != null)
-				Style.Save(writer);
+				SaveStyle(writer);
 			if (MarkupXml != null)
 			{
 				using (writer.WriteScopedElement("Markup"))
@@ -99,6 +101,18 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram
 				using (writer.WriteScopedElement("Children"))
 					DiagramShapeSnapshotSerializer.WriteToXml(Children, writer);
 			}
+		}
+
+		// The style is read in its own method: DiagramShapeStyleData holds a WPF type, so a snapshot without a style
+		// is loaded without WPF.
+		void SaveStyle(XmlWriter writer)
+		{
+			Style.Save(writer);
+		}
+
+		void LoadStyle(XmlReader reader)
+		{
+			Style = DiagramShapeStyleData.Load(reader);
 		}
 
 		protected virtual void LoadAttributesCore(XmlReader reader)
@@ -116,8 +130,8 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram
 		{
 			if (reader.LocalName == "AttachedLocation")
 				AttachedLocation = DiagramShapeSerializerUtility.ReadElementPoint(reader);
-			else if (reader.LocalName == DiagramShapeStyleData.XmlName)
-				Style = DiagramShapeStyleData.Load(reader);
+			else if (reader.LocalName == "DiagramShapeStyleData")
+				LoadStyle(reader);
 			else if (reader.LocalName == "Markup")
 				MarkupXml = reader.ReadElementContentAsString();
 			else if (reader.LocalName == "Children")
