@@ -14,7 +14,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 {
 	public sealed partial class DocumentsTests
 	{
-		// A word find and a vocabulary list (with its entries) saved on one computer reach another through their kinds'
+		// A word find, a vocabulary list (with its entries) and a sentence diagram saved on one computer reach another through their kinds'
 		// sync clients and the service stand-in.
 		[Fact]
 		public void DocumentsSyncToAnotherComputer()
@@ -41,9 +41,15 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 					list.Save();
 					string listId = list.Info.DocumentId;
 					list.Dispose();
+					var diagram = (SentenceDiagram.SentenceDiagramDocument) m_manager.CreateNewDocument(SentenceDiagram.SentenceDiagramDocument.DocumentKind);
+					diagram.Title = "Romans 1:1";
+					diagram.UseRightToLeftMode = true;
+					diagram.Save();
+					string diagramId = diagram.Info.DocumentId;
+					diagram.Dispose();
 
-					Sync(m_manager, endpoints, WordFindDocument.DocumentKind, WordListDocument.DocumentKind);
-					Sync(other, endpoints, WordFindDocument.DocumentKind, WordListDocument.DocumentKind);
+					Sync(m_manager, endpoints, WordFindDocument.DocumentKind, WordListDocument.DocumentKind, SentenceDiagram.SentenceDiagramDocument.DocumentKind);
+					Sync(other, endpoints, WordFindDocument.DocumentKind, WordListDocument.DocumentKind, SentenceDiagram.SentenceDiagramDocument.DocumentKind);
 
 					using (var received = other.TryOpenDocument<WordFindDocument>(documentId))
 					{
@@ -54,6 +60,11 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 					{
 						Assert.Equal("Greek 1", received.Title);
 						Assert.Equal("word", Assert.Single(received.GetEntries()).Gloss);
+					}
+					using (var received = other.TryOpenDocument<SentenceDiagram.SentenceDiagramDocument>(diagramId))
+					{
+						Assert.Equal("Romans 1:1", received.Title);
+						Assert.True(received.UseRightToLeftMode);
 					}
 				}
 			}
