@@ -11,6 +11,10 @@ namespace Sytato.DigitalLibrary
         Requested,
         Pending,
         Synchronized,
+        /// <summary>
+        /// The name the notes upgrade reads for <see cref="Synchronized"/>.
+        /// </summary>
+        Synced = Synchronized,
         Disabled,
         New,
         Modified

@@ -161,6 +161,16 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Gets the resource version a saved text range was saved against (its "Version" parameter), or null.
+		/// </summary>
+		public string GetResourceVersionFromSavedTextRange(string strSaved)
+		{
+			Verify.IsNotNull(strSaved, "strSaved");
+			string strVersion;
+			return new ParametersDictionary(strSaved).TryGetValue("Version", out strVersion) ? strVersion : null;
+		}
+
+		/// <summary>
 		/// Loads a contents entry saved with <see cref="ResourceContentsEntry.SaveToString"/>.
 		/// </summary>
 		public ResourceContentsEntry LoadContentsEntry(string strSaved)

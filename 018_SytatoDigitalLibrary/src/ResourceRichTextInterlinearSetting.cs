@@ -12,6 +12,10 @@ namespace Sytato.DigitalLibrary
 		/// All interlinear lines as the resource has them (the default).
 		/// </summary>
 		Full = Default,
+		/// <summary>
+		/// The name the notes' excerpts use for <see cref="Full"/> (both the text and its interlinear lines).
+		/// </summary>
+		Both = Full,
 		TopLine,
 		DisplayedLines,
 		AllLines

@@ -32,6 +32,15 @@ namespace Sytato.DigitalLibrary
         }
 
         /// <summary>
+        /// Loads the saved text range of the resource once (null when it cannot be loaded), then returns the cached range.
+        /// </summary>
+        public ResourceTextRange TryLoad(Resource resource, string savedTextRange, Sytato.Utility.Threading.IWorkState state)
+        {
+            string cachedSavedTextRange;
+            return GetOrAddValue(savedTextRange, out cachedSavedTextRange, x => ResourceUtility.TryLoadTextRange(resource, x));
+        }
+
+        /// <summary>
         /// A null savedTextRange throws from the dictionary lookup.
         /// </summary>
         public ResourceTextRange GetOrAddValue(string savedTextRange, out string cachedSavedTextRange, Func<string, ResourceTextRange> createTextRange)

@@ -255,6 +255,49 @@ namespace Sytato.DigitalLibrary.Documents
 			}
 		}
 
+		/// <summary>
+		/// The document (not deleted) imported under this import id, or null.
+		/// </summary>
+		public DocumentInfo GetDocumentInfoFromImportId(Guid importId)
+		{
+			VerifyNotDisposed();
+
+			using (var c = m_db.CreateConnector())
+			using (c.OpenConnection())
+			{
+				var id = c.ExecuteScalar<string>("select Name from DocumentInfo where ImportId = @ImportId and IsDeleted = 0 limit 1;", "ImportId", importId.ToString());
+				return id == null ? null : GetDocumentInfo(c, id);
+			}
+		}
+
+		/// <summary>
+		/// The notes documents' rows as the notes sync upgrade reads them.
+		/// </summary>
+		internal List<Notes.NotesSyncUpgradeDocumentInfo> GetNotesSyncUpgradeDocumentInfo()
+		{
+			var infos = new List<Notes.NotesSyncUpgradeDocumentInfo>();
+			using (var c = m_db.CreateConnector())
+			using (c.OpenConnection())
+			using (var reader = c.ExecuteReader(@"
+				select DocumentInfo.Name, DocumentInfo.Title, DocumentInfo.CreatedDate, DocumentInfo.ImportId, DocumentInfo.SyncDate, DocumentInfo.SyncState, DocumentInfo.IsDeleted
+				from DocumentInfo
+				inner join DocumentKind on DocumentInfo.KindId = DocumentKind.Id and DocumentKind.Name = @Kind;", "Kind", Notes.NotesDocument.DocumentKind.Name))
+			{
+				while (reader.Read())
+				{
+					var info = new Notes.NotesSyncUpgradeDocumentInfo();
+					reader.GetValues(out info.DocumentId, out info.Title, out info.CreatedDate, out info.ImportId, out info.SyncDate, out info.SyncState, out info.IsDeleted);
+					infos.Add(info);
+				}
+			}
+			return infos;
+		}
+
+		/// <summary>
+		/// The user's highlighting styles, which notes and visual filters name (set by the program that opens the library).
+		/// </summary>
+		public Sytato.DigitalLibrary.VisualMarkup.VisualMarkupManager VisualMarkupManager { get; set; }
+
 		public T TryOpenDocument<T>(string documentId) where T : Document
 		{
 			VerifyNotDisposed();

@@ -34,6 +34,15 @@ namespace Sytato.DigitalLibrary.Documents {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to  (resource unavailable).
+        /// </summary>
+        internal static string TextRangeNoteUnavailableResource {
+            get {
+                return ResourceManager.GetString("TextRangeNoteUnavailableResource", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to New {0}.
         /// </summary>
         internal static string NewDocumentTitle {

@@ -40,6 +40,48 @@ namespace Sytato.RichText
 				m_weakValue = new global::System.WeakReference(elements);
 				return elements;
 			}
+			set
+			{
+				// Set elements are held strongly until FreeExtra compresses them.
+				m_weakValue = null;
+				m_value = value;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the compressed XML of the elements (the form the notes store).
+		/// </summary>
+		public byte[] CompressedXml
+		{
+			get
+			{
+				var elements = m_value as global::System.Collections.ObjectModel.ReadOnlyCollection<RichTextElement>;
+				return elements != null ? global::Sytato.Utility.StringUtility.Compress(GetSerializerCore().WriteRichTextToXml(elements)) : (byte[]) m_value;
+			}
+			set
+			{
+				m_weakValue = null;
+				m_value = value;
+			}
+		}
+
+		/// <summary>
+		/// Copies the rich text of another container.
+		/// </summary>
+		public void CopyFrom(RichTextContainer container)
+		{
+			m_value = container.m_value;
+			m_weakValue = container.m_weakValue;
+		}
+
+		/// <summary>
+		/// Frees the parsed elements, keeping only their compressed form.
+		/// </summary>
+		public void FreeExtra()
+		{
+			if (m_value is global::System.Collections.ObjectModel.ReadOnlyCollection<RichTextElement>)
+				m_value = CompressedXml;
+			m_weakValue = null;
 		}
 
 		/// <summary>

@@ -20,6 +20,22 @@ namespace Sytato.DigitalLibrary.RichText
 			return new OurRichTextContainer { Xml = xml };
 		}
 
+		/// <summary>
+		/// Creates an empty container.
+		/// </summary>
+		public static RichTextContainer CreateContainer()
+		{
+			return new OurRichTextContainer { Elements = new global::System.Collections.ObjectModel.ReadOnlyCollection<RichTextElement>(new RichTextElement[0]) };
+		}
+
+		/// <summary>
+		/// Creates a container holding the elements.
+		/// </summary>
+		public static RichTextContainer CreateContainer(this global::System.Collections.ObjectModel.ReadOnlyCollection<RichTextElement> elements)
+		{
+			return new OurRichTextContainer { Elements = elements };
+		}
+
 		private sealed class OurRichTextContainer : RichTextContainer
 		{
 			/// <summary>

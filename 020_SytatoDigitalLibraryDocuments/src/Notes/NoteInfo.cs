@@ -86,15 +86,15 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 
 		#region Internal Methods
 
-		internal NoteInfo(string strDocumentId, Guid noteId, NoteIndicatorKind indicatorKind, int? nColor, NoteMarkupKind markupKind, string strMarkupStylePath)
+		internal NoteInfo(string documentId, Guid syncId, NoteIndicatorKind noteIndicatorKind, int? color, NoteMarkupKind markupKind, string markupStylePath)
 		{
-			m_strDocumentId = strDocumentId;
-			m_noteId = noteId;
-			m_indicatorKind = indicatorKind;
+			m_strDocumentId = documentId;
+			m_noteId = syncId;
+			m_indicatorKind = noteIndicatorKind;
 			// Stored colour is an ARGB int; no value falls back to the same default a Note shows.
-			m_color = nColor.HasValue ? Color32.FromArgb(nColor.Value) : Note.DefaultColor;
+			m_color = color.HasValue ? Color32.FromArgb(color.Value) : Note.DefaultColor;
 			m_markupKind = markupKind;
-			m_strMarkupStylePath = strMarkupStylePath;
+			m_strMarkupStylePath = markupStylePath;
 		}
 
 		internal void SetAttachment(DataTypeReference reference)

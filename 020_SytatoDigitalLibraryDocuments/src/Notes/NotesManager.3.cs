@@ -30,7 +30,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 		}
 
 		internal void RaiseNotesDocumentVisualFilterDataModified(String documentId)
-			=> EventHandlerUtility.Raise(asy, this, new NotesDocumentVisualFilterDataModifiedEventArgs(documentId));
+			=> EventHandlerUtility.Raise(NotesDocumentVisualFilterDataModified, this, new NotesDocumentVisualFilterDataModifiedEventArgs(documentId));
 
 		private void WriteCompareStringVersions(IConnector conn)
 		{
@@ -490,7 +490,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 			}
 
 			if (isNewCompareInfo)
-				AsyncWorker.Start(m_workGroup, WriteCompareStringVersionsWork(this));
+				AsyncWorker.Start(m_workGroup, WriteCompareStringVersionsWork());
 
 			return compareInfo;
 		}
@@ -580,6 +580,8 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 			GetBytesUtility.JoinBytes(joinedBytes, 0, null, null, null, getBytesHandlers);
 			return joinedBytes;
 		}
+
+		private EventHandler asz;
 
 		private event EventHandler SyncRequested
 		{

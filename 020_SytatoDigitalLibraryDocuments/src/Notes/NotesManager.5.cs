@@ -3,17 +3,10 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using Sytato.DataTypes;
-using Sytato.DigitalLibrary.Bookmarks;
-using Sytato.DigitalLibrary.Contracts;
-using Sytato.DigitalLibrary.Contracts.Notes;
 using Sytato.DigitalLibrary.Resources;
-using Sytato.DigitalLibrary.Utility;
 using Sytato.DigitalLibrary.VisualMarkup;
 using Sytato.Globalization;
-using Sytato.InternalPanels;
-using Sytato.ResourceExplorer;
 using Sytato.RichText;
-using Sytato.RichText.TextUnits;
 using Sytato.SearchEngine;
 using Sytato.Utility;
 using Sytato.Utility.Collections;
@@ -95,7 +88,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 						DateTime? maxSyncDate = null;
 						// A document that was not Synced before the upgrade starts out needing
 						// submission, even if every note in it turns out to be synced.
-						bool itemNeedsSubmitted = docInfo.SyncState != ObsoleteSyncState.Synced; // assume notes that've never been downloaded (i.e. our towel file) haven't been submitted yet
+						bool itemNeedsSubmitted = docInfo.SyncState != (int) ObsoleteSyncState.Synced; // assume notes that've never been downloaded (i.e. our towel file) haven't been submitted yet
 
 						using (var reader = conn.ExecuteReader("select Created, Modified, SyncDate, SyncState from Notes where NotesDocumentId = @NotesDocumentId", "NotesDocumentId", maybeNotesDocumentId))
 						{

@@ -77,7 +77,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                     "TextRange",
                     (conn, id, document) => m_notesManager.LoadNote(conn, id, document));
 
-                repository.AddItemKind<ReferenceNote>(
+                repository.AddItemKind<DataTypeReferenceNote>(
                     "Reference",
                     (conn, id, document) => m_notesManager.LoadNote(conn, id, document));
 
@@ -242,11 +242,11 @@ insert into Info (Version) values (1033);
 
             // The LoadCompareStringVersionsWork verifies that we have versioned information
             // on all the comparers that are represented in our notes.
-            m_loadCompareStringVersionsWorkItemController = AsyncWorker.Start(m_workGroup, LoadCompareStringVersionsWork(this));
+            m_loadCompareStringVersionsWorkItemController = AsyncWorker.Start(m_workGroup, m_VerifyCompareStringVersions());
 
             // After loading the comparer versions, verify that sort keys are all up to date.
             m_loadCompareStringVersionsWorkItemController.AsyncWorkItem.ContinueWith(
-                x => AsyncWorker.Start(m_workGroup, VerifyCompareStringVersionsWork(this)));
+                x => AsyncWorker.Start(m_workGroup, m_WriteCompareStringVersionsIfChanged()));
 
 
         }
@@ -295,7 +295,7 @@ insert into Info (Version) values (1033);
 
             // Events are raised only after the commit, so listeners see the saved note.
             RaiseSyncRequested();
-            RaiseDocumentsChanged(documentId);
+            RaiseDocumentsChanged(new[] { documentId });
         }
 
         internal int GetNoteInsertPosition(long notesDocumentId, Note note)
@@ -639,7 +639,7 @@ insert into Info (Version) values (1033);
                 var textRange = loadedTextRanges.TryLoad(resource, savedTextRange, state);
 
                 if (textRange != null)
-                    info.SetAttachment(textRange);
+                    info.SetAttachment(savedTextRange, textRange);
                 else
                     Log.Warn("Could not load saved text range: {0}", savedTextRange);
             });

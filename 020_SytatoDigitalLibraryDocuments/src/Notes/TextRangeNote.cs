@@ -193,7 +193,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
             // ordered by the per-resource priority, and the first one that yields milestones
             // inside the range supplies the reference.
             var range = textRange.Resource.MilestoneIndexes
-                .Where(mi => mi.Kind == ResourceMilestoneKind.Default && !mi.DataType.IsGeneric && !mi.DataType.IsHidden)
+                .Where(mi => mi.Kind == ResourceMilestoneIndexKind.Reference && !mi.DataType.IsGeneric && !mi.DataType.IsHidden)
                 .OrderBy(mi => mi, new MilestoneIndexPriorityComparer(textRange.Resource.ResourceId))
                 .Select(mi => mi.GetMilestonesInTextRange(textRange))
                 .WhereNotNull()

@@ -39,6 +39,9 @@ namespace Sytato.RichText.Filters {
             get {
                 return m_fOmitLastParagraphEnd;
             }
+            set {
+                m_fOmitLastParagraphEnd = value;
+            }
         }
 
         /// <inheritdoc/>

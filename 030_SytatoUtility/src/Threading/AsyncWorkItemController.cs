@@ -3,7 +3,7 @@ namespace Sytato.Utility.Threading
 	/// <summary>
 	/// Controls a work item started by <see cref="AsyncWorker"/>.
 	/// </summary>
-	public class AsyncWorkItemController : IAsyncWorkItemController
+	public class AsyncWorkItemController : IAsyncWorkItemController, global::System.IDisposable
 	{
 		internal AsyncWorkItemController(AsyncWorkItem workItem)
 		{
@@ -24,6 +24,14 @@ namespace Sytato.Utility.Threading
 		public void Cancel()
 		{
 			m_workItem.RequestCancel();
+		}
+
+		/// <summary>
+		/// Cancels the work item (its owner disposes the controller when it no longer needs the work).
+		/// </summary>
+		public void Dispose()
+		{
+			Cancel();
 		}
 
 		readonly AsyncWorkItem m_workItem;

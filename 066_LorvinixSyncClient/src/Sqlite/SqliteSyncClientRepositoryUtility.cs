@@ -97,6 +97,14 @@ namespace Lorvinix.Sync.Client.Sqlite
 		}
 
 		/// <summary>
+		/// Whether a last synced version of the item is kept.
+		/// </summary>
+		public static bool HasItemToPatch(IConnector connector, string itemId)
+		{
+			return connector.ExecuteScalar<long>("select count(*) from " + c_syncItemsToPatchTableName + " where ItemId = @ItemId;", "ItemId", itemId) != 0;
+		}
+
+		/// <summary>
 		/// Keeps an item as its last synced version (a deleted item, or one without a revision, is forgotten).
 		/// </summary>
 		public static void UpdateItemToPatch<T>(IConnector connector, T item)
