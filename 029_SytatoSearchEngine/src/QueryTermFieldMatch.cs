@@ -15,6 +15,13 @@ namespace Sytato.SearchEngine
 		AllTermsMatchInOrder = RequireAll,
 		MatchInField = RequireAny,
 		// The media search's name: the term occurs in one of the fields.
-		Inclusive = RequireAny
+		Inclusive = RequireAny,
+		// The markup searches' names: every listed markup, any of them, none of them; exact and "is" matches are
+		// their own values (the visual markup search refuses them).
+		Contains = RequireAll,
+		ContainsAny = RequireAny,
+		NotContains = DenyAny,
+		ContainsExact = 4,
+		Is = 5
 	}
 }

@@ -20,6 +20,9 @@ namespace Sytato.SearchEngine
 		// A lone "*" parses as a Wildcard term that matches every word.
 		WildcardPattern = Wildcard,
 		WildcardText = Wildcard,
-		YearOnly = Wildcard
+		YearOnly = Wildcard,
+		// The visual filters' names: all word forms match from the start of a word; otherwise only wildcards widen a word.
+		WordBeginning = Prefix,
+		WildcardsOnly = Wildcard
 	}
 }

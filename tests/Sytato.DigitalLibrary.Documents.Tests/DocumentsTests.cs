@@ -123,7 +123,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 		static readonly DocumentKind[] s_kinds = { PrayerListDocument.DocumentKind, WordFind.WordFindDocument.DocumentKind, TextAlignment.TextAlignmentDocument.DocumentKind,
 			Handout.HandoutDocument.DocumentKind, WordList.WordListDocument.DocumentKind,
 			PassageList.PassageListDocument.DocumentKind, Study.StudyDocument.DocumentKind, Bibliography.BibliographyDocument.DocumentKind,
-			SyntaxSearch.SyntaxSearchDocument.DocumentKind, Sermon.SermonDocument.DocumentKind, Notes.NotesDocument.DocumentKind };
+			SyntaxSearch.SyntaxSearchDocument.DocumentKind, Sermon.SermonDocument.DocumentKind, Notes.NotesDocument.DocumentKind, VisualFilter.VisualFilterDocument.DocumentKind };
 
 		readonly string m_folder = Path.Combine(Path.GetTempPath(), "d020-" + Guid.NewGuid().ToString("N"));
 		readonly DocumentManager m_manager;

@@ -37,7 +37,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 	/// and broadcasts when that data changes
 	/// </summary>
 	[ObjectiveCVisible]
-	public sealed class VisualMarkupManager : DisposableService
+	public sealed class VisualMarkupManager : DisposableService, IVisualMarkupNameMapping
 	{
 		/// <summary>
 		/// Reads and flags highlights that have not been migrated, all inside one transaction
@@ -1144,6 +1144,23 @@ insert into Info (Version) values (@Version);
 			// Legacy names map to the same namespaced guid that the version 10 upgrade gave those
 			// styles, so lookups by an old name still find them.
 			return HighlightingMigrationUtility.CreateNamespacedGuidForMigration(m_lorvinixUserId, styleName).ToString();
+		}
+
+		/// <summary>
+		/// The paths of the styles of every palette whose plain title is this title (case ignored).
+		/// </summary>
+		public ICollection<string> GetStylePathsFromTitle(string title)
+		{
+			return GetStylePathsFromTitles(new[] { title });
+		}
+
+		/// <summary>
+		/// The paths of the styles of every palette whose plain title is one of these titles (case ignored).
+		/// </summary>
+		public ICollection<string> GetStylePathsFromTitles(IEnumerable<string> titles)
+		{
+			var titleSet = new HashSet<string>(titles, StringComparer.OrdinalIgnoreCase);
+			return new HashSet<string>(GetMarkupPalettes().SelectMany(x => x.Styles).Where(x => titleSet.Contains(x.PlainTitle ?? "")).Select(x => x.GetStylePath()));
 		}
 
 		public VisualMarkupNamedStyle GetStyleByName(string strName)

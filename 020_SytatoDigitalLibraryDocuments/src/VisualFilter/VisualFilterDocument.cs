@@ -6,7 +6,6 @@ namespace Sytato.DigitalLibrary.Documents.VisualFilter
     using Sytato.DigitalLibrary.Documents;
     using Sytato.DigitalLibrary.Searching;
     using Sytato.DigitalLibrary.VisualMarkup;
-    using Sytato.DigitalLibrary.Visitors;
     using Sytato.Globalization;
     using Sytato.SearchEngine;
     using Sytato.Utility;
@@ -536,7 +535,7 @@ namespace Sytato.DigitalLibrary.Documents.VisualFilter
                         // word-break count.
                         string strScripture = dtr.ToString();
                         int nScriptureLength = strScripture.Length;
-                        var hs = strScripture.GetWordBreaks(Culture.Current);
+                        var hs = TextBreaker.GetWordBreaks(strScripture, Culture.Current);
                         var nWordLength = hs.Count();
 
                         documentIndexer.AddPosting(dtr, nCharPosition, nScriptureLength, nWordPosition, nWordLength, "reference", 0, 0, 0, 0);

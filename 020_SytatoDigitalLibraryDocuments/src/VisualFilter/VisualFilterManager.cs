@@ -288,7 +288,7 @@ namespace Sytato.DigitalLibrary.Documents.VisualFilter
 			{
 				syncItem.Queries =
 					syncItem.Queries.WhereNotNull().Select(query =>
-						new VisualFilterQuery()
+						new Lorvinix.Documents.Contracts.VisualFilters.VisualFilterQuery()
 						{
 							Text = query.Text,
 							Style = query.Style.IfNotNull(x => CheckOrUpdatePossibleStylePath(x, visualMarkupManager))
@@ -563,7 +563,7 @@ namespace Sytato.DigitalLibrary.Documents.VisualFilter
 			// The database is opened and then upgraded to c_schemaVersion, with a backup taken
 			// first. A brand-new file instead gets the full schema, the sync info table and the
 			// rename operations table.
-			m_database = databasePath.CreateLocalFileDatabase(conn =>
+			m_database = SQLiteUtility.CreateLocalFileDatabase(databasePath, conn =>
 				conn.UpgradeDatabase(c_schemaVersion,
 					c =>
 					{
@@ -572,7 +572,7 @@ namespace Sytato.DigitalLibrary.Documents.VisualFilter
 						int? version = c.ExecuteScalar<int?>("select Version from Info");
 						return version ?? 0;
 					},
-					(c, v) => VisualFilterUpgrader.UpgradeDatabase(c, v, m_documentManager), version => databasePath.BackUpDatabaseFile(version.ToString(Culture.Invariant.FormatCultureInfo))), conn =>
+					(c, v) => VisualFilterUpgrader.UpgradeDatabase(c, v, m_documentManager), version => LocalFileDatabaseUtility.BackUpDatabaseFile(databasePath, version.ToString(Culture.Invariant.FormatCultureInfo))), conn =>
 					{
 						conn.ExecuteNonQuery(c_strCreateDatabase, "Version", c_schemaVersion);
 						SqliteSyncClientRepositoryUtility.CreateSyncInfoTable(conn);
@@ -766,7 +766,7 @@ namespace Sytato.DigitalLibrary.Documents.VisualFilter
 								{
 									if (x.Style == oldMarkupStyleName)
 									{
-										return new VisualFilterQuery() {Style = newMarkupStyleName, Text = x.Text};
+										return new Lorvinix.Documents.Contracts.VisualFilters.VisualFilterQuery() {Style = newMarkupStyleName, Text = x.Text};
 									}
 									return x;
 								}).ToReadOnlyCollection();

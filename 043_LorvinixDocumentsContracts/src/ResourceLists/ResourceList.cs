@@ -60,6 +60,36 @@ namespace Lorvinix.Documents.Contracts.ResourceLists
 		/// <summary>
 		/// Throws <see cref="SyncItemException"/> if a member the kind needs is missing.
 		/// </summary>
+		/// <summary>
+		/// The saved form <see cref="LoadFromParametersDictionary"/> reads: the kind under the empty key, then the list's
+		/// members (a composite list's providers each under its position).
+		/// </summary>
+		public ParametersDictionary ToParametersDictionary()
+		{
+			var keysAndValues = new List<string> { "", Kind };
+			var composite = this as CompositeResourceList;
+			if (composite != null)
+			{
+				int position = 0;
+				foreach (ResourceList provider in composite.Providers ?? Enumerable.Empty<ResourceList>())
+					keysAndValues.AddRange(new[] { (++position).ToString(System.Globalization.CultureInfo.InvariantCulture), provider.ToParametersDictionary().ToString() });
+			}
+			else
+			{
+				foreach (string name in new[] { "Title", "ResourceType", "DataType", "CollectionName", "ResourceId", "ResourceIds", "ResultLimit" })
+				{
+					object value = GetType().GetProperty(name)?.GetValue(this);
+					if (value is IEnumerable<string> ids)
+						value = string.Join(",", ids);
+					else if (value is int number)
+						value = number.ToString(System.Globalization.CultureInfo.InvariantCulture);
+					if (value != null)
+						keysAndValues.AddRange(new[] { name, (string) value });
+				}
+			}
+			return new ParametersDictionary(keysAndValues.ToArray());
+		}
+
 		public void Validate()
 		{
 			foreach (string name in RequiredMembers)
