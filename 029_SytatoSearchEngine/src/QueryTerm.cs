@@ -342,6 +342,10 @@ namespace Sytato.SearchEngine
             : this(strText, language, match, ConvertCaseSensitivityToRegexOptions(caseSensitivity), collFields, collMarkup, collMatchFilters)
         { }
 
+        public TextQueryTerm(string strText, LanguageName? language, TextMatch match, CaseSensitivity caseSensitivity)
+            : this(strText, language, match, caseSensitivity, null, null)
+        { }
+
         /// <summary>
         /// A simple, case-insensitive term in any field.
         /// </summary>
