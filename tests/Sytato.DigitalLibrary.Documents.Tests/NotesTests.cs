@@ -31,5 +31,25 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 				Assert.Equal("The Lord is my shepherd", Sytato.RichText.Conversions.RichTextToPlainText.Convert(reopened.Notes[0].Content).Trim());
 			}
 		}
+
+		// A note added through the notes manager goes between the saved notes whose references come before and after
+		// its own (its rank is the midpoint of theirs).
+		[Fact]
+		public void NotesManagerAddsNoteBetweenNeighbours()
+		{
+			var document = (NotesDocument) m_manager.CreateNewDocument(NotesDocument.DocumentKind);
+			document.InsertNote(0, Note.Create(Load("bible.19.23.1")));
+			document.InsertNote(1, Note.Create(Load("bible.19.23.4")));
+			document.Save();
+			string documentId = document.Info.DocumentId;
+			document.Dispose();
+
+			var notesManager = (NotesManager) m_manager.GetDocumentKindManager(NotesDocument.DocumentKind);
+			notesManager.AddNote(documentId, Note.Create(Load("bible.19.23.2")));
+
+			using (var reopened = m_manager.TryOpenDocument<NotesDocument>(documentId))
+				Assert.Equal(new[] { Load("bible.19.23.1"), Load("bible.19.23.2"), Load("bible.19.23.4") },
+					reopened.Notes.Select(x => ((DataTypeReferenceNote) x).Reference));
+		}
 	}
 }
