@@ -16,6 +16,13 @@ namespace Sytato.SearchEngine
 		MatchInField = RequireAny,
 		Prefix = RequireAll, // the fields as a path from its outermost: all must match
 		// The media search's name: the term occurs in one of the fields.
-		Inclusive = RequireAny
+		Inclusive = RequireAny,
+		// The markup searches' names: every listed markup, any of them, none of them; exact and "is" matches are
+		// their own values (the visual markup search refuses them).
+		Contains = RequireAll,
+		ContainsAny = RequireAny,
+		NotContains = DenyAny,
+		ContainsExact = 4,
+		Is = 5
 	}
 }
