@@ -91,6 +91,14 @@ namespace Sytato.DigitalLibrary.Resources
             return m_libraryCatalog.GetResourcesByResourceType("zenmevio.lemmalist", fields);
         }
 
+        /// <summary>
+        /// Gets the first of the catalog's lemma lists for the language, or null when none has it.
+        /// </summary>
+        public ResourceInfo? GetPreferredLemmaList(LanguageName language, ResourceFieldSet fields)
+        {
+            return GetLemmaLists(fields.Union(ResourceField.Languages)).Where(ri => ri.Languages.Contains(language)).Select(ri => (ResourceInfo?) ri).FirstOrDefault();
+        }
+
         public PeopleResource OpenBiblicalPeople() { return OpenFirst<PeopleResource>("zenmevio.biblicalpeople"); }
 
         public PeopleDiagramsResource OpenBiblicalPeopleDiagrams() { return OpenFirst<PeopleDiagramsResource>("zenmevio.biblicalpeoplediagrams"); }

@@ -87,7 +87,7 @@ namespace Sytato.DigitalLibrary.Utility
             // One lemma per matching list, so the result can hold several analyses for the same
             // word number; lists without a match drop out.
             return seqLemmaLists.Select(ri => ResourceManagerUtility.OpenResource<LemmaListResource>(resourceLists.ResourceManager, ri))
-                                .Select(ll => ll.GetLemmaForWordNumber(dtrWordNumber)).WhereNotNull().UntilCanceled(state).ToList().AsReadOnly();
+                                .Select(ll => ll.GetLemmaForWordNumber((WordNumberReference) dtrWordNumber)).WhereNotNull().UntilCanceled(state).ToList().AsReadOnly();
         }
 
         /// <summary>
@@ -164,7 +164,7 @@ namespace Sytato.DigitalLibrary.Utility
                 if (res != null)
                 {
                     // As with glosses, only the first list that yields roots contributes.
-                    listRoots.AddRange(res.GetRoots(reference, workState));
+                    listRoots.AddRange(res.GetRoots(reference, workState).Select(x => x.RootText));
                     if (listRoots.Count > 0)
                         break;
                 }

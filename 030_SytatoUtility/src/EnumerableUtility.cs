@@ -38,6 +38,14 @@ namespace Sytato.Utility
 		/// <summary>
 		/// A sequence of the one item.
 		/// </summary>
+		public static IEnumerable<T> Yield<T>(this T item)
+		{
+			yield return item;
+		}
+
+		/// <summary>
+		/// A sequence of the one item.
+		/// </summary>
 		public static IEnumerable<T> Return<T>(T item)
 		{
 			yield return item;
