@@ -15,6 +15,7 @@ using Sytato.DigitalLibrary.Synchronization;
 using Sytato.DigitalLibrary.VisualMarkup;
 using Lorvinix.ResourceViewTracking.Client;
 using Lorvinix.ResourceViewTracking.Client.WebService;
+using Sytato.DigitalLibrary.Resources.RichText;
 
 namespace Sytato.DigitalLibrary.Utility
 {
@@ -67,9 +68,7 @@ namespace Sytato.DigitalLibrary.Utility
 			m_panelFeedbackManager = new PanelFeedbackManager();
 			m_resourceLists = new ResourceLists(m_resourceManager, m_libraryCatalog, m_keyLinkManager);
 			m_dataTypeLists = new DataTypeLists(m_resourceLists);
-#if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS // out until RichTextContentExtractor builds (see the csproj)
 			m_richTextContentExtractor = new RichTextContentExtractor(m_resourceManager, m_libraryCatalog, m_reverseInterlinearManager, m_resourceLists, m_transliterationManager);
-#endif
 			m_documentManager = Add(new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(GetFolder("Documents")), user.LorvinixId,
 				m_licenseManager.IsFeatureUnlocked, m_resourceManager, s_documentKinds, m_libraryCatalog));
 			m_resourceViewTracker = Add(new ResourceViewTracker(new DatabaseResourceViewTrackerClientRepository(factory, m_deviceResourceManager),
@@ -104,9 +103,7 @@ namespace Sytato.DigitalLibrary.Utility
 		public ResourceManager ResourceManager { get { return m_resourceManager; } }
 		public ResourceViewTracker ResourceViewTracker { get { return m_resourceViewTracker; } }
 		public ReverseInterlinearManager ReverseInterlinearManager { get { return m_reverseInterlinearManager; } }
-#if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS // out until RichTextContentExtractor builds (see the csproj)
 		public RichTextContentExtractor RichTextContentExtractor { get { return m_richTextContentExtractor; } }
-#endif
 		public GuideManager GuideManager { get { return m_guideManager; } }
 		public TransliterationManager TransliterationManager { get { return m_transliterationManager; } }
 		public UpdateManager UpdateManager { get { return m_updateManager; } }
@@ -243,9 +240,7 @@ namespace Sytato.DigitalLibrary.Utility
 		readonly ResourceManager m_resourceManager;
 		readonly ResourceViewTracker m_resourceViewTracker;
 		readonly ReverseInterlinearManager m_reverseInterlinearManager;
-#if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS // out until RichTextContentExtractor builds (see the csproj)
 		readonly RichTextContentExtractor m_richTextContentExtractor;
-#endif
 		readonly GuideManager m_guideManager;
 		readonly TransliterationManager m_transliterationManager;
 		readonly UpdateManager m_updateManager;

@@ -56,9 +56,7 @@ namespace Sytato.DigitalLibrary.Utility
         ResourceManager ResourceManager { get; }
         ResourceViewTracker ResourceViewTracker { get; }
         ReverseInterlinearManager ReverseInterlinearManager { get; }
-#if RICH_TEXT_CONTENT_EXTRACTOR_BUILDS // out until RichTextContentExtractor builds (see the csproj)
         RichTextContentExtractor RichTextContentExtractor { get; }
-#endif
         GuideManager GuideManager { get; }
         TransliterationManager TransliterationManager { get; }
         UpdateManager UpdateManager { get; }
