@@ -23,10 +23,10 @@ namespace Sytato.SearchEngine
         /// <param name="nMaximum"> Maximum distance, not less than the minimum, measured by `unit` symbols. </param>
         public ProximityDistance(ProximityUnit unit, int nMinimum, int nMaximum)
         {
-            // Only Character and Word pass, so an integer cast to an undefined unit is rejected.
+            // Only Character, Word and Articles pass, so an integer cast to an undefined unit is rejected.
             // default(ProximityDistance) skips these checks and leaves Unit at its zero value with
             // both bounds 0.
-            if (unit != ProximityUnit.Character && unit != ProximityUnit.Word)
+            if (unit != ProximityUnit.Character && unit != ProximityUnit.Word && unit != ProximityUnit.Articles)
             {
                 throw new ArgumentOutOfRangeException(nameof(unit));
             }

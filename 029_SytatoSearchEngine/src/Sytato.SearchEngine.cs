@@ -50,6 +50,9 @@ namespace Sytato.SearchEngine {
 				else if (distance < 0) {
 					distance = Math.Min(0, ((distance + leadingLength) - 1));
 				}
+				// The hits of one result lie in the same article (the media search counts in articles).
+				if (proximityDistance.Unit == ProximityUnit.Articles)
+					distance = 0;
 				isMatch = false;
 				if ((this.m_direction & ProximityDirection.Before) == ProximityDirection.Before) {
 					isMatch = (proximityDistance.Minimum <= distance) && (distance <= proximityDistance.Maximum);

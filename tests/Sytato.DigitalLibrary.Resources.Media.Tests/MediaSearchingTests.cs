@@ -42,5 +42,17 @@ namespace Sytato.DigitalLibrary.Resources.Media.Tests
 			Assert.False(MediaResourceUtility.CommonMediaTags.ContainsKey(MediaTagKind.Map));
 			Assert.Throws<ArgumentException>(() => MediaSearchingUtility.GetTagQueryNode(MediaTagKind.Map));
 		}
+
+		[Fact]
+		public void MediaQueryWantsAnImageInTheSameArticleLeftOfTheHit()
+		{
+			QueryNode nodeTag = MediaSearchingUtility.GetTagQueryNode(MediaTagKind.Photo);
+			var node = Assert.IsType<ProximityQueryNode>(MediaSearchingUtility.GetMediaQuery(nodeTag).Root);
+
+			Assert.Equal(ProximityDirection.Left, node.Direction);
+			Assert.Equal(new ProximityDistance(ProximityUnit.Articles, 0, 1), Assert.Single(node.Distances));
+			Assert.Same(nodeTag, node.GetChild(0));
+			Assert.Equal(MediaSearchingUtility.ImageTermId, Assert.IsType<TermQueryNode>(node.GetChild(1)).TermId);
+		}
 	}
 }
