@@ -151,6 +151,12 @@ public struct LorvinixDC
 {
 }
 
+/// <summary>The renderer's rich-text editor.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+public struct SinaiEditor
+{
+}
+
 /// <summary>The data-type manager callback.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 4)]
 public struct DataTypeManagerCallback

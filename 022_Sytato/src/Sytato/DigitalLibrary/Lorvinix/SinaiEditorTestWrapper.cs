@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Automation.Peers;
 
 using Sytato.Utility;
-using Sytato.Controls.RichText;
 using Sytato.DigitalLibrary.RichText;
 
 namespace Sytato.DigitalLibrary.Lorvinix
@@ -15,8 +14,8 @@ namespace Sytato.DigitalLibrary.Lorvinix
 	internal class SinaiEditorTestWrapper : IDisposable
 	{
 		readonly SinaiEditorHandle m_npSinaiEditor;
-		readonly DeviceContextHandle m_npDC;
-		readonly SinaiParentHandle m_npSinaiParent;
+		readonly global::LorvinixDcHandle m_npDC;
+		readonly SinaiParentPointer m_npSinaiParent;
 
 		/// <summary>
 		/// Runs once, before the first use of this type.
