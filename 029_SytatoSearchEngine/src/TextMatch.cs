@@ -21,6 +21,9 @@ namespace Sytato.SearchEngine
 		WildcardPattern = Wildcard,
 		WildcardText = Wildcard,
 		YearOnly = Wildcard,
+		// The visual filters' names: all word forms match from the start of a word; otherwise only wildcards widen a word.
+		WordBeginning = Prefix,
+		WildcardsOnly = Wildcard,
 		// A word matched by its stem, so every inflection of it matches.
 		MatchWordStemsEvenAcrossInflections = Stem,
 		// A whole word, from boundary to boundary.
