@@ -264,6 +264,28 @@ namespace Sytato.DigitalLibrary
 				.Select(x => x.ResourceId);
 		}
 
+		/// <summary>
+		/// Finds the first milestones of the query in the resource's index that best matches the query's
+		/// reference (or headword language); null if the resource has no such index or no such milestone.
+		/// </summary>
+		public ResourceMilestoneQueryResult FindBestMilestoneRange(Resource resource, ResourceMilestoneQuery query)
+		{
+			if (resource == null)
+				throw new ArgumentNullException("resource");
+			if (query == null)
+				throw new ArgumentNullException("query");
+
+			ResourceMilestoneIndex index = query.Reference != null ?
+				DataTypeUtility.FindBestMatch(query.Reference.DataType, resource.MilestoneIndexes.Where(x => x.DataType != null), x => x.DataType) :
+				resource.MilestoneIndexes.FirstOrDefault(x => x.Kind == ResourceMilestoneIndexKind.Headword && x.HeadwordLanguage == query.HeadwordLanguage);
+			if (index == null)
+				return null;
+
+			if (query.OverrideReference == null)
+				EnhanceResourceMilestoneQueryCore(resource, query);
+			return index.FindMilestones(query).FirstOrDefault();
+		}
+
 		private ResourceMilestoneRange FindInResource(string strResourceId, KeyLinkQuery query)
 		{
 			Resource resource;

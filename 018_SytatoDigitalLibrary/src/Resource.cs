@@ -161,6 +161,26 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Gets the root of the resource's table of contents (null if it has none).
+		/// </summary>
+		public ResourceContentsEntry RootContentsEntry
+		{
+			get { return GetRootContentsEntryCore(); }
+		}
+
+		/// <summary>
+		/// True if the resource has a table of contents with at least one entry.
+		/// </summary>
+		public bool HasContentsEntries
+		{
+			get
+			{
+				ResourceContentsEntry root = RootContentsEntry;
+				return root != null && root.Children.Count != 0;
+			}
+		}
+
+		/// <summary>
 		/// Loads a contents entry saved with <see cref="ResourceContentsEntry.SaveToString"/>.
 		/// </summary>
 		public ResourceContentsEntry LoadContentsEntry(string strSaved)
@@ -272,6 +292,11 @@ namespace Sytato.DigitalLibrary
 		protected virtual ResourceContentsEntry LoadContentsEntryCore(string strSaved)
 		{
 			throw new NotSupportedException();
+		}
+
+		protected virtual ResourceContentsEntry GetRootContentsEntryCore()
+		{
+			return null;
 		}
 
 		protected virtual ResourceMilestone LoadMilestoneCore(string strSaved)

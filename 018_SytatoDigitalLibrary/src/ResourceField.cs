@@ -76,6 +76,13 @@ namespace Sytato.DigitalLibrary
 		// 020's documents.
 		Properties,
 		TitleJson,
+		// 025's Bible, text-comparison and reading-plan helpers.
+		Scope,
+		Kind,
+		ID,
+		DataTypes,
+		Language,
+		LanguageId,
 	}
 
 	/// <summary>

@@ -52,6 +52,14 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Gets the text from <see cref="First"/> through <see cref="Last"/> (the union of their text ranges).
+		/// </summary>
+		public ResourceTextRange TextRange
+		{
+			get { return m_first.Equals(m_last) ? m_first.TextRange : m_first.TextRange.Union(m_last.TextRange); }
+		}
+
+		/// <summary>
 		/// Enumerates the milestones from <see cref="First"/> to <see cref="Last"/>.
 		/// </summary>
 		public IEnumerator<ResourceMilestone> GetEnumerator()

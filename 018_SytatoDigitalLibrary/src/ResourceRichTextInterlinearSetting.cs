@@ -14,6 +14,14 @@ namespace Sytato.DigitalLibrary
 		Full = Default,
 		TopLine,
 		DisplayedLines,
-		AllLines
+		AllLines,
+		/// <summary>
+		/// No interlinear lines.
+		/// </summary>
+		Hidden,
+		/// <summary>
+		/// The interlinear lines above the text.
+		/// </summary>
+		InterlinearTop
 	}
 }

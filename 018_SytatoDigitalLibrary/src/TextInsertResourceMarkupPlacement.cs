@@ -12,6 +12,10 @@ namespace Sytato.DigitalLibrary
 		Before,
 		After,
 		Above,
-		Below
+		Below,
+		/// <summary>
+		/// Outside the text, kept with the one word it is inserted beside.
+		/// </summary>
+		OutsideOneWord
 	}
 }

@@ -131,6 +131,27 @@ namespace Sytato.DigitalLibrary
 			return bFoundMatch;
 		}
 
+		/// <summary>
+		/// Whether the catalog's resource is versified for the data type (false if the catalog does not hold it).
+		/// </summary>
+		public bool IsResourceVersifiedForDataType(string strResourceId, DataType dt)
+		{
+			ResourceInfo? info = m_catalog.GetResourceInfo(strResourceId, new ResourceFieldSet(ResourceField.ResourceId, ResourceField.Type, ResourceField.MilestoneIndexes));
+			return info != null && IsResourceVersifiedForDataType(info.Value, dt);
+		}
+
+		/// <summary>
+		/// Gets the versified data types the catalog's resource is versified for: those of its milestone indexes.
+		/// </summary>
+		public ReadOnlyCollection<DataType> GetResourceVersifiedDataTypes(string strResourceId)
+		{
+			ResourceInfo? info = m_catalog.GetResourceInfo(strResourceId, new ResourceFieldSet(ResourceField.ResourceId, ResourceField.Type, ResourceField.MilestoneIndexes));
+			if (info == null)
+				return new List<DataType>().AsReadOnly();
+			return info.Value.MilestoneIndexes.Select(x => DataTypeManager.Instance.DataTypes.GetValueOrDefault(x.DataTypeName))
+				.Where(dt => dt != null && dt.IsVersified && IsResourceVersifiedForDataType(info.Value, dt)).Distinct().ToList().AsReadOnly();
+		}
+
 		readonly LibraryCatalog m_catalog;
 		readonly ResourceCollectionManager m_collectionManager;
 	}

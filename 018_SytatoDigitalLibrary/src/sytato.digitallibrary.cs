@@ -733,6 +733,18 @@ public abstract int CompareTo(Sytato.DigitalLibrary.ResourceTextRange other);
 int System.IComparable.CompareTo (object obj) {
 return Sytato.Utility.ComparableImpl.CompareToObject<Sytato.DigitalLibrary.ResourceTextRange>(this, obj);
 }
+public static bool operator <(Sytato.DigitalLibrary.ResourceTextRange left, Sytato.DigitalLibrary.ResourceTextRange right) {
+return Sytato.Utility.ComparableImpl.OperatorLessThan(left, right);
+}
+public static bool operator >(Sytato.DigitalLibrary.ResourceTextRange left, Sytato.DigitalLibrary.ResourceTextRange right) {
+return Sytato.Utility.ComparableImpl.OperatorGreaterThan(left, right);
+}
+public static bool operator <=(Sytato.DigitalLibrary.ResourceTextRange left, Sytato.DigitalLibrary.ResourceTextRange right) {
+return Sytato.Utility.ComparableImpl.OperatorLessThanOrEqual(left, right);
+}
+public static bool operator >=(Sytato.DigitalLibrary.ResourceTextRange left, Sytato.DigitalLibrary.ResourceTextRange right) {
+return Sytato.Utility.ComparableImpl.OperatorGreaterThanOrEqual(left, right);
+}
 
 /// <summary>
 /// Expands the range to encompass the specified unit of text.

@@ -2,6 +2,9 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Sytato.DataTypes;
+using Sytato.DigitalLibrary.Resources.PericopeSets;
+using Sytato.Utility;
+using Sytato.Utility.Threading;
 
 namespace Sytato.DigitalLibrary.Resources
 {
@@ -59,6 +62,51 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         /// <summary>
+        /// Creates the lists over the library catalog, opening the resources of a list through the resource manager
+        /// (the key-link manager, when given, is handed on to the callers that ask for it).
+        /// </summary>
+        public ResourceLists(ResourceManager resourceManager, LibraryCatalog libraryCatalog, KeyLinkManager keyLinkManager = null)
+            : this(libraryCatalog)
+        {
+            if (resourceManager == null)
+                throw new ArgumentNullException("resourceManager");
+
+            m_resourceManager = resourceManager;
+            m_keyLinkManager = keyLinkManager;
+        }
+
+        public ResourceManager ResourceManager
+        {
+            get { return m_resourceManager; }
+        }
+
+        /// <summary>
+        /// Gets the catalog's Bibles (resource type "text.monograph.bible").
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetBibles(ResourceFieldSet fields, IWorkState state)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType(c_strBibleResourceType, fields).UntilCanceled(state).ToReadOnlyCollection();
+        }
+
+        public PericopeSetsResource OpenPericopeSets() { return OpenFirst<PericopeSetsResource>("zenmevio.pericopesets"); }
+
+        /// <summary>
+        /// Opens the first available catalog resource of the type that opens as the family's resource; null if there is
+        /// none (or no resource manager).
+        /// </summary>
+        private TResource OpenFirst<TResource>(string strResourceType) where TResource : Resource
+        {
+            return GetAvailable(strResourceType).Select(info => m_resourceManager.OpenResource<TResource>(info)).FirstOrDefault(resource => resource != null);
+        }
+
+        private System.Collections.Generic.IEnumerable<ResourceInfo> GetAvailable(string strResourceType)
+        {
+            if (m_resourceManager == null)
+                return Enumerable.Empty<ResourceInfo>();
+            return m_libraryCatalog.GetResourcesByResourceType(strResourceType, ResourceFieldSet.ResourceId).Where(info => info.IsAvailable);
+        }
+
+        /// <summary>
         /// Gets the resources that support the morphology data type: those with the trait "supports-" and its name
         /// (for example "supports-lbs-morph").
         /// </summary>
@@ -87,6 +135,7 @@ namespace Sytato.DigitalLibrary.Resources
         const string c_strBibleResourceType = "text.monograph.bible";
 
         readonly LibraryCatalog m_libraryCatalog;
+        readonly ResourceManager m_resourceManager;
         readonly KeyLinkManager m_keyLinkManager;
     }
 }

@@ -286,7 +286,7 @@ namespace Sytato.DigitalLibrary.Utility
         /// Currently, this method only works with Bible resources.
         /// </para>
         /// </remarks>
-        public static string GetBibleTextForReference(Resource resource, DataTypeReference reference, IWorkState state)
+        public static string GetBibleTextForReference(this Resource resource, DataTypeReference reference, IWorkState state)
         {
             return GetBibleTextForReference(resource, reference, null, state);
         }
@@ -332,7 +332,7 @@ namespace Sytato.DigitalLibrary.Utility
         /// Same "bible" field filtering as GetBibleTextForReference, applied to one milestone's
         /// text range without passing rich-text settings.
         /// </summary>
-        public static string GetBibleTextForMilestone(ResourceMilestone milestone, IWorkState state)
+        public static string GetBibleTextForMilestone(this ResourceMilestone milestone, IWorkState state)
         {
             var biblifyFilter = new RichTextIncludeFieldsFilter
             {
@@ -351,7 +351,7 @@ namespace Sytato.DigitalLibrary.Utility
         /// </summary>
         /// <param name="resource">The &lt;see cref="ResourceInfo"/> to get the language for.</param>
         /// <returns>A &lt;see cref="LanguageName"/> that is likely the primary language of the Bible.</returns>
-        public static LanguageName GetLanguageForBible(ResourceInfo resource)
+        public static LanguageName GetLanguageForBible(this ResourceInfo resource)
         {
             // Both fields are required: ResourceId for the lookup in s_dictBibleLanguages and
             // Languages for the fallback.

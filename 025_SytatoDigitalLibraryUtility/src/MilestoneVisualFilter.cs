@@ -113,7 +113,7 @@ namespace Sytato.DigitalLibrary.Utility
 		/// </summary>
 		protected virtual IEnumerable<ResourceMilestoneIndex> FilterIndexes(IEnumerable<ResourceMilestoneIndex> seqIndexes)
 		{
-			return seqIndexes.Where(index => index.Kind == ResourceMilestoneKind.Normal);
+			return seqIndexes.Where(index => index.Kind != ResourceMilestoneIndexKind.Headword);
 		}
 
 		protected override void GenerateMarkupCore(ResourceMarkupTarget target)

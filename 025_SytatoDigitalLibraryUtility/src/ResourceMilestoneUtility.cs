@@ -74,6 +74,35 @@ namespace Sytato.DigitalLibrary.Utility
 			return DoAlignMilestones(listReferences, listResources, state);
 		}
 
+		/// <summary>
+		/// Aligns as <see cref="AlignMilestones"/> does, over the resources that actually hold a milestone for the
+		/// references: before the first row, the others are removed from <paramref name="listResources"/>, so the
+		/// rows have one entry per resource left there.
+		/// </summary>
+		public static IEnumerable<ReadOnlyCollection<AlignedMilestone>> AlignMilestonesWithActualAlignment(IList<DataTypeReference> listReferences, IList<Resource> listResources, IWorkState state)
+		{
+			if (listReferences == null)
+				throw new ArgumentNullException("listReferences");
+			if (listResources == null)
+				throw new ArgumentNullException("listResources");
+			if (state == null)
+				throw new ArgumentNullException("state");
+
+			return DoAlignMilestonesWithActualAlignment(listReferences, listResources, state);
+		}
+
+		private static IEnumerable<ReadOnlyCollection<AlignedMilestone>> DoAlignMilestonesWithActualAlignment(IList<DataTypeReference> listReferences, IList<Resource> listResources, IWorkState state)
+		{
+			for (int nResource = listResources.Count - 1; nResource >= 0; nResource--)
+			{
+				Resource resource = listResources[nResource];
+				if (!listReferences.Any(reference => FindMilestones(resource, reference, state).Any()))
+					listResources.RemoveAt(nResource);
+			}
+
+			return DoAlignMilestones(listReferences, listResources, state);
+		}
+
 		private static IEnumerable<ReadOnlyCollection<AlignedMilestone>> DoAlignMilestones(IList<DataTypeReference> listReferences, IList<Resource> listResources, IWorkState state)
 		{
 			foreach (DataTypeReference reference in listReferences)

@@ -82,7 +82,7 @@ namespace Sytato.DigitalLibrary.Utility.ReadingPlan
 
             // Uses the first Meaningful index whose data type name is one of the page data types.
             // It returns null when none matches.
-            return resource.MilestoneIndexes.Where(index => (index.Kind == ResourceMilestoneKind.Meaningful && PageNumberVisualFilter.PageDataTypes.Any(dt => dt == index.DataType.Name)))
+            return resource.MilestoneIndexes.Where(index => (index.Kind == ResourceMilestoneIndexKind.Page && PageNumberVisualFilter.PageDataTypes.Any(dt => dt == index.DataType.Name)))
                 .FirstOrDefault();
         }
 
@@ -203,6 +203,14 @@ namespace Sytato.DigitalLibrary.Utility.ReadingPlan
         private void Nullify()
         {
             m_listUnits = null;
+        }
+
+        /// <summary>
+        /// The pages from the start point to the end point as one reference of the resource.
+        /// </summary>
+        private DataTypeResourceReference MakeReferenceRange(NumericHierarchyReference nhrStart, NumericHierarchyReference nhrEnd)
+        {
+            return new DataTypeResourceReference(m_resource, nhrStart.DataType.CreateReferenceRange((NumericHierarchyReferencePoint) nhrStart, (NumericHierarchyReferencePoint) nhrEnd));
         }
 
 

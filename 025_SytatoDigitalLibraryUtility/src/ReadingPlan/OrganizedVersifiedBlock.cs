@@ -236,7 +236,7 @@ namespace Sytato.DigitalLibrary.Utility.ReadingPlan
             // Picks the first Meaningful, versified index that has reference supersets and that
             // the manager reports as versified for this resource.
             return resource.MilestoneIndexes.Where(x =>
-                x.Kind == ResourceMilestoneKind.Meaningful
+                x.Kind == ResourceMilestoneIndexKind.Reference
                 && x.DataType.IsVersified
                 && x.GetReferenceSupersets() != null
                 && versifiedResourceManager.IsResourceVersifiedForDataType(resource.ResourceId, x.DataType))

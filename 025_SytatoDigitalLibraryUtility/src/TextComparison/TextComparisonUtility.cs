@@ -82,11 +82,11 @@ namespace Sytato.DigitalLibrary.Utility.TextComparison
                     ResourceField.AbbreviatedTitle,
                     ResourceField.Type
                 )
-            ).Where(info => versifiedResourceManager.IsResourceVersifiedForDataType(info, dtrReference.DataType)).ToList().AsReadOnly();
+            ).Where(info => VersifiedResourceManager.IsResourceVersifiedForDataType(info, dtrReference.DataType)).ToList().AsReadOnly();
 
             // Get the resources for which we can actually try to align milestones.  Also truncate the list of resources to the first few actual resources we found.
             listOpenedResources.AddRange(
-                ResourceUtility.GetIntersectingResources(listResourceInfo, selectedDataTypes)
+                ResourceInfoUtility.GetIntersectingResources(listResourceInfo, selectedDataTypes)
                     .Select(info => new TupleStruct<Resource, ResourceInfo>(resourceManager.OpenResource(info.ResourceId), info))
                     .Where(tuple => tuple.First != null)
                     .Take(nMaxResources)
@@ -261,7 +261,7 @@ namespace Sytato.DigitalLibrary.Utility.TextComparison
 
             language = textContent != null ? textContent.Language.Value : LanguageName.Neutral;
 
-            return NormalizeSentenceText(theConvertedMilestone.Convert(), language);
+            return NormalizeSentenceText(RichTextToPlainText.Convert(theConvertedMilestone), language);
         }
 
 
