@@ -265,6 +265,22 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// The library catalog whose resources can be linked to.
+		/// </summary>
+		protected LibraryCatalog LibraryCatalog
+		{
+			get { return m_catalog; }
+		}
+
+		/// <summary>
+		/// The resource manager that opens the resources linked to.
+		/// </summary>
+		protected ResourceManager ResourceManager
+		{
+			get { return m_resourceManager; }
+		}
+
+		/// <summary>
 		/// Finds the first milestones of the query in the resource's index that best matches the query's
 		/// reference (or headword language); null if the resource has no such index or no such milestone.
 		/// </summary>

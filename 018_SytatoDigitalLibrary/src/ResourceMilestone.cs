@@ -9,6 +9,8 @@ namespace Sytato.DigitalLibrary
 		Headword,
 		Chapter,
 		ImpliedMilestone,
+		// A reference milestone, as the rich-text content extractor looks for the verse it is in.
+		Verse = Reference,
 	}
 
 	[Flags]
@@ -31,6 +33,13 @@ namespace Sytato.DigitalLibrary
 		Any = Before | After,
 		// Falls back to the milestone before the position, never to the one after it.
 		EarlierNotLater = Before,
+		// The names the clause visualizer uses: no fallback (the default), the previous or the next milestone, and
+		// backwards to the one displayed before the position.
+		NoFallback = None,
+		Default = None,
+		PreviousMilestone = Before,
+		NextMilestone = After,
+		BackwardsToDisplayable = Before,
 		// Falls back to the nearest milestone on either side.
 		Closest = Any,
 	}

@@ -16,12 +16,15 @@ namespace Sytato.DigitalLibrary
 		DisplayedLines,
 		AllLines,
 		/// <summary>
-		/// No interlinear lines.
+		/// Only the surface text, without the interlinear lines under it (what the reverse interlinear's word counts and
+		/// the surface-text settings read): the top line.
 		/// </summary>
-		Hidden,
+		RemoveInterlinear = TopLine,
+		HideInterlinear = TopLine,
 		/// <summary>
-		/// The interlinear lines above the text.
+		/// The names 025's previews give the same setting: the interlinear lines hidden, only the top line.
 		/// </summary>
-		InterlinearTop
+		Hidden = TopLine,
+		InterlinearTop = TopLine
 	}
 }

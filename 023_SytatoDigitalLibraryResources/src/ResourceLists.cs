@@ -2,7 +2,17 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Sytato.DataTypes;
+using Sytato.DigitalLibrary.Resources.Events;
+using Sytato.DigitalLibrary.Resources.LorvinixControlledVocabulary;
+using Sytato.DigitalLibrary.Resources.People;
 using Sytato.DigitalLibrary.Resources.PericopeSets;
+using Sytato.DigitalLibrary.Resources.PhraseConcordance;
+using Sytato.DigitalLibrary.Resources.PreachingThemes;
+using Sytato.DigitalLibrary.Resources.Places;
+using Sytato.DigitalLibrary.Resources.ReferentDatabase;
+using Sytato.DigitalLibrary.Resources.ThematicOutlines;
+using Sytato.DigitalLibrary.Resources.Things;
+using Sytato.DigitalLibrary.Resources.WordSenses;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
 
@@ -26,42 +36,6 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         /// <summary>
-        /// Creates the lists over the specified library catalog and the user's KeyLink preferences.
-        /// </summary>
-        public ResourceLists(LibraryCatalog libraryCatalog, KeyLinkManager keyLinkManager)
-            : this(libraryCatalog)
-        {
-            if (keyLinkManager == null)
-                throw new ArgumentNullException("keyLinkManager");
-
-            m_keyLinkManager = keyLinkManager;
-        }
-
-        /// <summary>
-        /// The library catalog the lists are taken from.
-        /// </summary>
-        public LibraryCatalog LibraryCatalog
-        {
-            get { return m_libraryCatalog; }
-        }
-
-        /// <summary>
-        /// The user's KeyLink preferences.
-        /// </summary>
-        public KeyLinkManager KeyLinkManager
-        {
-            get { return m_keyLinkManager; }
-        }
-
-        /// <summary>
-        /// A filter that includes the catalog's Bibles (resource type "text.monograph.bible").
-        /// </summary>
-        public ResourceFilter BibleFilter
-        {
-            get { return GetFilterForResourceType(c_strBibleResourceType); }
-        }
-
-        /// <summary>
         /// Creates the lists over the library catalog, opening the resources of a list through the resource manager
         /// (the key-link manager, when given, is handed on to the callers that ask for it).
         /// </summary>
@@ -80,15 +54,74 @@ namespace Sytato.DigitalLibrary.Resources
             get { return m_resourceManager; }
         }
 
+        public LibraryCatalog LibraryCatalog
+        {
+            get { return m_libraryCatalog; }
+        }
+
+        /// <summary>
+        /// The user's KeyLink preferences.
+        /// </summary>
+        public KeyLinkManager KeyLinkManager
+        {
+            get { return m_keyLinkManager; }
+        }
+
+        /// <summary>
+        /// A filter that includes the catalog's Bibles (resource type "text.monograph.bible").
+        /// </summary>
+        public ResourceFilter BibleFilter
+        {
+            get { return GetFilterForResourceType(c_strBibleType); }
+        }
+
         /// <summary>
         /// Gets the catalog's Bibles (resource type "text.monograph.bible").
         /// </summary>
         public ReadOnlyCollection<ResourceInfo> GetBibles(ResourceFieldSet fields, IWorkState state)
         {
-            return m_libraryCatalog.GetResourcesByResourceType(c_strBibleResourceType, fields).UntilCanceled(state).ToReadOnlyCollection();
+            return m_libraryCatalog.GetResourcesByResourceType(c_strBibleType, fields).UntilCanceled(state).ToReadOnlyCollection();
         }
 
+        /// <summary>
+        /// Gets the catalog's lemma lists.
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetLemmaLists(ResourceFieldSet fields)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType("zenmevio.lemmalist", fields);
+        }
+
+        public PeopleResource OpenBiblicalPeople() { return OpenFirst<PeopleResource>("zenmevio.biblicalpeople"); }
+
+        public PeopleDiagramsResource OpenBiblicalPeopleDiagrams() { return OpenFirst<PeopleDiagramsResource>("zenmevio.biblicalpeoplediagrams"); }
+
+        public PreachingThemesResource OpenPreachingThemes() { return OpenFirst<PreachingThemesResource>("zenmevio.preachingthemes"); }
+
+        public PlacesResource OpenBiblicalPlaces() { return OpenFirst<PlacesResource>("zenmevio.biblicalplaces"); }
+
+        public ThingsResource OpenBiblicalThings() { return OpenFirst<ThingsResource>("zenmevio.biblicalthings"); }
+
+        public EventsResource OpenBiblicalEvents() { return OpenFirst<EventsResource>("zenmevio.biblicalevents"); }
+
+        public ReferentDatabaseResource OpenReferentDatabase() { return OpenFirst<ReferentDatabaseResource>("zenmevio.biblicalreferents"); }
+
+        public WordSensesResource OpenWordSense() { return OpenFirst<WordSensesResource>("zenmevio.wordsenses"); }
+
+        public LorvinixControlledVocabularyResource OpenControlledVocabulary() { return OpenFirst<LorvinixControlledVocabularyResource>("zenmevio.logoscontrolledvocabulary"); }
+
+        public ThematicOutlinesResource OpenThematicOutlines() { return OpenFirst<ThematicOutlinesResource>("zenmevio.thematicoutlines"); }
+
         public PericopeSetsResource OpenPericopeSets() { return OpenFirst<PericopeSetsResource>("zenmevio.pericopesets"); }
+
+        public PhraseConcordanceResource OpenPhraseConcordance() { return OpenFirst<PhraseConcordanceResource>("zenmevio.phraseconcordance"); }
+
+        /// <summary>
+        /// Opens every available Biblical places map resource that opens.
+        /// </summary>
+        public ReadOnlyCollection<MapsResource> OpenAllBiblicalPlacesMaps()
+        {
+            return GetAvailable("zenmevio.biblicalplacesmaps").Select(info => m_resourceManager.OpenResource<MapsResource>(info)).WhereNotNull().ToReadOnlyCollection();
+        }
 
         /// <summary>
         /// Opens the first available catalog resource of the type that opens as the family's resource; null if there is
@@ -132,7 +165,7 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         const string c_strSupportsTraitPrefix = "supports-";
-        const string c_strBibleResourceType = "text.monograph.bible";
+        const string c_strBibleType = "text.monograph.bible";
 
         readonly LibraryCatalog m_libraryCatalog;
         readonly ResourceManager m_resourceManager;

@@ -94,7 +94,7 @@ namespace Sytato.DigitalLibrary.Utility
 
 				// Only visible reference indexes are searched, and the "biblio" data type is left
 				// out of the reference lookup.
-				var indexes = res.MilestoneIndexes.Where(index => index.Kind == ResourceMilestoneKind.Reference
+				var indexes = res.MilestoneIndexes.Where(index => index.Kind == ResourceMilestoneIndexKind.Reference
 					&& !index.DataType.IsHidden && index.DataTypeName != "biblio").ToList();
 				var previewSegmentHitOffsets = from ps in previewSegments
 											   where ps.Type == Searching.PreviewSegmentType.Hit

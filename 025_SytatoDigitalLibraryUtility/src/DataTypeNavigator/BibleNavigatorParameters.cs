@@ -9,5 +9,9 @@ namespace Sytato.DigitalLibrary.Utility.DataTypeNavigator
     /// </summary>
     public class BibleNavigatorParameters : DataTypeNavigatorParameters
     {
+        public BibleNavigatorParameters(TextNavigatorParameters parameters, System.Collections.ObjectModel.ReadOnlyCollection<System.Collections.ObjectModel.ReadOnlyCollection<DataType>> dataTypeGroups, IDigitalLibraryServices services, System.Action<DataTypeReference, string> navigate)
+            : base(parameters, dataTypeGroups, services, navigate)
+        {
+        }
     }
 }
