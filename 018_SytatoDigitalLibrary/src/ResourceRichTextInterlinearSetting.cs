@@ -24,6 +24,11 @@ namespace Sytato.DigitalLibrary
 		/// the surface-text settings read): the top line.
 		/// </summary>
 		RemoveInterlinear = TopLine,
-		HideInterlinear = TopLine
+		HideInterlinear = TopLine,
+		/// <summary>
+		/// The names 025's previews give the same setting: the interlinear lines hidden, only the top line.
+		/// </summary>
+		Hidden = TopLine,
+		InterlinearTop = TopLine
 	}
 }
