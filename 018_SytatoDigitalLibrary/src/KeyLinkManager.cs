@@ -171,18 +171,8 @@ namespace Sytato.DigitalLibrary
 				candidates = candidates.Where(x => setRecordIds.Contains(x.RecordId)).ToList();
 			}
 
-			var ordered = new List<string>();
-			var setCandidates = new HashSet<string>(candidates.Select(x => x.ResourceId), StringComparer.OrdinalIgnoreCase);
-			foreach (RankedRule ranked in rules.Where(x => RuleApplies(x.Rule, query)))
-			{
-				foreach (string strResourceId in GetRuleResourceIds(state, ranked.Rule))
-				{
-					if (setCandidates.Contains(strResourceId) && !ordered.Contains(strResourceId, StringComparer.OrdinalIgnoreCase))
-						ordered.Add(strResourceId);
-				}
-			}
-			ordered.AddRange(candidates.Select(x => x.ResourceId).Where(x => !ordered.Contains(x, StringComparer.OrdinalIgnoreCase)));
-			return ordered.Take(query.ResultLimit ?? int.MaxValue).Select(x => new KeyLinkPrioritizedResourceId(x)).ToList().AsReadOnly();
+			return OrderByRules(state, candidates, rules.Where(x => RuleApplies(x.Rule, query)))
+				.Take(query.ResultLimit ?? int.MaxValue).Select(x => new KeyLinkPrioritizedResourceId(x)).ToList().AsReadOnly();
 		}
 
 		/// <summary>
@@ -237,10 +227,17 @@ namespace Sytato.DigitalLibrary
 			if (setAllowed != null)
 				candidates = candidates.Where(x => setAllowed.Contains(x.ResourceId)).ToList();
 
-			// the resources the matching rules name come first, in rank order; then the rest by title
+			return OrderByRules(state, candidates, rules.Where(x => RuleApplies(x.Rule, query)));
+		}
+
+		/// <summary>
+		/// The candidates' ids, the resources the matching rules name first, in rank order; then the rest by title.
+		/// </summary>
+		private List<string> OrderByRules(IWorkState state, List<ResourceInfo> candidates, IEnumerable<RankedRule> rulesThatApply)
+		{
 			var ordered = new List<string>();
 			var setCandidates = new HashSet<string>(candidates.Select(x => x.ResourceId), StringComparer.OrdinalIgnoreCase);
-			foreach (RankedRule ranked in rules.Where(x => RuleApplies(x.Rule, query)))
+			foreach (RankedRule ranked in rulesThatApply)
 			{
 				foreach (string strResourceId in GetRuleResourceIds(state, ranked.Rule))
 				{
