@@ -954,9 +954,13 @@ namespace Sytato.DataTypes.GrammarDriven
 		/// The grammar of a type whose references are only its levels' numbers: the numbers of a point joined by periods
 		/// (as its string data and render formats give them), a range joined by a dash, and (except for a static parse)
 		/// lists joined by a comma or semicolon. No titles are read, so a detection finds nothing; an untitled parse
-		/// scores 60.
+		/// scores 60. A type with tokens of its own adds their terminals (addTerminals) and names, for each token, the
+		/// level it follows (after a period or whitespace) and its terminal ("start-"/"end-" + token + "-default");
+		/// levelContexts names further "{context}-level{n}" contexts that parse like "parse-level{n}".
 		/// </summary>
-		protected Dictionary<string, IProductionElement<string, GrammarParsingResult>> GenerateNumberedLevelsGrammar(Culture culture, ParseType parseType)
+		protected Dictionary<string, IProductionElement<string, GrammarParsingResult>> GenerateNumberedLevelsGrammar(Culture culture, ParseType parseType,
+			Action<Dictionary<string, IProductionElement<string, GrammarParsingResult>>> addTerminals = null,
+			(int Level, string Token)[] levelTokens = null, string[] levelContexts = null)
 		{
 			var dictElements = new Dictionary<string, IProductionElement<string, GrammarParsingResult>>();
 			// A name not yet in the table gets an empty NonTerminal, so rules can be used before their productions are added.
@@ -967,12 +971,19 @@ namespace Sytato.DataTypes.GrammarDriven
 			// Terminals go in before any lookup of the same name.
 			dictElements.Add("ws", Whitespace);
 			dictElements.Add("arabic", ArabicNumber);
+			if (addTerminals != null)
+				addTerminals(dictElements);
 
 			nonTerminal("dash").AddProduction(CreateProduction(fnGetElement("ws").AsOptional(GrammarParsingResult.Empty), MatchRegex(@"\p{Pd}"), fnGetElement("ws").AsOptional(GrammarParsingResult.Empty)));
 			nonTerminal("period").AddProduction(CreateProduction(fnGetElement("ws").AsOptional(GrammarParsingResult.Empty), MatchString(".", culture, parseType), fnGetElement("ws").AsOptional(GrammarParsingResult.Empty)));
 			// A list separator needs whitespace after it, so "1,2" is not a list.
 			nonTerminal("list-sep").AddProduction(CreateProduction(fnGetElement("ws").AsOptional(GrammarParsingResult.Empty), MatchString(",", culture, parseType), fnGetElement("ws")));
 			nonTerminal("list-sep").AddProduction(CreateProduction(fnGetElement("ws").AsOptional(GrammarParsingResult.Empty), MatchString(";", culture, parseType), fnGetElement("ws")));
+			if (levelTokens != null)
+			{
+				nonTerminal("token-sep").AddProduction(CreateProduction(fnGetElement("period")));
+				nonTerminal("token-sep").AddProduction(CreateProduction(fnGetElement("ws")));
+			}
 
 			// Level k of a point is a number under the k-th field of the start or end hierarchy; a point from level k on
 			// is that number, optionally followed by a period and the point from the next level on.
@@ -1005,6 +1016,15 @@ namespace Sytato.DataTypes.GrammarDriven
 
 				// In the context of a reference of this many levels, the text gives its last level on.
 				nonTerminal("parse-level" + nLevel).AddProduction(CreateProduction(fnGetElement("list" + nLevel)));
+				foreach (string strContext in levelContexts ?? new string[0])
+					nonTerminal(strContext + "-level" + nLevel).AddProduction(CreateProduction(fnGetElement("list" + nLevel)));
+			}
+
+			// Each token of the type's own terminals follows the level before the first field it fills.
+			foreach (var (nLevel, strToken) in levelTokens ?? new (int, string)[0])
+			{
+				foreach (string strEnd in new[] { "start", "end" })
+					nonTerminal(strEnd + "-point" + nLevel).AddProduction(CreateProduction(fnGetElement(strEnd + "-level" + nLevel), fnGetElement("token-sep"), fnGetElement(strEnd + "-" + strToken + "-default")));
 			}
 
 			// An untitled reference is parsed with a low score (the overload gives null where it is not offered).

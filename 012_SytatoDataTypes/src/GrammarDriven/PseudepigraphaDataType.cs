@@ -340,64 +340,9 @@ namespace Sytato.DataTypes.GrammarDriven {
         /// by a comma or semicolon.
         /// No titles are read, so a detection finds nothing; an untitled parse scores 60.
         /// </summary>
-        protected override Dictionary<string, IProductionElement<string, GrammarParsingResult>> GenerateGrammar(Culture culture, ParseType parseType) {
-            var dictElements = new Dictionary<string, IProductionElement<string, GrammarParsingResult>>();
-            // A name not yet in the table gets an empty NonTerminal, so rules can be used before their productions are added.
-            Func<string, IProductionElement<string, GrammarParsingResult>> fnGetElement = str =>
-                dictElements.GetOrAddValue(str, () => new NonTerminal<string, GrammarParsingResult>(str));
-            Func<string, NonTerminal<string, GrammarParsingResult>> nonTerminal = str => fnGetElement(str) as NonTerminal<string, GrammarParsingResult>;
-
-            // Terminals go in before any lookup of the same name.
-            dictElements.Add("ws", Whitespace);
-            dictElements.Add("arabic", ArabicNumber);
-
-            nonTerminal("dash").AddProduction(CreateProduction(fnGetElement("ws").AsOptional(GrammarParsingResult.Empty), MatchRegex(@"\p{Pd}"), fnGetElement("ws").AsOptional(GrammarParsingResult.Empty)));
-            nonTerminal("period").AddProduction(CreateProduction(fnGetElement("ws").AsOptional(GrammarParsingResult.Empty), MatchString(".", culture, parseType), fnGetElement("ws").AsOptional(GrammarParsingResult.Empty)));
-            // A list separator needs whitespace after it, so "1,2" is not a list.
-            nonTerminal("list-sep").AddProduction(CreateProduction(fnGetElement("ws").AsOptional(GrammarParsingResult.Empty), MatchString(",", culture, parseType), fnGetElement("ws")));
-            nonTerminal("list-sep").AddProduction(CreateProduction(fnGetElement("ws").AsOptional(GrammarParsingResult.Empty), MatchString(";", culture, parseType), fnGetElement("ws")));
-
-            // Level k of a point is a number under the k-th field of the start or end hierarchy; a point from level k on
-            // is that number, optionally followed by a period and the point from the next level on.
-            for (int nLevel = 1; nLevel <= StartHierarchy.Length; nLevel++) {
-                foreach (var (strEnd, astrFields) in new[] { ("start", StartHierarchy), ("end", EndHierarchy) }) {
-                    string strPoint = strEnd + "-point" + nLevel;
-                    nonTerminal(strEnd + "-level" + nLevel).AddProduction(CreateProduction(fnGetElement("arabic").Transform(GrammarParsingResult.AsField(astrFields[nLevel - 1]))));
-                    nonTerminal(strPoint).AddProduction(CreateProduction(fnGetElement(strEnd + "-level" + nLevel)));
-                    if (nLevel < StartHierarchy.Length)
-                        nonTerminal(strPoint).AddProduction(CreateProduction(fnGetElement(strEnd + "-level" + nLevel), fnGetElement("period"), fnGetElement(strEnd + "-point" + (nLevel + 1))));
-                }
-
-                // A range starts and ends at the same level; the end is checked against the start.
-                nonTerminal("range" + nLevel).AddProduction(CreateProduction(fnGetElement("start-point" + nLevel)));
-                nonTerminal("range" + nLevel).AddProduction(CreateProduction(fnGetElement("start-point" + nLevel)
-                    .FollowedBy(GrammarParsingResult.Combine, fnGetElement("dash"))
-                    .FollowedBy(GrammarParsingResult.Combine, fnGetElement("end-point" + nLevel))
-                    .Validate(ValidateRange)));
-                nonTerminal("list" + nLevel).AddProduction(CreateProduction(fnGetElement("range" + nLevel)));
-                if (parseType != ParseType.Static) {
-                    nonTerminal("list" + nLevel).AddProduction(CreateProduction(fnGetElement("range" + nLevel)
-                        .Validate(ValidateSequence)
-                        .FollowedBy(GrammarParsingResult.Combine, fnGetElement("list-sep"))
-                        .FollowedBy(GrammarParsingResult.Combine, fnGetElement("list" + nLevel).Transform(GrammarParsingResult.AsNext))
-                        .Validate(ValidateSequence)));
-                }
-
-                // In the context of a reference of this many levels, the text gives its last level on.
-                nonTerminal("parse-level" + nLevel).AddProduction(CreateProduction(fnGetElement("list" + nLevel)));
-                nonTerminal("parse-aris-level" + nLevel).AddProduction(CreateProduction(fnGetElement("list" + nLevel)));
-            }
-
-            // An untitled reference is parsed with a low score (the overload gives null where it is not offered).
-            var production = CreateProduction(parseType, 60, 60, null, fnGetElement("list1"));
-            if (production != null)
-                nonTerminal("parse").AddProduction(production);
-            nonTerminal("parse-none").AddProduction(CreateProduction(fnGetElement("parse")));
-            nonTerminal("parse-data-type").AddProduction(CreateProduction(fnGetElement("parse-none")));
-            // No titles are known to anchor a detection, so "detect" has no production.
-            nonTerminal("detect");
-
-            return dictElements;
+        protected override Dictionary<string, IProductionElement<string, GrammarParsingResult>> GenerateGrammar(Culture culture, ParseType parseType)
+        {
+            return GenerateNumberedLevelsGrammar(culture, parseType, null, null, new[] { "parse-aris" });
         }
         #endregion
 

@@ -488,7 +488,7 @@ namespace Sytato.DataTypes.GrammarDriven
         /// </summary>
         protected override Dictionary<string, IProductionElement<string, GrammarParsingResult>> GenerateGrammar(Culture culture, ParseType parseType)
         {
-        	return GenerateNumberedLevelsGrammar(culture, parseType);
+            return GenerateNumberedLevelsGrammar(culture, parseType);
         }
     }
 }
