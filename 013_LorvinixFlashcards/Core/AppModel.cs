@@ -28,6 +28,16 @@ namespace Lorvinix.Flashcards.Core
 			Mvx.RegisterSingleton<IMvxAppStart>(new AppStart());
 		}
 
+		/// <summary>
+		/// A new session registers the device first, so the session's start is logged with its id.
+		/// </summary>
+		protected override async void OnApplicationActivatedCore(bool isNewSession)
+		{
+			if (isNewSession)
+				await RegisterDevice();
+			base.OnApplicationActivatedCore(isNewSession);
+		}
+
 		private sealed class AppStart : MvxNavigatingObject, IMvxAppStart
 		{
 			public void Start(object hint = null)

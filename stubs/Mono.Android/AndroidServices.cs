@@ -231,10 +231,11 @@ namespace Android.Support.V4.App
 		}
 	}
 
-	/// <summary>Keeps the fragments added to it by tag; transactions apply at Commit.</summary>
+	/// <summary>Keeps the fragments added to it by tag (an activity's manager attaches them to it); transactions apply at Commit.</summary>
 	public class FragmentManager : Java.Lang.Object
 	{
 		internal readonly Dictionary<string, Fragment> ByTag = new Dictionary<string, Fragment> ();
+		internal FragmentActivity Activity;
 
 		public IList<Fragment> Fragments => new List<Fragment> (ByTag.Values);
 		public Fragment FindFragmentByTag (string tag) => tag != null && ByTag.TryGetValue (tag, out var fragment) ? fragment : null;
@@ -249,7 +250,7 @@ namespace Android.Support.V4.App
 
 		internal FragmentTransaction (FragmentManager manager) { m_manager = manager; }
 
-		public FragmentTransaction Add (Fragment fragment, string tag) => Step (() => { fragment.Tag = tag; m_manager.ByTag[tag] = fragment; });
+		public FragmentTransaction Add (Fragment fragment, string tag) => Step (() => { fragment.Tag = tag; fragment.Activity = m_manager.Activity; m_manager.ByTag[tag] = fragment; });
 		public FragmentTransaction Add (int containerViewId, Fragment fragment, string tag) => Add (fragment, tag);
 		public FragmentTransaction Remove (Fragment fragment) => Step (() => { if (fragment.Tag != null) m_manager.ByTag.Remove (fragment.Tag); });
 		public FragmentTransaction Hide (Fragment fragment) => this;
@@ -274,7 +275,8 @@ namespace Android.Support.V4.App
 
 	public class FragmentActivity : Android.App.Activity
 	{
-		public FragmentManager SupportFragmentManager { get; } = new FragmentManager ();
+		public FragmentActivity () { SupportFragmentManager = new FragmentManager { Activity = this }; }
+		public FragmentManager SupportFragmentManager { get; }
 	}
 
 	/// <summary>Placeholder: the parts only name it in a using alias.</summary>
