@@ -24,13 +24,13 @@ using Xunit;
 namespace Lorvinix.Flashcards.Tests
 {
 	/// <summary>
-	/// The Android side of the accounts (057) and of the view models (060) as the Flashcards app joins them, started
-	/// on the host's stand-ins: the account store, the device id, the reauthentication dialog, the activity events and
-	/// lifetime monitor, and the requests handed to fragments.
+	/// The Flashcards app started on the host's stand-ins: its statistics and tutorial screens, and the Android side
+	/// of the accounts (057) and of the view models (060) as it joins them: the account store, the device id, the
+	/// reauthentication dialog, the activity events and lifetime monitor, and the requests handed to fragments.
 	/// </summary>
-	public sealed class AccountsAndroidTests : IDisposable
+	public sealed class AndroidHostTests : IDisposable
 	{
-		public AccountsAndroidTests()
+		public AndroidHostTests()
 		{
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", m_folder);
 			ServiceEndpoints.DefaultBaseUri = m_host.BaseUri;
@@ -52,6 +52,25 @@ namespace Lorvinix.Flashcards.Tests
 			{
 				// A screen's background load may still hold a file: the temporary folder stays.
 			}
+		}
+
+		[Fact]
+		public async Task AStacksStatisticsAndTheTutorialComeUpWithTheirViews()
+		{
+			Launch();
+			var stacks = (StacksViewModel) ((StacksView) m_android.ResumedActivity).ViewModel;
+			stacks.AddCommand.Execute(null);
+			stacks.OpenCommand.Execute(stacks.Items[0]);
+			var sections = (SectionsViewModel) ((SectionsView) m_android.ResumedActivity).ViewModel;
+			sections.StatisticsCommand.Execute(null);
+			var statistics = Assert.IsType<StackStatisticsView>(m_android.ResumedActivity);
+			await ((StackStatisticsViewModel) statistics.ViewModel).LoadTask;
+			Assert.Equal(new[] { ViewStates.Gone, ViewStates.Gone, ViewStates.Visible }, new[] { Resource.Id.entriesMemorizedLinearLayout, Resource.Id.resetLinearLayout, Resource.Id.noEntriesMemorizedTextView }.Select(x => statistics.FindViewById(x).Visibility).ToArray());
+
+			statistics.OnBackPressed();
+			sections.TutorialCommand.Execute(null);
+			var tutorial = Assert.IsType<TutorialView>(m_android.ResumedActivity);
+			Assert.Equal("Swipe left or right to flip the card", tutorial.FindViewById<TextView>(Resource.Id.tutorial_front_top_text).Text);
 		}
 
 		[Fact]
