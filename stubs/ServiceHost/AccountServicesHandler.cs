@@ -163,9 +163,10 @@ namespace ServiceStandIns
 			case "cover":
 				return new ServiceReply(204);
 			case "groupkinds":
-				return Ok(new JObject { ["groupKinds"] = new JArray() });
-			case "types":
+				return Ok(new JObject { ["groupKinds"] = new JArray(Items("groups").Select(x => (string) Get(x, "kind")).Where(x => x != null).Distinct().Select(x => new JObject { ["kind"] = x, ["displayName"] = x })) });
 			case "availableactions":
+				return AvailableActions(request, segments[1]);
+			case "types":
 				return Ok(new JObject());
 			case "default":
 				var address = Items("addresses").Where(x => Matches(x, "userId", segments[1])).OrderByDescending(x => (bool?) Get(x, "isDefault") ?? false).FirstOrDefault();
@@ -215,8 +216,10 @@ namespace ServiceStandIns
 				switch (request.Method)
 				{
 				case "PUT":
-					foreach (JProperty property in ((JObject) request.Json).Properties().Where(x => !string.Equals(x.Name, IdName(kind), StringComparison.OrdinalIgnoreCase)))
+					// a field the update leaves out (null) keeps its stored value, and the path's ids stay
+					foreach (JProperty property in ((JObject) request.Json).Properties().Where(x => x.Value.Type != JTokenType.Null && !string.Equals(x.Name, IdName(kind), StringComparison.OrdinalIgnoreCase)))
 						Set(item, property.Name, property.Value);
+					SetParents(item, segments, segments.Count - 2);
 					return Ok(item);
 				case "DELETE":
 					Remove(kind, item);
@@ -255,8 +258,10 @@ namespace ServiceStandIns
 			}
 			foreach (string name in request.Query.AllKeys.Where(x => x != null))
 				items = items.Where(x => Get(x, name) == null || Matches(x, name, request.Query[name])).ToList();
-			if (request.Query["query"] != null)
-				items = items.Where(x => x.Properties().Any(p => p.Value.Type == JTokenType.String && ((string) p.Value).IndexOf(request.Query["query"], StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
+			// the search text comes as "query" (001) or "q" (037)
+			string text = request.Query["query"] ?? request.Query["q"];
+			if (text != null)
+				items = items.Where(x => x.Properties().Any(p => p.Value.Type == JTokenType.String && ((string) p.Value).IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
 			if (request.Query["bGetTotalOnly"] == "true")
 				return Ok(items.Count);
 			if (request.Query["createdSince"] != null)
@@ -264,13 +269,42 @@ namespace ServiceStandIns
 
 			int offset = int.TryParse(request.Query["offset"] ?? request.Query["start"], out int first) ? first : 0;
 			int limit = int.TryParse(request.Query["limit"] ?? request.Query["count"], out int most) ? most : int.MaxValue;
+			// the admin search of all phone numbers names each number's account
+			bool isPhoneSearch = kind == "phonenumbers" && segments[0] == "phonenumbers";
 			return Ok(new JObject
 			{
-				[ListName(kind)] = new JArray(items.Skip(offset).Take(limit)),
+				[isPhoneSearch ? "phoneNumbers" : ListName(kind)] = new JArray(items.Skip(offset).Take(limit).Select(x => isPhoneSearch ? new JObject(x) { ["accountId"] = Get(x, "userId") } : x)),
 				["offset"] = offset,
 				["start"] = offset,
 				["total"] = items.Count,
 			});
+		}
+
+		// the actions of a relationship (the one asked for, else the current user's membership kind, else "none"):
+		// outsiders may observe, follow, join or ask to; members have what the group's permission settings give
+		// their kind; admins manage the group
+		private ServiceReply AvailableActions(ServiceRequest request, string groupId)
+		{
+			if (Find("groups", groupId) == null)
+				return NotFound("group", groupId);
+			string relationship = request.Query["relationships"]?.Split(',')[0] ??
+				(string) Get(Items("memberships").FirstOrDefault(x => Matches(x, "groupId", groupId) && Matches(x, "userId", CurrentUserId.ToString())), "kind") ?? "none";
+			bool isOutsider = relationship == "none";
+			bool isAdmin = relationship == "admin";
+			var actions = new JObject
+			{
+				["relationship"] = relationship,
+				["claim"] = isOutsider && !Items("claims").Any(x => Matches(x, "groupId", groupId) && Matches(x, "status", "accepted")),
+				["observe"] = isOutsider, ["follow"] = isOutsider, ["join"] = isOutsider, ["requestJoin"] = isOutsider,
+				["read"] = !isOutsider, ["seeMembers"] = !isOutsider,
+			};
+			m_documents.TryGetValue("groups/" + groupId + "/permissions", out JObject settings);
+			foreach (JProperty permission in (Get(settings, relationship) as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+				Set(actions, permission.Name, permission.Value);
+			if (isAdmin)
+				foreach (string name in new[] { "manageMembers", "manageGroupInfo", "manageAdmins", "managePosts", "deleteGroup", "inviteMembers" })
+					Set(actions, name, true);
+			return Ok(actions);
 		}
 
 		private ServiceReply Accept(ServiceRequest request, List<string> segments, string kind, string key)
