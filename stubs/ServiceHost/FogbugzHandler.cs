@@ -95,7 +95,7 @@ namespace ServiceStandIns
 				m_tokens.Remove(values["token"]);
 				return new XElement("response");
 			case "viewSiteSettings":
-				return new XElement("response", new XElement("sitesettings", new XElement("sVersion", Version + ".0.0"), new XElement("ixPersonCurrent", 1)));
+				return new XElement("response", new XElement("sitesettings", new XElement("sVersion", Version + ".0.0")));
 			case "viewPerson":
 				int personId = values["ixPerson"] != null ? int.Parse(values["ixPerson"]) : values["sEmail"] == null || values["sEmail"] == m_email ? 1 : 0;
 				return personId == 1 || personId == 2 ? new XElement("response", Person(personId)) : Error(17, "Person not found");
