@@ -82,6 +82,6 @@ namespace Sytato.Utility
 		}
 
 		static readonly UrlEncodingSettings s_settings = new UrlEncodingSettings { UppercaseHexDigits = true };
-		static readonly Regex s_rePlaceholder = new Regex(@"\{([^{}]+)\}", RegexOptions.CultureInvariant);
+		static readonly Regex s_rePlaceholder = new Regex(@"\{(\w+)\}", RegexOptions.CultureInvariant);
 	}
 }

@@ -16,7 +16,7 @@ namespace ServiceStandIns
 	/// data) and answers 204 (200 for the notes store); POST items/get answers the revisions named by the body's {"id", "rev"} items, 400 for a
 	/// missing one unless "allowPartial" is set.
 	/// </summary>
-	public sealed class ItemRevisionsHandler : ServiceHandler
+	public class ItemRevisionsHandler : ServiceHandler
 	{
 		/// <summary>
 		/// A store that answers a stored batch with the status given: 204 (bibliography, clippings) or 200 (notes).
@@ -61,7 +61,7 @@ namespace ServiceStandIns
 			return (string) item["id"] + "/" + (string) item["rev"];
 		}
 
-		private static string Decompress(byte[] content)
+		protected static string Decompress(byte[] content)
 		{
 			using (var gzip = new GZipStream(new MemoryStream(content, 5, content.Length - 5), CompressionMode.Decompress))
 			using (var reader = new StreamReader(gzip, Encoding.UTF8))

@@ -47,7 +47,7 @@ namespace ServiceStandIns
 				host.Register("atlas", new AtlasHandler());
 				host.Register("books", new BooksHandler());
 				host.Register("customdictionary", new CustomDictionaryHandler());
-				host.Register("sync", new SyncServiceHandler());
+				host.Register("sync", new AtomSyncHandler());
 				host.Register("lbid", new LbidHandler());
 				host.Register("fogbugz", new FogbugzHandler("user@example.com", "password"));
 				host.Register("documentnotes", new DocumentNotesHandler());
@@ -55,7 +55,7 @@ namespace ServiceStandIns
 				host.Register("documentsharing", new DocumentSharingHandler());
 				host.Register("interlinear", new InterlinearDocumentsHandler());
 				host.Register("bibliography", new ItemRevisionsHandler());
-				host.Register("notesitems", new ItemRevisionsHandler(200));
+				host.Register("notesitems", new NotesItemsHandler());
 				host.Register("custom", new CustomResourceMetadataHandler());
 				host.Register("styles", new HighlightingStylesHandler());
 				host.Register("touchpoints", new TouchPointsHandler());
@@ -70,6 +70,12 @@ namespace ServiceStandIns
 				host.Register("websections", new WebSectionsHandler());
 				host.Register("flashcards", new FlashcardsHandler());
 				host.Register("sermonwriter", new SermonWriterHandler());
+				host.Register("clippings", new ClippingsHandler());
+				host.Register("visualfilters", new VisualFiltersHandler());
+				host.Register("libapi", new LibApiHandler());
+				host.Register("bookstore", new BookstoreHandler());
+				host.Register("freebase", new FreebaseHandler());
+				host.Register("feedback", new FeedbackHandler());
 				foreach (string prefix in host.m_handlers.Keys)
 					Console.WriteLine(host.GetServiceUri(prefix));
 				Console.ReadLine();

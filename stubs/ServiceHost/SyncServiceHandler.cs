@@ -109,6 +109,15 @@ namespace ServiceStandIns
 		}
 
 		/// <summary>
+		/// A copy of the items a user keeps in a collection (e.g. "docs/sync"), each with its version.
+		/// </summary>
+		protected List<JObject> GetStoredItems(string user, string collection)
+		{
+			lock (m_lock)
+				return GetStore(user ?? "", collection).Items.Values.Select(x => (JObject) x.DeepClone()).ToList();
+		}
+
+		/// <summary>
 		/// Not called: <see cref="TryHandle"/> reads the request itself (a submit may come compressed).
 		/// </summary>
 		protected override ServiceReply Handle(ServiceRequest request) => null;

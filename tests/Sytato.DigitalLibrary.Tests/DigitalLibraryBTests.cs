@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Sytato.DataTypes;
@@ -28,6 +25,7 @@ using Facility.Core;
 using Torbevex.NotesApi.ClientData;
 using Torbevex.NotesApi.Core;
 using Torbevex.NotesApi.v1;
+using ServiceStandIns;
 using Xunit;
 
 namespace Sytato.DigitalLibrary.Tests
@@ -154,48 +152,46 @@ namespace Sytato.DigitalLibrary.Tests
 		[Fact]
 		public void LibApiResourceHitsAndCommunicationFailure()
 		{
-			string requested = null;
-			string baseUri;
-			using (Serve("libapi/", request =>
+			using (var host = new ServiceHost())
 			{
-				requested = requested ?? request.Url.PathAndQuery;
-				return request.QueryString["q"] == "fail" ? Tuple.Create(500, "{}") : Tuple.Create(200, "{\"resourceHits\":[{\"resourceId\":\"LLS:1\",\"resourceTitle\":\"Genesis\",\"hitCount\":3}],\"hitCount\":3}");
-			}, out baseUri))
-			{
-				var service = new LibApiService(new Uri(baseUri), new WebServiceRequestSettings());
+				var handler = new LibApiHandler();
+				handler.AddResource("LLS:1", "Genesis", "gen", "en", "commentary", ("Creation", "bible.1.1", "God so loved; love is patient, love is kind."), ("Flood", "bible.1.6", "Noah"));
+				handler.AddResource("LLS:2", "Exodus", null, "en", "commentary", ("Law", "bible.2.20", "love your neighbour"));
+				handler.AddOwnedResource(null, "LLS:2");
+				var service = new LibApiService(host.Register("libapi", handler), new WebServiceRequestSettings());
+
+				// Only the unowned resource with hits comes back, with the whole-word hits of its articles.
 				var hits = service.GetResourceHitsAsync(WorkState.None, "love", null, 0, 10).Result;
 				Assert.Equal(LibApiServiceError.None, hits.Error);
-				Assert.Equal("LLS:1", hits.ResourceHits.ResourceHits.Single().ResourceId);
-				Assert.Equal("/libapi/search/resourcehits?q=love&offset=0&limit=10&restrictTo=unowned", requested);
+				var hit = hits.ResourceHits.ResourceHits.Single();
+				Assert.Equal(("LLS:1", 2), (hit.ResourceId, hit.HitCount));
 
-				var failed = service.GetResourceHitsAsync(WorkState.None, "fail", null, 0, 10).Result;
-				Assert.Equal(LibApiServiceError.CommunicationFailure, failed.Error);
+				// An unknown resource answers 404, which the service reports as a communication failure.
+				Assert.Equal(LibApiServiceError.CommunicationFailure, service.GetArticleHitsAsync(WorkState.None, "LLS:9", "love", 0, 10).Result.Error);
 			}
 		}
 
 		[Fact]
 		public void BookstoreSearchesAndListsProducts()
 		{
-			var requested = new System.Collections.Generic.List<string>();
-			string baseUri;
-			using (Serve("products/", request =>
+			using (var host = new ServiceHost())
 			{
-				requested.Add(request.RawUrl);
-				return request.QueryString["q"] == "fail" ? Tuple.Create(503, "{}") : Tuple.Create(200, "{\"total\":1,\"products\":[{\"id\":7,\"name\":\"Genesis Commentary\",\"skus\":[]}]}");
-			}, out baseUri))
-			{
-				var service = new ProductsApiService(new Uri(baseUri), new WebServiceRequestSettings());
+				var handler = new BookstoreHandler();
+				handler.AddProduct(7, "Genesis Commentary", "Live", "DOWNLOAD", "lorvinix-desktop");
+				handler.AddProduct(8, "Genesis Atlas", "Live", "STREAM", "lorvinix-desktop");
+				handler.AddProduct(9, "Genesis Sermons", "PreOrder", "DOWNLOAD", "lorvinix-desktop");
+				var service = new ProductsApiService(host.Register("bookstore", handler), new WebServiceRequestSettings());
+
+				// Without owned and non-downloadable products, only the live download is found.
 				var found = service.SearchProductsAsync(WorkState.None, "genesis", "lorvinix-desktop", false, false, 0, 10).Result;
 				Assert.True(found.Succeeded);
-				Assert.Equal(1, found.Products.Total);
 				Assert.Equal("Genesis Commentary", found.Products.Products.Single().Name);
-				Assert.StartsWith("/products/products/search?q=genesis&filter=", requested[0]);
-				Assert.EndsWith("&storefront=lorvinix-desktop&offset=0&limit=10", requested[0]);
+				Assert.Equal(3, service.SearchProductsAsync(WorkState.None, "genesis", null, true, true, 0, 1).Result.Products.Total);
 
-				Assert.True(service.GetProductsAsync(WorkState.None, new[] { 12, 34 }.ToList().AsReadOnly()).Result.Succeeded);
-				Assert.Equal("/products/products/12%2C34", requested[1]);
+				Assert.Equal(new[] { 9, 7 }, service.GetProductsAsync(WorkState.None, new[] { 9, 7 }.ToList().AsReadOnly()).Result.Products.Products.Select(x => x.Id));
 
-				Assert.Equal(ProductsApiServiceError.CommunicationFailure, service.SearchProductsAsync(WorkState.None, "fail", null, true, true, null, null).Result.Error);
+				// Product tokens that are no product ids answer 400: a communication failure.
+				Assert.Equal(ProductsApiServiceError.CommunicationFailure, service.FilterProductsAsync(WorkState.None, "source", new[] { "x" }.ToList().AsReadOnly(), null, true, null, null).Result.Error);
 			}
 		}
 
@@ -305,44 +301,6 @@ namespace Sytato.DigitalLibrary.Tests
 			public WordNumberSet TryLoadWordNumberSet(byte[] data) => WordNumberSet.TryLoad(data);
 			public Task<IReadOnlyList<WordNumberSet>> GetWordNumbersForTextRangesAsync(IReadOnlyList<(string ResourceId, string Version, int Offset, int Length)> textRanges, CancellationToken cancellationToken) => throw new NotSupportedException();
 			public Task<IReadOnlyList<IReadOnlyList<(int, int)>>> GetTextRangesForWordNumbersAsync(string resourceId, string resourceVersion, IReadOnlyList<WordNumberSet> wordNumberSets, CancellationToken cancellationToken) => throw new NotSupportedException();
-		}
-
-		/// <summary>
-		/// A plain HttpListener stands in for a web service at a free local port: each request gets the status and
-		/// JSON body that <paramref name="respond"/> gives.
-		/// </summary>
-		private static HttpListener Serve(string path, Func<HttpListenerRequest, Tuple<int, string>> respond, out string baseUri)
-		{
-			var socket = new TcpListener(IPAddress.Loopback, 0);
-			socket.Start();
-			int port = ((IPEndPoint) socket.LocalEndpoint).Port;
-			socket.Stop();
-			baseUri = "http://127.0.0.1:" + port + "/" + path;
-			var listener = new HttpListener();
-			listener.Prefixes.Add(baseUri);
-			listener.Start();
-			Task.Run(() =>
-			{
-				while (listener.IsListening)
-				{
-					HttpListenerContext context;
-					try
-					{
-						context = listener.GetContext();
-					}
-					catch (Exception)
-					{
-						return;
-					}
-					var answer = respond(context.Request);
-					byte[] body = Encoding.UTF8.GetBytes(answer.Item2);
-					context.Response.StatusCode = answer.Item1;
-					context.Response.ContentType = "application/json";
-					context.Response.OutputStream.Write(body, 0, body.Length);
-					context.Response.Close();
-				}
-			});
-			return listener;
 		}
 	}
 }

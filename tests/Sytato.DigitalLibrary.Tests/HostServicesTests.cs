@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using ServiceStandIns;
+using Sytato.DigitalLibrary.Freebase;
+using Sytato.DigitalLibrary.Synchronization;
+using Sytato.Utility;
+using Sytato.Utility.Net;
+using Xunit;
+
+namespace Sytato.DigitalLibrary.Tests
+{
+	/// <summary>
+	/// Jobs of 018 whose clients take their service from appSettings (App.config): the stand-in host serves on that
+	/// port, so these tests share one class and run one at a time.
+	/// </summary>
+	public sealed class HostServicesTests
+	{
+		[Fact]
+		public void FreebaseSearchFindsTopicsByName()
+		{
+			using (var host = new ServiceHost(c_port))
+			{
+				var handler = new FreebaseHandler();
+				handler.AddTopic("/m/0j1", "Jerusalem", "City", "A city in the Middle East.", "/m/0i1", "/wikipedia/en_title/Jerusalem");
+				handler.AddTopic("/m/0j2", "New Jerusalem", null, "The city of Revelation 21.", null);
+				handler.AddTopic("/m/0b1", "Bethlehem", "City", "A town south of Jerusalem.", null);
+				host.Register("freebase", handler);
+				var client = new FreebaseClient(new StandardHttpWebRequestFactory("tests", null), new LanguageName("en"));
+
+				// Topics named by the query come first; the one with a Wikipedia article leads.
+				var results = client.Search("Jerusalem", 2);
+				Assert.Equal(new[] { "Jerusalem", "New Jerusalem" }, results.Select(x => x.Name));
+				Assert.Equal("Jerusalem", results[0].WikipediaArticleTitle);
+				Assert.Equal("freebase.0j1", results[0].Reference.SaveToString());
+			}
+		}
+
+		[Fact]
+		public void AtomSyncUploadsDownloadsAndDuplicatesConflicts()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "dl-atom-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				using (var host = new ServiceHost(c_port))
+				{
+					host.Register("sync", new AtomSyncHandler());
+					var user = new User(null, new UserData(Path.Combine(folder, "Users"), "u1") { LorvinixId = "42" });
+					var first = new SyncClient(user, Guid.NewGuid(), null);
+					var second = new SyncClient(user, Guid.NewGuid(), null);
+
+					ISyncItem note = SyncItem.CreateRequest(Encoding.UTF8.GetBytes("<note>Ge 1:1</note>"));
+					note.Id = "urn:uuid:" + Guid.NewGuid();
+					note.ItemType = "Note";
+					note.Title = "Creation";
+					note.SyncDate = new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+					var uploaded = first.UpdateItems(new[] { TupleStruct.Create(note, ConflictResolutionStrategy.Duplicate) }).Single();
+					Assert.Equal((note.Id, note.Id), (uploaded.Id, uploaded.SubmittedId));
+
+					var downloaded = second.GetItems(DateTime.MinValue, DateTime.MinValue, null, true).Single();
+					Assert.Equal((note.Id, "Note", "Creation", uploaded.SyncDate), (downloaded.Id, downloaded.ItemType, downloaded.Title, downloaded.SyncDate));
+					Assert.Empty(second.GetItems(uploaded.SyncDate, DateTime.MinValue, null, true));
+
+					// An edit made from the item's old sync date conflicts: kept beside the stored one under a new id.
+					var duplicated = first.UpdateItems(new[] { TupleStruct.Create(note, ConflictResolutionStrategy.Duplicate) }).Single();
+					Assert.Equal(note.Id, duplicated.SubmittedId);
+					Assert.NotEqual(note.Id, duplicated.Id);
+				}
+			}
+			finally
+			{
+				if (Directory.Exists(folder))
+					Directory.Delete(folder, true);
+			}
+		}
+
+		const int c_port = 5180;
+	}
+}
