@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Sytato.Utility.Tests
 {
-	public class NetTests
+	public partial class NetTests
 	{
 		[Fact]
 		public void HttpHelpers_CompressAndReadResponse()
