@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Sytato.SearchEngine.Tests
 {
-	public sealed class IndexTests : IDisposable
+	public sealed partial class IndexTests : IDisposable
 	{
 		readonly string m_folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
