@@ -18,8 +18,9 @@ namespace Sytato.SearchEngine.Tests
 			{
 				var options = new QueryOptions { StemLanguages = new[] { new LanguageName("en") } };
 				Assert.Equal("doc2", Assert.Single(searcher.ExecuteQuery(WorkState.None, QueryParser.Parse("loving", settings), options).Results).DocumentId);
-				// Without a stem language only the literal form is looked up.
+				// Without a stem language only the literal form is looked up; a term's own language stems it.
 				Assert.Empty(searcher.ExecuteQuery(WorkState.None, QueryParser.Parse("loving", settings), new QueryOptions()).Results);
+				Assert.Single(searcher.ExecuteQuery(WorkState.None, QueryParser.Parse("english:loving", settings), new QueryOptions()).Results);
 			}
 		}
 	}

@@ -1,4 +1,5 @@
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -34,6 +35,29 @@ namespace Sytato.Utility.Tests
 			{
 				Assert.Equal("Grüße, Ἐν ἀρχῇ", response.ReadResponseAsString());
 				Assert.Equal(body.Length + " text/plain; charset=utf-8", received);
+			}
+		}
+
+		[Fact]
+		public void U21_CompressedBodyCarriesOriginalTypeAndLength()
+		{
+			byte[] body = Encoding.UTF8.GetBytes("Grüße");
+			byte[] buffer = body.Concat(new byte[] { 0x21 }).ToArray();
+			string received = null;
+			using (var server = new LoopbackServer(c =>
+			{
+				var reader = new BinaryReader(c.Request.InputStream);
+				byte version = reader.ReadByte();
+				int length = reader.ReadInt32();
+				var decompressed = new MemoryStream();
+				new GZipStream(c.Request.InputStream, CompressionMode.Decompress).CopyTo(decompressed);
+				received = c.Request.ContentType + " " + version + " " + length + " " + Encoding.UTF8.GetString(decompressed.ToArray());
+				Respond(c, 204, null, "");
+			}))
+			using (new SystemWebServiceRequest(server.Uri).WithPostMethod().WithContentCompression()
+				.WithContent(WebServiceContent.Create("text/plain; charset=utf-8", buffer, body.Length)).GetResponse())
+			{
+				Assert.Equal("application/x-vnd.lorvinix.compressed; type=\"text/plain; charset=utf-8\" 1 " + body.Length + " Grüße", received);
 			}
 		}
 
