@@ -210,7 +210,7 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal("Noun, Nominative, Singular, Masculine", English(morph.DataType).RenderReference(morph, DataTypeRenderStyle.Display));
 			Assert.Equal("Nominative", English(CommonDataTypes.MorphField).RenderReference(CommonDataTypes.MorphField.CreateFieldValueReference(morph.FieldValues[0]), DataTypeRenderStyle.Long));
 			Assert.Equal(22, DataTypeUtility.GetMorphDataTypes().Count);
-			Assert.Equal("/m/abc", English(CommonMiscDataTypes.Freebase).RenderReference(Load("freebase.abc"), DataTypeRenderStyle.Long));
+			Assert.Equal("abc", English(CommonMiscDataTypes.Freebase).RenderReference(Load("freebase.abc"), DataTypeRenderStyle.Long));
 			Assert.Equal("freebase.abc", English(CommonMiscDataTypes.Freebase).ParseReference("/m/abc").SaveToString());
 			Assert.Equal("13.2.4.1.5", English(CommonDataTypes.ApostolicFathers).RenderReference(Load("af.13.2.4.1.5"), DataTypeRenderStyle.Long));
 			Assert.Equal("lemma.lbs.el.λόγος", English(CommonDataTypes.Lemma).ParseReference("lbs/el/λόγος").SaveToString());

@@ -34,6 +34,7 @@ namespace Sytato.DigitalLibrary.Tests
 				Assert.Equal(new[] { "Jerusalem", "New Jerusalem" }, results.Select(x => x.Name));
 				Assert.Equal("Jerusalem", results[0].WikipediaArticleTitle);
 				Assert.Equal("freebase.0j1", results[0].Reference.SaveToString());
+				Assert.Equal("New Jerusalem", client.LoadFromReference(results[1].Reference).Name);
 			}
 		}
 
