@@ -43,7 +43,8 @@ namespace Sytato.SearchEngine
 		public IDocumentIndexer BeginDocument(string strDocumentId)
 		{
 			VerifyWriting();
-			return new DocumentIndexer(this, m_documentManager.AddDocument(strDocumentId));
+			lock (m_lock)
+				return new DocumentIndexer(this, m_documentManager.AddDocument(strDocumentId));
 		}
 
 		/// <summary>
@@ -136,34 +137,44 @@ namespace Sytato.SearchEngine
 
 			public void AddDefaultSectionStart(int nOffset)
 			{
-				m_indexer.m_documentManager.AddSectionStart(m_nDocumentId, "", nOffset);
+				lock (m_indexer.m_lock)
+					m_indexer.m_documentManager.AddSectionStart(m_nDocumentId, "", nOffset);
 			}
 
 			public void AddNamedSectionStart(string strSectionType, int nOffset)
 			{
-				m_indexer.m_documentManager.AddSectionStart(m_nDocumentId, strSectionType, nOffset);
+				lock (m_indexer.m_lock)
+					m_indexer.m_documentManager.AddSectionStart(m_nDocumentId, strSectionType, nOffset);
 			}
 
 			public void AddDefaultSectionEnd(int nOffset)
 			{
-				m_indexer.m_documentManager.AddSectionEnd(m_nDocumentId, "", nOffset);
+				lock (m_indexer.m_lock)
+					m_indexer.m_documentManager.AddSectionEnd(m_nDocumentId, "", nOffset);
 			}
 
 			public void AddNamedSectionEnd(string strSectionType, int nOffset)
 			{
-				m_indexer.m_documentManager.AddSectionEnd(m_nDocumentId, strSectionType, nOffset);
+				lock (m_indexer.m_lock)
+					m_indexer.m_documentManager.AddSectionEnd(m_nDocumentId, strSectionType, nOffset);
 			}
 
 			public void AddPosting(string strText, LanguageName language, int nOffset, int nLength, int nWordOffset, int nWordLength, string strFields, int nSubOffset, int nSubLength, int nSubWordOffset, int nSubWordLength)
 			{
-				BucketTermId termId = m_indexer.m_lexicon.GetOrAddTermId(strText, language.ToString());
-				m_indexer.AddPosting(m_nDocumentId, termId, nOffset, nLength, nWordOffset, nWordLength, strFields, nSubOffset, nSubLength, nSubWordOffset, nSubWordLength, m_setFields);
+				lock (m_indexer.m_lock)
+				{
+					BucketTermId termId = m_indexer.m_lexicon.GetOrAddTermId(strText, language.ToString());
+					m_indexer.AddPosting(m_nDocumentId, termId, nOffset, nLength, nWordOffset, nWordLength, strFields, nSubOffset, nSubLength, nSubWordOffset, nSubWordLength, m_setFields);
+				}
 			}
 
 			public void AddPosting(DataTypeReference objReference, int nOffset, int nLength, int nWordOffset, int nWordLength, string strFields, int nSubOffset, int nSubLength, int nSubWordOffset, int nSubWordLength)
 			{
-				BucketTermId termId = m_indexer.m_lexicon.GetOrAddTermId(objReference);
-				m_indexer.AddPosting(m_nDocumentId, termId, nOffset, nLength, nWordOffset, nWordLength, strFields, nSubOffset, nSubLength, nSubWordOffset, nSubWordLength, m_setFields);
+				lock (m_indexer.m_lock)
+				{
+					BucketTermId termId = m_indexer.m_lexicon.GetOrAddTermId(objReference);
+					m_indexer.AddPosting(m_nDocumentId, termId, nOffset, nLength, nWordOffset, nWordLength, strFields, nSubOffset, nSubLength, nSubWordOffset, nSubWordLength, m_setFields);
+				}
 			}
 
 			public void AddMedia(DocumentMediaKind kind, int nOffset, int nLength, int nWordOffset, int nWordLength, string strFields, int nSubOffset, int nSubLength, int nSubWordOffset, int nSubWordLength)
@@ -171,8 +182,11 @@ namespace Sytato.SearchEngine
 				// The same token per kind as QueryTerm.CreateMediaTermForFields: any kind but audio and video is an image.
 				string strPlaceholder = kind == DocumentMediaKind.Video ? SearchEngineImpl.VideoPlaceholder :
 					kind == DocumentMediaKind.Audio ? SearchEngineImpl.AudioPlaceholder : SearchEngineImpl.ImagePlaceholder;
-				BucketTermId termId = m_indexer.m_lexicon.GetOrAddTermId(strPlaceholder, SearchEngineImpl.ImageLanguage.ToString());
-				m_indexer.AddPosting(m_nDocumentId, termId, nOffset, nLength, nWordOffset, nWordLength, strFields, nSubOffset, nSubLength, nSubWordOffset, nSubWordLength, m_setFields);
+				lock (m_indexer.m_lock)
+				{
+					BucketTermId termId = m_indexer.m_lexicon.GetOrAddTermId(strPlaceholder, SearchEngineImpl.ImageLanguage.ToString());
+					m_indexer.AddPosting(m_nDocumentId, termId, nOffset, nLength, nWordOffset, nWordLength, strFields, nSubOffset, nSubLength, nSubWordOffset, nSubWordLength, m_setFields);
+				}
 			}
 
 			public void SetProgress(double fProgress)
@@ -182,7 +196,8 @@ namespace Sytato.SearchEngine
 			public void Dispose()
 			{
 				if (m_setFields.Count != 0)
-					m_indexer.m_fieldManager.AddDocumentFieldCode(m_nDocumentId, m_setFields.ToList());
+					lock (m_indexer.m_lock)
+						m_indexer.m_fieldManager.AddDocumentFieldCode(m_nDocumentId, m_setFields.ToList());
 				m_setFields.Clear();
 			}
 
@@ -195,6 +210,9 @@ namespace Sytato.SearchEngine
 		readonly IIndexerProgress m_progress;
 		readonly IndexParameters m_parameters;
 		readonly List<Posting> m_listPostings = new List<Posting>();
+		// Documents are fed from several threads at once (018 LibraryIndex), so the lexicon, fields and
+		// postings they share are changed under this lock.
+		readonly object m_lock = new object();
 		Scope m_scopeLock;
 		Lexicon m_lexicon;
 		WritableFieldManager m_fieldManager;
