@@ -184,11 +184,18 @@ namespace Sytato.DigitalLibrary.Tests
 				Assert.Same(book, results[0]);
 				var page = (LorvinixOnlinePageResult) results.Single(x => x != book);
 				Assert.Equal("http://127.0.0.1/p0", page.PageUri.AbsoluteUri);
+
+				// A service that gives no result leaves no books and no search address.
+				handler.TimesOut = true;
+				searcher = new LorvinixOnlineLibraryResourceSearcher(new LorvinixOnlineBooksProvider(new BooksClient(uri, "user1")), query);
+				AsyncWorker.Start(new AsyncWorkGroup(), LorvinixOnlineLibraryResourceSearcher.LoadResourcesWork(searcher)).AsyncWorkItem.Wait();
+				Assert.Empty(searcher.AllResources.Resources);
+				Assert.Null(searcher.SearchUri);
 			}
 		}
 
 		// The web cache opens content from a byte offset: a local file is read from there, a web address is
-		// asked for the range from there.
+		// asked for the range from there; an address that cannot be reached gives no content.
 		[Fact]
 		public void WebCacheOpensContentFromAnOffset()
 		{
@@ -201,9 +208,14 @@ namespace Sytato.DigitalLibrary.Tests
 				Assert.Equal("456789", new StreamReader(data.Stream).ReadToEnd());
 			}
 
+			Uri uri;
 			using (var host = new ServiceHost())
-			using (WebCacheStreamData data = policy.OpenUriStream(new Uri(host.Register("cache", new RangeHandler()), "content.bin"), 4))
+			using (WebCacheStreamData data = policy.OpenUriStream(uri = new Uri(host.Register("cache", new RangeHandler()), "content.bin"), 4))
 				Assert.Equal("\"bytes=4-\"", new StreamReader(data.Stream).ReadToEnd());
+
+			// Nothing listens there any more: the content is missing, not an error.
+			using (WebCacheStreamData data = policy.OpenUriStream(uri, 0))
+				Assert.Null(data.Stream);
 		}
 
 		private string Folder(string strName)
