@@ -48,40 +48,30 @@ namespace Sytato.DigitalLibrary.Tests
 		}
 
 		// The library index is built from the resources the resource manager discovered and the catalog lists;
-		// its main searcher finds a resource by a word of its text, and afterwards no update is needed.
+		// its main searcher finds a resource by a word of its text, and afterwards no update is needed. A resource
+		// changed later is indexed again on its own (a supplemental index merged into the main one) and found by its
+		// new text only.
 		[Fact]
 		public void LibraryIndexBuildFindsResourcesByTheirText()
 		{
 			string strResources = Folder("Resources");
 			File.WriteAllText(Path.Combine(strResources, "r1.testres"), "R1|1|In the beginning God created");
 			File.WriteAllText(Path.Combine(strResources, "r2.testres"), "R2|1|God so loved the world");
-			var state = new RunningWorkState();
 			using (var manager = new LocalResourceManager(Folder("ResourceManager"), new[] { strResources }))
 			using (var catalog = new LibraryCatalog(Folder("Catalog")))
 			using (var index = new LibraryIndex(Folder("LibraryIndex")))
 			{
 				manager.AddResourceDriver(new TextDriver(manager));
-				manager.DiscoverResources(state);
-				catalog.UpdateFromResourceManager(manager, state);
 				var rim = new ReverseInterlinearManager(Folder("ReverseInterlinear"), manager, catalog);
-				Assert.True(index.NeedsUpdateFromResourceManager(manager));
-
-				index.UpdateFromResourceManager(catalog, manager, rim, state, out int nIndexable, out int nMergeSources);
-				Assert.Equal(2, nIndexable);
-				using (var done = new ManualResetEvent(false))
-				{
-					LibraryIndexCreationResult? result = null;
-					index.BuildAfterUpdate(manager, rim, catalog, state, null, r => { result = r; done.Set(); });
-					Assert.True(done.WaitOne(TimeSpan.FromSeconds(60)));
-					Assert.Equal(LibraryIndexCreationResult.Success, result);
-				}
-
-				using (Searcher searcher = index.CreateMainSearcher())
-				{
-					var results = searcher.ExecuteQuery(WorkState.None, QueryParser.Parse("loved"), new QueryOptions());
-					Assert.Equal(new[] { "R2" }, results.Results.Select(x => x.DocumentId));
-				}
+				Assert.Equal(2, BuildIndex(index, manager, catalog, rim));
+				Assert.Equal(new[] { "R2" }, Search(index.CreateMainSearcher(), "loved"));
 				Assert.False(index.NeedsUpdateFromResourceManager(manager));
+
+				File.WriteAllText(Path.Combine(strResources, "r1.testres"), "R1|2|Darkness was upon the deep");
+				Assert.Equal(1, BuildIndex(index, manager, catalog, rim));
+				Assert.Equal(new[] { "R1" }, Search(index.CreateMainSearcher(), "darkness"));
+				Assert.Empty(Search(index.CreateMainSearcher(), "beginning"));
+				Assert.Equal(new[] { "R2" }, Search(index.CreateMainSearcher(), "loved"));
 			}
 		}
 
@@ -216,6 +206,33 @@ namespace Sytato.DigitalLibrary.Tests
 			// Nothing listens there any more: the content is missing, not an error.
 			using (WebCacheStreamData data = policy.OpenUriStream(uri, 0))
 				Assert.Null(data.Stream);
+		}
+
+		/// <summary>
+		/// Discovers the resources, brings the catalog and the index up to date and builds the index, as the indexer
+		/// does; returns how many resources were to be indexed.
+		/// </summary>
+		private static int BuildIndex(LibraryIndex index, LocalResourceManager manager, LibraryCatalog catalog, ReverseInterlinearManager rim)
+		{
+			var state = new RunningWorkState();
+			manager.DiscoverResources(state);
+			catalog.UpdateFromResourceManager(manager, state);
+			Assert.True(index.NeedsUpdateFromResourceManager(manager));
+			index.UpdateFromResourceManager(catalog, manager, rim, state, out int nIndexable, out int nMergeSources);
+			using (var done = new ManualResetEvent(false))
+			{
+				LibraryIndexCreationResult? result = null;
+				index.BuildAfterUpdate(manager, rim, catalog, state, null, r => { result = r; done.Set(); });
+				Assert.True(done.WaitOne(TimeSpan.FromSeconds(60)));
+				Assert.Equal(LibraryIndexCreationResult.Success, result);
+			}
+			return nIndexable;
+		}
+
+		private static string[] Search(Searcher searcher, string strQuery)
+		{
+			using (searcher)
+				return searcher.ExecuteQuery(WorkState.None, QueryParser.Parse(strQuery), new QueryOptions()).Results.Select(x => x.DocumentId).ToArray();
 		}
 
 		private string Folder(string strName)
