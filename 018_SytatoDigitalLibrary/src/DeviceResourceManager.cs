@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.Linq;
 using Sytato.Utility;
 
 namespace Sytato.DigitalLibrary
@@ -68,6 +69,14 @@ namespace Sytato.DigitalLibrary
 			return ListUtility.CreateReadOnlyCollection<ResourceRegistrationInfos>();
 		}
 
+
+		/// <summary>
+		/// The registrations of the mobile applications the resource is on (those of GetMobileApplicationsForResources).
+		/// </summary>
+		public ReadOnlyCollection<DeviceRegistrationInfo> GetMobileApplicationsForResource(string resourceId)
+		{
+			return GetMobileApplicationsForResources(new[] { resourceId }).SelectMany(x => x.RegistrationInfos).ToList().AsReadOnly();
+		}
 
 		/// <summary>
 		/// Returns a ReadOnlyCollection of DeviceInfos that are children of the resourceId.

@@ -277,6 +277,35 @@ namespace Sytato.DigitalLibrary
 			return (nCount > 0 ? sorted.Take(nCount) : sorted).ToList().AsReadOnly();
 		}
 
+		/// <summary>
+		/// Gets the records of the filter (current, by record id), or all visible records when it is null, sorted.
+		/// </summary>
+		public ReadOnlyCollection<ResourceInfo> GetSortedResourceInfos(IEnumerable<LibraryCatalogSortDescription> sortDescriptions, IEnumerable<ResourceInfo> filter, ResourceFieldSet fields)
+		{
+			IEnumerable<ResourceInfo> infos = filter == null ? FindRecords(x => IsIncluded(x, LibraryCatalogRecordOptions.Visible), fields) : GetResourceInfos(filter, fields);
+			return Sort(sortDescriptions, infos);
+		}
+
+		/// <summary>
+		/// Groups the records of the filter (or all visible records when it is null), less the excluded ones, by the
+		/// values of the grouping's field: a record is in the group of each of its values (each author, subject,
+		/// language…), or in the group "--" when it has none. Groups are in the grouping's direction by value, and
+		/// each group's records in the order of the further sorts.
+		/// </summary>
+		public ReadOnlyCollection<LibraryCatalogGroup> GetGroupedRecordIds(LibraryCatalogSortDescription grouping, IEnumerable<LibraryCatalogSortDescription> sortDescriptions,
+			IEnumerable<ResourceInfo> filter, ICollection<long> excludedRecordIds)
+		{
+			IEnumerable<ResourceInfo> infos = GetSortedResourceInfos(sortDescriptions, filter, ResourceFieldSet.All);
+			if (excludedRecordIds != null)
+				infos = infos.Where(x => !excludedRecordIds.Contains(x.RecordId));
+
+			var groups = infos.SelectMany(info => GetGroupValues(info, grouping.Field).EmptyIfNull().Where(x => !string.IsNullOrEmpty(x)).DefaultIfEmpty("--").Distinct().Select(value => new { value, info.RecordId }))
+				.GroupBy(x => x.value, x => x.RecordId);
+			var ordered = grouping.Direction == LibraryCatalogSortDirection.Ascending ?
+				groups.OrderBy(x => x.Key, StringComparer.CurrentCultureIgnoreCase) : groups.OrderByDescending(x => x.Key, StringComparer.CurrentCultureIgnoreCase);
+			return ordered.Select(x => new LibraryCatalogGroup(grouping.Field, x.Key, x)).ToList().AsReadOnly();
+		}
+
 		public IList<long> GetAllRecordIds(LibraryCatalogRecordOptions options)
 		{
 			lock (m_lock)
@@ -452,6 +481,22 @@ namespace Sytato.DigitalLibrary
 			return nColon < 0 ? strResourceId : strResourceId.Substring(0, nColon).ToUpperInvariant() + strResourceId.Substring(nColon);
 		}
 
+		/// <summary>
+		/// The other sort direction.
+		/// </summary>
+		public static LibraryCatalogSortDirection ToggleSortDirection(LibraryCatalogSortDirection direction)
+		{
+			return direction == LibraryCatalogSortDirection.Ascending ? LibraryCatalogSortDirection.Descending : LibraryCatalogSortDirection.Ascending;
+		}
+
+		/// <summary>
+		/// The edition's display name ("Lorvinix Reader Edition").
+		/// </summary>
+		public static string GetBookEditionDisplayName(BookEdition edition)
+		{
+			return OurResources.ResourceManager.GetString("CatalogInfoBookEdition" + edition, Culture.Current.ResourceCultureInfo);
+		}
+
 		public static string GetResourceTypeDisplayName(string strType)
 		{
 			return GetResourceTypeDisplayName(strType, Culture.Current.ResourceCultureInfo);
@@ -534,6 +579,30 @@ namespace Sytato.DigitalLibrary
 					(bAscending ? ordered.ThenBy(key, s_sortComparer) : ordered.ThenByDescending(key, s_sortComparer));
 			}
 			return (ordered ?? infos).ToList().AsReadOnly();
+		}
+
+		private static IEnumerable<string> GetGroupValues(ResourceInfo info, ResourceField field)
+		{
+			switch (field)
+			{
+			case ResourceField.Type:
+				return new[] { info.Type };
+			case ResourceField.Series:
+				return new[] { info.Series };
+			case ResourceField.Authors:
+				return info.Authors;
+			case ResourceField.Subjects:
+				return info.Subjects;
+			case ResourceField.Publishers:
+				return info.Publishers;
+			case ResourceField.UserTags:
+				return info.UserTags;
+			case ResourceField.Language:
+			case ResourceField.Languages:
+				return info.Languages.EmptyIfNull().Select(x => x.ToString());
+			default:
+				return Enumerable.Empty<string>();
+			}
 		}
 
 		private static Func<ResourceInfo, object> GetSortKey(ResourceField field)

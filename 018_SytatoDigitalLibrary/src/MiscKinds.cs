@@ -8,6 +8,11 @@ namespace Sytato.DigitalLibrary
 		None,
 		License,
 		ReadingStatus,
+		// 019's library catalog view: the rank in a filtered list, the book edition (from the "edition:" trait)
+		// and the mobile devices a resource is on.
+		Rank,
+		EditionKind,
+		ObcGroupedByDeviceInstance,
 	}
 
 	/// <summary>

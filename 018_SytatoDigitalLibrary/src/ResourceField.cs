@@ -83,6 +83,16 @@ namespace Sytato.DigitalLibrary
 		DataTypes,
 		Language,
 		LanguageId,
+		// The further columns and groupings of 019's library catalog view (names only: the records hold none of
+		// them, so such a column sorts by record and such a grouping puts every record under "--").
+		AuthorNameLast,
+		AuthorNameFirst,
+		DateCreated,
+		EditionInformation,
+		Isbn,
+		Vendor,
+		Topics,
+		ResourceFamily,
 	}
 
 	/// <summary>

@@ -17,6 +17,7 @@ using Sytato.Utility.IfNotNull;
 using Sytato.Utility.Windows;
 using Sytato.Utility.Threading;
 using Sytato.Utility.Windows.Threading;
+using OurResources = Sytato.DigitalLibrary.ViewModels.OurResources;
 
 namespace Sytato.DigitalLibrary.Controls
 {
@@ -32,7 +33,7 @@ namespace Sytato.DigitalLibrary.Controls
 				(LibraryCatalogView instance) => instance.ItemContextMenuChanged);
 
 		public static readonly DependencyProperty ModeProperty =
-			DependencyPropertyUtility.Register("Mode", LibraryCatalogViewMode.Tiles, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+			DependencyPropertyUtility.Register("Mode", LibraryCatalogViewMode.Tile, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
 				(LibraryCatalogView view) => view.ModeChanged);
 
 		public static readonly DependencyProperty IsSingleResourceSelectorProperty =
@@ -187,7 +188,7 @@ namespace Sytato.DigitalLibrary.Controls
 
 		public static readonly IValueConverter EditionKindConverterNoSuffix =
 			TypedValueConverter.Create<BookEdition, string>(
-				(bookEdition) => LibraryCatalog.GetBookEditionDisplayNameWithoutSuffix(bookEdition));
+				(bookEdition) => ResourceInfoUtility.GetBookEditionDisplayNameWithoutSuffix(bookEdition));
 
 		public static readonly IValueConverter ResourceFieldToColumnHeaderConverter =
 			TypedValueConverter.Create<ResourceField, LibraryCatalogColumnHeader>(
@@ -224,7 +225,7 @@ namespace Sytato.DigitalLibrary.Controls
 				new CommandBinding(ViewDetailsByTitleCommand, (instance, args) => ((LibraryCatalogView)instance).ViewDetailsByField(ResourceField.Title)));
 
 			CommandManager.RegisterClassCommandBinding(typeof(LibraryCatalogView),
-				new CommandBinding(ViewDetailsByAuthorCommand, (instance, args) => ((LibraryCatalogView)instance).ViewDetailsByField(ResourceField.AuthorNameComplete)));
+				new CommandBinding(ViewDetailsByAuthorCommand, (instance, args) => ((LibraryCatalogView)instance).ViewDetailsByField(ResourceField.Authors)));
 
 			CommandManager.RegisterClassCommandBinding(typeof(LibraryCatalogView),
 				new CommandBinding(ViewDetailsBySubjectCommand, (instance, args) => ((LibraryCatalogView)instance).ViewDetailsByField(ResourceField.Topics)));
@@ -472,7 +473,7 @@ namespace Sytato.DigitalLibrary.Controls
 				case LibraryCatalogViewMode.Details:
 					m_listboxActiveView = DetailsView;
 					break;
-				case LibraryCatalogViewMode.Tiles:
+				case LibraryCatalogViewMode.Tile:
 					m_listboxActiveView = TilesView;
 					break;
 				default:
@@ -487,7 +488,7 @@ namespace Sytato.DigitalLibrary.Controls
 				m_listboxActiveView.ScrollIntoView(m_listboxActiveView.SelectedItem);
 			}
 
-			if (modeNew == LibraryCatalogViewMode.Tiles)
+			if (modeNew == LibraryCatalogViewMode.Tile)
 			{
 				// Tiles show no column headers, so the sort is set here. It is Rank while a filter
 				// is set, and otherwise the default Title sort with grouping off.
@@ -757,7 +758,7 @@ namespace Sytato.DigitalLibrary.Controls
 							.AsReadOnly();
 
 						Func<LibraryCatalogViewGroupedRecords, string> fnGroupDisplayName = null;
-						if (listSortDescriptions[0].Field == ResourceField.ResourceType)
+						if (listSortDescriptions[0].Field == ResourceField.Type)
 						{
 							fnGroupDisplayName = lcg => LibraryCatalog.GetResourceTypeDisplayName(lcg.GroupValue);
 						} else if (listSortDescriptions[0].Field == ResourceField.Language)
@@ -770,7 +771,7 @@ namespace Sytato.DigitalLibrary.Controls
 							// ResourceType and Language groups are reordered by their localized
 							// display name, so the visible order follows the labels the user sees.
 							// Other fields keep the order the catalog returns.
-							var orderedGroupedRecords = listSortDescriptions[0].SortDirection == LibraryCatalogSortDirection.Descending
+							var orderedGroupedRecords = listSortDescriptions[0].Direction == LibraryCatalogSortDirection.Descending
 								? ourGroupedRecords.OrderByDescending(fnGroupDisplayName)
 								: ourGroupedRecords.OrderBy(fnGroupDisplayName);
 							ourGroupedRecords = orderedGroupedRecords.ToList().AsReadOnly();
@@ -990,9 +991,9 @@ namespace Sytato.DigitalLibrary.Controls
 				case ResourceField.Title:
 					m_asortDescriptions = new[] { new LibraryCatalogViewSortDescription(field, null, LibraryCatalogSortDirection.Ascending) };
 					break;
-				case ResourceField.ResourceType:
-				case ResourceField.AuthorNameComplete:
-				case ResourceField.LibraryOfCongressSubject:
+				case ResourceField.Type:
+				case ResourceField.Authors:
+				case ResourceField.Subjects:
 				case ResourceField.Topics:
 				case ResourceField.Language:
 				case ResourceField.Vendor:
@@ -1006,7 +1007,7 @@ namespace Sytato.DigitalLibrary.Controls
 					m_bGrouping = true;
 					break;
 				case ResourceField.DateCreated:
-				case ResourceField.LastUpdateTime:
+				case ResourceField.LastUpdated:
 					m_asortDescriptions = new[]
 					{
 						new LibraryCatalogViewSortDescription(field, null, LibraryCatalogSortDirection.Descending),
@@ -1068,7 +1069,7 @@ namespace Sytato.DigitalLibrary.Controls
 		{
 			if (grouping.FieldAdditional == LibraryCatalogAdditionalField.EditionKind) // Find By Edition
 			{
-				return (info) => LibraryCatalog.GetBookEditionDisplayNameWithoutSuffix(info.GetEditionFromTraits());
+				return (info) => ResourceInfoUtility.GetBookEditionDisplayNameWithoutSuffix(ResourceInfoUtility.GetEditionFromTraits(info));
 			}
 
 			throw new ArgumentException("Unsupported grouping type");
@@ -1616,10 +1617,10 @@ namespace Sytato.DigitalLibrary.Controls
 		private GridViewColumn m_columnLast;
 		private readonly SharedBoolean m_sbIsWorking;
 		private ListBox m_listboxActiveView;
-		private static readonly LibraryCatalogColumnHeader[] s_afieldAllColumns = { LibraryCatalogColumnHeader.Create(ResourceField.DateAdded), 
-																					  LibraryCatalogColumnHeader.Create(ResourceField.ResourceType), 
+		private static readonly LibraryCatalogColumnHeader[] s_afieldAllColumns = { LibraryCatalogColumnHeader.Create(ResourceField.Added), 
+																					  LibraryCatalogColumnHeader.Create(ResourceField.Type), 
 																					  LibraryCatalogColumnHeader.Create(ResourceField.Title),
-																					  LibraryCatalogColumnHeader.Create(ResourceField.AuthorNameComplete),
+																					  LibraryCatalogColumnHeader.Create(ResourceField.Authors),
 																					  LibraryCatalogColumnHeader.Create(ResourceField.AuthorNameLast), 
 																					  LibraryCatalogColumnHeader.Create(ResourceField.DateCreated),
 																					  LibraryCatalogColumnHeader.Create(ResourceField.Series),
@@ -1629,9 +1630,9 @@ namespace Sytato.DigitalLibrary.Controls
 																					  LibraryCatalogColumnHeader.Create(ResourceField.Language),
 																					  LibraryCatalogColumnHeader.Create(ResourceField.Isbn),
 																					  LibraryCatalogColumnHeader.Create(ResourceField.Vendor),
-																					  LibraryCatalogColumnHeader.Create(ResourceField.LibraryOfCongressSubject),
+																					  LibraryCatalogColumnHeader.Create(ResourceField.Subjects),
 																					  LibraryCatalogColumnHeader.Create(ResourceField.Topics),
-																					  LibraryCatalogColumnHeader.Create(ResourceField.LastUpdateTime),
+																					  LibraryCatalogColumnHeader.Create(ResourceField.LastUpdated),
 																					  LibraryCatalogColumnHeader.Create(LibraryCatalogAdditionalField.ObcGroupedByDeviceInstance),
 																					  LibraryCatalogColumnHeader.Create(LibraryCatalogAdditionalField.EditionKind) 
 																				  };

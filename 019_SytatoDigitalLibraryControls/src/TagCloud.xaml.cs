@@ -468,7 +468,7 @@ namespace Sytato.DigitalLibrary.Controls
 				Quality = TagCloudQuality.High,
 				MaxFontSize = this.MaxFontSize * this.FontScaling,
 				MinFontSize = this.MinFontSize * this.FontScaling,
-				Padding = 4.0,
+				Padding = 4,
 				Measurer = m_measurer,
 			};
 		}

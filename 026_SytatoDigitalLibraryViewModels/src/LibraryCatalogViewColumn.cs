@@ -30,6 +30,14 @@ namespace Sytato.DigitalLibrary.ViewModels
 		readonly double? m_fWidth;
 
 		/// <summary>
+		/// Constructs a column with the specified field, sized automatically.
+		/// </summary>
+		public LibraryCatalogViewColumn(LibraryCatalogColumnHeader columnHeader)
+			: this(columnHeader, null)
+		{
+		}
+
+		/// <summary>
 		/// Constructs a column with the specified field and the width null to indicate that the width
 		/// should be calculated automatically.
 		/// </summary>

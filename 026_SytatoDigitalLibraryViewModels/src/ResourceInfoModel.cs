@@ -349,6 +349,22 @@ namespace Sytato.DigitalLibrary.ViewModels
 		private string m_typeWithLanguage;
 
 		/// <summary>
+		/// Constructs a <see cref="ResourceInfoModel"/> for a given <see cref="ResourceInfo"/> without a search rank
+		/// (as the catalog views do: no send-to-Kindle manager, community tags and ratings shown, working online).
+		/// </summary>
+		public ResourceInfoModel(LibraryCatalog catalog, DeviceResourceManager deviceResourceManager, ResourceInfo info)
+			: this(catalog, deviceResourceManager, info, null)
+		{ }
+
+		/// <summary>
+		/// Constructs a <see cref="ResourceInfoModel"/> for a given <see cref="ResourceInfo"/> with its search rank
+		/// (as the catalog views do: no send-to-Kindle manager, community tags and ratings shown, working online).
+		/// </summary>
+		public ResourceInfoModel(LibraryCatalog catalog, DeviceResourceManager deviceResourceManager, ResourceInfo info, int? nRank)
+			: this(catalog, deviceResourceManager, null, info, nRank, true, true, true)
+		{ }
+
+		/// <summary>
 		/// Constructs a <see cref="ResourceInfoModel"/> for a given <see cref="ResourceInfo"/>.
 		/// </summary>
 		/// <param name="catalog">The <see cref="LibraryCatalog"/> that manages the resource.</param>

@@ -57,6 +57,11 @@ namespace Sytato.DigitalLibrary.ViewModels {
 		/// </summary>
 		Compact = Oval,
 		Sparse = Diamond,
+
+		/// <summary>
+		/// The layout 019's tag cloud control asks for: the default (oval) one.
+		/// </summary>
+		Flow = Oval,
 	}
 
 	[Sytato.Utility.ObjectiveCVisibleAttribute()]
@@ -76,6 +81,11 @@ namespace Sytato.DigitalLibrary.ViewModels {
 		/// </summary>
 		Low = Fastest,
 		VeryHigh = Best,
+
+		/// <summary>
+		/// The quality the tag cloud control and 021's word section ask for: the one below VeryHigh.
+		/// </summary>
+		High = Better,
 	}
 }
 

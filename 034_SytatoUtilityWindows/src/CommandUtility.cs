@@ -29,7 +29,7 @@ namespace Sytato.Utility.Windows
         /// <param name="elemTarget">An optional target for the command.</param>
         /// <status>reviewed</status>
         public static void ExecuteCommand(
-            DependencyObject elemSource,
+            this DependencyObject elemSource,
             ICommand cmd,
             object objParameter = null,
             IInputElement elemTarget = null)

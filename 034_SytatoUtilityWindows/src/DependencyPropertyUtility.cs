@@ -18,6 +18,14 @@ namespace Sytato.Utility.Windows
         }
 
         /// <summary>
+        /// Registers the property with its type's default value.
+        /// </summary>
+        public static DependencyProperty Register<TProperty>(System.Linq.Expressions.Expression<Func<TDependencyObject, TProperty>> expr)
+        {
+            return Register(expr, default(TProperty));
+        }
+
+        /// <summary>
         /// The generator gets the owning object and returns a handler that takes the old and new
         /// values.
         /// </summary>
