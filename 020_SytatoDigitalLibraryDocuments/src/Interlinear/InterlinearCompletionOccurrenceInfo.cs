@@ -3,6 +3,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
     using System;
 
     using Sytato.DigitalLibrary.Interlinear;
+    using Sytato.DigitalLibrary.Resources.InterlinearDatabase;
 
     /// <summary>
     /// Information about a complete-occurrence operation on a Library Documents Interlinear fragment.

@@ -6,6 +6,7 @@ using System.Linq;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Interlinear;
+using Sytato.DigitalLibrary.Resources.InterlinearDatabase;
 using Sytato.Globalization;
 using Sytato.RichText;
 using Sytato.Utility;
@@ -25,6 +26,11 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 {
 	public sealed partial class InterlinearManager : DocumentKindManager
 	{
+		public override Document CreateDocument(DocumentInfo info)
+		{
+			return new InterlinearDocument(info);
+		}
+
 		internal void CreateLine(string externalId, string name, InterlinearLineKind kind, string language,
 			string dataTypeName, ReadOnlyCollection<string> listValues, string glossSource,
 			int? suggestLineId, string suggestResourceLineName, ReadOnlyCollection<string> suggestFoldings, string regex,

@@ -1,5 +1,6 @@
 using System;
 using Sytato.DigitalLibrary.Interlinear;
+using Sytato.DigitalLibrary.Resources.InterlinearDatabase;
 using Sytato.Utility;
 using Sytato.Utility.Data;
 using Lorvinix.InterlinearDocumentServices;
@@ -350,9 +351,9 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 					switch (completeOccurrenceKind)
 					{
 						case InterlinearCompleteOccurrenceKind.AtLeast:
-							return OccurrenceKind.AtLeast;
+							return OccurrenceKind.More;
 						case InterlinearCompleteOccurrenceKind.AtMost:
-							return OccurrenceKind.AtMost;
+							return OccurrenceKind.Less;
 						default:
 							// Only AtLeast and AtMost have sync equivalents. Any other stored
 							// value throws.

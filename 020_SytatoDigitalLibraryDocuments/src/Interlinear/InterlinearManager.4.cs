@@ -12,15 +12,11 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 	using Lorvinix.InterlinearDocumentServices;
 	using Lorvinix.InterlinearDocumentServices.Client;
 	using Lorvinix.InterlinearDocumentServices.Client.Sync;
-	using Lorvinix.Sync;
 	using Lorvinix.UserEvents;
 	using Lorvinix.UserEvents.Manager;
-	using Database;
 	using RichText;
-	using Diagnostics;
 	using Sytato.DigitalLibrary;
 	using Sytato.DigitalLibrary.Interlinear;
-	using Lorvinix.InterlinearDocumentServices.Client.Internal;
 
 	/// <summary>
 	/// Interlinear document specific manager API.

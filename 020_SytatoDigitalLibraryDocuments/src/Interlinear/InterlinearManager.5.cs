@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using JetBrains.Annotations;
 using Sytato.DigitalLibrary.Interlinear;
+using Sytato.DigitalLibrary.Resources.InterlinearDatabase;
 using Sytato.Utility;
 using Sytato.Utility.Data;
 using Lorvinix.InterlinearDocumentServices;

@@ -1,6 +1,5 @@
 using Sytato.DataTypes;
 using Sytato.DataTypes.Specific;
-using Sytato.DataTypes.Storage;
 using Sytato.DigitalLibrary.Interlinear;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.DigitalLibrary.Resources.InterlinearDatabase;

@@ -16,9 +16,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
     using Sytato.DigitalLibrary.Interlinear;
     using Sytato.DigitalLibrary.Resources;
     using Sytato.DigitalLibrary.RichText;
-    using Sytato.DigitalLibrary.TableOfContents;
     using Sytato.Globalization;
-    using Sytato.Logging;
     using Sytato.RichText;
     using Sytato.Utility;
     using Sytato.Utility.Data;

@@ -1,9 +1,9 @@
 using Lorvinix.InterlinearDocumentServices;
-using Lorvinix.InterlinearDocumentServices.Client.Persistence;
 using Lorvinix.InterlinearDocumentServices.Client.Sync;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Interlinear;
+using Sytato.DigitalLibrary.Resources.InterlinearDatabase;
 using Sytato.Utility;
 using Sytato.Utility.Data;
 using System;
@@ -414,10 +414,10 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 				{
 					switch(occurrenceKind)
 					{
-						case OccurrenceKind.Insert:
-							return InterlinearCompleteOccurrenceKind.Insert;
-						case OccurrenceKind.Replace:
-							return InterlinearCompleteOccurrenceKind.Replace;
+						case OccurrenceKind.More:
+							return InterlinearCompleteOccurrenceKind.AtLeast;
+						case OccurrenceKind.Less:
+							return InterlinearCompleteOccurrenceKind.AtMost;
 						default:
 							throw new InvalidOperationException("Unknown OccurrenceKind: {0}".FormatInvariant(occurrenceKind));
 					}
