@@ -50,6 +50,7 @@ namespace Sytato.DigitalLibrary.Documents
 			Documents.Bibliography.BibliographyDocument.DocumentKind,
 			Documents.SyntaxSearch.SyntaxSearchDocument.DocumentKind,
 			Documents.SentenceDiagram.SentenceDiagramDocument.DocumentKind,
+			Documents.Interlinear.InterlinearDocument.DocumentKind,
 		});
 
 		public DocumentManager(IConnectorProviderFactory connectorProviderFactory,

@@ -15,5 +15,10 @@ namespace Lorvinix.InterlinearDocumentServices
         Heading = DocumentHeading,
         Line = LineDefinition,
         DocumentItem = DocumentHeading,
+        // The names 020's interlinear manager uses.
+        Document = DocumentHeading,
+        WordDocument = DocumentHeading,
+        Segment = Word,
+        Preference = Preferences,
     }
 }

@@ -14,6 +14,15 @@ namespace Lorvinix.InterlinearDocumentServices
         SubmitError,// The item failed to submit e.g. validation error.
         DownloadError, // The item failed to download.
         Deleted,    // The item has been deleted and the deletion is synced.
-        PendingDeletion // The item has been deleted locally and the deletion awaits submitting.
+        PendingDeletion, // The item has been deleted locally and the deletion awaits submitting.
+
+        // The names 020's interlinear manager uses.
+        New = Modified,             // A new item is submitted like a modified one.
+        Error = SubmitError,
+        NotSynced = None,           // Written from the server with no upload of ours: nothing to submit.
+        UploadSucceeded = Synced,   // Written from the server in answer to our own upload.
+        Incomplete = Submitted,     // Deleted in answer to our upload; synced once that upload settles.
+        Unknown = None,             // No local row.
+        AwaitingDependency = None,  // A placeholder row waiting for its heading; never submitted.
     }
 }

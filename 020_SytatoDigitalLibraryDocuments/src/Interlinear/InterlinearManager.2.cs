@@ -344,7 +344,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 					RequestSettings = requestSettings
 				});
 			var interlinearDocumentSyncClient =
-				new InterlinearDocumentSyncClient(func, jsonWebServiceClientSettings, userEventManager: userEventManager);
+				new InterlinearDocumentSyncClient(func, jsonWebServiceClientSettings, syncUploadDelay: null, userEventManager: userEventManager);
 			// Every later RaiseSyncRequested call triggers a sync-up on this client.
 			SyncRequested += interlinearDocumentSyncClient.RaiseSyncUpRequested;
 			return interlinearDocumentSyncClient;
@@ -352,7 +352,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 
 		private void RaiseSyncRequested()
 		{
-			EventHandlerUtility.Raise(SyncRequested, this);
+			EventHandlerUtility.Raise(oz, this);
 		}
 
 		private void RaiseLinesChanged(string externalId)

@@ -97,19 +97,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 							}
 
 							result.Add(
-								new DocumentHeadingSyncItem(
-									syncId,
-									isDeleted,
-									version,
-									epoch,
-									modifiedDate,
-									title,
-									languageIndex: null,
-									language: null,
-									foldings: null,
-									glossSource: null,
-									extraPropertiesJson: extraPropertiesJson
-								)
+								CreateDocumentSyncItem(conn, syncId)
 							);
 						}
 					}

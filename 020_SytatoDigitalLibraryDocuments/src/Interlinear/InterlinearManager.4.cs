@@ -15,7 +15,6 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 	using Lorvinix.UserEvents;
 	using Lorvinix.UserEvents.Manager;
 	using RichText;
-	using Sytato.DigitalLibrary;
 	using Sytato.DigitalLibrary.Interlinear;
 
 	/// <summary>

@@ -48,6 +48,18 @@ namespace Sytato.DigitalLibrary.Resources.InterlinearDatabase
 			});
 		}
 
+		/// <summary>
+		/// The input folded under every folding in turn (with the cache's case sensitivity), remembered for the next call.
+		/// </summary>
+		public string GetAndFold(string input)
+		{
+			return m_foldedValues.GetOrAddValue(input, x => m_stringFoldings.Aggregate(x, (text, stringFolding) =>
+			{
+				byte[] additional;
+				return stringFolding.Fold(text, m_caseSensitivity, out additional);
+			}));
+		}
+
 		private sealed class FoldedString
 		{
 			public string Value
@@ -82,5 +94,6 @@ namespace Sytato.DigitalLibrary.Resources.InterlinearDatabase
 		readonly CaseSensitivity m_caseSensitivity;
 		readonly ReadOnlyCollection<StringFolding> m_stringFoldings;
 		readonly Dictionary<StringFolding, Dictionary<string, FoldedString>> m_foldedStringsForStringFolding;
+		readonly Dictionary<string, string> m_foldedValues = new Dictionary<string, string>(StringComparer.Ordinal);
 	}
 }
