@@ -78,6 +78,9 @@ namespace ServiceStandIns
 							foreach (JProperty kept in ((JObject) stored[content.Name]).Properties().Where(x => content.Value[x.Name] == null || content.Value[x.Name].Type == JTokenType.Null))
 								content.Value[kept.Name] = kept.Value;
 						}
+						// The service infers a line's kind from the member that is set (uploads leave the kind out).
+						if (item["line"] is JObject line && line["type"] is JObject type && type["kind"]?.Type != JTokenType.String)
+							type["kind"] = type["list"] is JArray ? "list" : type["dataType"]?.Type == JTokenType.String ? "dataType" : type["text"] is JObject ? "text" : "number";
 						JObject saved = Store(id, item);
 						success.Add(new JObject { ["id"] = id, ["version"] = saved["version"], ["epoch"] = saved["epoch"] });
 					}
