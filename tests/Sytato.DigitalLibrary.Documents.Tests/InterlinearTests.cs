@@ -64,8 +64,8 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			}
 		}
 
-		// An interlinear document (its heading, a line with its completion rule and a word's value) reaches another computer through the
-		// manager's sync client and the service stand-in (the address of App.config). Its resource is written where
+		// An interlinear document (its heading, a line with its completion rule and a word's value), and then its deletion, reach
+		// another computer through the manager's sync client and the service stand-in (the address of App.config). Its resource is written where
 		// SetResource keeps it: the test opens no interlinear resource.
 		[Fact]
 		public void InterlinearDocumentSyncsToAnotherComputer()
@@ -111,6 +111,12 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 						var datas = received.GetSegmentDatas(new[] { word }.ToList().AsReadOnly(), new[] { line }.ToList().AsReadOnly(), WorkState.None);
 						Assert.Equal("beginning", Assert.Single(datas[word]).Value);
 					}
+
+					// Deleted on the first computer, it goes from the second too.
+					a.DeleteDocument(a.GetDocumentInfo(documentId));
+					SyncInterlinear(a, userEvents);
+					SyncInterlinear(b, userEvents);
+					Assert.Null(b.GetDocumentInfo(documentId));
 				}
 			}
 			finally
