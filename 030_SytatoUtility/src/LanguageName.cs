@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Globalization;
 using System.Text.RegularExpressions;
 
@@ -8,6 +9,7 @@ namespace Sytato.Utility
 	/// The name of a language: a BCP 47 tag such as "en", "en-US", "zh-Hant-TW" or "x-private".
 	/// </summary>
 	/// <remarks>The default value is <see cref="Neutral"/>, the language-neutral (invariant) name.</remarks>
+	[TypeConverter(typeof(LanguageNameConverter))]
 	public struct LanguageName : IEquatable<LanguageName>, IComparable<LanguageName>, IComparable
 	{
 		/// <summary>
@@ -186,5 +188,24 @@ namespace Sytato.Utility
 		readonly string m_strLanguage;
 		readonly string m_strRegion;
 		readonly string m_strFullName;
+	}
+
+	/// <summary>
+	/// Converts a language name to its tag and back (so JSON, such as a cached atlas map's, holds the tag).
+	/// </summary>
+	internal sealed class LanguageNameConverter : TypeConverter
+	{
+		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+		{
+			return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+		}
+
+		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+		{
+			var tag = value as string;
+			if (tag == null)
+				return base.ConvertFrom(context, culture, value);
+			return tag.Length == 0 ? LanguageName.Neutral : new LanguageName(tag);
+		}
 	}
 }
