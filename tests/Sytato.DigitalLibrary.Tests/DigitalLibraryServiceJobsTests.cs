@@ -27,7 +27,8 @@ using Xunit;
 namespace Sytato.DigitalLibrary.Tests
 {
 	/// <summary>
-	/// 018 jobs that go through the service stand-in host: Send to Kindle, the atlas manager and its search, per-user data sync.
+	/// 018 jobs that go through the service stand-in host: Send to Kindle, the atlas manager and its search, per-user data sync,
+	/// device registration.
 	/// </summary>
 	public sealed class DigitalLibraryServiceJobsTests : IDisposable
 	{
@@ -130,6 +131,33 @@ namespace Sytato.DigitalLibrary.Tests
 					Assert.Equal("Genesis 1:1", item.Title);
 					Assert.Equal("Gen 1:1", item.AppCommand["ref"]);
 				}
+			}
+		}
+
+		// A device created for the user, then an application registered on it; after each, the device and registration
+		// lists are refreshed before the new id is handed back.
+		[Fact]
+		public void DeviceRegistrationCreatesADeviceAndRegistersAnApplication()
+		{
+			using (var host = new ServiceHost())
+			using (var client = new DeviceRegistrationClient())
+			{
+				var handler = new DeviceServicesHandler();
+				handler.AddApplication("Reader", true);
+				SetAppSetting("SecureDeviceServicesUri", host.Register("deviceservices", handler).AbsoluteUri);
+				client.SetWebServiceRequestSettings(new WebServiceRequestSettings { AuthorizationHeader = "u1" });
+
+				string strDeviceId = null;
+				client.CreateOrUpdateDeviceInfo("hw-1", "Laptop", "Windows", "Windows 10", "Study", x => strDeviceId = x ?? "");
+				PumpUntil(() => strDeviceId != null);
+				Assert.Equal(strDeviceId, client.Devices.Single().DeviceId);
+				Assert.Empty(client.Registrations);
+
+				string strRegistrationId = null;
+				client.CreateOrUpdateDeviceRegistration(strDeviceId, "Reader", "1.0", x => strRegistrationId = x ?? "");
+				PumpUntil(() => strRegistrationId != null);
+				DeviceRegistrationInfo registration = client.Registrations.Single();
+				Assert.Equal(new[] { strRegistrationId, strDeviceId, "Reader" }, new[] { registration.RegistrationId, registration.DeviceId, registration.Name });
 			}
 		}
 
