@@ -585,7 +585,7 @@ namespace Sytato.DigitalLibrary
 				try
 				{
 					using (HttpWebResponse response = HttpWebRequestUtility.GetHttpResponse(request))
-						nSizeEach = response.ContentLength > 0 ? response.ContentLength : (long?) null;
+						nSizeEach = response.StatusCode == HttpStatusCode.OK && response.ContentLength > 0 ? response.ContentLength : (long?) null;
 				}
 				catch (WebException e)
 				{
