@@ -22,8 +22,6 @@ namespace Sytato.DigitalLibrary.Tests
 			m_index = new VerseIndex(this, verses);
 		}
 
-		public ResourceMilestone this[int nVerse] { get { return m_index.Verses[nVerse]; } }
-
 		public override string ResourceId { get { return m_strResourceId; } }
 		public override string Version { get { return "1"; } }
 		protected override ReadOnlyCollection<ResourceMilestoneIndex> GetMilestoneIndexesCore() { return ListUtility.CreateReadOnlyCollection<ResourceMilestoneIndex>(m_index); }
@@ -127,5 +125,34 @@ namespace Sytato.DigitalLibrary.Tests
 			readonly DataTypeReference m_reference;
 			readonly string m_strText;
 		}
+	}
+
+	/// <summary>
+	/// A resource manager holding the in-memory Bibles it is given (no discovery, revisions or hidden resources).
+	/// </summary>
+	internal sealed class BiblesResourceManager : ResourceManager
+	{
+		public BiblesResourceManager(params Resource[] resources)
+		{
+			m_resources = resources.ToDictionary(x => x.ResourceId);
+		}
+
+		protected override Scope OpenResourceCore(string strResourceId, bool bScoped, out Resource resource)
+		{
+			m_resources.TryGetValue(strResourceId, out resource);
+			return Scope.Empty;
+		}
+
+		protected override ReadOnlyCollection<string> GetDiscoveryPathsCore() { return ListUtility.CreateReadOnlyCollection<string>(); }
+		protected override System.IO.DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver) { throw new NotSupportedException(); }
+		protected override void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden) { throw new NotSupportedException(); }
+		protected override string GetResourceManagerIdCore() { return "bibles"; }
+		protected override ReadOnlyCollection<ResourceManagerRevision> GetRevisionsCore(long nOldestKnownRevision, int nMaxRevisions) { return ListUtility.CreateReadOnlyCollection<ResourceManagerRevision>(); }
+		protected override long GetLatestRevisionNumberCore() { return 0; }
+		protected override HashSet<string> GetHiddenResourceIdsCore(IWorkState state) { return new HashSet<string>(); }
+		protected override ReadOnlyCollection<HiddenResourceInfo> GetHiddenResourcesCore(IWorkState state) { return ListUtility.CreateReadOnlyCollection<HiddenResourceInfo>(); }
+		protected override bool IsResourceHiddenCore(string strResourceId) { return false; }
+
+		readonly Dictionary<string, Resource> m_resources;
 	}
 }
