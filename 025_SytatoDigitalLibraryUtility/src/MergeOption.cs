@@ -26,6 +26,11 @@ namespace Sytato.DigitalLibrary.Utility
         /// <summary>
         /// Symmetric difference
         /// </summary>
-        SymmetricDifference = 3
+        SymmetricDifference = 3,
+
+        /// <summary>
+        /// Replace operation: of two equal items, the first is kept as it is
+        /// </summary>
+        Replace = 4
     }
 }

@@ -112,6 +112,60 @@ namespace Sytato.DigitalLibrary.Documents.ReadingPlan
 			m_dictReadings.Clear();
 		}
 
+		/// <summary>
+		/// The resource the plan's settings name; null when the plan has none.
+		/// </summary>
+		public string ResourceId
+		{
+			get
+			{
+				VerifyNotDisposed();
+				return m_settings.ResourceId;
+			}
+		}
+
+		/// <summary>
+		/// The dates that hold a reading, in no particular order.
+		/// </summary>
+		public IEnumerable<DateTime> GetDatesWithReadings()
+		{
+			VerifyNotDisposed();
+			return m_dictReadings.Keys.ToList();
+		}
+
+		/// <summary>
+		/// The reading of the date; null when the date has none.
+		/// </summary>
+		public Reading GetSession(DateTime date)
+		{
+			VerifyNotDisposed();
+			Reading reading;
+			return m_dictReadings.TryGetValue(date, out reading) ? reading : null;
+		}
+
+		/// <summary>
+		/// Adds the reading of a date (each date holds one reading: a second one throws).
+		/// </summary>
+		public void AddSession(DateTime date, ReadOnlyCollection<ReadOnlyCollection<ResourceReference>> references, string title = null)
+		{
+			VerifyNotDisposed();
+			Reading reading = new Reading(date, references, title);
+			m_dictReadings.Add(date, reading);
+			AttachReading(reading);
+			SetUserModified();
+		}
+
+		/// <summary>
+		/// Gives the schedule a new id after its sessions were rebuilt, so the next save writes the new
+		/// schedule and a new status (the old status is saved as deleted).
+		/// </summary>
+		public void BumpScheduleId()
+		{
+			VerifyNotDisposed();
+			m_scheduleId = Guid.NewGuid();
+			SetUserModified();
+		}
+
 		public bool HasUserEditedTitle
 		{
 			set
