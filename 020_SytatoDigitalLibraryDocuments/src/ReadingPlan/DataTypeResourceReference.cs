@@ -68,6 +68,19 @@ namespace Sytato.DigitalLibrary.Documents.ReadingPlan
 			get { return m_reference; }
 		}
 
+		/// <summary>
+		/// Null when only the resource's id is known.
+		/// </summary>
+		public override Resource Resource
+		{
+			get { return m_resource; }
+		}
+
+		public override string ResourceId
+		{
+			get { return m_resourceId; }
+		}
+
 		/// <inheritdocs/>
 		public override ReadingPlanSessionReading SaveToSessionReading()
 		{
