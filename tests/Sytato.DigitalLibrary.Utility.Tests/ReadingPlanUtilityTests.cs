@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using Lorvinix.Documents.Contracts.ReadingPlans;
+using Sytato.DataTypes;
+using Sytato.DigitalLibrary.Documents;
+using Sytato.DigitalLibrary.Documents.ReadingPlan;
+using Sytato.DigitalLibrary.Utility.ReadingPlan;
+using Sytato.Utility;
+using Sytato.Utility.Data;
+using Sytato.Utility.Threading;
+using Xunit;
+
+namespace Sytato.DigitalLibrary.Utility.Tests
+{
+	// Reading plans on a stored plan document: a block's sessions laid on the plan's dates, then the reading to do now.
+	public sealed class ReadingPlanUtilityTests : IDisposable
+	{
+		public ReadingPlanUtilityTests()
+		{
+			Directory.CreateDirectory(m_folder);
+			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true, new NoBooksResourceManager(),
+				new[] { ReadingPlanDocument.DocumentKind }, null);
+		}
+
+		public void Dispose()
+		{
+			m_manager.Dispose();
+			Directory.Delete(m_folder, true);
+		}
+
+		// Three sessions from Friday 1 March on weekdays only fall on 1, 4 and 5 March; the first unread past reading is
+		// the one to do, and once it is read the next one.
+		[Fact]
+		public void SessionsFallOnPlanDatesAndTheFirstUnreadIsNext()
+		{
+			DocumentInfo info = CreatePlan("LLS:BIBLE");
+			var block = new OneUnitSessionsBlock(3);
+			block.DivideIntoSessions(3, WorkState.None);
+			var analyzed = new AnalyzedResource("LLS:BIBLE", ParallelRange.AllPassages, ListUtility.CreateReadOnlyCollection<OrganizedBlock>(block));
+
+			using (var plan = m_manager.TryOpenDocument<ReadingPlanDocument>(info.DocumentId))
+			{
+				ReadingPlanUtility.StoreAndDistributeReadings(analyzed, plan, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31),
+					x => x.DayOfWeek != DayOfWeek.Saturday && x.DayOfWeek != DayOfWeek.Sunday);
+				Assert.Equal(new[] { 1, 4, 5 }, plan.GetDatesWithReadings().OrderBy(x => x).Select(x => x.Day));
+				plan.Save();
+			}
+			Assert.Equal(new[] { "bible.1.1" }, Next(info));
+
+			using (var plan = m_manager.TryOpenDocument<ReadingPlanDocument>(info.DocumentId))
+			{
+				plan.GetSession(new DateTime(2024, 3, 1)).IsRead = true;
+				plan.Save();
+			}
+			Assert.Equal(new[] { "bible.1.2" }, Next(info));
+		}
+
+		[Fact]
+		public void APlanWithoutAResourceIsRefused()
+		{
+			DocumentInfo info = CreatePlan(null);
+			var analyzed = new AnalyzedResource("LLS:BIBLE", ParallelRange.AllPassages, ListUtility.CreateReadOnlyCollection<OrganizedBlock>());
+			using (var plan = m_manager.TryOpenDocument<ReadingPlanDocument>(info.DocumentId))
+				Assert.Throws<ArgumentNullException>(() => ReadingPlanUtility.StoreAndDistributeReadings(analyzed, plan, DateTime.Today, DateTime.Today, x => true));
+		}
+
+		// A new plan whose stored settings name the resource (as the plan's settings are synced).
+		DocumentInfo CreatePlan(string resourceId)
+		{
+			DocumentInfo info;
+			using (Document document = m_manager.CreateNewDocument(ReadingPlanDocument.DocumentKind))
+				info = document.Info;
+			((ReadingPlanManager) m_manager.GetDocumentKindManager(ReadingPlanDocument.DocumentKind)).Save(info.DocumentId, new ReadingPlanSyncItem
+			{
+				Id = info.DocumentId, Title = "Plan", ModifiedDate = DateTimeOffset.Now,
+				Settings = new ReadingPlanSettings { ResourceId = resourceId, StartDate = new DateTime(2024, 3, 1), Frequency = new ReadingPlanFrequency(), Timeframe = new ReadingPlanTimeframe() },
+			}, null, null);
+			return info;
+		}
+
+		static string[] Next(DocumentInfo info)
+		{
+			return ReadingPlanUtility.GetFirstUnreadOrTodaysReferences(new[] { info }, WorkState.None).Select(x => x.SaveToString()).ToArray();
+		}
+
+		// Units of equal weight, each starting a section; a session's reading is Genesis' chapter of its first unit.
+		sealed class OneUnitSessionsBlock : OrganizedBlock
+		{
+			public OneUnitSessionsBlock(int count)
+			{
+				var units = new List<Unit>();
+				for (int n = 0; n < count; n++)
+				{
+					var unit = new Unit(n);
+					unit.AddSection(new Section { FirstUnit = unit, Priority = 1 });
+					units.Add(unit);
+				}
+				m_units = units.AsReadOnly();
+			}
+
+			public override ReadOnlyCollection<Unit> Units { get { return m_units; } }
+
+			protected override ReadOnlyCollection<ReadOnlyCollection<ResourceReference>> GenerateUniqueSessionReferenceRanges(IList<Section> sections, IWorkState workState)
+			{
+				return sections.Select(x => ListUtility.CreateReadOnlyCollection<ResourceReference>(
+					new DataTypeResourceReference("LLS:BIBLE", DataTypeManager.Instance.LoadReference("bible.1." + (x.FirstUnit.Index + 1))))).ToList().AsReadOnly();
+			}
+
+			readonly ReadOnlyCollection<Unit> m_units;
+		}
+
+		// No books are installed: every resource id opens to nothing.
+		sealed class NoBooksResourceManager : ResourceManager
+		{
+			protected override void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden) => throw new NotSupportedException();
+			protected override string GetResourceManagerIdCore() => "test";
+			protected override ReadOnlyCollection<ResourceManagerRevision> GetRevisionsCore(long nOldestKnownRevision, int nMaxRevisions) => throw new NotSupportedException();
+			protected override long GetLatestRevisionNumberCore() => 0;
+			protected override Scope OpenResourceCore(string strResourceId, bool bScoped, out Resource resource) { resource = null; return null; }
+			protected override HashSet<string> GetHiddenResourceIdsCore(IWorkState state) => new HashSet<string>();
+			protected override ReadOnlyCollection<HiddenResourceInfo> GetHiddenResourcesCore(IWorkState state) => new ReadOnlyCollection<HiddenResourceInfo>(new HiddenResourceInfo[0]);
+			protected override bool IsResourceHiddenCore(string strResourceId) => false;
+			protected override ReadOnlyCollection<string> GetDiscoveryPathsCore() => new ReadOnlyCollection<string>(new string[0]);
+			protected override DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver) => throw new NotSupportedException();
+		}
+
+		readonly string m_folder = Path.Combine(Path.GetTempPath(), "d025rp-" + Guid.NewGuid().ToString("N"));
+		readonly DocumentManager m_manager;
+	}
+}
