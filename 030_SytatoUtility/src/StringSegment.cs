@@ -276,9 +276,13 @@ namespace Sytato.Utility
 			return m_offset == 0 && m_length == m_owner.Length ? m_owner : m_owner.Substring(m_offset, m_length);
 		}
 
+		/// <summary>
+		/// Segments are equal when their texts are (ordinal), wherever they lie: the text comparisons
+		/// find the differences between the words of two strings with it.
+		/// </summary>
 		public bool Equals(StringSegment other)
 		{
-			return m_offset == other.m_offset && m_length == other.m_length && string.Equals(m_owner, other.m_owner);
+			return m_length == other.m_length && (m_length == 0 || string.CompareOrdinal(m_owner, m_offset, other.m_owner, other.m_offset, m_length) == 0);
 		}
 
 		public override bool Equals(object obj)
@@ -288,7 +292,7 @@ namespace Sytato.Utility
 
 		public override int GetHashCode()
 		{
-			return HashCodeUtility.CombineHashCodes(m_owner == null ? 0 : m_owner.GetHashCode(), m_offset, m_length);
+			return StringComparer.Ordinal.GetHashCode(ToString());
 		}
 
 		public static bool operator ==(StringSegment left, StringSegment right)
