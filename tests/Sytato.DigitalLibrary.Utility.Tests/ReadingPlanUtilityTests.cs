@@ -58,6 +58,28 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 			Assert.Equal(new[] { "bible.1.2" }, Next(info));
 		}
 
+		// A template's sessions go on the plan's dates in order (the weekend skipped), titled and read in the given Bible.
+		[Fact]
+		public void APrebuiltTemplateFillsThePlanDates()
+		{
+			DocumentInfo info = CreatePlan("LLS:A");
+			var template = new ReadingPlanTemplate
+			{
+				Title = "Two days",
+				Sessions = new[] { new ReadingPlanTemplateSession { Title = "Light", Readings = ListUtility.CreateReadOnlyCollection("bible.1.1.3") },
+					new ReadingPlanTemplateSession { Title = "Sky", Readings = ListUtility.CreateReadOnlyCollection("bible.1.1.6-1.1.8") } }.ToReadOnlyCollection(),
+			};
+
+			using (var plan = m_manager.TryOpenDocument<ReadingPlanDocument>(info.DocumentId))
+			{
+				PrebuiltReadingPlanUtility.AddPrebuiltReadings(template, plan, new TextBible("LLS:A", "v1"), CommonDataTypes.Bible, new DateTime(2024, 3, 1),
+					x => x.DayOfWeek != DayOfWeek.Saturday && x.DayOfWeek != DayOfWeek.Sunday);
+				Reading[] readings = plan.GetDatesWithReadings().OrderBy(x => x).Select(plan.GetSession).ToArray();
+				Assert.Equal(new[] { "1 Light LLS:A bible.1.1.3", "4 Sky LLS:A bible.1.1.6-1.1.8" }, readings.Select(x => x.Date.Day + " " + x.SessionTitle + " " +
+					string.Join(",", x.References.SelectMany(y => y).Cast<DataTypeResourceReference>().Select(y => y.ResourceId + " " + y.Reference.SaveToString()))));
+			}
+		}
+
 		[Fact]
 		public void APlanWithoutAResourceIsRefused()
 		{
