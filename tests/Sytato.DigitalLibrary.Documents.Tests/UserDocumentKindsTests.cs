@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using Lorvinix.Documents.Contracts.ReadingPlans;
 using Lorvinix.SermonWriterApi.Client.Dtos;
 using Sytato.DataTypes;
 using Sytato.DataTypes.RichText;
@@ -59,6 +60,29 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 				var reference = (DataTypeResourceReference) second.References.Single().Single();
 				Assert.Equal(new[] { "LLS:BIBLE", "bible.1.2" }, new[] { reference.ResourceId, reference.Reference.SaveToString() });
 			}
+		}
+
+		// A synced status marks the readings read by their indexes in date order ("a-b" a run of them): runs past the end are
+		// cut to the readings there are, a reversed run marks none.
+		[Theory]
+		[InlineData("0,2", new[] { true, false, true })]
+		[InlineData("1-5", new[] { false, true, true })]
+		[InlineData("2-1", new[] { false, false, false })]
+		public void ReadingPlanStatusMarksReadSessions(string readSessions, bool[] expected)
+		{
+			string documentId;
+			using (Document document = m_manager.CreateNewDocument(ReadingPlanDocument.DocumentKind))
+				documentId = document.Info.DocumentId;
+			Guid scheduleId = Guid.NewGuid();
+			((ReadingPlanManager) m_manager.GetDocumentKindManager(ReadingPlanDocument.DocumentKind)).Save(documentId, new ReadingPlanSyncItem
+			{
+				Id = documentId, Title = "Plan", ModifiedDate = DateTimeOffset.Now,
+				Schedule = new ReadingPlanSchedule { ScheduleId = scheduleId, Sessions = Enumerable.Range(1, 3).Select(n => new ReadingPlanSession { Date = new DateTime(2024, 3, n),
+					Readings = ListUtility.CreateReadOnlyCollection(ListUtility.CreateReadOnlyCollection(new ReadingPlanSessionReading { ResourceId = "LLS:BIBLE", Reference = "bible.1." + n })) }).ToReadOnlyCollection() },
+			}, new ReadingPlanStatusSyncItem { Id = scheduleId.ToString("N"), ModifiedDate = DateTimeOffset.Now, ReadSessions = readSessions }, null);
+
+			using (var plan = m_manager.TryOpenDocument<ReadingPlanDocument>(documentId))
+				Assert.Equal(expected, plan.GetDatesWithReadings().OrderBy(x => x).Select(x => plan.GetSession(x).IsRead));
 		}
 
 		// Clippings keep their order (moved, one deleted) and the document's references are those of their titles and tags.
