@@ -23,7 +23,7 @@ namespace Sytato.DigitalLibrary.Documents.Clippings
 			EndPosition = endPosition;
 			Content = content;
 			Notes = notes;
-			Tags = tags;
+			Tags = tags ?? new ReadOnlyCollection<string>(new string[0]);
 			m_clippingId = clippingId;
 			SyncId = syncId;
 			Rank = rank;
@@ -52,7 +52,7 @@ namespace Sytato.DigitalLibrary.Documents.Clippings
 		public ReadOnlyCollection<RichTextElement> Notes { get; }
 
 		/// <summary>
-		/// Null when the clipping has no tags.
+		/// Empty when the clipping has no tags (the store reads none as null; its callers go through the tags as they are).
 		/// </summary>
 		public ReadOnlyCollection<string> Tags { get; }
 

@@ -196,8 +196,8 @@ namespace Sytato.DigitalLibrary.Documents.Clippings
          listReferences.AddRange( clipping.Title.EmptyIfNull().OfType<RichTextReference>().Select( r => r.Reference ) );
          listReferences.AddRange( clipping.Content.EmptyIfNull().OfType<RichTextReference>().Select( r => r.Reference ) );
          // Tags are plain text, so each is parsed as a Bible reference in the current culture; a
-         // tag that does not parse adds nothing (a clipping without tags has null Tags).
-         EnumerableUtility.ForEach( clipping.Tags.EmptyIfNull(),
+         // tag that does not parse adds nothing.
+         EnumerableUtility.ForEach( clipping.Tags,
                                     t => CommonBibleDataTypes.Bible.CurrentCultureFormatInfo.ParseReference( t ).IfNotNull( listReferences.Add ) );
          listReferences.AddRange( clipping.Notes.EmptyIfNull().OfType<RichTextReference>().Select( r => r.Reference ) );
 
