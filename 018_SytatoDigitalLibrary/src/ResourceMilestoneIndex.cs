@@ -144,6 +144,16 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Gets the milestone at the position, falling back as told when no milestone holds it.
+		/// </summary>
+		public ResourceMilestone GetMilestoneAtPosition(ResourcePosition position, ResourceMilestoneFallback fallback)
+		{
+			Verify.IsNotNull(position, "position");
+			VerifyArgumentResource(position.Resource, "position");
+			return GetMilestoneAtPositionCore(position, fallback);
+		}
+
+		/// <summary>
 		/// Gets the range of milestones that the text range touches, or null if there are none.
 		/// </summary>
 		public ResourceMilestoneRange GetMilestonesInTextRange(ResourceTextRange textRange)

@@ -24,7 +24,7 @@ namespace Sytato.DigitalLibrary
 		/// <summary>
 		/// Gets the text ranges of the milestones that match the reference.
 		/// </summary>
-		public static IEnumerable<ResourceTextRange> CreateTextRangesFromReference(Resource resource, DataTypeReference reference)
+		public static IEnumerable<ResourceTextRange> CreateTextRangesFromReference(this Resource resource, DataTypeReference reference)
 		{
 			return ResourceMilestoneUtility.FindMilestones(resource, reference, WorkState.None).Select(x => x.TextRange).Where(x => x != null);
 		}

@@ -12,7 +12,7 @@ namespace Sytato.DigitalLibrary.Searching
     /// Turns user text into a query. Text that parses fully as a scripture reference becomes a
     /// reference search instead of a text search.
     /// </summary>
-    public static class BasicQueryBuilder
+    public class BasicQueryBuilder
     {
         public static Query BuildQuery(IEnumerable<string> resourceIds, string queryText, SearchMatchSettings settings,
             IQueryReferenceRange markupRange, QueryTermFields fieldsQuery)
@@ -47,10 +47,18 @@ namespace Sytato.DigitalLibrary.Searching
         }
 
         /// <summary>
+        /// As the static form, for the text search settings of a search-engine caller (no equivalent references).
+        /// </summary>
+        public Query BuildQuery(string strQueryText, QueryRange range, TextMatchSettings textMatchSettings)
+        {
+            return BuildQuery(strQueryText, range, new SearchMatchSettings { CaseSensitivity = textMatchSettings.CaseSensitivity, LanguageInfo = textMatchSettings.LanguageInfo, TextMatch = textMatchSettings.TextMatch });
+        }
+
+        /// <summary>
         /// Checks the text with the default stemming settings, so it does not show how other match
         /// settings would parse it.
         /// </summary>
-        public static bool IsValidQueryText(string strQueryText)
+        public bool IsValidQueryText(string strQueryText)
         {
             return ParseQuery(strQueryText, SearchMatchSettings.StemCurrentCulture) != null;
         }

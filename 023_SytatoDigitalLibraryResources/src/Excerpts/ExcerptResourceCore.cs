@@ -203,7 +203,7 @@ namespace Sytato.DigitalLibrary.Resources.Excerpts
 			{
 				foreach (ResourceMilestoneIndex index in resource.MilestoneIndexes)
 				{
-					if (index.Kind == ResourceMilestoneKind.Chapter)
+					if (index.MilestoneKind == ResourceMilestoneKind.Chapter)
 						assignedIndex = index;
 				}
 			}
