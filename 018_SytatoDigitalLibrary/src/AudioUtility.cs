@@ -10,6 +10,23 @@ namespace Sytato.DigitalLibrary
 	public static class AudioUtility
 	{
 		/// <summary>
+		/// The trait of a media resource whose items play one after another.
+		/// </summary>
+		public const string ContinuousPlaybackTrait = "continuous-playback";
+
+		/// <summary>
+		/// Whether the resource's items play on one after another: the catalog lists the resource with the
+		/// continuous-playback trait (no catalog, or no record: false).
+		/// </summary>
+		public static bool AllowContinuousPlayback(LibraryCatalog catalog, string strResourceId)
+		{
+			if (catalog == null || strResourceId == null)
+				return false;
+			ResourceInfo? info = catalog.GetResourceInfo(strResourceId, new ResourceFieldSet(ResourceField.Traits));
+			return info.HasValue && info.Value.Traits != null && info.Value.Traits.Contains(ContinuousPlaybackTrait, System.StringComparer.OrdinalIgnoreCase);
+		}
+
+		/// <summary>
 		/// The text to read aloud: the range of focus when the display has a valid one, otherwise from the current
 		/// position to the end of the current display article (or just the position if there is no article).
 		/// </summary>

@@ -116,7 +116,42 @@ namespace Sytato.DigitalLibrary
 		{
 		}
 
-		protected abstract void FindCore(string strText, TextDirection direction);
+		/// <summary>
+		/// Called by the view for the up, down and enter keys in the find box.
+		/// </summary>
+		public void UpKey()
+		{
+			OnUpKey();
+		}
+
+		public void DownKey()
+		{
+			OnDownKey();
+		}
+
+		public void EnterKey()
+		{
+			OnEnterKey();
+		}
+
+		protected virtual void OnUpKey()
+		{
+		}
+
+		protected virtual void OnDownKey()
+		{
+		}
+
+		protected virtual void OnEnterKey()
+		{
+		}
+
+		/// <summary>
+		/// Finds the text in the direction; a model that finds through its own key handlers finds nothing here.
+		/// </summary>
+		protected virtual void FindCore(string strText, TextDirection direction)
+		{
+		}
 
 		/// <summary>
 		/// Marks the find bar busy until the returned scope is disposed (scopes nest).

@@ -179,6 +179,11 @@ namespace Sytato.DigitalLibrary
 		/// <summary>
 		/// Gets the current record of the info's resource (by its record id) with all fields.
 		/// </summary>
+		public ResourceInfo? GetResourceInfo(string strResourceId, ResourceField field)
+		{
+			return GetResourceInfo(strResourceId, new ResourceFieldSet(field));
+		}
+
 		public ResourceInfo GetResourceInfo(ResourceInfo info)
 		{
 			return GetResourceInfo(info.RecordId, ResourceFieldSet.All);

@@ -32,6 +32,10 @@ namespace Sytato.DigitalLibrary
         public const string StereoRightXAttribute = "stereo-right-x";
         public const string StereoRightYAttribute = "stereo-right-y";
         public const string StereoDisplacementAttribute = "stereo-displacement";
+        /// <summary>
+        /// The attribute listing the ids of related media items, separated by spaces.
+        /// </summary>
+        public const string RelatedIdsAttribute = "related-ids";
 
         /// <summary>
         /// Key in AlternateSources whose list holds other encodings of the same item, both local
@@ -525,6 +529,35 @@ namespace Sytato.DigitalLibrary
         public string GetExternalAudioPath(bool getLargestBitRate)
         {
             return GetExternalPath(c_supportedAudioExtension, getLargestBitRate ? BitRate.FastNetwork : s_lazyBestBitRate.Value);
+        }
+
+        /// <summary>
+        /// The path to play the video from: the server's (as <see cref="GetExternalVideoPath"/>) for external
+        /// media, otherwise its baggage name.
+        /// </summary>
+        public string GetAppropriateVideoPath(bool getLargestBitRate, bool useLegacyWindowsFormat)
+        {
+            return IsExternalMedia() ? GetExternalVideoPath(getLargestBitRate, useLegacyWindowsFormat) : Name;
+        }
+
+        /// <summary>
+        /// The path to play the audio from: the server's for external media, otherwise its baggage name.
+        /// </summary>
+        public string GetAppropriateAudioPath(bool getLargestBitRate)
+        {
+            return IsExternalMedia() ? GetExternalAudioPath(getLargestBitRate) : Name;
+        }
+
+        /// <summary>
+        /// The ids of the related media items (<see cref="RelatedIdsAttribute"/>); empty when none are listed.
+        /// </summary>
+        public ReadOnlyCollection<string> RelatedIds
+        {
+            get
+            {
+                string strIds;
+                return (m_attributes.TryGetValue(RelatedIdsAttribute, out strIds) ? strIds.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0]).ToList().AsReadOnly();
+            }
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using Sytato.Utility;
 
@@ -24,8 +25,8 @@ namespace Sytato.DigitalLibrary
 			{
 				PixelWidth = metadata.GetAttributeAsInt(MediaMetadata.StereoPixelWidthAttribute) ?? (int) fWidth.Value,
 				PixelHeight = metadata.GetAttributeAsInt(MediaMetadata.StereoPixelHeightAttribute) ?? (int) fHeight.Value,
-				Width = fWidth.Value,
-				Height = fHeight.Value,
+				Width = (int) Math.Round(fWidth.Value),
+				Height = (int) Math.Round(fHeight.Value),
 				LeftOrigin = new Point(metadata.GetAttributeAsDouble(MediaMetadata.StereoLeftXAttribute) ?? 0, metadata.GetAttributeAsDouble(MediaMetadata.StereoLeftYAttribute) ?? 0),
 				RightOrigin = new Point(metadata.GetAttributeAsDouble(MediaMetadata.StereoRightXAttribute) ?? fWidth.Value, metadata.GetAttributeAsDouble(MediaMetadata.StereoRightYAttribute) ?? 0),
 				Displacement = metadata.GetAttributeAsDouble(MediaMetadata.StereoDisplacementAttribute) ?? 0,
@@ -38,11 +39,19 @@ namespace Sytato.DigitalLibrary
 		/// <summary>
 		/// The size of one eye's image.
 		/// </summary>
-		public double Width { get; private set; }
-		public double Height { get; private set; }
+		public int Width { get; private set; }
+		public int Height { get; private set; }
 
 		public Point LeftOrigin { get; private set; }
 		public Point RightOrigin { get; private set; }
+
+		/// <summary>
+		/// The left and right images' origins in whole pixels, as the stereoscopic control takes them.
+		/// </summary>
+		public int LeftX => (int) Math.Round(LeftOrigin.X);
+		public int LeftY => (int) Math.Round(LeftOrigin.Y);
+		public int RightX => (int) Math.Round(RightOrigin.X);
+		public int RightY => (int) Math.Round(RightOrigin.Y);
 
 		/// <summary>
 		/// The horizontal shift between the two images.

@@ -238,6 +238,24 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Whether the baggage item is on this machine (a resource's own baggage always is).
+		/// </summary>
+		public bool BaggageItemIsCached(string strPath)
+		{
+			Verify.IsNotNull(strPath, "strPath");
+			return GetBaggageCachedPercentageCore(strPath) >= 100;
+		}
+
+		/// <summary>
+		/// How much of the baggage item is on this machine, 0 to 100.
+		/// </summary>
+		public double GetBaggageCachedPercentage(string strPath)
+		{
+			Verify.IsNotNull(strPath, "strPath");
+			return GetBaggageCachedPercentageCore(strPath);
+		}
+
+		/// <summary>
 		/// Gets the record the library catalog stores for this resource.
 		/// </summary>
 		public LibraryCatalogSubmitRecordInfo GetLibraryCatalogInfo()
@@ -341,6 +359,11 @@ namespace Sytato.DigitalLibrary
 		protected virtual Stream OpenBaggageCore(string strPath)
 		{
 			return null;
+		}
+
+		protected virtual double GetBaggageCachedPercentageCore(string strPath)
+		{
+			return 100;
 		}
 
 		protected abstract LibraryCatalogSubmitRecordInfo GetLibraryCatalogInfoCore();

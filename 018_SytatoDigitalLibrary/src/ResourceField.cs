@@ -83,6 +83,8 @@ namespace Sytato.DigitalLibrary
 		DataTypes,
 		Language,
 		LanguageId,
+		// 024's media display reads the media resource's display traits.
+		MediaResourceData,
 	}
 
 	/// <summary>

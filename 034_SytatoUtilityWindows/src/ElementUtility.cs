@@ -546,7 +546,7 @@ public static class ElementUtility
     /// Returns false with nothing saved when the element cannot be rendered to a bitmap; true means
     /// the save dialog flow was started, not that a file was written.
     /// </summary>
-    public static bool TrySaveAsImage(UIElement element)
+    public static bool TrySaveAsImage(this UIElement element)
     {
         var bitmapSource = BitmapSourceUtility.CreateFromUIElementWithBestQuality(element, BitmapRenderQuality.Print);
         if(bitmapSource != null)

@@ -221,7 +221,7 @@ namespace Sytato.Utility.Windows
 		/// Renders the element to the clipboard and pastes it into PowerPoint; if that fails,
 		/// offers to save the element as an image instead.
 		/// </summary>
-		public static void CopyPasteUIElementToPowerPoint(UIElement element)
+		public static void CopyPasteUIElementToPowerPoint(this UIElement element)
 		{
 			if (ClipboardUtility.TrySetUIElementAsImage(element))
 				MicrosoftOfficeUtility.PasteImageToPowerPoint(false, WorkState.None);

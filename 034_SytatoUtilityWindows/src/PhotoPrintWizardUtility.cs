@@ -24,7 +24,7 @@ namespace Sytato.Utility.Windows
 		private const string c_strTempName = "AppTemporaryImage";
 		private const string c_strFileExtension = ".png";
 		
-		public static void PrintPhotoWithPhotoWizard(BitmapSource bitmap)
+		public static void PrintPhotoWithPhotoWizard(this BitmapSource bitmap)
 		{
 			if (bitmap == null)
 				throw new ArgumentNullException("bitmap");

@@ -132,7 +132,7 @@ namespace Sytato.Utility.Windows
 
         public static event EventHandler InstallProclaim;
 
-        public static void SendUIElementToProclaim(UIElement element, AsyncWorkGroup workGroup)
+        public static void SendUIElementToProclaim(this UIElement element, AsyncWorkGroup workGroup)
         {
             BitmapSource bitmap = BitmapSourceUtility.CreateFromUIElementWithBestQuality(element, BitmapRenderQuality.Screen);
             if (bitmap != null)

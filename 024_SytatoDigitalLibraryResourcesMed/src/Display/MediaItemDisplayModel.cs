@@ -131,6 +131,17 @@ namespace Sytato.DigitalLibrary.Resources.Media.Display
 			}
 		}
 
+		/// <summary>
+		/// The width the item is shown at; the metadata width unless a model shows part of its image.
+		/// </summary>
+		public virtual int AdjustedWidth
+		{
+			get
+			{
+				return this.m_nWidth;
+			}
+		}
+
 		public ReadOnlyCollection<HotspotDisplayBase> Hotspots
 		{
 			get

@@ -21,5 +21,9 @@ namespace Sytato.DigitalLibrary.Resources.Media.Display
 		/// Indicates that the media is of an Audio type.
 		/// </summary>
 		Audio = 3,
+		/// <summary>
+		/// Indicates that the media is none of the above and is shown by its text (the overview's fallback).
+		/// </summary>
+		Text = 4,
 	}
 }

@@ -6,6 +6,7 @@ namespace Sytato.DigitalLibrary.Resources.Media.Display
   using Resources;
   using Resources.Core;
   using RichText;
+  using global::Sytato.RichText;
   using System;
   using System.Collections.Generic;
   using System.Collections.ObjectModel;

@@ -2,6 +2,7 @@ using Sytato.DigitalLibrary;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
 using Sytato.Utility.Windows;
+using Sytato.Utility.Windows.Controls;
 using Sytato.Utility.ViewModels;
 
 using System;

@@ -2,6 +2,7 @@ namespace Sytato.DigitalLibrary.Resources.Media.Display
 {
 	using Sytato.DigitalLibrary.Resources;
 	using Sytato.Utility;
+	using Sytato.Utility.IfNotNull;
 	using Sytato.Utility.Windows;
 	using Sytato.Utility.Windows.Animations;
 	using Sytato.Utility.Windows.Controls;
