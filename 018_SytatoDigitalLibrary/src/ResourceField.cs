@@ -93,6 +93,8 @@ namespace Sytato.DigitalLibrary
 		Vendor,
 		Topics,
 		ResourceFamily,
+		// 024's media display reads the media resource's display traits.
+		MediaResourceData,
 	}
 
 	/// <summary>
