@@ -51,7 +51,15 @@ namespace Sytato.DigitalLibrary.Documents
 			Documents.SyntaxSearch.SyntaxSearchDocument.DocumentKind,
 			Documents.SentenceDiagram.SentenceDiagramDocument.DocumentKind,
 			Documents.Interlinear.InterlinearDocument.DocumentKind,
+			Documents.Notes.NotesDocument.DocumentKind,
+			Documents.VisualFilter.VisualFilterDocument.DocumentKind,
+			Documents.Code.CodeDocument.DocumentKind,
 		});
+
+		/// <summary>
+		/// Every kind of document, as the program hands them to the constructor.
+		/// </summary>
+		public static ReadOnlyCollection<DocumentKind> AllDocumentKinds => s_allDocumentKinds;
 
 		public DocumentManager(IConnectorProviderFactory connectorProviderFactory,
 		                       string lorvinixUserId,

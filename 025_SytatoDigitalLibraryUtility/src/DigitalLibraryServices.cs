@@ -210,13 +210,7 @@ namespace Sytato.DigitalLibrary.Utility
 
 		const string c_strServiceHostBaseUri = "http://127.0.0.1:5000/";
 
-		static readonly IEnumerable<DocumentKind> s_documentKinds = new[]
-		{
-			Documents.Clippings.ClippingsDocument.DocumentKind,
-			Documents.ReadingPlan.ReadingPlanDocument.DocumentKind,
-			Documents.Sermon.SermonDocument.DocumentKind,
-			Documents.PrayerList.PrayerListDocument.DocumentKind,
-		};
+		static readonly IEnumerable<DocumentKind> s_documentKinds = DocumentManager.AllDocumentKinds;
 
 		readonly User m_user;
 		readonly OurHttpWebRequestFactory m_httpWebRequestFactory;

@@ -46,7 +46,20 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 				Assert.Equal(WordListDisplay.Grouped, reopened.Display);
 		}
 
-		// Kinds sold on their own (a CommerceId: word finds) are left out unless the licence checker unlocks them.
+		// Every kind's titles come from the string table, so a new document of any kind is titled "New {its title}".
+		[Fact]
+		public void EveryKindHasItsTitles()
+		{
+			foreach (DocumentKind kind in DocumentManager.AllDocumentKinds)
+			{
+				Assert.False(string.IsNullOrEmpty(kind.PluralTitle), kind.Name);
+				Assert.False(string.IsNullOrEmpty(kind.GetSingularTitle(Culture.Current, DocumentTitleCase.LowerCase)), kind.Name);
+				Assert.Equal("New " + kind.SingularTitle, kind.NewDocumentTitle);
+			}
+		}
+
+		// Kinds sold on their own (a CommerceId: word finds, studies, code, sentence diagrams, interlinears) are left out
+		// unless the licence checker unlocks them, as are sermons (their feature settings); each is unlocked by its own id only.
 		[Fact]
 		public void KindWithCommerceIdNeedsItsLicence()
 		{
@@ -54,10 +67,13 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			Directory.CreateDirectory(folder);
 			try
 			{
-				using (var locked = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => false, new NoResourceManager(), s_kinds, null))
+				using (var locked = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => x == WordFindDocument.DocumentKind.CommerceId,
+					new NoResourceManager(), DocumentManager.AllDocumentKinds, null))
 				{
-					Assert.DoesNotContain(WordFindDocument.DocumentKind.Name, locked.DocumentKinds.Keys);
-					Assert.Contains(PrayerList.PrayerListDocument.DocumentKind.Name, locked.DocumentKinds.Keys);
+					Assert.Equal(new[] { "Code", "Interlinear", "SentenceDiagram", "Sermon", "StudyDocument" },
+						DocumentManager.AllDocumentKinds.Select(x => x.Name).Except(locked.DocumentKinds.Keys).OrderBy(x => x, StringComparer.Ordinal));
+					Assert.Contains(WordFindDocument.DocumentKind.Name, locked.DocumentKinds.Keys);
+					Assert.Throws<InvalidOperationException>(() => locked.GetDocumentKindManager(Study.StudyDocument.DocumentKind));
 				}
 				Assert.Contains(WordFindDocument.DocumentKind.Name, m_manager.DocumentKinds.Keys);
 			}
