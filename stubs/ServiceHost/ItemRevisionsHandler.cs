@@ -58,7 +58,13 @@ namespace ServiceStandIns
 
 		private static string Key(JObject item)
 		{
-			return (string) item["id"] + "/" + (string) item["rev"];
+			return Normalize((string) item["id"]) + "/" + Normalize((string) item["rev"]);
+		}
+
+		// GUID ids and revisions name the same one in any of their forms (with or without dashes)
+		private static string Normalize(string id)
+		{
+			return Guid.TryParse(id, out Guid guid) ? guid.ToString("N") : id;
 		}
 
 		protected static string Decompress(byte[] content)

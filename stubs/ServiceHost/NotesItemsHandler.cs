@@ -10,7 +10,7 @@ namespace ServiceStandIns
 {
 	/// <summary>
 	/// The notes store of <see cref="ItemRevisionsHandler"/> (a stored batch answers 200). Each stored batch is one
-	/// change: every document its revisions name ("docId", "{service}:{32 hex digits}") gets that change's number as
+	/// change: every document its revisions name ("docId", "Document:{service}:{32 hex digits}") gets that change's number as
 	/// its revision. GET docs/sync/upgradedata?milestone answers the documents changed after the milestone, ordered
 	/// by revision, a page at a time: {"items": [{"id", "rev", "upgradeItems": [{"id", "rev"}…]}], "milestone",
 	/// "partial"}, where upgradeItems are the last revision stored of each of the document's items.
@@ -41,7 +41,7 @@ namespace ServiceStandIns
 					foreach (JObject item in (JArray) JObject.Parse(Decompress(request.Content))["items"])
 					{
 						string documentId = (string) item["docId"];
-						int separator = documentId?.IndexOf(':') ?? -1;
+						int separator = documentId?.LastIndexOf(':') ?? -1;
 						if (separator <= 0 || !Guid.TryParseExact(documentId.Substring(separator + 1), "N", out Guid guid))
 							continue;
 						if (!m_documents.TryGetValue(guid, out Document document))

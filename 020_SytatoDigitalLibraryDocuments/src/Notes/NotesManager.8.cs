@@ -2,10 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Sytato.DataTypes;
+using Sytato.RichText;
+using Sytato.DigitalLibrary.RichText;
 using Sytato.Utility;
 using Sytato.Utility.Logging;
 using Sytato.Utility.Data;
 using Sytato.Utility.Threading;
+using Sytato.Utility.Net;
+using Lorvinix.Sync.Client;
+using Lorvinix.Sync.WebService;
+using Lorvinix.UserEvents.Manager;
 using NotesDocsContracts = Lorvinix.Documents.Contracts.NotesDocs.V1;
 
 namespace Sytato.DigitalLibrary.Documents.Notes
@@ -19,6 +25,17 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 			Log = LogManager.GetLogger("NotesManager");
 			// Bible references sort (and compare) converted to the default Bible data type.
 			s_commonBibleDataTypes = new[] { CommonBibleDataTypes.Bible }.ToReadOnlyCollection();
+		}
+
+		/// <summary>
+		/// The sync client of the notes documents over this schema's repository (<see cref="OurSyncClientRepository"/>: the
+		/// documents' SyncRevision/SyncState, their notes as item revisions at NotesSyncUri), at NotesSyncUri's docs/sync.
+		/// </summary>
+		SyncClient CreateNotesDocumentSyncClient(WebServiceRequestSettings requestSettings, UserEventManager userEventManager, IServiceEndpointProvider serviceEndpointProvider)
+		{
+			var repository = new OurSyncClientRepository(this, requestSettings);
+			var service = new JsonSyncService<NotesDocsContracts.NotesDocumentSyncItem>(serviceEndpointProvider.GetUri("NotesSyncUri", "docs/sync"), repository.ClientId, requestSettings) { CompressesRequestContent = true };
+			return new NoteSyncClient(repository, service, userEventManager);
 		}
 
 		/// <summary>
@@ -49,17 +66,47 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 		private sealed partial class OurSyncClientRepository
 		{
 			/// <summary>
-			/// Keeps the revisions the server gave the notes of a document.
+			/// Makes the notes of a document the revisions the server lists for it, in its order: a note whose revision
+			/// was downloaded (DownloadedNotes) is written from it (a new one into a placeholder row), the others keep
+			/// theirs; submitted notes the server no longer lists are removed.
 			/// </summary>
 			private void UpdateReferencedNotesItemRevisions(string documentId, IEnumerable<NotesDocsContracts.NotesItemRevisionId> items)
 			{
-				if (items == null)
+				long? notesDocumentId = NotesManagerSql.GetNotesDocumentIdFromDocumentId(Connector, documentId);
+				if (items == null || notesDocumentId == null)
 					return;
 
+				var listed = new HashSet<Guid>();
+				long rank = 0;
 				foreach (var item in items)
 				{
-					Connector.ExecuteNonQuery("update Notes set Revision = @Revision where SyncId = @SyncId and NotesDocumentId = (select Id from NotesDocuments where DocumentId = @DocumentId)",
-						"Revision", item.Revision, "SyncId", item.Id, "DocumentId", documentId);
+					listed.Add(item.Id);
+					rank += DefaultRankGap;
+					NotesDocsContracts.NotesItemRevisionData data = GetDownloadedNoteItemRevision(item);
+					if (data == null)
+					{
+						Connector.ExecuteNonQuery("update Notes set Rank = @Rank where SyncId = @SyncId and NotesDocumentId = @NotesDocumentId",
+							"Rank", rank, "SyncId", item.Id, "NotesDocumentId", notesDocumentId.Value);
+						continue;
+					}
+
+					long noteId = NotesManagerSql.GetInternalNoteId(Connector, item.Id) ?? NotesManagerSql.CreateNotePlaceholder(Connector, notesDocumentId.Value, item.Id);
+					NoteKind kind = ToNoteKind(data.Kind);
+					var noteData = new NoteData { ResourceId = data.ResourceId, SavedTextRange = data.TextRange, DataTypeName = data.DataTypeName,
+						DataTypeReference = data.DataTypeReference, Headword = data.Headword, HeadwordLanguage = data.HeadwordLanguage };
+					RichTextContainer userTitle = DigitalLibraryRichText.CreateContainer();
+					userTitle.CompressedXml = (data.UserTitle ?? "").Compress();
+					RichTextContainer content = DigitalLibraryRichText.CreateContainer();
+					content.CompressedXml = (data.Content ?? "").Compress();
+					NotesManagerSql.UpdateNote(Connector, noteId, notesDocumentId.Value, kind, noteData, m_manager.CreateNoteSortKeys(kind, noteData), userTitle, content,
+						rank, data.Level, ToNoteIndicatorKind(data.IndicatorKind), ToNoteColor(data.Color), ToNoteMarkupKind(data.MarkupKind), data.MarkupStyleName,
+						data.CreatedDate, data.ModifiedDate, data.ImportId, data.Revision, true);
+				}
+
+				foreach (var local in NotesManagerSql.GetNotesItemRevisionIdsForDocument(Connector, notesDocumentId.Value).Where(x => !listed.Contains(x.NotesItemRevisionId.Id)))
+				{
+					Connector.ExecuteNonQuery("delete from Notes where SyncId = @SyncId and NotesDocumentId = @NotesDocumentId and IsSubmitted = 1",
+						"SyncId", local.NotesItemRevisionId.Id, "NotesDocumentId", notesDocumentId.Value);
 				}
 			}
 		}

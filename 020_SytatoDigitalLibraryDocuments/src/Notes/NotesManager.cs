@@ -266,7 +266,7 @@ insert into Info (Version) values (1033);
         {
             // Because this is an iterator, the factory and client are created only when the
             // sequence is enumerated.
-            yield return new SyncClientFactory(this, requestSettings, userEventManager, serviceEndpointProvider).CreateSyncClient();
+            yield return CreateNotesDocumentSyncClient(requestSettings, userEventManager, serviceEndpointProvider);
         }
 
         public override Document CreateDocument(DocumentInfo info)

@@ -5,7 +5,8 @@ namespace Lorvinix.Sync
 {
 	/// <summary>
 	/// Converts between document GUIDs and the uniform document ids of the sync services,
-	/// "{serviceName}:{guid as 32 lowercase hex digits}".
+	/// "Document:{serviceName}:{guid as 32 lowercase hex digits}" (the ids the document manager gives its documents, which
+	/// the notes store syncs under their own ids).
 	/// </summary>
 	public static class DocumentSyncUtility
 	{
@@ -13,7 +14,7 @@ namespace Lorvinix.Sync
 		{
 			if (string.IsNullOrEmpty(serviceName) || serviceName.IndexOf(c_separator) >= 0)
 				throw new ArgumentException("The service name must be non-empty and without '" + c_separator + "'.", nameof(serviceName));
-			return serviceName + c_separator + documentGuid.ToLowerNoDashString();
+			return c_prefix + serviceName + c_separator + documentGuid.ToLowerNoDashString();
 		}
 
 		/// <summary>
@@ -32,7 +33,7 @@ namespace Lorvinix.Sync
 		/// </summary>
 		public static Guid? TryConvertDocumentIdToGuid(string documentId)
 		{
-			int separator = documentId == null ? -1 : documentId.IndexOf(c_separator);
+			int separator = documentId == null ? -1 : documentId.LastIndexOf(c_separator);
 			if (separator <= 0)
 				return null;
 			string hex = documentId.Substring(separator + 1);
@@ -43,5 +44,6 @@ namespace Lorvinix.Sync
 		}
 
 		const char c_separator = ':';
+		const string c_prefix = "Document:";
 	}
 }
