@@ -1,9 +1,11 @@
 // Part of the stand-in host for the maker's web services: the notes items store (not available here), as the notes
 // clients of Lorvinix.Documents.Contracts (043's NotesDocs V1, V3 and V4 NotesServiceClient) call it at their base
-// (NotesSyncUri): the revision store's items and items/get, and the upgrade data docs/sync/upgradedata.
+// (NotesSyncUri): the revision store's items and items/get, and the upgrade data docs/sync/upgradedata; the notes
+// documents' sync (docs/sync) beside them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using Newtonsoft.Json.Linq;
 
 namespace ServiceStandIns
@@ -26,6 +28,17 @@ namespace ServiceStandIns
 		/// The documents of one page of upgrade data.
 		/// </summary>
 		public int PageSize { get; set; } = 100;
+
+		/// <summary>
+		/// The notes documents' own sync (docs/sync, 020's NotesManager) is the sync stand-in's.
+		/// </summary>
+		public override bool TryHandle(HttpListenerContext context, string path)
+		{
+			string route = path.TrimEnd('/');
+			if (route.StartsWith("docs/sync", StringComparison.Ordinal) && route != "docs/sync/upgradedata")
+				return m_sync.TryHandle(context, path);
+			return base.TryHandle(context, path);
+		}
 
 		protected override ServiceReply Handle(ServiceRequest request)
 		{
@@ -83,6 +96,7 @@ namespace ServiceStandIns
 			public readonly Dictionary<string, string> Items = new Dictionary<string, string>();
 		}
 
+		readonly SyncServiceHandler m_sync = new SyncServiceHandler();
 		readonly Dictionary<Guid, Document> m_documents = new Dictionary<Guid, Document>();
 		long m_lastChange;
 	}

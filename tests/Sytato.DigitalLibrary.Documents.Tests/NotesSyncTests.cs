@@ -16,8 +16,8 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 	public sealed partial class DocumentsTests
 	{
 		// A notes document with a note on a reference, saved on one computer, reaches another through the notes
-		// manager's sync client and the service stand-in: the document at NotesSyncUri's docs/sync, its notes as item
-		// revisions in the notes items store at NotesSyncUri (http://127.0.0.1:5021/notesitems/, named in App.config).
+		// manager's sync client and the notes service stand-in at NotesSyncUri (http://127.0.0.1:5021/notesitems/, named in
+		// App.config): the document at its docs/sync, its notes as item revisions in its items store.
 		[Fact]
 		public void NotesSyncToAnotherComputer()
 		{
@@ -28,8 +28,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 				using (var host = new ServiceHost(5021))
 				using (var other = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => true, new NoResourceManager(), s_kinds, null))
 				{
-					var endpoints = new Endpoints(host.Register("sync", new SyncServiceHandler()));
-					host.Register("notesitems", new NotesItemsHandler());
+					var endpoints = new Endpoints(host.Register("notesitems", new NotesItemsHandler()));
 					var events = new UserEventManager(new UserEventServiceClient(host.Register("userevents", new UserEventsHandler()), new UserEventServiceClientSettings()));
 					var document = (NotesDocument) m_manager.CreateNewDocument(NotesDocument.DocumentKind);
 					document.Title = "Psalms";
