@@ -58,6 +58,26 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			}
 		}
 
+		// Every kind the program registers has its manager made by the document manager (unlocked here by the test's checker).
+		[Fact]
+		public void EveryKindHasItsManager()
+		{
+			string folder = m_folder + "-all";
+			Directory.CreateDirectory(folder);
+			try
+			{
+				using (var all = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => true, new NoResourceManager(), DocumentManager.AllDocumentKinds, null))
+				{
+					foreach (DocumentKind kind in DocumentManager.AllDocumentKinds)
+						Assert.NotNull(all.GetDocumentKindManager(kind));
+				}
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+
 		// Kinds sold on their own (a CommerceId: word finds, studies, code, sentence diagrams, interlinears) are left out
 		// unless the licence checker unlocks them, as are sermons (their feature settings); each is unlocked by its own id only.
 		[Fact]
