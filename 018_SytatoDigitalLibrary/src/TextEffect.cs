@@ -15,6 +15,10 @@ namespace Sytato.DigitalLibrary
 		Outline,
 		Shadow,
 		Emboss,
-		Embed
+		Embed,
+		// The effects 022's highlighting-style preview draws (its own passes of the text).
+		Reverse,
+		DropShadow,
+		Relief
 	}
 }

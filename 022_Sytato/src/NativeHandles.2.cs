@@ -119,7 +119,7 @@ internal partial class LorvinixDcHandle
     /// <summary>
     /// Frees the held native object and empties the handle.
     /// </summary>
-    private unsafe void Destroy()
+    internal unsafe void Destroy()
     {
         LorvinixDC* ptr = this._ptr;
         if (ptr != null)

@@ -15,6 +15,11 @@ namespace Sytato.DigitalLibrary.Lorvinix
 		/// The user interface element will be aligned with its contents being centered in the center
 		/// of the parent as its size allows.
 		/// </summary>
-		Centered
+		Centered,
+
+		/// <summary>
+		/// The user interface element takes its size from its measured contents (the highlighting-style preview).
+		/// </summary>
+		RichTextPreview
 	}
 }

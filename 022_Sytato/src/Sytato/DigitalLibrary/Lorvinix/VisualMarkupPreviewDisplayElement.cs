@@ -14,7 +14,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
     public sealed partial class VisualMarkupPreviewDisplayElement : LorvinixDisplayElementBase, IDisposable
     {
 
-        private readonly ClrUtil.LorvinixDcHandle m_npDC;
+        private readonly global::LorvinixDcHandle m_npDC;
         private readonly ClrUtil.MarkupFormatListHandle m_npMarkupFormatList;
 
         private StandardTextParagraphProperties m_defaultParagraphProperties;
@@ -120,7 +120,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
             Size sizeDestiny = new Size( Math.Min( fWidth, constraint.Width ), Math.Min( fHeight, constraint.Height ) );
             return sizeDestiny;
         }
-        protected sealed override void OnRender( DrawingContext dc )
+        protected sealed override unsafe void OnRender( DrawingContext dc )
         {
             Size sizeRender = RenderSize;
             Rect rectClip = new Rect( 0, 0, sizeRender.Width, sizeRender.Height );
@@ -144,16 +144,16 @@ namespace Sytato.DigitalLibrary.Lorvinix
             double fTopTextYPos = 0;
             double fRenderAreaY;
             VisualMarkupPreviewRenderGroup topRenderGroup;
-            if( m_dictRenderGroups.TryGetValue( TextInsertResourceMarkupPlacement.TopOfText, out topRenderGroup ) ) {
+            if( m_dictRenderGroups.TryGetValue( TextInsertResourceMarkupPlacement.Above, out topRenderGroup ) ) {
                 // VerticalMargin is an integer, and the shift doubles it so it covers the margin
                 // above and below.
                 double fPaddingY = topRenderGroup.VerticalMargin << 1;
                 double fHeightOfSingleRowWithPadding = topRenderGroup.Height + fPaddingY;
                 var padding = topRenderGroup.PaddingRect;
-                double fBottomTextYPos = padding.Top + fHeightOfSingleRowWithPadding;
+                double fBottomTextYPos = padding->top + fHeightOfSingleRowWithPadding;
                 // The inline row starts below the top insertion, including its padding on both
                 // sides and its doubled margin.
-                fTopTextYPos = padding.Bottom + fBottomTextYPos;
+                fTopTextYPos = padding->bottom + fBottomTextYPos;
             }
             VisualMarkupPreviewRenderGroup marginStartBorder;
             if( ( marginStartBorder = m_borderMarginStartRenderGroup ) != null ) {
@@ -168,7 +168,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
                 fTextX += m_borderMarginStartRenderGroup.Width;
             }
             VisualMarkupPreviewRenderGroup startRenderGroup = null;
-            if( m_dictRenderGroups.TryGetValue( TextInsertResourceMarkupPlacement.StartHang, out startRenderGroup ) ) {
+            if( m_dictRenderGroups.TryGetValue( TextInsertResourceMarkupPlacement.Before, out startRenderGroup ) ) {
                 double fTextY = ( m_fMaxBaseline - startRenderGroup.Baseline ) + ( fTopTextYPos + fXOffsetAdditional );
                 fRenderAreaY = fTextY - ( startRenderGroup.VerticalMargin << 1 );
                 RenderGroup( dcUse, startRenderGroup, fTextX, fRenderAreaY );
@@ -179,7 +179,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
             RenderGroup( dcUse, m_primaryRenderGroup, fTextX, fRenderAreaY );
             fTextX += m_primaryRenderGroup.Width;
             VisualMarkupPreviewRenderGroup endRenderGroup = null;
-            if( m_dictRenderGroups.TryGetValue( TextInsertResourceMarkupPlacement.EndHang, out endRenderGroup ) ) {
+            if( m_dictRenderGroups.TryGetValue( TextInsertResourceMarkupPlacement.After, out endRenderGroup ) ) {
                 double fTextY = ( m_fMaxBaseline - endRenderGroup.Baseline ) + fTextYPos;
                 fRenderAreaY = fTextY - ( endRenderGroup.VerticalMargin << 1 );
                 RenderGroup( dcUse, endRenderGroup, fTextX, fRenderAreaY );
@@ -205,7 +205,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
                 fRenderAreaY = topRenderGroup.Height + fPaddingY + fXOffsetAdditional;
             }
             VisualMarkupPreviewRenderGroup bottomRenderGroup;
-            if( m_dictRenderGroups.TryGetValue( TextInsertResourceMarkupPlacement.BottomOfText, out bottomRenderGroup ) ) {
+            if( m_dictRenderGroups.TryGetValue( TextInsertResourceMarkupPlacement.Below, out bottomRenderGroup ) ) {
                 double fInlineTextX = m_primaryRenderGroup.Width * 0.5 + fXOffsetAdditional;
                 fTextX = fInlineTextX - bottomRenderGroup.Width * 0.5 + fXOffsetToCenter;
                 if( startRenderGroup != null )
@@ -355,7 +355,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
 
             double fTextWidth = 0;
             if( runProperties.TypographyProperties.Capitals == FontCapitals.SmallCaps ) {
-                using( StandardFormattedText formatMaxHeight = new StandardFormattedText( "A", System.Globalization.CultureInfo.CurrentCulture, paragraphProperties.FlowDirection, runProperties.Typeface, fFontRenderEmSize, runProperties.ForegroundBrush ) ) {
+                { StandardFormattedText formatMaxHeight = new StandardFormattedText( "A", System.Globalization.CultureInfo.CurrentCulture, paragraphProperties.FlowDirection, runProperties.Typeface, fFontRenderEmSize, runProperties.ForegroundBrush );
                     int nLength = strText.Length;
                     bool bIsUpper = nLength > 0 && char.IsUpper( strText, 0 );
                     int nStart = 0;
@@ -375,7 +375,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
                                     strSubstring = strSubstring.ToUpper();
                                     fUseFontRenderEmSize = fFontRenderEmSize * 0.75;
                                 }
-                                using( StandardFormattedText textFormatted = new StandardFormattedText( strSubstring, System.Globalization.CultureInfo.CurrentCulture, paragraphProperties.FlowDirection, runProperties.Typeface, fUseFontRenderEmSize, runProperties.ForegroundBrush ) ) {
+                                { StandardFormattedText textFormatted = new StandardFormattedText( strSubstring, System.Globalization.CultureInfo.CurrentCulture, paragraphProperties.FlowDirection, runProperties.Typeface, fUseFontRenderEmSize, runProperties.ForegroundBrush );
                                     double fTop = 0;
                                     if( !bIsUpper )
                                         fTop = formatMaxHeight.Baseline - textFormatted.Baseline;
@@ -398,7 +398,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
                     fUseFontSize = fFontRenderEmSize * 0.75;
                     strText = strText.ToUpper();
                 }
-                using( StandardFormattedText textBlock = new StandardFormattedText( strText, System.Globalization.CultureInfo.CurrentCulture, paragraphProperties.FlowDirection, runProperties.Typeface, fUseFontSize, runProperties.ForegroundBrush ) ) {
+                { StandardFormattedText textBlock = new StandardFormattedText( strText, System.Globalization.CultureInfo.CurrentCulture, paragraphProperties.FlowDirection, runProperties.Typeface, fUseFontSize, runProperties.ForegroundBrush );
                     textBlock.DrawText( dc, pt );
                     fTextWidth = textBlock.WidthIncludingTrailingWhitespace;
                 }
@@ -470,7 +470,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
                                 strSubstring = strSubstring.ToUpper();
                                 fUseFontSize = fFontSize * 0.75;
                             }
-                            using( StandardFormattedText formatText = new StandardFormattedText( strSubstring, System.Globalization.CultureInfo.CurrentCulture, paragraphProperties.FlowDirection, runProperties.Typeface, fUseFontSize, runProperties.ForegroundBrush ) ) {
+                            { StandardFormattedText formatText = new StandardFormattedText( strSubstring, System.Globalization.CultureInfo.CurrentCulture, paragraphProperties.FlowDirection, runProperties.Typeface, fUseFontSize, runProperties.ForegroundBrush );
                                 fTextWidth += formatText.WidthIncludingTrailingWhitespace;
                             }
                         }
@@ -484,7 +484,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
                     fUseFontSize = fFontSize * 0.75;
                     strText = strText.ToUpper();
                 }
-                using( StandardFormattedText formatAllText = new StandardFormattedText( strText, System.Globalization.CultureInfo.CurrentCulture, paragraphProperties.FlowDirection, runProperties.Typeface, fUseFontSize, runProperties.ForegroundBrush ) ) {
+                { StandardFormattedText formatAllText = new StandardFormattedText( strText, System.Globalization.CultureInfo.CurrentCulture, paragraphProperties.FlowDirection, runProperties.Typeface, fUseFontSize, runProperties.ForegroundBrush );
                     fTextWidth = formatAllText.WidthIncludingTrailingWhitespace;
                 }
             }

@@ -24,6 +24,16 @@ namespace Sytato.DigitalLibrary.Lorvinix
         private StandardTextParagraphProperties m_paragraphProperties; private Color32? m_effectColor; private Color32? m_foregroundColor; private int m_verticalMargin;
         private double m_baseline; private string m_strPlainText;
         private ReadOnlyCollection<RichTextElement> m_collRichText; private StandardTextRunProperties m_runProperties; private RichTextTextSource m_textSource;
+        /// <summary>
+        /// A group of the given rich text in the given run style (its placement and effect are the defaults), with
+        /// an empty padding rectangle (PaddingRect).
+        /// </summary>
+        public unsafe VisualMarkupPreviewRenderGroup(IEnumerable<RichTextElement> richText, StandardTextRunProperties runProperties)
+        {
+            m_npPaddingRect.Attach((tagRECT*)Module1.@new(sizeof(tagRECT)));
+            RichText = richText;
+            RunProperties = runProperties;
+        }
         private void DestroyNativeObjects()
         {
             m_npMarkupFormat.Destroy();
