@@ -53,6 +53,20 @@ public unsafe struct CParaStyle
 public unsafe struct CTitle
 {
 	public CParaStyle* pDefaultParaStyle;
+	public uint nFirstArticle;
+	public uint nLastArticle;
+
+	/// <summary>The title's first article.</summary>
+	public uint FirstArticle()
+	{
+		return nFirstArticle;
+	}
+
+	/// <summary>The title's last article.</summary>
+	public uint LastArticle()
+	{
+		return nLastArticle;
+	}
 }
 
 /// <summary>A run of a paragraph: its header, attributed width, format and how many data elements it lies in.</summary>

@@ -40,6 +40,49 @@ namespace Sytato.DigitalLibrary.Lorvinix
 
         readonly SinaiParentPointer m_npSinaiParent;
 
+        /// <summary>
+        /// The display element with a vertical scroll bar beside it, a horizontal one below and the paging buttons
+        /// (hidden until the display is paginated).
+        /// </summary>
+        internal LorvinixDisplayControl(LorvinixDisplayElement element) {
+            m_DisplayElement = new AutoHandle(element);
+            m_npSinaiParent = new SinaiParentPointer();
+            m_grid = new Grid();
+            m_grid.ColumnDefinitions.Add(new ColumnDefinition());
+            m_grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            m_grid.RowDefinitions.Add(new RowDefinition());
+            m_grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            m_grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            m_grid.Children.Add(element);
+            m_scrollbarVertical = new ScrollBar { Orientation = Orientation.Vertical };
+            Grid.SetColumn(m_scrollbarVertical, 1);
+            m_grid.Children.Add(m_scrollbarVertical);
+            m_scrollbarHorizontal = new ScrollBar { Orientation = Orientation.Horizontal };
+            Grid.SetRow(m_scrollbarHorizontal, 1);
+            m_grid.Children.Add(m_scrollbarHorizontal);
+            m_btnPrev = new Button { Content = "<" };
+            m_btnNext = new Button { Content = ">" };
+            m_gridPagingControls = new Grid { HorizontalAlignment = HorizontalAlignment.Right, Visibility = Visibility.Collapsed };
+            m_gridPagingControls.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            m_gridPagingControls.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            Grid.SetColumn(m_btnNext, 1);
+            m_gridPagingControls.Children.Add(m_btnPrev);
+            m_gridPagingControls.Children.Add(m_btnNext);
+            Grid.SetRow(m_gridPagingControls, 2);
+            m_grid.Children.Add(m_gridPagingControls);
+            Content = m_grid;
+            Focusable = true;
+
+            m_sbhVerticalScroll = Scrollbar_VerticalScroll;
+            m_sbhHorizontalScroll = Scrollbar_HorizontalScroll;
+            m_btnPrev_OnClick = BtnPrev_OnClick;
+            m_btnNext_OnClick = BtnNext_OnClick;
+            m_scrollbarVertical.Scroll += m_sbhVerticalScroll;
+            m_scrollbarHorizontal.Scroll += m_sbhHorizontalScroll;
+            m_btnPrev.Click += m_btnPrev_OnClick;
+            m_btnNext.Click += m_btnNext_OnClick;
+        }
+
         protected override void OnGotKeyboardFocus(KeyboardFocusChangedEventArgs args) {
             // Only when this control itself takes focus, not a child, is focus passed on to the
             // display element, so keys reach the document.

@@ -23,6 +23,28 @@ namespace Sytato.DigitalLibrary.Lorvinix
 			m_core = core;
 		}
 
+		/// <summary>
+		/// Reads and writes the rich text of the book display's macros and user input.
+		/// </summary>
+		internal static readonly Sytato.RichText.RichTextSerializer s_RichTextSerializer = Sytato.RichText.RichTextSerializer.Default;
+
+		/// <summary>
+		/// The control that shows this book for a display model (a display element in its scroll and paging frame).
+		/// </summary>
+		internal LorvinixDisplayControl CreateDisplayControl( LorvinixResourceDisplayModel model )
+		{
+			return new LorvinixDisplayControl( new LorvinixDisplayElement( this, model ) );
+		}
+
+		/// <summary>
+		/// Finds the work state's text from the range on: the native engine reads the text, so the stand-in finds
+		/// nothing (null).
+		/// </summary>
+		internal ResourceTextRange FindTextW( LorvinixResourceTextRange trStart, LorvinixResourceFindWorkState state )
+		{
+			return null;
+		}
+
 		#region Resource Overrides
 		public override string ResourceId
 		{
@@ -217,7 +239,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
 		#endregion
 
 		#region Private methods
-		unsafe uint GetArticleCount()
+		internal unsafe uint GetArticleCount()
 		{
 			return Module1.GetArticleCount( m_core.GetCoreData() );
 		}

@@ -53,6 +53,19 @@ namespace Sytato.DigitalLibrary.Lorvinix
 		bool                                         m_bIsSelectionDirty;
 		bool                                         m_bIsPopupModel;
 
+		/// <summary>
+		/// A display of the book (a popup's display when bIsPopupModel); its control is made on first use.
+		/// </summary>
+		internal LorvinixResourceDisplayModel(LorvinixResource resource, bool bIsPopupModel)
+			: base(resource)
+		{
+			m_ahControl = new msclr.auto_handle<LorvinixDisplayControl>();
+			m_bIsPopupModel = bIsPopupModel;
+			m_findbar = new StandardResourceDisplayFindBarModel(this);
+			m_readAloudView = new StandardResourceDisplayReadAloudViewModel(this);
+			m_callerNavigatedRegionReady = new DispatcherCaller(TimeSpan.Zero, RaiseNavigatedRegionReady);
+		}
+
 		#region IDisposable Members
 		/// <summary>
 		/// Order matters: detach the helper view models first, then let the base class tear down,
