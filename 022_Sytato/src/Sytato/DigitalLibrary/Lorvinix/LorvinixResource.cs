@@ -61,6 +61,19 @@ namespace Sytato.DigitalLibrary.Lorvinix
 			get { return true; }
 		}
 
+		public override bool SupportsWpfDisplay
+		{
+			get { return true; }
+		}
+
+		/// <summary>
+		/// The book's display (its control is made on first use).
+		/// </summary>
+		protected override ResourceDisplay CreateWpfDisplayCore()
+		{
+			return new LorvinixResourceDisplayModel( this, false );
+		}
+
 		public override bool HasDisplayArticles
 		{
 			get { return true; }
