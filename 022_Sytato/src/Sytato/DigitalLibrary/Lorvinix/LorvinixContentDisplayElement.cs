@@ -28,7 +28,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
         private bool m_bIsJustificationEnabled;
         private bool m_bIsInlineFootnotesEnabled;
         private int m_nLineSpacingPercent = 100;
-        private bool m_bSelectionChanged;
+        private ResourceDisplayRegion m_rangeOfFocus;
         private string m_strDynamicTranslationResourceId;
         private IResourceDisplayColumnLayoutEvaluator m_layoutEvaluator;
         private IResourceExpandedToggleEvaluator m_resourceExpandedToggleEvaluator;
@@ -189,36 +189,38 @@ namespace Sytato.DigitalLibrary.Lorvinix
         protected override void OnRender(System.Windows.Media.DrawingContext dc)
         {
             base.OnRender(dc);
-            bool bFirst = !m_bIsDisplayInitialized;
-            m_bIsDisplayInitialized = true;
-            if (bFirst)
+            if (!m_bIsDisplayInitialized)
             {
+                // Placed at the model's position before it counts as initialized, then reported ready.
                 PreSyncToModelPosition();
+                m_bIsDisplayInitialized = true;
                 OnContentDisplayElementReady();
             }
             OnPostRender();
         }
 
         /// <summary>
-        /// Whether the selection changed since it was last taken (UpdateRangeOfFocus).
+        /// Whether the selected region differs from the one last taken as the range of focus.
         /// </summary>
         protected bool HasSelectionChanged()
         {
-            return m_bSelectionChanged;
-        }
-
-        protected void UpdateRangeOfFocus()
-        {
-            m_bSelectionChanged = false;
+            return !ReferenceEquals(GetSelectedRegion(), m_rangeOfFocus);
         }
 
         /// <summary>
-        /// The renderer reports a changed selection: it is marked and handed to the subclass.
+        /// Takes the selected region as the range of focus.
         /// </summary>
-        protected void OnSelectionChangedByRenderer()
+        protected void UpdateRangeOfFocus()
         {
-            m_bSelectionChanged = true;
-            RaiseSelectionChanged();
+            m_rangeOfFocus = GetSelectedRegion();
+        }
+
+        /// <summary>
+        /// The region selected in the display's model.
+        /// </summary>
+        protected virtual ResourceDisplayRegion GetSelectedRegion()
+        {
+            return null;
         }
         #endregion
 

@@ -83,6 +83,11 @@ namespace Sytato.DigitalLibrary.Lorvinix
             var position = (LorvinixResourcePosition)range.Position;
             SetToArticleAndOffset(position.GetArticle(), position.GetOffset(), null);
         }
+
+        protected override ResourceDisplayRegion GetSelectedRegion()
+        {
+            return m_displaymodel.GetSelectedRegion();
+        }
         #endregion
 
         #region Find
