@@ -83,11 +83,6 @@ namespace Sytato.DigitalLibrary.Lorvinix
                 element.ForceRender(true);
         }
 
-        internal static bool UseRedLetter
-        {
-            get { return s_bUseRedLetter; }
-        }
-
         internal void SetIsJustificationEnabled(bool bIsJustificationEnabled)
         {
             m_bIsJustificationEnabled = bIsJustificationEnabled;
