@@ -220,6 +220,28 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Loads a saved milestone, or returns null when the resource cannot load it.
+		/// </summary>
+		public ResourceMilestone TryLoadMilestone(string strSaved)
+		{
+			if (strSaved == null)
+				return null;
+
+			try
+			{
+				return LoadMilestoneCore(strSaved);
+			}
+			catch (FormatException)
+			{
+				return null;
+			}
+			catch (NotSupportedException)
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
 		/// Loads a saved display article.
 		/// </summary>
 		public ResourceDisplayArticle LoadDisplayArticle(string strSaved)

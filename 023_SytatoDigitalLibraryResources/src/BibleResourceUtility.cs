@@ -39,7 +39,7 @@ namespace Sytato.DigitalLibrary.Resources
             // Enumeration stops when the work state is canceled, so a canceled call can return
             // partial text.
             IEnumerable<RichTextElement> results =
-                resource.CreateTextRangesFromReference(reference).UntilCanceled(state)
+                ResourceUtility.CreateTextRangesFromReference(resource, reference).UntilCanceled(state)
                     .SelectMany(tr =>
                                 tr.GetRichTextContent(settings, state));
 
@@ -127,7 +127,7 @@ namespace Sytato.DigitalLibrary.Resources
                         ResourceInfo? resourceInfo = catalog.GetResourceInfo(strBibleResourceId, new ResourceFieldSet(ResourceField.Languages));
                         // Only the given bible's resource info is tested, so this is true only if
                         // that bible covers at least one of the converted references.
-                        if (resourceInfo != null && ResourceUtility.GetIntersectingResources(EnumerableUtility.Enumerate(resourceInfo.Value), listConvertedReferences.Cast<DataTypeReference>()).Any())
+                        if (resourceInfo != null && ResourceInfoUtility.GetIntersectingResources(EnumerableUtility.Enumerate(resourceInfo.Value), listConvertedReferences.Cast<DataTypeReference>()).Any())
                         {
                             // We have a (converted) reference overlap - just use the same Bible.
                             bNeedToPickNewBible = false;
@@ -152,7 +152,7 @@ namespace Sytato.DigitalLibrary.Resources
 
                 // The open bibles are matched against the original, unconverted references, and
                 // the first overlapping one in list order wins.
-                ResourceInfo? firstOverlapping = ResourceUtility.GetIntersectingResources(listResources, listReferences.Cast<DataTypeReference>()).Cast<ResourceInfo?>().FirstOrDefault();
+                ResourceInfo? firstOverlapping = ResourceInfoUtility.GetIntersectingResources(listResources, listReferences.Cast<DataTypeReference>()).Cast<ResourceInfo?>().FirstOrDefault();
                 if (state.Canceled)
                 {
                     return;

@@ -22,3 +22,41 @@ namespace Sytato.Utility.Parsing
 	{
 	}
 }
+
+// Named by using directives of 021's sections (ResourceLink, ReverseInterlinearReference, the migration data,
+// PreachingResourcesSection, BiblicalThingsSection, HandoutImageUtility), which use no type of them.
+
+namespace Sytato.Utility.Xml
+{
+	internal static class GuidesNamespacePlaceholder
+	{
+	}
+}
+
+namespace Sytato.Utility.Resources
+{
+	internal static class GuidesNamespacePlaceholder
+	{
+	}
+}
+
+namespace Sytato.Utility.MetadataModels.PropertyModels
+{
+	internal static class GuidesNamespacePlaceholder
+	{
+	}
+}
+
+namespace Sytato.Utility.ThreadSafe
+{
+	internal static class GuidesNamespacePlaceholder
+	{
+	}
+}
+
+namespace Sytato.Utility.ICU.Utility
+{
+	internal static class GuidesNamespacePlaceholder
+	{
+	}
+}

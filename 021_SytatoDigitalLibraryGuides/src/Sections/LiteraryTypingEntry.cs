@@ -2,6 +2,7 @@ using System.Windows;
 
 using Sytato.DataTypes;
 using Sytato.DigitalLibrary.Resources;
+using LiteraryTyping = Sytato.DigitalLibrary.Resources.LiteraryTyping;
 
 namespace Sytato.DigitalLibrary.Guides.Sections
 {

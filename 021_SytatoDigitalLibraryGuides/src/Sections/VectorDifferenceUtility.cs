@@ -10,6 +10,7 @@ using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
 using System.Collections.ObjectModel;
 using Sytato.DigitalLibrary.Resources;
+using Sytato.DigitalLibrary.Utility;
 using Wintellect.PowerCollections;
 
 namespace Sytato.DigitalLibrary.Guides.Sections
@@ -76,7 +77,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 			// A resource with no milestone for a verse contributes empty text, so its vector is
 			// empty rather than missing. This keeps the column positions aligned with
 			// collResources.
-			List<List<IDictionary<string, int>>>			listChapters = ResourceMilestoneUtility.AlignMilestones(listQuery, collResources, state).
+			List<List<IDictionary<string, int>>>			listChapters = AlignedMilestoneUtility.AlignMilestonesOld(listQuery, collResources, state).
 																				Where(MilestonesContainVerse).Where(fnVerifyType).
 																					Select(collMilestones => collMilestones.Select(milestone => milestone != null ?
 																												BibleResourceUtility.GetBibleTextForMilestone(milestone.Milestone, state) : "").
