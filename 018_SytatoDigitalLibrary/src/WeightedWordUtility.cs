@@ -27,6 +27,23 @@ namespace Sytato.DigitalLibrary
 				.ToList();
 		}
 
+		/// <summary>
+		/// The lemmas of the passages' words weighted by their number of occurrences, most important first (ties in
+		/// the culture's order of their most frequent word); each with the words it occurs as; at most nMaxWords.
+		/// </summary>
+		public static IEnumerable<WeightedLemma> GetImportantLemmas(IEnumerable<IEnumerable<WordLemma>> seqPassages, Culture culture, int nMaxWords)
+		{
+			return seqPassages
+				.SelectMany(seqLemmas => seqLemmas)
+				.Where(lemma => lemma.LemmaReference != null)
+				.GroupBy(lemma => lemma.LemmaReference)
+				.Select(group => new WeightedLemma(group.Key, new WeightedWord(group.GroupBy(x => x.Word).Select(x => new WordVariant(x.Key, x.Count())), group.Count())))
+				.OrderByDescending(x => x.WeightedWord.Weight)
+				.ThenBy(x => x.WeightedWord.Content, culture.StringComparerIgnoreCase)
+				.Take(nMaxWords)
+				.ToList();
+		}
+
 		static readonly Regex s_reWord = new Regex(@"[\p{L}\p{M}]+(['\u2019][\p{L}\p{M}]+)*", RegexOptions.CultureInvariant);
 	}
 }

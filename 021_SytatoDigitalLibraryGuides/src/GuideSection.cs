@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows;
 using System.Xml;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.DigitalLibrary.ViewModels.ResourceList;
@@ -26,6 +27,9 @@ namespace Sytato.DigitalLibrary.Guides
 		public static readonly string CanContinueProperty = ExpressionUtility.GetPropertyName((GuideSection x) => x.CanContinue);
 		public static readonly string CanRestartProperty = ExpressionUtility.GetPropertyName((GuideSection x) => x.CanRestart);
 		public static readonly string IsWorkCompletedProperty = ExpressionUtility.GetPropertyName((GuideSection x) => x.IsWorkCompleted);
+		public static readonly string NotesProperty = ExpressionUtility.GetPropertyName((GuideSection x) => x.Notes);
+		public static readonly string SettingsOpenProperty = ExpressionUtility.GetPropertyName((GuideSection x) => x.SettingsOpen);
+		public static readonly string NeedsSavingProperty = ExpressionUtility.GetPropertyName((GuideSection x) => x.NeedsSaving);
 
 		const string c_strSection = "section";
 		const string c_strName = "name";
@@ -182,6 +186,49 @@ namespace Sytato.DigitalLibrary.Guides
 			private set { SetPropertyField(IsWorkCompletedProperty, value, ref m_bIsWorkCompleted); }
 		}
 
+		/// <summary>Gets or sets the user's notes on the section (exported after its results).</summary>
+		public IEnumerable<RichTextElement> Notes
+		{
+			get { return m_seqNotes; }
+			set { SetPropertyField(NotesProperty, value, ref m_seqNotes); }
+		}
+
+		/// <summary>Gets or sets whether the section's settings are open; opening and closing run <see cref="OnSettingsOpen"/> and <see cref="OnSettingsClose"/>.</summary>
+		public bool SettingsOpen
+		{
+			get { return m_bSettingsOpen; }
+			set
+			{
+				if (SetPropertyField(SettingsOpenProperty, value, ref m_bSettingsOpen))
+				{
+					if (value)
+						OnSettingsOpen();
+					else
+						OnSettingsClose();
+				}
+			}
+		}
+
+		/// <summary>Gets whether the section's settings or results changed since the guide was saved; <see cref="NeedsSavingSignificantly"/> when the change alters its results.</summary>
+		public bool NeedsSaving
+		{
+			get { return m_bNeedsSaving; }
+			private set { SetPropertyField(NeedsSavingProperty, value, ref m_bNeedsSaving); }
+		}
+
+		/// <summary>Gets whether a change since the guide was saved alters the section's results (not only how they are shown).</summary>
+		public bool NeedsSavingSignificantly
+		{
+			get { return m_bNeedsSavingSignificantly; }
+		}
+
+		/// <summary>Gets or sets the size of the page the section's results are exported to (images are scaled to fit it); 6.5 by 9 inches at 96 dpi.</summary>
+		public Size PageSize
+		{
+			get { return m_pageSize; }
+			set { m_pageSize = value; }
+		}
+
 		/// <summary>Gets the behavior that (re)starts the section's work in its guide's work group.</summary>
 		public IBehavior RefreshBehavior
 		{
@@ -307,13 +354,45 @@ namespace Sytato.DigitalLibrary.Guides
 		/// <summary>Opens the section's settings.</summary>
 		public void OpenSettings()
 		{
-			OnSettingsOpen();
+			SettingsOpen = true;
 		}
 
 		/// <summary>Closes the section's settings.</summary>
 		public void CloseSettings()
 		{
-			OnSettingsClose();
+			SettingsOpen = false;
+		}
+
+		/// <summary>Cancels any running work of the section and starts it again in the given work group.</summary>
+		public void StartWork(AsyncWorkGroup workGroup)
+		{
+			if (workGroup == null)
+				throw new ArgumentNullException("workGroup");
+			Cancel();
+			m_work = AsyncWorker.Start(workGroup, StartWork());
+		}
+
+		/// <summary>Marks the guide as changed in how the section shows its results.</summary>
+		protected void SetNeedsSavingWithMinorChanges()
+		{
+			NeedsSaving = true;
+		}
+
+		/// <summary>Marks the guide as changed in the section's results.</summary>
+		protected void SetNeedsSavingWithSignificantChanges()
+		{
+			m_bNeedsSavingSignificantly = true;
+			NeedsSaving = true;
+		}
+
+		/// <summary>Continues the section's work in the given work group without clearing its results (more results, <see cref="LoadMore"/>).</summary>
+		protected void StartContinuationWork(AsyncWorkGroup workGroup)
+		{
+			if (workGroup == null)
+				throw new ArgumentNullException("workGroup");
+			Cancel();
+			IsWorkCompleted = false;
+			m_work = AsyncWorker.Start(workGroup, RunWork(OnStartWork() ?? Enumerable.Empty<AsyncAction>()));
 		}
 
 		/// <summary>Finds more results.</summary>
@@ -452,5 +531,10 @@ namespace Sytato.DigitalLibrary.Guides
 		IBehavior m_refreshBehavior;
 		IBehavior m_cancelBehavior;
 		AsyncWorkItemController m_work;
+		IEnumerable<RichTextElement> m_seqNotes;
+		bool m_bSettingsOpen;
+		bool m_bNeedsSaving;
+		bool m_bNeedsSavingSignificantly;
+		Size m_pageSize = new Size(624, 864);
 	}
 }

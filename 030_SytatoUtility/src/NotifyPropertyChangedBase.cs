@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
@@ -119,6 +120,17 @@ namespace Sytato.Utility
 		{
 			foreach (string propertyName in propertyNames)
 				RaisePropertyChanged(propertyName);
+		}
+
+		/// <summary>
+		/// Raises <see cref="PropertyChanging"/> for each of the properties now and <see cref="PropertyChanged"/> for each
+		/// when the returned scope is disposed (the changes are made inside it).
+		/// </summary>
+		protected IDisposable ScopedPropertyChange(params string[] propertyNames)
+		{
+			foreach (string propertyName in propertyNames)
+				RaisePropertyChanging(propertyName);
+			return Scope.Create(() => RaisePropertyChanged(propertyNames));
 		}
 
 		/// <summary>

@@ -9,6 +9,14 @@ namespace Sytato.Utility
 	public static class ObjectUtility
 	{
 		/// <summary>
+		/// The value cast to the type the caller knows it has (an <see cref="InvalidCastException"/> if it has not).
+		/// </summary>
+		public static T AssumeCast<T>(this object value)
+		{
+			return (T) value;
+		}
+
+		/// <summary>
 		/// The hash code of the value, or 0 if it is null.
 		/// </summary>
 		public static int GetHashCode<T>(this T value)

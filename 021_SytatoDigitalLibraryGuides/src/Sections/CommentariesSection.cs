@@ -334,7 +334,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
         protected override bool OnSupportsKind(GuideKeyKind kind)
         {
-            return kind == GuideKeyKind.None || kind == GuideKeyKind.SermonTheme;
+            return kind == GuideKeyKind.BibleReference || kind == GuideKeyKind.SermonTheme;
         }
 
         protected override bool OnSupportsKey(SermonThemeGuideKey key)
@@ -492,7 +492,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                     AsyncWorkItem<ReadOnlyCollection<ResourceLink>> workItemLinks;
                     ReadOnlyCollection<RatedRange> savedRanges = section.m_savedRanges;
 
-                    yield return AsyncActions.Execute(savedRanges.DoCreateResourceLinksWork(
+                    yield return AsyncActions.Execute(RatedRange.DoCreateResourceLinksWork(savedRanges, 
                         section.m_libraryCatalog, section.m_resourceManager), out workItemLinks);
                     
                     workItemLinks.Verify();

@@ -17,7 +17,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
             {
                 string strResourceId = null;
                 ResourceMilestoneRange rangeFirst = (from indexCurrent in resAssociated.MilestoneIndexes
-                                                     where indexCurrent.Kind == ResourceMilestoneKind.BibleReference &&
+                                                     where indexCurrent.Kind == ResourceMilestoneIndexKind.Reference &&
                                                            indexCurrent.DataTypeName == reference.DataType.Name
                                                      from queryResultCurrent in indexCurrent.FindMilestones(new ResourceMilestoneQuery(reference) { MaxResults = 1, AllowFallback = true })
                                                      select queryResultCurrent.Range).FirstOrDefault();

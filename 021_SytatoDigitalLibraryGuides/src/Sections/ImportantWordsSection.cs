@@ -399,7 +399,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
 		protected override bool OnSupportsKind(GuideKeyKind kind)
 		{
-			return kind == GuideKeyKind.Verse || kind == GuideKeyKind.SermonTheme;
+			return kind == GuideKeyKind.BibleReference || kind == GuideKeyKind.SermonTheme;
 		}
 
 		protected override bool OnSupportsKey(SermonThemeGuideKey key)

@@ -8,6 +8,7 @@ using Sytato.DigitalLibrary.Resources.RichText;
 using Sytato.Globalization;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
+using Sytato.Utility.To;
 using Sytato.DataTypes;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.DataTypes.Specific;
@@ -114,7 +115,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
             Culture culture = Culture.Create(language);
             List<List<ResourceTextRange>> listVerses = new DataTypeReference[] { reference }
                 .Concat(GetNearbyPericopes(reference, language, resource.ResourceId, resourceLists))
-                .Select(dtr => resource.CreateTextRangesFromReference(dtr).ToList())
+                .Select(dtr => ResourceUtility.CreateTextRangesFromReference(resource, dtr).ToList())
                 .ToList();
 
             RichTextContentExtractorSettings extractorSettings = new RichTextContentExtractorSettings()

@@ -78,7 +78,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		{ get { return true; } }
 
 		protected override bool OnSupportsKind(GuideKeyKind kind)
-		{ return kind == GuideKeyKind.BibleReferenceRange || kind == GuideKeyKind.SermonTheme; }
+		{ return kind == GuideKeyKind.BibleReference || kind == GuideKeyKind.SermonTheme; }
 
 		/// <summary>
 		/// Sermon themes are used only when they rest on a Bible reference, since the work reads

@@ -179,7 +179,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		{
 			// Sermon themes are admitted here, but OnSupportsKey narrows them to Bible-reference
 			// themes, since the work casts the key's reference to BibleReference.
-			return (kind == GuideKeyKind.Reference || kind == GuideKeyKind.SermonTheme);
+			return (kind == GuideKeyKind.BibleReference || kind == GuideKeyKind.SermonTheme);
 		}
 
 		#endregion OnSupportsKind

@@ -137,7 +137,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 					var bibleRef = key.Reference as BibleReference;
 					if (bibleRef != null)
 					{
-						var biblicalEntities = bibleRef.FindEntitiesByReference(resourceLists, AsyncWorkItem.Current).Select(x => x.Id).ToReadOnlyCollection();
+						var biblicalEntities = BibleKnowledgebaseResourceUtility.FindEntitiesByReference(bibleRef, resourceLists, AsyncWorkItem.Current).Select(x => x.Id).ToReadOnlyCollection();
 						bibleRefBookItems = biblicalEntities.Where(x => x.Kind == BibleKnowledgebaseKind.Books).ToReadOnlyCollection();
 						bibleRefGroupItems = biblicalEntities.Where(x => x.Kind == BibleKnowledgebaseKind.Groups).ToReadOnlyCollection();
 						bibleRefTypeItems = biblicalEntities.Where(x => x.Kind == BibleKnowledgebaseKind.Types).ToReadOnlyCollection();

@@ -41,7 +41,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
 		protected override bool OnSupportsKind(GuideKeyKind kind)
 		{
-			return (kind == Guides.GuideKeyKind.Text || kind == Guides.GuideKeyKind.SermonTheme);
+			return (kind == Guides.GuideKeyKind.BibleReference || kind == Guides.GuideKeyKind.SermonTheme);
 		}
 
 		protected override bool OnSupportsKey(SermonThemeGuideKey key)

@@ -4,6 +4,7 @@ using Sytato.DataTypes;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.DigitalLibrary.Resources.LemmaList;
+using Sytato.DigitalLibrary.Utility;
 using Sytato.DigitalLibrary.Resources.Pronunciations;
 using Sytato.Utility;
 using Sytato.Utility.Preferences;

@@ -79,7 +79,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		{
 			// Both kinds are accepted, but a sermon theme passes only if it is a Bible reference
 			// theme.
-			return kind == GuideKeyKind.Selection || kind == GuideKeyKind.SermonTheme;
+			return kind == GuideKeyKind.BibleReference || kind == GuideKeyKind.SermonTheme;
 		}
 
 		protected override bool OnSupportsKey(SermonThemeGuideKey key)

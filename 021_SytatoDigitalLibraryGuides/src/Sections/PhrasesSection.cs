@@ -8,6 +8,7 @@ using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.DigitalLibrary.Resources.BibleKnowledgebase;
 using Sytato.DigitalLibrary.Resources.LemmaList;
+using Sytato.DigitalLibrary.Utility;
 using Sytato.DigitalLibrary.Resources.LorvinixControlledVocabulary;
 using Sytato.DigitalLibrary.Resources.PhraseConcordance;
 using Sytato.Globalization;

@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Resources.Pronunciations;

@@ -250,7 +250,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
         protected override bool OnSupportsKind(GuideKeyKind kind)
         {
             return
-                kind == GuideKeyKind.Passage ||
+                kind == GuideKeyKind.BibleReference ||
                 kind == GuideKeyKind.SermonTheme;
         }
 

@@ -51,7 +51,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
 		protected override Boolean OnSupportsKind(GuideKeyKind kind)
 		{
-			return kind == GuideKeyKind.None || kind == GuideKeyKind.SermonTheme;
+			return kind == GuideKeyKind.BibleReference || kind == GuideKeyKind.SermonTheme;
 		}
 
 		protected override GuideSection OnCopy()

@@ -151,7 +151,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 			// Only passages and sermon themes are supported, and OnSupportsKey narrows themes to
 			// those that are Bible references. DoWork relies on this when it casts the key to
 			// BibleReference.
-			return kind == GuideKeyKind.Passage || kind == GuideKeyKind.SermonTheme;
+			return kind == GuideKeyKind.BibleReference || kind == GuideKeyKind.SermonTheme;
 		}
 
 		/// <summary>

@@ -196,7 +196,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 			// Bible-reference sections also accept sermon-theme keys. OnSupportsKey then limits
 			// those to themes that are Bible references.
 			if(m_queryType == WebResourceQueryType.BibleReference)
-				return (kind == GuideKeyKind.Bible || kind == GuideKeyKind.SermonTheme);
+				return (kind == GuideKeyKind.BibleReference || kind == GuideKeyKind.SermonTheme);
             else if(m_queryType == WebResourceQueryType.LcvConcept)
 				return kind == GuideKeyKind.Topic;
 			else if(m_queryType == WebResourceQueryType.SermonTheme)

@@ -752,7 +752,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		protected override bool OnSupportsKind(GuideKeyKind kind)
 		{
 			return
-				kind == GuideKeyKind.None ||
+				kind == GuideKeyKind.BibleReference ||
 				kind == GuideKeyKind.SermonTheme;
 		}
 

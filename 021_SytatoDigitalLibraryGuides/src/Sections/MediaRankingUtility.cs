@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Sytato.DataTypes;
+using Sytato.DataTypes.Specific;
+using Sytato.Utility.Threading;
+
+namespace Sytato.DigitalLibrary.Guides.Sections
+{
+	/// <summary>
+	/// Ranks the media the guide sections find: only images are shown, and an image ranks higher for each of its
+	/// references that the passage, or the passage's people, places and things, share.
+	/// </summary>
+	public static class MediaRankingUtility
+	{
+		/// <summary>
+		/// The rank of a resource's media item found by a search: 1 for an image, 0 (left out) for any other media.
+		/// </summary>
+		public static double GetResourceImageRank(MediaMetadata metadata, string strResourceType, IWorkState state)
+		{
+			if (metadata == null)
+				throw new ArgumentNullException("metadata");
+			return metadata.IsImage ? 1.0 : 0.0;
+		}
+
+		/// <summary>
+		/// The rank of a resource's image for a passage: 0 when it is no image or none of its references meets the
+		/// passage; otherwise 1 plus one for each of the passage's people, places and things among its references.
+		/// </summary>
+		public static double GetResourceImageRank(MediaMetadata metadata, string strResourceType,
+			IList<BibleKnowledgebaseReference> passagePeopleIds, IList<BibleKnowledgebaseReference> passagePlaceIds,
+			IList<BibleKnowledgebaseReference> passageThingIds, Func<IEnumerable<DataTypeReference>, bool> fnIntersectsPassage, IWorkState state)
+		{
+			double fRank = GetResourceImageRank(metadata, strResourceType, state);
+			if (fRank == 0 || !fnIntersectsPassage(metadata.AllReferencesFromEverywhere))
+				return 0;
+
+			HashSet<DataTypeReference> setReferences = new HashSet<DataTypeReference>(metadata.AllReferencesFromEverywhere);
+			return fRank + new[] { passagePeopleIds, passagePlaceIds, passageThingIds }
+				.Where(list => list != null)
+				.SelectMany(list => list)
+				.Count(reference => setReferences.Contains(reference));
+		}
+
+		/// <summary>
+		/// Whether one of the media's references intersects the passage (converted to the passage's data type when needed).
+		/// </summary>
+		public static bool HasIntersectingReference(IEnumerable<DataTypeReference> seqReferences, DataTypeReference referencePassage)
+		{
+			if (referencePassage == null)
+				return false;
+			return seqReferences != null && seqReferences.Any(reference => reference != null && reference.IntersectsWithConversion(referencePassage));
+		}
+	}
+}
