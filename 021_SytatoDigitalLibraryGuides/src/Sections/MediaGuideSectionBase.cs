@@ -177,7 +177,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                     {
                         listRichText.Add(new RichTextBitmap
                         {
-                            Bitmap = media.Item.Media.ScaleToUniformlyFitOrFill(s_constraint).CropCenter(c_nImageSizeAtPrintDpi, c_nImageSizeAtPrintDpi),
+                            Bitmap = BitmapSourceUtility.CropCenter(media.Item.Media.ScaleToUniformlyFitOrFill(s_constraint), c_nImageSizeAtPrintDpi, c_nImageSizeAtPrintDpi),
                             Width = nImageSizeInches * cSpan,
                             Height = nImageSizeInches * cSpan,
                             AltText = media.Item.Title

@@ -510,7 +510,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 							// Add image with link
 							using (RichTextUtility.AddScopedElement(result, new RichTextParagraph()))
 							using (RichTextUtility.AddScopedElement(result, new RichTextResourceLink { ResourceId = ((ResourceMediaReference)mediaItemModel.Reference).ResourceId, Offset = ((ResourceMediaReference)mediaItemModel.Reference).Offset }))
-								result.Add(new RichTextBitmap { Bitmap = mediaItemModel.Item.Media.ScaleToUniformlyFitOrFill(s_constraint).CropCenter(c_nSizeAtPrintDpi, c_nSizeAtPrintDpi), Width = c_nSize, Height = c_nSize });
+								result.Add(new RichTextBitmap { Bitmap = BitmapSourceUtility.CropCenter(mediaItemModel.Item.Media.ScaleToUniformlyFitOrFill(s_constraint), c_nSizeAtPrintDpi, c_nSizeAtPrintDpi), Width = c_nSize, Height = c_nSize });
 						}
 
 						// Close row
