@@ -53,12 +53,12 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
                             FontFamily = FontFamily.Source, 
                             IsFlatCloud = false, 
-                            Layout = TagCloudLayout.TwoD, 
+                            Layout = TagCloudLayout.Rectangle, 
                             MinFontSize = MinFontSize, 
                             MaxFontSize = MaxFontSize, 
                             Measurer = new TagCloudMeasurer(), 
                             Padding = 0, 
-                            Quality = TagCloudQuality.High
+                            Quality = TagCloudQuality.Better
                         };
 
                         var tagCloudViewModel = new TagCloudViewModel(tagCloudElements, tagCloudSettings);

@@ -232,7 +232,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 			if (bitmapSource != null)
 			{
 				// Scale the bitmap to the scaled DPI using the nearest neighbor algorithm for crispness 
-				bitmapSource = (bitmapSource.ChangeDpi(BitmapRenderQuality.NearestNeighbor) ?? bitmapSource);
+				bitmapSource = (BitmapSourceUtility.ChangeDpi(bitmapSource, BitmapRenderQuality.NearestNeighbor) ?? bitmapSource);
 				var dpi = bitmapSource.DpiX;
 
 				// Clamp to a reasonable width and height
@@ -385,7 +385,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
 					var arrReferenceBestResources = GetBestResourcesForCurrentCulture();
 
-					var queryRef = new TermQueryNode(QueryTerm.CreateForConvertedReferences(reference, DataTypeReferenceMatch.Overlapping));
+					var queryRef = new TermQueryNode(QueryTerm.CreateForConvertedReferences(reference, DataTypeReferenceMatch.Intersect));
 					var collSearchResult = LibraryRelevanceSearcher.GetSearchResults(AsyncWorkItem.Current, libraryIndex, arrReferenceBestResources, queryRef, c_nMaxResults);
 
 					yield return AsyncActions.AllowCancel;
@@ -405,10 +405,10 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 						var listMilestones = new List<ResourceMilestone>();
 						// Resources without milestone indexes, null indexes and null milestones
 						// are skipped, so one malformed resource does not end the search.
-						foreach (var index in (resource.MilestoneIndexes ?? new ResourceMilestoneIndex[0]))
+						foreach (var index in ((IEnumerable<ResourceMilestoneIndex>) resource.MilestoneIndexes ?? new ResourceMilestoneIndex[0]))
 						{
-							if (index != null && index.Kind == ResourceMilestoneKind.Headword)
-								listMilestones.AddRange(index.GetMilestonesInDisplayArticle(position.DisplayArticle) ?? new ResourceMilestone[0]);
+							if (index != null && index.MilestoneKind == ResourceMilestoneKind.Headword)
+								listMilestones.AddRange((IEnumerable<ResourceMilestone>) index.GetMilestonesInDisplayArticle(position.DisplayArticle) ?? new ResourceMilestone[0]);
 							else if (index == null)
 								Log.Warn("{0} has a null milestone index.", resource.ResourceId);
 						}
@@ -566,7 +566,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 							foreach (var headword in dictSermonHeadword.UntilCanceled())
 							{
 								var positions = resource.MilestoneIndexes
-									.Where(x => x.Kind == ResourceMilestoneKind.Headword)
+									.Where(x => x.MilestoneKind == ResourceMilestoneKind.Headword)
 									.SelectMany(x => x.FindMilestones(new ResourceMilestoneQuery(headword.Key, x.HeadwordLanguage)))
 									.Select(x => x.Range.TextRange.Position)
 									.ToList();

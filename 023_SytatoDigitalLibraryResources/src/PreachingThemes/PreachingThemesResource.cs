@@ -56,6 +56,18 @@ namespace Sytato.DigitalLibrary.Resources.PreachingThemes
 				return m_core.GetThemesByPassage("Pericopes", reference, GetLanguageForCulture(Culture.Current));
 		}
 
+		/// <summary>
+		/// The themes that list the concept among their concepts, in the current culture's best language.
+		/// </summary>
+		public ReadOnlyCollection<PreachingTheme> GetThemesWithConcept(BibleKnowledgebaseReference concept)
+		{
+			if (concept == null)
+				throw new ArgumentNullException("concept");
+
+			using (new KeepAliveScope(this))
+				return m_core.GetThemesWithConcept(concept, GetLanguageForCulture(Culture.Current));
+		}
+
 		public ReadOnlyCollection<BibleReference> GetKeyVersesForTheme(PreachingTheme theme)
 		{
 			using (new KeepAliveScope(this))

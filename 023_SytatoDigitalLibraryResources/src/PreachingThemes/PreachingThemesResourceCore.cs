@@ -52,6 +52,14 @@ namespace Sytato.DigitalLibrary.Resources.PreachingThemes
 				language, "StartSortKey", ((DataTypeReference) reference).GetStartSortKey(), "PastEndSortKey", ((DataTypeReference) reference).GetPastEndSortKey());
 		}
 
+		/// <summary>
+		/// The themes that list the concept (a knowledgebase id) among their concepts.
+		/// </summary>
+		internal ReadOnlyCollection<PreachingTheme> GetThemesWithConcept(BibleKnowledgebaseReference concept, LanguageName language)
+		{
+			return GetThemes("where t.ThemeId in (select ThemeId from ThemeConcepts where Concept = @Concept)", language, "Concept", concept.Value);
+		}
+
 		internal ReadOnlyCollection<BibleReference> GetPassagesForTheme(string strTable, PreachingTheme theme)
 		{
 			using (IConnector connector = CreateConnector())
