@@ -7,6 +7,7 @@ using Sytato.DigitalLibrary.Resources;
 using Sytato.DigitalLibrary.ViewModels.ResourceList;
 using Sytato.RichText;
 using Sytato.Utility;
+using Sytato.Utility.Preferences;
 using Sytato.Utility.Threading;
 using Sytato.Utility.Windows;
 
@@ -370,6 +371,12 @@ namespace Sytato.DigitalLibrary.Guides
 				throw new ArgumentNullException("workGroup");
 			Cancel();
 			m_work = AsyncWorker.Start(workGroup, StartWork());
+		}
+
+		/// <summary>Gets the user's preferences of the section (kept under "GuideSections", by the section's name).</summary>
+		protected GuideSectionPreferences GetGuideSectionPreferences(PreferencesSource preferencesSource)
+		{
+			return new GuideSectionPreferences(preferencesSource, Name);
 		}
 
 		/// <summary>Marks the guide as changed in how the section shows its results.</summary>
