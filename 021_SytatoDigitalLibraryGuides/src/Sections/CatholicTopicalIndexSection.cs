@@ -18,7 +18,6 @@ using Sytato.SearchEngine;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
 using Sytato.Utility.ViewModels;
-using Lorvinix.Utility;
 
 namespace Sytato.DigitalLibrary.Guides.Sections
 {
@@ -231,7 +230,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 						AsyncWorkItem.Current,
 						libraryIndex,
 						new[] { topicalIndex.ResourceId },
-						new TermQueryNode(QueryTerm.CreateForConvertedReferences(key.Reference, DataTypeReferenceMatch.Includes)),
+						new TermQueryNode(QueryTerm.CreateForConvertedReferences(key.Reference, DataTypeReferenceMatch.Superset)),
 						Int32.MaxValue);
 					// convert the results to text ranges
 					var textRanges = searchResults.Select(x => topicalIndex.CreateTextRangeFromIndexedOffset(x.SectionOffset, x.SectionLength)).ToList();

@@ -152,7 +152,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
 					// One multi-term query over all matching labels finds every document
 					// containing any of them.
-					var queryNode = new TermQueryNode(new MultiQueryTerm(matchingLabels.Select(r => new DataTypeReferenceQueryTerm(r))));
+					var queryNode = new TermQueryNode(new MultiQueryTerm(matchingLabels.Select(r => new DataTypeReferenceQueryTerm(r, DataTypeReferenceMatch.Intersect, true, null, null))));
 					var queryOptions = new QueryOptions
 					{
 						DocumentComparer = StringComparer.Ordinal,

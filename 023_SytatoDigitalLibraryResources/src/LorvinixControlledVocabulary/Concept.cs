@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Data;
 using Sytato.DataTypes;
 using Sytato.Utility;
@@ -162,6 +163,21 @@ namespace Sytato.DigitalLibrary.Resources.LorvinixControlledVocabulary
 		public ReadOnlyCollection<Term> Terms
 		{
 			get { return m_listTerms; }
+		}
+
+		/// <summary>
+		/// The texts to search for the concept: its terms (the preferred first, hidden search forms included), each once
+		/// regardless of case.
+		/// </summary>
+		public ReadOnlyCollection<string> GetExpandedQueryTerms()
+		{
+			return Terms
+				.OrderByDescending(term => term.IsPreferred)
+				.Select(term => term.Text)
+				.Where(strText => !string.IsNullOrEmpty(strText))
+				.Distinct(StringComparer.OrdinalIgnoreCase)
+				.ToList()
+				.AsReadOnly();
 		}
 
 		public ReadOnlyCollection<string> RelatedConcepts
