@@ -123,6 +123,14 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Enumerates the places the query can be opened, as <see cref="GetKeyLinkDestinations"/> finds them.
+		/// </summary>
+		public IEnumerable<ResourceMilestoneRange> EnumerateKeyLinkDestinations(IWorkState state, KeyLinkQuery query)
+		{
+			return GetKeyLinkDestinations(state, query);
+		}
+
+		/// <summary>
 		/// Gets the places the query can be opened, one per resource, the preferred first.
 		/// </summary>
 		public ReadOnlyCollection<ResourceMilestoneRange> GetKeyLinkDestinations(IWorkState state, KeyLinkQuery query)

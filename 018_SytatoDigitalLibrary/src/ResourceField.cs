@@ -83,6 +83,8 @@ namespace Sytato.DigitalLibrary
 		DataTypes,
 		Language,
 		LanguageId,
+		// 021's parallel passages (asked for, not read).
+		PublisherLocation,
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Sytato.DataTypes;
@@ -89,6 +90,31 @@ namespace Sytato.DigitalLibrary.Resources
         public ReadOnlyCollection<ResourceInfo> GetLemmaLists(ResourceFieldSet fields)
         {
             return m_libraryCatalog.GetResourcesByResourceType("zenmevio.lemmalist", fields);
+        }
+
+        /// <summary>
+        /// Gets a filter that includes the catalog's resources of any of the resource types and those having any of
+        /// the traits.
+        /// </summary>
+        public ResourceFilter GetFilterForResourceTypesAndTraits(IEnumerable<string> resourceTypes, IEnumerable<string> traits)
+        {
+            if (resourceTypes == null)
+                throw new ArgumentNullException("resourceTypes");
+            if (traits == null)
+                throw new ArgumentNullException("traits");
+
+            return new ResourceFilter
+            {
+                IncludeRules = new ResourceFilterRules
+                {
+                    RecordIds = resourceTypes.SelectMany(strType => m_libraryCatalog.GetResourcesByResourceType(strType, ResourceFieldSet.None))
+                        .Concat(traits.SelectMany(strTrait => m_libraryCatalog.GetResourcesHavingTrait(strTrait, ResourceFieldSet.None)))
+                        .Select(info => info.RecordId)
+                        .Distinct()
+                        .ToList()
+                        .AsReadOnly()
+                }
+            };
         }
 
         /// <summary>
