@@ -184,6 +184,20 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Gets the resources preferred for the query's headword language as <see cref="GetPreferredResourcesForDataType"/>
+		/// orders them, each marked when one of the user's rules that apply names it.
+		/// </summary>
+		public ReadOnlyCollection<KeyLinkPrioritizedResourceId> GetPreferredResourcesForHeadwordLanguage(IWorkState state, KeyLinkPriorityQuery query)
+		{
+			ReadOnlyCollection<KeyLinkPrioritizedResourceId> preferred = GetPreferredResourcesForDataType(state, query);
+			List<RankedRule> rules;
+			lock (m_lock)
+				rules = m_rules.Where(x => RuleApplies(x.Rule, query)).ToList();
+			var setNamed = new HashSet<string>(rules.SelectMany(x => GetRuleResourceIds(state, x.Rule)), StringComparer.OrdinalIgnoreCase);
+			return preferred.Select(x => new KeyLinkPrioritizedResourceId(x.ResourceId, setNamed.Contains(x.ResourceId))).ToList().AsReadOnly();
+		}
+
+		/// <summary>
 		/// Lets a subclass add to the milestone query for a resource (e.g. an override reference for a
 		/// headword); called only when the query has no override reference. The resource is null when
 		/// the query is not yet tied to one.

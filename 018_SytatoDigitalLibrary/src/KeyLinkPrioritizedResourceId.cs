@@ -10,6 +10,17 @@ namespace Sytato.DigitalLibrary
 			ResourceId = strResourceId;
 		}
 
+		public KeyLinkPrioritizedResourceId(string strResourceId, bool bIsUserPrioritized)
+		{
+			ResourceId = strResourceId;
+			IsUserPrioritized = bIsUserPrioritized;
+		}
+
 		public string ResourceId { get; }
+
+		/// <summary>
+		/// Whether a key-link rule of the user names the resource (it comes before the others).
+		/// </summary>
+		public bool IsUserPrioritized { get; }
 	}
 }

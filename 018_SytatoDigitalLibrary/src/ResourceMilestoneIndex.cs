@@ -16,6 +16,8 @@ namespace Sytato.DigitalLibrary
 		Reference,
 		Headword,
 		Page,
+		// The topic headings of a list (sermon files' topics), which 021's sermon-file topics read.
+		ListTopic,
 	}
 
 	/// <summary>
@@ -173,6 +175,15 @@ namespace Sytato.DigitalLibrary
 			Verify.IsNotNull(article, "article");
 			ResourceMilestoneRange milestones = GetMilestonesInDisplayArticleCore(article);
 			return milestones == null ? null : GetMilestonesInRange(milestones.First, milestones.Last);
+		}
+
+		/// <summary>
+		/// Gets the range of the milestones within a display article, or null if the article has no text range.
+		/// </summary>
+		public ResourceMilestoneRange GetMilestoneRangeInDisplayArticle(ResourceDisplayArticle article)
+		{
+			Verify.IsNotNull(article, "article");
+			return GetMilestonesInDisplayArticleCore(article);
 		}
 
 		/// <summary>

@@ -60,6 +60,14 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Gets the headwords of the milestones in the range, in order and without repeats.
+		/// </summary>
+		public ReadOnlyCollection<string> Headwords
+		{
+			get { return this.SelectMany(x => x.Headwords ?? Enumerable.Empty<string>()).Distinct().ToList().AsReadOnly(); }
+		}
+
+		/// <summary>
 		/// Gets the text from <see cref="First"/> through <see cref="Last"/> (the union of their text ranges).
 		/// </summary>
 		public ResourceTextRange TextRange

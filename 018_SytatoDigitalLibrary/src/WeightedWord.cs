@@ -18,6 +18,17 @@ namespace Sytato.DigitalLibrary
 			m_fWeight = fWeight;
 		}
 
+		/// <summary>
+		/// The weight of a word found nCount times among nTotalCount matches over a passage of cSteps steps (verses or
+		/// chapters searched): its share of the matches per step; 0 when there are no matches or no steps.
+		/// </summary>
+		public static double CalculateWeight(int nCount, int cSteps, int nTotalCount)
+		{
+			if (nTotalCount <= 0 || cSteps <= 0)
+				return 0;
+			return nCount / (double) nTotalCount / cSteps;
+		}
+
 		public ReadOnlyCollection<WordVariant> Variants
 		{
 			get { return m_variants; }

@@ -118,6 +118,24 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         /// <summary>
+        /// Gets the catalog's sermon files of sermons (the user's sermons, indexed as personal books). The catalog's
+        /// name of the resource type is not in the repository: "zenmevio.sermonfilesermons" stands for it.
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetSermonFileSermons(ResourceFieldSet fields)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType("zenmevio.sermonfilesermons", fields);
+        }
+
+        /// <summary>
+        /// Gets the catalog's sermon files of illustrations; "zenmevio.sermonfileillustrations" stands for the
+        /// catalog's name of the resource type, which is not in the repository.
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetSermonFileIllustrations(ResourceFieldSet fields)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType("zenmevio.sermonfileillustrations", fields);
+        }
+
+        /// <summary>
         /// Gets the first of the catalog's lemma lists for the language, or null when none has it.
         /// </summary>
         public ResourceInfo? GetPreferredLemmaList(LanguageName language, ResourceFieldSet fields)

@@ -48,6 +48,22 @@ namespace Sytato.Utility
 		}
 
 		/// <summary>
+		/// The indexes at which the character occurs in the string, in order.
+		/// </summary>
+		public static IEnumerable<int> GetIndexesOf(this string str, char ch)
+		{
+			if (str == null)
+				throw new ArgumentNullException("str");
+			return GetIndexesOfCore(str, ch);
+		}
+
+		static IEnumerable<int> GetIndexesOfCore(string str, char ch)
+		{
+			for (int nIndex = str.IndexOf(ch); nIndex != -1; nIndex = str.IndexOf(ch, nIndex + 1))
+				yield return nIndex;
+		}
+
+		/// <summary>
 		/// True if the string is null or empty.
 		/// </summary>
 		public static bool IsNullOrEmpty(this string str)

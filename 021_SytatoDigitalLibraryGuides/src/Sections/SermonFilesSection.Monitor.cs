@@ -37,7 +37,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
             var topics = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
             // We need all the resources containing the reference.
-            var query = new Searching.Query("", new TermQueryNode(QueryTerm.CreateForConvertedReferences(reference, DataTypeReferenceMatch.ContainedInReference)), new Searching.QueryRange(new Searching.ResourceListResourceRange(resourceIds)));
+            var query = new Searching.Query("", new TermQueryNode(QueryTerm.CreateForConvertedReferences(reference, DataTypeReferenceMatch.Subset)), new Searching.QueryRange(new Searching.ResourceListResourceRange(resourceIds)));
             var searcher = new Searching.HitsByResourceLibrarySearcher(personalBookIndex, Comparer<string>.Default, query);
             Searching.SearchResultSummary info;
             // Asks for every hit, from offset 0 up to int.MaxValue, because each hit has to be
@@ -68,7 +68,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                         {
                             // Once we hit an article, we need to determine the set of milestones to retrieve. First, we get the topic milestones
                             // in the article from each topic milestone index. An index without milestones in the article gives a null.
-                            IEnumerable<ResourceMilestoneRange> milestones = resource.MilestoneIndexes.Where(x => x.Kind == ResourceMilestoneKind.ListTopic).Select(x => x.GetMilestonesInDisplayArticle(currentArticle));
+                            IEnumerable<ResourceMilestoneRange> milestones = resource.MilestoneIndexes.Where(x => x.Kind == ResourceMilestoneIndexKind.ListTopic).Select(x => x.GetMilestoneRangeInDisplayArticle(currentArticle));
                             IEnumerable<ReadOnlyCollection<string>> currentHeadwords = from range in milestones.WhereNotNull() select range.Headwords;
 
                             // Next, we get all the headwords for the milestones. Since there might've been null above, we need to handle that.
