@@ -123,6 +123,14 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// Enumerates the places the query can be opened, as <see cref="GetKeyLinkDestinations"/> finds them.
+		/// </summary>
+		public IEnumerable<ResourceMilestoneRange> EnumerateKeyLinkDestinations(IWorkState state, KeyLinkQuery query)
+		{
+			return GetKeyLinkDestinations(state, query);
+		}
+
+		/// <summary>
 		/// Gets the places the query can be opened, one per resource, the preferred first.
 		/// </summary>
 		public ReadOnlyCollection<ResourceMilestoneRange> GetKeyLinkDestinations(IWorkState state, KeyLinkQuery query)
@@ -173,6 +181,20 @@ namespace Sytato.DigitalLibrary
 
 			return OrderByRules(state, candidates, rules.Where(x => RuleApplies(x.Rule, query)))
 				.Take(query.ResultLimit ?? int.MaxValue).Select(x => new KeyLinkPrioritizedResourceId(x)).ToList().AsReadOnly();
+		}
+
+		/// <summary>
+		/// Gets the resources preferred for the query's headword language as <see cref="GetPreferredResourcesForDataType"/>
+		/// orders them, each marked when one of the user's rules that apply names it.
+		/// </summary>
+		public ReadOnlyCollection<KeyLinkPrioritizedResourceId> GetPreferredResourcesForHeadwordLanguage(IWorkState state, KeyLinkPriorityQuery query)
+		{
+			ReadOnlyCollection<KeyLinkPrioritizedResourceId> preferred = GetPreferredResourcesForDataType(state, query);
+			List<RankedRule> rules;
+			lock (m_lock)
+				rules = m_rules.Where(x => RuleApplies(x.Rule, query)).ToList();
+			var setNamed = new HashSet<string>(rules.SelectMany(x => GetRuleResourceIds(state, x.Rule)), StringComparer.OrdinalIgnoreCase);
+			return preferred.Select(x => new KeyLinkPrioritizedResourceId(x.ResourceId, setNamed.Contains(x.ResourceId))).ToList().AsReadOnly();
 		}
 
 		/// <summary>

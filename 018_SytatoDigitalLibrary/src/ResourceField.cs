@@ -95,6 +95,8 @@ namespace Sytato.DigitalLibrary
 		ResourceFamily,
 		// 024's media display reads the media resource's display traits.
 		MediaResourceData,
+		// 021's parallel passages (asked for, not read).
+		PublisherLocation,
 	}
 
 	/// <summary>

@@ -39,7 +39,7 @@ namespace Sytato.DigitalLibrary.Resources
             // Enumeration stops when the work state is canceled, so a canceled call can return
             // partial text.
             IEnumerable<RichTextElement> results =
-                resource.CreateTextRangesFromReference(reference).UntilCanceled(state)
+                ResourceUtility.CreateTextRangesFromReference(resource, reference).UntilCanceled(state)
                     .SelectMany(tr =>
                                 tr.GetRichTextContent(settings, state));
 

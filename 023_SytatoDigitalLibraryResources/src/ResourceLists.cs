@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Sytato.DataTypes;
@@ -89,6 +90,49 @@ namespace Sytato.DigitalLibrary.Resources
         public ReadOnlyCollection<ResourceInfo> GetLemmaLists(ResourceFieldSet fields)
         {
             return m_libraryCatalog.GetResourcesByResourceType("zenmevio.lemmalist", fields);
+        }
+
+        /// <summary>
+        /// Gets a filter that includes the catalog's resources of any of the resource types and those having any of
+        /// the traits.
+        /// </summary>
+        public ResourceFilter GetFilterForResourceTypesAndTraits(IEnumerable<string> resourceTypes, IEnumerable<string> traits)
+        {
+            if (resourceTypes == null)
+                throw new ArgumentNullException("resourceTypes");
+            if (traits == null)
+                throw new ArgumentNullException("traits");
+
+            return new ResourceFilter
+            {
+                IncludeRules = new ResourceFilterRules
+                {
+                    RecordIds = resourceTypes.SelectMany(strType => m_libraryCatalog.GetResourcesByResourceType(strType, ResourceFieldSet.None))
+                        .Concat(traits.SelectMany(strTrait => m_libraryCatalog.GetResourcesHavingTrait(strTrait, ResourceFieldSet.None)))
+                        .Select(info => info.RecordId)
+                        .Distinct()
+                        .ToList()
+                        .AsReadOnly()
+                }
+            };
+        }
+
+        /// <summary>
+        /// Gets the catalog's sermon files of sermons (the user's sermons, indexed as personal books). The catalog's
+        /// name of the resource type is not in the repository: "zenmevio.sermonfilesermons" stands for it.
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetSermonFileSermons(ResourceFieldSet fields)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType("zenmevio.sermonfilesermons", fields);
+        }
+
+        /// <summary>
+        /// Gets the catalog's sermon files of illustrations; "zenmevio.sermonfileillustrations" stands for the
+        /// catalog's name of the resource type, which is not in the repository.
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetSermonFileIllustrations(ResourceFieldSet fields)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType("zenmevio.sermonfileillustrations", fields);
         }
 
         /// <summary>

@@ -137,7 +137,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 					var bibleRef = key.Reference as BibleReference;
 					if (bibleRef != null)
 					{
-						var biblicalEntities = bibleRef.FindEntitiesByReference(resourceLists, AsyncWorkItem.Current).Select(x => x.Id).ToReadOnlyCollection();
+						var biblicalEntities = BibleKnowledgebaseResourceUtility.FindEntitiesByReference(bibleRef, resourceLists, AsyncWorkItem.Current).Select(x => x.Id).ToReadOnlyCollection();
 						bibleRefBookItems = biblicalEntities.Where(x => x.Kind == BibleKnowledgebaseKind.Books).ToReadOnlyCollection();
 						bibleRefGroupItems = biblicalEntities.Where(x => x.Kind == BibleKnowledgebaseKind.Groups).ToReadOnlyCollection();
 						bibleRefTypeItems = biblicalEntities.Where(x => x.Kind == BibleKnowledgebaseKind.Types).ToReadOnlyCollection();
@@ -510,7 +510,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 							// Add image with link
 							using (RichTextUtility.AddScopedElement(result, new RichTextParagraph()))
 							using (RichTextUtility.AddScopedElement(result, new RichTextResourceLink { ResourceId = ((ResourceMediaReference)mediaItemModel.Reference).ResourceId, Offset = ((ResourceMediaReference)mediaItemModel.Reference).Offset }))
-								result.Add(new RichTextBitmap { Bitmap = mediaItemModel.Item.Media.ScaleToUniformlyFitOrFill(s_constraint).CropCenter(c_nSizeAtPrintDpi, c_nSizeAtPrintDpi), Width = c_nSize, Height = c_nSize });
+								result.Add(new RichTextBitmap { Bitmap = BitmapSourceUtility.CropCenter(mediaItemModel.Item.Media.ScaleToUniformlyFitOrFill(s_constraint), c_nSizeAtPrintDpi, c_nSizeAtPrintDpi), Width = c_nSize, Height = c_nSize });
 						}
 
 						// Close row
