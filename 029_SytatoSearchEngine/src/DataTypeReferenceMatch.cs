@@ -59,5 +59,7 @@ namespace Sytato.SearchEngine
         ContainsReference = Subset,
         // The media search's name: media whose references intersect the one asked for.
         Inclusive = Intersect,
+        // The guides' collections: articles whose references meet the passage, the reference in its context.
+        Context = Intersect,
     }
 }

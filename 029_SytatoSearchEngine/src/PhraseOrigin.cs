@@ -7,6 +7,8 @@ namespace Sytato.SearchEngine
 	{
 		Explicit = 0,
 		Implicit,
-		Wildcard
+		Wildcard,
+		// A phrase a search builds from a title's words (the guides' collections), not one the user quoted.
+		Search = Implicit
 	}
 }

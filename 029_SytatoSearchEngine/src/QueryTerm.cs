@@ -389,6 +389,12 @@ namespace Sytato.SearchEngine
                 // If text is of the form "/.../", it is a regular expression.
                 m_match = TextMatch.Regex;
             }
+            else if (m_match == TextMatch.AlwaysSubstring)
+            {
+                // A substring is an unanchored pattern of the escaped text.
+                m_strText = Regex.Escape(m_strText);
+                m_match = TextMatch.Regex;
+            }
         }
 
         public string Text

@@ -22,6 +22,8 @@ namespace Sytato.SearchEngine
 		Contains = RequireAll,
 		ContainsAny = RequireAny,
 		NotContains = DenyAny,
+		// No special field rule: the term is in the listed fields (the guides' collections search headings so).
+		None = RequireAll,
 		ContainsExact = 4,
 		Is = 5
 	}

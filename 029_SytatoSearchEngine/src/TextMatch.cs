@@ -27,6 +27,8 @@ namespace Sytato.SearchEngine
 		// A word matched by its stem, so every inflection of it matches.
 		MatchWordStemsEvenAcrossInflections = Stem,
 		// A whole word, from boundary to boundary.
-		Boundary = Exact
+		Boundary = Exact,
+		// The text anywhere inside a word (the guides' collection headings); the term searches it as a regular expression.
+		AlwaysSubstring = 6
 	}
 }
