@@ -93,6 +93,14 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         /// <summary>
+        /// Gets the catalog's Greek Septuagints (the resources with the trait <see cref="CommonResourceTraits.GreekSeptuagint" />).
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetGreekSeptuagints(ResourceFieldSet fields)
+        {
+            return m_libraryCatalog.GetResourcesHavingTrait(CommonResourceTraits.GreekSeptuagint, fields);
+        }
+
+        /// <summary>
         /// Gets a filter that includes the catalog's resources of any of the resource types and those having any of
         /// the traits.
         /// </summary>
