@@ -57,6 +57,37 @@ namespace Sytato.DigitalLibrary.Utility
         }
 
         /// <summary>
+        /// Converts the lemma into the analysis of the lemma list (the same lemma when it is already in it).
+        /// </summary>
+        public static LemmaReference ConvertIfNecessary(this LemmaReference lemma, DataTypeReference refWordNumber, LemmaListResource lemmaList, ResourceLists resourceLists, IWorkState state)
+        {
+            if (lemmaList == null)
+                throw new ArgumentNullException("lemmaList");
+
+            return ConvertTo(lemma, refWordNumber, lemmaList.Analysis, resourceLists, state);
+        }
+
+        /// <summary>
+        /// Converts the lemma into the analysis the resource's "analysis-group:" traits give for the lemma's language.
+        /// When the resource names no analysis for that language, the lemma itself is returned if
+        /// <paramref name="bKeepIfNotConvertible" /> is set, and null otherwise.
+        /// </summary>
+        public static LemmaReference ConvertIfNecessary(LemmaReference lemma, DataTypeReference refWordNumber, string strResourceId, ResourceLists resourceLists, IWorkState state, bool bKeepIfNotConvertible)
+        {
+            if (lemma == null)
+                throw new ArgumentNullException("lemma");
+
+            ResourceInfo? info = strResourceId == null ? null : resourceLists.LibraryCatalog.GetResourceInfo(strResourceId, ResourceField.Traits);
+            var analyses = (info?.Traits).EmptyIfNull().Where(AnalysisGroup.IsAnalysisGroupTrait).Select(trait => new AnalysisGroup(trait))
+                .Where(group => group.Language == lemma.Language.Language).Select(group => group.Analysis).ToList();
+
+            if (analyses.Count == 0)
+                return bKeepIfNotConvertible ? lemma : null;
+
+            return analyses.Contains(lemma.Analysis) ? lemma : ConvertTo(lemma, refWordNumber, analyses[0], resourceLists, state);
+        }
+
+        /// <summary>
         /// Gets a representative word number for a full set of word numbers that make up a lemma.
         /// </summary>
         public static DataTypeReference GetRepresentativeWordNumberForLemma(LemmaReference lemma, ResourceLists resourceLists, IWorkState state)
