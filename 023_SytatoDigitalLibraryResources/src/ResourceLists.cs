@@ -136,6 +136,15 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         /// <summary>
+        /// Gets the catalog's Bible lectionaries (readings keyed by liturgical date); "zenmevio.biblelectionary" stands for
+        /// the catalog's name of the resource type, which is not in the repository.
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetBibleLectionaries(ResourceFieldSet fields, IWorkState state)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType("zenmevio.biblelectionary", fields).UntilCanceled(state).ToReadOnlyCollection();
+        }
+
+        /// <summary>
         /// Gets the first of the catalog's lemma lists for the language, or null when none has it.
         /// </summary>
         public ResourceInfo? GetPreferredLemmaList(LanguageName language, ResourceFieldSet fields)

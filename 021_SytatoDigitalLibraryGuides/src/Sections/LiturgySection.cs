@@ -421,7 +421,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 				searchResults.AddRange(LibraryRelevanceSearcher.GetSearchResults(state,
 					index,
 					lectionaryResourceIds,
-					new TermQueryNode(QueryTerm.CreateForConvertedReferences(reference, DataTypeReferenceMatch.Intersection)),
+					new TermQueryNode(QueryTerm.CreateForConvertedReferences(reference, DataTypeReferenceMatch.Intersect)),
 					int.MaxValue
 					));
 
@@ -433,7 +433,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 				// A resource that cannot be opened or has no catalog entry is skipped silently, so
 				// it simply does not appear.
 				var resource = resourceManager.OpenResource(searchResultGrouping.Key);
-				var resourceInfo = libraryCatalog.GetResourceInfo(searchResultGrouping.Key, new ResourceFieldSet(ResourceField.TitlePlain));
+				var resourceInfo = libraryCatalog.GetResourceInfo(searchResultGrouping.Key, new ResourceFieldSet(ResourceField.Title));
 				if (resource == null || resourceInfo == null)
 					continue;
 

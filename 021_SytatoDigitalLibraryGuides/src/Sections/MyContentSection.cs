@@ -5,7 +5,6 @@ using System.Linq;
 using Sytato.DataTypes.Bible;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
-using PortableGuideServer;
 using Sytato.DigitalLibrary.Documents;
 using Sytato.DigitalLibrary.Documents.Searching;
 using System.Collections.ObjectModel;
