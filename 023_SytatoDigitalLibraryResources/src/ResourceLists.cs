@@ -85,6 +85,24 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         /// <summary>
+        /// Gets the Bible the key-link manager prefers for the reference (the resource of its primary destination among the
+        /// catalog's Bibles), or null when no Bible holds it.
+        /// </summary>
+        public Resource GetPreferredBible(DataTypeReference reference, IWorkState state)
+        {
+            var query = new KeyLinkQuery(reference)
+            {
+                ResultLimit = 1,
+                ResourceLimit = new ResourceFilter
+                {
+                    IncludeRules = new ResourceFilterRules { RecordIds = m_libraryCatalog.GetResourcesByResourceType(c_strBibleType, ResourceFieldSet.None).Select(info => info.RecordId).ToList() }
+                }
+            };
+            var destination = m_keyLinkManager.GetPrimaryKeyLinkDestination(state, query);
+            return destination == null ? null : destination.Resource;
+        }
+
+        /// <summary>
         /// Gets the catalog's lemma lists.
         /// </summary>
         public ReadOnlyCollection<ResourceInfo> GetLemmaLists(ResourceFieldSet fields)

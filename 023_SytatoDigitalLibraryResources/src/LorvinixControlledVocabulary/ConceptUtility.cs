@@ -46,7 +46,7 @@ namespace Sytato.DigitalLibrary.Resources.LorvinixControlledVocabulary
 		/// <summary>
 		/// Sorts, combines, and returns the AutoReferences from this concepts list.  Never returns null.
 		/// </summary>
-		public static ReadOnlyCollection<BibleReference> GetSortedAutoReferences(Concept concept)
+		public static ReadOnlyCollection<BibleReference> GetSortedAutoReferences(this Concept concept)
 		{
 			// A concept without auto references yields an empty collection rather than null.
 			var references = concept.AutoReferences == null ? ListUtility.CreateReadOnlyCollection<DataTypeReference>() : concept.AutoReferences.References.Select(x => x.Reference);
