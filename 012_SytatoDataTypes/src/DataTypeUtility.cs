@@ -942,7 +942,7 @@ namespace Sytato.DataTypes
             return FindBestMatch<DataType>(dt, seq, d => d);
         }
 
-        public static T FindBestMatch<T>(DataType dt, IEnumerable<T> seq, Func<T, DataType> fnConvert) 
+        public static T FindBestMatch<T>(this DataType dt, IEnumerable<T> seq, Func<T, DataType> fnConvert) 
         {
             if (dt == null)
             {

@@ -85,6 +85,15 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         /// <summary>
+        /// Gets the catalog's Bibles that may hold cross-reference footnotes: the catalog's records do not say which
+        /// do, so all its Bibles (one without them gives no footnotes).
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetBiblesContainingCrossReferenceFootnotes(ResourceFieldSet fields)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType(c_strBibleType, fields);
+        }
+
+        /// <summary>
         /// Gets the Bible the key-link manager prefers for the reference (the resource of its primary destination among the
         /// catalog's Bibles), or null when no Bible holds it.
         /// </summary>

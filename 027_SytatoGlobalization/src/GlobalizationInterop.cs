@@ -349,7 +349,7 @@ namespace Sytato.Globalization
         /// <summary>
         /// Every listed language written in the script, in table order.
         /// </summary>
-        public static IEnumerable<LanguageName> GetLanguages(TextScript script)
+        public static IEnumerable<LanguageName> GetLanguages(this TextScript script)
         {
             foreach (var pair in s_aLanguageScripts)
             {

@@ -383,8 +383,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                     // member, implying to anyone viewing it that the user has modified it.
                     var savedRanges = section.m_savedRanges; // grab reference in case it is removed off-thread
                     AsyncWorkItem<ReadOnlyCollection<ResourceLink>> links;
-                    yield return RatedRange.DoCreateResourceLinksWork(savedRanges, libraryCatalog,
-                                                                      resourceManager).Execute(out links);
+                    yield return AsyncActions.Execute(RatedRange.DoCreateResourceLinksWork(savedRanges, libraryCatalog,
+                                                                      resourceManager), out links);
                     links.Verify();
 
                     yield return AsyncActions.SwitchToSyncContext;
