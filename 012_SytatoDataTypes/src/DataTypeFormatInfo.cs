@@ -261,6 +261,14 @@ namespace Sytato.DataTypes
 			return RenderReferencesCore(seqReferences, style, context);
 		}
 
+		/// <summary>
+		/// Renders the references as rich text in the long style (as a list of references renders for the current culture).
+		/// </summary>
+		public IEnumerable<RichTextElement> RenderRichTextReferences(IEnumerable<DataTypeReference> seqReferences)
+		{
+			return RenderRichTextReferences(seqReferences, DataTypeRenderStyle.Long);
+		}
+
 		/// <summary>Renders a rich text version of complex data type references.</summary>
 		/// <param name="seqReferences">The ordered sequence of position-independent references to render.</param>
 		/// <param name="style">The rendering style.</param>

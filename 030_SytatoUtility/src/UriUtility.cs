@@ -83,5 +83,14 @@ namespace Sytato.Utility
 
 		static readonly UrlEncodingSettings s_settings = new UrlEncodingSettings { UppercaseHexDigits = true };
 		static readonly Regex s_rePlaceholder = new Regex(@"\{(\w+)\}", RegexOptions.CultureInvariant);
+
+		/// <summary>
+		/// Appends the query (name=value pairs joined by '&amp;') to the builder's query, after an '&amp;' when it has one.
+		/// </summary>
+		public static void AppendQuery(this UriBuilder builder, string query)
+		{
+			string existing = builder.Query.TrimStart('?');
+			builder.Query = existing.Length == 0 ? query : existing + "&" + query;
+		}
 	}
 }

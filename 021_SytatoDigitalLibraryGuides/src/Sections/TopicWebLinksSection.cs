@@ -363,7 +363,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
         static TopicWebLinksSection()
         {
-            WebLinksProperty = ExpressionUtility.GetPropertyName<TopicWebLinksSection>(x => x.WebLinks);
+            WebLinksProperty = ExpressionUtility.GetPropertyName((TopicWebLinksSection x) => x.WebLinks);
             // Multiline makes ^ and $ match per line, so each "!" heading line is one match.
             s_reSection = new Regex(@"^[!]+.*$", RegexOptions.Multiline);
             s_webLinksSection = new Regex(@"^[!]+\sWeb\sLinks.*$", RegexOptions.IgnoreCase);

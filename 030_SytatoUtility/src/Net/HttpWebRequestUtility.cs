@@ -73,6 +73,15 @@ namespace Sytato.Utility.Net
         /// Gets the response and reads its stream; <see cref="Ownership.Owns"/> closes the response
         /// afterwards. A <see cref="WebException"/> gives the default value.
         /// </summary>
+        /// <summary>
+        /// Reads the response of a completed web-response action (its result, closed after reading); default when the
+        /// request failed.
+        /// </summary>
+        public static T ReadResponseStream<T>(this Sytato.Utility.Threading.AsyncMethodAsyncAction<WebResponse> responseAction, Func<Stream, T> readResponseStream)
+        {
+            return DoReadResponseStream(() => (HttpWebResponse) responseAction.Result, Ownership.Owns, null, (response, stream) => readResponseStream(stream));
+        }
+
         internal static T DoReadResponseStream<T>(Func<HttpWebResponse> getResponse, Ownership ownership, Uri uri, Func<HttpWebResponse, Stream, T> readResponseAndStream)
         {
             HttpWebResponse response = null;
