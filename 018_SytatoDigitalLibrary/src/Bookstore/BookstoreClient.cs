@@ -77,6 +77,22 @@ namespace Sytato.DigitalLibrary.Bookstore {
 
 		}
 
+		/// <summary>
+		/// Searches for bookstore products as <see cref="GetProductsAsync"/> does, waiting for the answer.
+		/// </summary>
+		/// <param name="query">The query parameters object containing the parameters for the query.</param>
+		/// <param name="searchUri">The store's search URI for the query, or null.</param>
+		/// <param name="totalResults">The number of products the store found, before paging.</param>
+		/// <returns>The products of the requested page.</returns>
+		public System.Collections.ObjectModel.ReadOnlyCollection<BookstoreProduct> GetProducts(BookstoreQuery query, out Uri searchUri, out int totalResults) {
+
+			var products = GetProductsAsync(WorkState.None, query).GetAwaiter().GetResult();
+			searchUri = products.ExternalSearchUri;
+			totalResults = products.TotalResultCount;
+			return products.Products;
+
+		}
+
 		private Task<ProductsResult> SearchProductsAsync(IWorkState workState, BookstoreQuery query) {
 
 			var searchString = query.SearchString;
