@@ -30,9 +30,22 @@ namespace ServiceStandIns
 					["name"] = name,
 					["status"] = status,
 					["storefrontAttributes"] = new JArray(storefronts.Select(x => new JObject { ["storefront"] = x })),
-					["skus"] = new JArray(new JObject { ["id"] = id, ["name"] = name, ["deliveryMethod"] = new JObject { ["name"] = deliveryMethod } }),
+					["skus"] = new JArray(new JObject
+					{
+						["id"] = id, ["name"] = name, ["deliveryMethod"] = new JObject { ["name"] = deliveryMethod },
+						// The SKU's storefronts, each with the add-to-cart link a store page would follow (never called here).
+						["storefrontAttributes"] = new JArray(storefronts.Select(x => new JObject { ["storefront"] = x, ["addToCart"] = new JObject { ["uri"] = "http://127.0.0.1:5000/bookstore/cart/" + id } })),
+						// One plain price, the same regular and sale price in US dollars.
+						["prices"] = new JObject { ["regularPrice"] = Price(), ["salePrice"] = Price() },
+					}),
 				});
 			}
+		}
+
+		static JObject Price()
+		{
+			var amount = new JObject { ["currencyCode"] = "USD", ["amount"] = 9.99, ["displayAmount"] = "$9.99" };
+			return new JObject { ["usDollar"] = amount, ["preferredCurrency"] = amount.DeepClone() };
 		}
 
 		public void AddUnlockedProduct(string user, int id)
