@@ -85,6 +85,33 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         /// <summary>
+        /// Gets the catalog's Bibles that may hold cross-reference footnotes: the catalog's records do not say which
+        /// do, so all its Bibles (one without them gives no footnotes).
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetBiblesContainingCrossReferenceFootnotes(ResourceFieldSet fields)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType(c_strBibleType, fields);
+        }
+
+        /// <summary>
+        /// Gets the Bible the key-link manager prefers for the reference (the resource of its primary destination among the
+        /// catalog's Bibles), or null when no Bible holds it.
+        /// </summary>
+        public Resource GetPreferredBible(DataTypeReference reference, IWorkState state)
+        {
+            var query = new KeyLinkQuery(reference)
+            {
+                ResultLimit = 1,
+                ResourceLimit = new ResourceFilter
+                {
+                    IncludeRules = new ResourceFilterRules { RecordIds = m_libraryCatalog.GetResourcesByResourceType(c_strBibleType, ResourceFieldSet.None).Select(info => info.RecordId).ToList() }
+                }
+            };
+            var destination = m_keyLinkManager.GetPrimaryKeyLinkDestination(state, query);
+            return destination == null ? null : destination.Resource;
+        }
+
+        /// <summary>
         /// Gets the catalog's lemma lists.
         /// </summary>
         public ReadOnlyCollection<ResourceInfo> GetLemmaLists(ResourceFieldSet fields)
@@ -141,6 +168,15 @@ namespace Sytato.DigitalLibrary.Resources
         public ReadOnlyCollection<ResourceInfo> GetSermonFileIllustrations(ResourceFieldSet fields)
         {
             return m_libraryCatalog.GetResourcesByResourceType("zenmevio.sermonfileillustrations", fields);
+        }
+
+        /// <summary>
+        /// Gets the catalog's Bible lectionaries (readings keyed by liturgical date); "zenmevio.biblelectionary" stands for
+        /// the catalog's name of the resource type, which is not in the repository.
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetBibleLectionaries(ResourceFieldSet fields, IWorkState state)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType("zenmevio.biblelectionary", fields).UntilCanceled(state).ToReadOnlyCollection();
         }
 
         /// <summary>
