@@ -51,5 +51,30 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 				return false;
 			return seqReferences != null && seqReferences.Any(reference => reference != null && reference.IntersectsWithConversion(referencePassage));
 		}
+
+		/// <summary>
+		/// The rank of a people diagram for the people of a key: 0 when none of them is in it; otherwise one for each of
+		/// them in it and one more for each of them significant in it.
+		/// </summary>
+		public static double GetDiagramRank(IEnumerable<BibleKnowledgebaseReference> seqPersonIds, IList<BibleKnowledgebaseReference> diagramPeopleIds,
+			int nPeopleNodeCount, IList<BibleKnowledgebaseReference> significantPeopleIds)
+		{
+			if (seqPersonIds == null || diagramPeopleIds == null)
+				return 0;
+			List<BibleKnowledgebaseReference> listShared = seqPersonIds.Where(diagramPeopleIds.Contains).Distinct().ToList();
+			return listShared.Count + (significantPeopleIds == null ? 0 : listShared.Count(significantPeopleIds.Contains));
+		}
+
+		/// <summary>
+		/// The rank of a people diagram for a passage: 0 when none of the diagram's references meets the passage;
+		/// otherwise 1 plus its rank for the people of the passage.
+		/// </summary>
+		public static double GetDiagramRank(IEnumerable<BibleKnowledgebaseReference> seqPersonIds, IList<BibleKnowledgebaseReference> diagramPeopleIds,
+			int nPeopleNodeCount, IList<BibleKnowledgebaseReference> significantPeopleIds, IEnumerable<DataTypeReference> seqDiagramReferences, DataTypeReference referencePassage)
+		{
+			if (!HasIntersectingReference(seqDiagramReferences, referencePassage))
+				return 0;
+			return 1 + GetDiagramRank(seqPersonIds, diagramPeopleIds, nPeopleNodeCount, significantPeopleIds);
+		}
 	}
 }

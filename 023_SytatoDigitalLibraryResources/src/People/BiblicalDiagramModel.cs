@@ -54,5 +54,35 @@ namespace Sytato.DigitalLibrary.Resources.People
 		}
 
 		#endregion Public Properties
+
+		#region Public Methods
+
+		/// <summary>
+		/// Renders the diagram with the skin at the scale and crops a square of the size (in pixels) centred on the node
+		/// of the id (on the middle of the diagram when it has no such node), kept within the diagram.
+		/// </summary>
+		public System.Windows.Media.Imaging.BitmapSource CreateCroppedBitmapSource(Sytato.Utility.Windows.Controls.DiagramSkin skin, double fScale, int nSize, string strCenterNodeId)
+		{
+			var diagram = new Sytato.Utility.Windows.Controls.Diagram { Model = this, Skin = skin, LayoutTransform = new System.Windows.Media.ScaleTransform(fScale, fScale) };
+			diagram.Measure(new System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
+			diagram.Arrange(new System.Windows.Rect(diagram.DesiredSize));
+			diagram.UpdateLayout();
+
+			var bitmap = Sytato.Utility.Windows.RenderTargetBitmapUtility.Create(System.Math.Max(1.0, diagram.DesiredSize.Width), System.Math.Max(1.0, diagram.DesiredSize.Height));
+			bitmap.Render(diagram);
+
+			System.Windows.Point? ptNode = diagram.GetNodeSnapPoint(strCenterNodeId);
+			double fCenterX = ptNode.HasValue ? ptNode.Value.X * fScale : bitmap.PixelWidth / 2.0;
+			double fCenterY = ptNode.HasValue ? ptNode.Value.Y * fScale : bitmap.PixelHeight / 2.0;
+			int nWidth = System.Math.Min(nSize, bitmap.PixelWidth);
+			int nHeight = System.Math.Min(nSize, bitmap.PixelHeight);
+			int nLeft = System.Math.Max(0, System.Math.Min(bitmap.PixelWidth - nWidth, (int) (fCenterX - nWidth / 2.0)));
+			int nTop = System.Math.Max(0, System.Math.Min(bitmap.PixelHeight - nHeight, (int) (fCenterY - nHeight / 2.0)));
+			var cropped = new System.Windows.Media.Imaging.CroppedBitmap(bitmap, new System.Windows.Int32Rect(nLeft, nTop, nWidth, nHeight));
+			cropped.Freeze();
+			return cropped;
+		}
+
+		#endregion Public Methods
 	}
 }
