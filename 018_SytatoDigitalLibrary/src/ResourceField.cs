@@ -97,6 +97,9 @@ namespace Sytato.DigitalLibrary
 		MediaResourceData,
 		// 021's parallel passages (asked for, not read).
 		PublisherLocation,
+		// 021's grammatical-relationship resource selectors (asked for, not read).
+		Location,
+		VisibilityInfo,
 	}
 
 	/// <summary>

@@ -192,6 +192,47 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         /// <summary>
+        /// Gets the catalog's grammatical-relationships resources; "zenmevio.grammaticalrelationships" stands for the
+        /// catalog's name of the resource type, which is not in the repository.
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetGrammaticalRelationships(ResourceFieldSet fields)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType(c_strGrammaticalRelationshipsType, fields);
+        }
+
+        /// <summary>
+        /// Gets the first available grammatical-relationships resource for the language whose analysis (named in the
+        /// resource's own metadata, so each is opened) is the analysis; null when none is (or no resource manager).
+        /// </summary>
+        public ResourceInfo? GetGrammaticalRelationships(string strAnalysis, LanguageName language, ResourceFieldSet fields, IWorkState state)
+        {
+            if (m_resourceManager == null)
+                return null;
+
+            foreach (ResourceInfo info in GetAvailableGrammaticalRelationships(language, fields).UntilCanceled(state))
+            {
+                var resource = m_resourceManager.OpenResource<GrammaticalRelationships.GrammaticalRelationshipsResource>(info);
+                if (resource != null && resource.Analysis == strAnalysis)
+                    return info;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Gets the first available grammatical-relationships resource for the language, or null when none has it.
+        /// </summary>
+        public ResourceInfo? GetPreferredGrammaticalRelationships(LanguageName language, ResourceFieldSet fields, IWorkState state)
+        {
+            return GetAvailableGrammaticalRelationships(language, fields).UntilCanceled(state).Select(info => (ResourceInfo?) info).FirstOrDefault();
+        }
+
+        private System.Collections.Generic.IEnumerable<ResourceInfo> GetAvailableGrammaticalRelationships(LanguageName language, ResourceFieldSet fields)
+        {
+            return GetGrammaticalRelationships(fields.Union(ResourceField.Languages))
+                .Where(info => info.IsAvailable && info.Languages.Contains(language));
+        }
+
+        /// <summary>
         /// Gets the resources that support the morphology data type: those with the trait "supports-" and its name
         /// (for example "supports-lbs-morph").
         /// </summary>
@@ -218,6 +259,7 @@ namespace Sytato.DigitalLibrary.Resources
 
         const string c_strSupportsTraitPrefix = "supports-";
         const string c_strBibleType = "text.monograph.bible";
+        const string c_strGrammaticalRelationshipsType = "zenmevio.grammaticalrelationships";
 
         readonly LibraryCatalog m_libraryCatalog;
         readonly ResourceManager m_resourceManager;
