@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Sytato.DataTypes;
+using Sytato.DataTypes.Bible;
+using Sytato.DataTypes.Specific;
+using Sytato.DigitalLibrary.Resources;
+using Sytato.DigitalLibrary.Resources.BibleKnowledgebase;
+using Sytato.DigitalLibrary.Resources.Media;
+using Sytato.DigitalLibrary.Resources.Things;
+using Sytato.Utility;
+using Sytato.Utility.Threading;
+
+namespace Sytato.DigitalLibrary.Guides.Sections
+{
+    // The section's work (called by OnStartWork), written as the people section does it: the things of the key (a topic's
+    // related things, or the things of a passage), their resource images ranked, each thing keeping its best images not
+    // used by other sections, then the first things shown and their media loaded.
+    public sealed partial class BiblicalThingsSection
+    {
+        private static IEnumerable<AsyncAction> DoWork(BiblicalThingsSection section)
+        {
+            Dictionary<BibleKnowledgebaseReference, List<MediaReferenceInfo>> dictFinalMedia;
+            var entityToReferences = new Dictionary<BibleKnowledgebaseReference, ReadOnlyCollection<DataTypeReference>>();
+            ReadOnlyCollection<BiblicalEntity> entities;
+            ReadOnlyCollection<BibleKnowledgebaseReference> thingIds;
+            ReadOnlyCollection<BibleKnowledgebaseReference> people = ListUtility.CreateReadOnlyCollection<BibleKnowledgebaseReference>();
+            ReadOnlyCollection<BibleKnowledgebaseReference> places = ListUtility.CreateReadOnlyCollection<BibleKnowledgebaseReference>();
+
+            using (section.StartWorking())
+            {
+                ResourceLists resourceLists = section.GuideServices.ResourceLists;
+                ThingsResource resThings = resourceLists.OpenBiblicalThings();
+                if (resThings == null)
+                    yield break;
+
+                using (var usedMediaProvider = section.GetUsedMediaProvider())
+                {
+                    var resourceManager = section.GuideServices.ResourceManager;
+                    var libraryCatalog = section.GuideServices.LibraryCatalog;
+                    var libraryIndex = section.GuideServices.LibraryIndex;
+                    GuideKey guideKey = section.Key;
+                    var reference = guideKey.Reference;
+                    var bibleReference = reference as BibleReference;
+
+                    yield return AsyncActions.SwitchToThreadPool;
+
+                    if (guideKey is TopicGuideKey)
+                    {
+                        var resControlledVocabulary = resourceLists.OpenControlledVocabulary();
+                        if (resControlledVocabulary == null)
+                            yield break;
+
+                        var conceptRef = resControlledVocabulary.GetConcept(((BibleKnowledgebaseReference) reference).Value);
+                        if (conceptRef == null)
+                            yield break;
+
+                        thingIds = conceptRef.RelatedBk.UntilCanceled()
+                            .Select(r => CommonDataTypes.BibleKnowledgebase.CreateReference(r))
+                            .Where(r => r.Kind == BibleKnowledgebaseKind.Thing)
+                            .ToReadOnlyCollection();
+                        entities = resThings.GetEntities(thingIds, AsyncWorkItem.Current);
+                    }
+                    else if (bibleReference != null)
+                    {
+                        entities = BibleKnowledgebaseResourceUtility.FindThingsByReference(bibleReference, resourceLists, AsyncWorkItem.Current);
+                        thingIds = entities.Select(x => x.Id).ToReadOnlyCollection();
+                        yield return AsyncActions.AllowCancel;
+                        people = BibleKnowledgebaseResourceUtility.FindPeopleByReference(bibleReference, resourceLists, AsyncWorkItem.Current).Select(x => x.Id).ToReadOnlyCollection();
+                        yield return AsyncActions.AllowCancel;
+                        places = BibleKnowledgebaseResourceUtility.FindPlacesByReference(bibleReference, resourceLists, AsyncWorkItem.Current).Select(x => x.Id).ToReadOnlyCollection();
+                    }
+                    else
+                    {
+                        yield break;
+                    }
+
+                    yield return AsyncActions.AllowCancel;
+
+                    var dictAllMedia = new Dictionary<BibleKnowledgebaseReference, List<MediaReferenceInfo>>();
+                    foreach (var idThing in thingIds.UntilCanceled())
+                    {
+                        dictAllMedia.GetOrAddValue(idThing, () => new List<MediaReferenceInfo>())
+                            .AddRange(BiblicalSectionsUtility.GetMedia(MediaSearchingUtility.GetMediaQuery(idThing), resourceManager, libraryCatalog, libraryIndex,
+                                people, places, thingIds, reference, false, AsyncWorkItem.Current));
+                        yield return AsyncActions.AllowCancel;
+                    }
+
+                    AsyncAction waitForUsedMedia;
+                    using (var usedMedia = section.WaitForUsedMedia(usedMediaProvider, out waitForUsedMedia))
+                    {
+                        yield return waitForUsedMedia;
+                        yield return AsyncActions.AllowCancel;
+
+                        foreach (var pair in dictAllMedia.ToList())
+                            dictAllMedia[pair.Key] = pair.Value.Where(info => !usedMedia.Contains(info.Reference)).OrderByDescending(info => info.Rank).ToList();
+
+                        // Each thing in turn takes its best image, which no other thing may take then.
+                        dictFinalMedia = thingIds.Distinct().ToDictionary(x => x, x => new List<MediaReferenceInfo>());
+                        for (int i = 0; i < c_nMaxMediaPerThing && dictAllMedia.Any(pair => pair.Value.Count != 0); i++)
+                        {
+                            foreach (var idThing in dictFinalMedia.Keys)
+                            {
+                                var bestMedia = BiblicalSectionsUtility.GetBestMediaItem(dictAllMedia[idThing]);
+                                if (bestMedia == null)
+                                    continue;
+                                dictFinalMedia[idThing].Add(bestMedia);
+                                dictAllMedia.ForEach(pair => pair.Value.RemoveAll(info => info.Reference == bestMedia.Reference));
+                            }
+                        }
+
+                        usedMedia.AddRange(dictFinalMedia.Values.SelectMany(list => list.Select(info => info.Reference)).ToList());
+                    }
+                }
+
+                var resReferentDatabase = resourceLists.OpenReferentDatabase();
+                foreach (var idThing in thingIds.Distinct())
+                {
+                    entityToReferences[idThing] = resReferentDatabase == null
+                        ? BibleKnowledgebaseResourceUtility.GetLemmas(idThing, resourceLists).SelectMany(lemma => lemma.Occurrences.Select(x => x.Reference)).Cast<DataTypeReference>().ToReadOnlyCollection()
+                        : resReferentDatabase.GetReferencesForEntity(idThing, AsyncWorkItem.Current).Cast<DataTypeReference>().ToReadOnlyCollection();
+                }
+
+                yield return AsyncActions.SwitchToSyncContext;
+
+                var listModels = entities.Where(thing => dictFinalMedia.ContainsKey(thing.Id))
+                    .Select(thing => new BiblicalEntityModel(thing,
+                        dictFinalMedia[thing.Id].Select(x => new BiblicalEntityMediaItemModel(thing, x.Reference, x.Rank)).ToReadOnlyCollection(),
+                        entityToReferences[thing.Id]))
+                    .ToList();
+
+                ReadOnlyCollection<BiblicalEntityModel> primaryItems;
+                ReadOnlyCollection<BiblicalEntityModel> additionalItems;
+                SectionResultsUtility.SplitForDisplay(listModels, out primaryItems, out additionalItems);
+                section.PrimaryItems = primaryItems;
+                section.AdditionalItems = additionalItems;
+                section.HasContent = listModels.Count > 0;
+
+                if (primaryItems == null)
+                    yield break;
+
+                AsyncWorkItem workItem;
+                yield return AsyncActions.Execute(LoadThingsMediaWork(section, primaryItems, resThings), out workItem);
+                workItem.Verify();
+            }
+        }
+    }
+}
