@@ -171,6 +171,10 @@ namespace Sytato.DigitalLibrary.Guides
 			get { return m_mediaManager; }
 		}
 
+		/// <summary>Gets or sets the reference groups a section last handed to the guide (the grammatical relationships
+		/// section sets them from its GetReferenceGroups).</summary>
+		public IList<ReferenceGroup> GroupedReferences { get; set; }
+
 		/// <summary>Gets whether there is an operation to undo.</summary>
 		public bool CanUndo
 		{

@@ -19,6 +19,7 @@ namespace Sytato.DigitalLibrary.Guides
         void ExecuteUndoableOperation( UndoableOperation operation );
         AsyncWorkGroup WorkGroup { get; }
         MediaManager MediaManager { get; }
+        System.Collections.Generic.IList<ReferenceGroup> GroupedReferences { get; set; }
         void AddSection( GuideSection section );
         void InsertSection( int nIndex, GuideSection section );
         void MoveSection( int nNewIndex, GuideSection section );
