@@ -2,8 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Xml.Linq;
 using ServiceStandIns;
 using Sytato.DigitalLibrary.Freebase;
+using Sytato.DigitalLibrary.Statistics;
 using Sytato.DigitalLibrary.Synchronization;
 using Sytato.Utility;
 using Sytato.Utility.Net;
@@ -35,6 +37,38 @@ namespace Sytato.DigitalLibrary.Tests
 				Assert.Equal("Jerusalem", results[0].WikipediaArticleTitle);
 				Assert.Equal("freebase.0j1", results[0].Reference.SaveToString());
 				Assert.Equal("New Jerusalem", client.LoadFromReference(results[1].Reference).Name);
+			}
+		}
+
+		[Fact]
+		public void StatisticsArePostedToTheFeedbackService()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "dl-feedback-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				using (var host = new ServiceHost(c_port))
+				{
+					var handler = new FeedbackHandler();
+					host.Register("feedback", handler);
+					var user = new User(null, new UserData(Path.Combine(folder, "Users"), "u1") { LorvinixId = "42" });
+					using (var statistics = new StatisticsManager(folder, null, new StandardHttpWebRequestFactory("tests", null), user))
+					{
+						statistics.MarkResourceUse("LLS:A");
+						statistics.Online = true;
+
+						// The first post goes out once the timer first fires, 30 seconds after the start.
+						for (int i = 0; i < 60 && handler.Reports.Count == 0; i++)
+							System.Threading.Thread.Sleep(1000);
+					}
+					XElement report = handler.Reports.Single();
+					Assert.Equal("client-feedback", report.Name.LocalName);
+					Assert.Equal("42", (string) report.Attribute("lorvinix-id"));
+				}
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
 			}
 		}
 
