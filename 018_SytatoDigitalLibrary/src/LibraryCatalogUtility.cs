@@ -23,6 +23,17 @@ namespace Sytato.DigitalLibrary
 
 		public const string BibleResourceType = "text.monograph.bible";
 
+		/// <summary>
+		/// The resource's abbreviated title, else one made from its title; null when the catalog does not have the resource.
+		/// </summary>
+		public static string GetShortTitle(this LibraryCatalog catalog, string strResourceId)
+		{
+			ResourceInfo? info = catalog.GetResourceInfo(strResourceId, new ResourceFieldSet(ResourceField.Title, ResourceField.AbbreviatedTitle));
+			if (!info.HasValue)
+				return null;
+			return string.IsNullOrEmpty(info.Value.AbbreviatedTitle) ? ResourceUtility.SimulateAbbreviatedTitleIfNecessary(info.Value.Title) : info.Value.AbbreviatedTitle;
+		}
+
 		public static bool IsResourceAvailable(LibraryCatalog catalog, string strResourceId)
 		{
 			ResourceInfo? info = catalog.GetResourceInfo(strResourceId, new ResourceFieldSet(ResourceField.IsAvailable));

@@ -88,6 +88,21 @@ namespace Sytato.DigitalLibrary.Utility
         }
 
         /// <summary>
+        /// The lemma list of the language that the resource's "analysis-group:" traits name (the language's first lemma list
+        /// when they name none, or none of the lists has that analysis); null when no lemma list has the language.
+        /// </summary>
+        public static LemmaListResource GetLemmaList(string strResourceId, LanguageName language, ResourceLists resourceLists, IWorkState state)
+        {
+            ResourceInfo? info = strResourceId == null ? null : resourceLists.LibraryCatalog.GetResourceInfo(strResourceId, ResourceField.Traits);
+            var analyses = (info?.Traits).EmptyIfNull().Where(AnalysisGroup.IsAnalysisGroupTrait).Select(trait => new AnalysisGroup(trait))
+                .Where(group => group.Language == language.Language).Select(group => group.Analysis).ToList();
+
+            var lemmaLists = resourceLists.GetLemmaLists(s_setIdLanguages).Where(ri => ri.Languages.Contains(language)).UntilCanceled(state)
+                .Select(ri => ResourceManagerUtility.OpenResource<LemmaListResource>(resourceLists.ResourceManager, ri)).WhereNotNull().ToList();
+            return lemmaLists.FirstOrDefault(ll => analyses.Contains(ll.Analysis)) ?? lemmaLists.FirstOrDefault();
+        }
+
+        /// <summary>
         /// Gets a representative word number for a full set of word numbers that make up a lemma.
         /// </summary>
         public static DataTypeReference GetRepresentativeWordNumberForLemma(LemmaReference lemma, ResourceLists resourceLists, IWorkState state)
