@@ -11,6 +11,8 @@ namespace Sytato.DigitalLibrary
 		ImpliedMilestone,
 		// A reference milestone, as the rich-text content extractor looks for the verse it is in.
 		Verse = Reference,
+		// A sermon file's segment (its illustrations), found by its heading as a headword.
+		Segment = Headword,
 	}
 
 	[Flags]

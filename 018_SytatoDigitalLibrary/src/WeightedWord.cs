@@ -19,6 +19,14 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// A word found nCount times among nTotalCount: its share of them is its weight.
+		/// </summary>
+		public WeightedWord(IEnumerable<WordVariant> variants, int nCount, int nTotalCount)
+			: this(variants, CalculateWeight(nCount, 1, nTotalCount))
+		{
+		}
+
+		/// <summary>
 		/// The weight of a word found nCount times among nTotalCount matches over a passage of cSteps steps (verses or
 		/// chapters searched): its share of the matches per step; 0 when there are no matches or no steps.
 		/// </summary>

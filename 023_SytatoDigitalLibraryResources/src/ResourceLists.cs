@@ -171,6 +171,24 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         /// <summary>
+        /// Gets the catalog's books of sermon illustrations; "zenmevio.sermonillustrations" stands for the catalog's name
+        /// of the resource type, which is not in the repository.
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetSermonIllustrations(ResourceFieldSet fields)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType("zenmevio.sermonillustrations", fields);
+        }
+
+        /// <summary>
+        /// Gets the catalog's topical Bibles (topics with the references under them); "zenmevio.topicalbible" stands for
+        /// the catalog's name of the resource type, which is not in the repository.
+        /// </summary>
+        public ReadOnlyCollection<ResourceInfo> GetTopicalBibles(ResourceFieldSet fields)
+        {
+            return m_libraryCatalog.GetResourcesByResourceType("zenmevio.topicalbible", fields);
+        }
+
+        /// <summary>
         /// Gets the catalog's Bible lectionaries (readings keyed by liturgical date); "zenmevio.biblelectionary" stands for
         /// the catalog's name of the resource type, which is not in the repository.
         /// </summary>

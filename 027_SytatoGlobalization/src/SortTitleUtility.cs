@@ -11,7 +11,7 @@ namespace Sytato.Globalization
 	/// </summary>
 	public static class SortTitleUtility
 	{
-		public static string CreateSortTitle(string title, LanguageName language)
+		public static string CreateSortTitle(this string title, LanguageName language)
 		{
 			if (title == null)
 				throw new ArgumentNullException("title");

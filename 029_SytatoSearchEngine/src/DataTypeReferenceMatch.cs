@@ -61,5 +61,7 @@ namespace Sytato.SearchEngine
         Inclusive = Intersect,
         // The guides' collections: articles whose references meet the passage, the reference in its context.
         Context = Intersect,
+        // The sermon archives' name: sermons whose references meet the one asked for.
+        Default = Intersect,
     }
 }

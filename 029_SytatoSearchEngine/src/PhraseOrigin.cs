@@ -9,6 +9,9 @@ namespace Sytato.SearchEngine
 		Implicit,
 		Wildcard,
 		// A phrase a search builds from a title's words (the guides' collections), not one the user quoted.
-		Search = Implicit
+		Search = Implicit,
+		// The illustrations' names: a phrase built from the words of a topic or headword.
+		Text = Implicit,
+		Word = Implicit
 	}
 }

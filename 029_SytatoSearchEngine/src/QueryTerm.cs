@@ -573,6 +573,11 @@ namespace Sytato.SearchEngine
             m_match = match;
             m_matchEquivalentReferences = matchEquivalentReferences;
         }
+        // The sermon archives' form: the reference itself, not its equivalents.
+        public DataTypeReferenceQueryTerm(DataTypeReference objReference, DataTypeReferenceMatch match, IEnumerable<QueryTermFields> collFields, IEnumerable<QueryTermMarkup> collMarkup)
+            : this(objReference, match, false, collFields, collMarkup)
+        {
+        }
         public DataTypeReference Reference
         {
             get

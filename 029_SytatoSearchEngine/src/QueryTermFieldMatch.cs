@@ -24,6 +24,9 @@ namespace Sytato.SearchEngine
 		NotContains = DenyAny,
 		// No special field rule: the term is in the listed fields (the guides' collections search headings so).
 		None = RequireAll,
+		// The illustrations' names: the term is in the listed field (its text match says how the words match).
+		Exact = RequireAll,
+		Start = Prefix,
 		ContainsExact = 4,
 		Is = 5
 	}

@@ -16,6 +16,8 @@ namespace Sytato.SearchEngine
 		Rank = Index,
 		Priority = Relevance,
 		DocumentOrder = Position,
-		RelevanceThenDocument = Relevance
+		RelevanceThenDocument = Relevance,
+		// No order asked for: the documents' order.
+		None = Position
 	}
 }

@@ -28,6 +28,8 @@ namespace Sytato.SearchEngine
 		MatchWordStemsEvenAcrossInflections = Stem,
 		// A whole word, from boundary to boundary.
 		Boundary = Exact,
+		// The illustrations' name: a plain text term.
+		Text = Simple,
 		// The text anywhere inside a word (the guides' collection headings); the term searches it as a regular expression.
 		AlwaysSubstring = 6
 	}

@@ -183,7 +183,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 						foreach (var illustrationTerm in illustrationTerms.UntilCanceled())
 						{
 							var result = resource.MilestoneIndexes
-								.Where(x => x.Kind == ResourceMilestoneKind.Headword)
+								.Where(x => x.MilestoneKind == ResourceMilestoneKind.Headword)
 								.SelectMany(x => x.FindMilestones(new ResourceMilestoneQuery(illustrationTerm, x.HeadwordLanguage)))
 								.Select(x => new ResourceLinkData(resourceInfo.ResourceId, resourceInfo.Title, x.Range.TextRange.Position))
 								.ToList();

@@ -316,7 +316,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                         // headword language. Each matching milestone becomes a link to the start
                         // of its text range.
                         List<TopicIllustrationResourceLinkData> sermonFileIllustrations = resource.MilestoneIndexes.
-                            Where(x => x.Kind == ResourceMilestoneKind.Segment)
+                            Where(x => x.MilestoneKind == ResourceMilestoneKind.Segment)
                             .SelectMany(x => x.FindMilestones(new ResourceMilestoneQuery(headword, x.HeadwordLanguage)))
                             .Select(x => new TopicIllustrationResourceLinkData(resourceInfo.ResourceId, resourceInfo.Title, x.Range.TextRange.Position))
                             .ToList();
