@@ -315,7 +315,7 @@ namespace Sytato.DigitalLibrary.Resources.Media
             return GetBestTitle(() => resource, reference, metadata);
         }
 
-        public static IEnumerable<RichTextElement> GetBestMatchingForCurrentLanguage(ReadOnlyCollection<IEnumerable<RichTextElement>> collTextLanguages)
+        public static IEnumerable<RichTextElement> GetBestMatchingForCurrentLanguage(this ReadOnlyCollection<IEnumerable<RichTextElement>> collTextLanguages)
         {
             if (collTextLanguages == null)
             {

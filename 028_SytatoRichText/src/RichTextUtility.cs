@@ -53,6 +53,27 @@ namespace Sytato.RichText
 		}
 
 		/// <summary>
+		/// Filters a sequence of rich text elements: each outermost element is tested once, and one that passes is kept
+		/// with all the elements inside it (through its end); one that fails goes with them.
+		/// </summary>
+		public static IEnumerable<RichTextElement> WhereWithChildren(this IEnumerable<RichTextElement> seq, Func<RichTextElement, bool> predicate)
+		{
+			int nDepth = 0;
+			bool bKeep = false;
+			foreach (RichTextElement elem in seq)
+			{
+				if (nDepth == 0)
+					bKeep = predicate(elem);
+				if (elem.IsStart)
+					nDepth++;
+				else if (elem.IsEnd)
+					nDepth--;
+				if (bKeep)
+					yield return elem;
+			}
+		}
+
+		/// <summary>
 		/// Adds an element followed by an end element to a collection.
 		/// </summary>
 		/// <param name="coll">The collection.</param>
