@@ -112,6 +112,56 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         /// <summary>
+        /// Gets the Bible the key-link manager prefers for the reference among the catalog's Greek Bibles having the trait,
+        /// or null when none holds it.
+        /// </summary>
+        public Resource GetPreferredGreekBibleSupportingTrait(DataTypeReference reference, string strTrait, IWorkState state)
+        {
+            return GetPreferredBible(reference, info => info.Languages.Any(l => l.Language == "el") && info.Traits.Contains(strTrait), state);
+        }
+
+        /// <summary>
+        /// Gets the Bible the key-link manager prefers for the reference among the catalog's Hebrew Bibles having the trait,
+        /// or null when none holds it.
+        /// </summary>
+        public Resource GetPreferredHebrewBibleSupportingTrait(DataTypeReference reference, string strTrait, IWorkState state)
+        {
+            return GetPreferredBible(reference, info => info.Languages.Any(l => l.Language == "he") && info.Traits.Contains(strTrait), state);
+        }
+
+        /// <summary>
+        /// Gets the Bible the key-link manager prefers for the reference among the catalog's Bibles in the language, or null.
+        /// </summary>
+        public Resource GetPreferredBibleWithLanguage(DataTypeReference reference, LanguageName language, IWorkState state)
+        {
+            return GetPreferredBible(reference, info => info.Languages.Contains(language), state);
+        }
+
+        /// <summary>
+        /// Gets the Bible the key-link manager prefers for the reference among the catalog's Bibles in the language with any
+        /// region (or none), or null.
+        /// </summary>
+        public Resource GetPreferredBibleWithRegionIndependentLanguage(DataTypeReference reference, LanguageName language, IWorkState state)
+        {
+            return GetPreferredBible(reference, info => info.Languages.Any(l => l.Language == language.Language), state);
+        }
+
+        private Resource GetPreferredBible(DataTypeReference reference, Func<ResourceInfo, bool> predicate, IWorkState state)
+        {
+            var recordIds = m_libraryCatalog.GetResourcesByResourceType(c_strBibleType, new ResourceFieldSet(ResourceField.Languages, ResourceField.Traits))
+                .Where(info => info.Languages != null && info.Traits != null && predicate(info)).Select(info => info.RecordId).ToList();
+            if (recordIds.Count == 0)
+                return null;
+            var query = new KeyLinkQuery(reference)
+            {
+                ResultLimit = 1,
+                ResourceLimit = new ResourceFilter { IncludeRules = new ResourceFilterRules { RecordIds = recordIds } }
+            };
+            var destination = m_keyLinkManager.GetPrimaryKeyLinkDestination(state, query);
+            return destination == null ? null : destination.Resource;
+        }
+
+        /// <summary>
         /// Gets the catalog's lemma lists.
         /// </summary>
         public ReadOnlyCollection<ResourceInfo> GetLemmaLists(ResourceFieldSet fields)

@@ -27,6 +27,8 @@ namespace Sytato.SearchEngine
 		// The illustrations' names: the term is in the listed field (its text match says how the words match).
 		Exact = RequireAll,
 		Start = Prefix,
+		// The important words' name: the term is in any of the listed fields.
+		Any = RequireAny,
 		ContainsExact = 4,
 		Is = 5
 	}

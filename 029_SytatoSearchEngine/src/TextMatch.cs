@@ -30,6 +30,9 @@ namespace Sytato.SearchEngine
 		Boundary = Exact,
 		// The illustrations' name: a plain text term.
 		Text = Simple,
+		// The important words' names: a lemma's words match in every inflection; a word matches whole.
+		Loose = Stem,
+		Complete = Exact,
 		// The text anywhere inside a word (the guides' collection headings); the term searches it as a regular expression.
 		AlwaysSubstring = 6
 	}

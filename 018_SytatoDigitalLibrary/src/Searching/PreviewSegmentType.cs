@@ -10,5 +10,7 @@ namespace Sytato.DigitalLibrary.Searching
 		Ellipsis,
 		/// <summary>The name 025 gives the context kind.</summary>
 		Segment = Context,
+		// The important words' name: the segment of the hit, which locates the verse it is in.
+		Preview = Hit,
 	}
 }
