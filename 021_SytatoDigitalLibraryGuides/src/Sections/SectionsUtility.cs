@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using JetBrains.Annotations;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.DigitalLibrary.ViewModels;
 using Sytato.Utility;
