@@ -24,6 +24,11 @@ namespace Sytato.SearchEngine
 		NotContains = DenyAny,
 		// No special field rule: the term is in the listed fields (the guides' collections search headings so).
 		None = RequireAll,
+		// The illustrations' names: the term is in the listed field (its text match says how the words match).
+		Exact = RequireAll,
+		Start = Prefix,
+		// The important words' name: the term is in any of the listed fields.
+		Any = RequireAny,
 		ContainsExact = 4,
 		Is = 5
 	}
