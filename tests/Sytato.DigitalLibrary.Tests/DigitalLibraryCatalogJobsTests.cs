@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Configuration;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Xml;
@@ -138,7 +136,7 @@ namespace Sytato.DigitalLibrary.Tests
 			using (var manager = new LocalResourceManager(Folder("ResourceManager"), new string[0]))
 			{
 				Uri uri = host.Register("usertagging", new UserTaggingHandler());
-				SetAppSetting("SecureUserTaggingServiceUri", uri.AbsoluteUri);
+				DigitalLibraryServiceJobsTests.SetAppSetting("SecureUserTaggingServiceUri", uri.AbsoluteUri);
 				var settings = new WebServiceRequestSettings { AuthorizationHeader = "user1" };
 				var tagging = new UserTaggingClient(uri, new JsonWebServiceClientSettings { RequestSettings = settings });
 				foreach (string strResourceId in new[] { "LLS:ESV", "LLS:ESV", "LLS:NONE" })
@@ -256,18 +254,6 @@ namespace Sytato.DigitalLibrary.Tests
 			using (XmlWriter writer = XmlWriter.Create(builder, new XmlWriterSettings { OmitXmlDeclaration = true }))
 				item.GetStatistics(writer);
 			return builder.ToString();
-		}
-
-		/// <summary>
-		/// Sets an appSettings value for this run (the clients read their service addresses from there). Mono builds
-		/// a new read-only copy of the settings on each read, from the configuration its config system keeps.
-		/// </summary>
-		private static void SetAppSetting(string strKey, string strValue)
-		{
-			object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-			var config = (Configuration) system.GetType().GetProperty("Configuration", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(system);
-			config.AppSettings.Settings.Remove(strKey);
-			config.AppSettings.Settings.Add(strKey, strValue);
 		}
 
 		/// <summary>
