@@ -1,6 +1,12 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Collections.ObjectModel;
 using Sytato.DataTypes;
+using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Resources.BibleKnowledgebase;
+using Sytato.DigitalLibrary.Resources;
+using Sytato.DigitalLibrary.Resources.Media;
+using Sytato.Utility.Threading;
 using Sytato.RichText;
 using Sytato.Utility;
 using Sytato.Utility.Windows;
@@ -22,6 +28,52 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 			m_entity = entity;
 			m_media = media;
 			m_dataTypeReferences = dataTypeReferences;
+		}
+
+		/// <summary>
+		/// Each entity in turn takes its best media item (from media sorted best first), which no other entity may take
+		/// then, until each has the most it may have or no media is left.
+		/// </summary>
+		internal static Dictionary<BibleKnowledgebaseReference, List<MediaReferenceInfo>> TakeBestMedia(IEnumerable<BibleKnowledgebaseReference> ids,
+			Dictionary<BibleKnowledgebaseReference, List<MediaReferenceInfo>> dictAllMedia, int nMaxMediaPerEntity)
+		{
+			var dictFinalMedia = ids.Distinct().ToDictionary(x => x, x => new List<MediaReferenceInfo>());
+			for (int i = 0; i < nMaxMediaPerEntity && dictAllMedia.Any(pair => pair.Value.Count != 0); i++)
+			{
+				foreach (var id in dictFinalMedia.Keys)
+				{
+					var bestMedia = BiblicalSectionsUtility.GetBestMediaItem(dictAllMedia[id]);
+					if (bestMedia == null)
+						continue;
+					dictFinalMedia[id].Add(bestMedia);
+					dictAllMedia.ForEach(pair => pair.Value.RemoveAll(info => info.Reference == bestMedia.Reference));
+				}
+			}
+			return dictFinalMedia;
+		}
+
+		/// <summary>
+		/// The references each entity is found at: from the referent database, else from the occurrences of its lemmas.
+		/// </summary>
+		internal static Dictionary<BibleKnowledgebaseReference, ReadOnlyCollection<DataTypeReference>> GetEntityReferences(IEnumerable<BibleKnowledgebaseReference> ids, ResourceLists resourceLists)
+		{
+			var resReferentDatabase = resourceLists.OpenReferentDatabase();
+			return ids.Distinct().ToDictionary(id => id, id => resReferentDatabase == null
+				? BibleKnowledgebaseResourceUtility.GetLemmas(id, resourceLists).SelectMany(lemma => lemma.Occurrences.Select(x => x.Reference)).Cast<DataTypeReference>().ToReadOnlyCollection()
+				: resReferentDatabase.GetReferencesForEntity(id, AsyncWorkItem.Current).Cast<DataTypeReference>().ToReadOnlyCollection());
+		}
+
+		/// <summary>
+		/// The models of the entities that kept media, with their media and references.
+		/// </summary>
+		internal static List<BiblicalEntityModel> CreateModels(IEnumerable<BiblicalEntity> entities, Dictionary<BibleKnowledgebaseReference, List<MediaReferenceInfo>> dictFinalMedia,
+			Dictionary<BibleKnowledgebaseReference, ReadOnlyCollection<DataTypeReference>> entityToReferences)
+		{
+			return entities.Where(entity => dictFinalMedia.ContainsKey(entity.Id))
+				.Select(entity => new BiblicalEntityModel(entity,
+					dictFinalMedia[entity.Id].Select(x => new BiblicalEntityMediaItemModel(entity, x.Reference, x.Rank)).ToReadOnlyCollection(),
+					entityToReferences[entity.Id]))
+				.ToList();
 		}
 
 		/// <summary>Gets the entity.</summary>

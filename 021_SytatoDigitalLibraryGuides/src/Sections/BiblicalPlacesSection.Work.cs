@@ -21,7 +21,6 @@ namespace Sytato.DigitalLibrary.Guides.Sections
     static IEnumerable<AsyncAction> DoWork(BiblicalPlacesSection section)
     {
       Dictionary<BibleKnowledgebaseReference, List<MediaReferenceInfo>> dictFinalMedia;
-      var entityToReferences = new Dictionary<BibleKnowledgebaseReference, ReadOnlyCollection<DataTypeReference>>();
       ReadOnlyCollection<BiblicalEntity> entities;
       ReadOnlyCollection<BibleKnowledgebaseReference> placeIds;
       ReadOnlyCollection<BibleKnowledgebaseReference> people = ListUtility.CreateReadOnlyCollection<BibleKnowledgebaseReference>();
@@ -105,38 +104,17 @@ namespace Sytato.DigitalLibrary.Guides.Sections
               dictAllMedia[pair.Key] = pair.Value.Where(info => !usedMedia.Contains(info.Reference)).OrderByDescending(info => info.Rank).ToList();
 
             // Each place in turn takes its best media item, which no other place may take then.
-            dictFinalMedia = placeIds.Distinct().ToDictionary(x => x, x => new List<MediaReferenceInfo>());
-            for (int i = 0; i < c_nMaxMediaPerPlace && dictAllMedia.Any(pair => pair.Value.Count != 0); i++)
-            {
-              foreach (var idPlace in dictFinalMedia.Keys)
-              {
-                var bestMedia = BiblicalSectionsUtility.GetBestMediaItem(dictAllMedia[idPlace]);
-                if (bestMedia == null)
-                  continue;
-                dictFinalMedia[idPlace].Add(bestMedia);
-                dictAllMedia.ForEach(pair => pair.Value.RemoveAll(info => info.Reference == bestMedia.Reference));
-              }
-            }
+            dictFinalMedia = BiblicalEntityModel.TakeBestMedia(placeIds, dictAllMedia, c_nMaxMediaPerPlace);
 
             usedMedia.AddRange(dictFinalMedia.Values.SelectMany(list => list.Select(info => info.Reference)).ToList());
           }
         }
 
-        var resReferentDatabase = resourceLists.OpenReferentDatabase();
-        foreach (var idPlace in placeIds.Distinct())
-        {
-          entityToReferences[idPlace] = resReferentDatabase == null
-            ? BibleKnowledgebaseResourceUtility.GetLemmas(idPlace, resourceLists).SelectMany(lemma => lemma.Occurrences.Select(x => x.Reference)).Cast<DataTypeReference>().ToReadOnlyCollection()
-            : resReferentDatabase.GetReferencesForEntity(idPlace, AsyncWorkItem.Current).Cast<DataTypeReference>().ToReadOnlyCollection();
-        }
+        var entityToReferences = BiblicalEntityModel.GetEntityReferences(placeIds, resourceLists);
 
         yield return AsyncActions.SwitchToSyncContext;
 
-        var listModels = entities.Where(place => dictFinalMedia.ContainsKey(place.Id))
-          .Select(place => new BiblicalEntityModel(place,
-            dictFinalMedia[place.Id].Select(x => new BiblicalEntityMediaItemModel(place, x.Reference, x.Rank)).ToReadOnlyCollection(),
-            entityToReferences[place.Id]))
-          .ToList();
+        var listModels = BiblicalEntityModel.CreateModels(entities, dictFinalMedia, entityToReferences);
 
         ReadOnlyCollection<BiblicalEntityModel> primaryItems;
         ReadOnlyCollection<BiblicalEntityModel> additionalItems;

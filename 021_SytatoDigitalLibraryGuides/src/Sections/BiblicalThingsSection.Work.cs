@@ -21,7 +21,6 @@ namespace Sytato.DigitalLibrary.Guides.Sections
         private static IEnumerable<AsyncAction> DoWork(BiblicalThingsSection section)
         {
             Dictionary<BibleKnowledgebaseReference, List<MediaReferenceInfo>> dictFinalMedia;
-            var entityToReferences = new Dictionary<BibleKnowledgebaseReference, ReadOnlyCollection<DataTypeReference>>();
             ReadOnlyCollection<BiblicalEntity> entities;
             ReadOnlyCollection<BibleKnowledgebaseReference> thingIds;
             ReadOnlyCollection<BibleKnowledgebaseReference> people = ListUtility.CreateReadOnlyCollection<BibleKnowledgebaseReference>();
@@ -96,38 +95,17 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                             dictAllMedia[pair.Key] = pair.Value.Where(info => !usedMedia.Contains(info.Reference)).OrderByDescending(info => info.Rank).ToList();
 
                         // Each thing in turn takes its best image, which no other thing may take then.
-                        dictFinalMedia = thingIds.Distinct().ToDictionary(x => x, x => new List<MediaReferenceInfo>());
-                        for (int i = 0; i < c_nMaxMediaPerThing && dictAllMedia.Any(pair => pair.Value.Count != 0); i++)
-                        {
-                            foreach (var idThing in dictFinalMedia.Keys)
-                            {
-                                var bestMedia = BiblicalSectionsUtility.GetBestMediaItem(dictAllMedia[idThing]);
-                                if (bestMedia == null)
-                                    continue;
-                                dictFinalMedia[idThing].Add(bestMedia);
-                                dictAllMedia.ForEach(pair => pair.Value.RemoveAll(info => info.Reference == bestMedia.Reference));
-                            }
-                        }
+                        dictFinalMedia = BiblicalEntityModel.TakeBestMedia(thingIds, dictAllMedia, c_nMaxMediaPerThing);
 
                         usedMedia.AddRange(dictFinalMedia.Values.SelectMany(list => list.Select(info => info.Reference)).ToList());
                     }
                 }
 
-                var resReferentDatabase = resourceLists.OpenReferentDatabase();
-                foreach (var idThing in thingIds.Distinct())
-                {
-                    entityToReferences[idThing] = resReferentDatabase == null
-                        ? BibleKnowledgebaseResourceUtility.GetLemmas(idThing, resourceLists).SelectMany(lemma => lemma.Occurrences.Select(x => x.Reference)).Cast<DataTypeReference>().ToReadOnlyCollection()
-                        : resReferentDatabase.GetReferencesForEntity(idThing, AsyncWorkItem.Current).Cast<DataTypeReference>().ToReadOnlyCollection();
-                }
+                var entityToReferences = BiblicalEntityModel.GetEntityReferences(thingIds, resourceLists);
 
                 yield return AsyncActions.SwitchToSyncContext;
 
-                var listModels = entities.Where(thing => dictFinalMedia.ContainsKey(thing.Id))
-                    .Select(thing => new BiblicalEntityModel(thing,
-                        dictFinalMedia[thing.Id].Select(x => new BiblicalEntityMediaItemModel(thing, x.Reference, x.Rank)).ToReadOnlyCollection(),
-                        entityToReferences[thing.Id]))
-                    .ToList();
+                var listModels = BiblicalEntityModel.CreateModels(entities, dictFinalMedia, entityToReferences);
 
                 ReadOnlyCollection<BiblicalEntityModel> primaryItems;
                 ReadOnlyCollection<BiblicalEntityModel> additionalItems;
