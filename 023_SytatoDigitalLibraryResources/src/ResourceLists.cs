@@ -23,7 +23,7 @@ namespace Sytato.DigitalLibrary.Resources
     /// Answers which resources of the library catalog belong to a kind of list (the morphology resources of a data type,
     /// the resources of a resource type).
     /// </summary>
-    public sealed class ResourceLists
+    public sealed partial class ResourceLists
     {
         /// <summary>
         /// Creates the lists over the specified library catalog.

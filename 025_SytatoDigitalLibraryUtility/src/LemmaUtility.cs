@@ -11,7 +11,7 @@ using Sytato.DigitalLibrary.Resources;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
 
-namespace Sytato.DigitalLibrary.Utility
+namespace Sytato.DigitalLibrary.Resources.LemmaList
 {
     /// <summary>
     /// Lemma lists are always located by language and then filtered by analysis, so a lemma only

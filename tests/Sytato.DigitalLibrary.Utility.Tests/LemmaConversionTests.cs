@@ -3,6 +3,7 @@ using System.IO;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Resources;
+using Sytato.DigitalLibrary.Resources.LemmaList;
 using Sytato.Globalization;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
