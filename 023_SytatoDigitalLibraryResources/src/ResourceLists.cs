@@ -304,8 +304,7 @@ namespace Sytato.DigitalLibrary.Resources
         }
 
         /// <summary>
-        /// Gets the catalog's grammatical-relationships resources; "zenmevio.grammaticalrelationships" stands for the
-        /// catalog's name of the resource type, which is not in the repository.
+        /// Gets the catalog's grammatical-relationships resources (resource type "zenmevio.grammar").
         /// </summary>
         public ReadOnlyCollection<ResourceInfo> GetGrammaticalRelationships(ResourceFieldSet fields)
         {
@@ -371,7 +370,7 @@ namespace Sytato.DigitalLibrary.Resources
 
         const string c_strSupportsTraitPrefix = "supports-";
         const string c_strBibleType = "text.monograph.bible";
-        const string c_strGrammaticalRelationshipsType = "zenmevio.grammaticalrelationships";
+        const string c_strGrammaticalRelationshipsType = "zenmevio.grammar";
 
         readonly LibraryCatalog m_libraryCatalog;
         readonly ResourceManager m_resourceManager;

@@ -27,8 +27,8 @@ namespace Sytato.DigitalLibrary.Resources.Tests
 			{
 				using (var catalog = new LibraryCatalog(Path.Combine(folder, "catalog")))
 				{
-					catalog.SubmitRecord(Record("LLS:GRGREEK", "zenmevio.grammaticalrelationships", "grc"), ResourceAvailability.Available);
-					catalog.SubmitRecord(Record("LLS:GRHEBREW", "zenmevio.grammaticalrelationships", "hbo"), ResourceAvailability.Available);
+					catalog.SubmitRecord(Record("LLS:GRGREEK", "zenmevio.grammar", "grc"), ResourceAvailability.Available);
+					catalog.SubmitRecord(Record("LLS:GRHEBREW", "zenmevio.grammar", "hbo"), ResourceAvailability.Available);
 					catalog.SubmitRecord(Record("LLS:NA28", "text.monograph.bible", "en"), ResourceAvailability.Available);
 					var resourceLists = new ResourceLists(catalog);
 
