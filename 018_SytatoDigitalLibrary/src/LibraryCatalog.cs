@@ -240,6 +240,16 @@ namespace Sytato.DigitalLibrary
 			return FindRecords(x => x.Type == strType, fields);
 		}
 
+		/// <summary>
+		/// Gets the distinct resource types of the resources in the library (datasets included), which sections check
+		/// for the resources they need.
+		/// </summary>
+		public ReadOnlyCollection<string> GetAvailableResourceTypes()
+		{
+			lock (m_lock)
+				return m_recordsById.Values.Where(x => x.IsAvailable && x.Type != null).Select(x => x.Type).Distinct().ToList().AsReadOnly();
+		}
+
 		public ReadOnlyCollection<ResourceInfo> GetResourcesBySeries(string strSeries, ResourceFieldSet fields)
 		{
 			return FindRecords(x => (x.UserSeries ?? x.Series) == strSeries, fields);

@@ -268,6 +268,14 @@ namespace Sytato.DigitalLibrary
 			return m_metadata.Where(x => x.AssociatedResourceId == strResourceId && x.DataType == dtrReference.DataType && IsContained(x, startSortKey, pastEndSortKey)).Select(x => x.ResourceId).FirstOrDefault();
 		}
 
+        /// <summary>
+        /// The first reverse interlinear associated with the resource that holds the language, or null.
+        /// </summary>
+        public string GetAssociatedReverseInterlinearResource(string strResourceId, LanguageName language)
+        {
+            return GetAssociatedReverseInterlinearResources(strResourceId, language).FirstOrDefault();
+        }
+
         public DataType GetAssociatedReverseInterlinearResourceDataType(string strResourceId)
         {
             if (m_metadata == null)

@@ -119,6 +119,12 @@ namespace Sytato.DigitalLibrary.Guides
 			return true;
 		}
 
+		/// <summary>Gets whether the section is offered in the given application family (every section is, unless it says otherwise).</summary>
+		public virtual bool SupportsApplicationFamily(ApplicationFamily family)
+		{
+			return true;
+		}
+
 		/// <summary>Gets the work that yields the section's reference groups (each action's result a collection of <see cref="ReferenceGroup"/>).</summary>
 		public virtual IEnumerable<AsyncAction> GetReferenceGroups()
 		{
@@ -291,6 +297,19 @@ namespace Sytato.DigitalLibrary.Guides
 			using (XmlReader subtree = reader.ReadSubtree())
 				section.InitializeFromXml(subtree);
 			return section;
+		}
+
+		/// <summary>Makes a new section of this kind with what this one saves under the given options (e.g. its configuration only).</summary>
+		public GuideSection Copy(GuideSectionXmlOptions options)
+		{
+			var text = new System.IO.StringWriter(System.Globalization.CultureInfo.InvariantCulture);
+			using (XmlWriter writer = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = true }))
+				Save(writer, options);
+			using (XmlReader reader = XmlReader.Create(new System.IO.StringReader(text.ToString())))
+			{
+				reader.MoveToContent();
+				return CopyWithXml(reader);
+			}
 		}
 
 		/// <summary>Makes a copy of this section for the guide of the given key, held by the given container.</summary>

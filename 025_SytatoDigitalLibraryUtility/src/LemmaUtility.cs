@@ -270,5 +270,15 @@ namespace Sytato.DigitalLibrary.Resources.LemmaList
                 return GetLemmas(lemmaCandidates, EnumerableUtility.Enumerate(language), resourceLists, AsyncWorkItem.Current);
             }
         }          
+
+        /// <summary>
+        /// Compares lemma texts by their letters (case and diacritics ignored), then ordinally, so "ἐν" sorts
+        /// between "εἰς" and "ἐπί".
+        /// </summary>
+        public static int CompareAlphabetically(string strLemmaX, string strLemmaY)
+        {
+            int nCompare = System.Globalization.CultureInfo.InvariantCulture.CompareInfo.Compare(strLemmaX, strLemmaY, System.Globalization.CompareOptions.IgnoreCase | System.Globalization.CompareOptions.IgnoreNonSpace);
+            return nCompare != 0 ? nCompare : string.CompareOrdinal(strLemmaX, strLemmaY);
+        }
     }
 }

@@ -72,11 +72,11 @@ namespace Sytato.DigitalLibrary.Guides.Sections
             }
         }
 
-        public FlowDirection OriginalTextFlowDirection
+        public RichTextFlowDirection? OriginalTextFlowDirection
         {
             get
             {
-                return m_flowDirection;
+                return (RichTextFlowDirection) m_flowDirection;
             }
         }
 

@@ -20,6 +20,12 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		private const string c_resourcePrefix = "Grammar";
 
 		/// <summary>
+		/// Separates a head token's display text from a word in one label (e.g. a grammatical
+		/// relationship's reference group "Subject: logos").
+		/// </summary>
+		public const string TokenSeparator = ": ";
+
+		/// <summary>
 		/// This method constructs various Guide Panel sesstions and registers them
 		/// </summary>
 		/// <param name="services">Services that the sections might need</param>
