@@ -16,7 +16,8 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 {
 	/// <summary>
 	/// The web sections SectionsUtility makes for a guide library: each web resource is registered and a copy of its
-	/// configuration goes to the system templates of its query type, so a guide opened from such a template lists it.
+	/// configuration goes to the system templates of its query type, so a guide opened from such a template lists it; the
+	/// topic web links are offered by application family.
 	/// </summary>
 	public class SectionsUtilityTests
 	{
@@ -55,7 +56,36 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 			}
 		}
 
-		sealed class Services : IGuideServices
+		[Theory]
+		[InlineData(ApplicationFamily.Default, true, true)]
+		[InlineData(ApplicationFamily.Lorvinix, true, false)]
+		[InlineData(ApplicationFamily.Visualization, false, false)]
+		public void TopicWebLinksAreOfferedByFamily(ApplicationFamily family, bool registered, bool inTopicGuide)
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "topiclinks021-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				using (var catalog = new LibraryCatalog(Path.Combine(folder, "catalog")))
+				{
+					var services = new Services(new ResourceLists(catalog)) { ApplicationFamily = family };
+					var licenseManager = (LicenseManager) FormatterServices.GetUninitializedObject(typeof(LicenseManager));
+					var library = new GuideLibrary(new GuideTransactions.GuideManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder)), licenseManager, services.ResourceLists);
+					library.LoadTemplates();
+
+					SectionsUtility.AddTopicWebLinkSection(library, services, new DisabledHttpWebRequestFactory());
+
+					Assert.Equal(registered, library.GetSectionsSupportingKind(GuideKeyKind.Topic).Any());
+					Assert.Equal(inTopicGuide, library.TopicGuideTemplate.Sections.Any(s => s.Name == "TopicWebLinks"));
+				}
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+
+		sealed class Services : IGuideServices, IApplicationFamilyProvider
 		{
 			public Services(ResourceLists resourceLists)
 			{
@@ -63,7 +93,9 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 			}
 
 			public ResourceLists ResourceLists { get; }
-			public IApplicationFamilyProvider ApplicationFamilyProvider { get { return null; } }
+			public IApplicationFamilyProvider ApplicationFamilyProvider { get { return this; } }
+			public ApplicationFamily ApplicationFamily { get; set; }
+			public string ApplicationFamilyName { get { return ApplicationFamily.ToString(); } }
 			public Sytato.DigitalLibrary.RichText.CopyBibleVersesManager CopyBibleVersesManager { get { return null; } }
 			public Documents.DocumentManager DocumentManager { get { return null; } }
 			public KeyLinkManager KeyLinkManager { get { return null; } }
