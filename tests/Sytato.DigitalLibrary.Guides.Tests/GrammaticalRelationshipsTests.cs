@@ -1,6 +1,11 @@
+using System;
+using System.IO;
 using System.Linq;
 using Sytato.DataTypes;
 using Sytato.DigitalLibrary.Guides.Sections;
+using Sytato.DigitalLibrary.Resources;
+using Sytato.Utility;
+using Sytato.Utility.Threading;
 using Xunit;
 
 namespace Sytato.DigitalLibrary.Guides.Tests
@@ -8,7 +13,8 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 	/// <summary>
 	/// Grammatical relationship grouping (the verses view and the passage lists of the grammatical relationships and
 	/// preposition usage sections): contexts ordered by their hit counts, then by title, each showing five hits until
-	/// expanded; head tokens shown by their localized names.
+	/// expanded; head tokens shown by their localized names. The sections are offered when the library holds both a
+	/// reverse interlinear and a grammar (the catalog's resource types, as SectionsUtility gathers them).
 	/// </summary>
 	public class GrammaticalRelationshipsTests
 	{
@@ -34,6 +40,33 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 		public void HeadTokensShowTheirLocalizedNamesOrThemselves(string token, string expected)
 		{
 			Assert.Equal(expected, SectionsUtility.ConvertHeadTokenToDisplayText(token));
+		}
+
+		[Theory]
+		[InlineData("zenmevio.reverse-interlinear,zenmevio.grammar", true)]
+		[InlineData("zenmevio.grammar,text.monograph.bible", false)]
+		[InlineData("zenmevio.reverse-interlinear", false)]
+		public void SectionsNeedAReverseInterlinearAndAGrammar(string types, bool offered)
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "grammar021-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				using (var catalog = new LibraryCatalog(folder))
+				{
+					foreach (string type in types.Split(','))
+						catalog.SubmitRecord(new LibraryCatalogSubmitRecordInfo { ResourceId = "LLS:" + type, Title = Sytato.Globalization.SortTitleUtility.CreateSortableTitle(type, new LanguageName("en")), Type = type }, ResourceAvailability.Available);
+					var resourceLists = new ResourceLists(catalog);
+					var availableTypes = catalog.GetAvailableResourceTypes().ToSet();
+
+					Assert.Equal(offered, new GrammaticalRelationshipsSection(null, catalog, resourceLists, null, null).HasRequiredResources(null, catalog, resourceLists, availableTypes, WorkState.None));
+					Assert.Equal(offered, new PrepositionUsageSection(null, catalog, resourceLists, null, null, null).HasRequiredResources(null, catalog, resourceLists, availableTypes, WorkState.None));
+				}
+			}
+			finally
+			{
+				if (Directory.Exists(folder))
+					Directory.Delete(folder, true);
+			}
 		}
 
 		static GrammaticalHitModel[] Hits(int count)
