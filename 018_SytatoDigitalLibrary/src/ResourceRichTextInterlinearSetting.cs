@@ -29,6 +29,10 @@ namespace Sytato.DigitalLibrary
 		/// The names 025's previews give the same setting: the interlinear lines hidden, only the top line.
 		/// </summary>
 		Hidden = TopLine,
-		InterlinearTop = TopLine
+		InterlinearTop = TopLine,
+		/// <summary>
+		/// The handouts' name: the interlinear lines ignored, only the surface text (the top line).
+		/// </summary>
+		Ignore = TopLine
 	}
 }

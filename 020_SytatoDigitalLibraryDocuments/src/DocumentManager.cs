@@ -14,7 +14,7 @@ using Sytato.Utility.SQLite;
 namespace Sytato.DigitalLibrary.Documents
 {
 	[ObjectiveCVisible]
-	public sealed class DocumentManager : DisposableService
+	public sealed partial class DocumentManager : DisposableService
 	{
 		readonly string m_documentManagerId;
 		EventHandler<DocumentChangedEventArgs> DocumentInitialSync;

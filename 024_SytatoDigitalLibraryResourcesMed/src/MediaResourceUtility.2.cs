@@ -77,7 +77,7 @@ namespace Sytato.DigitalLibrary.Resources.Media
 			return GetMediaQuery(node);
 		}
 
-		public static Query GetMediaQuery(IList<DataTypeReference> listReferences)
+		public static Query GetMediaQuery(this IList<DataTypeReference> listReferences)
 		{
 			return GetMediaQuery(new TermQueryNode(QueryTerm.CreateForConvertedReferences(listReferences, DataTypeReferenceMatch.Inclusive)));
 		}
@@ -150,7 +150,7 @@ namespace Sytato.DigitalLibrary.Resources.Media
 		/// </summary>
 		/// <param name="query">The query.</param>
 		/// <returns>A collection of MediaReferenceInfo objects, one for each media found that is associated with the query.</returns>
-		public static ReadOnlyCollection<MediaReferenceInfo> GetMedia(Query query, 
+		public static ReadOnlyCollection<MediaReferenceInfo> GetMedia(this Query query, 
 			ResourceManager resourceManager, LibraryCatalog catalog, LibraryIndex index, Func<MediaMetadata, string, double> fnRankItem, 
 			int nMaxResults, IWorkState state)
 		{

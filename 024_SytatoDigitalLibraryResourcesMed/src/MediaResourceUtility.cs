@@ -67,7 +67,7 @@ namespace Sytato.DigitalLibrary.Resources.Media
             { MediaTagKind.Timeline, "timeline" },
         }.AsReadOnly();
 
-        public static MediaMetadata GetMediaMetadataForName( Resource resource, string strMediaName, IWorkState state)
+        public static MediaMetadata GetMediaMetadataForName( this Resource resource, string strMediaName, IWorkState state)
         {
             if (resource == null)
             {

@@ -34,6 +34,8 @@ namespace Sytato.SearchEngine
 		Loose = Stem,
 		Complete = Exact,
 		// The text anywhere inside a word (the guides' collection headings); the term searches it as a regular expression.
-		AlwaysSubstring = 6
+		AlwaysSubstring = 6,
+		// The handouts' name for their clippings search: any form of a word matches, as with its stem.
+		Any = Stem
 	}
 }

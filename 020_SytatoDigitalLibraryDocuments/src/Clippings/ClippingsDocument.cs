@@ -3,6 +3,8 @@ namespace Sytato.DigitalLibrary.Documents.Clippings
    using Sytato.DataTypes;
    using Sytato.DataTypes.RichText;
    using Sytato.RichText;
+   using Sytato.RichText.Conversions;
+   using Sytato.SearchEngine;
    using Sytato.Utility;
    using Sytato.Utility.IfNotNull;
    using Sytato.Utility.Threading;
@@ -309,6 +311,68 @@ namespace Sytato.DigitalLibrary.Documents.Clippings
          {
             base.Dispose( disposing );
          }
+      }
+
+      /// <summary>
+      /// The clippings (in document order) with a reference in their title, content, tags or notes
+      /// that intersects the reference (converted between data types when needed).
+      /// </summary>
+      public ReadOnlyCollection<Clipping> GetClippingsWithReference( DataTypeReference reference )
+      {
+         if ( reference == null )
+            throw new ArgumentNullException( nameof( reference ) );
+
+         this.VerifyNotDisposed();
+         return this.m_collClippings.Where( clipping => this.GetReferencesForClipping( clipping ).Any( r => r.IntersectsWithConversion( reference ) ) ).ToReadOnlyCollection();
+      }
+
+      /// <summary>
+      /// The clippings (in document order) whose title, content, notes or tags hold every word of the
+      /// text, ignoring case; none for an empty text.
+      /// </summary>
+      public ReadOnlyCollection<Clipping> GetClippingsMatchingText( String strText )
+      {
+         this.VerifyNotDisposed();
+         string[] astrWords = ( strText ?? "" ).Split( (char[]) null, StringSplitOptions.RemoveEmptyEntries );
+         if ( astrWords.Length == 0 )
+            return ListUtility.CreateReadOnlyCollection<Clipping>();
+
+         return this.m_collClippings.Where( clipping =>
+         {
+            string strClippingText = GetClippingText( clipping );
+            return astrWords.All( strWord => strClippingText.IndexOf( strWord, StringComparison.CurrentCultureIgnoreCase ) >= 0 );
+         } ).ToReadOnlyCollection();
+      }
+
+      /// <summary>
+      /// Indexes the document's title, then each clipping's title, content, notes, tags and references, so the
+      /// document manager's text search finds the document by them.
+      /// </summary>
+      protected override void IndexCore( Indexer indexer, IWorkState state )
+      {
+         int nCharacterOffset = 0, nWordOffset = 1;
+         var language = Sytato.Globalization.Culture.Current.LanguageName;
+
+         using ( IDocumentIndexer documentIndexer = indexer.BeginDocument( this.Info.DocumentId ) )
+         {
+            DocumentIndexerUtility.IndexWords( documentIndexer, this.Title ?? "", language, "title", ref nCharacterOffset, ref nWordOffset );
+
+            foreach ( Clipping clipping in this.m_collClippings.UntilCanceled( state ) )
+            {
+               DocumentIndexerUtility.IndexWords( documentIndexer, RichTextToPlainText.Convert( clipping.Title.EmptyIfNull() ), language, "title", ref nCharacterOffset, ref nWordOffset );
+               DocumentIndexerUtility.IndexWords( documentIndexer, RichTextToPlainText.Convert( clipping.Content.EmptyIfNull() ), language, "content", ref nCharacterOffset, ref nWordOffset );
+               DocumentIndexerUtility.IndexWords( documentIndexer, RichTextToPlainText.Convert( clipping.Notes.EmptyIfNull() ), language, "notes", ref nCharacterOffset, ref nWordOffset );
+               DocumentIndexerUtility.IndexWords( documentIndexer, String.Join( " ", clipping.Tags.EmptyIfNull() ), language, "tags", ref nCharacterOffset, ref nWordOffset );
+               foreach ( DataTypeReference reference in this.GetReferencesForClipping( clipping ) )
+                  DocumentIndexerUtility.IndexReference( documentIndexer, reference, "references", ref nCharacterOffset, ref nWordOffset );
+            }
+         }
+      }
+
+      static string GetClippingText( Clipping clipping )
+      {
+         return String.Join( "\n", RichTextToPlainText.Convert( clipping.Title.EmptyIfNull() ), RichTextToPlainText.Convert( clipping.Content.EmptyIfNull() ),
+            RichTextToPlainText.Convert( clipping.Notes.EmptyIfNull() ), String.Join( " ", clipping.Tags.EmptyIfNull() ) );
       }
 
       /// <summary>

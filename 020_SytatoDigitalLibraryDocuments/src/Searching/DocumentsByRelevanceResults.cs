@@ -52,6 +52,15 @@ namespace Sytato.DigitalLibrary.Documents.Searching {
             m_collDocuments = ListUtility.CreateReadOnlyCollection<string>();
         }
 
+        /// <summary>
+        /// The documents found without a search of the index (by their stored references): no search results.
+        /// </summary>
+        internal DocumentsByRelevanceResults(int nStartIndex, ReadOnlyCollection<string> collDocumentIds) {
+            m_nStartIndex = nStartIndex;
+            m_collResults = ListUtility.CreateReadOnlyCollection<SearchResult>();
+            m_collDocuments = collDocumentIds;
+        }
+
         internal DocumentsByRelevanceResults(int nStartIndex, ReadOnlyCollection<SearchResult> collResults) {
             m_nStartIndex = nStartIndex;
             m_collResults = collResults;

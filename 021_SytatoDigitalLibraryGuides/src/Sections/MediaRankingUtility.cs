@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Specific;
+using Sytato.RichText;
 using Sytato.Utility.Threading;
 
 namespace Sytato.DigitalLibrary.Guides.Sections
@@ -45,7 +46,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		/// <summary>
 		/// Whether one of the media's references intersects the passage (converted to the passage's data type when needed).
 		/// </summary>
-		public static bool HasIntersectingReference(IEnumerable<DataTypeReference> seqReferences, DataTypeReference referencePassage)
+		public static bool HasIntersectingReference(this IEnumerable<DataTypeReference> seqReferences, DataTypeReference referencePassage)
 		{
 			if (referencePassage == null)
 				return false;
@@ -75,6 +76,20 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 			if (!HasIntersectingReference(seqDiagramReferences, referencePassage))
 				return 0;
 			return 1 + GetDiagramRank(seqPersonIds, diagramPeopleIds, nPeopleNodeCount, significantPeopleIds);
+		}
+
+		/// <summary>
+		/// The rank of a map for a passage: 0 when none of the map's references meets the passage; otherwise 1 plus one
+		/// for each of the passage's places on the map. The map's title and the passage's people are taken as the
+		/// handouts pass them; they do not change the rank.
+		/// </summary>
+		public static double GetMapRank(IEnumerable<BibleKnowledgebaseReference> seqPlaceIds, IList<BibleKnowledgebaseReference> mapPlaceIds,
+			IEnumerable<DataTypeReference> seqMapReferences, DataTypeReference referencePassage, IEnumerable<RichTextElement> mapTitle,
+			IEnumerable<BibleKnowledgebaseReference> seqPersonIds)
+		{
+			if (!HasIntersectingReference(seqMapReferences, referencePassage))
+				return 0;
+			return 1 + (seqPlaceIds == null || mapPlaceIds == null ? 0 : seqPlaceIds.Where(mapPlaceIds.Contains).Distinct().Count());
 		}
 	}
 }

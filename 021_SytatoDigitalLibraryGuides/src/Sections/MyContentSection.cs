@@ -7,6 +7,7 @@ using Sytato.Utility;
 using Sytato.Utility.Threading;
 using Sytato.DigitalLibrary.Documents;
 using Sytato.DigitalLibrary.Documents.Searching;
+using Sytato.DigitalLibrary.GuideTransactions;
 using System.Collections.ObjectModel;
 
 namespace Sytato.DigitalLibrary.Guides.Sections

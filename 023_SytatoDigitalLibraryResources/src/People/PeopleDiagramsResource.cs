@@ -53,6 +53,15 @@ namespace Sytato.DigitalLibrary.Resources.People
 		}
 
 		/// <summary>
+		/// The diagram with its nodes, none of them the current person's (the handouts draw a diagram for no one
+		/// person).
+		/// </summary>
+		public BiblicalDiagramModel GetDiagram ( string strDiagram, Culture culture, Func<BibleKnowledgebaseReference, string> getPreferredName, IWorkState state )
+		{
+			return GetDiagram ( strDiagram, culture, getPreferredName, state, null, true );
+		}
+
+		/// <summary>
 		/// Includes the nodes. The outer keep-alive scope nests inside the one taken by the
 		/// overload it calls.
 		/// </summary>

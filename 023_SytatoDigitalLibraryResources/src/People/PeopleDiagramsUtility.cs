@@ -22,8 +22,22 @@ namespace Sytato.DigitalLibrary.Resources.People
     /// person, <c>navigable</c> and <c>significant</c> as "yes") and <c>edges/edge</c> (<c>from</c>, <c>to</c>,
     /// <c>class</c>, <c>start</c>/<c>end</c> caps "arrow" or none, <c>curve</c> depth).
     /// </summary>
-    internal static class PeopleDiagramsUtility
+    public static class PeopleDiagramsUtility
     {
+        /// <summary>
+        /// Draws the diagram in the skin (a <see cref="Sytato.Utility.Windows.Controls.DiagramSkin"/>) at its natural size
+        /// on a white background; null when the bitmap cannot be made. WPF: call it on the dispatcher's thread.
+        /// </summary>
+        public static System.Windows.Media.Imaging.BitmapSource CreateBitmapSource(BiblicalDiagramModel diagram, IDiagramSkin skin,
+            Sytato.Utility.Windows.BitmapRenderQuality quality)
+        {
+            if (diagram == null)
+                throw new ArgumentNullException("diagram");
+
+            var element = new Sytato.Utility.Windows.Controls.Diagram { Model = diagram, Skin = (Sytato.Utility.Windows.Controls.DiagramSkin) skin };
+            return Sytato.Utility.Windows.BitmapSourceUtility.CreateFromUIElement(element, quality);
+        }
+
         /// <summary>
         /// The diagram, with its nodes and edges when asked (the nodes titled by the person's preferred name); the
         /// node of the current person is the current node.
