@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using Sytato.DataTypes;
+using Sytato.DataTypes.Bible;
+using Sytato.DigitalLibrary.Documents;
+using Sytato.DigitalLibrary.Documents.Clippings;
+using Sytato.DigitalLibrary.Guides.Sections;
+using Sytato.DigitalLibrary.Resources;
+using Sytato.RichText;
+using Sytato.Utility;
+using Sytato.Utility.Data;
+using Sytato.Utility.Threading;
+using Xunit;
+
+namespace Sytato.DigitalLibrary.Guides.Tests
+{
+	/// <summary>
+	/// A handout's text items from the user's clippings: the clippings documents holding the passage give their clippings
+	/// of the passage, and those found by the text search (the documents' index) also their clippings of the text; a
+	/// document found by text only gives none. No excerpts resource is installed.
+	/// </summary>
+	public sealed class HandoutExcerptsTests : IDisposable
+	{
+		[Fact]
+		public void ExcerptsComeFromTheClippingsOfThePassageAndTheirTextMatches()
+		{
+			AddClippings(Clip("Love", "God so loved the world", "John 3:16"), Clip("Grace", "Saved by grace through faith", null), Clip("Light", "In the beginning", "Gen 1:1"));
+			AddClippings(Clip("Alone", "By grace alone", null));
+
+			using (var catalog = new LibraryCatalog(Path.Combine(m_folder, "catalog")))
+			{
+				var resourceManager = new NoBooksResourceManager();
+				var reference = (BibleReference) DataTypeManager.Instance.LoadReference("bible.64.3");
+
+				var items = HandoutItemUtility.GetExcerpts(new HandoutItemSearchData("grace", reference), resourceManager, catalog, m_manager,
+					new ResourceLists(resourceManager, catalog), WorkState.None);
+
+				Assert.Equal(new[] { "Love", "Grace" }, items.Select(x => PlainText(x.Title)));
+				Assert.Equal("God so loved the world", PlainText(items[0].Content));
+			}
+		}
+
+		void AddClippings(params Clipping[] clippings)
+		{
+			using (var document = (ClippingsDocument) m_manager.CreateNewDocument(ClippingsDocument.DocumentKind))
+			{
+				foreach (Clipping clipping in clippings)
+					document.AddClipping(clipping);
+				document.Save();
+			}
+		}
+
+		static Clipping Clip(string title, string text, string tag)
+		{
+			return new Clipping("LLS:1", ListUtility.CreateReadOnlyCollection<RichTextElement>(new RichTextRun { Text = title }), new DateTime(2024, 3, 4), "1", null,
+				ListUtility.CreateReadOnlyCollection<RichTextElement>(new RichTextRun { Text = text }), null,
+				tag == null ? null : ListUtility.CreateReadOnlyCollection(tag), 0, Guid.NewGuid(), 0);
+		}
+
+		static string PlainText(IEnumerable<RichTextElement> elements) => string.Concat(elements.OfType<RichTextRun>().Select(x => x.Text));
+
+		public HandoutExcerptsTests()
+		{
+			Directory.CreateDirectory(m_folder);
+			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true, new NoBooksResourceManager(),
+				new[] { ClippingsDocument.DocumentKind }, null);
+		}
+
+		public void Dispose()
+		{
+			m_manager.Dispose();
+			Directory.Delete(m_folder, true);
+		}
+
+		// No books are installed: every resource id opens to nothing.
+		sealed class NoBooksResourceManager : ResourceManager
+		{
+			protected override void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden) => throw new NotSupportedException();
+			protected override string GetResourceManagerIdCore() => "test";
+			protected override ReadOnlyCollection<ResourceManagerRevision> GetRevisionsCore(long nOldestKnownRevision, int nMaxRevisions) => throw new NotSupportedException();
+			protected override long GetLatestRevisionNumberCore() => 0;
+			protected override Scope OpenResourceCore(string strResourceId, bool bScoped, out Resource resource) { resource = null; return null; }
+			protected override HashSet<string> GetHiddenResourceIdsCore(IWorkState state) => new HashSet<string>();
+			protected override ReadOnlyCollection<HiddenResourceInfo> GetHiddenResourcesCore(IWorkState state) => new ReadOnlyCollection<HiddenResourceInfo>(new HiddenResourceInfo[0]);
+			protected override bool IsResourceHiddenCore(string strResourceId) => false;
+			protected override ReadOnlyCollection<string> GetDiscoveryPathsCore() => new ReadOnlyCollection<string>(new string[0]);
+			protected override DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver) => throw new NotSupportedException();
+		}
+
+		readonly string m_folder = Path.Combine(Path.GetTempPath(), "handout021-" + Guid.NewGuid().ToString("N"));
+		readonly DocumentManager m_manager;
+	}
+}
