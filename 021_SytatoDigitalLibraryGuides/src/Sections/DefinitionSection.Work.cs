@@ -20,7 +20,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
         /// key-link destinations in the selected collection (all resources when none), the first one's article as the
         /// definition and its link, the others as links; the concepts of the key (a word's concepts by its exact text, a
         /// topic's related concepts), their preaching themes and the word senses of the word or topic; for a topic also
-        /// its search terms and broader and narrower concepts, as the related-topics section gives them.
+        /// its search terms and broader and narrower concepts, as the related-topics section gives them. The section has
+        /// content when a definition was found.
         /// </summary>
         private static IEnumerable<AsyncAction> DoWork( DefinitionSection section )
         {
@@ -148,8 +149,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                 section.ChildConcepts = childConcepts;
                 // Every destination is found in one pass, so there is never more to find.
                 section.CanContinue = false;
-                section.HasContent = listContent != null || links.Count != 0 || !concepts.IsNullOrEmpty() || !themes.IsNullOrEmpty() ||
-                    !senses.IsNullOrEmpty() || conceptTopic != null;
+                // The section shows (and exports) a definition: without one it has no content, whatever else was found.
+                section.HasContent = listContent != null;
             }
         }
     }
