@@ -13,6 +13,8 @@ namespace Sytato.DigitalLibrary
 		Verse = Reference,
 		// A sermon file's segment (its illustrations), found by its heading as a headword.
 		Segment = Headword,
+		// An index of the text's structure by reference (a Bible's verses), as the word sections look for it.
+		Structure = Reference,
 	}
 
 	[Flags]

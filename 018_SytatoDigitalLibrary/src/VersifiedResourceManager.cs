@@ -36,6 +36,15 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
+		/// A manager that also counts the words of the resources by reference, from the word counts the manager holds.
+		/// </summary>
+		public VersifiedResourceManager(LibraryCatalog catalog, ResourceCollectionManager collectionManager, ReferenceWordCounts.ReferenceWordCountManager wordCountManager)
+			: this(catalog, collectionManager)
+		{
+			m_wordCountManager = wordCountManager;
+		}
+
+		/// <summary>
 		/// Gets the groups of versified data types whose references convert to each other (e.g. the Bible
 		/// versifications), each group headed by the first of its types that the data type manager lists.
 		/// </summary>
@@ -152,6 +161,31 @@ namespace Sytato.DigitalLibrary
 				.Where(dt => dt != null && dt.IsVersified && IsResourceVersifiedForDataType(info.Value, dt)).Distinct().ToList().AsReadOnly();
 		}
 
+		/// <summary>
+		/// Whether the words of the catalog's resource can be counted by reference (a word count manager is given and the
+		/// catalog knows the resource's version).
+		/// </summary>
+		public bool SupportsWordCounts(string strResourceId)
+		{
+			return m_wordCountManager != null && m_catalog != null && GetResourceVersion(strResourceId) != null;
+		}
+
+		/// <summary>
+		/// The number of words of the resource's current version within the reference; 0 when its words cannot be counted.
+		/// </summary>
+		public int GetWordCount(string strResourceId, DataTypeReference reference)
+		{
+			string strVersion = m_wordCountManager == null || m_catalog == null ? null : GetResourceVersion(strResourceId);
+			return strVersion == null ? 0 : m_wordCountManager.GetWordCounts(strResourceId, strVersion, reference);
+		}
+
+		private string GetResourceVersion(string strResourceId)
+		{
+			ResourceInfo? info = m_catalog.GetResourceInfo(strResourceId, new ResourceFieldSet(ResourceField.ResourceId, ResourceField.Version));
+			return info == null || string.IsNullOrEmpty(info.Value.Version) ? null : info.Value.Version;
+		}
+
+		readonly ReferenceWordCounts.ReferenceWordCountManager m_wordCountManager;
 		readonly LibraryCatalog m_catalog;
 		readonly ResourceCollectionManager m_collectionManager;
 	}

@@ -270,5 +270,20 @@ namespace Sytato.DigitalLibrary.Resources.LemmaList
                 return GetLemmas(lemmaCandidates, EnumerableUtility.Enumerate(language), resourceLists, AsyncWorkItem.Current);
             }
         }          
+        /// <summary>
+        /// The lemma list of each language the catalog's lemma lists have (as <see cref="GetLemmaList"/> picks it for
+        /// the resource), by the language's tag; languages whose list does not open are left out.
+        /// </summary>
+        public static Dictionary<string, LemmaListResource> GetLemmaListsByLanguage(this string strResourceId, ResourceLists resourceLists, IWorkState state)
+        {
+            var dictLemmaLists = new Dictionary<string, LemmaListResource>();
+            foreach (LanguageName language in resourceLists.GetLemmaLists(s_setIdLanguages).SelectMany(ri => ri.Languages).Distinct().UntilCanceled(state))
+            {
+                LemmaListResource lemmaList = GetLemmaList(strResourceId, language, resourceLists, state);
+                if (lemmaList != null && !dictLemmaLists.ContainsKey(language.Language))
+                    dictLemmaLists.Add(language.Language, lemmaList);
+            }
+            return dictLemmaLists;
+        }
     }
 }

@@ -23,6 +23,14 @@ namespace Sytato.Globalization
 			get { return m_language; }
 		}
 
+		/// <summary>
+		/// The language (as <see cref="Language"/>).
+		/// </summary>
+		public LanguageName LanguageName
+		{
+			get { return m_language; }
+		}
+
 		public StringFolder StringFolder
 		{
 			get { return StringFolder.Default; }

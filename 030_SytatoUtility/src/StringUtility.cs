@@ -281,6 +281,14 @@ namespace Sytato.Utility
 			return (int) Math.Round(100.0 * (nMaxLength - anPrevious[right.Length]) / nMaxLength);
 		}
 
+		/// <summary>
+		/// The string, or <paramref name="strDefault"/> when it is null or empty.
+		/// </summary>
+		public static string DefaultIfEmpty(this string str, string strDefault)
+		{
+			return string.IsNullOrEmpty(str) ? strDefault : str;
+		}
+
 		static readonly Encoding s_encoding = new UTF8Encoding(false);
 		static readonly Lazy<PlatformServices> s_platformServices = new Lazy<PlatformServices>(PlatformServicesFactory.Create);
 	}

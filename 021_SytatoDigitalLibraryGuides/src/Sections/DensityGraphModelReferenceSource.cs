@@ -18,6 +18,14 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 			m_strResourceId = strResourceId;
 		}
 
+		/// <summary>
+		/// A reference of no particular resource.
+		/// </summary>
+		public DensityGraphModelReferenceSource(DataTypeReference reference)
+			: this(reference, null)
+		{
+		}
+
 		public DataTypeReference Reference
 		{
 			get

@@ -24,5 +24,13 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		{
 			return seqModels.OrderByDescending(model => model.RelatedWords.Sum(word => word.HitCount)).ThenBy(model => model.DisplayText, StringComparer.Ordinal);
 		}
+
+		/// <summary>
+		/// Orders the usage summary's contexts for display: the most hits first, then by title.
+		/// </summary>
+		public static IEnumerable<UsageSummaryContextModel> OrderModels(IEnumerable<UsageSummaryContextModel> seqModels)
+		{
+			return seqModels.OrderByDescending(model => model.TotalCount).ThenBy(model => model.Title, StringComparer.Ordinal);
+		}
 	}
 }

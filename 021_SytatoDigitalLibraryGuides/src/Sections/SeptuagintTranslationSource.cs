@@ -121,7 +121,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
             // Only a structural Bible milestone index can map hit positions to verses; without one
             // nothing further can be computed.
-            ResourceMilestoneIndex septuagintMilestoneIndex = sepetuagintResource.MilestoneIndexes.FirstOrDefault(index => index.Kind == ResourceMilestoneKind.Structure && index.DataType is BibleDataType);
+            ResourceMilestoneIndex septuagintMilestoneIndex = sepetuagintResource.MilestoneIndexes.FirstOrDefault(index => index.MilestoneKind == ResourceMilestoneKind.Structure && index.DataType is BibleDataType);
 
 			if (septuagintMilestoneIndex == null)
 			{

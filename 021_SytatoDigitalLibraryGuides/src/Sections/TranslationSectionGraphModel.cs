@@ -22,6 +22,14 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		}
 
 		/// <summary>
+		/// Constructs an instance with no graph selected.
+		/// </summary>
+		public TranslationSectionGraphModel(DensityGraphModel densityGraphModel, RingGraphModel ringGraphModel)
+			: this(densityGraphModel, ringGraphModel, null)
+		{
+		}
+
+		/// <summary>
 		/// Contains the density graph model to display in the density graph usercontrol.
 		/// </summary>
 		public DensityGraphModel DensityGraphModel

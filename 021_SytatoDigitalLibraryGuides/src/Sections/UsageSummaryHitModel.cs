@@ -38,6 +38,11 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		/// </summary>
 		public ReadOnlyCollection<RichTextElement> PostText { get { return m_postText; } }
 
+		/// <summary>
+		/// How many further hits of its context this hit stands for (their centre words share its stem).
+		/// </summary>
+		public int SimilarMarkCount { get; set; }
+
 		readonly ReverseInterlinearReference m_reference;
 		readonly ReadOnlyCollection<RichTextElement> m_text;
 		readonly ReadOnlyCollection<RichTextElement> m_preText;

@@ -80,7 +80,7 @@ namespace Sytato.DigitalLibrary.Resources.ReverseInterlinear
         }
 
         // get aligned columns for the intersection of text range with all ri resources of a bible
-        public static ReadOnlyCollection<ReverseInterlinearAlignedColumn> AlignColumnsWithTextRanges(ResourceTextRange textRange, ResourceManager resourceManager, ReverseInterlinearManager reverseInterlinearManager, LibraryCatalog libraryCatalog, IWorkState state)
+        public static ReadOnlyCollection<ReverseInterlinearAlignedColumn> AlignColumnsWithTextRanges(this ResourceTextRange textRange, ResourceManager resourceManager, ReverseInterlinearManager reverseInterlinearManager, LibraryCatalog libraryCatalog, IWorkState state)
         {
             var resourceId = ((ResourceObject) textRange).Resource.ResourceId;
             var resourceInfo = libraryCatalog.GetResourceInfo(resourceId, new ResourceFieldSet(new[] { ResourceField.Type }));
