@@ -147,6 +147,22 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 		}
 
 		[Theory]
+		[InlineData("bible.1.1.1", 0, 0)]
+		[InlineData("bible.19.23.1", 0, 2)]
+		[InlineData("bible+lxx.19.22.1", 0, 2)]
+		[InlineData("bible.64.3.16", 1, 0)]
+		[InlineData("bible.66.8.28", 1, 2)]
+		[InlineData("bible.87.1.1", 1, 4)]
+		public void DensityColoursFollowTheCanonSection(string reference, int testament, int section)
+		{
+			var method = typeof(TranslationSectionUtility).GetMethod("GetColorIndex", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+			var index = (Sytato.Utility.ViewModels.DensityDataColorIndex) method.Invoke(null, new object[] { (Sytato.DataTypes.Bible.BibleReference) DataTypeManager.Instance.LoadReference(reference) });
+
+			Assert.Equal(testament, index.ColorIndex1);
+			Assert.Equal(section, index.ColorIndex2);
+		}
+
+		[Theory]
 		[InlineData("en", "The", true)]
 		[InlineData("en", "Lord", false)]
 		[InlineData("el", "ὁ", true)]
