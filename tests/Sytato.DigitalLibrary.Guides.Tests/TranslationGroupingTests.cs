@@ -12,6 +12,7 @@ using Sytato.DigitalLibrary.Guides.Sections;
 using Sytato.DigitalLibrary.Resources.ReverseInterlinear;
 using Sytato.Utility;
 using Sytato.Utility.Data;
+using Sytato.Utility.Threading;
 using Xunit;
 
 namespace Sytato.DigitalLibrary.Guides.Tests
@@ -37,6 +38,7 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 			info.GetType().GetProperty("TranslationLanguage").SetValue(info, new LanguageName("en"));
 			info.GetType().GetProperty("DataType").SetValue(info, Ref("bible.64.1.1").DataType);
 			SetField(core, "m_info", info);
+			SetField(core, "m_lemmaKindId", 1L);
 			foreach (string pool in new[] { "m_poolWordNumber", "m_poolTextAlign" })
 			{
 				SetField(core, pool, new ObjectPool<IConnector>(new ConnectorPoolableObjectFactory(p => new PoolableConnector(new SQLiteConnection("Data Source=" + path), p)),
@@ -75,8 +77,14 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 			}
 		}
 
-		// λόγος translated "Word" (John 1:1), "word" (John 1:14, Luke 8:11) and "words" (John 5:24, with an excused "the").
-		static string CreateFixture(LemmaReference lemma)
+		static LemmaReference Lemma(string text)
+		{
+			return (LemmaReference) DataTypeManager.Instance.LoadReference("lemma.lbs.el." + text);
+		}
+
+		// Each occurrence: its verse, its translation word (all stem to "word") and the lemmas of the original words
+		// aligned with it; an excused "the" follows the last one.
+		static string CreateFixture(params string[][] occurrences)
 		{
 			string path = Path.Combine(Path.GetTempPath(), "021-ri-" + Guid.NewGuid().ToString("N") + ".db");
 			using (var connection = new SQLiteConnection("Data Source=" + path))
@@ -88,31 +96,41 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 					create table WordPropertyMapping (Id integer primary key, WordNumberId integer, WordPropertyId integer);
 					create table OriginalWord (MappingEntityId integer, WordNumberKey blob);
 					create table VerseReference (Id integer primary key, Reference blob);
-					create table TranslationWord (DocumentPosition integer, WordKey text, VerseReferenceEntityId integer, MappingEntityId integer, IsExcuse integer, IsPrimary integer);
-					insert into PropertyKind values (1, 'Lemma');");
-				Execute(connection, "insert into WordProperty values (1, 1, @Lemma)", "Lemma", lemma.SaveToBytes());
-				string[] references = { "bible.64.1.1", "bible.64.1.14", "bible.63.8.11", "bible.64.5.24" };
-				string[] words = { "Word", "word", "word", "words" };
-				for (int n = 1; n <= 4; n++)
+					create table TranslationStem (Id integer primary key, StemKey text, Original text);
+					create table TranslationWord (DocumentPosition integer, WordKey text, VerseReferenceEntityId integer, MappingEntityId integer, IsExcuse integer, IsPrimary integer, TranslationStemEntityId integer);
+					insert into PropertyKind values (1, 'Lemma');
+					insert into TranslationStem values (1, 'word', 'word');");
+				var properties = new System.Collections.Generic.Dictionary<string, int>();
+				int wordNumbers = 0;
+				for (int n = 1; n <= occurrences.Length; n++)
 				{
-					byte[] wordNumber = CommonDataTypes.WordNumber.CreateReference("lbs/el/" + n).SaveToBytes();
-					Execute(connection, "insert into WordNumber values (@N, @Key); insert into WordPropertyMapping values (@N, @N, 1); insert into OriginalWord values (@N, @Key);" +
-						"insert into VerseReference values (@N, @Reference); insert into TranslationWord values (@Position, @Word, @N, @N, 0, 1);",
-						"N", n, "Key", wordNumber, "Reference", Ref(references[n - 1]).SaveToBytes(), "Position", n * 40, "Word", words[n - 1]);
+					string[] occurrence = occurrences[n - 1];
+					Execute(connection, "insert into VerseReference values (@N, @Reference); insert into TranslationWord values (@Position, @Word, @N, @N, 0, 1, 1);",
+						"N", n, "Reference", Ref(occurrence[0]).SaveToBytes(), "Position", n * 40, "Word", occurrence[1]);
+					foreach (string lemma in occurrence.Skip(2))
+					{
+						int property;
+						if (!properties.TryGetValue(lemma, out property))
+						{
+							properties.Add(lemma, property = properties.Count + 1);
+							Execute(connection, "insert into WordProperty values (@Id, 1, @Lemma)", "Id", property, "Lemma", Lemma(lemma).SaveToBytes());
+						}
+						wordNumbers++;
+						Execute(connection, "insert into WordNumber values (@Id, @Key); insert into WordPropertyMapping values (@Id, @Id, @Property); insert into OriginalWord values (@N, @Key);",
+							"Id", wordNumbers, "Key", CommonDataTypes.WordNumber.CreateReference("lbs/el/" + wordNumbers).SaveToBytes(), "Property", property, "N", n);
+					}
 				}
-				Execute(connection, "insert into TranslationWord values (159, 'the', 4, 4, 1, 1)");
+				Execute(connection, "insert into TranslationWord values (@Position, 'the', @N, @N, 1, 1, null)", "Position", occurrences.Length * 40 + 1, "N", occurrences.Length);
 			}
 			return path;
 		}
 
-		[Fact]
-		public void TranslationsThatStemAlikeAreOneGroup()
+		static void WithReverseInterlinear(string[][] occurrences, Action<ReverseInterlinearResource> check)
 		{
-			LemmaReference lemma = (LemmaReference) DataTypeManager.Instance.LoadReference("lemma.lbs.el.λόγος");
-			string path = CreateFixture(lemma);
+			string path = CreateFixture(occurrences);
 			try
 			{
-				CheckGroups(CreateReverseInterlinear(path), lemma);
+				check(CreateReverseInterlinear(path));
 			}
 			finally
 			{
@@ -120,26 +138,54 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 			}
 		}
 
-		static void CheckGroups(ReverseInterlinearResource resource, LemmaReference lemma)
+		[Fact]
+		public void TranslationsThatStemAlikeAreOneGroup()
 		{
+			LemmaReference lemma = Lemma("λόγος");
+			WithReverseInterlinear(new[]
+			{
+				new[] { "bible.64.1.1", "Word", "λόγος" },
+				new[] { "bible.64.1.14", "word", "λόγος" },
+				new[] { "bible.63.8.11", "word", "λόγος" },
+				new[] { "bible.64.5.24", "words", "λόγος" },
+			}, resource =>
+			{
+				Assert.Equal(2, resource.GetJoinedTranslationsForLemma(WorkState.None, lemma).Count);
 
-			var groups = resource.GetJoinedTranslationsForLemma(Sytato.Utility.Threading.WorkState.None, lemma);
-			Assert.Equal(2, groups.Count);
+				var single = Assert.Single(TranslationSectionUtility.GetJoinedTranslationsForLemma(resource, lemma, null, WorkState.None));
+				Assert.Equal(new[] { "word" }, single.StemmedWords.ToArray());
+				Assert.Equal(4, single.References.Count);
 
-			var all = TranslationSectionUtility.GetJoinedTranslationsForLemma(resource, lemma, null, Sytato.Utility.Threading.WorkState.None);
-			var single = Assert.Single(all);
-			Assert.Equal(new[] { "word" }, single.StemmedWords.ToArray());
-			Assert.Equal(4, single.References.Count);
+				var inJohn = Assert.Single(TranslationSectionUtility.GetJoinedTranslationsForLemma(resource, lemma, new BookRange("bible.64"), WorkState.None));
+				Assert.Equal(new[] { "bible.64.1.1", "bible.64.1.14", "bible.64.5.24" }, inJohn.References.Select(r => r.SaveToString()).OrderBy(x => x, StringComparer.Ordinal).ToArray());
 
-			var inJohn = Assert.Single(TranslationSectionUtility.GetJoinedTranslationsForLemma(resource, lemma, new BookRange(Ref("bible.64")), Sytato.Utility.Threading.WorkState.None));
-			Assert.Equal(new[] { "bible.64.1.1", "bible.64.1.14", "bible.64.5.24" }, inJohn.References.Select(r => r.SaveToString()).OrderBy(s => s, StringComparer.Ordinal).ToArray());
+				Assert.Empty(TranslationSectionUtility.GetJoinedTranslationsForLemma(resource, lemma, new BookRange("bible.66"), WorkState.None));
+			});
+		}
 
-			Assert.Empty(TranslationSectionUtility.GetJoinedTranslationsForLemma(resource, lemma, new BookRange(Ref("bible.66")), Sytato.Utility.Threading.WorkState.None));
+		[Fact]
+		public void LemmaGroupsOfAWordLeaveOutTheStopLemmas()
+		{
+			WithReverseInterlinear(new[]
+			{
+				new[] { "bible.64.1.1", "Word", "ὁ", "λόγος" },
+				new[] { "bible.64.1.14", "word", "λόγος" },
+				new[] { "bible.63.8.11", "word", "ῥῆμα" },
+				new[] { "bible.64.5.24", "words", "ὁ" },
+				new[] { "bible.64.12.48", "word", "λόγος", "λόγος" },
+			}, resource =>
+			{
+				var groups = TranslationSectionUtility.GetJoinedLemmasForTranslation(resource, null, "word", new BookRange("bible.63", "bible.64"), WorkState.None);
+				Assert.Equal(new[] { "λόγος 3", "ῥῆμα 1", "ὁ 1" }, groups.Select(g => string.Join("+", g.Lemmas.Select(l => l.Text)) + " " + g.References.Count).ToArray());
+
+				var inJohn = TranslationSectionUtility.GetJoinedLemmasForTranslation(resource, null, "word", new BookRange("bible.64"), WorkState.None);
+				Assert.Equal(new[] { "λόγος", "ὁ" }, inJohn.Select(g => string.Join("+", g.Lemmas.Select(l => l.Text))).ToArray());
+			});
 		}
 
 		sealed class BookRange : ReferenceRange
 		{
-			public BookRange(DataTypeReference book) { m_references = new ReadOnlyCollection<DataTypeReference>(new[] { book }); }
+			public BookRange(params string[] books) { m_references = new ReadOnlyCollection<DataTypeReference>(books.Select(Ref).ToArray()); }
 			public override bool IsUserDefined { get { return true; } }
 			public override bool IsSeparator { get { return false; } }
 			public override NamedBibleReferenceRange? Name { get { return null; } }
