@@ -20,8 +20,9 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 	/// <summary>
 	/// The translations of a lemma in a reverse interlinear, grouped by the translation section: the reverse interlinear
 	/// joins the words of each occurrence (case aside), then the section merges the groups whose words stem alike and
-	/// keeps the occurrences within the passage range. The reverse interlinear's core reads a plain SQLite fixture (no
-	/// licence is unlocked: its volume is never opened).
+	/// keeps the occurrences within the passage range; the lemma groups of a translation word leave out the stop lemmas;
+	/// the density of each book. The reverse interlinear's core reads a plain SQLite fixture (no licence is unlocked: its
+	/// volume is never opened).
 	/// </summary>
 	public class TranslationGroupingTests
 	{
@@ -39,6 +40,9 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 			info.GetType().GetProperty("DataType").SetValue(info, Ref("bible.64.1.1").DataType);
 			SetField(core, "m_info", info);
 			SetField(core, "m_lemmaKindId", 1L);
+			SetField(core, "m_countCacheLock", new object());
+			SetField(core, "m_wordCountCache", new System.Collections.Generic.Dictionary<DataTypeReference, int>());
+			info.GetType().GetProperty("ReferenceSupersets").SetValue(info, new ReadOnlyCollection<DataTypeReference>(new[] { Ref("bible.63"), Ref("bible.64") }));
 			foreach (string pool in new[] { "m_poolWordNumber", "m_poolTextAlign" })
 			{
 				SetField(core, pool, new ObjectPool<IConnector>(new ConnectorPoolableObjectFactory(p => new PoolableConnector(new SQLiteConnection("Data Source=" + path), p)),
@@ -95,7 +99,7 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 					create table WordNumber (Id integer primary key, WordNumberKey blob);
 					create table WordPropertyMapping (Id integer primary key, WordNumberId integer, WordPropertyId integer);
 					create table OriginalWord (MappingEntityId integer, WordNumberKey blob);
-					create table VerseReference (Id integer primary key, Reference blob);
+					create table VerseReference (Id integer primary key, Reference blob, StartSortKey blob, PastEndSortKey blob);
 					create table TranslationStem (Id integer primary key, StemKey text, Original text);
 					create table TranslationWord (DocumentPosition integer, WordKey text, VerseReferenceEntityId integer, MappingEntityId integer, IsExcuse integer, IsPrimary integer, TranslationStemEntityId integer);
 					insert into PropertyKind values (1, 'Lemma');
@@ -105,8 +109,8 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 				for (int n = 1; n <= occurrences.Length; n++)
 				{
 					string[] occurrence = occurrences[n - 1];
-					Execute(connection, "insert into VerseReference values (@N, @Reference); insert into TranslationWord values (@Position, @Word, @N, @N, 0, 1, 1);",
-						"N", n, "Reference", Ref(occurrence[0]).SaveToBytes(), "Position", n * 40, "Word", occurrence[1]);
+					Execute(connection, "insert into VerseReference values (@N, @Reference, @Start, @PastEnd); insert into TranslationWord values (@Position, @Word, @N, @N, 0, 1, 1);",
+						"N", n, "Reference", Ref(occurrence[0]).SaveToBytes(), "Start", Ref(occurrence[0]).GetStartSortKey(), "PastEnd", Ref(occurrence[0]).GetPastEndSortKey(), "Position", n * 40, "Word", occurrence[1]);
 					foreach (string lemma in occurrence.Skip(2))
 					{
 						int property;
@@ -160,6 +164,10 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 				Assert.Equal(new[] { "bible.64.1.1", "bible.64.1.14", "bible.64.5.24" }, inJohn.References.Select(r => r.SaveToString()).OrderBy(x => x, StringComparer.Ordinal).ToArray());
 
 				Assert.Empty(TranslationSectionUtility.GetJoinedTranslationsForLemma(resource, lemma, new BookRange("bible.66"), WorkState.None));
+
+				// The density of each book the reverse interlinear covers: the hits in it over its translated words.
+				var densities = TranslationSectionUtility.GetDensityData(resource, single.References, WorkState.None);
+				Assert.Equal(new[] { "bible.63 1/1", "bible.64 3/4" }, densities.Select(d => d.Reference.SaveToString() + " " + d.Hits + "/" + d.Words).ToArray());
 			});
 		}
 
