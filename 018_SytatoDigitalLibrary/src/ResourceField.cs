@@ -100,6 +100,8 @@ namespace Sytato.DigitalLibrary
 		// 021's grammatical-relationship resource selectors (asked for, not read).
 		Location,
 		VisibilityInfo,
+		// 021's word-by-word resources (asked for, not read).
+		Class,
 	}
 
 	/// <summary>

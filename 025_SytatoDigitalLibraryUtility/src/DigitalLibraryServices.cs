@@ -66,7 +66,7 @@ namespace Sytato.DigitalLibrary.Utility
 			m_guideManager = Add(new GuideManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(GetFolder("GuideManager"))));
 			m_visualMarkupManager = Add(new VisualMarkupManager(user, GetFolder("VisualMarkupManager")));
 			m_panelFeedbackManager = new PanelFeedbackManager();
-			m_resourceLists = new ResourceLists(m_resourceManager, m_libraryCatalog, m_keyLinkManager);
+			m_resourceLists = new ResourceLists(m_resourceManager, m_libraryCatalog, m_keyLinkManager, m_reverseInterlinearManager);
 			m_dataTypeLists = new DataTypeLists(m_resourceLists);
 			m_richTextContentExtractor = new RichTextContentExtractor(m_resourceManager, m_libraryCatalog, m_reverseInterlinearManager, m_resourceLists, m_transliterationManager);
 			m_documentManager = Add(new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(GetFolder("Documents")), user.LorvinixId,

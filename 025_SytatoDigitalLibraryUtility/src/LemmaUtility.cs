@@ -270,5 +270,33 @@ namespace Sytato.DigitalLibrary.Resources.LemmaList
                 return GetLemmas(lemmaCandidates, EnumerableUtility.Enumerate(language), resourceLists, AsyncWorkItem.Current);
             }
         }          
+
+        /// <summary>
+        /// Compares two lemmas alphabetically by their text (see <see cref="CompareAlphabetically(string, string)"/>).
+        /// </summary>
+        public static int CompareAlphabetically(LemmaReference lemma1, LemmaReference lemma2)
+        {
+            return CompareAlphabetically(lemma1 == null ? null : lemma1.Text, lemma2 == null ? null : lemma2.Text);
+        }
+
+        /// <summary>
+        /// Compares two lemma texts alphabetically: by their letters without accents, breathings or vowel points and
+        /// regardless of case, then (for texts with the same letters) by the texts themselves; null sorts first.
+        /// </summary>
+        public static int CompareAlphabetically(string strLemma1, string strLemma2)
+        {
+            if (strLemma1 == null || strLemma2 == null)
+                return strLemma1 == null ? (strLemma2 == null ? 0 : -1) : 1;
+
+            int nCompare = string.CompareOrdinal(GetAlphabeticKey(strLemma1), GetAlphabeticKey(strLemma2));
+            return nCompare != 0 ? nCompare : string.CompareOrdinal(strLemma1, strLemma2);
+        }
+
+        private static string GetAlphabeticKey(string strLemma)
+        {
+            return new string(strLemma.Normalize(System.Text.NormalizationForm.FormD)
+                .Where(ch => System.Globalization.CharUnicodeInfo.GetUnicodeCategory(ch) != System.Globalization.UnicodeCategory.NonSpacingMark)
+                .Select(char.ToLowerInvariant).ToArray());
+        }
     }
 }

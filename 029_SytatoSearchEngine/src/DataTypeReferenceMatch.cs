@@ -63,5 +63,8 @@ namespace Sytato.SearchEngine
         Context = Intersect,
         // The sermon archives' name: sermons whose references meet the one asked for.
         Default = Intersect,
+        // The word study's names: the lemma itself (the index holds each word's lemma reference as it is).
+        ExactMatch = Equal,
+        OnlyDataType = Equal,
     }
 }

@@ -29,6 +29,8 @@ namespace Sytato.SearchEngine
 		Start = Prefix,
 		// The important words' name: the term is in any of the listed fields.
 		Any = RequireAny,
+		// The Septuagint translations' name: the term is in the listed field.
+		ExactMatch = Exact,
 		ContainsExact = 4,
 		Is = 5
 	}

@@ -115,7 +115,7 @@ namespace Sytato.Utility
 		/// Joins the strings pairwise with a format whose {0} is the text so far and {1} the next string,
 		/// e.g. "{0}, {1}".
 		/// </summary>
-		public static string JoinFormat(IEnumerable<string> strings, string format)
+		public static string JoinFormat(this IEnumerable<string> strings, string format)
 		{
 			string strResult = null;
 			foreach (string str in strings)

@@ -14,7 +14,7 @@ namespace Sytato.DigitalLibrary.Searching
     public static class MorphQueryBuilder
     {
         public static Query BuildQuery(string queryText, MorphDataType dtMorph, QueryRange range,
-            SearchMatchSettings searchMatchSettings, Searcher searcher)
+            SearchMatchSettings searchMatchSettings, Searcher searcher = null)
         {
             var qnRoot = BuildQueryRoot(queryText, dtMorph, searchMatchSettings);
             // A null searcher skips the field check and always applies the common fields.

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using Sytato.DigitalLibrary.Resources.WordSenses;
+using Sytato.RichText;
 
 namespace Sytato.DigitalLibrary.Guides.Sections
 {
@@ -23,5 +25,23 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		/// The number of results shown at first.
 		/// </summary>
 		public const int PrimaryItemCount = 5;
+
+		/// <summary>
+		/// The rich text of a word sense inside a paragraph: the title (when given), the sense's label in bold and its
+		/// definition after a dash (when it has one).
+		/// </summary>
+		public static IEnumerable<RichTextElement> CreateWordSenseRichText(WordSense wordSense, string strTitle)
+		{
+			if (wordSense == null)
+				throw new System.ArgumentNullException("wordSense");
+
+			var elements = new List<RichTextElement>();
+			if (!string.IsNullOrEmpty(strTitle))
+				elements.Add(new RichTextRun { Text = strTitle + " " });
+			elements.Add(new RichTextRun { Text = wordSense.Label, FontBold = true });
+			if (!string.IsNullOrEmpty(wordSense.Definition))
+				elements.Add(new RichTextRun { Text = " \u2014 " + wordSense.Definition });
+			return elements;
+		}
 	}
 }

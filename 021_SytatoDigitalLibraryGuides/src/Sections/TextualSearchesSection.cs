@@ -15,6 +15,8 @@ using Sytato.Utility.Threading;
 
 namespace Sytato.DigitalLibrary.Guides.Sections
 {
+    using LemmaList = Sytato.DigitalLibrary.Resources.LemmaList;
+
     [ObjectiveCVisible]
 	public sealed class TextualSearchesSection : GuideSection
 	{
@@ -196,7 +198,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 				// properties are set inside this block.
 				yield return AsyncActions.SwitchToThreadPool;
 
-				var settings = new TextMatchSettings
+				var settings = new SearchMatchSettings
 				{
 					TextMatch = TextMatch.Exact,
 					CaseSensitivity = CaseSensitivity.Insensitive

@@ -6,6 +6,10 @@ namespace Sytato.DigitalLibrary.Guides.Sections
     public enum WordByWordResourceType
     {
         StandardResource,
-        ReverseInterlinearResource
+        ReverseInterlinearResource,
+        /// <summary>
+        /// The verse model's name for a standard resource: its own text, tags and word numbers.
+        /// </summary>
+        ValueTextDescription = StandardResource
     }
 }

@@ -13,6 +13,10 @@ namespace Sytato.DigitalLibrary.Guides.Sections
         /// </summary>
         NormalWord,
         RootWord,
-        StudiedWord
+        StudiedWord,
+        /// <summary>
+        /// A word of the studied word's root family that is not itself studied (shown as a normal word).
+        /// </summary>
+        RelatedWord = NormalWord
     }
 }

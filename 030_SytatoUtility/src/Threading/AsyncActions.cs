@@ -359,7 +359,7 @@ namespace Sytato.Utility.Threading
         /// <param name="seq">The sequence of actions to be run sequentially.</param>
         /// <param name="childWorkItem">Returns the work item created, which may be used to cancel, etc.</param>
         /// <returns>An action that will run the sequence.</returns>
-        public static AsyncAction Execute(IEnumerable<AsyncAction> seq, out AsyncWorkItem childWorkItem)
+        public static AsyncAction Execute(this IEnumerable<AsyncAction> seq, out AsyncWorkItem childWorkItem)
         {
             AsyncWorkItem<VoidType> childWorkItemT;
             // Forwarded as VoidType; the out item is widened to the non-generic AsyncWorkItem.
