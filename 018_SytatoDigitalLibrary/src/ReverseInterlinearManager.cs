@@ -268,6 +268,15 @@ namespace Sytato.DigitalLibrary
 			return m_metadata.Where(x => x.AssociatedResourceId == strResourceId && x.DataType == dtrReference.DataType && IsContained(x, startSortKey, pastEndSortKey)).Select(x => x.ResourceId).FirstOrDefault();
 		}
 
+		/// <summary>
+		/// The first reverse interlinear associated with the resource that has the original language (as 021's sections
+		/// ask for the interlinear of a source resource), or null when none has it.
+		/// </summary>
+		public string GetAssociatedReverseInterlinearResource(string strResourceId, LanguageName language)
+		{
+			return GetAssociatedReverseInterlinearResources(strResourceId, language).FirstOrDefault();
+		}
+
         public DataType GetAssociatedReverseInterlinearResourceDataType(string strResourceId)
         {
             if (m_metadata == null)

@@ -641,5 +641,16 @@ namespace Sytato.Utility
 			}
 			return nBest;
 		}
+
+		/// <summary>
+		/// Hands the sequence to a filter and returns what it gives, so filters chain in the order they apply
+		/// (<c>seq.Execute(filter1.Execute).Execute(filter2.Execute)</c>).
+		/// </summary>
+		public static IEnumerable<T> Execute<T>(this IEnumerable<T> sequence, Func<IEnumerable<T>, IEnumerable<T>> filter)
+		{
+			if (filter == null)
+				throw new ArgumentNullException("filter");
+			return filter(sequence);
+		}
 	}
 }
