@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Sytato.DataTypes;
+using Sytato.DigitalLibrary.Resources.Excerpts;
 using Sytato.DigitalLibrary.Resources.ReverseInterlinear;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
@@ -168,6 +169,37 @@ namespace Sytato.DigitalLibrary.Resources
         public ReadOnlyCollection<ResourceInfo> GetGreekPhilo(ResourceFieldSet fields) { return m_libraryCatalog.GetResourcesHavingTrait("greek-philo", fields); }
 
         public ReadOnlyCollection<ResourceInfo> GetGreekClassics(ResourceFieldSet fields) { return m_libraryCatalog.GetResourcesHavingTrait("greek-classics", fields); }
+
+        /// <summary>
+        /// Gets the first of the catalog's lemma lists having the trait (an analysis group's trait, for example that of
+        /// the Septuagint's Greek lemmas), or null when none has it.
+        /// </summary>
+        public ResourceInfo? GetLemmaList(string strTrait, ResourceFieldSet fields)
+        {
+            if (strTrait == null)
+                throw new ArgumentNullException("strTrait");
+
+            return GetLemmaLists(fields.Union(ResourceField.Traits)).Where(info => info.Traits != null && info.Traits.Contains(strTrait)).Select(info => (ResourceInfo?) info).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Opens the first available excerpts resource ("zenmevio.excerpts"), or null.
+        /// </summary>
+        public ExcerptResource OpenExcerpts() { return OpenFirst<ExcerptResource>("zenmevio.excerpts"); }
+
+        /// <summary>
+        /// Gets the key-link manager's primary destination for the reference among the catalog's Bibles (the range of the
+        /// preferred Bible holding it), or null when no Bible holds it.
+        /// </summary>
+        public ResourceMilestoneRange GetPrimaryBibleDestination(DataTypeReference reference, IWorkState state)
+        {
+            var query = new KeyLinkQuery(reference)
+            {
+                ResultLimit = 1,
+                ResourceLimit = GetFilterForResourceType(c_strBibleType)
+            };
+            return m_keyLinkManager.GetPrimaryKeyLinkDestination(state, query);
+        }
 
         private ReadOnlyCollection<ResourceInfo> GetBiblesInLanguage(string strLanguage, ResourceFieldSet fields)
         {

@@ -83,6 +83,9 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 				catalog.SubmitRecord(Record("LLS:PESHITTA", "text.monograph.bible", "syr"), ResourceAvailability.Available);
 				catalog.SubmitRecord(Record("LLS:ESV", "text.monograph.bible", "en"), ResourceAvailability.Available);
 				catalog.SubmitRecord(Record("LLS:PHILO", "text.monograph", "el", "greek-philo"), ResourceAvailability.Available);
+				string strLxxLemmas = new Sytato.DigitalLibrary.Resources.LemmaList.AnalysisGroup("lbs", "el", "lxx").GetTrait();
+				catalog.SubmitRecord(Record("LLS:LEMMAS-NT", "zenmevio.lemmalist", "el"), ResourceAvailability.Available);
+				catalog.SubmitRecord(Record("LLS:LEMMAS-LXX", "zenmevio.lemmalist", "el", strLxxLemmas), ResourceAvailability.Available);
 				var lists = new ResourceLists(catalog);
 
 				Assert.Equal(new[] { "LLS:BHS" }, Ids(lists.GetHebrewBibles(ResourceFieldSet.ResourceId)));
@@ -94,6 +97,9 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 				Assert.Empty(lists.GetGreekClassics(ResourceFieldSet.ResourceId));
 				// The morphology resources support any morphology data type, each once.
 				Assert.Equal(new[] { "LLS:BHS", "LLS:NA28" }, Ids(lists.GetMorphResources(ResourceFieldSet.ResourceId)));
+				// The Septuagint's lemma list is the lemma list with its analysis group's trait.
+				Assert.Equal("LLS:LEMMAS-LXX", lists.GetLemmaList(strLxxLemmas, ResourceFieldSet.ResourceId).Value.ResourceId);
+				Assert.Null(lists.GetLemmaList("analysis-group-none", ResourceFieldSet.ResourceId));
 			}
 		}
 
