@@ -272,6 +272,14 @@ namespace Sytato.DigitalLibrary.Resources.LemmaList
         }          
 
         /// <summary>
+        /// Compares two lemmas alphabetically by their text (see <see cref="CompareAlphabetically(string, string)"/>).
+        /// </summary>
+        public static int CompareAlphabetically(LemmaReference lemma1, LemmaReference lemma2)
+        {
+            return CompareAlphabetically(lemma1 == null ? null : lemma1.Text, lemma2 == null ? null : lemma2.Text);
+        }
+
+        /// <summary>
         /// Compares lemma texts by their letters (case and diacritics ignored), then ordinally, so "ἐν" sorts
         /// between "εἰς" and "ἐπί".
         /// </summary>
