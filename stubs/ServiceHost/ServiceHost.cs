@@ -76,6 +76,7 @@ namespace ServiceStandIns
 				host.Register("bookstore", new BookstoreHandler());
 				host.Register("freebase", new FreebaseHandler());
 				host.Register("feedback", new FeedbackHandler());
+				host.Register("topics", new TopicsHandler());
 				// 020's document kinds that sync at their own base (appSettings Secure{Name}: the host's root for
 				// handouts/sync, searches/sync, wordfinds/sync, diagrams/sync; {root}/{prefix}/ for the others)
 				foreach (string prefix in new[] { "handouts", "searches", "wordfinds", "diagrams", "wordlists", "prayerlists", "code", "readingplandocs" })

@@ -164,7 +164,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
             yield return AsyncActions.SwitchToThreadPool;
 
-            var builder = new UriBuilder(c_queryBase);
+            // The service is the appSettings TopicsQueryUri when set.
+            var builder = new UriBuilder(ConfigurationUtility.GetUri("TopicsQueryUri") ?? new Uri(c_queryBase));
             // The value is escaped before it goes inside the wiki query text; the service is asked
             // for an Atom feed with wiki content.
             builder.AppendQuery(StringUtility.FormatInvariant("query=[[lcv_id::{0}]]&format=atom&content=wiki", Uri.EscapeDataString(reference.Value)));
