@@ -232,11 +232,7 @@ namespace ServiceStandIns
 		{
 			if (!m_images.TryGetValue(key, out byte[] image))
 				return false;
-			context.Response.ContentType = "image/png";
-			context.Response.ContentLength64 = image.Length;
-			context.Response.OutputStream.Write(image, 0, image.Length);
-			context.Response.Close();
-			return true;
+			return WriteBody(context, 200, "image/png", image);
 		}
 
 		private static string TileKey(JToken tile)

@@ -108,12 +108,7 @@ namespace ServiceStandIns
 		{
 			var feed = new XElement(s_atom + "feed", new XAttribute(XNamespace.Xmlns + "s", s_sync.NamespaceName),
 				new XElement(s_atom + "title", "sync"), new XElement(s_atom + "id", "urn:lorvinix:sync"), new XElement(s_atom + "updated", FormatDate(DateTime.UtcNow)), entries);
-			byte[] body = Encoding.UTF8.GetBytes(feed.ToString(SaveOptions.DisableFormatting));
-			context.Response.StatusCode = status;
-			context.Response.ContentType = "application/atom+xml; charset=utf-8";
-			context.Response.ContentLength64 = body.Length;
-			context.Response.OutputStream.Write(body, 0, body.Length);
-			context.Response.Close();
+			WriteBody(context, status, "application/atom+xml; charset=utf-8", Encoding.UTF8.GetBytes(feed.ToString(SaveOptions.DisableFormatting)));
 		}
 
 		private static DateTime GetUpdated(XElement entry)

@@ -62,12 +62,7 @@ namespace ServiceStandIns
 					return false;
 			}
 
-			byte[] bytes = Encoding.UTF8.GetBytes(new XDocument(reply).ToString());
-			context.Response.ContentType = "text/xml; charset=utf-8";
-			context.Response.ContentLength64 = bytes.Length;
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
-			return true;
+			return WriteBody(context, 200, "text/xml; charset=utf-8", Encoding.UTF8.GetBytes(new XDocument(reply).ToString()));
 		}
 
 		protected override ServiceReply Handle(ServiceRequest request)

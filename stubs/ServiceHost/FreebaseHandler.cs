@@ -47,11 +47,7 @@ namespace ServiceStandIns
 				ServiceReply.Error(404, "No image " + path.Substring("image".Length) + ".").Write(context.Response);
 				return true;
 			}
-			context.Response.ContentType = image.Item2;
-			context.Response.ContentLength64 = image.Item1.Length;
-			context.Response.OutputStream.Write(image.Item1, 0, image.Item1.Length);
-			context.Response.Close();
-			return true;
+			return WriteBody(context, 200, image.Item2, image.Item1);
 		}
 
 		protected override ServiceReply Handle(ServiceRequest request)

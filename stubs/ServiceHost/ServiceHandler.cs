@@ -52,10 +52,18 @@ namespace ServiceStandIns
 			if (response == null)
 				return false;
 			byte[] content = response.Content?.ReadAsByteArrayAsync().GetAwaiter().GetResult() ?? new byte[0];
-			context.Response.StatusCode = (int) response.StatusCode;
-			context.Response.ContentType = "application/json; charset=utf-8";
-			context.Response.ContentLength64 = content.Length;
-			context.Response.OutputStream.Write(content, 0, content.Length);
+			return WriteBody(context, (int) response.StatusCode, "application/json; charset=utf-8", content);
+		}
+
+		/// <summary>
+		/// Writes a response with the status, content type and body, and closes it.
+		/// </summary>
+		protected static bool WriteBody(HttpListenerContext context, int status, string contentType, byte[] body)
+		{
+			context.Response.StatusCode = status;
+			context.Response.ContentType = contentType;
+			context.Response.ContentLength64 = body.Length;
+			context.Response.OutputStream.Write(body, 0, body.Length);
 			context.Response.Close();
 			return true;
 		}

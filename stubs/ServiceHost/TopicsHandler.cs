@@ -54,13 +54,7 @@ namespace ServiceStandIns
 								wiki ? new XElement(atom + "content", new XAttribute("type", "text"), page.Item2) : null);
 				}));
 
-			byte[] bytes = Encoding.UTF8.GetBytes(feed.ToString(SaveOptions.DisableFormatting));
-			context.Response.StatusCode = 200;
-			context.Response.ContentType = "application/atom+xml; charset=utf-8";
-			context.Response.ContentLength64 = bytes.Length;
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
-			return true;
+			return WriteBody(context, 200, "application/atom+xml; charset=utf-8", Encoding.UTF8.GetBytes(feed.ToString(SaveOptions.DisableFormatting)));
 		}
 
 		protected override ServiceReply Handle(ServiceRequest request)

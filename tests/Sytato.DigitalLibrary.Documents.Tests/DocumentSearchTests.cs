@@ -20,7 +20,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 	// The searches over the user's documents the guides' handouts and my-content section use: by reference (the documents'
 	// stored references), by text (the documents' index, rebuilt after a change), and a clippings document's clippings by
 	// reference and by text.
-	public sealed class DocumentSearchTests : IDisposable
+	public sealed partial class DocumentsTests
 	{
 		// A document is found when one of its references intersects the one searched (a chapter holds its verses, a book
 		// its chapters); the most recently modified first.
@@ -100,36 +100,5 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 		}
 
 		static string PlainText(IEnumerable<RichTextElement> elements) => string.Concat(elements.OfType<RichTextRun>().Select(x => x.Text));
-
-		public DocumentSearchTests()
-		{
-			Directory.CreateDirectory(m_folder);
-			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true, new NoBooksResourceManager(),
-				new[] { ClippingsDocument.DocumentKind }, null);
-		}
-
-		public void Dispose()
-		{
-			m_manager.Dispose();
-			Directory.Delete(m_folder, true);
-		}
-
-		// No books are installed: every resource id opens to nothing.
-		sealed class NoBooksResourceManager : ResourceManager
-		{
-			protected override void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden) => throw new NotSupportedException();
-			protected override string GetResourceManagerIdCore() => "test";
-			protected override ReadOnlyCollection<ResourceManagerRevision> GetRevisionsCore(long nOldestKnownRevision, int nMaxRevisions) => throw new NotSupportedException();
-			protected override long GetLatestRevisionNumberCore() => 0;
-			protected override Scope OpenResourceCore(string strResourceId, bool bScoped, out Resource resource) { resource = null; return null; }
-			protected override HashSet<string> GetHiddenResourceIdsCore(IWorkState state) => new HashSet<string>();
-			protected override ReadOnlyCollection<HiddenResourceInfo> GetHiddenResourcesCore(IWorkState state) => new ReadOnlyCollection<HiddenResourceInfo>(new HiddenResourceInfo[0]);
-			protected override bool IsResourceHiddenCore(string strResourceId) => false;
-			protected override ReadOnlyCollection<string> GetDiscoveryPathsCore() => new ReadOnlyCollection<string>(new string[0]);
-			protected override DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver) => throw new NotSupportedException();
-		}
-
-		readonly string m_folder = Path.Combine(Path.GetTempPath(), "d020s-" + Guid.NewGuid().ToString("N"));
-		readonly DocumentManager m_manager;
 	}
 }

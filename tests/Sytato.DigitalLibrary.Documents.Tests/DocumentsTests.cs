@@ -106,13 +106,14 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			}
 		}
 
+		// No books are installed: every resource id opens to nothing.
 		sealed class NoResourceManager : ResourceManager
 		{
 			protected override void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden) => throw new NotSupportedException();
 			protected override string GetResourceManagerIdCore() => "test";
 			protected override ReadOnlyCollection<ResourceManagerRevision> GetRevisionsCore(long nOldestKnownRevision, int nMaxRevisions) => throw new NotSupportedException();
 			protected override long GetLatestRevisionNumberCore() => 0;
-			protected override Scope OpenResourceCore(string strResourceId, bool bScoped, out Resource resource) => throw new NotSupportedException();
+			protected override Scope OpenResourceCore(string strResourceId, bool bScoped, out Resource resource) { resource = null; return null; }
 			protected override HashSet<string> GetHiddenResourceIdsCore(IWorkState state) => new HashSet<string>();
 			protected override ReadOnlyCollection<HiddenResourceInfo> GetHiddenResourcesCore(IWorkState state) => new ReadOnlyCollection<HiddenResourceInfo>(new HiddenResourceInfo[0]);
 			protected override bool IsResourceHiddenCore(string strResourceId) => false;
@@ -124,7 +125,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			Handout.HandoutDocument.DocumentKind, WordList.WordListDocument.DocumentKind,
 			PassageList.PassageListDocument.DocumentKind, Study.StudyDocument.DocumentKind, Bibliography.BibliographyDocument.DocumentKind,
 			SyntaxSearch.SyntaxSearchDocument.DocumentKind, Sermon.SermonDocument.DocumentKind, SentenceDiagram.SentenceDiagramDocument.DocumentKind,
-			Notes.NotesDocument.DocumentKind, VisualFilter.VisualFilterDocument.DocumentKind };
+			Notes.NotesDocument.DocumentKind, VisualFilter.VisualFilterDocument.DocumentKind, Clippings.ClippingsDocument.DocumentKind };
 
 		readonly string m_folder = Path.Combine(Path.GetTempPath(), "d020-" + Guid.NewGuid().ToString("N"));
 		readonly DocumentManager m_manager;

@@ -85,7 +85,7 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 			}
 		}
 
-		sealed class Services : IGuideServices, IApplicationFamilyProvider
+		internal sealed class Services : IGuideServices, IApplicationFamilyProvider
 		{
 			public Services(ResourceLists resourceLists)
 			{

@@ -33,7 +33,7 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 
 				// the section is a view model of the guide's (dispatcher) thread
 				Dispatcher.CurrentDispatcher.VerifyAccess();
-				var prototype = new TopicWebLinksSection(new StandardHttpWebRequestFactory("Sytato.Tests", null), new NoServices());
+				var prototype = new TopicWebLinksSection(new StandardHttpWebRequestFactory("Sytato.Tests", null), new SectionsUtilityTests.Services(null));
 				var section = (TopicWebLinksSection) prototype.CopyForKey(TopicGuideKey.Create(CommonDataTypes.BibleKnowledgebase.CreateReference("%love")), null);
 				SynchronizationContext previous = SynchronizationContext.Current;
 				SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
@@ -52,31 +52,6 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 				Assert.Equal(new[] { "http://127.0.0.1/love", "http://127.0.0.1/agape" }, section.WebLinks.OfType<RichTextUriLink>().Select(x => x.Uri.OriginalString));
 				Assert.Equal(new[] { "Web Links", "Love in the Bible", "Agape" }, section.WebLinks.OfType<RichTextRun>().Select(x => x.Text));
 			}
-		}
-
-		sealed class NoServices : IGuideServices
-		{
-			public IApplicationFamilyProvider ApplicationFamilyProvider { get { return null; } }
-			public Sytato.DigitalLibrary.RichText.CopyBibleVersesManager CopyBibleVersesManager { get { return null; } }
-			public Documents.DocumentManager DocumentManager { get { return null; } }
-			public KeyLinkManager KeyLinkManager { get { return null; } }
-			public LibraryCatalog LibraryCatalog { get { return null; } }
-			public LibraryIndex LibraryIndex { get { return null; } }
-			public LicenseManager LicenseManager { get { return null; } }
-			public PersonalBookIndex PersonalBookIndex { get { return null; } }
-			public ResourceCollectionManager ResourceCollectionManager { get { return null; } }
-			public ResourceLists ResourceLists { get { return null; } }
-			public Sytato.DigitalLibrary.ViewModels.ResourceList.ResourceListProviderManager ResourceListProviderManager { get { return null; } }
-			public Resources.RichText.RichTextContentExtractor RichTextContentExtractor { get { return null; } }
-			public ResourceManager ResourceManager { get { return null; } }
-			public ResourceRichTextFontMappings ResourceRichTextFontMappings { get { return null; } }
-			public ReverseInterlinearManager ReverseInterlinearManager { get { return null; } }
-			public TransliterationManager TransliterationManager { get { return null; } }
-			public Sytato.Utility.Preferences.PreferencesSource UserPreferences { get { return null; } }
-			public VersifiedResourceManager VersifiedResourceManager { get { return null; } }
-			public ReadOnlyCollection<BibleDataType> GetPriorityOrderedBibleDataTypes() { return null; }
-			public bool WorkingOnline { get { return true; } }
-			public IBookstoreApplicationServices BookstoreApplicationServices { get { return null; } }
 		}
 	}
 }
