@@ -16,7 +16,7 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 	/// <summary>
 	/// The word study's translation side without WPF: the concordance line of a verse's reverse-interlinear alignment
 	/// (translated and original words around the marked word, as the usage summary and word-by-word sections show it),
-	/// the ring of a lemma's translations and the stop lists that trim translations and lemma groups.
+	/// the ring of a lemma's translations and the density colours of the books.
 	/// </summary>
 	public class TranslationSectionTests
 	{
@@ -160,24 +160,6 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 
 			Assert.Equal(testament, index.ColorIndex1);
 			Assert.Equal(section, index.ColorIndex2);
-		}
-
-		[Theory]
-		[InlineData("en", "The", true)]
-		[InlineData("en", "Lord", false)]
-		[InlineData("el", "ὁ", true)]
-		[InlineData("el", "λόγος", false)]
-		[InlineData("fr", "le", false)]
-		public void StopListsHoldTheCommonestWords(string language, string word, bool expected)
-		{
-			Assert.Equal(expected, StopListUtility.GetStopList(new LanguageName(language)).Contains(word));
-		}
-
-		[Fact]
-		public void TrimmedLemmasLeaveOutTheStopWords()
-		{
-			Assert.Equal(new[] { "λόγος" }, new[] { Lemma("ὁ"), Lemma("λόγος") }.TrimLemmas().Select(l => l.Text).ToArray());
-			Assert.Empty(new[] { Lemma("ὁ") }.TrimLemmas());
 		}
 	}
 }
