@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
 using Sytato.DataTypes;
+using Sytato.DataTypes.Bible;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Resources.BibleKnowledgebase;
 using Sytato.DigitalLibrary.Resources;
@@ -31,12 +33,61 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		}
 
 		/// <summary>
-		/// Each entity in turn takes its best media item (from media sorted best first), which no other entity may take
-		/// then, until each has the most it may have or no media is left.
+		/// The entities of the kind a guide key names: a topic's related entities (from the controlled vocabulary), or those
+		/// of a passage; with the ids of the passage's people, places and things (for a topic, only its own kind's). Null
+		/// for any other key, or when the topic's concept is not found.
 		/// </summary>
-		internal static Dictionary<BibleKnowledgebaseReference, List<MediaReferenceInfo>> TakeBestMedia(IEnumerable<BibleKnowledgebaseReference> ids,
-			Dictionary<BibleKnowledgebaseReference, List<MediaReferenceInfo>> dictAllMedia, int nMaxMediaPerEntity)
+		internal static ReadOnlyCollection<BiblicalEntity> FindKeyEntities(GuideKey key, BibleKnowledgebaseKind kind, ResourceLists resourceLists,
+			Func<IEnumerable<BibleKnowledgebaseReference>, IWorkState, ReadOnlyCollection<BiblicalEntity>> getEntities,
+			out ReadOnlyCollection<BibleKnowledgebaseReference> people, out ReadOnlyCollection<BibleKnowledgebaseReference> places,
+			out ReadOnlyCollection<BibleKnowledgebaseReference> things)
 		{
+			people = places = things = ListUtility.CreateReadOnlyCollection<BibleKnowledgebaseReference>();
+			var found = new Dictionary<BibleKnowledgebaseKind, ReadOnlyCollection<BiblicalEntity>>();
+			var bibleReference = key.Reference as BibleReference;
+			if (key is TopicGuideKey)
+			{
+				var resControlledVocabulary = resourceLists.OpenControlledVocabulary();
+				var conceptRef = resControlledVocabulary == null ? null : resControlledVocabulary.GetConcept(((BibleKnowledgebaseReference) key.Reference).Value);
+				if (conceptRef == null)
+					return null;
+
+				var ids = conceptRef.RelatedBk.UntilCanceled()
+					.Select(r => CommonDataTypes.BibleKnowledgebase.CreateReference(r))
+					.Where(r => r.Kind == kind)
+					.ToReadOnlyCollection();
+				found[kind] = getEntities(ids, AsyncWorkItem.Current);
+			}
+			else if (bibleReference != null)
+			{
+				found[BibleKnowledgebaseKind.Person] = BibleKnowledgebaseResourceUtility.FindPeopleByReference(bibleReference, resourceLists, AsyncWorkItem.Current);
+				found[BibleKnowledgebaseKind.Place] = BibleKnowledgebaseResourceUtility.FindPlacesByReference(bibleReference, resourceLists, AsyncWorkItem.Current);
+				found[BibleKnowledgebaseKind.Thing] = BibleKnowledgebaseResourceUtility.FindThingsByReference(bibleReference, resourceLists, AsyncWorkItem.Current);
+			}
+			else
+			{
+				return null;
+			}
+
+			Func<BibleKnowledgebaseKind, ReadOnlyCollection<BibleKnowledgebaseReference>, ReadOnlyCollection<BibleKnowledgebaseReference>> getIds =
+				(k, none) => found.ContainsKey(k) ? found[k].Select(x => x.Id).ToReadOnlyCollection() : none;
+			people = getIds(BibleKnowledgebaseKind.Person, people);
+			places = getIds(BibleKnowledgebaseKind.Place, places);
+			things = getIds(BibleKnowledgebaseKind.Thing, things);
+			return found[kind];
+		}
+
+		/// <summary>
+		/// Each entity in turn takes its best media item not used by other sections (media sorted best first), which no
+		/// other entity may take then, until each has the most it may have or no media is left; the media taken are marked
+		/// used.
+		/// </summary>
+		internal static Dictionary<BibleKnowledgebaseReference, List<MediaReferenceInfo>> TakeBestUnusedMedia(IEnumerable<BibleKnowledgebaseReference> ids,
+			Dictionary<BibleKnowledgebaseReference, List<MediaReferenceInfo>> dictAllMedia, LockedUsedMediaSet usedMedia, int nMaxMediaPerEntity)
+		{
+			foreach (var pair in dictAllMedia.ToList())
+				dictAllMedia[pair.Key] = pair.Value.Where(info => !usedMedia.Contains(info.Reference)).OrderByDescending(info => info.Rank).ToList();
+
 			var dictFinalMedia = ids.Distinct().ToDictionary(x => x, x => new List<MediaReferenceInfo>());
 			for (int i = 0; i < nMaxMediaPerEntity && dictAllMedia.Any(pair => pair.Value.Count != 0); i++)
 			{
@@ -49,6 +100,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 					dictAllMedia.ForEach(pair => pair.Value.RemoveAll(info => info.Reference == bestMedia.Reference));
 				}
 			}
+			usedMedia.AddRange(dictFinalMedia.Values.SelectMany(list => list.Select(info => info.Reference)).ToList());
 			return dictFinalMedia;
 		}
 

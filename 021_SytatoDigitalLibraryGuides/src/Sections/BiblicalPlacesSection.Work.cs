@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Sytato.DataTypes;
-using Sytato.DataTypes.Bible;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.DigitalLibrary.Resources.BibleKnowledgebase;
@@ -23,8 +22,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
       Dictionary<BibleKnowledgebaseReference, List<MediaReferenceInfo>> dictFinalMedia;
       ReadOnlyCollection<BiblicalEntity> entities;
       ReadOnlyCollection<BibleKnowledgebaseReference> placeIds;
-      ReadOnlyCollection<BibleKnowledgebaseReference> people = ListUtility.CreateReadOnlyCollection<BibleKnowledgebaseReference>();
-      ReadOnlyCollection<BibleKnowledgebaseReference> things = ListUtility.CreateReadOnlyCollection<BibleKnowledgebaseReference>();
+      ReadOnlyCollection<BibleKnowledgebaseReference> people;
+      ReadOnlyCollection<BibleKnowledgebaseReference> things;
 
       using (section.StartWorking())
       {
@@ -39,41 +38,13 @@ namespace Sytato.DigitalLibrary.Guides.Sections
           var resourceManager = section.GuideServices.ResourceManager;
           var libraryCatalog = section.GuideServices.LibraryCatalog;
           var libraryIndex = section.GuideServices.LibraryIndex;
-          var guideKey = section.Key;
-          var reference = guideKey.Reference;
-          var bibleReference = reference as BibleReference;
+          var reference = section.Key.Reference;
 
           yield return AsyncActions.SwitchToThreadPool;
 
-          if (guideKey is TopicGuideKey)
-          {
-            var resControlledVocabulary = resourceLists.OpenControlledVocabulary();
-            if (resControlledVocabulary == null)
-              yield break;
-
-            var conceptRef = resControlledVocabulary.GetConcept(((BibleKnowledgebaseReference) reference).Value);
-            if (conceptRef == null)
-              yield break;
-
-            placeIds = conceptRef.RelatedBk.UntilCanceled()
-              .Select(r => CommonDataTypes.BibleKnowledgebase.CreateReference(r))
-              .Where(r => r.Kind == BibleKnowledgebaseKind.Place)
-              .ToReadOnlyCollection();
-            entities = resPlaces.GetEntities(placeIds, AsyncWorkItem.Current);
-          }
-          else if (bibleReference != null)
-          {
-            entities = BibleKnowledgebaseResourceUtility.FindPlacesByReference(bibleReference, resourceLists, AsyncWorkItem.Current);
-            placeIds = entities.Select(x => x.Id).ToReadOnlyCollection();
-            yield return AsyncActions.AllowCancel;
-            people = BibleKnowledgebaseResourceUtility.FindPeopleByReference(bibleReference, resourceLists, AsyncWorkItem.Current).Select(x => x.Id).ToReadOnlyCollection();
-            yield return AsyncActions.AllowCancel;
-            things = BibleKnowledgebaseResourceUtility.FindThingsByReference(bibleReference, resourceLists, AsyncWorkItem.Current).Select(x => x.Id).ToReadOnlyCollection();
-          }
-          else
-          {
+          entities = BiblicalEntityModel.FindKeyEntities(section.Key, BibleKnowledgebaseKind.Place, resourceLists, resPlaces.GetEntities, out people, out placeIds, out things);
+          if (entities == null)
             yield break;
-          }
 
           yield return AsyncActions.AllowCancel;
 
@@ -100,13 +71,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
             yield return waitForUsedMedia;
             yield return AsyncActions.AllowCancel;
 
-            foreach (var pair in dictAllMedia.ToList())
-              dictAllMedia[pair.Key] = pair.Value.Where(info => !usedMedia.Contains(info.Reference)).OrderByDescending(info => info.Rank).ToList();
-
-            // Each place in turn takes its best media item, which no other place may take then.
-            dictFinalMedia = BiblicalEntityModel.TakeBestMedia(placeIds, dictAllMedia, c_nMaxMediaPerPlace);
-
-            usedMedia.AddRange(dictFinalMedia.Values.SelectMany(list => list.Select(info => info.Reference)).ToList());
+            dictFinalMedia = BiblicalEntityModel.TakeBestUnusedMedia(placeIds, dictAllMedia, usedMedia, c_nMaxMediaPerPlace);
           }
         }
 

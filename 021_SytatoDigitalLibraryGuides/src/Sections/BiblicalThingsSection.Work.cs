@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Sytato.DataTypes;
-using Sytato.DataTypes.Bible;
 using Sytato.DataTypes.Specific;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.DigitalLibrary.Resources.BibleKnowledgebase;
@@ -23,8 +22,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
             Dictionary<BibleKnowledgebaseReference, List<MediaReferenceInfo>> dictFinalMedia;
             ReadOnlyCollection<BiblicalEntity> entities;
             ReadOnlyCollection<BibleKnowledgebaseReference> thingIds;
-            ReadOnlyCollection<BibleKnowledgebaseReference> people = ListUtility.CreateReadOnlyCollection<BibleKnowledgebaseReference>();
-            ReadOnlyCollection<BibleKnowledgebaseReference> places = ListUtility.CreateReadOnlyCollection<BibleKnowledgebaseReference>();
+            ReadOnlyCollection<BibleKnowledgebaseReference> people;
+            ReadOnlyCollection<BibleKnowledgebaseReference> places;
 
             using (section.StartWorking())
             {
@@ -38,41 +37,13 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                     var resourceManager = section.GuideServices.ResourceManager;
                     var libraryCatalog = section.GuideServices.LibraryCatalog;
                     var libraryIndex = section.GuideServices.LibraryIndex;
-                    GuideKey guideKey = section.Key;
-                    var reference = guideKey.Reference;
-                    var bibleReference = reference as BibleReference;
+                    var reference = section.Key.Reference;
 
                     yield return AsyncActions.SwitchToThreadPool;
 
-                    if (guideKey is TopicGuideKey)
-                    {
-                        var resControlledVocabulary = resourceLists.OpenControlledVocabulary();
-                        if (resControlledVocabulary == null)
-                            yield break;
-
-                        var conceptRef = resControlledVocabulary.GetConcept(((BibleKnowledgebaseReference) reference).Value);
-                        if (conceptRef == null)
-                            yield break;
-
-                        thingIds = conceptRef.RelatedBk.UntilCanceled()
-                            .Select(r => CommonDataTypes.BibleKnowledgebase.CreateReference(r))
-                            .Where(r => r.Kind == BibleKnowledgebaseKind.Thing)
-                            .ToReadOnlyCollection();
-                        entities = resThings.GetEntities(thingIds, AsyncWorkItem.Current);
-                    }
-                    else if (bibleReference != null)
-                    {
-                        entities = BibleKnowledgebaseResourceUtility.FindThingsByReference(bibleReference, resourceLists, AsyncWorkItem.Current);
-                        thingIds = entities.Select(x => x.Id).ToReadOnlyCollection();
-                        yield return AsyncActions.AllowCancel;
-                        people = BibleKnowledgebaseResourceUtility.FindPeopleByReference(bibleReference, resourceLists, AsyncWorkItem.Current).Select(x => x.Id).ToReadOnlyCollection();
-                        yield return AsyncActions.AllowCancel;
-                        places = BibleKnowledgebaseResourceUtility.FindPlacesByReference(bibleReference, resourceLists, AsyncWorkItem.Current).Select(x => x.Id).ToReadOnlyCollection();
-                    }
-                    else
-                    {
+                    entities = BiblicalEntityModel.FindKeyEntities(section.Key, BibleKnowledgebaseKind.Thing, resourceLists, resThings.GetEntities, out people, out places, out thingIds);
+                    if (entities == null)
                         yield break;
-                    }
 
                     yield return AsyncActions.AllowCancel;
 
@@ -91,13 +62,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                         yield return waitForUsedMedia;
                         yield return AsyncActions.AllowCancel;
 
-                        foreach (var pair in dictAllMedia.ToList())
-                            dictAllMedia[pair.Key] = pair.Value.Where(info => !usedMedia.Contains(info.Reference)).OrderByDescending(info => info.Rank).ToList();
-
-                        // Each thing in turn takes its best image, which no other thing may take then.
-                        dictFinalMedia = BiblicalEntityModel.TakeBestMedia(thingIds, dictAllMedia, c_nMaxMediaPerThing);
-
-                        usedMedia.AddRange(dictFinalMedia.Values.SelectMany(list => list.Select(info => info.Reference)).ToList());
+                        dictFinalMedia = BiblicalEntityModel.TakeBestUnusedMedia(thingIds, dictAllMedia, usedMedia, c_nMaxMediaPerThing);
                     }
                 }
 
