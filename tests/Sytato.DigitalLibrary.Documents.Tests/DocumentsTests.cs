@@ -107,7 +107,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 		}
 
 		// No books are installed: every resource id opens to nothing.
-		sealed class NoResourceManager : ResourceManager
+		internal sealed class NoResourceManager : ResourceManager
 		{
 			protected override void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden) => throw new NotSupportedException();
 			protected override string GetResourceManagerIdCore() => "test";

@@ -25,7 +25,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 		public UserDocumentKindsTests()
 		{
 			Directory.CreateDirectory(m_folder);
-			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true, new NoBooksResourceManager(),
+			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true, new DocumentsTests.NoResourceManager(),
 				new[] { ReadingPlanDocument.DocumentKind, ClippingsDocument.DocumentKind, SermonDocument.DocumentKind, CodeDocument.DocumentKind }, null);
 		}
 
@@ -172,21 +172,6 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 		{
 			Id = id, Kind = "text", Content = ListUtility.CreateReadOnlyCollection(new SermonBlockContentItemDto { Text = text }),
 		};
-
-		// No books are installed: every resource id opens to nothing.
-		sealed class NoBooksResourceManager : ResourceManager
-		{
-			protected override void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden) => throw new NotSupportedException();
-			protected override string GetResourceManagerIdCore() => "test";
-			protected override ReadOnlyCollection<ResourceManagerRevision> GetRevisionsCore(long nOldestKnownRevision, int nMaxRevisions) => throw new NotSupportedException();
-			protected override long GetLatestRevisionNumberCore() => 0;
-			protected override Scope OpenResourceCore(string strResourceId, bool bScoped, out Resource resource) { resource = null; return null; }
-			protected override HashSet<string> GetHiddenResourceIdsCore(IWorkState state) => new HashSet<string>();
-			protected override ReadOnlyCollection<HiddenResourceInfo> GetHiddenResourcesCore(IWorkState state) => new ReadOnlyCollection<HiddenResourceInfo>(new HiddenResourceInfo[0]);
-			protected override bool IsResourceHiddenCore(string strResourceId) => false;
-			protected override ReadOnlyCollection<string> GetDiscoveryPathsCore() => new ReadOnlyCollection<string>(new string[0]);
-			protected override DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver) => throw new NotSupportedException();
-		}
 
 		readonly string m_folder = Path.Combine(Path.GetTempPath(), "d020k-" + Guid.NewGuid().ToString("N"));
 		readonly DocumentManager m_manager;
