@@ -58,6 +58,9 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 					var resourceLists = new ResourceLists(catalog);
 					var availableTypes = catalog.GetAvailableResourceTypes().ToSet();
 
+					// the sections are view models of the guide's (dispatcher) thread
+					System.Windows.Threading.Dispatcher.CurrentDispatcher.VerifyAccess();
+
 					Assert.Equal(offered, new GrammaticalRelationshipsSection(null, catalog, resourceLists, null, null).HasRequiredResources(null, catalog, resourceLists, availableTypes, WorkState.None));
 					Assert.Equal(offered, new PrepositionUsageSection(null, catalog, resourceLists, null, null, null).HasRequiredResources(null, catalog, resourceLists, availableTypes, WorkState.None));
 				}
