@@ -12,9 +12,11 @@ namespace Sytato.DigitalLibrary.Guides
 	/// </summary>
 	internal static class GuideManagerUtility
 	{
+		/// <summary>The store's first guide for the key; none for a key of a kind the store does not hold.</summary>
 		public static GuideDocumentData GetFirstGuideByTemplateAndKey(this GuideManager guideManager, string strTemplateName, GuideKey key, Func<IEnumerable<GuideKey>> fnGetAlternateKeys)
 		{
-			return guideManager.GetFirstGuideByTemplateAndKey(strTemplateName, ToStoredKey(key),
+			GuideTransactions.GuideKey keyStored = ToStoredKey(key);
+			return keyStored == null ? null : guideManager.GetFirstGuideByTemplateAndKey(strTemplateName, keyStored,
 				fnGetAlternateKeys == null ? null : (Func<IEnumerable<GuideTransactions.GuideKey>>) (() => fnGetAlternateKeys().Select(ToStoredKey).WhereNotNull()));
 		}
 

@@ -24,16 +24,8 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 		[Fact]
 		public void OpensAPassageGuideFromTheSystemTemplateWithItsAvailableSections()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "guides021-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(folder);
-			try
-			{
-				using (var catalog = new LibraryCatalog(Path.Combine(folder, "catalog")))
+			WithLibrary(library =>
 				{
-					var resourceLists = new ResourceLists(catalog);
-					// The native licence core is not here: the library only hands the manager to the sections.
-					var licenseManager = (LicenseManager) FormatterServices.GetUninitializedObject(typeof(LicenseManager));
-					var library = new GuideLibrary(new GuideTransactions.GuideManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder)), licenseManager, resourceLists);
 					library.RegisterSection(new TestSection("CrossReferences", true));
 					library.RegisterSection(new TestSection("Music", false));
 					library.RegisterSection(new TestSection("Commentaries", true));
@@ -56,6 +48,33 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 					Assert.Equal(guide.GuideId, reopened.GuideId);
 					Assert.Equal(new[] { "Commentaries", "CrossReferences" }, reopened.Sections.Select(s => s.Name).ToArray());
 					Assert.Equal(guide.GuideId, library.GetIntersectingGuideLinks(BibleReferenceGuideKey.Create((BibleReference) DataTypeManager.Instance.LoadReference("bible.64.3"))).Single().GuideId);
+				});
+		}
+
+		[Fact]
+		public void OpensATopicGuideFromTheSystemTemplate()
+		{
+			WithLibrary(library =>
+				{
+					library.LoadTemplates();
+					// The store holds Bible reference and word keys only: a topic guide opens new, without asking it.
+					var key = TopicGuideKey.Create(CommonDataTypes.BibleKnowledgebase.CreateReference("%love"));
+					Assert.Equal(key, library.TopicGuideTemplate.OpenGuide(key, null).Key);
+				});
+		}
+
+		static void WithLibrary(Action<GuideLibrary> test)
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "guides021-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				using (var catalog = new LibraryCatalog(Path.Combine(folder, "catalog")))
+				{
+					var resourceLists = new ResourceLists(catalog);
+					// The native licence core is not here: the library only hands the manager to the sections.
+					var licenseManager = (LicenseManager) FormatterServices.GetUninitializedObject(typeof(LicenseManager));
+					test(new GuideLibrary(new GuideTransactions.GuideManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder)), licenseManager, resourceLists));
 				}
 			}
 			finally
