@@ -111,17 +111,18 @@ namespace Lorvinix.WebBrowser.Tests
 		}
 
 		[Fact]
-		public void ResourceLoadIsCancelledWhenUrlMatchesPattern()
+		public void OnlyResourcesMatchingTheWhitelistLoad()
 		{
+			// True cancels the load: with no whitelist every resource is cancelled.
 			var handler = new LorvinixRequestHandler();
-			Assert.False(handler.BeforeResourceLoad(null, null, Request("http://x/a.js")));
+			Assert.True(handler.BeforeResourceLoad(null, null, Request("http://x/a.js")));
 
 			handler.SetUriWhitelist(new[] { "http://x/*", "a?c*e", "" });
-			Assert.True(handler.BeforeResourceLoad(null, null, Request("http://x/a.js")));
-			Assert.True(handler.BeforeResourceLoad(null, null, Request("abcdde")));
-			Assert.True(handler.BeforeResourceLoad(null, null, Request("")));
-			Assert.False(handler.BeforeResourceLoad(null, null, Request("http://y/a.js")));
-			Assert.False(handler.BeforeResourceLoad(null, null, Request("abcd")));
+			Assert.False(handler.BeforeResourceLoad(null, null, Request("http://x/a.js")));
+			Assert.False(handler.BeforeResourceLoad(null, null, Request("abcdde")));
+			Assert.False(handler.BeforeResourceLoad(null, null, Request("")));
+			Assert.True(handler.BeforeResourceLoad(null, null, Request("http://y/a.js")));
+			Assert.True(handler.BeforeResourceLoad(null, null, Request("abcd")));
 		}
 
 		[Fact]

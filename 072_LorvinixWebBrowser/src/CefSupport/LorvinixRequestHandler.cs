@@ -60,7 +60,7 @@ namespace Lorvinix.WebBrowser.CefSupport
 
 			// A resource loads only if its full URL matches a whitelist pattern; true here cancels
 			// it, false lets it load.
-			return m_whitelistUriPatterns.Any(x => WildcardCompare(x, url));
+			return !m_whitelistUriPatterns.Any(x => WildcardCompare(x, url));
 		}
 
 		#endregion
