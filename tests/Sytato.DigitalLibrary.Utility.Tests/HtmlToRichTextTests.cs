@@ -18,6 +18,13 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 			Assert.Equal(18.0, elements.OfType<RichTextContent>().Select(x => x.FontSize).First(x => x.HasValue).Value, 6);
 		}
 
+		[Fact]
+		public void WhiteSpaceInTextCollapsesOutsidePre()
+		{
+			Assert.Equal("hello world", HtmlToRichText.Convert("<div>\r\n   hello    world \r\n</div>").OfType<RichTextRun>().Single().Text);
+			Assert.Equal("a  b", HtmlToRichText.Convert("<pre>a  b</pre>").OfType<RichTextRun>().Single().Text);
+		}
+
 		[Theory]
 		[InlineData("9px", 7.2)]
 		[InlineData("2.54cm", 72)]
