@@ -3,11 +3,12 @@
  * Sytato.DigitalLibrary (018's NativeMethods). It holds no licences: it unlocks no feature, knows no
  * licence version, has no pending products and opens no encrypted volume, EFS volume or resource file
  * (so every resource that needs a licence stays closed). Its database key is empty (the licence
- * database is stored plain). Native logging is accepted and does nothing.
+ * database is stored plain). Native logging is accepted and does nothing. It patches no resource
+ * (PatchResource refuses: no licence). Its stream proxies hold no stream (none is attached; each stream
+ * call fails), and a managed stream handed to it is only kept, as nothing here reads it.
+ * The other parts: DieselParser.c, SyntaxDatabase.c, JavaScriptContext.c, VideoPlayer.c.
  */
-#include <stdint.h>
-#include <stdlib.h>
-#include <string.h>
+#include "Native.h"
 
 typedef struct { int nKind; } Handle;
 
@@ -91,4 +92,47 @@ void *EfsVolumeProxy_CopyCtor(void *p) { (void) p; return NewHandle(4); }
 uint8_t EfsVolumeProxy_TryOpenFromFile(void *p, void *pLicenseManager, const uint16_t *pszFileName, const uint16_t *pszMetadataPath) { (void) p; (void) pLicenseManager; (void) pszFileName; (void) pszMetadataPath; return 0; }
 void *EfsVolumeProxy_TryOpenStream(void *p, const uint16_t *pszFileName) { (void) p; (void) pszFileName; return NULL; }
 void EfsVolumeProxy_Delete(void *p) { free(p); }
+
+/* Resource patches: none is applied without a licence. */
+uint8_t PatchResource(void *pLicenseManager, const uint16_t *pszSourcePath, const uint16_t *pszPatchPath, const uint16_t *pszOutputPath)
+{
+	(void) pLicenseManager; (void) pszSourcePath; (void) pszPatchPath; (void) pszOutputPath;
+	return 0;
+}
+
+/* Stream proxies: no stream is attached, so every stream call fails. */
+void *IStreamProxy_New(void) { return NewHandle(5); }
+uint8_t IStreamProxy_Attach(void *p, void *pStream) { (void) p; (void) pStream; return 0; }
+int IStreamProxy_Flush(void *p) { (void) p; return E_FAIL; }
+int IStreamProxy_GetAccessModes(void *p, uint8_t *pbCanRead, uint8_t *pbCanWrite, uint8_t *pbCanSeek)
+{
+	(void) p;
+	*pbCanRead = 0;
+	*pbCanWrite = 0;
+	*pbCanSeek = 0;
+	return E_FAIL;
+}
+int IStreamProxy_GetLength(void *p, int64_t *pnLength) { (void) p; *pnLength = 0; return E_FAIL; }
+int IStreamProxy_GetPosition(void *p, int64_t *pnPosition) { (void) p; *pnPosition = 0; return E_FAIL; }
+int IStreamProxy_Read(void *p, void *pBuffer, int nOffset, int nCount, int *pnRead) { (void) p; (void) pBuffer; (void) nOffset; (void) nCount; *pnRead = 0; return E_FAIL; }
+int IStreamProxy_ReadByte(void *p, int *pnByte) { (void) p; *pnByte = -1; return E_FAIL; }
+int IStreamProxy_Seek(void *p, int64_t nOffset, int nOrigin, int64_t *pnNewPosition) { (void) p; (void) nOffset; (void) nOrigin; *pnNewPosition = 0; return E_FAIL; }
 void IStreamProxy_Delete(void *p) { free(p); }
+
+/* Managed streams: the stream's callbacks are kept with it; nothing here reads it. */
+typedef struct
+{
+	void *pfnSeek;
+	void *pfnRead;
+	void *pfnStat;
+} ManagedStream;
+
+void *ManagedStream_New(void *pfnSeek, void *pfnRead, void *pfnStat)
+{
+	ManagedStream *pStream = (ManagedStream *) malloc(sizeof(ManagedStream));
+	pStream->pfnSeek = pfnSeek;
+	pStream->pfnRead = pfnRead;
+	pStream->pfnStat = pfnStat;
+	return pStream;
+}
+void ManagedStream_Delete(void *p) { free(p); }

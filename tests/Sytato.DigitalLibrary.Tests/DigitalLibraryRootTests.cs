@@ -183,6 +183,26 @@ namespace Sytato.DigitalLibrary.Tests
 			}
 		}
 
+		// The macro language: nested calls expand first through the added macros, other text stays; variables are per parser.
+		[Fact]
+		public void DieselParserExpandsMacrosAndKeepsVariables()
+		{
+			using (var parser = new DieselParser())
+			using (var other = new DieselParser())
+			{
+				parser.AddMacro("upper", args => args[0].ToUpperInvariant());
+				parser.AddMacro("join", args => string.Join("+", args));
+				Assert.Equal("a X+f(y) b $(none,Z) $ c", parser.Parse("a $(join,$(upper,x),f(y)) b $(none,$(upper,z)) $ c"));
+				Assert.False(other.IsMacroDefined("upper"));
+
+				parser.SetVariable("v", "1");
+				Assert.Equal("1", parser.GetVariable("v"));
+				Assert.False(other.ExistsVariable("v"));
+				parser.DeleteVariable("v");
+				Assert.False(parser.ExistsVariable("v"));
+			}
+		}
+
 		private static LibraryCatalogSubmitRecordInfo Record(string strResourceId, string strTitle, string strType)
 		{
 			return new LibraryCatalogSubmitRecordInfo { ResourceId = strResourceId, Title = Sytato.Globalization.SortTitleUtility.CreateSortableTitle(strTitle, new LanguageName("en")), Type = strType, AbbreviatedTitle = strTitle };
