@@ -151,7 +151,7 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal(expected, English(DataTypeManager.Instance.DataTypes["pseud"]).ParseReference(text)?.SaveToString());
 		}
 
-		// Job 11: date phrases parse through the en-US grammar and render back; Spanish has no parser, so nothing parses there.
+		// Job 11: date phrases parse through the en-US grammar and render back.
 		[Fact]
 		public void ParseDatePhrase()
 		{
@@ -160,7 +160,39 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal("date.b44+c", info.ParseReference("c. 44 BC").SaveToString());
 			Assert.Equal("c. March 15, 44 BC", info.RenderReference(Load("date.b44.3.15+c"), DataTypeRenderStyle.Long));
 			Assert.Equal("Mar 5, 2001", info.RenderReference(info.ParseReference("March 5, 2001"), DataTypeRenderStyle.Short));
-			Assert.Null(CommonDataTypes.Date.GetFormatInfo(Culture.Create(new System.Globalization.CultureInfo("es-ES"))).ParseReference("5 de marzo de 2001"));
+		}
+
+		static DataTypeFormatInfo Spanish(DataType dt) => dt.GetFormatInfo(Culture.Create(new System.Globalization.CultureInfo("es-ES")));
+
+		// Job 11 in Spanish: each kind of period, rendered in Spanish in each style, parses back to itself (days, doubles,
+		// halves, seasons, decades, centuries, times, ranges, modifiers and eras); a date is detected in running text.
+		[Fact]
+		public void SpanishDateRoundTrip()
+		{
+			var info = Spanish(CommonDataTypes.Date);
+			foreach (string saved in new[] { "date.2001.3.1+c", "date.b44.3.15", "date.2001.3.5+2", "date.2001.12+2", "date.1999.7+6",
+				"date.1999.1+3+ss", "date.1960+10", "date.1801+200", "date.b500+100+e", "date.2001.3.5.14.30.15", "date.2001.3.5-2001.3.7",
+				"date.2001.3-2001.5", "date.b44-30", "date.1990+c-1995+m", "date.b500+100+e-b300+100+l", "date.b500+100-1001+1000" })
+			{
+				foreach (var style in new[] { DataTypeRenderStyle.Long, DataTypeRenderStyle.Medium, DataTypeRenderStyle.Short })
+					Assert.Equal(saved, info.ParseReference(info.RenderReference(Load(saved), style))?.SaveToString());
+			}
+			const string text = "El 5 de marzo de 2001 llovió";
+			ParsedReference detected = info.DetectReferences(text, 3).Single();
+			Assert.Equal("5 de marzo de 2001", text.Substring(detected.TextIndex, detected.TextLength));
+		}
+
+		// The date checks refuse in Spanish what they refuse in English: an hour past 23, a third half, a century 0.
+		[Fact]
+		public void SpanishBadDate()
+		{
+			var spanish = Spanish(CommonDataTypes.Date);
+			var english = English(CommonDataTypes.Date);
+			Assert.Null(spanish.ParseReference("5 de marzo de 2001 25:00"));
+			Assert.Null(english.ParseReference("March 5, 2001 25:00"));
+			Assert.Null(spanish.ParseReference("3.ª mitad de 1999"));
+			Assert.Null(english.ParseReference("3rd half of 1999"));
+			Assert.Null(spanish.ParseReference("siglo 0"));
 		}
 
 		// Job 14: a label saves its class and properties, loads back, and matches a pattern on its class only.

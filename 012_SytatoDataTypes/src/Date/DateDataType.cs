@@ -519,7 +519,8 @@ namespace Sytato.DataTypes.Date
                     }
                     score = parseResult.Score;
                     IToken lastToken = parser.TokenStream.LT(-1);
-                    int length = lastToken.StopIndex - startIndex + 1;
+                    // The lexer read the text from startIndex on, so the token's StopIndex counts from there.
+                    int length = lastToken.StopIndex + 1;
                     DateReference reference = GetReferenceFromParseResult(parseResult);
                     if (reference == null)
                     {
