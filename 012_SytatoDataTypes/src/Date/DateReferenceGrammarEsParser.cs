@@ -487,14 +487,17 @@ namespace Sytato.DataTypes.Date
 		long YearPeriodName(bool bPlural)
 		{
 			int nType = Next();
-			AdjustScore(StrongMatchScore, ref m_score);
+			long nYears;
 			if (nType == (bPlural ? DECADAS : DECADA))
-				return 10;
-			if (nType == (bPlural ? SIGLOS : SIGLO))
-				return 100;
-			if (nType == (bPlural ? MILENIOS : MILENIO))
-				return 1000;
-			throw new RecognitionException();
+				nYears = 10;
+			else if (nType == (bPlural ? SIGLOS : SIGLO))
+				nYears = 100;
+			else if (nType == (bPlural ? MILENIOS : MILENIO))
+				nYears = 1000;
+			else
+				throw new RecognitionException();
+			AdjustScore(StrongMatchScore, ref m_score);
+			return nYears;
 		}
 
 		/// <summary>
