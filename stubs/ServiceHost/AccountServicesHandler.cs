@@ -1,7 +1,8 @@
 // Stand-in for the maker's account services (accounts, users, groups, events and their memberships, invites,
 // join requests, metadata, addresses, phone numbers, roles, affiliations, claims, pins, referrals, reserved
 // tokens), as AccountServices.Client (001) and Lorvinix.AccountServices.V1.Client (037) call them. It keeps
-// what the clients create in memory; sign-in and token routes are plain stand-ins answering from the request.
+// what the clients create in memory. Sign-in is a plain stand-in (any password): each e-mail address is its own
+// user, made at its first sign-in, and the OAuth credentials that follow name that user.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +19,7 @@ namespace ServiceStandIns
 	public sealed class AccountServicesHandler : ServiceHandler
 	{
 		/// <summary>
-		/// The user the stand-in treats as signed in.
+		/// The user the stand-in treats as signed in where no sign-in names one.
 		/// </summary>
 		public const int CurrentUserId = 1;
 
@@ -53,10 +54,16 @@ namespace ServiceStandIns
 			case "validateauthenticationtoken":
 				var user = request.Json as JObject ?? new JObject();
 				string email = (string) Value(Get(user, "email"));
+				if (last == "signin" && (string.IsNullOrEmpty(email) || string.IsNullOrEmpty((string) Value(Get(user, "password")))))
+					return ServiceReply.Error(400, "The e-mail address and the password are required.");
+				Remove(user, "password");
+				if (last == "signin" && !Items("users").Any(x => Matches(x, "email", email)))
+					Add("users", user);
 				user = (JObject) (Items("users").FirstOrDefault(x => email != null && Matches(x, "email", email)) ?? user).DeepClone();
 				Remove(user, "password");
 				if (Get(user, "id") == null)
 					Set(user, "id", CurrentUserId);
+				m_signedInUserId = (int) Get(user, "id");
 				return Ok(user);
 			case "oauthsignin":
 			case "accesstoken":
@@ -346,9 +353,10 @@ namespace ServiceStandIns
 			return Ok(body);
 		}
 
+		// the credentials of the user signed in last; the token starts with that user's id ("{id}.{…}")
 		private JObject CreateCredentials()
 		{
-			return new JObject { ["userId"] = CurrentUserId, ["accessCredentials"] = new JObject { ["token"] = Guid.NewGuid().ToString("N"), ["secret"] = Guid.NewGuid().ToString("N") } };
+			return new JObject { ["userId"] = m_signedInUserId, ["accessCredentials"] = new JObject { ["token"] = m_signedInUserId + "." + Guid.NewGuid().ToString("N"), ["secret"] = Guid.NewGuid().ToString("N") } };
 		}
 
 		private JObject Add(string kind, JObject item)
@@ -494,5 +502,6 @@ namespace ServiceStandIns
 		readonly Dictionary<string, JObject> m_documents = new Dictionary<string, JObject>();
 		readonly List<JObject> m_identityTokens = new List<JObject>();
 		int m_lastId;
+		int m_signedInUserId = CurrentUserId;
 	}
 }

@@ -9,7 +9,9 @@ namespace ServiceStandIns
 {
 	/// <summary>
 	/// GET "stacks" answers the user's {"stacks": […]} (none at first), PUT "stacks" replaces them. The user is
-	/// the access token of the request's OAuth Authorization header; a request without one answers 401.
+	/// the one the access token of the request's OAuth Authorization header names (the account services stand-in
+	/// starts it with the user's id: "{id}.{…}"), so each sign-in of a user reaches the same stacks; a request
+	/// without a token answers 401.
 	/// </summary>
 	public sealed class FlashcardsHandler : ServiceHandler
 	{
@@ -28,7 +30,7 @@ namespace ServiceStandIns
 			if (!token.Success)
 				return ServiceReply.Error(401, "Sign in first.");
 
-			string user = Uri.UnescapeDataString(token.Groups[1].Value);
+			string user = Uri.UnescapeDataString(token.Groups[1].Value).Split('.')[0];
 			lock (m_stacks)
 			{
 				if (request.Method == "PUT")

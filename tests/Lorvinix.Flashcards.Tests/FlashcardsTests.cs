@@ -108,17 +108,29 @@ namespace Lorvinix.Flashcards.Tests
 			await stacks.StartSync();
 			Assert.Equal(0, finished + failed);
 
-			await Mvx.Resolve<AuthenticationManager>().SignInAsync("a@example.com", "pw");
+			var manager = Mvx.Resolve<AuthenticationManager>();
+			await manager.SignInAsync("a@example.com", "pw");
 			stacks.AddCommand.Execute(null);
 			m_store.AddCard(stacks.Items[0].Id, new Card { Front = "λόγος", Back = "word" });
 			await stacks.StartSync();
 			Assert.Equal(1, finished);
 
+			// another device, where the same user signs in again
+			manager.SignOut();
+			await manager.SignInAsync("a@example.com", "pw");
 			Mvx.Resolve<UserDataConnectorProviderFactory>().RootFolder = Path.Combine(m_folder, "device2");
 			var otherDevice = Mvx.IocConstruct<StacksViewModel>();
 			Assert.Empty(otherDevice.Items);
 			await otherDevice.StartSync();
 			Assert.Equal("word", otherDevice.Items.Single().Cards.Single().Back);
+
+			// another user's device syncs none of them
+			manager.SignOut();
+			await manager.SignInAsync("b@example.com", "pw");
+			Mvx.Resolve<UserDataConnectorProviderFactory>().RootFolder = Path.Combine(m_folder, "device3");
+			var otherUser = Mvx.IocConstruct<StacksViewModel>();
+			await otherUser.StartSync();
+			Assert.Empty(otherUser.Items);
 
 			m_service.Fail = true;
 			await stacks.StartSync();

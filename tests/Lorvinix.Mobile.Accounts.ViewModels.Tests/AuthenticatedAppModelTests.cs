@@ -79,6 +79,8 @@ namespace Lorvinix.Mobile.Accounts.ViewModels.Tests
 		{
 			m_accounts.Add(new UserAccount { UserId = 9, ApplicationName = "Tests" });
 			var signIn = Mvx.IocConstruct<SignInViewModel>();
+			signIn.Email = "a@example.com";
+			signIn.Password = "pw";
 			Assert.Equal(AuthenticateResult.FailureCannotChangeUsers, await signIn.SignIn());
 			Assert.Equal(OurResources.SignInFailedCannotChangeUsers, signIn.StatusMessage);
 			Assert.Empty(m_shown);
