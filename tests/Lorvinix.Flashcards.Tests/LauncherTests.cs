@@ -102,6 +102,24 @@ namespace Lorvinix.Flashcards.Tests
 		}
 
 		[Fact]
+		public async Task ASignInWithoutEMailAddressIsRefusedAndTheDialogSaysSo()
+		{
+			((StacksView) m_android.ResumedActivity).OnOptionsItemSelected(new MenuItem(Resource.Id.action_settings));
+			var settings = (SettingsView) m_android.ResumedActivity;
+			settings.FindViewById<Button>(Resource.Id.signed_in_button).PerformClick();
+			var dialog = (SignInView) settings.SupportFragmentManager.FindFragmentByTag(nameof(SignInView));
+			var fields = (ViewGroup) dialog.Dialog.Window.DecorView;
+			((EditText) fields.GetChildAt(1)).Text = "pw";
+			fields.GetChildAt(2).PerformClick();
+			var status = (TextView) fields.GetChildAt(3);
+			for (int i = 0; i < 200 && status.Text != Lorvinix.Mobile.Accounts.ViewModels.OurResources.SignInFailed; i++)
+				await Task.Delay(50);
+			Assert.Equal(Lorvinix.Mobile.Accounts.ViewModels.OurResources.SignInFailed, status.Text);
+			Assert.True(dialog.Dialog.IsShowing);
+			Assert.False(Mvx.Resolve<AuthenticationManager>().IsSignedIn);
+		}
+
+		[Fact]
 		public async Task A401DuringSyncAsksToSignInAgainAndRaisesSyncFailed()
 		{
 			m_host.Register(FlashcardsSync.ServiceName, new Unauthorized());

@@ -24,7 +24,8 @@ namespace Lorvinix.Mobile.Accounts.ViewModels.Android
             Dialog dialog = base.OnCreateDialog(savedInstanceState);
             dialog.SetTitle(ViewModel.Title);
 
-            // The e-mail address and password fields; the button hands them to the view model and signs in.
+            // The e-mail address and password fields; the button hands them to the view model and signs in; below
+            // it, the view model's status (signing in, or why the sign-in failed).
             var email = new EditText(Activity) { Hint = OurResources.UserNameHint };
             var password = new EditText(Activity) { Hint = OurResources.PasswordHint };
             var signIn = new Button(Activity) { Text = OurResources.SignInTitle };
@@ -34,10 +35,13 @@ namespace Lorvinix.Mobile.Accounts.ViewModels.Android
                 ViewModel.Password = password.Text;
                 ViewModel.SignInCommand.Execute(null);
             };
+            var status = new TextView(Activity);
+            ViewModel.PropertyChanged += (sender, e) => status.Text = ViewModel.StatusMessage;
             var layout = new LinearLayout(Activity);
             layout.AddView(email);
             layout.AddView(password);
             layout.AddView(signIn);
+            layout.AddView(status);
             dialog.SetContentView(layout);
             return dialog;
         }
