@@ -382,10 +382,9 @@ namespace BRIVIVEX.Indexer
 			m_memoryStatus.DisposeAndNullOutReference ();
 		}
 
-		internal static EventWaitHandle CreateAlreadyRunningEvent (string strUserId, out bool bCreatedNew)
+		internal static CrossProcessEvent CreateAlreadyRunningEvent (string strUserId, out bool bCreatedNew)
 		{
-			return new EventWaitHandle (false, EventResetMode.ManualReset,
-				CommonPaths.LorvinixModuleName + ".Indexer:" + strUserId, out bCreatedNew);
+			return new CrossProcessEvent (CommonPaths.LorvinixModuleName + ".Indexer:" + strUserId, out bCreatedNew);
 		}
 
 		internal static CrossProcessEvent CreateCheckCommandEvent (string strUserId)

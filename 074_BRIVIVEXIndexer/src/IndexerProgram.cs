@@ -132,10 +132,10 @@ namespace BRIVIVEX.Indexer
 			Lorvinix4ApplicationUtility.SetCurrentUser(user);
 			UserId = user.Id;
 
-			// One indexer per user: the named event (and, where named events stay inside one process, the lock file).
+			// One indexer per user: the named event, held by every process that runs one.
 			bool bCreatedNew;
 			m_eventAlreadyRunning = IndexerProcess.CreateAlreadyRunningEvent(UserId, out bCreatedNew);
-			if (!bCreatedNew || !TryLockInstance())
+			if (!bCreatedNew)
 			{
 				Log.Info("The indexer is already running for user '{0}'.", UserId);
 				SendCommandsToRunningIndexer(CommandLineCommands);
@@ -195,24 +195,6 @@ namespace BRIVIVEX.Indexer
 		{
 			m_bExitRequested = true;
 			SetUpStartupHandlers();
-		}
-
-		private bool TryLockInstance()
-		{
-			string strPath = Path.Combine(Path.GetTempPath(), "Sytato.CrossProcessMemory", "Indexer-" + string.Concat(UserId.Split(Path.GetInvalidFileNameChars())) + ".instance");
-			Directory.CreateDirectory(Path.GetDirectoryName(strPath));
-			FileStream stream = new FileStream(strPath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite | FileShare.Delete);
-			try
-			{
-				stream.Lock(0, 1);
-			}
-			catch (IOException)
-			{
-				stream.Dispose();
-				return false;
-			}
-			m_streamInstanceLock = stream;
-			return true;
 		}
 
 		#endregion
@@ -1031,7 +1013,6 @@ namespace BRIVIVEX.Indexer
 			DisposableUtility.Dispose(ref m_services);
 			DisposableUtility.Dispose(ref m_userManager);
 			DisposableUtility.Dispose(ref m_eventAlreadyRunning);
-			DisposableUtility.Dispose(ref m_streamInstanceLock);
 
 			if (m_bRegisteredStartup)
 				Lorvinix4ApplicationUtility.RegisterShutdown();
@@ -1253,8 +1234,7 @@ namespace BRIVIVEX.Indexer
 		UpdateManagerPreferences m_updatePreferences;
 		IErrorReporter m_errorReporter;
 		bool m_bRegisteredStartup;
-		EventWaitHandle m_eventAlreadyRunning;
-		FileStream m_streamInstanceLock;
+		CrossProcessEvent m_eventAlreadyRunning;
 		Thread m_threadWorker;
 		IndexerProgressReporterBase m_reporter;
 		PersonalBookIndexingWorkState m_personalBookState;

@@ -252,12 +252,12 @@ namespace BRIVIVEX.Indexer
                 switch (item)
                 {
                     case ContextMenuItem.PauseIndexing:
-                        // Pause and Resume are mutually exclusive, and both stay hidden while no
-                        // indexing is running.
+                        // Pause and Resume are mutually exclusive. Pause stays hidden while no indexing
+                        // is running; Resume shows whenever the work is paused (also before indexing).
                         e.IsHidden = !Indexing || IndexingPaused;
                         break;
                     case ContextMenuItem.ResumeIndexing:
-                        e.IsHidden = !Indexing || !IndexingPaused;
+                        e.IsHidden = !IndexingPaused;
                         break;
                     case ContextMenuItem.CancelDownload:
                         e.IsHidden = !DownloadInProgress;

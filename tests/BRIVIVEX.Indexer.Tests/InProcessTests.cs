@@ -6,8 +6,7 @@ using Xunit;
 
 namespace BRIVIVEX.Indexer.Tests
 {
-	// Jobs of a running indexer driven in this process: Mono keeps IndexerProcess's named "already running" event inside
-	// one process, so another app's IndexerProcess reaches an indexer of the same process only.
+	// Jobs of a running indexer driven in this process (J6, driven from another process, is in StartTests).
 	public class InProcessTests : IDisposable
 	{
 		public InProcessTests()
@@ -50,36 +49,6 @@ namespace BRIVIVEX.Indexer.Tests
 			}
 		}
 
-		// J6: another app pauses, resumes and stops the indexer through IndexerProcess.
-		[Fact]
-		public void RemoteControlThroughIndexerProcess()
-		{
-			using (var program = new TestIndexerProgram(m_userId, Enumerable.Empty<IndexerProcessCommand>()))
-			{
-				program.Start();
-
-				IndexerProcess.PauseIndexingForUser(program.User, program.Services);
-				Assert.True(WaitFor(() => program.IndexingPaused));
-				using (var memory = IndexerProcess.CreateCommandMemory(m_userId))
-					Assert.True(WaitFor(() => memory.GetBytes().Length == 0));
-
-				IndexerProcess.ResumeIndexingForUser(program.User, program.Services);
-				Assert.True(WaitFor(() => !program.IndexingPaused));
-				Assert.True(WaitFor(() => program.Called("ResumedIcon")));
-
-				IndexerProcess.BeginStopForUser(program.User, null, null);
-				Assert.True(program.Exited.WaitOne(TimeSpan.FromSeconds(10)));
-
-				program.Dispose();
-				using (var memory = IndexerProcess.CreateStatusMemory(m_userId))
-				{
-					byte[] bytes = memory.GetBytes();
-					Assert.Equal(IndexerStatus.NotRunning, (IndexerStatus) BitConverter.ToInt32(bytes, 0));
-					Assert.Equal(System.Diagnostics.Process.GetCurrentProcess().Id, BitConverter.ToInt32(bytes, 4));
-				}
-			}
-		}
-
 		// J8: with the disk full before discovery the indexer publishes the low storage, tells the user and stops.
 		[Fact]
 		public void LowDiskStopsBeforeDiscovery()
@@ -118,6 +87,14 @@ namespace BRIVIVEX.Indexer.Tests
 			using (var program = new WindowsIndexerProgram(new[] { "/user:" + m_userId, "/lang:en" }))
 			{
 				typeof(IndexerProgram).GetProperty("SynchronizationContext").SetValue(program, new SynchronizationContext());
+				// Paused before the indexes are built (a start with /commands:6): the tray shows the paused tooltip (as
+				// far as it holds) and the indexer can be resumed from the tray.
+				program.PauseIndexing();
+				Assert.True(WaitFor(() => Icon(program).ToolTipText.StartsWith("Indexing " + program.LongApplicationTitle + " Search Resources - Paused")));
+				Assert.Equal(new[] { "Resume Indexing" }, VisibleItems(program));
+				Click(program, "Resume Indexing");
+				Assert.False(program.IndexingPaused);
+
 				Set(program, "Indexing", true);
 				Assert.Equal(new[] { "Pause Indexing" }, VisibleItems(program));
 
@@ -147,10 +124,15 @@ namespace BRIVIVEX.Indexer.Tests
 			typeof(IndexerProgram).GetProperty(property).SetValue(program, value);
 		}
 
+		static Sytato.Utility.Windows.NotificationAreaIcon Icon(WindowsIndexerProgram program)
+		{
+			return (Sytato.Utility.Windows.NotificationAreaIcon) typeof(WindowsIndexerProgram).GetField("m_notification", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(program);
+		}
+
 		static System.Windows.Forms.ContextMenuStrip Menu(WindowsIndexerProgram program)
 		{
 			const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			object icon = typeof(WindowsIndexerProgram).GetField("m_notification", flags).GetValue(program);
+			object icon = Icon(program);
 			icon.GetType().GetMethod("UpdateContextMenu", flags).Invoke(icon, null);
 			return (System.Windows.Forms.ContextMenuStrip) icon.GetType().GetProperty("ContextMenu", flags).GetValue(icon);
 		}
@@ -165,9 +147,9 @@ namespace BRIVIVEX.Indexer.Tests
 			Menu(program).Items.Cast<System.Windows.Forms.ToolStripItem>().Single(item => item.Text == caption).PerformClick();
 		}
 
-		static bool WaitFor(Func<bool> condition)
+		internal static bool WaitFor(Func<bool> condition, int nSeconds = 10)
 		{
-			for (int i = 0; i < 100; i++)
+			for (int i = 0; i < nSeconds * 10; i++)
 			{
 				if (condition())
 					return true;

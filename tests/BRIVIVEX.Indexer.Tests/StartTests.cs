@@ -82,6 +82,63 @@ namespace BRIVIVEX.Indexer.Tests
 			}
 		}
 
+		// J6: another program pauses, resumes and stops the indexer running in its own process through IndexerProcess,
+		// reading what it publishes: its status (with its process ID) and the time left before a pause ends.
+		[Fact]
+		public void PausedResumedAndStoppedFromAnotherProcess()
+		{
+			string home = CreateHome();
+			string userId = "u3-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			var user = new Sytato.DigitalLibrary.User(null, new Sytato.DigitalLibrary.UserData(Path.Combine(home, "caller", "Users"), userId));
+			using (var services = new Sytato.DigitalLibrary.Utility.DigitalLibraryServices(user))
+			using (var memoryStatus = IndexerProcess.CreateStatusMemory(userId))
+			using (var memoryResumeIn = IndexerProcess.CreateResumeInMemory(userId))
+			{
+				Func<int, int> status = nOffset => { byte[] bytes = memoryStatus.GetBytes(); return bytes.Length < 8 ? 0 : BitConverter.ToInt32(bytes, nOffset); };
+				Func<long> resumeInTicks = () => { byte[] bytes = memoryResumeIn.GetBytes(); return bytes.Length < 8 ? 0 : BitConverter.ToInt64(bytes, 0); };
+
+				// Paused while it starts, then stopped: without the stop it would wait an hour.
+				using (Process process = StartIndexer(home, "/user:" + userId + " /lang:en"))
+				{
+					try
+					{
+						Assert.True(InProcessTests.WaitFor(() => status(4) == process.Id, 60));
+						IndexerProcess.PauseIndexingForUser(user, services);
+						Assert.True(InProcessTests.WaitFor(() => resumeInTicks() > 0, 30));
+						IAsyncResult stop = IndexerProcess.BeginStopForUser(user, null, null);
+						Assert.True(process.WaitForExit(30000));
+						Assert.True(stop.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(10)));
+						Assert.Equal(IndexerStatus.NotRunning, (IndexerStatus) status(0));
+					}
+					finally
+					{
+						if (!process.HasExited)
+							process.Kill();
+					}
+				}
+
+				// Started paused (/commands:6), resumed: it indexes and exits on its own, and no second indexer is started.
+				using (Process process = StartIndexer(home, "/user:" + userId + " /lang:en /commands:6"))
+				{
+					try
+					{
+						Assert.True(InProcessTests.WaitFor(() => status(4) == process.Id && status(0) == (int) IndexerStatus.PreparingLibrary, 60));
+						IndexerProcess.ResumeIndexingForUser(user, services);
+						Assert.True(InProcessTests.WaitFor(() => resumeInTicks() == 0, 30));
+						Assert.True(process.WaitForExit(60000));
+						Assert.Equal(0, process.ExitCode);
+						Assert.Equal(IndexerStatus.NotRunning, (IndexerStatus) status(0));
+						Assert.Equal(process.Id, status(4));
+					}
+					finally
+					{
+						if (!process.HasExited)
+							process.Kill();
+					}
+				}
+			}
+		}
+
 		static string[] ReadLog(string home)
 		{
 			return File.ReadAllLines(Path.Combine(home, ".local/share/Lorvinix/Logs/BRIVIVEX.Indexer.log"));

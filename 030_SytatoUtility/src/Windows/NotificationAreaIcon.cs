@@ -51,12 +51,12 @@ namespace Sytato.Utility.Windows
 		}
 
 		/// <summary>
-		/// The text shown when the mouse rests on the icon.
+		/// The text shown when the mouse rests on the icon, cut to the 63 characters the notification area holds.
 		/// </summary>
 		public string ToolTipText
 		{
 			get { return m_icon.Text; }
-			set { m_icon.Text = value; }
+			set { m_icon.Text = value == null ? "" : value.Length > 63 ? value.Substring(0, 63) : value; }
 		}
 
 		/// <summary>
