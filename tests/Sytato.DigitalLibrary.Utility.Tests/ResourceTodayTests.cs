@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
+using Sytato.DataTypes;
+using Sytato.Utility.Threading;
 using Sytato.DigitalLibrary.Utility;
 using Xunit;
 
@@ -26,6 +29,20 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 
 			Assert.Null(ResourceTodayUtility.TryGetDatePosition(resource, new DateTime(2021, 12, 24, hour, 0, 0)));
 			Assert.Equal(new[] { "d1224", asked }, resource.Asked);
+		}
+
+		// A devotional of half-day readings gives the afternoon's; one of dated readings (none of day-of-year) gives the
+		// first reading of the next fourteen days.
+		[Fact]
+		public void TodaysMilestoneIsTheHalfDayOfTheYearOrTheNextDatedReading()
+		{
+			var halfDays = new TextBible("LLS:HALFDAYS", "dayofyear", new[] { "dayofyear.6.15.1", "dayofyear.6.15.2" }, new[] { "Morning", "Evening" });
+			string[] dates = new[] { new DateTime(2021, 6, 10), new DateTime(2021, 6, 20), new DateTime(2021, 6, 25) }.Select(x => CommonDataTypes.YearMonthDay.CreateReference(x.Year, x.Month, x.Day).SaveToString()).ToArray();
+			var dated = new TextBible("LLS:DATED", "ymd", dates, new[] { "Past", "Soon", "Later" });
+
+			Assert.Equal("dayofyear.6.15.2", ResourceTodayUtility.TryGetDateMilestone(halfDays, new DateTime(2021, 6, 15, 15, 0, 0), WorkState.None).SaveToString());
+			Assert.Equal(dates[1], ResourceTodayUtility.TryGetDateMilestone(dated, new DateTime(2021, 6, 15, 9, 0, 0), WorkState.None).SaveToString());
+			Assert.Null(ResourceTodayUtility.TryGetDateMilestone(dated, new DateTime(2021, 6, 26), WorkState.None));
 		}
 
 		[Fact]

@@ -12,14 +12,20 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 {
 	// A Bible holding Genesis 1:1, 1:2, … with the given texts one after another (each verse keeps a space after it): one
 	// milestone a verse; its text ranges are spans of that text, cut and moved by characters and grown to whole words; their
-	// rich text gives each verse as a reference milestone holding a "bible" field.
+	// rich text gives each verse as a reference milestone holding a "bible" field. The other constructor makes a book of
+	// another data type's references (e.g. a devotional's days), one text each.
 	internal sealed class TextBible : Resource
 	{
 		public TextBible(string strResourceId, params string[] verses)
+			: this(strResourceId, "bible", verses.Select((x, n) => "bible.1.1." + (n + 1)).ToArray(), verses)
+		{
+		}
+
+		public TextBible(string strResourceId, string strDataType, string[] references, string[] verses)
 		{
 			m_strResourceId = strResourceId;
 			Text = string.Join(" ", verses);
-			m_index = new TextBibleIndex(this, verses);
+			m_index = new TextBibleIndex(this, strDataType, references, verses);
 		}
 
 		public string Text { get; }
@@ -49,15 +55,15 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 
 	internal sealed class TextBibleIndex : ResourceMilestoneIndex
 	{
-		public TextBibleIndex(TextBible bible, string[] verses)
+		public TextBibleIndex(TextBible bible, string strDataType, string[] references, string[] verses)
 			: base(bible)
 		{
-			InitializeReferenceIndex("bible", "bible");
+			InitializeReferenceIndex(strDataType, strDataType);
 			int nOffset = 0;
 			for (int n = 0; n < verses.Length; n++)
 			{
 				int nEnd = n == verses.Length - 1 ? nOffset + verses[n].Length : nOffset + verses[n].Length + 1;
-				Verses.Add(new TextBibleVerse(this, n, DataTypeManager.Instance.LoadReference("bible.1.1." + (n + 1)), new TextBibleRange(bible, nOffset, nEnd)));
+				Verses.Add(new TextBibleVerse(this, n, DataTypeManager.Instance.LoadReference(references[n]), new TextBibleRange(bible, nOffset, nEnd)));
 				nOffset = nEnd;
 			}
 		}
