@@ -55,6 +55,30 @@ namespace Sytato.DigitalLibrary.Lorvinix.Tests
 			}
 		}
 
+		// A text range from an indexed offset spans articles; intersecting, uniting and subtracting work on indexed offsets
+		// and give ranges of the same book; a saved range loads back.
+		[Fact]
+		public void TextRangesSpanArticlesCombineByIndexedOffsetAndLoadBack()
+		{
+			using (var book = new TestBook("LLS:TEST", new[] { "A0", "A1", "A2" }, new uint[] { 0, 100, 200 }, 300))
+			{
+				ResourceTextRange range = book.Resource.CreateTextRangeFromIndexedOffset(90, 30);
+				ResourceTextRange other = book.Resource.CreateTextRangeFromIndexedOffset(110, 40);
+
+				Assert.Equal((90, 30), Span(range));
+				Assert.Equal(new LorvinixResourcePosition(book.Resource, 0, 90), range.Position);
+				Assert.Equal((120, 0), Span(range.End));
+				Assert.Equal((110, 10), Span(range.Intersect(other)));
+				Assert.Equal((90, 60), Span(range.Union(other)));
+				Assert.Equal(new[] { (90, 20) }, range.Minus(other).Select(Span));
+				Assert.Equal(new[] { (120, 30) }, other.Minus(range).Select(Span));
+				Assert.False(range.Intersects(book.Resource.CreateTextRangeFromIndexedOffset(120, 5)));
+				Assert.Equal(range, book.Resource.LoadTextRange(range.SaveToString()));
+			}
+		}
+
+		static (int, int) Span(ResourceTextRange range) => (range.IndexedOffset, range.IndexedLength);
+
 		[Fact]
 		public unsafe void EndPointsCopyThroughTheEngineAndCompareByTotalOffset()
 		{

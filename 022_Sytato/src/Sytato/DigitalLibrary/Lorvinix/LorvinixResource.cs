@@ -119,6 +119,13 @@ namespace Sytato.DigitalLibrary.Lorvinix
 				UInt32.Parse( pd["Offset"], NumberStyles.None, CultureInfo.InvariantCulture ) );
 		}
 
+		protected override ResourceTextRange LoadTextRangeCore( string strSaved )
+		{
+			ParametersDictionary pd = ParseResourceParameters( strSaved );
+			Func<string, uint> fnRead = strName => UInt32.Parse( pd[strName], NumberStyles.None, CultureInfo.InvariantCulture );
+			return new LorvinixResourceTextRange( this, fnRead( "ArticleStart" ), fnRead( "OffsetStart" ), fnRead( "ArticleEnd" ), fnRead( "OffsetEnd" ) );
+		}
+
 		protected override ResourceMilestone LoadMilestoneCore( string strSaved )
 		{
 			return LorvinixResourceMilestone.CreateMilestoneFromParameters( this, ParseResourceParameters( strSaved ) );
