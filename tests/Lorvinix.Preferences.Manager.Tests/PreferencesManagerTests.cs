@@ -81,7 +81,11 @@ namespace Lorvinix.Preferences.Manager.Tests
 			using (var command = connection.CreateCommand())
 			{
 				connection.Open();
-				command.CommandText = "select Prefs, IsDeleted, SyncState from Preferences where SyncId = '" + SyncUtility.CreateLegalIdFromText(key) + "'";
+				command.CommandText = "select Prefs, IsDeleted, SyncState from Preferences where SyncId = @SyncId";
+				var parameter = command.CreateParameter();
+				parameter.ParameterName = "@SyncId";
+				parameter.Value = SyncUtility.CreateLegalIdFromText(key);
+				command.Parameters.Add(parameter);
 				using (var reader = command.ExecuteReader())
 				{
 					Assert.True(reader.Read());
