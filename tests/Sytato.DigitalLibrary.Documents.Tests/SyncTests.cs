@@ -14,8 +14,9 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 {
 	public sealed partial class DocumentsTests
 	{
-		// A word find, a vocabulary list (with its entries) and a sentence diagram saved on one computer reach another through their kinds'
-		// sync clients and the service stand-in.
+		// A word find, a vocabulary list (with its entries), a sentence diagram and a prayer list saved on one computer reach another
+		// through their kinds' sync clients and the service stand-in (each endpoint under its own name, as the programs' settings give
+		// them: word lists and prayer lists both sync at lists/sync of their own services).
 		[Fact]
 		public void DocumentsSyncToAnotherComputer()
 		{
@@ -47,9 +48,15 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 					diagram.Save();
 					string diagramId = diagram.Info.DocumentId;
 					diagram.Dispose();
+					var prayers = m_manager.CreateNewDocument(PrayerList.PrayerListDocument.DocumentKind);
+					prayers.Title = "Missions";
+					prayers.Save();
+					string prayersId = prayers.Info.DocumentId;
+					prayers.Dispose();
 
-					Sync(m_manager, endpoints, WordFindDocument.DocumentKind, WordListDocument.DocumentKind, SentenceDiagram.SentenceDiagramDocument.DocumentKind);
-					Sync(other, endpoints, WordFindDocument.DocumentKind, WordListDocument.DocumentKind, SentenceDiagram.SentenceDiagramDocument.DocumentKind);
+					DocumentKind[] kinds = { WordFindDocument.DocumentKind, WordListDocument.DocumentKind, SentenceDiagram.SentenceDiagramDocument.DocumentKind, PrayerList.PrayerListDocument.DocumentKind };
+					Sync(m_manager, endpoints, kinds);
+					Sync(other, endpoints, kinds);
 
 					using (var received = other.TryOpenDocument<WordFindDocument>(documentId))
 					{
@@ -66,6 +73,8 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 						Assert.Equal("Romans 1:1", received.Title);
 						Assert.True(received.UseRightToLeftMode);
 					}
+					using (var received = other.TryOpenDocument<PrayerList.PrayerListDocument>(prayersId))
+						Assert.Equal("Missions", received.Title);
 				}
 			}
 			finally
@@ -87,7 +96,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 		{
 			public Endpoints(Uri baseUri) => m_baseUri = baseUri;
 
-			public Uri GetUri(string endpointName, string relativePath) => new Uri(m_baseUri, relativePath);
+			public Uri GetUri(string endpointName, string relativePath) => new Uri(m_baseUri, endpointName + "/" + relativePath);
 
 			readonly Uri m_baseUri;
 		}
