@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Threading;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
 using Sytato.DigitalLibrary.Documents;
@@ -18,9 +20,10 @@ using Xunit;
 namespace Sytato.DigitalLibrary.Guides.Tests
 {
 	/// <summary>
-	/// A handout's text items from the user's clippings: the clippings documents holding the passage give their clippings
-	/// of the passage, and those found by the text search (the documents' index) also their clippings of the text; a
-	/// document found by text only gives none. No excerpts resource is installed.
+	/// The guides' work over the user's documents. A handout's text items from the user's clippings: the clippings
+	/// documents holding the passage give their clippings of the passage, and those found by the text search (the
+	/// documents' index) also their clippings of the text; a document found by text only gives none. No excerpts resource
+	/// is installed. The my-content section of a passage guide lists the documents holding the guide's passage.
 	/// </summary>
 	public sealed class HandoutExcerptsTests : IDisposable
 	{
@@ -43,13 +46,57 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 			}
 		}
 
-		void AddClippings(params Clipping[] clippings)
+		[Fact]
+		public void MyContentListsTheDocumentsHoldingTheGuidesPassage()
+		{
+			string john = AddClippings(Clip("Love", "God so loved the world", "John 3:16"));
+			AddClippings(Clip("Light", "In the beginning", "Gen 1:1"));
+
+			using (var catalog = new LibraryCatalog(Path.Combine(m_folder, "catalog")))
+			{
+				// the guide and its sections are view models of the (dispatcher) thread
+				Dispatcher.CurrentDispatcher.VerifyAccess();
+				var licenseManager = (LicenseManager) System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(LicenseManager));
+				var library = new GuideLibrary(new GuideTransactions.GuideManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder)), licenseManager, new ResourceLists(catalog));
+				library.LoadTemplates();
+				library.RegisterSection(new MyContentSection(m_manager));
+				GuideDocument guide = library.PassageGuideTemplate.OpenGuide(BibleReferenceGuideKey.Create((BibleReference) DataTypeManager.Instance.LoadReference("bible.64.3")), null);
+				guide.AddSection(library.GetSectionByName("MyContent"));
+				var section = (MyContentSection) guide.Sections.Single(x => x.Name == "MyContent");
+
+				// the search runs on the pool and its result is set back on the dispatcher, which runs until the work is done
+				SynchronizationContext previous = SynchronizationContext.Current;
+				SynchronizationContext.SetSynchronizationContext(new DispatcherContext());
+				try
+				{
+					AsyncWorkItem work = AsyncWorker.Start(new AsyncWorkGroup(), section.StartWork()).AsyncWorkItem;
+					for (int n = 0; n < 1000 && !work.IsCompleted; n++)
+					{
+						var frame = new DispatcherFrame();
+						Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new DispatcherOperationCallback(f => ((DispatcherFrame) f).Continue = false), frame);
+						Dispatcher.PushFrame(frame);
+						Thread.Sleep(10);
+					}
+					work.Verify();
+				}
+				finally
+				{
+					SynchronizationContext.SetSynchronizationContext(previous);
+				}
+
+				Assert.True(section.HasContent);
+				Assert.Equal(new[] { john }, section.IntersectingDocumentIds);
+			}
+		}
+
+		string AddClippings(params Clipping[] clippings)
 		{
 			using (var document = (ClippingsDocument) m_manager.CreateNewDocument(ClippingsDocument.DocumentKind))
 			{
 				foreach (Clipping clipping in clippings)
 					document.AddClipping(clipping);
 				document.Save();
+				return document.Info.DocumentId;
 			}
 		}
 
@@ -73,6 +120,14 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 		{
 			m_manager.Dispose();
 			Directory.Delete(m_folder, true);
+		}
+
+		// Posts to this thread's dispatcher, as the programs' WPF context does (Mono's WindowsBase has none).
+		sealed class DispatcherContext : SynchronizationContext
+		{
+			public override void Post(SendOrPostCallback d, object state) => m_dispatcher.BeginInvoke(DispatcherPriority.Normal, d, state);
+
+			readonly Dispatcher m_dispatcher = Dispatcher.CurrentDispatcher;
 		}
 
 		// No books are installed: every resource id opens to nothing.
