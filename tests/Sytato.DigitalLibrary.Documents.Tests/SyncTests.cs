@@ -27,7 +27,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 				using (var host = new ServiceHost())
 				using (var other = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => true, new NoResourceManager(), s_kinds, null))
 				{
-					var endpoints = new Endpoints(host.Register("sync", new SyncServiceHandler()));
+					var endpoints = new Endpoints(host.Register("sync", new SyncServiceHandler()), true);
 					var document = (WordFindDocument) m_manager.CreateNewDocument(WordFindDocument.DocumentKind);
 					document.Title = "Psalm 23";
 					document.Display = WordListDisplay.Grouped;
@@ -94,11 +94,17 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 
 		sealed class Endpoints : IServiceEndpointProvider
 		{
-			public Endpoints(Uri baseUri) => m_baseUri = baseUri;
+			// With byName, each endpoint is a folder of its own under the base (as the programs' settings give them).
+			public Endpoints(Uri baseUri, bool byName = false)
+			{
+				m_baseUri = baseUri;
+				m_byName = byName;
+			}
 
-			public Uri GetUri(string endpointName, string relativePath) => new Uri(m_baseUri, endpointName + "/" + relativePath);
+			public Uri GetUri(string endpointName, string relativePath) => new Uri(m_baseUri, m_byName ? endpointName + "/" + relativePath : relativePath);
 
 			readonly Uri m_baseUri;
+			readonly bool m_byName;
 		}
 	}
 }
