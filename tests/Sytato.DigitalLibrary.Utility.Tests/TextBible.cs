@@ -12,8 +12,9 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 {
 	// A Bible holding Genesis 1:1, 1:2, … with the given texts one after another (each verse keeps a space after it): one
 	// milestone a verse; its text ranges are spans of that text, cut and moved by characters and grown to whole words; their
-	// rich text gives each verse as a reference milestone holding a "bible" field. The other constructor makes a book of
-	// another data type's references (e.g. a devotional's days), one text each.
+	// rich text gives each verse as a reference milestone holding a "bible" field. Positions are character offsets in one
+	// display article titled by the resource id. The other constructor makes a book of another data type's references
+	// (e.g. a devotional's days), one text each.
 	internal sealed class TextBible : Resource
 	{
 		public TextBible(string strResourceId, params string[] verses)
@@ -32,6 +33,9 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 
 		public override string ResourceId { get { return m_strResourceId; } }
 		public override string Version { get { return "1"; } }
+		public override bool SupportsTextRanges { get { return true; } }
+		protected override ResourcePosition CreatePositionFromIndexedOffsetCore(int nOffset) { return new TextBiblePosition(this, nOffset); }
+		protected override ResourceTextRange CreateTextRangeFromIndexedOffsetCore(int nOffset, int nLength) { return new TextBibleRange(this, nOffset, nOffset + nLength); }
 		protected override ReadOnlyCollection<ResourceMilestoneIndex> GetMilestoneIndexesCore() { return ListUtility.CreateReadOnlyCollection<ResourceMilestoneIndex>(m_index); }
 		protected override LibraryCatalogSubmitRecordInfo GetLibraryCatalogInfoCore() { return null; }
 
@@ -79,6 +83,11 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 			if (found.Count != 0)
 				results.Add(new ResourceMilestoneQueryResult(CreateMilestoneRange(found.First(), found.Last()), query.Reference, false));
 			return results.AsReadOnly();
+		}
+
+		protected override ResourceMilestone GetMilestoneAtPositionCore(ResourcePosition position)
+		{
+			return Verses.FirstOrDefault(x => x.Start <= position.IndexedOffset && position.IndexedOffset < x.End);
 		}
 
 		protected override bool AnyMilestonesIntersectReferenceCore(DataTypeReference reference) { return FindMilestonesCore(new ResourceMilestoneQuery(reference)).Count != 0; }
@@ -175,5 +184,54 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 		readonly TextBible m_bible;
 		readonly int m_nStart;
 		readonly int m_nEnd;
+	}
+
+	internal sealed class TextBiblePosition : ResourcePosition
+	{
+		public TextBiblePosition(TextBible bible, int nOffset)
+			: base(bible)
+		{
+			m_bible = bible;
+			m_nOffset = nOffset;
+		}
+
+		public override ResourceDisplayArticle DisplayArticle { get { return new TextBibleArticle(m_bible); } }
+		public override ResourceContentsEntry ContentsEntry { get { return null; } }
+		public override ResourceTextRange TextRange { get { return new TextBibleRange(m_bible, m_nOffset, m_nOffset); } }
+		public override int? IndexedOffset { get { return m_nOffset; } }
+		public override string SaveToString() { return m_nOffset.ToString(System.Globalization.CultureInfo.InvariantCulture); }
+		public override bool Equals(ResourcePosition other) { var position = other as TextBiblePosition; return position != null && position.m_nOffset == m_nOffset; }
+		public override bool Equals(object obj) { return Equals(obj as ResourcePosition); }
+		public override int GetHashCode() { return m_nOffset; }
+		public override int CompareTo(ResourcePosition other) { return m_nOffset.CompareTo(((TextBiblePosition) other).m_nOffset); }
+
+		readonly TextBible m_bible;
+		readonly int m_nOffset;
+	}
+
+	internal sealed class TextBibleArticle : ResourceDisplayArticle
+	{
+		public TextBibleArticle(TextBible bible)
+			: base(bible)
+		{
+			m_bible = bible;
+		}
+
+		public override string Name { get { return "all"; } }
+		public override string Title { get { return m_bible.ResourceId; } }
+		public override ReadOnlyCollection<RichTextElement> RichTextTitle { get { return ListUtility.CreateReadOnlyCollection<RichTextElement>(new RichTextRun { Text = Title }); } }
+		public override ResourcePosition Position { get { return new TextBiblePosition(m_bible, 0); } }
+		public override ResourceTextRange TextRange { get { return new TextBibleRange(m_bible, 0, m_bible.Text.Length); } }
+		public override ResourceDisplayArticle PreviousArticle { get { return null; } }
+		public override ResourceDisplayArticle NextArticle { get { return null; } }
+		public override bool IsPopup { get { return false; } }
+		public override string SaveToString() { return Name; }
+		public override bool Equals(ResourceDisplayArticle other) { return other is TextBibleArticle && other.Resource == Resource; }
+		public override bool Equals(object obj) { return Equals(obj as ResourceDisplayArticle); }
+		public override int GetHashCode() { return 0; }
+		public override int CompareTo(ResourceDisplayArticle other) { return 0; }
+		protected override ReadOnlyCollection<RichTextElement> GetRichTextContentCore(ResourceRichTextSettings settings, IWorkState state) { return TextRange.GetRichTextContent(settings, state); }
+
+		readonly TextBible m_bible;
 	}
 }
