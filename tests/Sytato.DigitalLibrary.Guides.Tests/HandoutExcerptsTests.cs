@@ -54,35 +54,9 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 
 			using (var catalog = new LibraryCatalog(Path.Combine(m_folder, "catalog")))
 			{
-				// the guide and its sections are view models of the (dispatcher) thread
-				Dispatcher.CurrentDispatcher.VerifyAccess();
-				var licenseManager = (LicenseManager) System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(LicenseManager));
-				var library = new GuideLibrary(new GuideTransactions.GuideManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder)), licenseManager, new ResourceLists(catalog));
-				library.LoadTemplates();
-				library.RegisterSection(new MyContentSection(m_manager));
-				GuideDocument guide = library.PassageGuideTemplate.OpenGuide(BibleReferenceGuideKey.Create((BibleReference) DataTypeManager.Instance.LoadReference("bible.64.3")), null);
-				guide.AddSection(library.GetSectionByName("MyContent"));
-				var section = (MyContentSection) guide.Sections.Single(x => x.Name == "MyContent");
-
-				// the search runs on the pool and its result is set back on the dispatcher, which runs until the work is done
-				SynchronizationContext previous = SynchronizationContext.Current;
-				SynchronizationContext.SetSynchronizationContext(new DispatcherContext());
-				try
-				{
-					AsyncWorkItem work = AsyncWorker.Start(new AsyncWorkGroup(), section.StartWork()).AsyncWorkItem;
-					for (int n = 0; n < 1000 && !work.IsCompleted; n++)
-					{
-						var frame = new DispatcherFrame();
-						Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new DispatcherOperationCallback(f => ((DispatcherFrame) f).Continue = false), frame);
-						Dispatcher.PushFrame(frame);
-						Thread.Sleep(10);
-					}
-					work.Verify();
-				}
-				finally
-				{
-					SynchronizationContext.SetSynchronizationContext(previous);
-				}
+				var section = (MyContentSection) OpenSection(m_folder, new ResourceLists(catalog), () => new MyContentSection(m_manager), library => library.PassageGuideTemplate,
+					BibleReferenceGuideKey.Create((BibleReference) DataTypeManager.Instance.LoadReference("bible.64.3")));
+				RunWork(section);
 
 				Assert.True(section.HasContent);
 				Assert.Equal(new[] { john }, section.IntersectingDocumentIds);
@@ -120,6 +94,50 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 		{
 			m_manager.Dispose();
 			Directory.Delete(m_folder, true);
+		}
+
+		/// <summary>
+		/// The section (made on the dispatcher's thread) as a guide of the template opens it for the key, in a guide library of the folder (with the system
+		/// templates) where the section is registered and added to the guide.
+		/// </summary>
+		internal static GuideSection OpenSection(string folder, ResourceLists resourceLists, Func<GuideSection> createSection, Func<GuideLibrary, GuideTemplate> template, GuideKey key)
+		{
+			// the guide and its sections are view models of the (dispatcher) thread
+			Dispatcher.CurrentDispatcher.VerifyAccess();
+			var licenseManager = (LicenseManager) System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(LicenseManager));
+			var library = new GuideLibrary(new GuideTransactions.GuideManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder)), licenseManager, resourceLists);
+			library.LoadTemplates();
+			GuideSection section = createSection();
+			library.RegisterSection(section);
+			GuideDocument guide = template(library).OpenGuide(key, null);
+			guide.AddSection(library.GetSectionByName(section.Name));
+			return guide.Sections.Single(x => x.Name == section.Name);
+		}
+
+		/// <summary>
+		/// Runs the section's work: it runs on the pool and sets its results back on the dispatcher, which runs until the
+		/// work is done.
+		/// </summary>
+		internal static void RunWork(GuideSection section)
+		{
+			SynchronizationContext previous = SynchronizationContext.Current;
+			SynchronizationContext.SetSynchronizationContext(new DispatcherContext());
+			try
+			{
+				AsyncWorkItem work = AsyncWorker.Start(new AsyncWorkGroup(), section.StartWork()).AsyncWorkItem;
+				for (int n = 0; n < 1000 && !work.IsCompleted; n++)
+				{
+					var frame = new DispatcherFrame();
+					Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new DispatcherOperationCallback(f => ((DispatcherFrame) f).Continue = false), frame);
+					Dispatcher.PushFrame(frame);
+					Thread.Sleep(10);
+				}
+				work.Verify();
+			}
+			finally
+			{
+				SynchronizationContext.SetSynchronizationContext(previous);
+			}
 		}
 
 		// Posts to this thread's dispatcher, as the programs' WPF context does (Mono's WindowsBase has none).

@@ -149,7 +149,8 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 			readonly LanguageName m_language;
 		}
 
-		private sealed class TestResourceManager : ResourceManager
+		// Opens the given resources by id (the definition section's tests too).
+		internal sealed class TestResourceManager : ResourceManager
 		{
 			public TestResourceManager(params Resource[] resources) { m_resources = resources; }
 

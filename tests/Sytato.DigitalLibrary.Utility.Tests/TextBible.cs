@@ -13,8 +13,8 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 	// A Bible holding Genesis 1:1, 1:2, … with the given texts one after another (each verse keeps a space after it): one
 	// milestone a verse; its text ranges are spans of that text, cut and moved by characters and grown to whole words; their
 	// rich text gives each verse as a reference milestone holding a "bible" field. Positions are character offsets in one
-	// display article titled by the resource id. The other constructor makes a book of another data type's references
-	// (e.g. a devotional's days), one text each.
+	// display article titled by the resource id. The other constructors make a book of another data type's references
+	// (e.g. a devotional's days) or a dictionary of headwords in a language, one text (a paragraph) each.
 	internal sealed class TextBible : Resource
 	{
 		public TextBible(string strResourceId, params string[] verses)
@@ -26,7 +26,14 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 		{
 			m_strResourceId = strResourceId;
 			Text = string.Join(" ", verses);
-			m_index = new TextBibleIndex(this, strDataType, references, verses);
+			m_index = new TextBibleIndex(this, strDataType, null, references, verses);
+		}
+
+		public TextBible(string strResourceId, LanguageName headwordLanguage, string[] headwords, string[] texts)
+		{
+			m_strResourceId = strResourceId;
+			Text = string.Join(" ", texts);
+			m_index = new TextBibleIndex(this, null, headwordLanguage, headwords, texts);
 		}
 
 		public string Text { get; }
@@ -43,13 +50,18 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 		{
 			foreach (TextBibleVerse verse in m_index.Verses.Where(x => x.Start < nEnd && x.End > nStart))
 			{
-				if (!settings.ExcludeMilestones)
+				bool bMilestone = !settings.ExcludeMilestones && verse.References.Count != 0;
+				if (verse.Headwords != null)
+					yield return new RichTextParagraph();
+				if (bMilestone)
 					yield return new RichTextReferenceMilestoneStart { References = verse.References };
 				yield return new RichTextField { Fields = ListUtility.CreateReadOnlyCollection("bible") };
 				yield return new RichTextRun { Text = Text.Substring(Math.Max(nStart, verse.Start), Math.Min(nEnd, verse.End) - Math.Max(nStart, verse.Start)) };
 				yield return new RichTextEndElement();
-				if (!settings.ExcludeMilestones)
+				if (bMilestone)
 					yield return new RichTextMilestoneEnd();
+				if (verse.Headwords != null)
+					yield return new RichTextEndElement();
 			}
 		}
 
@@ -59,15 +71,19 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 
 	internal sealed class TextBibleIndex : ResourceMilestoneIndex
 	{
-		public TextBibleIndex(TextBible bible, string strDataType, string[] references, string[] verses)
+		public TextBibleIndex(TextBible bible, string strDataType, LanguageName? headwordLanguage, string[] references, string[] verses)
 			: base(bible)
 		{
-			InitializeReferenceIndex(strDataType, strDataType);
+			if (headwordLanguage.HasValue)
+				InitializeHeadwordIndex("headwords", headwordLanguage.Value);
+			else
+				InitializeReferenceIndex(strDataType, strDataType);
 			int nOffset = 0;
 			for (int n = 0; n < verses.Length; n++)
 			{
 				int nEnd = n == verses.Length - 1 ? nOffset + verses[n].Length : nOffset + verses[n].Length + 1;
-				Verses.Add(new TextBibleVerse(this, n, DataTypeManager.Instance.LoadReference(references[n]), new TextBibleRange(bible, nOffset, nEnd)));
+				Verses.Add(new TextBibleVerse(this, n, headwordLanguage.HasValue ? null : DataTypeManager.Instance.LoadReference(references[n]),
+					headwordLanguage.HasValue ? references[n] : null, new TextBibleRange(bible, nOffset, nEnd)));
 				nOffset = nEnd;
 			}
 		}
@@ -78,7 +94,8 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 
 		protected override ReadOnlyCollection<ResourceMilestoneQueryResult> FindMilestonesCore(ResourceMilestoneQuery query)
 		{
-			var found = Verses.Where(x => DataTypeUtility.IntersectsWithConversion(x.References[0], query.Reference)).ToList();
+			var found = Verses.Where(x => query.Headword != null ? string.Equals(x.Headwords[0], query.Headword, StringComparison.OrdinalIgnoreCase) :
+				DataTypeUtility.IntersectsWithConversion(x.References[0], query.Reference)).ToList();
 			var results = new List<ResourceMilestoneQueryResult>();
 			if (found.Count != 0)
 				results.Add(new ResourceMilestoneQueryResult(CreateMilestoneRange(found.First(), found.Last()), query.Reference, false));
@@ -101,26 +118,27 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 
 	internal sealed class TextBibleVerse : ResourceMilestone
 	{
-		public TextBibleVerse(TextBibleIndex index, int nNumber, DataTypeReference reference, TextBibleRange range)
+		public TextBibleVerse(TextBibleIndex index, int nNumber, DataTypeReference reference, string strHeadword, TextBibleRange range)
 			: base(index.Resource)
 		{
 			m_index = index;
 			Number = nNumber;
-			m_references = ListUtility.CreateReadOnlyCollection(reference);
+			m_references = reference == null ? ListUtility.CreateReadOnlyCollection<DataTypeReference>() : ListUtility.CreateReadOnlyCollection(reference);
+			m_headwords = strHeadword == null ? null : ListUtility.CreateReadOnlyCollection(strHeadword);
 			m_range = range;
 		}
 
 		public int Number { get; }
 		public int Start { get { return m_range.IndexedOffset; } }
 		public int End { get { return m_range.IndexedOffset + m_range.IndexedLength; } }
-		public override string SaveToString() { return m_references[0].SaveToString(); }
+		public override string SaveToString() { return m_headwords != null ? m_headwords[0] : m_references[0].SaveToString(); }
 		public override ResourceMilestoneIndex Index { get { return m_index; } }
-		public override ResourceMilestoneKind Kind { get { return ResourceMilestoneKind.Reference; } }
+		public override ResourceMilestoneKind Kind { get { return m_headwords != null ? ResourceMilestoneKind.Headword : ResourceMilestoneKind.Reference; } }
 		public override ResourceTextRange TextRange { get { return m_range; } }
 		public override ResourceMilestone PreviousMilestone { get { return Number > 0 ? m_index.Verses[Number - 1] : null; } }
 		public override ResourceMilestone NextMilestone { get { return Number + 1 < m_index.Verses.Count ? m_index.Verses[Number + 1] : null; } }
 		public override ReadOnlyCollection<DataTypeReference> References { get { return m_references; } }
-		public override ReadOnlyCollection<string> Headwords { get { return null; } }
+		public override ReadOnlyCollection<string> Headwords { get { return m_headwords; } }
 		public override int IndexedOffset { get { return Start; } }
 		public override int IndexedLength { get { return End - Start; } }
 		public override bool Equals(ResourceMilestone other) { return ReferenceEquals(this, other); }
@@ -130,6 +148,7 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 
 		readonly TextBibleIndex m_index;
 		readonly ReadOnlyCollection<DataTypeReference> m_references;
+		readonly ReadOnlyCollection<string> m_headwords;
 		readonly TextBibleRange m_range;
 	}
 
@@ -148,7 +167,7 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 		public override ResourceTextRange End { get { return new TextBibleRange(m_bible, m_nEnd, m_nEnd); } }
 		public override int IndexedOffset { get { return m_nStart; } }
 		public override int IndexedLength { get { return m_nEnd - m_nStart; } }
-		public override ResourcePosition Position { get { throw new NotSupportedException(); } }
+		public override ResourcePosition Position { get { return new TextBiblePosition(m_bible, m_nStart); } }
 		public override string SaveToString() { return m_nStart + "-" + m_nEnd; }
 		public override bool Equals(ResourceTextRange other) { var range = other as TextBibleRange; return range != null && range.m_nStart == m_nStart && range.m_nEnd == m_nEnd; }
 		public override bool Equals(object obj) { return Equals(obj as ResourceTextRange); }

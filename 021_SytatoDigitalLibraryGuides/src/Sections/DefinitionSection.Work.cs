@@ -54,8 +54,9 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                     };
                 }
 
-                var links = new List<ResourceLink>();
-                ResourceLink linkDefinition = null;
+                // The links are view models of the sync context's thread: their ranges and titles are kept until then.
+                var links = new List<(ResourceMilestoneRange Range, string Title, string Description)>();
+                (ResourceMilestoneRange Range, string Title, string Description)? linkDefinition = null;
                 List<RichTextElement> listContent = null;
                 foreach( ResourceMilestoneRange range in keyLinkManager.GetKeyLinkDestinations( AsyncWorkItem.Current, query ).UntilCanceled() )
                 {
@@ -65,7 +66,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
                     ResourceDisplayArticle title, bibleBook;
                     range.First.GetDisplayArticles( out title, out bibleBook );
-                    ResourceLink link = ResourceLink.Create( range, info.Value.Title, title?.Title );
+                    var link = ( range, info.Value.Title, title?.Title );
 
                     // The first destination with text gives the definition; the others are listed as links.
                     if( listContent == null && range.TextRange != null )
@@ -138,8 +139,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                 yield return AsyncActions.SwitchToSyncContext;
 
                 section.RichTextContent = listContent;
-                section.ResourceLink = linkDefinition;
-                section.ResourceLinkCollection = new ResourceLinkCollection( section.Parent.ExecuteUndoableOperation, links );
+                section.ResourceLink = linkDefinition.HasValue ? ResourceLink.Create( linkDefinition.Value.Range, linkDefinition.Value.Title, linkDefinition.Value.Description ) : null;
+                section.ResourceLinkCollection = new ResourceLinkCollection( section.Parent.ExecuteUndoableOperation, links.Select( x => ResourceLink.Create( x.Range, x.Title, x.Description ) ) );
                 section.RelatedTopics = concepts.ToReadOnlyCollection();
                 section.RelatedThemes = themes;
                 section.BibleSenseLexiconLinks = senses;
