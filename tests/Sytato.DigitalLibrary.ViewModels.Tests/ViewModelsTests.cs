@@ -4,12 +4,14 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Threading;
 using Sytato.DataTypes;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.DigitalLibrary.ViewModels.ResourceList;
 using Sytato.Globalization;
 using Sytato.Utility;
 using Sytato.Utility.Threading;
+using Sytato.Utility.Windows;
 using Xunit;
 
 namespace Sytato.DigitalLibrary.ViewModels.Tests
@@ -155,6 +157,48 @@ namespace Sytato.DigitalLibrary.ViewModels.Tests
 
 				Assert.Equal(new[] { "LLS:NIV", "LLS:ASV" }, top.GetSortedResourceIds(WorkState.None));
 			}
+		}
+
+		// A resource's collections: activated, the model loads (off the dispatcher) the user's collections holding the
+		// record, by title; a collection added later that holds it is loaded again.
+		[Fact]
+		public void ResourceCollectionsListTheCollectionsHoldingTheRecord()
+		{
+			using (var catalog = new LibraryCatalog(Path.Combine(m_strFolder, "catalog")))
+			using (var collections = new ResourceCollectionManager(Directory.CreateDirectory(Path.Combine(m_strFolder, "collections")).FullName, catalog))
+			using (var workGroup = new AsyncWorkGroup())
+			{
+				long nGen = catalog.SubmitRecord(Record("LLS:GEN", new string[0]), ResourceAvailability.Available);
+				long nExod = catalog.SubmitRecord(Record("LLS:EXOD", new string[0]), ResourceAvailability.Available);
+				collections.CreateResourceCollection("Pentateuch", new ResourceFilter { IncludeRules = new ResourceFilterRules { RecordIds = new[] { nGen, nExod } } });
+				collections.CreateResourceCollection("Exodus Only", new ResourceFilter { IncludeRules = new ResourceFilterRules { RecordIds = new[] { nExod } } });
+				// the model is a view model of the (dispatcher) thread
+				Dispatcher.CurrentDispatcher.VerifyAccess();
+				var model = new ResourceCollectionsModel(workGroup, collections, nGen);
+
+				using (((IActivatable) model).Activate())
+				{
+					RunDispatcherUntil(() => model.Collections != null);
+					Assert.Equal(new[] { "Pentateuch" }, model.Collections.Select(x => x.Title));
+
+					collections.CreateResourceCollection("Beginnings", new ResourceFilter { IncludeRules = new ResourceFilterRules { RecordIds = new[] { nGen } } });
+					RunDispatcherUntil(() => model.Collections.Count == 2);
+					Assert.Equal(new[] { "Beginnings", "Pentateuch" }, model.Collections.Select(x => x.Title));
+				}
+			}
+		}
+
+		// Runs this thread's dispatcher (the view models' thread) until the condition holds, at most ten seconds.
+		private static void RunDispatcherUntil(Func<bool> fnCondition)
+		{
+			for (int n = 0; n < 1000 && !fnCondition(); n++)
+			{
+				var frame = new DispatcherFrame();
+				Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new DispatcherOperationCallback(f => ((DispatcherFrame) f).Continue = false), frame);
+				Dispatcher.PushFrame(frame);
+				Thread.Sleep(10);
+			}
+			Assert.True(fnCondition());
 		}
 
 		private static LibraryCatalogSubmitRecordInfo Record(string strResourceId, string[] traits)
