@@ -61,7 +61,7 @@ namespace Sytato.DataTypes
         DisplayQueryText = Display, DisplayText = Display, TextString = Display, PlainText = Display,
         UnderlyingString = Display, IdentifierFriendlyName = Display, NamespacedId = Display,
         NonLocalized = Display, SearchQuery = Display, QuietReferenceAndLink = Display, ForBookmarks = Display,
-        Lexeme = Display, WordAndGloss = Display,
+        Lexeme = Display, WordAndGloss = Display, matchedText = Display,
 
         #endregion
     }

@@ -51,7 +51,7 @@ namespace Sytato.DataTypes
             var reference = arg as BibleReference;
             if (reference != null)
             {
-                return DataTypeUtility.Render(reference, m_culture, m_style);
+                return reference.DataType.GetFormatInfo(m_culture).RenderReference(reference, m_style);
             }
 
             return null;

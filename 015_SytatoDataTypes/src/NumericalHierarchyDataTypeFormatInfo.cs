@@ -64,7 +64,7 @@ namespace Sytato.DataTypes
                 // A single reference takes this early return and avoids building a list.
                 if (!enumRef.MoveNext())
                 {
-                    return new RenderedReferenceCollection(new RenderedReference(refPrev, string.Empty, strRenderPrev, string.Empty));
+                    return new RenderedReferenceCollection(new[] { new RenderedReference(refPrev, string.Empty, strRenderPrev, string.Empty) });
                 }
 
                 var listRenders = new List<RenderedReference> { new RenderedReference(refPrev, string.Empty, strRenderPrev, string.Empty) };

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics.CodeAnalysis;
 using JetBrains.Annotations;
 using Sytato.Utility;
 
@@ -231,7 +230,7 @@ namespace Sytato.DataTypes.Specific
 		/// Fields are compared in this order: analysis, language, text, then homograph. Text is
 		/// compared by code point, while analysis and homograph use ordinal UTF-16 comparison.
 		/// </summary>
-		private static readonly Func<AnalyzedTextReference, AnalyzedTextReference, int> s_comparison = ComparisonUtility.CreateChainedComparison(
+		private static readonly Func<AnalyzedTextReference, AnalyzedTextReference, int> s_comparison = ComparisonUtility.CreateChainedComparison<AnalyzedTextReference>(
 			(left, right) => string.CompareOrdinal(left.Analysis, right.Analysis),
 			(left, right) => left.Language.CompareTo(right.Language),
 			(left, right) => StringUtility.CompareByCodePoint(left.Text, right.Text),

@@ -1,6 +1,5 @@
 using JetBrains.Annotations;
 using System;
-using System.Diagnostics.CodeAnalysis;
 using Sytato.Utility;
 
 namespace Sytato.DataTypes.Specific
@@ -56,6 +55,22 @@ namespace Sytato.DataTypes.Specific
          {
             return m_homograph;
          }
+      }
+
+      /// <summary>
+      /// Writes the data type's name under "dt" and the four values, the keys the other references use.
+      /// </summary>
+      [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.LinkDemand, SerializationFormatter = true)]
+      public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+      {
+         if (info == null)
+            throw new ArgumentNullException("info");
+
+         info.AddValue("dt", DataType.Name);
+         info.AddValue("analysis", m_analysis);
+         info.AddValue("language", m_language.Language);
+         info.AddValue("text", m_text);
+         info.AddValue("homograph", m_homograph);
       }
 
       private readonly String m_analysis;

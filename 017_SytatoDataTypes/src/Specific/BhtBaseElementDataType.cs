@@ -39,25 +39,8 @@ namespace Sytato.DataTypes.Specific
             return new BhtBaseElementReference(this, strValue);
         }
 
-        /// <summary>
-        /// A URI is parsed like any other input, and a reference is not written to a URI through
-        /// SaveToString.
-        /// </summary>
-        protected override bool UseParseForUri
-        {
-            get 
-            {
-                return true;
-            }
-        }
-
-        protected override bool UseSaveToStringForUri
-        {
-            get 
-            {
-                return false;
-            }
-        }
+        // A URI is parsed like any other input, and a reference is not written to a URI through SaveToString:
+        // Sytato.DataTypes' DataType does so for every type (ParseReferenceFromUriCore, RenderReferenceForUriCore).
 
         /// <summary>
         /// Gets all possible values for a BHT base element reference. This is useful for test code that can verify references loaded from disk.

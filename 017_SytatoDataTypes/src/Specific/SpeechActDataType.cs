@@ -15,7 +15,8 @@ namespace Sytato.DataTypes.Specific
 		/// </summary>
 		/// <param name="dtm">The data type manager this data type will be a part of.</param>
 		/// <param name="strName">The data type to create. (must be "sa-locator")</param>
-		[DataTypeCreate("A43C337A-80B9-491c-BAE4-278633590600", "sa-locator", "Speech act", "Speech act")]
+		// The split build registered it as DataTypeCreate("A43C337A-80B9-491c-BAE4-278633590600", "sa-locator", "Speech act", "Speech act");
+		// Sytato.DataTypes registers data types in DataTypeInfo/index.xml, which does not name this one.
 		public static DataType Create(DataTypeManager dtm, string strName)
 		{
 			// No check is made on strName here; Initialize must run before the instance is used.
