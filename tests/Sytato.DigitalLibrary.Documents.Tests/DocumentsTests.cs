@@ -22,7 +22,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 		{
 			Directory.CreateDirectory(m_folder);
 			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true,
-				new NoResourceManager(), s_kinds, null);
+				new TestResourceManager(), s_kinds, null);
 		}
 
 		public void Dispose()
@@ -104,21 +104,6 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 					Assert.Equal(new[] { "easter" }, metadata.Tags);
 				}
 			}
-		}
-
-		// No books are installed: every resource id opens to nothing.
-		internal sealed class NoResourceManager : ResourceManager
-		{
-			protected override void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden) => throw new NotSupportedException();
-			protected override string GetResourceManagerIdCore() => "test";
-			protected override ReadOnlyCollection<ResourceManagerRevision> GetRevisionsCore(long nOldestKnownRevision, int nMaxRevisions) => throw new NotSupportedException();
-			protected override long GetLatestRevisionNumberCore() => 0;
-			protected override Scope OpenResourceCore(string strResourceId, bool bScoped, out Resource resource) { resource = null; return null; }
-			protected override HashSet<string> GetHiddenResourceIdsCore(IWorkState state) => new HashSet<string>();
-			protected override ReadOnlyCollection<HiddenResourceInfo> GetHiddenResourcesCore(IWorkState state) => new ReadOnlyCollection<HiddenResourceInfo>(new HiddenResourceInfo[0]);
-			protected override bool IsResourceHiddenCore(string strResourceId) => false;
-			protected override ReadOnlyCollection<string> GetDiscoveryPathsCore() => new ReadOnlyCollection<string>(new string[0]);
-			protected override DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver) => throw new NotSupportedException();
 		}
 
 		static readonly DocumentKind[] s_kinds = { PrayerListDocument.DocumentKind, WordFind.WordFindDocument.DocumentKind, TextAlignment.TextAlignmentDocument.DocumentKind,

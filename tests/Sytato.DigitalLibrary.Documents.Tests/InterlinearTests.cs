@@ -30,7 +30,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			Directory.CreateDirectory(folder);
 			try
 			{
-				using (var manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => true, new NoResourceManager(), new[] { InterlinearDocument.DocumentKind }, null))
+				using (var manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => true, new TestResourceManager(), new[] { InterlinearDocument.DocumentKind }, null))
 				{
 					WordNumberReference word = InterlinearDatabaseUtility.LoadWordNumberReference(CommonDataTypes.WordNumber.Name + ".LEB/12");
 					string documentId;
@@ -77,8 +77,8 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			try
 			{
 				using (var host = new ServiceHost(5020))
-				using (var a = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folderA), "user", x => true, new NoResourceManager(), new[] { InterlinearDocument.DocumentKind }, null))
-				using (var b = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folderB), "user", x => true, new NoResourceManager(), new[] { InterlinearDocument.DocumentKind }, null))
+				using (var a = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folderA), "user", x => true, new TestResourceManager(), new[] { InterlinearDocument.DocumentKind }, null))
+				using (var b = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folderB), "user", x => true, new TestResourceManager(), new[] { InterlinearDocument.DocumentKind }, null))
 				{
 					host.Register("interlinear", new InterlinearDocumentsHandler());
 					var userEvents = new UserEventManager(new UserEventServiceClient(host.Register("userevents", new UserEventsHandler()), new UserEventServiceClientSettings(), "user"));

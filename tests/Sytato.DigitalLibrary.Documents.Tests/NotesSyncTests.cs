@@ -26,7 +26,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			try
 			{
 				using (var host = new ServiceHost(5021))
-				using (var other = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => true, new NoResourceManager(), s_kinds, null))
+				using (var other = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => true, new TestResourceManager(), s_kinds, null))
 				{
 					var endpoints = new Endpoints(host.Register("notesitems", new NotesItemsHandler()));
 					var events = new UserEventManager(new UserEventServiceClient(host.Register("userevents", new UserEventsHandler()), new UserEventServiceClientSettings()));

@@ -25,7 +25,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			try
 			{
 				using (var host = new ServiceHost())
-				using (var other = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => true, new NoResourceManager(), s_kinds, null))
+				using (var other = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => true, new TestResourceManager(), s_kinds, null))
 				{
 					var endpoints = new Endpoints(host.Register("sync", new SyncServiceHandler()), true);
 					var document = (WordFindDocument) m_manager.CreateNewDocument(WordFindDocument.DocumentKind);

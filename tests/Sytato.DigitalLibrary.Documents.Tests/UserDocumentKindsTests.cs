@@ -25,7 +25,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 		public UserDocumentKindsTests()
 		{
 			Directory.CreateDirectory(m_folder);
-			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true, new DocumentsTests.NoResourceManager(),
+			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true, new TestResourceManager(),
 				new[] { ReadingPlanDocument.DocumentKind, ClippingsDocument.DocumentKind, SermonDocument.DocumentKind, CodeDocument.DocumentKind }, null);
 		}
 

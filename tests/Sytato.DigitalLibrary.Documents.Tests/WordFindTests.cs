@@ -66,7 +66,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			Directory.CreateDirectory(folder);
 			try
 			{
-				using (var all = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => true, new NoResourceManager(), DocumentManager.AllDocumentKinds, null))
+				using (var all = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => true, new TestResourceManager(), DocumentManager.AllDocumentKinds, null))
 				{
 					foreach (DocumentKind kind in DocumentManager.AllDocumentKinds)
 						Assert.NotNull(all.GetDocumentKindManager(kind));
@@ -88,7 +88,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			try
 			{
 				using (var locked = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => x == WordFindDocument.DocumentKind.CommerceId,
-					new NoResourceManager(), DocumentManager.AllDocumentKinds, null))
+					new TestResourceManager(), DocumentManager.AllDocumentKinds, null))
 				{
 					Assert.Equal(new[] { "Code", "Interlinear", "SentenceDiagram", "Sermon", "StudyDocument" },
 						DocumentManager.AllDocumentKinds.Select(x => x.Name).Except(locked.DocumentKinds.Keys).OrderBy(x => x, StringComparer.Ordinal));

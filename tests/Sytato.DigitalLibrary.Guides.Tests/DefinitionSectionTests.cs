@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Sytato.DigitalLibrary.Documents.Tests;
 using Sytato.DigitalLibrary.Guides.Sections;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.DigitalLibrary.Utility.Tests;
@@ -27,7 +28,7 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 				new TextBible("LLS:WORDS", english, new[] { "grace" }, new[] { "Elegance of movement." }),
 				new TextBible("LLS:ATLAS", english, new[] { "Galilee" }, new[] { "A region of Israel." }),
 			};
-			using (var manager = new WordStudyResourceListsTests.TestResourceManager(resources))
+			using (var manager = new TestResourceManager(resources))
 			using (var catalog = new LibraryCatalog(Path.Combine(m_folder, "catalog")))
 			using (var collections = new ResourceCollectionManager(Directory.CreateDirectory(Path.Combine(m_folder, "collections")).FullName, catalog))
 			using (var keyLinks = new KeyLinkManager(Path.Combine(m_folder, "keylinks"), null, manager, collections, catalog))

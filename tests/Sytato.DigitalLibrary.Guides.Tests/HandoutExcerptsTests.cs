@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Threading;
 using Sytato.DataTypes;
 using Sytato.DataTypes.Bible;
+using Sytato.DigitalLibrary.Documents.Tests;
 using Sytato.DigitalLibrary.Documents;
 using Sytato.DigitalLibrary.Documents.Clippings;
 using Sytato.DigitalLibrary.Guides.Sections;
@@ -35,7 +36,7 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 
 			using (var catalog = new LibraryCatalog(Path.Combine(m_folder, "catalog")))
 			{
-				var resourceManager = new NoBooksResourceManager();
+				var resourceManager = new TestResourceManager();
 				var reference = (BibleReference) DataTypeManager.Instance.LoadReference("bible.64.3");
 
 				var items = HandoutItemUtility.GetExcerpts(new HandoutItemSearchData("grace", reference), resourceManager, catalog, m_manager,
@@ -86,7 +87,7 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 		public HandoutExcerptsTests()
 		{
 			Directory.CreateDirectory(m_folder);
-			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true, new NoBooksResourceManager(),
+			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true, new TestResourceManager(),
 				new[] { ClippingsDocument.DocumentKind }, null);
 		}
 
@@ -148,20 +149,6 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 			readonly Dispatcher m_dispatcher = Dispatcher.CurrentDispatcher;
 		}
 
-		// No books are installed: every resource id opens to nothing.
-		sealed class NoBooksResourceManager : ResourceManager
-		{
-			protected override void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden) => throw new NotSupportedException();
-			protected override string GetResourceManagerIdCore() => "test";
-			protected override ReadOnlyCollection<ResourceManagerRevision> GetRevisionsCore(long nOldestKnownRevision, int nMaxRevisions) => throw new NotSupportedException();
-			protected override long GetLatestRevisionNumberCore() => 0;
-			protected override Scope OpenResourceCore(string strResourceId, bool bScoped, out Resource resource) { resource = null; return null; }
-			protected override HashSet<string> GetHiddenResourceIdsCore(IWorkState state) => new HashSet<string>();
-			protected override ReadOnlyCollection<HiddenResourceInfo> GetHiddenResourcesCore(IWorkState state) => new ReadOnlyCollection<HiddenResourceInfo>(new HiddenResourceInfo[0]);
-			protected override bool IsResourceHiddenCore(string strResourceId) => false;
-			protected override ReadOnlyCollection<string> GetDiscoveryPathsCore() => new ReadOnlyCollection<string>(new string[0]);
-			protected override DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver) => throw new NotSupportedException();
-		}
 
 		readonly string m_folder = Path.Combine(Path.GetTempPath(), "handout021-" + Guid.NewGuid().ToString("N"));
 		readonly DocumentManager m_manager;

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using Sytato.DataTypes;
+using Sytato.DigitalLibrary.Documents.Tests;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.Globalization;
 using Sytato.Utility;
@@ -147,25 +148,6 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 			readonly string m_strResourceId, m_strAssociatedId, m_strSourceTextId;
 			readonly DataTypeReference m_superset;
 			readonly LanguageName m_language;
-		}
-
-		// Opens the given resources by id (the definition section's tests too).
-		internal sealed class TestResourceManager : ResourceManager
-		{
-			public TestResourceManager(params Resource[] resources) { m_resources = resources; }
-
-			protected override Scope OpenResourceCore(string strResourceId, bool bScoped, out Resource resource) { resource = m_resources.FirstOrDefault(x => x.ResourceId == strResourceId); return Scope.Empty; }
-			protected override void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden) { throw new NotSupportedException(); }
-			protected override string GetResourceManagerIdCore() { return "test"; }
-			protected override ReadOnlyCollection<ResourceManagerRevision> GetRevisionsCore(long nOldestKnownRevision, int nMaxRevisions) { throw new NotSupportedException(); }
-			protected override long GetLatestRevisionNumberCore() { return 0; }
-			protected override HashSet<string> GetHiddenResourceIdsCore(IWorkState state) { return new HashSet<string>(); }
-			protected override ReadOnlyCollection<HiddenResourceInfo> GetHiddenResourcesCore(IWorkState state) { return new ReadOnlyCollection<HiddenResourceInfo>(new HiddenResourceInfo[0]); }
-			protected override bool IsResourceHiddenCore(string strResourceId) { return false; }
-			protected override ReadOnlyCollection<string> GetDiscoveryPathsCore() { return new ReadOnlyCollection<string>(new string[0]); }
-			protected override DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver) { throw new NotSupportedException(); }
-
-			readonly Resource[] m_resources;
 		}
 	}
 }

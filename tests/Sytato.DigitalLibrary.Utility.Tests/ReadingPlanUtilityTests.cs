@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Lorvinix.Documents.Contracts.ReadingPlans;
 using Sytato.DataTypes;
+using Sytato.DigitalLibrary.Documents.Tests;
 using Sytato.DigitalLibrary.Documents;
 using Sytato.DigitalLibrary.Documents.ReadingPlan;
 using Sytato.DigitalLibrary.Utility.ReadingPlan;
@@ -21,7 +22,7 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 		public ReadingPlanUtilityTests()
 		{
 			Directory.CreateDirectory(m_folder);
-			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true, new NoBooksResourceManager(),
+			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true, new TestResourceManager(),
 				new[] { ReadingPlanDocument.DocumentKind }, null);
 		}
 
@@ -134,20 +135,6 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 			readonly ReadOnlyCollection<Unit> m_units;
 		}
 
-		// No books are installed: every resource id opens to nothing.
-		sealed class NoBooksResourceManager : ResourceManager
-		{
-			protected override void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden) => throw new NotSupportedException();
-			protected override string GetResourceManagerIdCore() => "test";
-			protected override ReadOnlyCollection<ResourceManagerRevision> GetRevisionsCore(long nOldestKnownRevision, int nMaxRevisions) => throw new NotSupportedException();
-			protected override long GetLatestRevisionNumberCore() => 0;
-			protected override Scope OpenResourceCore(string strResourceId, bool bScoped, out Resource resource) { resource = null; return null; }
-			protected override HashSet<string> GetHiddenResourceIdsCore(IWorkState state) => new HashSet<string>();
-			protected override ReadOnlyCollection<HiddenResourceInfo> GetHiddenResourcesCore(IWorkState state) => new ReadOnlyCollection<HiddenResourceInfo>(new HiddenResourceInfo[0]);
-			protected override bool IsResourceHiddenCore(string strResourceId) => false;
-			protected override ReadOnlyCollection<string> GetDiscoveryPathsCore() => new ReadOnlyCollection<string>(new string[0]);
-			protected override DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver) => throw new NotSupportedException();
-		}
 
 		readonly string m_folder = Path.Combine(Path.GetTempPath(), "d025rp-" + Guid.NewGuid().ToString("N"));
 		readonly DocumentManager m_manager;

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Sytato.DataTypes;
+using Sytato.DigitalLibrary.Documents.Tests;
 using Sytato.DigitalLibrary.Resources;
 using Sytato.RichText;
 using Sytato.Utility.Threading;
@@ -36,7 +37,7 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 			var bible = new TextBible("LLS:A", string.Join(" ", Enumerable.Repeat("word", 2998)), strLong, "after");
 			ResourceMilestoneQueryResult result = bible.MilestoneIndexes.Single().FindMilestones(new ResourceMilestoneQuery(DataTypeManager.Instance.LoadReference("bible.1.1.1-1.1.3"))).Single();
 
-			string strPreview = string.Concat(result.CreateResourcePreview(new DataTypeLists(new ResourceLists(new BiblesResourceManager(), m_catalog, m_keyLinks)), WorkState.None).OfType<RichTextRun>().Select(x => x.Text));
+			string strPreview = string.Concat(result.CreateResourcePreview(new DataTypeLists(new ResourceLists(new TestResourceManager(), m_catalog, m_keyLinks)), WorkState.None).OfType<RichTextRun>().Select(x => x.Text));
 
 			Assert.EndsWith(" " + strLong + "…", strPreview);
 			Assert.DoesNotContain("after", strPreview);

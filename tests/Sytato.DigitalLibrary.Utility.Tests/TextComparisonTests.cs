@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using Sytato.DataTypes;
+using Sytato.DigitalLibrary.Documents.Tests;
 using Sytato.DigitalLibrary.Utility.TextComparison;
 using Sytato.Globalization;
 using Sytato.Utility;
@@ -39,7 +40,7 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 		[Fact]
 		public void TheVariantShowsTheWordsThatDiffer()
 		{
-			var bibles = new BiblesResourceManager(new TextBible("LLS:A", "In the beginning God created the heavens."), new TextBible("LLS:B", "In the beginning God made the heavens."));
+			var bibles = new TestResourceManager(new TextBible("LLS:A", "In the beginning God created the heavens."), new TextBible("LLS:B", "In the beginning God made the heavens."));
 			var comparison = new List<ReadOnlyCollection<CompareBlock>>();
 			var opened = new List<TupleStruct<Resource, ResourceInfo>>();
 
@@ -57,24 +58,5 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 
 		readonly string m_strFolder;
 		readonly LibraryCatalog m_catalog;
-	}
-
-	// Opens the given books by their ids.
-	internal sealed class BiblesResourceManager : ResourceManager
-	{
-		public BiblesResourceManager(params Resource[] resources) { m_resources = resources; }
-
-		protected override Scope OpenResourceCore(string strResourceId, bool bScoped, out Resource resource) { resource = m_resources.FirstOrDefault(x => x.ResourceId == strResourceId); return null; }
-		protected override void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden) => throw new NotSupportedException();
-		protected override string GetResourceManagerIdCore() => "test";
-		protected override ReadOnlyCollection<ResourceManagerRevision> GetRevisionsCore(long nOldestKnownRevision, int nMaxRevisions) => throw new NotSupportedException();
-		protected override long GetLatestRevisionNumberCore() => 0;
-		protected override HashSet<string> GetHiddenResourceIdsCore(IWorkState state) => new HashSet<string>();
-		protected override ReadOnlyCollection<HiddenResourceInfo> GetHiddenResourcesCore(IWorkState state) => new ReadOnlyCollection<HiddenResourceInfo>(new HiddenResourceInfo[0]);
-		protected override bool IsResourceHiddenCore(string strResourceId) => false;
-		protected override ReadOnlyCollection<string> GetDiscoveryPathsCore() => new ReadOnlyCollection<string>(new string[0]);
-		protected override DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver) => throw new NotSupportedException();
-
-		readonly Resource[] m_resources;
 	}
 }

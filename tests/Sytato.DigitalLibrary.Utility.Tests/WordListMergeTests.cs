@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Sytato.DigitalLibrary.Documents.Tests;
 using Sytato.DigitalLibrary.Documents;
 using Sytato.DigitalLibrary.Documents.WordList;
 using Sytato.Utility.Data;
@@ -15,7 +16,7 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 		public WordListMergeTests()
 		{
 			Directory.CreateDirectory(m_folder);
-			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true, new BiblesResourceManager(),
+			m_manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), "user", x => true, new TestResourceManager(),
 				new[] { WordListDocument.DocumentKind }, null);
 		}
 
