@@ -23,6 +23,9 @@ namespace Lorvinix.Mobile.SQLite
 			int rc = SQLitePCL.raw.sqlite3_open(path, out m_db);
 			if (rc != raw.SQLITE_OK)
 				throw new SQLiteConnectorException(raw.sqlite3_errmsg(m_db), rc);
+			// Each call of a store opens its own connection, from the UI and from background work alike: a statement
+			// meeting another connection's write waits for it rather than failing with "database is locked".
+			SQLitePCL.raw.sqlite3_busy_timeout(m_db, 5000);
 		}
 
 		/// <summary>
