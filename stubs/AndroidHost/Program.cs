@@ -7,7 +7,8 @@
 //   type <hint> <text>  the text typed into the field with that hint (e.g. Password)
 //   row <n>       a tap on row n (from 0) of the screen's list
 //   back          the back button
-// and ends at "quit" or the end of the input.
+// and ends at "quit", the end of the input, or when no screen of the app is left in front (as Android goes back to its
+// home screen, e.g. after back on the first screen).
 using System;
 using System.Collections;
 using System.Linq;
@@ -49,6 +50,8 @@ namespace AndroidHost
 				else if (line.Length != 0)
 					Console.WriteLine("? menu <id> | tap <name> | type <hint> <text> | row <n> | back | quit");
 				Print(host.ResumedActivity);
+				if (host.ResumedActivity == null)
+					break;
 			}
 		}
 
