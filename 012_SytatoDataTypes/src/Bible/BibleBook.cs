@@ -217,8 +217,8 @@ namespace Sytato.DataTypes.Bible
 				// If not found, return last
 				if (nIndex < 0)
 					nIndex = m_sortedChapters[m_sortedChapters.Keys[m_sortedChapters.Keys.Count - 1]];
-				else
-					nIndex--;
+				else if (--nIndex >= 0)
+					nIndex = m_sortedChapters.Values[nIndex];
 			}
 
 			return nIndex;
