@@ -70,6 +70,7 @@ namespace Sytato.DataTypes.Bible
 					// Special with chapter 0 is the no-chapter state tested by HasChapter.
 					data.ChapterType = BibleReferenceChapter.Special;
 					data.Chapter = 0;
+					data.ChapterLetter = 0;
 				}
 				else
 					return null;
@@ -689,9 +690,7 @@ namespace Sytato.DataTypes.Bible
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return HashCodeUtility.CombineHashCodes(m_data.Book, (int)m_data.ChapterType,
-				m_data.Chapter, m_data.ChapterLetter, m_data.Verse, m_data.VerseAddition,
-				m_data.VersePart);
+			return m_data.GetHashCode();
 		}
 
 		public override GetBytesResult GetSortKey(byte[] aby, int nOffset)
@@ -711,8 +710,10 @@ namespace Sytato.DataTypes.Bible
 			using (var ms = new MemoryStream(aby.Length - nOffset))
 			using (var writer = new BitWriter(ms, Ownership.None))
 			{
-				WriteBitsUtility.WriteBits(writer, ref cbAvailable, GetSortKeyCore,
+				WriteBitsResult result = WriteBitsUtility.WriteBits(writer, ref cbAvailable, GetSortKeyCore,
 					0, 1);
+				if (!result.Success)
+					return new GetBytesResult((result.Length - 1) / 8 + 1, false);
 				return ms.GetBuffer().CopyBytes(0, (int)ms.Length, aby, nOffset);
 			}
 		}
