@@ -74,7 +74,9 @@ namespace Sytato.DataTypes.Bible
 		{
 			// ChapterLetter is left out because CompareTo ignores it when either side is Letter or
 			// Special. Such points compare equal, so they must also hash equally.
-			return HashCodeUtility.CombineHashCodes( m_nBook, m_nChapterType, m_nChapter, m_nVerse, m_nVerseAddition, m_nVersePart );
+			// Number and NumberLetter share one ordering, so they hash as the same chapter type.
+			Byte nChapterType = ( this.ChapterType == BibleReferenceChapter.NumberLetter ) ? (Byte) BibleReferenceChapter.Number : m_nChapterType;
+			return HashCodeUtility.CombineHashCodes( m_nBook, nChapterType, m_nChapter, m_nVerse, m_nVerseAddition, m_nVersePart );
 		}
 
 		/// <summary>
