@@ -65,11 +65,12 @@ namespace Sytato.DataTypes.Date
                         DateReferenceYearQualifier nextQualifier = Qualifier;
 
                         // now check for flip flop
-                        if (nextZeroBasedYear <= 0)
+                        if (nextZeroBasedYear < 0)
                         {
-                            // Crossing the boundary negates the value and switches to AD. Example:
-                            // BC 10 with length 10 reaches 0 and becomes AD 0, the first AD run.
-                            nextZeroBasedYear = -nextZeroBasedYear;
+                            // Crossing below BC 0, the last BC run, switches to AD counted on
+                            // from AD 0. Example: with length 10, BC 10 steps to BC 0, BC 0 to
+                            // AD 0, and a BC 0 double to the AD 10 double.
+                            nextZeroBasedYear = -nextZeroBasedYear - m_basePrecisionLength;
                             nextQualifier = DateReferenceYearQualifier.AD;
                         }
 
@@ -89,14 +90,17 @@ namespace Sytato.DataTypes.Date
                     else if (Part == 2)
                     {
                         // The second half advances by a whole base length into Part 1 of the next
-                        // run. Landing exactly on 0 returns null, and this branch never switches
-                        // BC to AD.
+                        // run. Crossing below BC 0 switches to AD 0, as above.
                         long nextYear = (Qualifier == DateReferenceYearQualifier.AD) ? m_zeroBasedYear + m_basePrecisionLength : m_zeroBasedYear - m_basePrecisionLength;
-                        if (nextYear != 0)
+                        DateReferenceYearQualifier nextQualifier = Qualifier;
+                        if (nextYear < 0)
                         {
-                            retPeriod = new DatePeriodPointCardinalYear(nextYear, m_basePrecisionLength, this.Qualifier,
-                                this.Multiplier, 1, this.Modifier);
+                            nextYear = -nextYear - m_basePrecisionLength;
+                            nextQualifier = DateReferenceYearQualifier.AD;
                         }
+
+                        retPeriod = new DatePeriodPointCardinalYear(nextYear, m_basePrecisionLength, nextQualifier,
+                            this.Multiplier, 1, this.Modifier);
                     }
                     break;
                 default:
