@@ -845,6 +845,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     	}
 
                     	
+                    	int LA3_1 = input.LA(1);
+                    	if ( Number3 == 12 && (LA3_1 == 7 || LA3_1 == LETTER_A || LA3_1 == 100 || LA3_1 == PM) )
+                    	{
+                    	    Number3 = 0;
+                    	}
                     	PushFollow(Follow._twelve_hour_period_in_specific_time1828);
                     	// Form 1 requires a period. If none is there, the error is reported and
                     	// recovered inside twelve_hour_period. It returns 0, so the hour is kept
@@ -916,6 +921,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     	        	PushFollow(Follow._twelve_hour_period_in_specific_time1859);
                     	        	twelve_hour_period7 = twelve_hour_period();
                     	        	PopFollow();
+                    	        	if (Number5 == 12) Number5 = 0;
                     	        
                     	        }
                     	        break;
@@ -990,6 +996,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     	        	PushFollow(Follow._twelve_hour_period_in_specific_time1900);
                     	        	twelve_hour_period11 = twelve_hour_period();
                     	        	PopFollow();
+                    	        	if (Number8 == 12) Number8 = 0;
                     	        
                     	        }
                     	        break;
