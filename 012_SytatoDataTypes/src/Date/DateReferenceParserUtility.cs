@@ -253,7 +253,8 @@ namespace Sytato.DataTypes.Date
                                           ? new DatePeriodPointOrdinalYear(start, ordinalEndYear.BasePrecisionLength, ordinalEndYear.Qualifier)
                                           : null;
 
-                period = TryCreateDoublePeriod(new DatePeriodPointParseResult(startPeriod, DatePeriodYearQualifierPresence.NotPresent), ConvertToModifier(endYear, endModifier));
+                if (startPeriod != null)
+                    period = TryCreateDoublePeriod(new DatePeriodPointParseResult(startPeriod, DatePeriodYearQualifierPresence.NotPresent), ConvertToModifier(endYear, endModifier));
             }
 
             return period;
@@ -442,8 +443,9 @@ namespace Sytato.DataTypes.Date
                                                                     dayPeriod.Month,
                                                                     dayPeriod.Day, timeData);
 
-                parseResult = new DatePeriodPointParseResult(
-                    timePeriod, DatePeriodYearQualifierPresence.NotPresent);
+                if (timePeriod != null)
+                    parseResult = new DatePeriodPointParseResult(
+                        timePeriod, DatePeriodYearQualifierPresence.NotPresent);
             }
 
             return parseResult;
