@@ -284,8 +284,8 @@ namespace Sytato.DataTypes.Date
             if (newValue > maxValue)
             {
                 int adjust = maxValue - minValue + 1;
-                long carry = newValue / adjust;
-                newValue = newValue % adjust;
+                long carry = (newValue - minValue) / adjust;
+                newValue = (newValue - minValue) % adjust + minValue;
                 addToHigherUnit(carry);
             }
 
