@@ -583,7 +583,7 @@ namespace Sytato.DataTypes.Grammar
 				{
 					if (trPart.FinalResult != null)
 					{
-						var result = new ParsingResult<TResult>(trPart.FinalResult, production.Accepted) as ParsingResult<GrammarDriven.GrammarParsingResult>;
+						var result = new ParsingResult<TResult>(trPart.FinalResult, production.Accepted);
 						int nDifference = trPart.Accepted - nAcceptedTokens;
 						if (nDifference > 0)
 						{
