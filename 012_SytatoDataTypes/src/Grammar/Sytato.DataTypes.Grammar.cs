@@ -102,7 +102,7 @@ namespace Sytato.DataTypes.Grammar
 				var result = element.TryAccept(tokens.Skip(nTokenIndex)).First();
 				if (result.Accepted == null)
 				{
-					return new ParsingResult<TResult>(result.FailurePosition);
+					return new ParsingResult<TResult>(nTokenIndex + result.FailurePosition);
 				}
 
 				// Accepted counts add up, so the success result reports the total number of tokens
