@@ -966,12 +966,12 @@ namespace Sytato.DataTypes.GrammarDriven
 
         /// <summary>
         /// The second segment is either a version letter or a line number, and the regex tells them
-        /// apart by character class. Letter segments accept only a or b, in either case, because of
+        /// apart by character class. Letter segments accept one or more letters, in either case, because of
         /// IgnoreCase. ExplicitCapture keeps the unnamed groups from capturing, so only the named
         /// groups below are looked up. The pattern is anchored at both ends, so trailing text makes
         /// the whole match fail.
         /// </summary>
         private static readonly Regex s_reAahlDataTypeReference = new Regex(
-                @"^(?'segment1'[0-9]+)(\.((?'segment2letter'[ab])|(?'segment2number'[0-9]+))(\.((?'segment3letter'[ab])|(?'segment3number'[0-9]+))(\.(?'segment4'[ab]))?)?)?$", RegexOptions.IgnoreCase | RegexOptions.ExplicitCapture | RegexOptions.CultureInvariant | RegexOptions.IgnorePatternWhitespace);
+                @"^(?'segment1'[0-9]+)(\.((?'segment2letter'[a-z]+)|(?'segment2number'[0-9]+))(\.((?'segment3letter'[a-z]+)|(?'segment3number'[0-9]+))(\.(?'segment4'[a-z]+))?)?)?$", RegexOptions.IgnoreCase | RegexOptions.ExplicitCapture | RegexOptions.CultureInvariant | RegexOptions.IgnorePatternWhitespace);
     }
 }
