@@ -104,7 +104,7 @@ namespace Sytato.DataTypes.GrammarDriven
             // sub-text: field 3 stays zero and the value goes to field 4. This matches
             // PointToStringData, which omits a zero sub-text and so writes such a point with a
             // single letter after the text number.
-            if (nValue != 22)
+            if (nValue != 22 || match.Groups["segment4"].Success)
             {
               nValues[2] = nValue;
 
