@@ -1075,13 +1075,13 @@ namespace Sytato.DataTypes.GrammarDriven
 			production = CreateProduction(fnGetElement("anchored-range"));
 			dictGetNonTerminal("parse-hermas-level2").AddProduction(production);
 
-			production = CreateProduction(fnGetElement("sec-herm-range"));
+			production = CreateProduction(fnGetElement("sec-range"));
 			dictGetNonTerminal("parse-hermas-level2").AddProduction(production);
 
 			production = CreateProduction(fnGetElement("anchored-range"));
 			dictGetNonTerminal("parse-hermas-level3").AddProduction(production);
 
-			production = CreateProduction(fnGetElement("part-herm-range"));
+			production = CreateProduction(fnGetElement("part-range"));
 			dictGetNonTerminal("parse-hermas-level3").AddProduction(production);
 
 			production = CreateProduction(fnGetElement("anchored-range"));
