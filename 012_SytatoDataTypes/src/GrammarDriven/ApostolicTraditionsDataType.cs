@@ -288,7 +288,7 @@
                          CreateProduction(
                              fnGetElement("end-level2").Validate(ValidateSequence)
                              .FollowedBy(GrammarParsingResult.Combine, fnGetElement("list-separator"))
-                             .FollowedBy(GrammarParsingResult.Combine, fnGetElement("next-level2").Transform(GrammarParsingResult.AsNext))
+                             .FollowedBy(GrammarParsingResult.Combine, fnGetElement("anchored-range").Transform(GrammarParsingResult.AsNext))
                              .Validate(ValidateSequence))
                      );
              }
@@ -450,7 +450,7 @@
              }
 
              if (CreateProduction(parseType, null, null,
-                 new[] { new KeyValuePair<string, int>("start-field2", 0) },
+                 new[] { new KeyValuePair<string, int>("end-field2", 0) },
                  fnGetElement("end-level1")
                  , fnGetElement("level1-level3-separator")
                  , fnGetElement("level3-ending-asc"))
