@@ -14,27 +14,8 @@ namespace Sytato.DataTypes.GrammarDriven
 	/// <summary>
 	/// Defines a data type for a numeric hierarchy reference type
 	/// </summary>
-	public sealed class AramaicPapyriFifthCenturyDataType : GrammarDrivenDataTypeBase
+	public sealed partial class AramaicPapyriFifthCenturyDataType : GrammarDrivenDataTypeBase
 	{
-		/// <summary>
-		/// Crates the strings for data load references
-		/// </summary>
-		private static readonly Regex s_reAramaicPapyriFifthCenturyDataTypeReference = new Regex(
-            @"^(?>(?>
-            (?:bi\.(?:1|56|57))
-            |(?:(?<segment1>\d+)\.(?:
-                (?>(?:(?<segment2>[b-f]|\d+)\.(?>(?:(?<segment3>\d+)\.(?>(?<segment4>\d+)\.)?)?))
-                |(?:(?<segment5>o|r)\.(?<segment6>\d+)\.(?<segment7>\d+))
-                |(?:(?<segment8>o|r)\.(?<segment9>\d+)\.(?<segment10>\d+)\.(?<segment11>aramaic|greek))
-                |(?:(?<segment12>\d+)\.(?>(?<segment13>A(?!ST))\.
-                 |(?<segment14>[BD-E])\.
-                 |(?<segment15>[bd])\.
-                 |(?<segment16>(?:bdcf))\.
-                 |(?<segment17>(?!(?:E)\.)(?:[a-z]+))\.
-                 |(?<segment18>\d+)\.))
-                |(?:(?<segment19>bab)\.(?>(?<segment20>AST|DAG|aAST)\.(?>(?<segment21>\d+)\.)?))
-            ))))\.?$", RegexOptions.Compiled);
-
 		/// <summary>
 		/// Creates the string for a specific point
 		/// </summary>
