@@ -881,10 +881,10 @@ namespace Sytato.DataTypes.GrammarDriven
 
             // Level 3 also accepts references that begin at a folio number or with the folio word.
             prod = CreateProduction(fnGetElement("FolioNumber-range"));
-            fnGetNonTerminal("parse-level3").AddProduction(prod);
+            fnGetNonTerminal("parse-level3-anchors").AddProduction(prod);
 
             prod = CreateProduction(fnGetElement("Folio-range"));
-            fnGetNonTerminal("parse-level3").AddProduction(prod);
+            fnGetNonTerminal("parse-level3-anchors").AddProduction(prod);
 
             prod = CreateProduction(fnGetElement("parse-level3-anchors"));
             fnGetNonTerminal("parse-level4-anchors").AddProduction(prod);
