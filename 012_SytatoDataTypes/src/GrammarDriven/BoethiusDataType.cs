@@ -44,8 +44,8 @@ namespace Sytato.DataTypes.GrammarDriven {
                                 sb.Append("pref");
                             }
                         }
-                        // A zero third value is never shown, so {1,3,0,0,7} formats as "1.3.7".
-                        if (values[2] != 0) {
+                        // A zero third value is shown only before a letter, so {1,3,0,0,7} formats as "1.3.7".
+                        if (values[2] != 0 || (values[0] == 2 && valuesCount > 3)) {
                             sb.Append(".");
                             sb.Append(values[2].ToString(CultureInfo.InvariantCulture));
                         }
@@ -54,7 +54,7 @@ namespace Sytato.DataTypes.GrammarDriven {
                                 sb.Append(".");
                                 // The fourth value picks the letter. When the second value is 1, a
                                 // 1 shows "m"; otherwise a 4 shows "m". Every other value shows
-                                // "p". For example, {2,3,0,4,7} formats as "2.3.m.7".
+                                // "p". For example, {2,3,0,4,7} formats as "2.3.0.m.7".
                                 if ((values[1] == 1 && values[3] == 1) || (values[1] != 1 && values[3] == 4)) {
                                     sb.Append("m");
                                 } else {
