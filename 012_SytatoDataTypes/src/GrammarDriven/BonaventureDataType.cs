@@ -98,9 +98,9 @@ namespace Sytato.DataTypes.GrammarDriven
 
                     if (count > 2)
                     {
-                        // Book 7 prints nothing for a zero third level, because the parser inserts
-                        // that zero before its fourth level.
-                        if (hierarchy[2] == 0 && hierarchy[0] != 7)
+                        // Book 7 prints nothing for a zero third level that has a fourth level after
+                        // it, because the parser inserts that zero before its fourth level.
+                        if (hierarchy[2] == 0 && (hierarchy[0] != 7 || (count == 3 && hierarchy[1] == 0)))
                         {
                             sb.Append(".");
                             sb.Append("pro");
@@ -180,7 +180,7 @@ namespace Sytato.DataTypes.GrammarDriven
                 {
                     hierarchy.Add(2);
                 }
-                else if (hierarchy[0] != 7)
+                else
                 {
                     hierarchy.Add(
                         int.Parse(
