@@ -285,7 +285,7 @@ namespace Sytato.DataTypes.GrammarDriven
 				|| (values.Count > 1 && values[0] == 3 && values[1] == 0)
 				|| (values.Count > 1 && values[0] == 3 && values[1] == 10)
 				|| (values.Count > 1 && values[0] == 5 && values[1] == 0)
-				|| (values.Count > 1 && values[0] == 7 && values[0] != 8)
+				|| (values.Count > 1 && values[0] == 7 && values[1] != 8)
 				|| (values.Count > 1 && values[0] == 9 && values[1] == 1)
 				|| (values.Count > 2 && values[0] == 9 && values[1] == 6 && values[2] == 5)
 				|| (values.Count > 2 && values[0] == 9 && values[1] == 7 && values[2] == 8)
