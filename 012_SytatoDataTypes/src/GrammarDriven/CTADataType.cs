@@ -237,9 +237,6 @@ namespace Sytato.DataTypes.GrammarDriven
 
 							if (m.Groups["segment8letter"].Success)
 							{
-								lstRet.Add(0);
-								lstRet.Add(0);
-								lstRet.Add(1);
 								lstRet.Add(AlphabeticNumerals.ToInteger(m.Groups["segment8letter"].Value));
 
 								if (m.Groups["segment9"].Success)
@@ -306,7 +303,7 @@ namespace Sytato.DataTypes.GrammarDriven
 		/// not set, so "12.B" fails to match. The group names give the slot each value is meant
 		/// for, not its position in the text: a number in the second position is segment8anumber.
 		/// </summary>
-		private static readonly Regex s_reCTADataTypeReference = new Regex(@"^
+		private static readonly Regex s_reCTADataTypeReference = new Regex(@"^(
 	((?'segment2number'[0-9]+)
 	(\.((?'segment4letter'[a-z]+)|(?'segment8anumber'[0-9]+))
 		(\.((?'segment6letter'[a-z]+)|(?'segment8bnumber'[0-9]+))
@@ -314,7 +311,7 @@ namespace Sytato.DataTypes.GrammarDriven
 				(\.(?'segment9'[0-9]+))?)?)?)?)|
 	((?'segment2letter'[a-z]+)
 	(\.(?'segment3'[0-9]+))?)
-	$", RegexOptions.IgnorePatternWhitespace | RegexOptions.ExplicitCapture | RegexOptions.CultureInvariant);
+	)$", RegexOptions.IgnorePatternWhitespace | RegexOptions.ExplicitCapture | RegexOptions.CultureInvariant);
 
 		public CTADataType(string strName)
 			: base(strName)
