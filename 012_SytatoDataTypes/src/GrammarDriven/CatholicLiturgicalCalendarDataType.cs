@@ -193,9 +193,13 @@ namespace Sytato.DataTypes.GrammarDriven
 			}
 			else if (m.Groups["segment5"].Success)
 			{
-				// A 0 marker flags the next value as a letter, so rendering writes it back in
-				// lowercase.
-				retval.Add(0);
+				// With neither field, a 0 marker flags the next value as a letter, so rendering
+				// writes it back in lowercase.
+				var values = new NumericHierarchyReferencePointValueCollection(retval.ToArray());
+				if (!HasWeekField(values) && !HasLiturgyField(values))
+				{
+					retval.Add(0);
+				}
 				retval.Add(AlphabeticNumerals.ToInteger(m.Groups["segment5"].Value));
 			}
 			if (m.Groups["segment6"].Success)
@@ -211,13 +215,22 @@ namespace Sytato.DataTypes.GrammarDriven
 			}
 			else if (m.Groups["segment7"].Success)
 			{
-				retval.Add(0);
+				var values = new NumericHierarchyReferencePointValueCollection(retval.ToArray());
+				if (HasWeekField(values) != HasLiturgyField(values))
+				{
+					retval.Add(0);
+				}
 				retval.Add(AlphabeticNumerals.ToInteger(m.Groups["segment7"].Value));
 			}
 			if (m.Groups["segment8"].Success)
 			{
-				// The last segment always carries a marker: 1 for a number, 0 for a letter.
-				retval.Add(1);
+				// With both fields, a number in the last segment carries the marker 1; a letter
+				// always carries the marker 0.
+				var values = new NumericHierarchyReferencePointValueCollection(retval.ToArray());
+				if (HasWeekField(values) && HasLiturgyField(values))
+				{
+					retval.Add(1);
+				}
 				retval.Add(int.Parse(m.Groups["segment8"].Value));
 			}
 			else if (m.Groups["segment9"].Success)
