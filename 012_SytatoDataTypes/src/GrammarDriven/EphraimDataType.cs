@@ -75,13 +75,13 @@ namespace Sytato.DataTypes.GrammarDriven
                         {
                             NumberStyle = NumberStyle.Arabic,
                             NumericValue = int.Parse(str)
-                        }, (str) => Regex.IsMatch(str, "[0-9]{1,2}")),
+                        }, (str) => Regex.IsMatch(str, "^[0-9]{1,2}$")),
                         MatchString(",", culture, parseType),
                         new Terminal<string, GrammarParsingResult>((str) => new GrammarParsingResult(str)
                         {
                             NumberStyle = NumberStyle.Arabic,
                             NumericValue = int.Parse(str)
-                        }, (str) => Regex.IsMatch(str, "[0-9]{3}"))));
+                        }, (str) => Regex.IsMatch(str, "^[0-9]{3}$"))));
                 }));
 
             dictElements.Add("work-table", ValuesFromTitleTable(culture, parseType, "work-table", "work"));
