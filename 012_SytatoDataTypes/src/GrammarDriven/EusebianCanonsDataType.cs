@@ -116,7 +116,7 @@ namespace Sytato.DataTypes.GrammarDriven
 
             production = CreateProduction( fnGetElement( "ws" ).AsOptional( GrammarParsingResult.Empty ),
                 MatchString( "§", culture, parseType ) ); // For now, we're not allowing any spaces between the § and the number, since § can be a stand-alone datatype
-            fnGetNonTerminal( "section" ).AddProduction( production );
+            fnGetNonTerminal( "section-sign" ).AddProduction( production );
 
             production = CreateProduction( fnGetElement( "ws" ).AsOptional( GrammarParsingResult.Empty ),
                 MatchString( ",", culture, parseType ),
