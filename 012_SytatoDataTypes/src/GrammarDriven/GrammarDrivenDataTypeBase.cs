@@ -463,7 +463,7 @@ namespace Sytato.DataTypes.GrammarDriven
 						                 .Select((nValue, nIndex) => nValue ?? (nIndex < anStartFields.Length ? anStartFields[nIndex] : 0)).ToArray();
 
 					// Deal with natural ranges
-					AdjustNaturalRanges(result.Result, anStartFields, anEndFields);
+					AdjustNaturalRanges(reference, anStartFields, anEndFields);
 					// End values are stored under the StartHierarchy row names, so the next
 					// reference's start defaults come from where this one ended.
 					EnumerableUtility.ForEach(anEndFields.Select((nValue, nIndex) => new At(StartHierarchy[nIndex], nValue)),
@@ -583,7 +583,7 @@ namespace Sytato.DataTypes.GrammarDriven
 							                 .Select((nValue, nIndex) => nValue ?? (nIndex < anStartFields.Length ? anStartFields[nIndex] : 0)).ToArray();
 
 						// Deal with natural ranges
-						AdjustNaturalRanges(result.Result, anStartFields, anEndFields);
+						AdjustNaturalRanges(reference, anStartFields, anEndFields);
 						EnumerableUtility.ForEach(anEndFields.Select((nValue, nIndex) => new At(StartHierarchy[nIndex], nValue)),
 							pair => dictDefaults[pair.Key] = pair.Value);
 
