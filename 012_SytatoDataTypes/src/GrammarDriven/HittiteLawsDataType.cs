@@ -357,7 +357,7 @@ namespace Sytato.DataTypes.GrammarDriven
 						fnGetElement("end-section").Validate(ValidateSequence)
 							.FollowedBy(GrammarParsingResult.Combine, fnGetElement("list-sep"))
 							.FollowedBy(GrammarParsingResult.Combine,
-										fnGetElement("next-section").Transform(GrammarParsingResult.AsNext))
+										fnGetElement("anchored-range").Transform(GrammarParsingResult.AsNext))
 							.Validate(ValidateSequence));
 					fnGetNonTerminal("section-ending-asc").AddProduction(prod);
 				}
