@@ -87,15 +87,18 @@ namespace Sytato.DataTypes.GrammarDriven
 				var grpSL = reMatch.Groups["subLetter"];
 				var grpSN = reMatch.Groups["subNumber"];
 				var grpS = reMatch.Groups["section"];
+				var grpSS = reMatch.Groups["subsection"];
 
 				if( grpSL.Success )
 				{
-					// Only three parts fit the pattern, so no subsection is read in the letter
-					// branch. With IgnoreCase the letter may be upper case and is passed to
+					// A fourth part after the letter and section is the subsection. With
+					// IgnoreCase the letter may be upper case and is passed to
 					// AlphabeticNumerals as typed.
 					values[1] = AlphabeticNumerals.ToInteger( grpSL.Value );
 					if( grpS.Success )
 						values[2] = int.Parse( grpS.Value );
+					if( grpSS.Success )
+						values[3] = int.Parse( grpSS.Value );
 				}
 				else if( grpSN.Success )
 				{
@@ -118,7 +121,7 @@ namespace Sytato.DataTypes.GrammarDriven
 		/// With ExplicitCapture the unnamed groups do not capture, so only the named groups are
 		/// read. The pattern has no spaces, so IgnorePatternWhitespace changes nothing.
 		/// </summary>
-		private static readonly Regex s_reStringFormatFreference = new Regex( @"^(?'text'[0-9]+)(\.((?'subLetter'[a-z]+)|(?'subNumber'[0-9]+))(\.(?'section'[0-9]+))?)?$", RegexOptions.CultureInvariant | RegexOptions.ExplicitCapture | RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace );
+		private static readonly Regex s_reStringFormatFreference = new Regex( @"^(?'text'[0-9]+)(\.((?'subLetter'[a-z]+)(\.(?'section'[0-9]+)(\.(?'subsection'[0-9]+))?)?|(?'subNumber'[0-9]+)(\.(?'section'[0-9]+))?))?$", RegexOptions.CultureInvariant | RegexOptions.ExplicitCapture | RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace );
 		public HittiteMythsDataType( string strName ) : base( strName ) { }
 		/// <summary>
 		/// Field names are in value order, so field1 to field4 are the text, letter, section and
