@@ -20,14 +20,14 @@ namespace Sytato.DataTypes.GrammarDriven
 	{
 		/// <summary>
 		/// Level four has no group of its own. The fifth position is either digits or a single
-		/// lowercase letter, and that choice is stored as the fourth value. segment2 takes exactly
-		/// one digit, so "12.34" fails to match. segment6 is nested inside segment5 and cannot
+		/// lowercase letter, and that choice is stored as the fourth value. segment2 takes one or
+		/// more digits, like segment1 and segment3. segment6 is nested inside segment5 and cannot
 		/// appear without it. ExplicitCapture keeps only the named groups, and
 		/// IgnorePatternWhitespace lets the pattern be laid out over several lines.
 		/// </summary>
 		private static readonly Regex s_reIdiomsoftheGreekNewTestamentDataTypeReference = new Regex(@"^
 	(?'segment1'[0-9]+)
-	(\.(?'segment2'[0-9])
+	(\.(?'segment2'[0-9]+)
 		(\.(?'segment3'[0-9]+)
 			(\.((?'segment5number'[0-9]+)|(?'segment5letter'[a-z]))
 				(\.(?'segment6'[a-z]+)
