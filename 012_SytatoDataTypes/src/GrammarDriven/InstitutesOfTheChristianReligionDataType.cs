@@ -747,7 +747,7 @@ namespace Sytato.DataTypes.GrammarDriven
             // 7.
             var prodChapRange2 = CreateProduction(
                 (
-                    fnGetElement("start-chap")
+                    fnGetElement("chap-asc")
                     .Validate(ValidateRange)
                 ).Validate(ValidateRange));
             fnGetNonTerminal("chap-range").AddProduction(prodChapRange2);
