@@ -127,7 +127,7 @@ namespace Sytato.DataTypes.GrammarDriven
 			// Every reference begins with a section. Numbers and genders can only follow it, so
 			// the recursion through "first" always consumes input first.
 			fnGetNonTerminal("start").AddProduction(CreateProduction(
-				fnGetElement("start-field1"),
+				fnGetElement("start-field1-1"),
 				fnGetElement("ws").AsOptional(() => GrammarParsingResult.Empty())
 			));
 			fnGetNonTerminal("end-field3").AddProduction(CreateProduction(
