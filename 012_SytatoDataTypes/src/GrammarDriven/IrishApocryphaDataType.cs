@@ -425,7 +425,7 @@ $", RegexOptions.ExplicitCapture | RegexOptions.IgnorePatternWhitespace | RegexO
 			fnAddProduction("field4-let-ending", CreateProduction(fnGetElement("field3-let-ending-desc").AsOptional(GrammarParsingResult.Empty),
 				fnGetElement("field4-let-ending-asc")));
 			if (bAllowSequences)
-				fnAddProduction("field4-let-asc", CreateProduction(fnCreateSequence("start-field4", "next-field4-let")));
+				fnAddProduction("field4-let-asc", CreateProduction(fnCreateSequence("start-field4-let", "next-field4-let")));
 			fnAddProduction("field4-let-asc", CreateProduction(fnGetElement("start-field4-let"),
 				fnGetElement("dash").FollowedBy(GrammarParsingResult.Combine, fnGetElement("field4-let-ending")).AsOptional(GrammarParsingResult.Empty)));
 			fnAddProduction("field4-let-range", CreateProduction(fnGetElement("field3-let-desc").AsOptional(GrammarParsingResult.Empty)
