@@ -1057,13 +1057,13 @@ namespace Sytato.DataTypes.GrammarDriven
             // An internal work name picks the continuation for its own work: Life, Apion, or the
             // general one.
             GetNonTerminal("internal-work-ending-asc").AddProduction(
-                CreateProduction(fnGetElement("end-internal-life"), fnGetElement("life-cont")));
+                CreateProduction(fnGetElement("end-internal-life"), fnGetElement("life-ending-cont")));
 
             GetNonTerminal("internal-work-ending-asc").AddProduction(
-                CreateProduction(fnGetElement("end-internal-apion"), fnGetElement("apion-cont")));
+                CreateProduction(fnGetElement("end-internal-apion"), fnGetElement("apion-ending-cont")));
 
             GetNonTerminal("internal-work-ending-asc").AddProduction(
-                CreateProduction(fnGetElement("end-internal-work"), fnGetElement("work-cont")));
+                CreateProduction(fnGetElement("end-internal-work"), fnGetElement("work-ending-cont")));
 
             GetNonTerminal("internal-work-ending").AddProduction(
                 CreateProduction(fnGetElement("internal-work-ending-asc")));
