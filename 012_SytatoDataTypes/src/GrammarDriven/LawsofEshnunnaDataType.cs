@@ -440,7 +440,7 @@ $
             // full anchored ending with a title or section.
             var Production = CreateProduction(
                 fnGetNonTerminal("start-level2"),
-                fnGetNonTerminal("dash").FollowedBy(GrammarParsingResult.Combine, fnGetNonTerminal("anchored-ending")).AsOptional(GrammarParsingResult.Empty)
+                fnGetNonTerminal("dash").FollowedBy(GrammarParsingResult.Combine, fnGetNonTerminal("level2-ending")).AsOptional(GrammarParsingResult.Empty)
                 );
 
             fnGetNonTerminal("level2-asc").AddProduction(Production);
