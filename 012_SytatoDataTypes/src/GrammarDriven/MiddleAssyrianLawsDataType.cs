@@ -286,6 +286,8 @@ namespace Sytato.DataTypes.GrammarDriven
             fnGetEl("next-subsection").AddProduction(production);
             production = CreateProduction(fnGetElement("subsection-range"));
             fnGetEl("next-subsection").AddProduction(production);
+            production = CreateProduction(fnGetElement("anchored-range"));
+            fnGetEl("next-tablet").AddProduction(production);
 
             // Frozen parsing leaves out every list production, so only single references and
             // ranges remain for that parse type.
