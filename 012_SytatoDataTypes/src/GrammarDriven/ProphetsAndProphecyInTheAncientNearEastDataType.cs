@@ -126,7 +126,7 @@ namespace Sytato.DataTypes.GrammarDriven
 		/// </summary>
 		private static readonly Regex s_reStringFormatReference = new Regex
 		(
-			"^(?'field1'[0-9]+)(\\.((?'field2Number'[0-9]+)|(?'field2Letter'[abcoprs]))(\\.(?'field3'[0-9]+))?)?$"
+			"^(?'field1'[0-9]+)(\\.((?'field2Number'[0-9]+)|(?'field2Letter'[a-z]+))(\\.(?'field3'[0-9]+))?)?$"
 			, RegexOptions.CultureInvariant | RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace | RegexOptions.ExplicitCapture
 		);
 
