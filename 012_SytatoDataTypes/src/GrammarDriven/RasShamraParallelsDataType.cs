@@ -2691,7 +2691,7 @@ namespace Sytato.DataTypes.GrammarDriven
 			// of the same case. For example, "a", "aa", "aβ", "B", "BB" and "BΓ" all match, while
 			// mixed-case pairs do not.
 			fnAddSubsectionTerminals("Subsection", "field6",
-				strToken => (Regex.IsMatch(strToken, @"^([a-z])(\1|[α-ω])?$|^([A-Z])(\1|[Α-Ω])?$")));
+				strToken => (Regex.IsMatch(strToken, @"^([a-z])(\1|[α-ω])?$|^([A-Z])(\3|[Α-Ω])?$")));
 
             // A token is accepted only when it converts to a nonzero Greek numeral. Any text that
             // converts to 0 is rejected as not Greek.
