@@ -265,8 +265,10 @@ namespace Sytato.DataTypes.GrammarDriven
                         values.Add(0);
 
                         // This mirrors the writer: "rbc" at level 3 under 4.3 stands for both 0
-                        // and 1, so "4.3.rbc" reads back as 4.3.0.1.
-                        if (IsAshWednesday(values))
+                        // and 1, so "4.3.rbc" reads back as 4.3.0.1. A lone 2 or 3 after it is
+                        // the fourth value itself, as the writer puts 4.3.0.2 and 4.3.0.3.
+                        string strFourth = match.Groups["segment4"].Value;
+                        if (IsAshWednesday(values) && (match.Groups["segment5"].Success || (strFourth != "2" && strFourth != "3")))
                         {
                             values.Add(1);
                         }
