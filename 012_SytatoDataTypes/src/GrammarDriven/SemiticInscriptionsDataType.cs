@@ -16,11 +16,12 @@ namespace Sytato.DataTypes.GrammarDriven
 	{
 		/// <summary>
 		/// Only named groups capture. After the inscription number, the first dotted part is a
-		/// number or a letter, and the second part's letter form allows only a or b. IgnoreCase
-		/// lets upper-case letters match too.
+		/// number or a letter, and the two parts after it may be letters too, where
+		/// PointToStringData writes the fourth value of 0x10. IgnoreCase lets upper-case letters
+		/// match too.
 		/// </summary>
 		private static readonly Regex s_reStringFormatReference =
-			new Regex(@"^(?'inscription'[0-9]+)(\.((?'firstNumber'[0-9]+)|(?'firstLetter'[a-z]))(\.((?'secondNumber'[0-9]+)|(?'secondLetter'[ab]))(\.(?'thirdNumber'[0-9]+)(\.(?'fourthNumber'[0-9]+))?)?)?)?$",
+			new Regex(@"^(?'inscription'[0-9]+)(\.((?'firstNumber'[0-9]+)|(?'firstLetter'[a-z]))(\.((?'secondNumber'[0-9]+)|(?'secondLetter'[a-z]+))(\.((?'thirdNumber'[0-9]+)|(?'thirdLetter'[a-z]+))(\.(?'fourthNumber'[0-9]+))?)?)?)?$",
 				RegexOptions.CultureInvariant | RegexOptions.ExplicitCapture | RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
 
 		/// <summary>
@@ -91,9 +92,8 @@ namespace Sytato.DataTypes.GrammarDriven
 						{
 							stbStringData.Append('.');
 
-							// Only inscription 0x10 writes the fourth value as a letter. When that
-							// text is read back, the parser accepts only a or b in the position
-							// after the first number.
+							// Only inscription 0x10 writes the fourth value as a letter, which the
+							// parser reads back after a number or after a letter and a number.
 							if (nValue == 0x10 /* Semitic Inscriptions: Greek & Latin Periods */ )
 							{
 								stbStringData.Append(AlphabeticNumerals.ToLowerCaseString(values[0x03]));
@@ -153,9 +153,10 @@ namespace Sytato.DataTypes.GrammarDriven
 						arrValues[2] = Int32.Parse(groupSecondNumber.Value);
 
 						Group groupThirdNumber = matchStructure.Groups["thirdNumber"];
-						if (groupThirdNumber.Success)
+						Group groupThirdLetter = matchStructure.Groups["thirdLetter"];
+						if (groupThirdNumber.Success || groupThirdLetter.Success)
 						{
-							arrValues[3] = Int32.Parse(groupThirdNumber.Value);
+							arrValues[3] = groupThirdNumber.Success ? Int32.Parse(groupThirdNumber.Value) : AlphabeticNumerals.ToInteger(groupThirdLetter.Value);
 
 							Group groupFourthNumber = matchStructure.Groups["fourthNumber"];
 							if (groupFourthNumber.Success)
