@@ -312,12 +312,14 @@ namespace Sytato.DataTypes.GrammarDriven {
         }
 
         /// <summary>
-        /// Up to four number-or-letter fields, then at most two numeric-only fields. IgnoreCase
-        /// makes [a-z] accept uppercase letters too. An empty string does not match.
+        /// Up to four number-or-letter fields, then at most two numeric-only fields. The first
+        /// field may be a number with its letter right after it, as PointToStringData writes
+        /// levels 1 and 2. IgnoreCase makes [a-z] accept uppercase letters too. An empty string
+        /// does not match.
         /// </summary>
         private static readonly Regex s_reStringFormatReference =
              new Regex(
-                @"^((?'field1Number'[0-9]+)|(?'field1Letter'[a-z]))(\.((?'field2Number'[0-9]+)|(?'field2Letter'[a-z]))(\.((?'field3Number'[0-9]+)|(?'field3Letter'[a-z]))(\.((?'field4Number'[0-9]+)|(?'field4Letter'[a-z]))(\.(?'field5Number'[0-9]+)(\.(?'field6Number'[0-9]+))?)?)?)?)?$",
+                @"^((?'field1Number'[0-9]+)(?'field1Letter'[a-z])?|(?'field1Letter'[a-z]))(\.((?'field2Number'[0-9]+)|(?'field2Letter'[a-z]))(\.((?'field3Number'[0-9]+)|(?'field3Letter'[a-z]))(\.((?'field4Number'[0-9]+)|(?'field4Letter'[a-z]))(\.(?'field5Number'[0-9]+)(\.(?'field6Number'[0-9]+))?)?)?)?)?$",
                 RegexOptions.IgnoreCase | RegexOptions.CultureInvariant
                     | RegexOptions.ExplicitCapture | RegexOptions.IgnorePatternWhitespace);
 
@@ -337,7 +339,8 @@ namespace Sytato.DataTypes.GrammarDriven {
             // A leading letter sets values[1] and leaves values[0] zero.
             if (fieldLevel1Number.Success) {
                 nValues[0] = int.Parse(fieldLevel1Number.Value);
-            } else if (fieldLevel1Letter.Success) {
+            }
+            if (fieldLevel1Letter.Success) {
                 nValues[1] = AlphabeticNumerals.ToInteger(fieldLevel1Letter.Value);
             }
 
