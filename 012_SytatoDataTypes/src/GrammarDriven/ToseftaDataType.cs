@@ -35,7 +35,7 @@ namespace Sytato.DataTypes.GrammarDriven
                                                                                                     {
                                                                                                         return (str.Length == 1 ||
                                                                                                                str.Length ==
-                                                                                                               2 && str[0] == str[1]) && str == str.ToUpperInvariant();
+                                                                                                               2 && str[0] == str[1]) && char.IsLetter(str[0]) && str == str.ToUpperInvariant();
                                                                                                     }, "upper-letter-extended"));
             // The lower-case counterpart follows the same length rule: "a" or "aa", never "ab".
             dictElements.Add("lower-letter-extended", new Terminal<string, GrammarParsingResult>(delegate(string str)
@@ -50,7 +50,7 @@ namespace Sytato.DataTypes.GrammarDriven
                                                                                                     {
                                                                                                         return (str.Length == 1 ||
                                                                                                                str.Length ==
-                                                                                                               2 && str[0] == str[1]) && str == str.ToLowerInvariant();
+                                                                                                               2 && str[0] == str[1]) && char.IsLetter(str[0]) && str == str.ToLowerInvariant();
                                                                                                     }, "lower-letter-extended"));
         }
 
