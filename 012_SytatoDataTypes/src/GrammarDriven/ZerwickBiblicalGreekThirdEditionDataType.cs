@@ -176,7 +176,7 @@ namespace Sytato.DataTypes.GrammarDriven
                     fnGetElement("end-secnum")
                     .Validate(ValidateSequence)
                     .FollowedBy(GrammarParsingResult.Combine, fnGetElement("list-sep"))
-                    .FollowedBy(GrammarParsingResult.Combine, fnGetElement("next-secnum").Transform(GrammarParsingResult.AsNext))
+                    .FollowedBy(GrammarParsingResult.Combine, fnGetElement("anchored-range").Transform(GrammarParsingResult.AsNext))
                     .Validate(ValidateSequence)
                 );
                 fnGet("secnum-ending-asc").AddProduction(secnumEndingAsc);
