@@ -84,6 +84,10 @@ namespace Sytato.DataTypes.Morph
         {
             string strMorphFieldName = reference.MorphFieldName;
             DataType dtMorph = DictionaryUtility.GetValueOrDefault(DataTypeManager.Instance.DataTypes, reference.MorphDataTypeName);
+            if (dtMorph == null)
+            {
+                return strMorphFieldName;
+            }
             DataTypeFormatInfo fmt = dtMorph.GetFormatInfo(infoCulture.Culture);
             {
                 // Rendering falls back in this order: the morph type's own field formatting (a
