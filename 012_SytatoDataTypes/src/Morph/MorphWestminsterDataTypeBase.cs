@@ -353,7 +353,7 @@ namespace Sytato.DataTypes.Morph
 		private static readonly System.Text.RegularExpressions.Regex s_ZeroToNone = new System.Text.RegularExpressions.Regex("0", System.Text.RegularExpressions.RegexOptions.CultureInvariant);
 		private static readonly System.Text.RegularExpressions.Regex s_NeedImperfectTypeLetter = new System.Text.RegularExpressions.Regex("(?=[CJ])", System.Text.RegularExpressions.RegexOptions.CultureInvariant);
 		private static readonly System.Text.RegularExpressions.Regex s_OldStylePerfect = new System.Text.RegularExpressions.Regex("\\{2\\}$", System.Text.RegularExpressions.RegexOptions.CultureInvariant);
-		private static readonly System.Text.RegularExpressions.Regex s_OldStyleImperfect = new System.Text.RegularExpressions.Regex("\\{1\\}(?=..)$", System.Text.RegularExpressions.RegexOptions.CultureInvariant);
+		private static readonly System.Text.RegularExpressions.Regex s_OldStyleImperfect = new System.Text.RegularExpressions.Regex("\\{1\\}(?=..$)", System.Text.RegularExpressions.RegexOptions.CultureInvariant);
 		private static readonly System.Text.RegularExpressions.Regex s_OldStyleSuffix = new System.Text.RegularExpressions.Regex("X(?=[1-3])", System.Text.RegularExpressions.RegexOptions.CultureInvariant);
 		private static readonly System.Text.RegularExpressions.Regex s_OldStyleEnding = new System.Text.RegularExpressions.Regex("X(?=[-a-z])", System.Text.RegularExpressions.RegexOptions.CultureInvariant);
 
