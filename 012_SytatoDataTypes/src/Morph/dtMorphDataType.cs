@@ -136,7 +136,9 @@ public struct MorphFieldValue : IEquatable<MorphFieldValue>, IComparable<MorphFi
 
 		public int GetHashCode(MorphFieldValue fieldValue)
 		{
-			return fieldValue.GetHashCode();
+			// Similarity is decided by shared entries in the similarity arrays, which no per-value
+			// hash can follow, so every value shares one hash code.
+			return 0;
 		}
 	}
 
@@ -248,6 +250,10 @@ public struct MorphFieldValue : IEquatable<MorphFieldValue>, IComparable<MorphFi
 			if (kindOthers == MorphFieldWildcardKind.Normal)
 			{
 				return value.IntersectsNormalToWildcard(this);
+			}
+			else if (kindOthers == MorphFieldWildcardKind.None)
+			{
+				return false;
 			}
 			else
 			{
