@@ -44,7 +44,10 @@ namespace Sytato.DataTypes
 			// For a source range, the result is widened to also cover the end point's conversion.
 			if (refFrom.IsRange)
 			{
-				conversionResult.ExtendValues(m_root.Convert(refFrom.EndPoint));
+				Sytato.DataTypes.NumericHierarchyConversionValues endConversionResult = m_root.Convert(refFrom.EndPoint);
+				if (endConversionResult == null)
+					return null;
+				conversionResult.ExtendValues(endConversionResult);
 			}
 
 			// Throws InvalidCastException if dtTo is not a NumericHierarchyDataTypeBase.
