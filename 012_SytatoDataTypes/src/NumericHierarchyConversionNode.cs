@@ -26,7 +26,7 @@ namespace Sytato.DataTypes
 			{
 				if (m_conversionValues == null)
 				{
-					m_conversionValues = to;
+					m_conversionValues = new Sytato.DataTypes.NumericHierarchyConversionValues(to.StartValues, to.EndValues);
 				}
 				else
 				{
