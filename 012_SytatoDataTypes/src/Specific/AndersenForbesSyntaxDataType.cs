@@ -189,11 +189,11 @@ namespace Sytato.DataTypes.Specific
                 throw new FormatException( ); // must be either 4 or 7 bytes long!
 
             string strReference;
-            // The length is chosen only from how many bytes remain after nOffset, not from their
-            // content. Seven bytes are taken whenever at least seven remain, and four when four to
-            // six remain. Example: with nOffset 10 in a 15-byte array, five bytes remain, so four
-            // are read and nBytesRead is 4.
-            if( nOffset + 7 <= aby.Length )
+            // Seven bytes are taken when at least seven remain and the byte at position 5 is the
+            // second separator of the "GG,BB,L" form; otherwise four are taken. Example: with
+            // nOffset 10 in a 15-byte array, five bytes remain, so four are read and nBytesRead
+            // is 4.
+            if( nOffset + 7 <= aby.Length && aby[ 5 + nOffset ] == (byte)',' )
             {
                 // The decoded text goes through LoadReferenceFromStringData, so its length and
                 // codes are validated there. nBytesRead counts bytes taken from the array.
