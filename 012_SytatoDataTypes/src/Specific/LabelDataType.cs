@@ -151,7 +151,7 @@ namespace Sytato.DataTypes.Specific
 
                     if (nSemiColon < 0)
                     {
-                        nSemiColon = strParse.Length - 1;
+                        nSemiColon = strParse.Length;
                     }
 
                     // Check for a colon before the next semi colon.
@@ -214,7 +214,7 @@ namespace Sytato.DataTypes.Specific
                         // no colon before, so this is just a tag and not a property.
                         // trim it out and continue.
 
-                        String strName = NormalizeName(strParse.Remove(nSemiColon));
+                        String strName = NormalizeName(strParse.Substring(0, nSemiColon));
 
                         // Null means the tag held a reserved character. An empty tag, as in ";;",
                         // is skipped below.
@@ -224,7 +224,7 @@ namespace Sytato.DataTypes.Specific
                             return null;
                         }
 
-                        strParse = strParse.Substring(nSemiColon + 1).TrimStart();
+                        strParse = strParse.Substring(Math.Min(nSemiColon + 1, strParse.Length)).TrimStart();
 
                         if (strName.Length > 0)
                         {
