@@ -265,6 +265,12 @@ namespace Sytato.DataTypes.Specific
                 return null;
             }
 
+            // The class name is stored decoded, and ToData would write such a character unencoded.
+            if (result.ClassName.Any(ch => ch == '{' || ch == '}' || ch == ':' || ch == ';'))
+            {
+                return null;
+            }
+
             // A label with properties scores higher (100) than a bare class name (80).
             nScore = nPropertyCount > 0 ? 100 : 80;
 

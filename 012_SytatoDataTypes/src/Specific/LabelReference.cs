@@ -377,7 +377,8 @@ namespace Sytato.DataTypes.Specific
             }
 
             // Make sure no invalid chars.
-            Boolean blnInvalidChars = strClassName.Any(ch => ch == '{' || ch == '}' || ch == ':' || ch == '=' || ch == ';' || ch <= ' ');
+            Boolean blnInvalidChars = strClassName.Any(ch => ch == '{' || ch == '}' || ch == ':' || ch == '=' || ch == ';' || ch <= ' ')
+                || UrlEncoding.Decode(strClassName).Any(ch => ch == '{' || ch == '}' || ch == ':' || ch == ';');
 
             reference = blnInvalidChars ? null : new LabelReference(dt, strClassName, strProperties);
 
