@@ -155,7 +155,7 @@ namespace Sytato.DataTypes.Specific
 			// The compact form is used only when the whole value was encoded and its first byte has the
 			// high bit set; the string form must start with a byte whose high bit is clear, so that the
 			// two forms can be told apart when loading.
-			if (state == SaveToBytesState.Success && (scratch[0] & 0x80) != 0)
+			if (state == SaveToBytesState.Success && scratch.Count > 0 && (scratch[0] & 0x80) != 0)
 			{
 				return scratch.ToArray();
 			}
@@ -164,7 +164,7 @@ namespace Sytato.DataTypes.Specific
 				byte[] abyValue = Encoding.UTF8.GetBytes(WordNumberData);
 				// The string form needs a first UTF-8 byte below 0x80, that is, data whose first
 				// character is ASCII; otherwise Verify fails.
-				Verify.IsTrue((abyValue[0] & 0x80) == 0);
+				Verify.IsTrue(abyValue.Length == 0 || (abyValue[0] & 0x80) == 0);
 				return abyValue;
 			}
 		}
