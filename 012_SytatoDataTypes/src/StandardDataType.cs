@@ -450,12 +450,16 @@ namespace Sytato.DataTypes
 							references = ParseStandardReferencesCore(strCandidate, infoCulture, context, StandardDataTypeParseSettings.Strict);
 							if (references.Score > 0)
 							{
-								// This break ends only the cutoff loop. The remaining detect
-								// patterns are still tried, and references, strCandidate and
-								// matchMain hold whatever was last assigned to them.
+								// This break ends the cutoff loop. The detect pattern loop then
+								// stops as well, so references, strCandidate and matchMain keep
+								// the successful match.
 								break;
 							}
 						}
+					}
+					if (references != null && references.Score > 0)
+					{
+						break;
 					}
 				}
 			}
