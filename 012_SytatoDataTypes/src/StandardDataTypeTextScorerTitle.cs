@@ -80,7 +80,7 @@ namespace Sytato.DataTypes
                             // comes from the first title in the group whose full Text begins with
                             // the typed text. For example, with scoring text "gen", typing "gene"
                             // takes the score of a title whose Text is "Genesis".
-                            if (strTextOfTitle.StartsWith(title.TextForScoring, (!fStrict || fLookForStrictMatchesOnly) && title.IgnoreCase, cultureInfo))
+                            if (strTextOfTitle != null && strTextOfTitle.StartsWith(title.TextForScoring, (!fStrict || fLookForStrictMatchesOnly) && title.IgnoreCase, cultureInfo))
                             {
                                 foreach (StandardDataTypeTitle titleAlt in titles.Titles)
                                 {
