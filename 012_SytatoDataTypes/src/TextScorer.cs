@@ -119,7 +119,7 @@ namespace Sytato.DataTypes
             bool fExtraCharacters = false;
             // The scan stops at the first punctuation character. When there is none, the input
             // string is returned as is and no builder is allocated.
-            for (int ich = 1; ich < strText.Length; ich++)
+            for (int ich = 0; ich < strText.Length; ich++)
             {
                 switch (Char.GetUnicodeCategory (strText, ich))
                 {
@@ -141,9 +141,8 @@ namespace Sytato.DataTypes
             if (fExtraCharacters)
             {
                 StringBuilder sb = new StringBuilder (strText.Length);
-                sb.Append (strText [0]);
 
-                for (int ich = 1; ich < strText.Length; ich++)
+                for (int ich = 0; ich < strText.Length; ich++)
                 {
                     switch (Char.GetUnicodeCategory (strText [ich]))
                     {
