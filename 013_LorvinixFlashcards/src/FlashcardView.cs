@@ -544,8 +544,13 @@ namespace Lorvinix.Flashcards
 			else
 			{
 				SetAudioButtonEnabledTo(true);
-				if (m_mediaPlayer != null)
+				if (m_mediaPlayer != null && (focusChange == AudioFocus.LossTransient || focusChange == AudioFocus.LossTransientCanDuck))
+					m_mediaPlayer.Pause();
+				else if (m_mediaPlayer != null)
+				{
 					m_mediaPlayer.Stop();
+					m_mediaPlayerIsPrepared = false;
+				}
 			}
 		}
 		#endregion

@@ -20,6 +20,8 @@ namespace Android.Media
 		GainTransient = 2,
 		GainTransientMayDuck = 3,
 		Loss = -1,
+		LossTransient = -2,
+		LossTransientCanDuck = -3,
 	}
 
 	public enum AudioFocusRequest
@@ -53,6 +55,7 @@ namespace Android.Media
 		public void Prepare () { }
 		public void PrepareAsync () { }
 		public void Start () { }
+		public void Pause () { }
 		public void Stop () { }
 		public void Release () { }
 
