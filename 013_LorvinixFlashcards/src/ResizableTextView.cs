@@ -28,7 +28,7 @@ namespace Lorvinix.Flashcards
 		protected override void OnSizeChanged (int w, int h, int oldw, int oldh)
 		{
 			if (w != oldw || h != oldh) {
-				Text = AdjustTextToFit (Text, w, h);
+				ResizeText (w, h);
 			}
 		}
 
@@ -47,13 +47,21 @@ namespace Lorvinix.Flashcards
 			// includes drawables.
 			int contentWidth = right - left - CompoundPaddingLeft - CompoundPaddingRight;
 			int contentHeight = bottom - top - CompoundPaddingBottom - CompoundPaddingTop;
-			ResizeText (contentWidth, contentHeight);
+			if (contentWidth != m_fittedWidth || contentHeight != m_fittedHeight || Text != m_fittedText) {
+				ResizeText (contentWidth, contentHeight);
+			}
 			base.OnLayout (changed, left, top, right, bottom);
 		}
 
 		public void ResizeText (int width, int height)
 		{
-			Text = AdjustTextToFit (Text, width, height);
+			if (Text != m_fittedText) {
+				m_originalText = Text;
+			}
+			m_fittedText = AdjustTextToFit (m_originalText, width, height);
+			m_fittedWidth = width;
+			m_fittedHeight = height;
+			Text = m_fittedText;
 		}
 
 		private string AdjustTextToFit (string text, int width, int height)
@@ -97,6 +105,11 @@ namespace Lorvinix.Flashcards
 
 		private float m_spacingAdd = 0.2f;
 		private float m_spacingMult = 1f;
+
+		private string m_originalText;
+		private string m_fittedText;
+		private int m_fittedWidth = -1;
+		private int m_fittedHeight = -1;
 
 		private const string c_ellipsis = "...";
 		private const int c_maxLines = 5;
