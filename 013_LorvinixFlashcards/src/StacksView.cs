@@ -35,13 +35,13 @@ namespace Lorvinix.Flashcards
 			{
 				if(m_viewModel.ShouldToastItem != -1)
 				{
-					// GetChildAt takes the index of a visible child, so this index is counted from
-					// the first row on screen, not from the start of the list.
-					var view = m_stacksListView.GetChildAt(m_viewModel.ShouldToastItem);
+					// GetChildAt takes the index of a visible child, so the adapter position is
+					// made relative to the first row on screen.
+					var view = m_stacksListView.GetChildAt(m_viewModel.ShouldToastItem - m_stacksListView.FirstVisiblePosition);
 					var toast = Toast.MakeText(ApplicationContext, "Stack Statistics", ToastLength.Short);
 					// Places the toast just below the row. The row's bottom is relative to the
 					// list, so the list and root offsets are added to get a screen position.
-					toast.SetGravity(GravityFlags.Top | GravityFlags.CenterHorizontal, 0, view.Bottom + m_stacksListView.Top + m_rootLayout.Top);
+					toast.SetGravity(GravityFlags.Top | GravityFlags.CenterHorizontal, 0, (view != null ? view.Bottom : 0) + m_stacksListView.Top + m_rootLayout.Top);
 					toast.Show();
 					m_viewModel.ShouldToastItem = -1;
 				}
@@ -53,7 +53,9 @@ namespace Lorvinix.Flashcards
 				m_currentlySelected.Add(m_viewModel.SelectedItem);
 				foreach(int i in m_currentlySelected)
 				{
-					m_stacksListView.GetChildAt(i).Selected = true;
+					var child = m_stacksListView.GetChildAt(i - m_stacksListView.FirstVisiblePosition);
+					if(child != null)
+						child.Selected = true;
 				}
 
 				OpenContextMenu(m_stacksListView);
@@ -95,7 +97,9 @@ namespace Lorvinix.Flashcards
 		{
 			foreach(int i in m_currentlySelected)
 			{
-				m_stacksListView.GetChildAt(i).Selected = false;
+				var child = m_stacksListView.GetChildAt(i - m_stacksListView.FirstVisiblePosition);
+				if(child != null)
+					child.Selected = false;
 			}
 			m_currentlySelected.Clear();
 		}

@@ -120,6 +120,9 @@ namespace Android.Widget
 		/// <summary>A tap on the row at that position; false when nothing handles it.</summary>
 		public virtual bool PerformItemClick (View view, int position, long id) => false;
 
+		/// <summary>The position of the first row on screen: the list does not scroll, so always 0.</summary>
+		public int FirstVisiblePosition => 0;
+
 		public class AdapterContextMenuInfo : Java.Lang.Object, IContextMenuContextMenuInfo
 		{
 			public AdapterContextMenuInfo (View targetView, int position, long id)
