@@ -53,14 +53,19 @@ namespace Lorvinix.Flashcards
         private OverlayImageView m_overlayImageView;
 
         /// <summary>
-        /// Any gain resumes playback; every other focus change stops the player. Both are skipped
-        /// while no player exists.
+        /// Any gain resumes playback; a transient loss pauses the player and every other focus
+        /// change stops it. All are skipped while no player exists.
         /// </summary>
         public void OnAudioFocusChange(AudioFocus focusChange)
         {
             if (focusChange == AudioFocus.Gain || focusChange == AudioFocus.GainTransient || focusChange == AudioFocus.GainTransientMayDuck)
             {
                 m_mediaPlayer?.Start();
+                return;
+            }
+            if (focusChange == AudioFocus.LossTransient || focusChange == AudioFocus.LossTransientCanDuck)
+            {
+                m_mediaPlayer?.Pause();
                 return;
             }
             m_mediaPlayer?.Stop();
