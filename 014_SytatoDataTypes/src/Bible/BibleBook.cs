@@ -182,7 +182,7 @@ namespace Sytato.DataTypes.Bible
                 }
                 else
                 {
-                    nIndex--;
+                    nIndex = nIndex > 0 ? m_sortedChapters.Values[nIndex - 1] : -1;
                 }
             }
 
