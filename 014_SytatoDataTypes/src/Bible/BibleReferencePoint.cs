@@ -716,7 +716,7 @@ namespace Sytato.DataTypes.Bible
 
 		public override Int32 GetHashCode()
 		{
-			return HashCodeUtility.CombineHashCodes(new Int32[] { m_data.Book, (Int32)m_data.ChapterType, m_data.Chapter, m_data.ChapterLetter, m_data.Verse, m_data.VerseAddition, m_data.VersePart });
+			return m_data.GetHashCode();
 		}
 
 		public override GetBytesResult GetSortKey(Byte[] aby, Int32 nOffset)
@@ -736,7 +736,11 @@ namespace Sytato.DataTypes.Bible
 				using ( MemoryStream tempStream = new MemoryStream(aby.Length - nOffset) )
 				using ( BitWriter writer = new BitWriter(tempStream, Ownership.Left) )
 				{
-					WriteBitsUtility.WriteBits(writer, ref nCapacity, GetSortKeyCore);
+					WriteBitsResult bitsResult = WriteBitsUtility.WriteBits(writer, ref nCapacity, GetSortKeyCore);
+					if ( bitsResult.Success == false )
+					{
+						return new GetBytesResult((bitsResult.Length - 1) / 8 + 1, false);
+					}
 					return GetBytesUtility.CopyBytes(tempStream.GetBufferOrArray(), 0, (Int32)tempStream.Length, aby, nOffset);
 				}
 			}
