@@ -44,7 +44,8 @@ namespace Sytato.DataTypes.Bible
 		public override Int32 GetHashCode()
 		{
 			// The chapter letter is not part of the hash.
-			return HashCodeUtility.CombineHashCodes(new Int32[] { m_nBook, m_nChapterType, m_nChapter, m_nVerse, m_nVerseAddition, m_nVersePart });
+			Int32 nChapterType = ChapterType == BibleReferenceChapter.NumberLetter ? (Int32)BibleReferenceChapter.Number : m_nChapterType;
+			return HashCodeUtility.CombineHashCodes(new Int32[] { m_nBook, nChapterType, m_nChapter, m_nVerse, m_nVerseAddition, m_nVersePart });
 		}
 
 		public override Boolean Equals(Object obj)
