@@ -182,7 +182,9 @@ namespace Sytato.DataTypes.Bible
                 // The bit budget is the space left after nOffset, e.g. 10 bytes at offset 4 give
                 // 48 bits.
                 int nBits = ( aby.Length - nOffset ) * 8;
-                WriteSortKeyBits( writer, ref nBits );
+                var bitsResult = WriteSortKeyBits( writer, ref nBits );
+                if ( !bitsResult.Success )
+                    return new GetBytesResult( ( bitsResult.Length - 1 ) / 8 + 1, false );
                 return GetBytesUtility.CopyBytes( stream.GetBufferOrArray(), 0, (int)stream.Length, aby, nOffset );
             }
         }
@@ -200,7 +202,7 @@ namespace Sytato.DataTypes.Bible
         /// <summary>
         /// Start, optional middle and end are written back to back. On success the low bit of the
         /// byte at nOffset is set, and with a middle point also the low bit of the byte at index
-        /// startBytes.Length.
+        /// nOffset + startBytes.Length.
         /// </summary>
         public override GetBytesResult SaveToBytes( byte[] aby, int nOffset )
         {
@@ -215,7 +217,7 @@ namespace Sytato.DataTypes.Bible
             {
                 aby[ nOffset ] |= 1;
                 if ( MiddlePoint != null )
-                    aby[ startBytes.Length ] |= 1;
+                    aby[ nOffset + startBytes.Length ] |= 1;
             }
             return getBytesResult;
         }
