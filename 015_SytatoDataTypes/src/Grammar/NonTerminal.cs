@@ -247,7 +247,7 @@ namespace Sytato.DataTypes.Grammar
 							if (listApplicable.Count == 0)
 								listApplicable = nonTerminal.m_listProductions;
 							else
-								listApplicable.AddRange(nonTerminal.m_listProductions);
+								listApplicable = listApplicable.Concat(nonTerminal.m_listProductions).ToList();
 						}
 						else if (listApplicable.Count == 0)
 						{
