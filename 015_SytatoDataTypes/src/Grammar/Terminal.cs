@@ -81,11 +81,11 @@ namespace Sytato.DataTypes.Grammar
 			// A rejected token yields a result with TokenCount 0 and no conversion, so the
 			// converter only ever sees accepted tokens.
 			if (m_fnAccept (token) == false)
-				return new ParsingResult<TResult> (TokenCount: 0);
+				return new ParsingResult<TResult> (0);
 			else
 			{
 				// A terminal consumes exactly one token, so a match always reports TokenCount 1.
-				return new ParsingResult<TResult> (m_fnConvert (token), TokenCount: 1);
+				return new ParsingResult<TResult> (m_fnConvert (token), 1);
 			}
 		}
 
@@ -100,9 +100,9 @@ namespace Sytato.DataTypes.Grammar
 			// An empty sequence and a rejected first token both yield a single zero-count result.
 			// Being an iterator, nothing is read until the result is enumerated.
 			if (tokens.TryFirst (out TToken token) && m_fnAccept (token))
-				yield return new ParsingResult<TResult> (m_fnConvert (token), TokenCount: 1);
+				yield return new ParsingResult<TResult> (m_fnConvert (token), 1);
 			else
-				yield return new ParsingResult<TResult> (TokenCount: 0);
+				yield return new ParsingResult<TResult> (0);
 		}
 
 		#endregion
