@@ -245,7 +245,8 @@ namespace Sytato.DataTypes.Morph
 
             public int GetHashCode(MorphFieldValue fieldValue)
             {
-                return fieldValue.GetHashCode();
+                // Similarity is not tied to the code, so every value shares one bucket.
+                return 0;
             }
         }
 
