@@ -324,12 +324,17 @@ namespace Sytato.DataTypes.Morph
 				bFieldKindExists = enumFieldKind.MoveNext();
 			}
 			StringBuilder sb = new StringBuilder(m_partOfSpeech.Code);
+			bool bCurrentWritten = false;
 			foreach (var field in m_listFieldValues)
 			{
-				// The current kind is skipped without padding, because a value was already written
+				// The current kind is skipped without padding once a value has been written
 				// for it.
 				if (bFieldKindExists && field.FieldKind != enumFieldKind.Current)
 				{
+					if (!bCurrentWritten)
+					{
+						sb.Append('-');
+					}
 					bFieldKindExists = enumFieldKind.MoveNext();
 					while (bFieldKindExists && field.FieldKind != enumFieldKind.Current)
 					{
@@ -345,6 +350,7 @@ namespace Sytato.DataTypes.Morph
 				{
                     sb.Append(field.Code);
 				}
+				bCurrentWritten = true;
 			}
 			while (enumFieldKind.MoveNext())
 			{
