@@ -70,9 +70,8 @@ namespace Sytato.DataTypes
             if (this.DataType != other.DataType)
                 throw new WrongDataTypeException(null, nameof(other));
 
-            // Subtraction gives the sign; values far apart, such as int.MaxValue and -1, overflow
-            // and give the wrong sign.
-            return m_nValue - other.m_nValue;
+            // The integer comparison gives the sign, even for values far apart.
+            return m_nValue.CompareTo(other.m_nValue);
         }
 
         public override int CompareTo(NumericReferenceRange other)
