@@ -65,8 +65,11 @@ namespace Sytato.DataTypes
 		
 		public override int GetHashCode()
 		{
-			// Hashes the saved text, which includes the type name.
-			return StringUtility.GetPersistentHashCode(this.SaveToString());
+			// Sums the hashes of the pairs, so equal sets in a different order hash alike.
+			int nHash = 0;
+			foreach (var kvp in m_dictionary)
+				nHash = unchecked(nHash + StringUtility.GetPersistentHashCode(kvp.ToString()));
+			return nHash;
 		}
 
 		#region IComparable
