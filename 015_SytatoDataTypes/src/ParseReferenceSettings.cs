@@ -19,9 +19,9 @@ namespace Sytato.DataTypes
 		/// </summary>
 		public object Context
 		{
-			// Nothing in this class ever assigns the field, so Context is null for every instance
-			// built here.
+			// Context is null unless a caller assigns it.
 			get { return m_context; }
+			set { m_context = value; }
 		}
 
 		/// <summary>
@@ -42,9 +42,8 @@ namespace Sytato.DataTypes
 		public static readonly ParseReferenceSettings Flexible = new ParseReferenceSettings { IsFlexible = true };
 
 		/// <summary>
-		/// A readonly field can be set only by this class's own constructor, and that constructor
-		/// leaves it unset.
+		/// Backing field for Context.
 		/// </summary>
-		private readonly object m_context;
+		private object m_context;
 	}
 }
