@@ -350,6 +350,9 @@ namespace Sytato.DataTypes
                     if (references.Score > 0)
                         break;
                 }
+
+                if (references != null && references.Score > 0)
+                    break;
             }
 
             if (references == null || references.Score == 0)
