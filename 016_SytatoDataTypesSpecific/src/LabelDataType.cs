@@ -98,7 +98,7 @@ namespace Sytato.DataTypes.Specific
 					// Get key = value portion.
 					var endOfValue = rest.IndexOf(';');
 					if (endOfValue < 0)
-						endOfValue = rest.Length - 1;
+						endOfValue = rest.Length;
 					var endOfKey = rest.IndexOf(':', 0, endOfValue);
 					if (endOfKey >= 0)
 					{
@@ -143,13 +143,13 @@ namespace Sytato.DataTypes.Specific
 					}	// if: got key = value property
 					else
 					{
-						var key = NormalizeName(rest.Remove(endOfValue));
+						var key = NormalizeName(rest.Substring(0, endOfValue));
 						// A segment with no ':' is a headword-only property stored as the value
 						// "t"; an empty segment, as from a trailing ';', is skipped.
 						if (key == null)
 							return null;
 
-						rest = rest.Substring(endOfValue + 1).TrimStart();
+						rest = rest.Substring(Math.Min(endOfValue + 1, rest.Length)).TrimStart();
 
 						// Headword only property
 						if (key.Length > 0)
