@@ -465,7 +465,7 @@ namespace Sytato.DataTypes.Specific
         private static string PreprocessPatternSegmentCharacterGroup(string strMatch, LemmaLanguage lemmaLanguage, string strOptions)
         {
             Func<string, string> fnUntransliterateCharacter = s_dictUntransliterateCharacter.GetValueOrDefault(lemmaLanguage);
-            if (fnUntransliterateCharacter == null)
+            if (fnUntransliterateCharacter == null || strMatch.Length < 2)
                 return strMatch;
 
             string strGroup = s_regexCharacterGroup.Replace(strMatch.Substring(1, strMatch.Length - 2), match =>
