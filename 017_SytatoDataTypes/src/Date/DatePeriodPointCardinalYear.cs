@@ -91,8 +91,7 @@ namespace Sytato.DataTypes.Date
         /// <returns>The next point period.</returns>
         public override DatePeriodPoint GetNextPeriod()
         {
-            // Stays null, and is returned as null, for a Half period whose part is null or whose
-            // step lands exactly on zero.
+            // Stays null, and is returned as null, for a Half period whose part is null.
             DatePeriodPoint nextPeriod = null;
             switch (Multiplier)
             {
@@ -112,11 +111,12 @@ namespace Sytato.DataTypes.Date
                         }
 
                         DateReferenceYearQualifier nextQualifier = Qualifier;
-                        // Reaching or crossing zero switches to AD and keeps the magnitude; e.g.
-                        // BC 100 with length 100 steps to 0 and becomes AD 0.
-                        if (nextYear <= 0)
+                        // Crossing below zero switches to AD, counted on from AD 0; e.g. BC 100
+                        // with length 100 steps to BC 0, BC 0 steps to AD 0, and a BC 0 double
+                        // steps to the AD 100 double.
+                        if (nextYear < 0)
                         {
-                            nextYear = -nextYear;
+                            nextYear = -nextYear - m_basePrecisionLength;
                             nextQualifier = DateReferenceYearQualifier.AD;
                         }
 
@@ -146,13 +146,17 @@ namespace Sytato.DataTypes.Date
                                         nextYear = m_zeroBasedYear - m_basePrecisionLength;
                                     }
 
-                                    // Landing on zero gives no next period (null) rather than
-                                    // switching era as the None/Double branch does; e.g. BC 100,
-                                    // length 100, part 2.
-                                    if (nextYear != 0)
+                                    // Crossing below zero switches to the first half of AD 0, as
+                                    // the None/Double branch does; e.g. BC 100, length 100, part 2
+                                    // steps to BC 0 part 1.
+                                    DateReferenceYearQualifier nextQualifier = Qualifier;
+                                    if (nextYear < 0)
                                     {
-                                        nextPeriod = new DatePeriodPointCardinalYear(nextYear, m_basePrecisionLength, Qualifier, Multiplier, 1, Modifier);
+                                        nextYear = 0;
+                                        nextQualifier = DateReferenceYearQualifier.AD;
                                     }
+
+                                    nextPeriod = new DatePeriodPointCardinalYear(nextYear, m_basePrecisionLength, nextQualifier, Multiplier, 1, Modifier);
                                 }
                                 break;
                         }
