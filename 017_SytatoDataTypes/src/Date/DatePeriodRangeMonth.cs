@@ -70,10 +70,10 @@ namespace Sytato.DataTypes.Date
         {
             get
             {
-                // This public start drops the stored modifier, while GetStartPeriod keeps it, so
-                // stored range data and StartPeriod can differ.
+                // This public start keeps the stored modifier, as GetStartPeriod does, so
+                // stored range data and StartPeriod agree.
                 return new DatePeriodPointMonth(m_endMonthPeriod.Year, m_startMonth,
-                                                m_endMonthPeriod.Qualifier, DatePeriodPointMultiplier.None, DateReferenceModifier.None);
+                                                m_endMonthPeriod.Qualifier, DatePeriodPointMultiplier.None, m_startModifier);
             }
         }
 
