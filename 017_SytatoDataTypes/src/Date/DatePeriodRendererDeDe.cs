@@ -152,10 +152,12 @@ namespace Sytato.DataTypes.Date
           Convert.ToInt32((start.ZeroBasedYear / start.BasePrecisionLength) + 1), start.BasePrecisionLength,
           start.Qualifier, start.Multiplier, start.Part, start.Modifier), period.EndPeriod);
 
-        // TryCreateFromPeriods may return null. This dispatches on the static type
-        // DatePeriodRangeOrdinalYear either way.
-        Visit(ordinals);
-        return;
+        // TryCreateFromPeriods may return null, in which case the generic rendering below is used.
+        if (ordinals != null)
+        {
+          Visit(ordinals);
+          return;
+        }
       }
 
       base.Visit(period);
