@@ -702,7 +702,7 @@ namespace Sytato.DataTypes.Date
                             PopFollow();
 
                             RetVal = DateReferenceParserUtility.TryCreateRange(startYear, y, date_stack.Peek().context);
-                            DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(o, p, RetVal,
+                            DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(startYear, y, RetVal,
                                 ref date_stack.Peek().score);
 
 
