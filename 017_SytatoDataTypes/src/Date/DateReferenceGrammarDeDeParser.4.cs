@@ -180,10 +180,10 @@ internal partial class DateReferenceGrammarDeDeParser : DateReferenceGrammarPars
 						}
 
 						PushFollow(Follow._time_in_basic_date_point732);
-						DatePeriodPointTimeData time = time();
+						DatePeriodPointTimeData about_time = time();
 						PopFollow();
 
-						parent = DateReferenceParserUtility.TryCreateTimePeriod(time, d, c, year);
+						parent = DateReferenceParserUtility.TryCreateTimePeriod(about_time, d, c, year);
 						}
 						break;
 					case 5:
@@ -222,10 +222,10 @@ internal partial class DateReferenceGrammarDeDeParser : DateReferenceGrammarPars
 
 						Match(input,WS,Follow._WS_in_basic_date_point767); 
 						PushFollow(Follow._specific_time_in_basic_date_point773);
-						DatePeriodPointTimeData specific_time = specific_time();
+						DatePeriodPointTimeData exact_time = specific_time();
 						PopFollow();
 
-						parent = DateReferenceParserUtility.TryCreateTimePeriod(specific_time, d, c, year);
+						parent = DateReferenceParserUtility.TryCreateTimePeriod(exact_time, d, c, year);
 						}
 						break;
 					case 6:
@@ -392,7 +392,7 @@ internal partial class DateReferenceGrammarDeDeParser : DateReferenceGrammarPars
 						}
 
 						PushFollow(Follow._season_in_basic_date_point952);
-						DatePeriodPointSeasonData season = season();
+						DatePeriodPointSeasonData season_data = season();
 						PopFollow();
 
 						Match(input,WS,Follow._WS_in_basic_date_point954); 
@@ -402,7 +402,7 @@ internal partial class DateReferenceGrammarDeDeParser : DateReferenceGrammarPars
 
 						// The optional article carries no value. Only the season and the year
 						// shape the period.
-						parent = DateReferenceParserUtility.TryCreateSeason(season, year);
+						parent = DateReferenceParserUtility.TryCreateSeason(season_data, year);
 						}
 						break;
 					case 11:
