@@ -16,8 +16,8 @@ namespace  Sytato.DataTypes.Date
 			
 			try 
 			{
-				// Picks one of three forms: a digit year (1), a decade or millennium word (2), or
-				// a millennium word with period (3). A leading WS is resolved by the token after
+				// Picks one of three forms: a digit year (1), a decade word (2), or a millennium
+				// word with or without period (3). A leading WS is resolved by the token after
 				// it; any other token after WS has no viable form.
 				int alt58 = 3;
 				switch (input.LA(1)) 
@@ -31,14 +31,13 @@ namespace  Sytato.DataTypes.Date
 				case WS:
 					{
 					int LA58_2 = input.LA(2);
-					// Note that MILLENNIUM_IN_WORDS leads to form 2, which uses the decade path
-					// with a factor of 10. Only the period-marked millennium word reaches form 3
-					// and the factor of 1000.
-					if ((LA58_2 == DECADE_IN_WORDS || LA58_2 == MILLENNIUM_IN_WORDS))
+					// Only DECADE_IN_WORDS leads to form 2 and the factor of 10. Both millennium
+					// words, with or without period, reach form 3 and the factor of 1000.
+					if ((LA58_2 == DECADE_IN_WORDS))
 					{
 						alt58 = 2;
 					}
-					else if ((LA58_2 == MILLENNIUM_IN_WORDS_WITH_PERIOD))
+					else if ((LA58_2 == MILLENNIUM_IN_WORDS || LA58_2 == MILLENNIUM_IN_WORDS_WITH_PERIOD))
 					{
 						alt58 = 3;
 					}
@@ -49,11 +48,11 @@ namespace  Sytato.DataTypes.Date
 					}
 					break;
 				case DECADE_IN_WORDS:
-				case MILLENNIUM_IN_WORDS:
 					{
 					alt58 = 2;
 					}
 					break;
+				case MILLENNIUM_IN_WORDS:
 				case MILLENNIUM_IN_WORDS_WITH_PERIOD:
 					{
 					alt58 = 3;
