@@ -994,8 +994,8 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
 
 				DebugLocation(133, 41);
 				 // The hour is the number plus the period offset, for example 7 + 12 = 19 for "7
-				 // pm". Neither value is range-checked here.
-				 value = new DatePeriodPointTimeData((int) h + s, null, null); 
+				 // pm", with 12 counted as 0. Neither value is range-checked here.
+				 value = new DatePeriodPointTimeData(((int) h == 12 ? 0 : (int) h) + s, null, null); 
 				}
 				break;
 			case 2:
@@ -1073,6 +1073,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
 					PushFollow(Follow._twelve_hour_period_in_specific_time1859);
 					s = twelve_hour_period();
 					PopFollow();
+					if (h == 12) h = 0;
 
 					}
 					break;
@@ -1167,6 +1168,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
 					PushFollow(Follow._twelve_hour_period_in_specific_time1900);
 					s = twelve_hour_period();
 					PopFollow();
+					if (h == 12) h = 0;
 
 					}
 					break;
