@@ -146,12 +146,16 @@ namespace Sytato.DataTypes.Date
             if (!DatePeriodPointOrdinalYear.IsValidOrdinalYearPeriod(ordinalValue, basePrecisionLength, qualifier))
                 return null;
 
-            return new DatePeriodPointParseResult(new DatePeriodPointOrdinalYear(ordinalValue, basePrecisionLength, qualifier), DatePeriodYearQualifierPresence.NotPresent);
+            return new DatePeriodPointParseResult(new DatePeriodPointOrdinalYear(ordinalValue, basePrecisionLength, qualifier), DatePeriodYearQualifierPresence.Present);
         }
 
 		public static DatePeriodPointParseResult TryCreateOrdinalYearPeriod(long ordinal, long basePrecisionLength)
 		{
-            return TryCreateOrdinalYearPeriod(ordinal, basePrecisionLength, DateReferenceYearQualifier.AD);
+            int ordinalValue = (int)ordinal;
+            if (!DatePeriodPointOrdinalYear.IsValidOrdinalYearPeriod(ordinalValue, basePrecisionLength, DateReferenceYearQualifier.AD))
+                return null;
+
+            return new DatePeriodPointParseResult(new DatePeriodPointOrdinalYear(ordinalValue, basePrecisionLength, DateReferenceYearQualifier.AD), DatePeriodYearQualifierPresence.NotPresent);
         }
 
 		public static DatePeriodPointParseResult TryCreateLongDoubleOrdinalYearPeriod(long startOrdinal, long endOrdinal, long basePrecisionLength)
@@ -188,8 +192,10 @@ namespace Sytato.DataTypes.Date
                 if (DatePeriodPointOrdinalYear.IsValidOrdinalYearPeriod(startOrdinalValue, ordinalEnd.BasePrecisionLength, ordinalEnd.Qualifier))
                     ordinalStart = new DatePeriodPointOrdinalYear(startOrdinalValue, ordinalEnd.BasePrecisionLength, ordinalEnd.Qualifier);
 
-                // An invalid start ordinal leaves a null period inside the result, and
-                // TryCreateDoublePeriod is then expected to fail on it.
+                // An invalid start ordinal gives no result.
+                if (ordinalStart == null)
+                    return null;
+
                 start = new DatePeriodPointParseResult(ordinalStart, DatePeriodYearQualifierPresence.NotPresent);
                 result = TryCreateDoublePeriod(start, ConvertToModifier(endYear, endModifier));
             }
@@ -288,7 +294,11 @@ namespace Sytato.DataTypes.Date
             {
                 DatePeriodPointMonth month = (DatePeriodPointMonth)endMonthPeriod.Period;
                 // The start month uses the end month's year, so both months fall in the same year.
-                DatePeriodPointParseResult start = new DatePeriodPointParseResult(DatePeriodPointMonth.TryCreate(startMonth, month.GetYearPeriod()), DatePeriodYearQualifierPresence.NotPresent);
+                DatePeriodPointMonth startMonthPeriod = DatePeriodPointMonth.TryCreate(startMonth, month.GetYearPeriod());
+                if (startMonthPeriod == null)
+                    return null;
+
+                DatePeriodPointParseResult start = new DatePeriodPointParseResult(startMonthPeriod, DatePeriodYearQualifierPresence.NotPresent);
 
                 result = TryCreateDoublePeriod(start, endMonthPeriod);
             }
@@ -314,7 +324,11 @@ namespace Sytato.DataTypes.Date
 
             DatePeriodPointDay day = (DatePeriodPointDay)endDayPeriod.Period;
             // The start day uses the end day's month and year.
-            DatePeriodPointParseResult start = new DatePeriodPointParseResult(DatePeriodPointDay.TryCreate(startDay, day.Month, day.GetMonthPeriod().GetYearPeriod()), DatePeriodYearQualifierPresence.NotPresent);
+            DatePeriodPointDay startDayPeriod = DatePeriodPointDay.TryCreate(startDay, day.Month, day.GetMonthPeriod().GetYearPeriod());
+            if (startDayPeriod == null)
+                return null;
+
+            DatePeriodPointParseResult start = new DatePeriodPointParseResult(startDayPeriod, DatePeriodYearQualifierPresence.NotPresent);
 
             return TryCreateDoublePeriod(start, endDayPeriod);
         }
@@ -362,7 +376,9 @@ namespace Sytato.DataTypes.Date
             if (period is DatePeriodPointDay)
             {
                 DatePeriodPointDay day = (DatePeriodPointDay)period;
-                result = new DatePeriodPointParseResult(DatePeriodPointTime.TryCreateFromTimeData(day.GetMonthPeriod().GetYearPeriod(), day.Month, day.Day, timeData), DatePeriodYearQualifierPresence.NotPresent);
+                DatePeriodPointTime time = DatePeriodPointTime.TryCreateFromTimeData(day.GetMonthPeriod().GetYearPeriod(), day.Month, day.Day, timeData);
+                if (time != null)
+                    result = new DatePeriodPointParseResult(time, DatePeriodYearQualifierPresence.NotPresent);
             }
 
             return result;
