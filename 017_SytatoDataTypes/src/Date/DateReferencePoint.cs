@@ -370,11 +370,11 @@ namespace Sytato.DataTypes.Date
 			int precisionUnits = 12 - reader.ReadInt32(4);
 
 			// Undoes the writer's 8 - shift - 1, giving the leading digit of PrecisionLength,
-			// capped at 8.
+			// capped at 7.
 			int digitsFromHighest = 8 - (reader.ReadInt32(3) + 1);
 
 			// Only the leading digit and digit count are kept, e.g. length 300 reads back as 3
-			// times 10^2, but length 950 reads back as 800.
+			// times 10^2, but length 950 reads back as 700.
 			data.PrecisionLength = (PowLong(10, precisionUnits) * digitsFromHighest);
 			data.Modifier = GetModifierForSortOrder(reader.ReadUnary() - 1);
 			data.Hint = (DateReferenceHint)(reader.ReadUnary() - 1);
@@ -442,11 +442,11 @@ namespace Sytato.DataTypes.Date
 				int inverse = (12 - digits);
 				writer.Write(inverse, 4);
 
-				// Leading digit of the length, capped at 8 so 8 - shift - 1 fits in 3 bits; 9 is
-				// stored as 8.
+				// Leading digit of the length, capped at 7 so 8 - shift - 1 fits in 3 bits; 8 and 9
+				// are stored as 7.
 				int shift = (int)(data.PrecisionLength / PowLong(10, digits));
-				if (shift > 8)
-					shift = 8;
+				if (shift > 7)
+					shift = 7;
 				shift = 8 - shift;
 				writer.Write(shift - 1, 3);
 
