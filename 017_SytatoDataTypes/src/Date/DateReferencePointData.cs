@@ -302,10 +302,9 @@ namespace Sytato.DataTypes.Date
 				int rolloverElements = (maxValue - minValue) + 1;
 				// Carry is the whole number of rollovers, e.g. minute 50 plus 30 gives 80, so
 				// carry 1 and minute 20.
-				long subMax = newValue / rolloverElements;
-				// The remainder only fits the range when minValue is 0; months, with min 1,
-				// differ.
-				newValue = newValue % rolloverElements;
+				long subMax = (newValue - minValue) / rolloverElements;
+				// The remainder is taken from minValue so it fits ranges starting at 0 or 1.
+				newValue = ((newValue - minValue) % rolloverElements) + minValue;
 
 				// Add to the next highest unit.
 				addToHigherUnit(subMax);
