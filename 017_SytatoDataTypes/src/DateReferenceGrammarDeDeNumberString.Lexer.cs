@@ -750,7 +750,9 @@ internal partial class DateReferenceGrammarDeDeNumberStringLexer : Lexer {
 				}
 				else
 				{
-					alt7 = 1;
+					NoViableAltException nvae_d7s0 =
+						new NoViableAltException("", 59, 0, input, 1);
+					throw nvae_d7s0;
 				}
 			}
 			finally
