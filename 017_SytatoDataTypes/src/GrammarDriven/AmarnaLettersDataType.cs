@@ -14,9 +14,15 @@ namespace Sytato.DataTypes.GrammarDriven
         /// <returns>null if a segment of the point couldn't be rendered using the custom logic, or <see cref="string.Empty" /> if no rendering is needed, else the string representation of the custom rendering.</returns>
         protected override string DeterminePointRenderCase(NumericHierarchyReferencePoint point)
         {
-            // The base result may be null, which StringBuilder treats as empty, so a null from the
-            // base becomes an empty string here and "mid" can still be appended.
-            StringBuilder sb = new StringBuilder(base.DeterminePointRenderCase(point));
+            // The base result may be null, meaning a segment could not be rendered; that null is
+            // passed straight back so callers still fall back.
+            string baseCase = base.DeterminePointRenderCase(point);
+            if (baseCase == null)
+            {
+                return null;
+            }
+
+            StringBuilder sb = new StringBuilder(baseCase);
             NumericHierarchyReferencePointValueCollection values = point.Values;
 
             // Only a full five-level point whose second, third and fourth values are all 1 gets
