@@ -161,6 +161,9 @@ namespace Sytato.DataTypes.GrammarDriven
 			if (match.Groups["segment6letter"].Success)
 				points.Add(AlphabeticNumerals.ToInteger(match.Groups["segment6letter"].Value));
 
+			if (points.Count > 6)
+				throw new FormatException(StringUtility.FormatInvariant("The string '{0}' has an invalid format.", segData.Owner));
+
 			return points.ToArray();
 		}
 
