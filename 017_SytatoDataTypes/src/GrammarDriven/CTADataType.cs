@@ -24,7 +24,7 @@ namespace Sytato.DataTypes.GrammarDriven
 		/// not set.
 		/// </summary>
 		private static readonly Regex s_reCTADataTypeReference = new Regex(
-@"^
+@"^(
 	((?'segment2number'[0-9]+)
 	(\.((?'segment4letter'[a-z]+)|(?'segment8anumber'[0-9]+))
 		(\.((?'segment6letter'[a-z]+)|(?'segment8bnumber'[0-9]+))
@@ -32,7 +32,7 @@ namespace Sytato.DataTypes.GrammarDriven
 				(\.(?'segment9'[0-9]+))?)?)?)?)|
 	((?'segment2letter'[a-z]+)
 	(\.(?'segment3'[0-9]+))?)
-	$", RegexOptions.CultureInvariant | RegexOptions.ExplicitCapture | RegexOptions.IgnorePatternWhitespace);
+	)$", RegexOptions.CultureInvariant | RegexOptions.ExplicitCapture | RegexOptions.IgnorePatternWhitespace);
 		#endregion  Private Data
 
 		#region Overridables
@@ -215,6 +215,8 @@ namespace Sytato.DataTypes.GrammarDriven
 							}
 							else
 							{
+								if(match.Groups["segment8letter"].Success || match.Groups["segment9"].Success)
+									throw CreateFormatException(segData);
 								// Low letters in the third segment are padded with zeros so they
 								// land at index 5, behind an index 4 flag of 1.
 								values.Add(0);
@@ -233,6 +235,8 @@ namespace Sytato.DataTypes.GrammarDriven
 						}
 						else if(match.Groups["segment8bnumber"].Success)
 						{
+							if(match.Groups["segment8letter"].Success || match.Groups["segment9"].Success)
+								throw CreateFormatException(segData);
 							// A numeric third segment is padded so its number lands at index 7.
 							values.Add(0);
 							values.Add(0);
@@ -266,6 +270,9 @@ namespace Sytato.DataTypes.GrammarDriven
 					}
 					else
 					{
+						if(match.Groups["segment6letter"].Success || match.Groups["segment8letter"].Success ||
+							match.Groups["segment8cnumber"].Success)
+							throw CreateFormatException(segData);
 						// A low letter group in the second segment is shifted to index 5, with a
 						// number after it at index 6.
 						values.Add(1);
@@ -284,6 +291,9 @@ namespace Sytato.DataTypes.GrammarDriven
 				}
 				else if(match.Groups["segment8anumber"].Success)
 				{
+					if(match.Groups["segment6letter"].Success || match.Groups["segment8letter"].Success ||
+						match.Groups["segment8cnumber"].Success)
+						throw CreateFormatException(segData);
 					// A numeric second segment is padded with zeros so its number lands at index
 					// 5.
 					values.Add(0);
@@ -314,6 +324,14 @@ namespace Sytato.DataTypes.GrammarDriven
 			// The list length varies with the path taken; the writer branches on it.
 			return values.ToArray();
 		} // PointValuesFromStringData
+
+		private static FormatException CreateFormatException(StringSegment segData)
+		{
+			return new FormatException(
+				StringUtility.FormatInvariant(
+					"The string '{0}' has an invalid format.",
+					segData.Owner));
+		} // CreateFormatException
 
 		protected override string[] StartHierarchy
 		{
