@@ -106,6 +106,7 @@ namespace Sytato.DataTypes.GrammarDriven
 			}
 			if (match.Groups["segment3number"].Success)
 			{
+				if (match.Groups["segment2number"].Success) values[1] = 2;
 				values.Add(int.Parse(match.Groups["segment3number"].Value, NumberStyles.None, CultureInfo.InvariantCulture));
 			}
 			else if (match.Groups["segment3letter"].Success)
