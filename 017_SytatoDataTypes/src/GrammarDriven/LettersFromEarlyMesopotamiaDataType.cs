@@ -81,13 +81,16 @@ namespace Sytato.DataTypes.GrammarDriven
 							}
 							else
 							{
-								// With four slots the mark is printed before the number, so 5.12.p
+								// With four slots the number, if any, is printed before the mark, so 5.12.p
 								// parses to 5, 0, 12, p and prints back in that order.
-								strb.Append( '.' );
-								strb.Append( AlphabeticNumerals.ToLowerCaseString( nValue2 ) );
+								if ( nValue1 != 0 )
+								{
+									strb.Append( '.' );
+									strb.Append( nValue1.ToString() );
+								}
 
 								strb.Append( '.' );
-								strb.Append( nValue1.ToString() );
+								strb.Append( AlphabeticNumerals.ToLowerCaseString( nValue2 ) );
 							}
 						}
 						else
