@@ -65,7 +65,7 @@ namespace Sytato.DataTypes.GrammarDriven
 						strResult += "numnumnum";
 					else if (field1 == 95 && values[1] == 7)
 						strResult += "aplltr";
-					else if (field1 == 28)
+					else if (field1 == 28 || field1 == 99)
 						strResult += "frapt";
 				}
 				else if (field1 == 28 || field1 == 99)
