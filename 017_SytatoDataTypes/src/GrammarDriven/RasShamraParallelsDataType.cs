@@ -169,7 +169,7 @@ $", RegexOptions.CultureInvariant | RegexOptions.ExplicitCapture | RegexOptions.
 
 			fnAddFieldTerminals("Subsection", "field6", 
 				(strToken) => Regex.IsMatch(strToken, 
-				@"^([a-z])(\1|[α-ω])?$|^([A-Z])(\1|[Α-Ω])?$"));
+				@"^([a-z])(\1|[α-ω])?$|^([A-Z])(\3|[Α-Ω])?$"));
 
 			// Add terminal production for greek numerals because the default terminal only works with Arabic numerals
 			dictElements.Add("greek", new Terminal<string, GrammarParsingResult>(
