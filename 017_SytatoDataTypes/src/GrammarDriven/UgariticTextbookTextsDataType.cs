@@ -103,7 +103,24 @@ namespace Sytato.DataTypes.GrammarDriven
                                         if (nCount > 8)
                                         {
                                             sb.Append(".");
-                                            sb.Append(values[8].ToString(CultureInfo.InvariantCulture));
+                                            if (nCount > 11 && values[10] == 1)
+                                            {
+                                                sb.Append(AlphabeticNumerals.ToLowerCaseString(values[11]));
+                                                if (nCount > 12)
+                                                {
+                                                    sb.Append(".");
+                                                    sb.Append(values[12].ToString(CultureInfo.InvariantCulture));
+                                                }
+                                            }
+                                            else
+                                            {
+                                                sb.Append(values[8].ToString(CultureInfo.InvariantCulture));
+                                                if (nCount > 9)
+                                                {
+                                                    sb.Append(".");
+                                                    sb.Append(values[9].ToString(CultureInfo.InvariantCulture));
+                                                }
+                                            }
                                         }
                                     }
                                 }
