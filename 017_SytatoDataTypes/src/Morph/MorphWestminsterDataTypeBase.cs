@@ -23,7 +23,7 @@ namespace Sytato.DataTypes.Morph
         /// <summary>
         /// Matches "{1}" only when it is immediately followed by exactly two characters at the end.
         /// </summary>
-        private static readonly Regex s_OldStyleImperfect = new Regex(@"\{1\}(?=..)$", RegexOptions.CultureInvariant);
+        private static readonly Regex s_OldStyleImperfect = new Regex(@"\{1\}(?=..$)", RegexOptions.CultureInvariant);
         private static readonly Regex s_OldStyleSuffix = new Regex("X(?=[1-3])", RegexOptions.CultureInvariant);
         private static readonly Regex s_OldStyleEnding = new Regex("X(?=[-a-z])", RegexOptions.CultureInvariant);
 
