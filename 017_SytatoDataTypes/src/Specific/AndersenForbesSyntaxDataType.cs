@@ -209,7 +209,7 @@ namespace Sytato.DataTypes.Specific
 
 			string str;
 
-			if( (nOffset + 7) <= aby.Length )
+			if( (nOffset + 7) <= aby.Length && aby[nOffset + 5] == (byte)',' )
 			{
 				// Each character of this format is expected to take a single byte, so the byte
 				// count equals the string length that LoadReferenceFromStringData checks for.
