@@ -152,7 +152,7 @@ namespace Sytato.DataTypes.Specific
             {
                 case 5:
                     if (pt.Values.Count == 1)
-                        return "level1";
+                        return "level1meta";
 
                     // Under 5, a context that is exactly 5.2 selects the "ont" parse case so a
                     // third-level value can follow it. Contexts 5.1, 5.3 and 5.4 only allow
