@@ -125,7 +125,7 @@ namespace Sytato.DigitalLibrary
 							// earlier ones.
 							for (int i = 0; i < queue.Count; i ++)
 							{
-								if (queue[i].Milestone.References.ConvertIfNeeded(reference.DataType).Any(dtr => dtr.Intersects(currentReference)))
+								if (queue[i].Milestone.References.ConvertIfNeeded(reference.DataType).Any(dtr => dtr != null && dtr.Intersects(currentReference)))
 								{
 									currentResult.Add(queue[i]);
 									queue.RemoveAt(i);
@@ -181,6 +181,8 @@ namespace Sytato.DigitalLibrary
 
 					//get the DataTypeReference of the next earliest milestone not yet output
 					var dtrCurrent = listQueues.Where(queue => queue.Count > 0).SelectMany(queue => queue.Peek().Milestone.References.ConvertIfNeeded(reference.DataType).Where(dtr => dtr != null)).Min();
+					if (dtrCurrent == null)
+						break;
 
 					List<AlignedMilestone> listCurrentResult = new List<AlignedMilestone>(listResources.Count);
 
@@ -195,7 +197,7 @@ namespace Sytato.DigitalLibrary
 						{
 							// Only the queue head is tested, so each queue is consumed strictly in
 							// order.
-							if (queue.Peek().Milestone.References.ConvertIfNeeded(reference.DataType).Any(dtr => dtr.Intersects(dtrCurrent)))
+							if (queue.Peek().Milestone.References.ConvertIfNeeded(reference.DataType).Any(dtr => dtr != null && dtr.Intersects(dtrCurrent)))
 							{
 								listCurrentResult.Add(queue.Dequeue());
 								addedMilestone = true;
