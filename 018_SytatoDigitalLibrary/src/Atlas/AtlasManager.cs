@@ -408,8 +408,11 @@ namespace Sytato.DigitalLibrary.Atlas
                 cacheImage = false;
                 try
                 {
-                    image = CallClientMethodWithHandling(() =>
-                        m_atlasClient.GetMapThumbnail(mapIdentifier, WorkState.FromCancellationToken(CancellationTokenSource.CreateLinkedTokenSource(callerCancellationToken, m_disposedCancellationTokenSource.Token).Token)));
+                    using (CancellationTokenSource linkedTokenSource = CancellationTokenSource.CreateLinkedTokenSource(callerCancellationToken, m_disposedCancellationTokenSource.Token))
+                    {
+                        image = CallClientMethodWithHandling(() =>
+                            m_atlasClient.GetMapThumbnail(mapIdentifier, WorkState.FromCancellationToken(linkedTokenSource.Token)));
+                    }
                     // A null result is never cached here, and CallClientMethodWithHandling turns
                     // null into BadData anyway. A cancelled request caches nothing and returns
                     // null.
@@ -545,9 +548,12 @@ namespace Sytato.DigitalLibrary.Atlas
             {
                 try
                 {
-                    mapLegend = CallClientMethodWithHandling(() =>
-                        m_atlasClient.GetLegend(mapIdentifier, styleKind, 
-                        WorkState.FromCancellationToken(CancellationTokenSource.CreateLinkedTokenSource(callerCancellationToken, m_disposedCancellationTokenSource.Token).Token)));
+                    using (CancellationTokenSource linkedTokenSource = CancellationTokenSource.CreateLinkedTokenSource(callerCancellationToken, m_disposedCancellationTokenSource.Token))
+                    {
+                        mapLegend = CallClientMethodWithHandling(() =>
+                            m_atlasClient.GetLegend(mapIdentifier, styleKind, 
+                            WorkState.FromCancellationToken(linkedTokenSource.Token)));
+                    }
 
                     m_atlasCache.AddLegend(mapLegend);
                 }
@@ -747,10 +753,11 @@ namespace Sytato.DigitalLibrary.Atlas
             ReadOnlyCollection<TileGridAndImageUri> tilesGridAndImageUris;
             try
             {
-                tilesGridAndImageUris = CallClientMethodWithHandling(() =>
-                    atlasClient.GetTileGridAndImageUris(uncachedTiles.AsReadOnly(), WorkState.FromCancellationToken(
-                        CancellationTokenSource.CreateLinkedTokenSource(callerCancellationToken,
-                        m_disposedCancellationTokenSource.Token).Token)));
+                using (CancellationTokenSource linkedTokenSource = CancellationTokenSource.CreateLinkedTokenSource(callerCancellationToken, m_disposedCancellationTokenSource.Token))
+                {
+                    tilesGridAndImageUris = CallClientMethodWithHandling(() =>
+                        atlasClient.GetTileGridAndImageUris(uncachedTiles.AsReadOnly(), WorkState.FromCancellationToken(linkedTokenSource.Token)));
+                }
             }
             catch (AtlasException ex)
             {
@@ -872,8 +879,12 @@ namespace Sytato.DigitalLibrary.Atlas
             }
             else
             {
-                var image = CallClientMethodWithHandling(() =>
-                    m_atlasClient.GetLegendImage(mapIdentifier, styleKind, key, WorkState.FromCancellationToken(CancellationTokenSource.CreateLinkedTokenSource(callerCancellationToken, m_disposedCancellationTokenSource.Token).Token)));
+                byte[] image;
+                using (CancellationTokenSource linkedTokenSource = CancellationTokenSource.CreateLinkedTokenSource(callerCancellationToken, m_disposedCancellationTokenSource.Token))
+                {
+                    image = CallClientMethodWithHandling(() =>
+                        m_atlasClient.GetLegendImage(mapIdentifier, styleKind, key, WorkState.FromCancellationToken(linkedTokenSource.Token)));
+                }
                 mapLegendImage = new MapLegendImage(mapIdentifier, styleKind, key, image);
                 m_atlasCache.AddLegendImage(mapLegendImage);
             }
@@ -907,8 +918,12 @@ namespace Sytato.DigitalLibrary.Atlas
             if (mapTileId == null)
                 throw new ArgumentNullException("mapTileId");
 
-            byte[] image = CallClientMethodWithHandling(() =>
-                m_atlasClient.GetImage(imageUri, WorkState.FromCancellationToken(CancellationTokenSource.CreateLinkedTokenSource(callerCancellationToken, m_disposedCancellationTokenSource.Token).Token)));
+            byte[] image;
+            using (CancellationTokenSource linkedTokenSource = CancellationTokenSource.CreateLinkedTokenSource(callerCancellationToken, m_disposedCancellationTokenSource.Token))
+            {
+                image = CallClientMethodWithHandling(() =>
+                    m_atlasClient.GetImage(imageUri, WorkState.FromCancellationToken(linkedTokenSource.Token)));
+            }
             var mapTileImage = new MapTileImage(mapTileId, image);
             m_atlasCache.AddImage(mapTileImage);
             return mapTileImage;
@@ -1215,6 +1230,12 @@ namespace Sytato.DigitalLibrary.Atlas
                         // Remove it from the list of local maps so that what's left after we iterate the service map identifiers
                         // are those maps that are only on disk and not on the service any more.
                         localMapIdentifiers.Remove(localMapIdentifier);
+                    }
+
+                    // After a failed map, the local maps not yet compared are kept.
+                    if (syncMapsException != null)
+                    {
+                        localMapIdentifiers.Clear();
                     }
 
                     // Go through our list and remove the servermap items that don't exist on the
