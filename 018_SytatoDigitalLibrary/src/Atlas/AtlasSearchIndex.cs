@@ -168,7 +168,7 @@ namespace Sytato.DigitalLibrary.Atlas
 
 							// Index the search reference a number of times that is related to the search reference's
 							// priority.
-							for (var i = 0; i < Math.Min(kMaxSearchReferencePriority, searchReference.Priority - 1); ++i)
+							for (var i = 0; i < Math.Min(kMaxSearchReferencePriority, searchReference.Priority); ++i)
 							{
 								DocumentIndexerUtility.IndexReference(documentIndexer, searchReference.Reference, "surface", ref wordPosition, ref wordSequence);
 							}
