@@ -92,9 +92,16 @@ namespace Sytato.DigitalLibrary.Atlas
 			{
 				try
 				{
-					// Only the last path segment is the key. GetFileName throws ArgumentException
-					// for invalid path characters, which is treated as no key.
+					// The last path segment is the key, or the host when there is no path segment.
+					// GetFileName throws ArgumentException for invalid path characters, which is
+					// treated as no key.
 					imageKey = System.IO.Path.GetFileName(uri.AbsolutePath);
+					if (imageKey.Length == 0)
+					{
+						// Uri lowercases the host, so the key is read from the original string.
+						int hostStart = uri.Host.Length != 0 ? uri.OriginalString.IndexOf(uri.Host, uri.Scheme.Length + 3, StringComparison.OrdinalIgnoreCase) : -1;
+						imageKey = hostStart >= 0 ? uri.OriginalString.Substring(hostStart, uri.Host.Length) : null;
+					}
 				}
 				catch (ArgumentException)
 				{
