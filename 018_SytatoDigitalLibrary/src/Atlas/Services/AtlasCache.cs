@@ -529,7 +529,7 @@ namespace Sytato.DigitalLibrary.Atlas.Services
 					}
 
 					// This is an overlap test on half-open ranges. A stored range [s, e) matches
-					// the query [qs, qe) when s < qe and e >= qs.
+					// the query [qs, qe) when s < qe and e > qs.
 					using (var reader = openConnector.ExecuteReader(
 						@"
 select
@@ -541,7 +541,7 @@ join Maps
 where
 	DataType = @DataType and
 	StartSortKey < @PastEndSortKey and
-	PastEndSortKey >= @StartSortKey
+	PastEndSortKey > @StartSortKey
 ",
 						"DataType", reference.DataType.Name,
 						"StartSortKey", reference.GetStartSortKey(),
@@ -586,11 +586,11 @@ where
 						using (connector.BeginTransaction())
 						{
 							// Deletes the 200 least recently accessed tiles per pass until SQLite
-							// reports enough free pages or cancellation is requested. Every pass
+							// reports enough free pages, no tiles remain, or cancellation is requested. Every pass
 							// runs inside one transaction, so nothing is released until the
 							// commit, and a cancelled run still commits whatever was deleted so
 							// far.
-							while (!cancellationToken.IsCancellationRequested && connector.ExecuteScalar<long>("pragma freelist_count") < pagesToRemove)
+							while (!cancellationToken.IsCancellationRequested && connector.ExecuteScalar<long>("pragma freelist_count") < pagesToRemove && connector.ExecuteScalar<long>("select count() from Tiles") != 0)
 							{
 								// The subquery picks timestamps, not rows, so tiles that share one
 								// of those LastAccessed values are all deleted even if that is
@@ -849,7 +849,7 @@ where
 						values
 							(@MapId, @DataType, @Reference, @StartSortKey, @PastEndSortKey, @Priority)",
 						"MapId", map.Id,
-						"DataType", searchReference.Reference.DataType,
+						"DataType", searchReference.Reference.DataType.Name,
 						"Reference", searchReference.Reference.SaveToBytes(),
 						"StartSortKey", searchReference.Reference.GetStartSortKey(),
 						"PastEndSortKey", searchReference.Reference.GetPastEndSortKey(),
