@@ -38,8 +38,9 @@ namespace Sytato.DigitalLibrary.Audio
 		{
 			get
 			{
-				// Reading the actual speed of a disallowed speed throws InvalidOperationException.
-				if (!AllowedSpeed)
+				// Reading the actual speed of a disallowed speed throws InvalidOperationException,
+				// except for default(AudioPlaybackSpeed), which reads as 1.0.
+				if (!AllowedSpeed && !(m_internalSpeed == 0.0 && m_actualSpeed == 0.0))
 				{
 					throw new InvalidOperationException();
 				}
