@@ -231,13 +231,15 @@ namespace Sytato.DigitalLibrary
 			catch (WebServiceException exception)
 			{
 				ApplicationUtility.LogException(exception, "Exception thrown during CreateOrUpdateDeviceInfoWork");
-				yield break;
+				createResponse = null;
 			}
 			yield return AsyncActions.SwitchToSyncContext;
 
-			// A bad request or an unavailable service passes null to the callback; a thrown
-			// WebServiceException only logs, and the callback is never called.
-			if (createResponse.BadRequest != null)
+			// A thrown WebServiceException, a bad request or an unavailable service passes null
+			// to the callback.
+			if (createResponse == null)
+				onDeviceInfoCreatedOrUpdated(null);
+			else if (createResponse.BadRequest != null)
                 LogDeviceRegistrationClientError("Bad request for creating new device info, ExceptionType: " + createResponse.BadRequest.ExceptionType + ", Message: " + createResponse.BadRequest.Message, onDeviceInfoCreatedOrUpdated);
 			else if (createResponse.ServiceUnavailable != null)
                 LogDeviceRegistrationClientError("Service unavailable while trying to create a new device info, ExceptionType: " + createResponse.ServiceUnavailable.ExceptionType + ", Message: " + createResponse.ServiceUnavailable.Message, onDeviceInfoCreatedOrUpdated);
@@ -278,13 +280,18 @@ namespace Sytato.DigitalLibrary
 			catch (WebServiceException exception)
 			{
 				ApplicationUtility.LogException(exception, "Exception thrown during CreateOrUpdateDeviceRegistrationWork");
-				yield break;
+				createResponse = null;
 			}
 			yield return AsyncActions.SwitchToSyncContext;
 
-			// Only BadRequest is checked here; any other response is treated as a success.
-			if (createResponse.BadRequest != null)
+			// A thrown WebServiceException, a bad request, or a response with neither Created nor
+			// OK passes null to the callback; any other response is treated as a success.
+			if (createResponse == null)
+				fnWhenWorkDone(null);
+			else if (createResponse.BadRequest != null)
                 LogDeviceRegistrationClientError("Bad request for creating new device registration, ExceptionType: " + createResponse.BadRequest.ExceptionType + ", Message: " + createResponse.BadRequest.Message, fnWhenWorkDone);
+			else if (createResponse.Created == null && createResponse.OK == null)
+                LogDeviceRegistrationClientError("Unexpected response while trying to create a new device registration", fnWhenWorkDone);
 			else
 			{
 				AsyncWorkItem refreshDeviceListWork;
