@@ -46,12 +46,12 @@ namespace Sytato.DigitalLibrary
 
         public override int GetHashCode()
         {
-            // Each field's own GetHashCode is called, so every field must be non-null before this
-            // value is hashed or used as a dictionary key.
-            return Sytato.Utility.HashCodeUtility.CombineHashCodes(ResourceId.GetHashCode(),
-                                                                     Version.GetHashCode(),
-                                                                     Location.GetHashCode(),
-                                                                     ResourceDriverMetadataVersion.GetHashCode());
+            // Each field's own GetHashCode is called; a null field contributes zero, so this
+            // value can be hashed or used as a dictionary key even when fields are unset.
+            return Sytato.Utility.HashCodeUtility.CombineHashCodes(ResourceId == null ? 0 : ResourceId.GetHashCode(),
+                                                                     Version == null ? 0 : Version.GetHashCode(),
+                                                                     Location == null ? 0 : Location.GetHashCode(),
+                                                                     ResourceDriverMetadataVersion == null ? 0 : ResourceDriverMetadataVersion.GetHashCode());
         }
 
         public static bool operator ==(DiscoveredResourceInfo left, DiscoveredResourceInfo right)
