@@ -207,18 +207,19 @@ namespace Sytato.DigitalLibrary.Freebase
                                                 // locale is tried first, with English as a fallback.
                                                 string wikipediaKeyPrefix = StringUtility.FormatInvariant("/wikipedia/{0}_title/", locale);
                                                 string wikipediaKey = GetWikipediaKey(jResult, wikipediaKeyPrefix);
+                                                string wikipediaLanguage = locale;
                                                 if (wikipediaKey == null && !locale.Equals("en")) {
+                                                        wikipediaLanguage = "en";
                                                         wikipediaKeyPrefix = StringUtility.FormatInvariant("/wikipedia/{0}_title/", "en");
                                                         wikipediaKey = GetWikipediaKey(jResult, wikipediaKeyPrefix);
                                                 }
                                                 // Strips the prefix and turns underscores into
                                                 // spaces, so "/wikipedia/en_title/New_York" becomes
                                                 // "New York". The language stored with the result is
-                                                // always the user's locale, even when the English
-                                                // key was used.
+                                                // the language of the key that was used.
                                                 string wikipediaArticleTitle = wikipediaKey == null ? null : wikipediaKey.Substring(wikipediaKeyPrefix.Length).Replace("_", " ");
                                                 if (machineId != null && name != null) {
-                                                        content.Add(new FreebaseResult(reference, name, score, notable, description, imageReference, wikipediaArticleTitle, locale));
+                                                        content.Add(new FreebaseResult(reference, name, score, notable, description, imageReference, wikipediaArticleTitle, wikipediaLanguage));
                                                 }
                                         }
                                 }
