@@ -244,7 +244,9 @@ namespace Sytato.DigitalLibrary.GuideTransactions
 						// reference that splits into several ranges cannot point to a single
 						// guide.
 						var listTemplateDataTypeRefs = GetSingleConversions(dtr, listSavedTemplateDataTypes);
-						return listTemplateDataTypeRefs.Select(dtref => GetGuideForReference(connector, dtref, strTemplateName)).WhereNotNull().FirstOrDefault();
+						var gddConverted = listTemplateDataTypeRefs.Select(dtref => GetGuideForReference(connector, dtref, strTemplateName)).WhereNotNull().FirstOrDefault();
+						if (gddConverted != null)
+							return gddConverted;
 					}
 					else if (key is WordGuideKey)
 					{
