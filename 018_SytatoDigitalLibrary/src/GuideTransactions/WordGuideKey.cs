@@ -340,8 +340,16 @@ namespace Sytato.DigitalLibrary.GuideTransactions
                         refWordNumber = DataTypeManager.Instance.LoadReference(strWordNumber);
                     }
 
+                    string strGlosses;
+                    ReadOnlyCollection<string> collGlosses = null;
+                    if (dictKey.TryGetValue("glosses", out strGlosses))
+                    {
+                        collGlosses = new ReadOnlyCollection<string>(
+                            strGlosses.Length == 0 ? new string[0] : strGlosses.Split(new[] { "; " }, StringSplitOptions.None));
+                    }
+
                     return new WordGuideKey(
-                        (LemmaReference) DataTypeManager.Instance.LoadReference(strLemma), null, strSource, refWordNumber
+                        (LemmaReference) DataTypeManager.Instance.LoadReference(strLemma), collGlosses, strSource, refWordNumber
                     );
                 }
                 catch (FormatException)
