@@ -144,6 +144,7 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 					// missing from that map would throw here.
 					var sortTitleLanguage = culture.LanguageName;
 					return requirements
+						.WhereNotNull()
 						.OrderBy(x => s_requirementKindToOrder[x.Kind])
 						.ThenBy(x => SortTitleUtility.CreateSortTitle(x.Title, sortTitleLanguage))
 						.ToReadOnlyCollection();
