@@ -121,20 +121,27 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 					if (m_getInitialResultCount != 20 && !cancellationToken.IsCancellationRequested)
 					{
 						// Without ConfigureAwait(false), unlike the other awaits. Cancellation
-						// during the delay throws TaskCanceledException to the caller instead of
-						// returning null.
-						await Task.Delay(
-							TimeSpan.FromSeconds(Math.Pow(m_getInitialResultCount, 3)), cancellationToken);
+						// during the delay ends the fetch with a null result.
+						try
+						{
+							await Task.Delay(
+								TimeSpan.FromSeconds(Math.Pow(m_getInitialResultCount, 3)), cancellationToken);
+						}
+						catch (TaskCanceledException)
+						{
+							LogErrorAndUpdateProviderState(null);
+							break;
+						}
 						await GetInitialResultAndUpdateProviderState()
 							.ConfigureAwait(false);
 						m_getInitialResultCount++;
 					}
-					else if (!cancellationToken.IsCancellationRequested)
+					else
 					{
-						LogErrorAndUpdateProviderState("Exceeded maxGetInitialResultCount.");
+						LogErrorAndUpdateProviderState(cancellationToken.IsCancellationRequested
+							? null : "Exceeded maxGetInitialResultCount.");
 					}
-					// When canceled, the state stays GetInitialResult, so the loop calls this
-					// again. That repeats until the count reaches 20 or the state changes.
+					// When canceled, the state becomes Error without logging, which ends the loop.
 					break;
 				case TemplateProviderState.GetNextResult:
 					await GetNextResultAndUpdateProviderState().ConfigureAwait(false);
