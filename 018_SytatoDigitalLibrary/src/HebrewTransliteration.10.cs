@@ -335,9 +335,9 @@ namespace Sytato.DigitalLibrary
             }
             else
             {
-                // Short before a consonant followed by hateph segol; every remaining qamets then
+                // Short before a consonant followed by hateph qamets; every remaining qamets then
                 // becomes long.
-                strResult = Regex.Replace(strResult, @"ָ(([¢ּֿ־ִ׳״\u202C]|&dgshfrt;|&dgshln;|&mppq;|&qlph;|&frtvptch;|&jhrq;)*([א-יך-ת]|שׂ|שׁ|&ww;|&ydh;|&hmppq;|&lphmppq;|&qh;)([¢ּֿ־ִ׳״\u202C]|&dgshfrt;|&dgshln;|&mppq;|&qlph;|&frtvptch;|&jhrq;)*(ֱ))", "&qmtshtph;$1");
+                strResult = Regex.Replace(strResult, @"ָ(([¢ּֿ־ִ׳״\u202C]|&dgshfrt;|&dgshln;|&mppq;|&qlph;|&frtvptch;|&jhrq;)*([א-יך-ת]|שׂ|שׁ|&ww;|&ydh;|&hmppq;|&lphmppq;|&qh;)([¢ּֿ־ִ׳״\u202C]|&dgshfrt;|&dgshln;|&mppq;|&qlph;|&frtvptch;|&jhrq;)*(ֳ))", "&qmtshtph;$1");
                 strResult = Regex.Replace(strResult, "ָ", "&qmts;");
             }
 
