@@ -192,9 +192,9 @@ namespace Sytato.DigitalLibrary
                 {
                     TranslitCharacter(ref strHold, ref strOutput, "^ה", "", "h");
                 }
-                else if (Regex.IsMatch(strHold, "^ו"))
+                else if (Regex.IsMatch(strHold, "^ו(?!\u05BC)"))
                 {
-                    TranslitCharacter(ref strHold, ref strOutput, "^ו", "", "w");
+                    TranslitCharacter(ref strHold, ref strOutput, "^ו(?!\u05BC)", "", "w");
                 }
                 else if (Regex.IsMatch(strHold, "^ז"))
                 {
@@ -355,7 +355,7 @@ namespace Sytato.DigitalLibrary
                 }
                 else if (Regex.IsMatch(strHold, "^ָ"))
                 {
-                    TranslitCharacter(ref strHold, ref strOutput, "^ָ", "", "ǒ");
+                    TranslitCharacter(ref strHold, ref strOutput, "^ָ", "", "ā");
                 }
                 else if (Regex.IsMatch(strHold, "^ֻ"))
                 {
