@@ -159,7 +159,7 @@ namespace Sytato.DigitalLibrary
 				else if (Regex.IsMatch (strWorking, "^ה")) {
 					TranslitCharacter (ref strWorking, ref strTranslit, "^ה", "", "h");
 				}
-				else if (Regex.IsMatch (strWorking, "^ו")) {
+				else if (Regex.IsMatch (strWorking, "^ו(?!\u05BC)")) {
 					TranslitCharacter (ref strWorking, ref strTranslit, "^ו", "", "w");
 				}
 				else if (Regex.IsMatch (strWorking, "^ז")) {
@@ -275,7 +275,7 @@ namespace Sytato.DigitalLibrary
 					TranslitCharacter (ref strWorking, ref strTranslit, "^&lnghrq;", "", "i");
 				}
 				else if (Regex.IsMatch (strWorking, "^ָ")) {
-					TranslitCharacter (ref strWorking, ref strTranslit, "^ָ", "", "o");
+					TranslitCharacter (ref strWorking, ref strTranslit, "^ָ", "", "a");
 				}
 				else if (Regex.IsMatch (strWorking, "^ֻ")) {
 					TranslitCharacter (ref strWorking, ref strTranslit, "^ֻ", "", "u");
