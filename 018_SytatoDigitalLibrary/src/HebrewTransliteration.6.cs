@@ -205,9 +205,9 @@ namespace Sytato.DigitalLibrary
                 {
                     TranslitCharacter(ref s, ref result, "^ה", "", "h");
                 }
-                else if (Regex.IsMatch(s, "^ו")) // vav
+                else if (Regex.IsMatch(s, "^ו(?!\u05BC)")) // vav
                 {
-                    TranslitCharacter(ref s, ref result, "^ו", "", "w");
+                    TranslitCharacter(ref s, ref result, "^ו(?!\u05BC)", "", "w");
                 }
                 else if (Regex.IsMatch(s, "^ז")) // zayin
                 {
@@ -359,7 +359,7 @@ namespace Sytato.DigitalLibrary
                 }
                 else if (Regex.IsMatch(s, "^ָ")) // qamets
                 {
-                    TranslitCharacter(ref s, ref result, "^ָ", "", "o");
+                    TranslitCharacter(ref s, ref result, "^ָ", "", "a");
                 }
                 else if (Regex.IsMatch(s, "^ֻ")) // qibbus
                 {
