@@ -32,7 +32,7 @@ namespace Sytato.DigitalLibrary
                 else if (Regex.IsMatch(strRemainder, "^&jhrq;")) TranslitCharacter(ref strRemainder, ref strFinal, "^&jhrq;", "", "i");
 
                 // explicit dageshes are sometimes between two copies of consonant, so the Regex has to handle that
-                else if (Regex.IsMatch(strRemainder, "^־([בגדכpת])\u202C\\1&dgshfrt;")) TranslitCharacter(ref strRemainder, ref strFinal, "^־([בגדכpת])\u202C\\1&dgshfrt;", "$1ּ", "-");
+                else if (Regex.IsMatch(strRemainder, "^־([בגדכפת])\u202C\\1&dgshfrt;")) TranslitCharacter(ref strRemainder, ref strFinal, "^־([בגדכפת])\u202C\\1&dgshfrt;", "$1ּ", "-");
                 else if (Regex.IsMatch(strRemainder, "^־([אהווזחחטטילמנסעעצקרשׂשׁש]|&(ww|ydh);)\u202C\\1&dgshfrt;")) TranslitCharacter(ref strRemainder, ref strFinal, "^־([אהווזחחטטילמנסעעצקרשׂשׁש]|&(ww|ydh);)\u202C\\1&dgshfrt;", "$1", "-");
 
                 // some characters that have no effect
@@ -129,7 +129,7 @@ namespace Sytato.DigitalLibrary
                 else if (Regex.IsMatch(strRemainder, "^ֶ")) TranslitCharacter(ref strRemainder, ref strFinal, "^ֶ", "", "e");
                 else if (Regex.IsMatch(strRemainder, "^ִ")) TranslitCharacter(ref strRemainder, ref strFinal, "^ִ", "", "i");
                 else if (Regex.IsMatch(strRemainder, "^&lnghrq;")) TranslitCharacter(ref strRemainder, ref strFinal, "^&lnghrq;", "", "i");
-                else if (Regex.IsMatch(strRemainder, "^ָ")) TranslitCharacter(ref strRemainder, ref strFinal, "^ָ", "", "o");
+                else if (Regex.IsMatch(strRemainder, "^ָ")) TranslitCharacter(ref strRemainder, ref strFinal, "^ָ", "", "ā");
                 else if (Regex.IsMatch(strRemainder, "^ֻ")) TranslitCharacter(ref strRemainder, ref strFinal, "^ֻ", "", "u");
                 else if (Regex.IsMatch(strRemainder, "^ָ")) TranslitCharacter(ref strRemainder, ref strFinal, "^ָ", "", "ā");
                 else if (Regex.IsMatch(strRemainder, "^ֵ")) TranslitCharacter(ref strRemainder, ref strFinal, "^ֵ", "", "ē");
