@@ -45,9 +45,9 @@ namespace Sytato.DigitalLibrary
 				{
 					TranslitCharacter(ref temp_string, ref final_transliteration, "^&jhrq;", "", "i");
 				}
-				else if (Regex.IsMatch(temp_string, "^־([בגדכpת])\u202C\\1&dgshfrt;"))
+				else if (Regex.IsMatch(temp_string, "^־([בגדכפת])\u202C\\1&dgshfrt;"))
 				{
-					TranslitCharacter(ref temp_string, ref final_transliteration, "^־([בגדכpת])\u202C\\1&dgshfrt;", "$1ּ", "-");
+					TranslitCharacter(ref temp_string, ref final_transliteration, "^־([בגדכפת])\u202C\\1&dgshfrt;", "$1ּ", "-");
 				}
 				else if (Regex.IsMatch(temp_string, "^־([אהווזחטילמנסעצקרש]|שׂ|שׁ|&(ww|ydh);)\u202C\\1&dgshfrt;"))
 				{
@@ -233,9 +233,9 @@ namespace Sytato.DigitalLibrary
 				{
 					TranslitCharacter(ref temp_string, ref final_transliteration, "^ה", "", "h");
 				}
-				else if (Regex.IsMatch(temp_string, "^[וו]"))
+				else if (Regex.IsMatch(temp_string, "^[וו](?!ּ)"))
 				{
-					TranslitCharacter(ref temp_string, ref final_transliteration, "^[וו]", "", "w");
+					TranslitCharacter(ref temp_string, ref final_transliteration, "^[וו](?!ּ)", "", "w");
 				}
 				else if (Regex.IsMatch(temp_string, "^ז"))
 				{
