@@ -322,7 +322,7 @@ namespace Sytato.DigitalLibrary
 			strResult = Regex.Replace(strResult, "(([ÂÊÔֱֲֳִֶַֻ]|&qmtshtph;)([¢׳ּֿ־׳״]|&dgshfrt;|&dgshln;|&mppq;|&qlph;|&qh;|&frtvptch;|&jhrq;|[ú×ØÙÚÛæçèéêëìíîïðñòóôõö÷øùÜÝÞßàáâãäåׅ֑-֟֠-֯̇̈ׄ]|\u200d?\u05bd|\u200c\u05af|&ccnt;|&sllq;|&mthg;)*)([א-יך-ת]|שׂ|שׁ|&ww;|&ydh;|&hmppq;|&lphmppq;|&qh;)ְ", "$1$4&slntshw;");
 			
 			//Rule 5: Vocal Sheva before a quiescent aleph
-			strResult = Regex.Replace(strResult, "(([א-יך-ת]|שׂ|שׁ|&ww;|&ydh;|&hmppq;|&lphmppq;|&qh;)(ּ|&dgshfrt;)?),(&qlph;)", "$1&vclshw;$4");
+			strResult = Regex.Replace(strResult, "(([א-יך-ת]|שׂ|שׁ|&ww;|&ydh;|&hmppq;|&lphmppq;|&qh;)(ּ|&dgshfrt;)?)ְ(&qlph;)", "$1&vclshw;$4");
 			
 			// Logs the original input, not the converted string. bError is only set here, never
 			// cleared.
