@@ -87,7 +87,7 @@ namespace Sytato.DigitalLibrary
 			// left as plain text. An empty prefix still adds an empty run.
 			while (Regex.IsMatch(strTransliterated, @"<sup>(.*?)</sup>")) // break out superscripted text into separate runs
 			{
-				Match mtch = Regex.Match(strTransliterated, @"^(.*?)<sup>(.*?)</sup>(.*)$");
+				Match mtch = Regex.Match(strTransliterated, @"^(.*?)<sup>(.*?)</sup>(.*)$", RegexOptions.Singleline);
 				string strText = mtch.Groups[1].Value;
 				string strTextSup = mtch.Groups[2].Value;
 				strTransliterated = mtch.Groups[3].Value;
@@ -195,7 +195,7 @@ namespace Sytato.DigitalLibrary
 					// either order, followed by any character or a final mem. Such runs are still
 					// sent to the full rules, not the fallback.
 					if (Regex.IsMatch(strMarks, @"^([ַָ]ִ(" + c_strCantillations + @")|"
-						+ @"[ַָ](" + c_strCantillations + @")ִ)[.ם]$"))
+						+ @"[ַָ](" + c_strCantillations + @")ִ)(.|ם)$"))
 					{ // ambiguous vowel pattern + chiriq + cantillation is chataf-pattach
 						strTransliteration = ComplexTransliteration(strPreparedString, bAccentFlag, bIsInThreeBooks, tFormat);
 					}
