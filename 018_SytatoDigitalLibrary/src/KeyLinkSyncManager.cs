@@ -343,9 +343,12 @@ namespace Sytato.DigitalLibrary
                             // rewriting them through WriteSyncItemToDatabase clears IsDeleted,
                             // since saveItem.IsDeleted is false.
                             bool exists = connector.ExecuteScalar<Guid?>("select Id from KeyLinkRules where Id = @Id", "Id", rule.Id).HasValue;
+                            long? storedRevision = exists ? connector.ExecuteScalar<long?>("select SyncRevision from KeyLinkRules where Id = @Id", "Id", rule.Id) : null;
 #pragma warning restore 618
                             if (exists)
                             {
+                                // Keep the stored server revision, since saveItem was built with a null revision.
+                                saveItem.RevisionNumber = storedRevision;
                                 WriteSyncItemToDatabase(connector, saveItem, SyncClientItemState.Modified, rule.Id);
                             }
                             else
