@@ -30,11 +30,6 @@ namespace Sytato.DigitalLibrary
         /// <returns>A new LabelAttribute instance.</returns>
         public static LabelEntryAttribute CreateTypedAttribute(string name, LabelEntryAttributeType type, ReadOnlyCollection<string> stringAttributeValues, bool isRequired, ReadOnlyCollection<string> validValues)
         {
-            // An attribute with no type (Any) must come with an empty value list. Any values here
-            // cause a throw rather than being silently dropped.
-            if (type == LabelEntryAttributeType.Any && stringAttributeValues.Count != 0)
-                throw new InvalidOperationException("A label shouldn't have a type if it has no values");
-
             // Each case must match a member of LabelEntryAttributeType. An enum value added
             // without a case here reaches the default and throws ArgumentException.
             switch (type)
@@ -125,7 +120,7 @@ namespace Sytato.DigitalLibrary
         {
             // This is the inverse of ToLabelEntryAttribute. Date, CulturalConcept and Root are
             // written out as None, so on the way back they come in as Any. If they still carry
-            // values, CreateTypedAttribute then throws.
+            // values, CreateTypedAttribute creates an untyped attribute.
             return new LabelAttributeData
             {
                 Name = attribute.Name,
