@@ -299,8 +299,7 @@ namespace Sytato.DigitalLibrary
 					RaiseSyncRequested();
 				}
 
-				// The returned list is read before pruning, so it can still contain snapshots that
-				// were just deleted.
+				// The returned list holds only the snapshots kept after pruning.
 				return layoutsNotDeleted;
 			}
 		}
@@ -390,7 +389,7 @@ namespace Sytato.DigitalLibrary
 				layoutsDeleted++;
 			}
 
-			return ar;
+			return ar.Where(layout => alayoutsToKeep.Contains(layout)).ToList();
 		}
 
 		public Layout GetLayoutFromGuid(Guid layoutGuid)
