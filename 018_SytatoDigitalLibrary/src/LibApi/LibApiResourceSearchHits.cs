@@ -58,7 +58,7 @@ namespace Sytato.DigitalLibrary.LibApi
 			m_resourceHitCount = dto.ResourceCount;
 			// The hits are materialized immediately, so the DTO's sequence is enumerated only once
 			// and the collection cannot change afterwards.
-			m_hits = dto.ResourceHits.Select(x => new LibApiResourceSearchHit(x)).ToReadOnlyCollection();
+			m_hits = dto.ResourceHits == null ? new ReadOnlyCollection<LibApiResourceSearchHit>(new LibApiResourceSearchHit[0]) : dto.ResourceHits.Select(x => new LibApiResourceSearchHit(x)).ToReadOnlyCollection();
 		}
 	}
 }
