@@ -44,7 +44,7 @@ namespace Sytato.DigitalLibrary {
 
 		public override bool Equals(object? that) => Equals(that as LibraryCatalogRecordOptions);
 
-		public override int GetHashCode() => HashCodeUtility.CombineHashCodes(IncludeAvailabilities.Select(x => x.GetHashCode()).Append(IncludeDatasets.GetHashCode()).ToArray());
+		public override int GetHashCode() => HashCodeUtility.CombineHashCodes(new[] { IncludeAvailabilities.Count.GetHashCode(), IncludeDatasets.GetHashCode() });
 
 		public static bool operator ==(LibraryCatalogRecordOptions? left, LibraryCatalogRecordOptions? right) => ObjectImpl.OperatorEquality(left, right);
 
