@@ -529,8 +529,8 @@ namespace Sytato.DigitalLibrary
             DisposableUtility.Dispose(ref m_supplementalSearcher);
             DisposableUtility.Dispose(ref m_mainSearcher);
 
-            DisposableUtility.Dispose(ref m_cpeStateChanged);
             DisposableUtility.Dispose(ref m_threadOwner);
+            DisposableUtility.Dispose(ref m_cpeStateChanged);
 
             DisposableUtility.Dispose(ref m_db);
         }
@@ -1085,6 +1085,7 @@ namespace Sytato.DigitalLibrary
             // read again inside it.
             lock (m_objIndexerLock)
             {
+                m_bIndexingFailed = false;
                 LibraryIndexSql.IndexState indexState = GetIndexState();
 
                 bool bReindexAllResources = indexState == LibraryIndexSql.IndexState.ShouldReindex || indexState == LibraryIndexSql.IndexState.ShouldFullyReindex;
