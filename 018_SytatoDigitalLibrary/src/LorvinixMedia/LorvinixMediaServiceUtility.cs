@@ -217,8 +217,8 @@ namespace Sytato.DigitalLibrary.LorvinixMedia
 
         /// <summary>
         /// Takes the given counts in turn from each non-null sequence until all are used up. A
-        /// count of 0 or less means that sequence never yields, but the loop still runs until all
-        /// non-null sequences are exhausted. The enumerators are never disposed.
+        /// count of 0 or less means that sequence never yields and is treated as already
+        /// finished. The enumerators are never disposed.
         /// </summary>
         public static IEnumerable<T> Intersperse<T>(
             IEnumerable<T> firstSequence,
@@ -232,9 +232,9 @@ namespace Sytato.DigitalLibrary.LorvinixMedia
             // empty, later rounds skip it and the others keep yielding.
             bool firstHasMore, secondHasMore, thirdHasMore;
 
-            firstHasMore = firstSequence != null;
-            secondHasMore = secondSequence != null;
-            thirdHasMore = thirdSequence != null;
+            firstHasMore = firstSequence != null && itemsToTakeFromFirst > 0;
+            secondHasMore = secondSequence != null && itemsToTakeFromSecond > 0;
+            thirdHasMore = thirdSequence != null && itemsToTakeFromThird > 0;
 
             var firstEnumerator = firstHasMore ? firstSequence.GetEnumerator() : null;
             var secondEnumerator = secondHasMore ? secondSequence.GetEnumerator() : null;
