@@ -85,21 +85,27 @@ public sealed class LorvinixPreferencesManager : PreferencesManagerCore
 					var syncState = reader.GetValue<int>(4);
 					var syncRevision = reader.GetValue<long?>(5);
 
-					// Only "User/x/Name" rows with a second slash are copied, as "Name"; every
-					// other row, including plain names, is left out of the new table and dropped
-					// with Preferences_Old. If two rows reduce to the same name, both are
-					// inserted, and the unique index below then fails.
+					// "User/x/Name" rows with a second slash are copied as "Name" unless a row with
+					// that name is already present; every other row is copied as it is and takes
+					// the place of any row with the same name.
 					if (syncId.StartsWith("User/", StringComparison.Ordinal) && syncId.IndexOf('/', 5) is var separator and not -1)
 					{
 						syncId = syncId.Substring(separator + 1);
-						conn.ExecuteNonQuery("insert into Preferences (SyncId, Prefs, Modified, IsDeleted, SyncState, SyncRevision) values (@SyncId, @Prefs, @Modified, @IsDeleted, @SyncState, @SyncRevision)",
-							"SyncId", syncId,
-							"Prefs", prefs,
-							"Modified", modified,
-							"IsDeleted", isDeleted,
-							"SyncState", syncState,
-							"SyncRevision", syncRevision);
+						if (conn.ExecuteScalar<int?>("select SyncState from Preferences where SyncId = @SyncId", "SyncId", syncId).HasValue)
+							continue;
 					}
+					else
+					{
+						conn.ExecuteNonQuery("delete from Preferences where SyncId = @SyncId", "SyncId", syncId);
+					}
+
+					conn.ExecuteNonQuery("insert into Preferences (SyncId, Prefs, Modified, IsDeleted, SyncState, SyncRevision) values (@SyncId, @Prefs, @Modified, @IsDeleted, @SyncState, @SyncRevision)",
+						"SyncId", syncId,
+						"Prefs", prefs,
+						"Modified", modified,
+						"IsDeleted", isDeleted,
+						"SyncState", syncState,
+						"SyncRevision", syncRevision);
 				}
 			}
 
