@@ -21,6 +21,8 @@ namespace Sytato.DigitalLibrary
 
 		private bool m_bIsG0Mode = true;
 
+		private readonly List<byte[]> m_pendingBuffer = new List<byte[]>();
+
 		#region Public Methods
 
 		internal Marc8Encoder()
@@ -30,11 +32,26 @@ namespace Sytato.DigitalLibrary
 
 		public override int GetByteCount(char[] chars, int index, int count, bool flush)
 		{
-			var buffer = new byte[count * 4 * 6];
+			var codePageMode = m_chCodePageMode;
+			var prevCodePage = m_prevMarc8CodePage;
+			var isG0Mode = m_bIsG0Mode;
+			var pending = m_pendingBuffer.ToArray();
+			var buffer = new byte[count * 4 * 6 + pending.Sum(p => p.Length)];
 			// The byte count is found by encoding into a scratch buffer of 24 bytes per input
-			// char, so it also changes the current character set and cached table exactly as a
-			// real encode would.
-			return GetBytes(chars, index, count, buffer, 0, true);
+			// char; the current character set, cached table and pending character are restored
+			// afterwards.
+			try
+			{
+				return GetBytes(chars, index, count, buffer, 0, true);
+			}
+			finally
+			{
+				m_chCodePageMode = codePageMode;
+				m_prevMarc8CodePage = prevCodePage;
+				m_bIsG0Mode = isG0Mode;
+				m_pendingBuffer.Clear();
+				m_pendingBuffer.AddRange(pending);
+			}
 		}
 
 		public override int GetBytes(char[] chars, int charIndex, int charCount, byte[] bytes, int byteIndex, bool flush)
@@ -48,7 +65,7 @@ namespace Sytato.DigitalLibrary
 
 			// Holds the bytes of the last base character plus any combining marks that follow it,
 			// so the marks can be written ahead of that base.
-			var buffer = new List<byte[]>();
+			var buffer = m_pendingBuffer;
 			for (var index = 0; index < count; index++)
 			{
 				byte[] escapeSequence;
@@ -246,7 +263,8 @@ namespace Sytato.DigitalLibrary
 
 				buffer.Add((byte)codePage);
 
-				m_chCodePageMode = codePage;
+				if (bG0Mode)
+					m_chCodePageMode = codePage;
 			}
 
 			// Empty array when no switch is needed, never null here.
@@ -299,6 +317,7 @@ namespace Sytato.DigitalLibrary
 		{
 			m_chCodePageMode = 'B';
 			m_prevMarc8CodePage = Marc8Page42;
+			m_pendingBuffer.Clear();
 		}
 
 		#region Resource Loading and Code Page Creation
