@@ -133,9 +133,23 @@ namespace Sytato.DigitalLibrary
 
 		public override int GetCharCount(byte[] bytes, int index, int count)
 		{
-			// Counting performs a full decode into scratch space sized one character per byte.
-			char[] chars = new char[count];
-			return GetChars(bytes, index, count, chars, 0, true);
+			// Counting performs a full decode into scratch space sized one character per byte plus
+			// any pending combining marks, then restores the decoder state.
+			char nG0Mode = m_nG0Mode;
+			char nG1Mode = m_nG1Mode;
+			List<char> listCombining = m_listCombining;
+			m_listCombining = new List<char>(listCombining);
+			try
+			{
+				char[] chars = new char[count + listCombining.Count];
+				return GetChars(bytes, index, count, chars, 0, false);
+			}
+			finally
+			{
+				m_nG0Mode = nG0Mode;
+				m_nG1Mode = nG1Mode;
+				m_listCombining = listCombining;
+			}
 		}
 
 		public override int GetChars(byte[] bytes, int byteIndex, int byteCount, char[] chars, int charIndex)
@@ -168,7 +182,7 @@ namespace Sytato.DigitalLibrary
 					// order.
 					FlushCombining(chars, ref charIndex);
 				}
-				else
+				else if (nNumBytes == 0)
 				{
 					// Failed to find a character. If we have something in the fallback buffer, use the
 					// characters from there instead; otherwise, throw an exception.
