@@ -605,9 +605,9 @@ namespace Sytato.DigitalLibrary
             var bestSourcePath =
                 externalPaths.FirstOrDefault(x => x.BitRate <= (int)desiredMaxBitRate)
                 ??
-                externalPaths.Last();
+                externalPaths.LastOrDefault();
 
-            return bestSourcePath.Path.OriginalString;
+            return bestSourcePath == null ? null : bestSourcePath.Path.OriginalString;
         }
 
 
