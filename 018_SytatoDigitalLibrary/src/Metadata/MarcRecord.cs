@@ -59,12 +59,12 @@ namespace Sytato.DigitalLibrary.Metadata
                 m_abyReadBuffer = pBuffer;
 
                 // Set the record length to the minimum
-                m_nRecordLength = 24;
+                m_nRecordLength = Math.Min(24, pBuffer.Length);
 
                 // Get the record length
                 m_nRecordLength = GetNumberAt(new MarcRange(0, 5));
                 // Bytes 0-4 hold the record length; anything shorter than the leader is rejected.
-                if (m_nRecordLength >= 24)
+                if (m_nRecordLength >= 24 && pBuffer.Length >= m_nRecordLength)
                 {
                     // Get the base address
                     m_nBaseAddress = GetNumberAt(new MarcRange(12, 5));
