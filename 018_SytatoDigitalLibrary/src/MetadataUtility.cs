@@ -222,12 +222,12 @@ namespace Sytato.DigitalLibrary
             citCitationOut.SetField(ZenmevioCitationField.FO, strFormOfItem);
 
             // ED, TR, AU
-            Regex regExEditor = new Regex("editor|edd|ed|hrsg|herausgegeben");
+            Regex regExEditor = new Regex(@"\b(editor|edd|ed|hrsg|herausgegeben)");
             Regex regExAuthor = new Regex("author|writer");
             Regex regExContributor = new Regex("contributor|contributed|contr");
             Regex regExTranslator = new Regex("translator|translated|transl");
-            // Relationship terms build up across every name field in the record and are never
-            // reset, so a term seen on an earlier name also applies to each later name.
+            // Relationship terms are read afresh for each name field, so a term applies only to
+            // the name it is given with.
             string strRelationship = "";
 
             // Fields 100, 700, 710 and 720 are read in this order, so names land in the citation
@@ -266,7 +266,7 @@ namespace Sytato.DigitalLibrary
                         strUnconvertedAuth += strTemp;
                     }
 
-                    if (strRelationship.Length > 0) strRelationship += strDelim;
+                    strRelationship = "";
 
                     MarcRecord.MarcGetUStringRSubField(marc, nAuthFieldCode, 101, nAuthField, strDelim, out strTemp);
 
@@ -306,9 +306,9 @@ namespace Sytato.DigitalLibrary
                         citCitationOut.AddFieldData(ZenmevioCitationField.AU, strUnconvertedAuth);
                     }
 
-                    // If nothing so far is an editor or translator, the name is added to AU as
-                    // well, so one name can appear in AU twice.
-                    if (citCitationOut.IsEmptyField(ZenmevioCitationField.ED) && citCitationOut.IsEmptyField(ZenmevioCitationField.TR))
+                    // If the name has no author term and nothing so far is an editor or
+                    // translator, the name is added to AU.
+                    else if (citCitationOut.IsEmptyField(ZenmevioCitationField.ED) && citCitationOut.IsEmptyField(ZenmevioCitationField.TR))
                     {
                         citCitationOut.AddFieldData(ZenmevioCitationField.AU, strUnconvertedAuth);
                     }
