@@ -269,7 +269,7 @@ namespace Sytato.DigitalLibrary {
             }
 
             var query = Sytato.Utility.StringUtility.FormatInvariant(
-                "select ResourceId from MobileResources where DeviceAppId in ({0})",
+                "select ResourceId from MobileResources where IsDeleted <> 1 and DeviceAppId in ({0})",
                 Enumerable.Range(0, deviceAppIdList.Count).Select(index => "@DeviceAppId" + index.ToString(Culture.Invariant.FormatCultureInfo)).Join(", ")
             );
 
