@@ -260,11 +260,11 @@ namespace Sytato.DigitalLibrary.NotesTool
 			using (Scope.Create(() => m_labelNameCountsSemaphore.Release()))
 			{
 				// The counts are built once from every note and then kept current by
-				// UpdateLabelNameCache; a failed or canceled scan leaves an empty or partial
-				// dictionary that later calls return as is.
+				// UpdateLabelNameCache; a failed or canceled scan leaves no cache, so a later
+				// call scans again.
 				if (m_labelNameCounts is null)
 				{
-					m_labelNameCounts = new Dictionary<string, int>();
+					var labelNameCounts = new Dictionary<string, int>();
 					var request = new FindNotesRequestDto
 					{
 						NoteLimit = 10000, 
@@ -279,11 +279,13 @@ namespace Sytato.DigitalLibrary.NotesTool
 						// Each label on each note adds one, so the value counts how often a label
 						// is used, not how many distinct notes carry it.
 						foreach (var labelName in response.Value.Notes.Where(x => x.Labels is not null).SelectMany(x => x.Labels!).Select(x => x.Name))
-							m_labelNameCounts[labelName] = m_labelNameCounts.GetValueOrDefault(labelName) + 1;
+							labelNameCounts[labelName] = labelNameCounts.GetValueOrDefault(labelName) + 1;
 						if (!response.Value.MoreNotes.GetValueOrDefault())
 							break;
 						request.Start.NoteKey = response.Value.NextNoteKey;
 					}
+					cancellationToken.ThrowIfCancellationRequested();
+					m_labelNameCounts = labelNameCounts;
 				}
 				return ServiceResult.Success(m_labelNameCounts.Select(x => x.Key).AsReadOnlyList());
 			}
