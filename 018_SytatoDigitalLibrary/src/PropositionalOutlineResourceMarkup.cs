@@ -141,9 +141,9 @@ namespace Sytato.DigitalLibrary
 
 		protected override void Load(XElement xElement)
 		{
-			m_localeId = (int)xElement.Attribute(c_localeIdName);
+			m_localeId = (int?)xElement.Attribute(c_localeIdName) ?? 0;
 			m_category = (string)xElement.Attribute(c_categoryName);
-			m_indentation = (int)xElement.Attribute(c_indentationName);
+			m_indentation = (int?)xElement.Attribute(c_indentationName) ?? 0;
 			m_verseLabel = (string)xElement.Attribute(c_verseLabelName);
 			m_idLabel = (string)xElement.Attribute(c_idLabelName);
 			m_targets = (string)xElement.Attribute(c_targetsName);
