@@ -473,7 +473,8 @@ namespace Sytato.DigitalLibrary
             }
             else
             {
-                SelectedNarrator = null;
+                if (SetPropertyField(SelectedNarratorProperty, (ResourceNarratorInfo) null, ref m_selectedNarrator))
+                    RaisePropertyChanged(ShowWordIndicatorProperty);
             }
         }
 
