@@ -240,8 +240,10 @@ namespace Sytato.DigitalLibrary.ReferenceWordCounts
         }
 
       Dictionary<DataTypeReference, int> dictKeyFrequency = new Dictionary<DataTypeReference, int>();
+      int nBatchIndex = 0;
       foreach (var reftupBatchInfo in GetQueryPartsForReferences(setReferences))
         {
+        var listBatchReferences = setReferences.Skip(nBatchIndex++ * c_queryPartsBatchSize).Take(c_queryPartsBatchSize).ToList();
         // Fills the {0} slot with the OR of one overlap test per reference in this batch, each
         // with its own numbered parameters.
         string strFilledTemplate = strSqlGetKeysInReferencesFormat.FormatInvariant(reftupBatchInfo.First);
@@ -255,14 +257,16 @@ namespace Sytato.DigitalLibrary.ReferenceWordCounts
             var abytePastEndSortKey = reader.GetValue<byte[]>(2);
             long nWordCount = reader.GetInt64(3);
 
-            // find the specific original Reference that matches this database lookup
-            var refMatch = setReferences.First(
+            // find each original Reference in this batch that matches this database lookup
+            foreach (var refMatch in listBatchReferences.Where(
               (dtrRef) => dtrRef.DataType.Name == strDataType &&
                 ArrayUtility.Compare(dtrRef.GetStartSortKey(), abytePastEndSortKey) < 0 &&
-                ArrayUtility.Compare(dtrRef.GetPastEndSortKey(), abyteStartSortKey) > 0);
-            // Several stored rows can overlap one reference; their counts add up. A reference with
-            // no overlapping rows gets no entry at all rather than zero.
-            dictKeyFrequency[refMatch] = dictKeyFrequency.GetValueOrDefault(refMatch) + (int)nWordCount;
+                ArrayUtility.Compare(dtrRef.GetPastEndSortKey(), abyteStartSortKey) > 0))
+              {
+              // Several stored rows can overlap one reference; their counts add up. A reference with
+              // no overlapping rows gets no entry at all rather than zero.
+              dictKeyFrequency[refMatch] = dictKeyFrequency.GetValueOrDefault(refMatch) + (int)nWordCount;
+              }
             }
           }
         }
