@@ -14,15 +14,15 @@ namespace Sytato.DigitalLibrary
             // A null source gives null, so callers need no separate check.
             if (rulesSource != null)
             {
-                // Each sequence is snapshotted into a read-only array. Later changes to the source
+                // Each sequence that is set is snapshotted into a read-only array; an unset one stays null. Later changes to the source
                 // collections do not reach the copy, and the copy cannot be changed through its
                 // sequences.
                 return new ResourceFilterRules
                 {
                     LibraryCatalogQuery = rulesSource.LibraryCatalogQuery,
-                    UnavailableResourceIds = Array.AsReadOnly<String>(rulesSource.UnavailableResourceIds.ToArray()),
-                    RecordIds = Array.AsReadOnly<Int64>(rulesSource.RecordIds.ToArray()),
-                    ResourceCollections = Array.AsReadOnly<ResourceCollectionInfo>(rulesSource.ResourceCollections.ToArray())
+                    UnavailableResourceIds = rulesSource.UnavailableResourceIds == null ? null : Array.AsReadOnly<String>(rulesSource.UnavailableResourceIds.ToArray()),
+                    RecordIds = rulesSource.RecordIds == null ? null : Array.AsReadOnly<Int64>(rulesSource.RecordIds.ToArray()),
+                    ResourceCollections = rulesSource.ResourceCollections == null ? null : Array.AsReadOnly<ResourceCollectionInfo>(rulesSource.ResourceCollections.ToArray())
                 };
             }
             return null;
