@@ -262,7 +262,7 @@ namespace Sytato.DigitalLibrary
         }
 
         /// <summary>
-        /// Records a local change with SyncState Unchanged and the current time, then asks the sync
+        /// Records a local change with SyncState Modified and the current time, then asks the sync
         /// client to run.
         /// </summary>
         internal void CreateOrUpdateResource(string strResourceId, string strTitle, bool bIsHidden)
@@ -277,7 +277,7 @@ namespace Sytato.DigitalLibrary
                     "ResourceId", strResourceId,
                     "ResourceTitle", strTitle,
                     "IsHidden", bIsHidden,
-                    "SyncState", SyncClientItemState.Unchanged,
+                    "SyncState", SyncClientItemState.Modified,
                     "SyncDate", DateTimeOffsetUtility.ToIso8601(DateTimeOffset.Now));
                 
                 conn.CommitTransaction();
