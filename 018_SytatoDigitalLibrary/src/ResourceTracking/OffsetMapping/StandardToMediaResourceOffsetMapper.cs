@@ -96,7 +96,7 @@ namespace Sytato.DigitalLibrary.ResourceTracking.OffsetMapping {
 
     /// <summary>
     /// Merges consecutive pairs that share a media offset into ranges of host offsets. For example,
-    /// (1,A),(5,A),(9,B) becomes [1..5]→A.
+    /// (1,A),(5,A),(9,B) becomes [1..5]→A,[9..9]→B.
     /// </summary>
     private static ReadOnlyCollection<OffsetRangeToMediaMapping> CreateRangeToMediaMapping(ReadOnlyCollection<Tuple<int, int>> discreteOffsetMapping) {
       var rangeMapping = new List<OffsetRangeToMediaMapping>();
@@ -109,8 +109,8 @@ namespace Sytato.DigitalLibrary.ResourceTracking.OffsetMapping {
 
       foreach (var offsetPair in discreteOffsetMapping) {
         if (offsetPair.Item2 != previousOffsetPair) {
-          // A range is emitted only when the media offset changes, so the last run of pairs is
-          // never added.
+          // A range is emitted when the media offset changes; the last run of pairs is
+          // added after the loop.
           rangeMapping.Add(new OffsetRangeToMediaMapping(Tuple.Create(tupleStart, previousOffsetPairStart), previousOffsetPair));
 
           // Start a new range
@@ -119,6 +119,7 @@ namespace Sytato.DigitalLibrary.ResourceTracking.OffsetMapping {
         }
         previousOffsetPairStart = offsetPair.Item1;
       }
+      rangeMapping.Add(new OffsetRangeToMediaMapping(Tuple.Create(tupleStart, previousOffsetPairStart), previousOffsetPair));
 
       return rangeMapping.ToReadOnlyCollection();
     }
