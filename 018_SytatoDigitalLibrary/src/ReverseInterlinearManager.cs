@@ -453,6 +453,13 @@ namespace Sytato.DigitalLibrary
                 }
             }
 
+            lock (m_objLock)
+            {
+                m_metadata = null;
+                m_resourceIdToMetadata = null;
+                m_dictAssociatedReverseInterlinearResources = null;
+            }
+
             // VACUUM runs outside any transaction, because SQLite refuses it inside one. It runs
             // only when rows changed and the sync was not cancelled.
             if (state.Canceled == false)
@@ -726,13 +733,13 @@ namespace Sytato.DigitalLibrary
                     }
                 }
 
-                m_metadata = metadata;
                 m_resourceIdToMetadata = dict;
                 // Groups interlinears by their associated resource so
                 // GetAssociatedReverseInterlinearResources is a single lookup. A resource with no
                 // interlinears has no key and falls back to an empty collection.
                 m_dictAssociatedReverseInterlinearResources = metadata.GroupBy(m => m.AssociatedResourceId)
                                                                         .ToDictionary(g => g.Key, g => g.Select(x => x.ResourceId).ToReadOnlyCollection());
+                m_metadata = metadata;
             }
         }
 
