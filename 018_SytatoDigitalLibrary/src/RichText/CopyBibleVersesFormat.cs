@@ -1201,7 +1201,7 @@ namespace Sytato.DigitalLibrary.RichText
                             depth--;
 
                             // Nested representation of footnote content
-                            if (depth == excludingLevel)
+                            if (depth + 1 == excludingLevel)
                             {
                                 excludingLevel = -1;
                             }
