@@ -79,7 +79,7 @@ namespace Sytato.DigitalLibrary.RichText
             {
                 // This returns true after a segment ends while start elements are still open, even
                 // if no element has been added yet.
-                return m_listRichText.Any() || m_bAllowDepth && m_bMustAddDepth;
+                return m_listRichText.Any() || m_bAllowDepth && m_bMustAddDepth && m_listDepth.Any();
             }
 
             public IEnumerable<RichTextElement> EndSegment()
