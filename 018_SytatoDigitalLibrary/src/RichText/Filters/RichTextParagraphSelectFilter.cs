@@ -34,7 +34,7 @@ public sealed class RichTextParagraphSelectFilter : RichTextFilter
 
             if (isInParagraph)
             {
-                if (paragraphCount >= SkipCount)
+                if (paragraphCount >= SkipCount && (TakeCount == null || paragraphCount < SkipCount + TakeCount))
                 {
                     yield return element;
                 }
