@@ -95,6 +95,7 @@ namespace Sytato.DigitalLibrary.RichText.Filters {
     /// </summary>
     private IEnumerable<RichTextElement> TruncateAtEnd(IEnumerable<RichTextElement> seqRichText) {
       int nStartElements = 0;
+      int nSkippedStartElements = 0;
       int nLength = 0;
 
       foreach (RichTextElement element in seqRichText) {
@@ -102,9 +103,17 @@ namespace Sytato.DigitalLibrary.RichText.Filters {
           // Once the limit is reached, only end elements that close an element already opened are
           // yielded, so no start element opens after the cut.
           if (nLength >= MaximumCharacterCount) {
-            if (element.IsEnd && nStartElements > 0) {
-              nStartElements--;
-              yield return element;
+            if (element.IsStart) {
+              nSkippedStartElements++;
+            }
+            else if (element.IsEnd) {
+              if (nSkippedStartElements > 0) {
+                nSkippedStartElements--;
+              }
+              else if (nStartElements > 0) {
+                nStartElements--;
+                yield return element;
+              }
             }
             continue;
           }
