@@ -358,8 +358,8 @@ namespace Sytato.DataTypes.Bible
             else
             {
                 // The bit budget is the space left after nOffset. Only ms.Length bytes of the
-                // stream's buffer are copied, so any unused capacity is not copied. The result of
-                // WriteSortKeyBits is not used, and success comes from the copy.
+                // stream's buffer are copied, so any unused capacity is not copied. A failed
+                // WriteSortKeyBits reports the size it needs as a failure.
                 using (System.IO.MemoryStream ms = new System.IO.MemoryStream(aby.Length - nOffset))
                 using (Sytato.Utility.BitWriter bw = new Sytato.Utility.BitWriter(ms, Sytato.Utility.Ownership.None))
                 {
@@ -367,7 +367,9 @@ namespace Sytato.DataTypes.Bible
                     int nBitCount = (aby.Length - nOffset) * 8;
 
                     // write the data to the bit writer
-                    WriteSortKeyBits(bw, ref nBitCount);
+                    Sytato.Utility.WriteBitsResult wbr = WriteSortKeyBits(bw, ref nBitCount);
+                    if (!wbr.Success)
+                        return new Sytato.Utility.GetBytesResult(((wbr.Length - 1) / 8) + 1, false);
 
                     // copy all that to the output
                     return Sytato.Utility.GetBytesUtility.CopyBytes(ms.GetBuffer(), 0, (int)(ms.Length), aby, nOffset);
