@@ -47,11 +47,10 @@ namespace Sytato.DataTypes.Date
     {
       get
       {
-        // The public start period carries no modifier. ToRangeData instead uses GetStartPeriod,
-        // which keeps m_startModifier.
+        // Keeps m_startModifier, as GetStartPeriod (used by ToRangeData) does.
         return new DatePeriodPointMonth(
           m_endMonthPeriod.Year, m_startMonth, 
-          m_endMonthPeriod.Qualifier, DatePeriodPointMultiplier.None, DateReferenceModifier.None);
+          m_endMonthPeriod.Qualifier, DatePeriodPointMultiplier.None, m_startModifier);
       }
     }
 
