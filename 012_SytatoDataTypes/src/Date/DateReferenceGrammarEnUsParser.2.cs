@@ -167,7 +167,7 @@ namespace Sytato.DataTypes.Date
 										e1 = this.qualified_year();
 										this.PopFollow();
 										result = DateReferenceParserUtility.TryCreateRange(b1, e1, date_stack.Peek().context);
-										DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(start, end, result, ref date_stack.Peek().score);
+										DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(b1, e1, result, ref date_stack.Peek().score);
 										break;
 									case 5:
 										this.Match(this.input, BETWEEN, DateReferenceGrammarEnUsParser.Follow._BETWEEN_in_date_range297);
@@ -840,7 +840,7 @@ namespace Sytato.DataTypes.Date
 								// Both ends are full qualified years, so each can carry its own
 								// era marker.
 								result = DateReferenceParserUtility.TryCreateRange(b1, e1, date_stack.Peek().context);
-								DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(start, end, result, ref date_stack.Peek().score);
+								DateReferenceGrammarParserBase.DowngradeScoreForBcYearRanges(b1, e1, result, ref date_stack.Peek().score);
 								break;
 								case 14:
 								{
