@@ -207,7 +207,7 @@ namespace  Sytato.DataTypes.Date
 
 
 					    range = DateReferenceParserUtility.TryCreateRange(range_begin9, range_end10, date_stack.Peek().context);
-					    DowngradeScoreForBcYearRanges(date_point3, date_point4, range, ref date_stack.Peek().score);
+					    DowngradeScoreForBcYearRanges(range_begin9, range_end10, range, ref date_stack.Peek().score);
 
 					}
 					}
@@ -1546,7 +1546,7 @@ namespace  Sytato.DataTypes.Date
 
 
 					    range = DateReferenceParserUtility.TryCreateRange(range_begin9, range_end10, date_stack.Peek().context);
-					    DowngradeScoreForBcYearRanges(date_point3, date_point4, range, ref date_stack.Peek().score);
+					    DowngradeScoreForBcYearRanges(range_begin9, range_end10, range, ref date_stack.Peek().score);
 
 					}
 					}
