@@ -21,8 +21,8 @@ namespace Sytato.DataTypes.GrammarDriven
         private static readonly Regex s_reAahlDataTypeReference = new Regex(
             "^" +
                 @"(?'segment1'[0-9]+)" +
-                @"(\.((?'segment2letter'[ab])|(?'segment2number'[0-9]+))" +
-                    @"(\.((?'segment3letter'[ab])|(?'segment3number'[0-9]+))(\.(?'segment4'[ab]))?)?)?" +
+                @"(\.((?'segment2letter'[a-z]+)|(?'segment2number'[0-9]+))" +
+                    @"(\.((?'segment3letter'[a-z]+)|(?'segment3number'[0-9]+))(\.(?'segment4'[a-z]+))?)?)?" +
             "$",
             RegexOptions.CultureInvariant | RegexOptions.ExplicitCapture | RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
 
