@@ -87,11 +87,10 @@ namespace Sytato.DataTypes.GrammarDriven
                     {
                         int nSegment3 = AlphabeticNumerals.ToInteger(groupSegment3.Value);
 
-                        // Letter value 22 is never stored in the third level; it moves to the
-                        // fourth with the third set to 0, and any following letter is then
-                        // ignored. This pairs with the zero check in PointToStringData so the text
-                        // round-trips.
-                        if (nSegment3 == 22)
+                        // A lone letter value 22 is not stored in the third level; it moves to
+                        // the fourth with the third set to 0. This pairs with the zero check in
+                        // PointToStringData so the text round-trips.
+                        if (nSegment3 == 22 && !match.Groups["segment4"].Success)
                         {
                             a[2] = 0;
                             a[3] = nSegment3;
