@@ -83,9 +83,9 @@ namespace Sytato.DataTypes.GrammarDriven
 
 					if (nValuesCount > 2)
 					{
-						// Work 7 never prints "pro" at the third level. A zero there is simply
-						// left out.
-						if (vals[2] == 0 && vals[0] != 7)
+						// Work 7 prints nothing for a zero third level that has a fourth level
+						// after it, because the parser inserts that zero before its fourth level.
+						if (vals[2] == 0 && (vals[0] != 7 || (nValuesCount == 3 && vals[1] == 0)))
 						{
 							sb.Append(".");
 							sb.Append("pro");
@@ -148,7 +148,7 @@ namespace Sytato.DataTypes.GrammarDriven
 				{
 					ints.Add(2);
 				}
-				else if (ints[0] != 7)
+				else
 				{
 					ints.Add(Int32.Parse(mc.Groups["segment2"].Value, NumberStyles.None, CultureInfo.InvariantCulture));
 				}
