@@ -61,12 +61,15 @@ namespace Sytato.DataTypes.GrammarDriven
 				Group groupLetters = match.Groups["subLetter"];
 				Group groupNumber = match.Groups["subNumber"];
 				Group groupSection = match.Groups["section"];
+				Group groupSubsection = match.Groups["subsection"];
 
 				if (groupLetters.Success)
 				{
 					ret[1] = Numerals.AlphabeticNumerals.ToInteger(groupLetters.Value);
 					if (groupSection.Success)
 						ret[2] = int.Parse(groupSection.Value);
+					if (groupSubsection.Success)
+						ret[3] = int.Parse(groupSubsection.Value);
 				}
 				else if (groupNumber.Success)
 				{
@@ -108,7 +111,7 @@ namespace Sytato.DataTypes.GrammarDriven
 		}
 
 		private static readonly Regex s_reStringFormatFreference =
-			new Regex(@"^(?'text'[0-9]+)(\.((?'subLetter'[a-z]+)|(?'subNumber'[0-9]+))(\.(?'section'[0-9]+))?)?$",
+			new Regex(@"^(?'text'[0-9]+)(\.((?'subLetter'[a-z]+)(\.(?'section'[0-9]+)(\.(?'subsection'[0-9]+))?)?|(?'subNumber'[0-9]+)(\.(?'section'[0-9]+))?))?$",
 				RegexOptions.CultureInvariant | RegexOptions.ExplicitCapture | RegexOptions.IgnoreCase |
 				RegexOptions.IgnorePatternWhitespace);
 	}
