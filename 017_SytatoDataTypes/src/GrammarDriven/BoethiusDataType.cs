@@ -64,13 +64,13 @@ namespace Sytato.DataTypes.GrammarDriven
 					if (nValuesCount > 2)
 					{
 						// A third value of 0 prints as "pref" only for work 1, books 1 and 5. Any
-						// other zero is left out, so [1,3,0,0,7] prints as "1.3.7".
+						// other zero is left out unless a letter follows, so [1,3,0,0,7] prints as "1.3.7".
 						if (vals[2] == 0 && vals[0] == 1 && (vals[1] == 1 || vals[1] == 5))
 						{
 							sb.Append(".");
 							sb.Append("pref");
 						}
-						else if (vals[2] != 0)
+						else if (vals[2] != 0 || (vals[0] == 2 && nValuesCount > 3))
 						{
 							sb.Append(".");
 							sb.Append(vals[2].ToString(CultureInfo.InvariantCulture));
