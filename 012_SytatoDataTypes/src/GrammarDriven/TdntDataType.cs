@@ -93,12 +93,12 @@ namespace Sytato.DataTypes.GrammarDriven
 									},
 									new Terminal<string, GrammarParsingResult>(
 										str => new GrammarParsingResult(str) { NumberStyle = NumberStyle.Arabic, NumericValue = Int32.Parse(str) },
-										str => Regex.IsMatch(str, "[0-9]{1,2}")
+										str => Regex.IsMatch(str, "^[0-9]{1,2}$")
 									),
 									MatchString(",", culture, parseType),
 									new Terminal<string, GrammarParsingResult>(
 										str => new GrammarParsingResult(str) { NumberStyle = NumberStyle.Arabic, NumericValue = Int32.Parse(str) },
-										str => Regex.IsMatch(str, "[0-9]{3}")
+										str => Regex.IsMatch(str, "^[0-9]{3}$")
 									)
 								)
 							)
