@@ -88,9 +88,9 @@ namespace Sytato.DataTypes.GrammarDriven
                                 return new GrammarParsingResult(list.Aggregate("", (str, result) => str + result.Original))
                                 { NumberStyle = NumberStyle.Arabic, NumericValue = list[0].NumericValue * 1000 + list[2].NumericValue };
                             },
-                            new Terminal<string, GrammarParsingResult>((str) => new GrammarParsingResult(str) { NumberStyle = NumberStyle.Arabic, NumericValue = int.Parse(str) }, (str) => Regex.IsMatch(str, @"[0-9]{1,2}")),
+                            new Terminal<string, GrammarParsingResult>((str) => new GrammarParsingResult(str) { NumberStyle = NumberStyle.Arabic, NumericValue = int.Parse(str) }, (str) => Regex.IsMatch(str, @"^[0-9]{1,2}$")),
                             MatchString(",", culture, parseType),
-                            new Terminal<string, GrammarParsingResult>((str) => new GrammarParsingResult(str) { NumberStyle = NumberStyle.Arabic, NumericValue = int.Parse(str) }, (str) => Regex.IsMatch(str, @"[0-9]{3}"))));
+                            new Terminal<string, GrammarParsingResult>((str) => new GrammarParsingResult(str) { NumberStyle = NumberStyle.Arabic, NumericValue = int.Parse(str) }, (str) => Regex.IsMatch(str, @"^[0-9]{3}$"))));
                 }));
             // The localized words for volume, page and line, looked up by name from
             // VolumeWord-default, PageWord-default and LineWord-default.
