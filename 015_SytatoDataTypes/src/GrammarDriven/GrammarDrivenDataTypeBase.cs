@@ -253,7 +253,7 @@ namespace Sytato.DataTypes.GrammarDriven
                         int[] anStartFields = StartHierarchy.Select(fnGetValue).TrimEndWhere(n => n == null).Select((nValue, nIndex) => nValue ?? dictDefaults.GetOrAddValue(StartHierarchy[nIndex])).ToArray();
                         EnumerableUtility.ForEach(anStartFields.Select((nValue, nIndex) => new { Key = StartHierarchy[nIndex], Value = nValue }), pair => dictDefaults[pair.Key] = pair.Value);
                         int[] anEndFields = EndHierarchy.Select(fnGetValue).TrimEndWhere(n => n == null).Select((nValue, nIndex) => nValue ?? (nIndex < anStartFields.Length ? anStartFields[nIndex] : 0)).ToArray();
-                        AdjustNaturalRanges(result.Result, anStartFields, anEndFields);
+                        AdjustNaturalRanges(parseResult, anStartFields, anEndFields);
                         // The end values are recorded under start hierarchy names by index. This
                         // assumes both hierarchies list their levels in the same order, so the
                         // next item inherits from the range end.
@@ -351,7 +351,7 @@ namespace Sytato.DataTypes.GrammarDriven
                         int[] anStartFields = StartHierarchy.Select(fnGetValue).TrimEndWhere(n => n == null).Select((nValue, nIndex) => nValue ?? dictDefaults.GetOrAddValue(StartHierarchy[nIndex])).ToArray();
                         EnumerableUtility.ForEach(anStartFields.Select((nValue, nIndex) => new { Key = StartHierarchy[nIndex], Value = nValue }), pair => dictDefaults[pair.Key] = pair.Value);
                         int[] anEndFields = EndHierarchy.Select(fnGetValue).TrimEndWhere(n => n == null).Select((nValue, nIndex) => nValue ?? (nIndex < anStartFields.Length ? anStartFields[nIndex] : 0)).ToArray();
-                        AdjustNaturalRanges(result.Result, anStartFields, anEndFields);
+                        AdjustNaturalRanges(parseResult, anStartFields, anEndFields);
                         EnumerableUtility.ForEach(anEndFields.Select((nValue, nIndex) => new { Key = StartHierarchy[nIndex], Value = nValue }), pair => dictDefaults[pair.Key] = pair.Value);
 
                         int nRefStart = nPosition;
@@ -608,13 +608,13 @@ namespace Sytato.DataTypes.GrammarDriven
                                 {
                                     NumberStyle = NumberStyle.Arabic,
                                     NumericValue = int.Parse(str)
-                                }, str => Regex.IsMatch(str, "[0-9]{1,2}")),
+                                }, str => Regex.IsMatch(str, "^[0-9]{1,2}$")),
                                 MatchString(",", culture, parseType),
                                 new Terminal<string, GrammarParsingResult>(str => new GrammarParsingResult(str)
                                 {
                                     NumberStyle = NumberStyle.Arabic,
                                     NumericValue = int.Parse(str)
-                                }, str => Regex.IsMatch(str, "[0-9]{3}"))
+                                }, str => Regex.IsMatch(str, "^[0-9]{3}$"))
                             }))));
 
             // Subclass terminals are added before tables and modifiers so productions can refer to
