@@ -137,8 +137,9 @@ $", RegexOptions.ExplicitCapture | RegexOptions.IgnorePatternWhitespace | RegexO
 		/// <summary>
 		/// The result is laid out as section, kind, third field, fourth field. The kind is not
 		/// written in the text; it comes from the second segment: 0 when that is digits, 1 when it
-		/// is letters, and this method never produces 2. Examples: "5" gives {5}, "5.3" gives {5,
-		/// 0, 3}, and "5.c.4" gives {5, 1, value of c from AlphabeticNumerals, 4}.
+		/// is letters, and 2 when digits follow digits. Examples: "5" gives {5}, "5.3" gives {5,
+		/// 0, 3}, "5.3.4" gives {5, 2, 3, 4}, and "5.c.4" gives {5, 1, value of c from
+		/// AlphabeticNumerals, 4}.
 		/// </summary>
 		protected override int[] PointValuesFromStringData(StringSegment segData)
 		{
@@ -172,6 +173,9 @@ $", RegexOptions.ExplicitCapture | RegexOptions.IgnorePatternWhitespace | RegexO
 
 			if (match.Groups["segment3number"].Success)
 			{
+				// PointToStringData writes digits after digits only for kind 2.
+				if (match.Groups["segment2number"].Success)
+					values[1] = 2;
 				values.Add(int.Parse(match.Groups["segment3number"].Value, NumberStyles.None,
 				                     CultureInfo.InvariantCulture));
 			}
