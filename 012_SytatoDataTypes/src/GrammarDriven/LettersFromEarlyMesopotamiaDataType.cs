@@ -93,10 +93,15 @@ namespace Sytato.DataTypes.GrammarDriven
 							}
 							else
 							{
+								// Four values: the column, if any, goes before the prime, as in
+								// "12.3.p", which reads back into slots 2 and 3.
+								if(page != 0)
+								{
+									sbName.Append('.');
+									sbName.Append(page.ToString());
+								}
 								sbName.Append('.');
 								sbName.Append(AlphabeticNumerals.ToLowerCaseString(line));
-								sbName.Append('.');
-								sbName.Append(page.ToString());
 							}
 						}
 						else
