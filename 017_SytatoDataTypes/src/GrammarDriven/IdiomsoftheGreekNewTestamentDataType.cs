@@ -132,7 +132,7 @@ namespace Sytato.DataTypes.GrammarDriven
 
 		private static readonly Regex s_reIdiomsoftheGreekNewTestamentDataTypeReference = new Regex(@"^
 	(?'segment1'[0-9]+)
-	(\.(?'segment2'[0-9])
+	(\.(?'segment2'[0-9]+)
 		(\.(?'segment3'[0-9]+)
 			(\.((?'segment5number'[0-9]+)|(?'segment5letter'[a-z]))
 				(\.(?'segment6'[a-z]+)
