@@ -371,11 +371,12 @@ namespace Sytato.DataTypes.GrammarDriven
         }
 
         /// <summary>
-        /// Parses up to four number-or-letter parts followed by up to two more number parts.
-        /// IgnoreCase lets uppercase letters match the [a-z] classes.
+        /// Parses up to four number-or-letter parts followed by up to two more number parts. The
+        /// first part may be a number with its letter right after it, as PointToStringData writes
+        /// levels 1 and 2. IgnoreCase lets uppercase letters match the [a-z] classes.
         /// </summary>
         private static readonly Regex s_reStringFormatReference = new Regex(
-            @"^((?'field1Number'[0-9]+)|(?'field1Letter'[a-z]))(\.((?'field2Number'[0-9]+)|(?'field2Letter'[a-z]))(\.((?'field3Number'[0-9]+)|(?'field3Letter'[a-z]))(\.((?'field4Number'[0-9]+)|(?'field4Letter'[a-z]))(\.(?'field5Number'[0-9]+)(\.(?'field6Number'[0-9]+))?)?)?)?)?$",
+            @"^((?'field1Number'[0-9]+)(?'field1Letter'[a-z])?|(?'field1Letter'[a-z]))(\.((?'field2Number'[0-9]+)|(?'field2Letter'[a-z]))(\.((?'field3Number'[0-9]+)|(?'field3Letter'[a-z]))(\.((?'field4Number'[0-9]+)|(?'field4Letter'[a-z]))(\.(?'field5Number'[0-9]+)(\.(?'field6Number'[0-9]+))?)?)?)?)?$",
             RegexOptions.ExplicitCapture | RegexOptions.CultureInvariant | RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
 
         /// <summary>
@@ -399,10 +400,10 @@ namespace Sytato.DataTypes.GrammarDriven
             {
                 values[0] = Int32.Parse(groupField1Number.Value);
             }
-            else if (groupField1Letter.Success)
+            if (groupField1Letter.Success)
             {
-                // A leading letter fills slot 1 and leaves slot 0 zero, mirroring output that
-                // omits a zero top number.
+                // The letter fills slot 1. A leading letter leaves slot 0 zero, mirroring output
+                // that omits a zero top number.
                 values[1] = groupField1Letter.Value.ToInteger();
             }
             bool bWasNote = false;
