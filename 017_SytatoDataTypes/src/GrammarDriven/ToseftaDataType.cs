@@ -51,7 +51,7 @@ namespace Sytato.DataTypes.GrammarDriven
                     // terminal from matching the lower-case form.
                     return ((str.Length == 1) ||
                             ((str.Length == 2) && (str[0] == str[1])))
-                    && (str == str.ToUpperInvariant());
+                    && char.IsLetter(str[0]) && (str == str.ToUpperInvariant());
                 }, "upper-letter-extended"));
 
             dictElements.Add("lower-letter-extended", new Terminal<string, GrammarParsingResult>(
@@ -68,7 +68,7 @@ namespace Sytato.DataTypes.GrammarDriven
                     // Mirror of the upper-case test; "aa" passes and "Aa" fails.
                     return ((str.Length == 1) ||
                             ((str.Length == 2) && (str[0] == str[1])))
-                    && (str == str.ToLowerInvariant());
+                    && char.IsLetter(str[0]) && (str == str.ToLowerInvariant());
                 }, "lower-letter-extended"));
         }
 
