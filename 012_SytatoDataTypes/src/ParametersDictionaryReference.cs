@@ -86,9 +86,13 @@ namespace Sytato.DataTypes
         /// <returns>A hash code based on the contents of the Parameters.</returns>
         public override int GetHashCode()
         {
-            // Hashes the saved text with a persistent hash so the value stays the same across
-            // runs. Equal references must save to the same text, or they would hash differently.
-            return StringUtility.GetPersistentHashCode(SaveToString());
+            // Sums the persistent hashes of the pairs, so equal sets in a different order hash alike.
+            int nHash = 0;
+            foreach (KeyValuePair<string, string> kvp in m_dictionary)
+            {
+                nHash = unchecked(nHash + StringUtility.GetPersistentHashCode(kvp.ToString()));
+            }
+            return nHash;
         }
 
 
