@@ -666,7 +666,7 @@ namespace Sytato.DataTypes.Specific
         static string PreprocessPatternSegmentCharacterGroup( string strMatch, LemmaLanguage lemmaLanguage, string strOptions )
         {
             var fnUntransliterateCharacter = s_dictUntransliterateCharacter.GetValueOrDefault( lemmaLanguage ) ;
-            if ( fnUntransliterateCharacter == null )
+            if ( fnUntransliterateCharacter == null || strMatch.Length < 2 )
                 return strMatch ;
 
             // Substring drops the outer brackets, which are added back below.
