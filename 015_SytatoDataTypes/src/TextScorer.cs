@@ -101,7 +101,7 @@ namespace Sytato.DataTypes
         }
 
         /// <summary>
-        /// Remove punctuation. The first character is always kept.
+        /// Remove punctuation.
         /// </summary>
         /// <param name="strText">The string to remove punctuation from.</param>
         /// <returns>The text with punctuation removed.</returns>
@@ -110,9 +110,7 @@ namespace Sytato.DataTypes
             // This first pass only detects punctuation. When there is none, the input string is
             // returned as it is and no builder is allocated.
             bool fFoundPunctuation = false;
-            // The scan starts at index 1 because the first character is never removed. For
-            // example, "(a)" becomes "(a".
-            for (int i = 1; i < strText.Length; i++)
+            for (int i = 0; i < strText.Length; i++)
             {
                 UnicodeCategory uc = CharUnicodeInfo.GetUnicodeCategory(strText, i);
                 switch (uc)
@@ -139,10 +137,8 @@ namespace Sytato.DataTypes
                 // The result can never be longer than the input, so the input length is enough
                 // capacity.
                 StringBuilder sbNew = new StringBuilder(strText.Length);
-                // The first character is copied unconditionally, even when it is punctuation.
-                sbNew.Append(strText[0]);
 
-                for (int i = 1; i < strText.Length; i++)
+                for (int i = 0; i < strText.Length; i++)
                 {
                     UnicodeCategory uc = CharUnicodeInfo.GetUnicodeCategory(strText[i]);
                     switch (uc)
