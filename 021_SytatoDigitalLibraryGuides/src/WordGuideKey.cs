@@ -269,17 +269,21 @@ namespace Sytato.DigitalLibrary.Guides
                 {
                     string strWordNumber;
                     DataTypeReference refWordNumber = null;
-                    // The glosses entry written by OnSave is not read here, so a loaded lemma key
-                    // has null Glosses.
                     if (dictKey.TryGetValue("word-number", out strWordNumber))
                     {
                         refWordNumber = DataTypeManager.Instance.LoadReference(strWordNumber);
                     }
 
+                    // The glosses entry written by OnSave is read back, split at "; ".
+                    string strGlosses;
+                    ReadOnlyCollection<string> collGlosses = null;
+                    if (dictKey.TryGetValue("glosses", out strGlosses))
+                        collGlosses = new ReadOnlyCollection<string>(strGlosses.Length == 0 ? new string[0] : strGlosses.Split(new[] { "; " }, StringSplitOptions.None));
+
                     // Only FormatException is caught, and it leads to a null result. A reference
                     // of another type fails the cast with InvalidCastException, which is not
                     // caught.
-                    return new WordGuideKey((LemmaReference) DataTypeManager.Instance.LoadReference(lemma), null, strSrId, refWordNumber);
+                    return new WordGuideKey((LemmaReference) DataTypeManager.Instance.LoadReference(lemma), collGlosses, strSrId, refWordNumber);
                 }
                 catch (FormatException)
                 {
