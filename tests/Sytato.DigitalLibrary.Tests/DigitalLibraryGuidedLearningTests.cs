@@ -78,6 +78,20 @@ namespace Sytato.DigitalLibrary.Tests
 			}
 		}
 
+		// A template update whose work is canceled before it starts ends with no result.
+		[Fact]
+		public void CanceledTemplateFetchEndsWithoutAResult()
+		{
+			using (var canceled = new System.Threading.CancellationTokenSource())
+			{
+				canceled.Cancel();
+				var client = new GuidedLearningTemplateClient(m_settings);
+				var fetch = Task.Run(() => client.GetTemplates(null, WorkState.FromCancellationToken(canceled.Token)));
+				Assert.True(fetch.Wait(TimeSpan.FromSeconds(30)));
+				Assert.Null(fetch.Result);
+			}
+		}
+
 		private GuidedLearningManager CreateManager(string install)
 		{
 			var manager = new GuidedLearningManager(new GuidedLearningManagerSettings { GuidedLearningManagerPath = Path.Combine(m_folder, install), ProductId = "desktop" });

@@ -203,6 +203,22 @@ namespace Sytato.DigitalLibrary.Tests
 			}
 		}
 
+		// Hebrew over two lines, both words with a hateph vowel (superscript in the scientific form): every run is kept,
+		// the line break too.
+		[Fact]
+		public void TransliteratesHebrewOverALineBreakIntoRuns()
+		{
+			var runs = HebrewTransliteration.Transliterate("\u05D0\u05B2\u05E0\u05B4\u05D9\n \u05D0\u05B2\u05E0\u05B4\u05D9", HebrewTransliterationFormat.Scientific);
+			Assert.Equal("\u02BE\u01CEn\u00EE\n \u02BE\u01CEn\u00EE", string.Concat(runs.Cast<Sytato.RichText.RichTextRun>().Select(x => x.Text)).Normalize(NormalizationForm.FormC));
+		}
+
+		// An unaccented qamets before a consonant with hateph qamets is the short o (tsohorayim, noon).
+		[Fact]
+		public void TransliteratesAQametsBeforeHatephQametsAsShort()
+		{
+			Assert.Equal("tsohorayim", HebrewTransliteration.TransliterateSpecialHebrew("\u05E6\u05B8\u05D4\u05B3\u05E8\u05B7\u05D9\u05B4\u05DD", HebrewTransliterationFormat.SBLGeneral, HebrewTransliterationOption.Normal));
+		}
+
 		private static LibraryCatalogSubmitRecordInfo Record(string strResourceId, string strTitle, string strType)
 		{
 			return new LibraryCatalogSubmitRecordInfo { ResourceId = strResourceId, Title = Sytato.Globalization.SortTitleUtility.CreateSortableTitle(strTitle, new LanguageName("en")), Type = strType, AbbreviatedTitle = strTitle };

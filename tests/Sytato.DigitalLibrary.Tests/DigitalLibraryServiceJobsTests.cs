@@ -79,7 +79,8 @@ namespace Sytato.DigitalLibrary.Tests
 		}
 
 		// Going online fetches the service's story map into the cache and indexes it; the map is found by a word of its
-		// title, and a second manager that stays offline still lists it from the cache.
+		// title and by its search reference of the lowest priority (1), and a second manager that stays offline still lists
+		// it from the cache.
 		[Fact]
 		public void AtlasManagerSynchronizesMapsAndSearchesThem()
 		{
@@ -87,7 +88,8 @@ namespace Sytato.DigitalLibrary.Tests
 			{
 				Uri uri = host.Register("atlas", new AtlasHandler());
 				var settings = new WebServiceRequestSettings { AuthorizationHeader = "user1" };
-				PublishStoryMap(uri, settings, "LLS:PAUL", "Journeys of Paul");
+				var acts134 = Sytato.DataTypes.CommonDataTypes.Bible.CreateReference(Sytato.DataTypes.Bible.CanonicalBibleBookNumber.Acts, 13, 4);
+				PublishStoryMap(uri, settings, "LLS:PAUL", "Journeys of Paul", "[{\"reference\":\"" + acts134.SaveToString() + "\",\"priority\":1}]");
 				PublishStoryMap(uri, settings, "LLS:EXODUS", "The Exodus");
 				string strId;
 
@@ -103,6 +105,8 @@ namespace Sytato.DigitalLibrary.Tests
 					Assert.Equal(new[] { "Journeys of Paul", "The Exodus" }, maps.Select(x => x.MapInfo.Title).OrderBy(x => x));
 					AtlasMapItem found = maps.GetMapsMatchingSearchQuery(QueryParser.Parse("Paul"), WorkState.None).Single();
 					Assert.Equal("Journeys of Paul", found.MapInfo.Title);
+					var query = new Sytato.SearchEngine.TermQueryNode(new Sytato.SearchEngine.DataTypeReferenceQueryTerm(acts134, Sytato.SearchEngine.DataTypeReferenceMatch.Intersect, false, null, null));
+					Assert.Equal("Journeys of Paul", Assert.Single(maps.GetMapsMatchingSearchQuery(query, WorkState.None)).MapInfo.Title);
 					strId = found.MapInfo.MapIdentifier.Id;
 				}
 				using (var offline = CreateAtlasManager(uri, settings))
@@ -161,13 +165,34 @@ namespace Sytato.DigitalLibrary.Tests
 			}
 		}
 
+		// A device registration whose service cannot be reached still answers: the callback gets null.
+		[Fact]
+		public void DeviceRegistrationAnswersNullWhenTheServiceFails()
+		{
+			using (var client = new DeviceRegistrationClient())
+			{
+				var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+				listener.Start();
+				int port = ((IPEndPoint) listener.LocalEndpoint).Port;
+				listener.Stop();
+				SetAppSetting("SecureDeviceServicesUri", "http://127.0.0.1:" + port + "/deviceservices/");
+				client.SetWebServiceRequestSettings(new WebServiceRequestSettings { AuthorizationHeader = "u1" });
+
+				bool answered = false;
+				string strDeviceId = "";
+				client.CreateOrUpdateDeviceInfo("hw-1", "Laptop", "Windows", "Windows 10", "Study", x => { strDeviceId = x; answered = true; });
+				PumpUntil(() => answered);
+				Assert.Null(strDeviceId);
+			}
+		}
+
 		private AtlasManager CreateAtlasManager(Uri uri, WebServiceRequestSettings settings)
 		{
 			return new AtlasManager(uri, ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_folder), settings, m_folder, new NoEntityTitles());
 		}
 
 		// The staged definition is posted as JSON: the admin client's staged DTO has no language, which a story map needs.
-		private static void PublishStoryMap(Uri uri, WebServiceRequestSettings settings, string strMapId, string strTitle)
+		private static void PublishStoryMap(Uri uri, WebServiceRequestSettings settings, string strMapId, string strTitle, string strSearchReferencesJson = "[]")
 		{
 			string strId = strMapId.Replace(':', '$');
 			using (var web = new WebClient())
@@ -175,7 +200,7 @@ namespace Sytato.DigitalLibrary.Tests
 				web.Headers["Authorization"] = settings.AuthorizationHeader;
 				web.Headers["Content-Type"] = "application/json";
 				web.UploadString(new Uri(uri, "admin/maps/stage/" + strId), "{\"resourceId\":\"" + strMapId + "\",\"kind\":\"StoryMap\",\"language\":\"en\",\"title\":\"" + strTitle +
-					"\",\"richTextTitle\":\"" + strTitle + "\",\"styleIds\":[\"terrain\"],\"bounds\":{\"upperLeft\":{\"latitude\":40,\"longitude\":30},\"lowerRight\":{\"latitude\":30,\"longitude\":40}},\"defaultCenter\":{\"latitude\":35,\"longitude\":35},\"defaultZoom\":5,\"minZoom\":1,\"maxZoom\":9,\"importance\":1,\"categories\":[],\"searchReferences\":[]}");
+					"\",\"richTextTitle\":\"" + strTitle + "\",\"styleIds\":[\"terrain\"],\"bounds\":{\"upperLeft\":{\"latitude\":40,\"longitude\":30},\"lowerRight\":{\"latitude\":30,\"longitude\":40}},\"defaultCenter\":{\"latitude\":35,\"longitude\":35},\"defaultZoom\":5,\"minZoom\":1,\"maxZoom\":9,\"importance\":1,\"categories\":[],\"searchReferences\":" + strSearchReferencesJson + "}");
 			}
 			AtlasClient admin = AtlasClient.CreateAdminAtlasClient(uri, new JsonWebServiceClientSettings { RequestSettings = settings }, "Staged");
 			Assert.True(admin.UploadHotspotFeaturesAsync(strMapId, "1", "terrain", new ReadOnlyCollection<HotSpotFeatureDto>(new[] { new HotSpotFeatureDto { Key = "city", Feature = "{}" } })).Result.OK);
