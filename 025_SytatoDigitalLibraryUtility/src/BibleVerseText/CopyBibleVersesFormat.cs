@@ -268,7 +268,7 @@ namespace Sytato.DigitalLibrary.Utility.BibleVerseText
 
                             // Once the end of the footnote that set nFootnoteDepth is reached,
                             // inheritance is turned back on for the rest of the span.
-                            if (nDepth == nFootnoteDepth)
+                            if (nDepth + 1 == nFootnoteDepth)
                             {
                                 nFootnoteDepth = -1;
                             }
