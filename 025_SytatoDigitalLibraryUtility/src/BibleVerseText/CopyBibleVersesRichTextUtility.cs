@@ -62,7 +62,7 @@ namespace Sytato.DigitalLibrary.Utility.BibleVerseText
 			{
 				// With depth allowed, a pending reopen counts as content even when the current
 				// list is empty.
-				return m_listRichText.Any() || m_bAllowDepth && m_bMustAddDepth;
+				return m_listRichText.Any() || m_bAllowDepth && m_bMustAddDepth && m_listDepth.Any();
 			}
 
 			public IEnumerable<RichTextElement> EndSegment()
