@@ -287,6 +287,34 @@ namespace Sytato.DigitalLibrary.Tests
 			}
 		}
 
+		// Word counts asked for several references at once credit each stored row to every reference it overlaps.
+		[Fact]
+		public void ReferenceWordCountsCreditEveryOverlappingReference()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "dlB-counts-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				Func<string, DataTypeReference> load = DataTypeManager.Instance.LoadReference;
+				using (var manager = new ReferenceWordCountManager(folder))
+				{
+					manager.SetResourceData("LLS:1", "v1", id => new[]
+					{
+						new ReferenceWordCountManager.ReferenceAndWordCount { Reference = load("bible.64.3.16"), WordCount = 25 },
+						new ReferenceWordCountManager.ReferenceAndWordCount { Reference = load("bible.64.3.17"), WordCount = 20 },
+					});
+
+					var counts = manager.GetWordCounts("LLS:1", "v1", new[] { load("bible.64.3"), load("bible.64.3.16") });
+					Assert.Equal(45, counts[load("bible.64.3")]);
+					Assert.Equal(25, counts[load("bible.64.3.16")]);
+				}
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+
 		// The host's digital-library service as the notes stack needs it for notes without resources.
 		private sealed class NotesLibrary : INotesDigitalLibraryService
 		{

@@ -219,6 +219,59 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.Equal("tsohorayim", HebrewTransliteration.TransliterateSpecialHebrew("\u05E6\u05B8\u05D4\u05B3\u05E8\u05B7\u05D9\u05B4\u05DD", HebrewTransliterationFormat.SBLGeneral, HebrewTransliterationOption.Normal));
 		}
 
+		// The upgrade to the Session preferences schema keeps a plain preference beside a "User/x/Name" one, and a second
+		// user's row for the same name does not break the unique index.
+		[Theory]
+		[InlineData("Library/First", "first")]
+		[InlineData("User/b/Theme", "light")]
+		public void PreferencesUpgradeToSessionSchemaKeepsEveryPreference(string strSyncId, string strValue)
+		{
+			bool bPrefixed = strSyncId.StartsWith("User/", StringComparison.Ordinal);
+			string strStoredSyncId = bPrefixed ? strSyncId : Lorvinix.Sync.SyncUtility.CreateLegalIdFromText(strSyncId);
+			using (var connection = Sytato.Utility.SQLite.SQLiteUtility.CreateDefaultConnection(Path.Combine(m_strFolder, "Preferences.db")))
+			using (var command = connection.CreateCommand())
+			{
+				connection.Open();
+				command.CommandText = @"
+					create table Info (Version integer not null);
+					insert into Info (Version) values (22);
+					create table SyncInfo (ClientId text, ServerId text, LastKnownPermissionMilestone text, LastKnownItemMilestone text);
+					insert into SyncInfo (ClientId) values ('c');
+					create table Preferences (SyncId text not null, Prefs text not null, Modified text, SyncState int not null, SyncRevision integer);
+					create unique index Preferences_SyncId on Preferences(SyncId);
+					insert into Preferences (SyncId, Prefs, SyncState) values ('User/a/Theme', '""dark""', 0);
+					insert into Preferences (SyncId, Prefs, SyncState) values ('" + strStoredSyncId + "', '\"" + strValue + "\"', 0);";
+				command.ExecuteNonQuery();
+			}
+
+			using (var manager = new LorvinixPreferencesManager(Sytato.Utility.Data.ConnectorProviderFactory.CreateLocalFileDatabaseFactory(m_strFolder)))
+			{
+				var preferences = (Sytato.Utility.Preferences.IPreferencesManager) manager;
+				Assert.Equal("dark", preferences.GetPreferenceValue<string>("Theme"));
+				if (!bPrefixed)
+					Assert.Equal(strValue, preferences.GetPreferenceValue<string>(strSyncId));
+			}
+		}
+
+		// MARC-8 text that goes from Greek to an ANSEL letter and back to basic Latin encodes the switch back to Latin.
+		[Fact]
+		public void Marc8EncodesLatinAfterGreekAndAnsel()
+		{
+			var encoding = new Marc8Encoding();
+			Assert.Equal("\u03B1\u0141b", encoding.GetString(encoding.GetBytes("\u03B1\u0141b")).Normalize());
+		}
+
+		// A label attribute from the service that is untyped but has values (a Date written out as none) converts back,
+		// as does a typed attribute with no values.
+		[Fact]
+		public void LabelAttributesFromTheServiceConvertBack()
+		{
+			var untyped = LabelEntryAttributeTypeHelper.ToLabelEntryAttribute(new Lorvinix.Documents.Contracts.Labels.V1.LabelAttributeData { Name = "when", Type = Lorvinix.Documents.Contracts.Labels.V1.LabelAttributeType.None, Values = new[] { "2024" }.ToList().AsReadOnly() });
+			Assert.Equal(LabelEntry.LabelEntryAttributeType.Any, untyped.Type);
+			var typed = LabelEntryAttributeTypeHelper.ToLabelEntryAttribute(new Lorvinix.Documents.Contracts.Labels.V1.LabelAttributeData { Name = "who", Type = Lorvinix.Documents.Contracts.Labels.V1.LabelAttributeType.String, Values = new string[0].ToList().AsReadOnly() });
+			Assert.Equal(LabelEntry.LabelEntryAttributeType.String, typed.Type);
+		}
+
 		private static LibraryCatalogSubmitRecordInfo Record(string strResourceId, string strTitle, string strType)
 		{
 			return new LibraryCatalogSubmitRecordInfo { ResourceId = strResourceId, Title = Sytato.Globalization.SortTitleUtility.CreateSortableTitle(strTitle, new LanguageName("en")), Type = strType, AbbreviatedTitle = strTitle };
