@@ -218,7 +218,6 @@ namespace Sytato.DigitalLibrary.RichText
 							yield return new RichTextEndElement();
 							break;
 						case "tr":
-						case "th":
 							RichTextTableRow tableRow = new RichTextTableRow();
 							ReadFormatting(tableRow);
 							m_reader.Read();
@@ -232,6 +231,7 @@ namespace Sytato.DigitalLibrary.RichText
 							yield return new RichTextEndElement();
 							break;
 						case "td":
+						case "th":
 							RichTextTableCell tableCell = new RichTextTableCell();
 							ReadFormatting(tableCell);
 							m_reader.Read();
@@ -264,11 +264,14 @@ namespace Sytato.DigitalLibrary.RichText
 							ReadFormatting(list);
 							m_reader.Read();
 							yield return list;
-							// Lists are read without checking bHasChildren, so an empty list tag
-							// makes the Read after this loop skip one node past the list.
-							foreach (RichTextElement element in GetNodesFromBlocks(GetNodesFromBlocksBehavior.RequireBlockContent))
-								yield return element;
-							m_reader.Read();
+							// An empty list tag has no content or end tag, so both are read only
+							// when the list has children.
+							if (bHasChildren)
+							{
+								foreach (RichTextElement element in GetNodesFromBlocks(GetNodesFromBlocksBehavior.RequireBlockContent))
+									yield return element;
+								m_reader.Read();
+							}
 							yield return new RichTextEndElement();
 							break;
 						case "li":
@@ -330,7 +333,7 @@ namespace Sytato.DigitalLibrary.RichText
 							foreach (RichTextElement element in seqInlines)
 								yield return element;
 
-							if (bIsBlockElement)
+							if (bIsBlockElement && bHasChildren)
 								m_reader.Read();
 
 							yield return new RichTextEndElement();
