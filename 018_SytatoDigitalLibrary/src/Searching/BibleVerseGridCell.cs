@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Sytato.DataTypes.Bible;
 using Sytato.Utility;
@@ -37,7 +38,11 @@ namespace Sytato.DigitalLibrary.Searching
         internal BibleVerseGridCell SetPreview(ReadOnlyCollection<PreviewSegment> preview)
         {
             Verify.IsTrue(m_preview == null || !PreviewSegmentUtility.Intersects(m_preview, preview));
-            return new BibleVerseGridCell(m_reference, preview);
+            if (m_preview == null || preview == null)
+                return new BibleVerseGridCell(m_reference, preview);
+            List<PreviewSegment> combined = new List<PreviewSegment>(m_preview);
+            combined.AddRange(preview);
+            return new BibleVerseGridCell(m_reference, combined.AsReadOnly());
         }
 
         /// <summary>
