@@ -104,9 +104,9 @@ namespace Sytato.DigitalLibrary.Searching
                     // How many of this book's tag rows fall on earlier pages, so its previews
                     // resume mid-book on a later page.
                     var resourceSkipCount = Math.Max(0, skipCount - itemCount);
-                    // Caps tags so the page holds at most 49 rows besides the current header; it
-                    // uses the list size before this book's header is added.
-                    var resourceTakeCount = Math.Min(49 - list.Count, m_resultLimitPerResource);
+                    // Takes this book's tag rows that fall on this page: up to the page's last row
+                    // or the book's last visible row, less the tags shown on earlier pages.
+                    var resourceTakeCount = Math.Min(resourceItemCount, takeCount) - itemCount - resourceSkipCount;
 
                     var metadataProvider = new LocalResourceSearchResultMetadataProvider(resource.DocumentId, m_libraryCatalog);
                     list.Add(new UserReferenceTagsSearchResult(resource.DocumentId, resource.HitCount, itemOffset, resourceSkipCount, resourceTakeCount, metadataProvider));
@@ -323,7 +323,7 @@ namespace Sytato.DigitalLibrary.Searching
         private int GetItemCount(string resourceId)
         {
             var totalCount = 0;
-            foreach (var resource in m_resourceCollection.Resources)
+            foreach (var resource in m_resourceCollection.Resources.Take(m_resourceLimit))
             {
                 totalCount++;
 
