@@ -374,7 +374,7 @@ namespace Sytato.DigitalLibrary.Searching
                     articleHits = m_libApiClient.GetArticleHitsAsync(state, documentId, Query, 0, c_preferredMaximumSearchResultsPerResource).Result ?? ListUtility.CreateReadOnlyCollection<LibApiArticleSearchHit>();
                     lock (m_contentResults)
                     {
-                        m_contentResults.Add(documentId, articleHits);
+                        m_contentResults[documentId] = articleHits;
                     }
                 }
                 // Hit i is matched to the placeholder with ArticleId i, so hits must arrive in the
