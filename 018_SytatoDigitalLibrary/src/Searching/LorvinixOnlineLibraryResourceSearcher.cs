@@ -82,11 +82,11 @@ namespace Sytato.DigitalLibrary.Searching
 
 			foreach (CollapsableResource resource in allResults.Resources)
 			{
-				RemoteCollapsableResource remoteResults = resource as RemoteCollapsableResource;
-				// Every loaded resource must be a RemoteCollapsableResource; any other type fails
+				LorvinixOnlineBookResult lorvinixResult = resource as LorvinixOnlineBookResult;
+				// Every loaded resource must be a LorvinixOnlineBookResult; any other type fails
 				// here instead of yielding a result.
-				Verify.IsNotNull(remoteResults);
-				yield return GetResultForResource(remoteResults);
+				Verify.IsNotNull(lorvinixResult);
+				yield return lorvinixResult;
 			}
 		}
 
