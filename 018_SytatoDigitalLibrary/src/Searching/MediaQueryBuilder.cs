@@ -77,11 +77,11 @@ namespace Sytato.DigitalLibrary.Searching
             QueryNode node;
             Query queryToExecute;
 
-            // A lone "*" wildcard query means the text matches everywhere, so the media terms are
-            // ANDed and no proximity search is run.
+            // A lone "*" wildcard query means the text matches everywhere, so media of any of the
+            // chosen kinds match and no proximity search is run.
             if (queryTerm != null && queryTerm.Match == TextMatch.WildcardText && queryTerm.Text == "*")
             {
-                node = new TermQueryNode(new AndEqualsQueryTerm(terms), MediaQueryTermId);
+                node = new TermQueryNode(new MultiQueryTerm(terms), MediaQueryTermId);
                 queryToExecute = new Query(strQueryText, node, range);
             }
             else
