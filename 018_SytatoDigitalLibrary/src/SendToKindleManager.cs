@@ -400,6 +400,8 @@ namespace Sytato.DigitalLibrary
 			// ends polling and is reported as not successful.
 			while (jobResponse == null || (jobResponse.Ok != null && jobResponse.Ok.State == "processing"))
 			{
+				yield return AsyncActions.AllowCancel;
+
 				if (hadWebError)
 				{
 					// The first GetJob failure counts as attempt 1, so up to three delayed retries
@@ -439,6 +441,8 @@ namespace Sytato.DigitalLibrary
 					hadWebError = true;
 				}
 			}
+
+			yield return AsyncActions.AllowCancel;
 
 			var wasSendToKindleSuccessful = false;
 			if (jobResponse.Ok != null)
@@ -528,6 +532,12 @@ namespace Sytato.DigitalLibrary
 				// dispatcher thread.
 				model.KindleEmail = email;
 				onSuccess();
+			}
+			else
+			{
+				Log.Error("SendToKindle service returned an unknown state for linking account");
+				yield return AsyncActions.SwitchToSyncContext;
+				onFailure();
 			}
 		}
 
