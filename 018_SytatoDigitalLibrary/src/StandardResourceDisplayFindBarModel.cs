@@ -47,6 +47,7 @@ namespace Sytato.DigitalLibrary
                 // Cancel the pending find before dropping the display, because StopCurrentFind
                 // calls back into m_display.
                 StopCurrentFind();
+                StopIncrementalFind();
 
                 m_display.FindCompleted -= ResourceDisplay_FindCompleted;
                 m_display = null;
