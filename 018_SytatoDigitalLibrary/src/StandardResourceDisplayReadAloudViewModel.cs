@@ -42,9 +42,9 @@ namespace Sytato.DigitalLibrary
         {
             if( m_currentTextRange != null )
             {
-                // CharacterCount is counted from the start of the spoken text, so the offset is
-                // measured from the current range's start.
-                var tmpTextRangeMove = m_currentTextRange.Start.Move( ResourceTextUnit.Character, e.CharacterCount );
+                // CharacterPosition is counted from the start of the spoken text, so the offset is
+                // measured from the start of the range being spoken.
+                var tmpTextRangeMove = m_spokenRangeStart.Move( ResourceTextUnit.Character, e.CharacterPosition );
                 if( tmpTextRangeMove.Start.CompareTo( m_currentTextRange.End ) < 0 )
                 {
                     m_currentTextRange = m_currentTextRange.End.Union( tmpTextRangeMove );
@@ -88,6 +88,7 @@ namespace Sytato.DigitalLibrary
 
             if( !StringUtility.IsNullOrEmpty( strText ) )
             {
+                m_spokenRangeStart = m_currentTextRange.Start;
                 m_speechSynth.SpeakAsync( strText );
                 IsPlaying = true;
             }
@@ -321,5 +322,6 @@ namespace Sytato.DigitalLibrary
         SpeechSynthesizer m_speechSynth;
         ResourceTextRange m_endingTextRange;
         ResourceTextRange m_currentTextRange;
+        ResourceTextRange m_spokenRangeStart;
     }
 }
