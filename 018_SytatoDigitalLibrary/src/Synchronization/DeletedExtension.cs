@@ -22,6 +22,7 @@ namespace Sytato.DigitalLibrary.Synchronization
 
 		public void ReadXml(XmlReader reader)
 		{
+			reader.Skip();
 		}
 
 		public void WriteXml(XmlWriter writer)
