@@ -174,7 +174,7 @@ namespace Sytato.DigitalLibrary.Synchronization
             var author = syndicationItem.Authors.SingleOrDefault();
             if( author == null ) { return null; }
 
-            var userIdExtension = syndicationItem.ElementExtensions.ReadElementExtensions<UserIdExtension>( "userId", "http://services.lorvinix.com/sync/v1/" ).SingleOrDefault();
+            var userIdExtension = author.ElementExtensions.ReadElementExtensions<UserIdExtension>( "userId", "http://services.lorvinix.com/sync/v1/" ).SingleOrDefault();
             return userIdExtension != null ? userIdExtension.LorvinixUserId : null;
         }
 
