@@ -7,7 +7,7 @@ using Sytato.Utility;
 namespace Sytato.DigitalLibrary.Synchronization
 {
 	/// <summary>
-	/// Create and Update log SyncUpdateException rather than rethrowing, so callers cannot tell a
+	/// Create and Update log SyncUpdateException and then rethrow it, so callers can tell a
 	/// failed sync from a successful one.
 	/// </summary>
 	public abstract class SyncEntityBase<TContent> : IDisposable where TContent : class, new()
@@ -24,6 +24,7 @@ namespace Sytato.DigitalLibrary.Synchronization
 			{
 				string msg = StringUtility.FormatInvariant("Error creating new sync item from repository content - {0}", ex);
 				Log.Error(msg);
+				throw;
 			}
 		}
 
@@ -37,6 +38,7 @@ namespace Sytato.DigitalLibrary.Synchronization
 			{
 				string msg = StringUtility.FormatInvariant("Error updating sync item from repository content - {0}", ex);
 				Log.Error(msg);
+				throw;
 			}
 		}
 

@@ -153,6 +153,7 @@ namespace Sytato.DigitalLibrary.Synchronization
 					{
 						SyncEntityBase<TContent> entity = GetSynchronizableEntity( syncItem.Id );
 						using( entity )
+						try
 						{
 							if( entity.Exists )
 							{
@@ -184,6 +185,12 @@ namespace Sytato.DigitalLibrary.Synchronization
 									success = true;
 								}
 							}
+						}
+						catch( SyncUpdateException )
+						{
+							// The entity has logged the failure; the error keeps the sync date
+							// from moving past this item, so it is downloaded again.
+							context.SyncError = true;
 						}
 					}
 				}
