@@ -522,14 +522,11 @@ namespace Sytato.DigitalLibrary.Synchronization
                     response = webException.Response as HttpWebResponse;
                 }
 
-                if (response != null)
+                // A 404 or 503 reply only logs a warning. It leaves the error flags and dates
+                // as they are.
+                if (response != null && (response.StatusCode == HttpStatusCode.NotFound || response.StatusCode == HttpStatusCode.ServiceUnavailable))
                 {
-                    // A 404 or 503 reply only logs a warning. It leaves the error flags and dates
-                    // as they are.
-                    if (response.StatusCode == HttpStatusCode.NotFound || response.StatusCode == HttpStatusCode.ServiceUnavailable)
-                    {
-                        Log.Warn("Sync v1 service not found or unavailable quitting atempt to sync.");
-                    }
+                    Log.Warn("Sync v1 service not found or unavailable quitting atempt to sync.");
                 }
                 else
                 {
@@ -555,6 +552,11 @@ namespace Sytato.DigitalLibrary.Synchronization
                 {
                     preferences.MostRecentSyncDate = dtOldestSyncDate.Value;
                 }
+            }
+
+            if (!state.SyncErrorCollaborating)
+            {
+                preferences.MostRecentCollaboratingSyncDate = state.SinceCollaborating;
             }
 
             // The result is true only when both date chains finished without error.
@@ -768,7 +770,7 @@ namespace Sytato.DigitalLibrary.Synchronization
                 bMostRecentSyncDateTooNirvanaOldToUpload = !DownloadItems(m_scImpl, m_preferences, listSuccessfulBatchSyncDates, m_dictItemSources);
                 if (!bMostRecentSyncDateTooNirvanaOldToUpload)
                 {
-                    IsCancelled = true;
+                    TryUploadItems(m_scImpl, m_dictItemSources, listSuccessfulBatchSyncDates);
                 }
             }
 
