@@ -117,8 +117,8 @@ namespace Sytato.DigitalLibrary.Synchronization
 			// Every attribute is optional. A missing attribute takes its default, but a present
 			// yet malformed value throws from the parser.
 			ClientId = reader.GetAttribute( c_strClientIdElementName ).IfNotNull( ( string s ) => new Guid( s ), Guid.NewGuid() );
-			// An empty Version is 0.0; OnSave writes ToString(4), which needs all four parts, so
-			// this value must not be saved unchanged.
+			// An empty Version is 0.0; OnSave writes only the parts that are set, so this value
+			// round-trips.
 			LastSyncVersion = reader.GetAttribute( c_strLastSyncVersionElementName ).IfNotNull( ( string s ) => new Version( s ), new Version() );
 			DownloadPeriodMilliseconds = reader.GetAttribute( c_strDownloadPeriodMillisecondsElementName ).IfNotNull( XmlConvert.ToInt32, s_nDefaultPeriod );
 			QueueUploadsMilliseconds = reader.GetAttribute( c_strQueueUploadsMillisecondsElementName ).IfNotNull( XmlConvert.ToInt32, s_nDefaultQueueUploads );
@@ -133,8 +133,8 @@ namespace Sytato.DigitalLibrary.Synchronization
 		protected override void OnSave( XmlWriter writer )
 		{
 			XmlWriterUtility.WriteAttribute( writer, c_strClientIdElementName, ClientId.ToString() );
-			// ToString(4) throws unless Build and Revision are both set, for example 1.2.3.4.
-			XmlWriterUtility.WriteAttribute( writer, c_strLastSyncVersionElementName, LastSyncVersion.ToString( 4 ) );
+			// ToString() writes only the parts that are set, for example 0.0 or 1.2.3.4.
+			XmlWriterUtility.WriteAttribute( writer, c_strLastSyncVersionElementName, LastSyncVersion.ToString() );
 			XmlWriterUtility.WriteAttribute( writer, c_strMostRecentSyncDateElementName, DateTimeUtility.ToIso8601( MostRecentSyncDate ) );
 			XmlWriterUtility.WriteAttribute( writer, c_strMostRecentCollaboratingSyncDateElementName, DateTimeUtility.ToIso8601( MostRecentCollaboratingSyncDate ) );
 			if( OldestUnknownSchemaSyncDate.HasValue )
