@@ -106,9 +106,12 @@ namespace Sytato.DigitalLibrary.Synchronization
 
 			// The change is applied to the cached object even when the commit is skipped, so reads
 			// during shutdown still see it.
-			setter( m_preferences );
-			if( !TryCommit() )
-				Log.Info( "Unable to commit change to the SyncManagerPreferences. This indicates the app is shutting down and the preferences manager has already been disposed." );
+			lock( m_syncObject )
+			{
+				setter( m_preferences );
+				if( !TryCommit() )
+					Log.Info( "Unable to commit change to the SyncManagerPreferences. This indicates the app is shutting down and the preferences manager has already been disposed." );
+			}
 		}
 
 		private bool TryCommit()
