@@ -41,8 +41,9 @@ namespace Sytato.DigitalLibrary.Syntax
             : this(strType)
         {
             // This runs after the chained constructor has generated an automatic ID and replaces
-            // it; passing null leaves Id null.
-            m_strId = strId;
+            // it; passing null keeps the automatic ID.
+            if (strId != null)
+                m_strId = strId;
         }
 
         //----------------------------------------------------
@@ -88,8 +89,8 @@ namespace Sytato.DigitalLibrary.Syntax
             m_firstLast = FirstLastValue.Any;
             m_repeat = RepeatValue.Once;
 
-            // A new list is created for each instance; Clone does not replace it, so a cloned node
-            // shares this list with its source.
+            // A new list is created for each instance; Clone gives a cloned node its own copy
+            // of this list.
             MorphologyReferences = new List<string>();
 
             // Any change inside the feature group is reported as a change to RootFeatureGroup
@@ -391,6 +392,7 @@ namespace Sytato.DigitalLibrary.Syntax
             // A fresh ID is generated because the copied ID would collide with this node's; Id has
             // no setter, so this field write is the only way to give the clone its own ID.
             newNode.m_strId = String.Format("T{0}", Guid.NewGuid().ToString("N"));
+            newNode.MorphologyReferences = MorphologyReferences == null ? null : new List<string>(MorphologyReferences);
 
             // Make a copy of the feature group, but make sure to re-assign to the
             // actual copied object (which did NOT get copied by the MemberwiseClone
