@@ -181,7 +181,7 @@ namespace Sytato.DigitalLibrary.Syntax
 "			<xsl:text>FOCUS </xsl:text>\r\n" +
 "		</xsl:if>\r\n" +
 "		\r\n" +
-"		<xsl:if test=\"../@id and ancestor::object[@id and not(@type = 'wrap')] and not(ancestor::object[@id and not(@type = 'wrap')][last()]/@type = 'gap' or ancestor::object[@id and not(@type = 'wrap')][last()]/@type = 'unordered')\">\r\n" +
+"		<xsl:if test=\"../@id and ancestor::object[@id and not(@type = 'wrap')] and not(ancestor::object[@id and not(@type = 'wrap')][1]/@type = 'gap' or ancestor::object[@id and not(@type = 'wrap')][1]/@type = 'unordered')\">\r\n" +
 "			<xsl:choose>\r\n" +
 "				<xsl:when test=\"@firstlast = 'first'\">\r\n" +
 "					<xsl:text>FIRST </xsl:text>\r\n" +
