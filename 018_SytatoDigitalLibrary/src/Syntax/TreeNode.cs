@@ -82,8 +82,9 @@ namespace Sytato.DigitalLibrary.Syntax
 		public TreeNode(IEnumerable<TreeNode<T>> seqChildren)
 		{
 			this.m_parent = null;
-			this.m_children = ObservableCollectionUtility.Create<TreeNode<T>>(seqChildren);
+			this.m_children = ObservableCollectionUtility.Create<TreeNode<T>>(Enumerable.Empty<TreeNode<T>>());
 			this.m_readOnlyChildren = new ReadOnlyObservableCollection<TreeNode<T>>(m_children);
+			AddChildren(seqChildren);
 		}
 		
 		#region helpers
@@ -114,6 +115,10 @@ namespace Sytato.DigitalLibrary.Syntax
 		/// <since>5.0.24</since>
 		public void AddChild(TreeNode<T> node)
 		{
+			if (node.Parent == this)
+			{
+				RemoveChild(node);
+			}
 			InsertChild(Children.Count, node);
 		}
 		
@@ -129,6 +134,11 @@ namespace Sytato.DigitalLibrary.Syntax
 			if (node == this)
 			{
 				throw new InvalidOperationException("Cannot add a node as a child of itself.");
+			}
+
+			if (this.IsDescendantOf(node))
+			{
+				throw new InvalidOperationException("Cannot add a node as a child of its own descendant.");
 			}
 
 			// RemoveChild on the previous parent unhooks its handler before this node subscribes,
@@ -164,8 +174,8 @@ namespace Sytato.DigitalLibrary.Syntax
 		{
 			// The node is detached even when it is not one of this node's children; its Parent is
 			// still set to null and the return value is false.
-			Disassociate(node);
 			bool fRemoved = m_children.Remove(node);
+			Disassociate(node);
 
 			RaisePropertyChanged("IsLeaf");
 			
@@ -182,9 +192,13 @@ namespace Sytato.DigitalLibrary.Syntax
 		/// <since>5.0.24</since>
 		public void ClearChildren()
 		{
-			// Cleared children keep their Parent and their handler subscriptions, unlike
-			// RemoveChild.
+			// Cleared children are detached from this node, as in RemoveChild.
+			foreach (TreeNode<T> child in this.m_children.ToList())
+			{
+				Disassociate(child);
+			}
 			this.m_children.Clear();
+			RaisePropertyChanged("IsLeaf");
 		}
 		
 		/// <since>9.0</since>
