@@ -93,6 +93,12 @@ namespace Sytato.RichText.Filters
 					yield return element;
 				}
 			}
+
+			if (pendingEnd != null)
+			{
+				mergableElements.Pop();
+				yield return pendingEnd;
+			}
 		}
 	}
 }
