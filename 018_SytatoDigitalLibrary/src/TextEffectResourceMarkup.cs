@@ -64,7 +64,7 @@ namespace Sytato.DigitalLibrary
 
 			return new XElement("TextEffectResourceMarkup",
 				new XAttribute(c_strTextEffectName, m_effect),
-				new XAttribute(c_strColorName, m_color.HasValue ? m_color.Value.ToArgb() : 0),
+				m_color.HasValue ? new XAttribute(c_strColorName, m_color.Value.ToArgb()) : null,
 				new XAttribute(c_strCornerRadius, m_fCornerRadius));
 		}
 
@@ -88,9 +88,10 @@ namespace Sytato.DigitalLibrary
 			// The effect attribute is parsed by enum name, matching how SaveCore writes the enum.
 			m_effect = EnumUtility.Parse<TextEffect>(s);
 
-			// A missing color attribute loads as ARGB 0, and a saved null color was written as 0,
-			// so after a round trip Color always has a value and is never null.
-			m_color = Color32.FromArgb((int?) xElement.Attribute(c_strColorName) ?? 0);
+			// A missing color attribute loads as null, and a null color is saved without the attribute,
+			// so after a round trip a null Color stays null.
+			int? nArgb = (int?) xElement.Attribute(c_strColorName);
+			m_color = nArgb.HasValue ? Color32.FromArgb(nArgb.Value) : (Color32?) null;
 
 			// A missing corner radius loads as 0.
 			m_fCornerRadius = (double?) xElement.Attribute(c_strCornerRadius) ?? 0;
