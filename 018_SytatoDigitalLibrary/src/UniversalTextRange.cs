@@ -161,7 +161,7 @@ namespace Sytato.DigitalLibrary
         {
             if (textRange == null || !Intersects(textRange))
             {
-                return ListUtility.CreateReadOnlyCollection<UniversalTextRange>();
+                return new ReadOnlyCollection<UniversalTextRange>(new[] { this });
             }
 
             var answer = new List<UniversalTextRange>();
