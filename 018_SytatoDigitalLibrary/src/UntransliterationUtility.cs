@@ -246,7 +246,7 @@ namespace Sytato.DigitalLibrary
 				new Untransliteration("x", "ξ", "χ"),
 				new Untransliteration("y", "υ", "ψ"),
 				new Untransliteration("z", "ζ"),
-				new Untransliteration(@"\\", "\u0300"),
+				new Untransliteration("\\", "\u0300"),
 				new Untransliteration("/", "\u0301"),
 				new Untransliteration("=", "\u0303", "\u0311", "\u0342"),
 				new Untransliteration("~", "\u0303", "\u0311", "\u0342"),
