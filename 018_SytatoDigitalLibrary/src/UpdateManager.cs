@@ -693,6 +693,7 @@ namespace Sytato.DigitalLibrary
 			ReadOnlyCollection<ResourceManagerRevision> listRevisions;
 			TimeoutTimer timer = new TimeoutTimer(TimeSpan.FromSeconds(1));
 			using (IConnector conn = m_db.CreateConnector())
+			using (conn.OpenConnection())
 			using (Scope scope = conn.BeginTransaction())
 			{
 				// check for ResourceManagerId change
