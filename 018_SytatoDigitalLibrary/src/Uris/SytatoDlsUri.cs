@@ -360,7 +360,7 @@ namespace Sytato.DigitalLibrary.Uris
 				else
 				{
 					// fallback, this URI goes to the resource's contents
-					uri = new SytatoDlsUri { Kind = SytatoDlsUriKind.Jump, ResourceId = resourceId, Position = "Article=*CONTENTS*|Offset=0|Resource={ResourceId}|Version=LEGACY" };
+					uri = new SytatoDlsUri { Kind = SytatoDlsUriKind.Jump, ResourceId = resourceId, Position = "Article=*CONTENTS*|Offset=0|Resource=" + UrlEncoding.Encode(resourceId) + "|Version=LEGACY" };
 				}
 			}
 
