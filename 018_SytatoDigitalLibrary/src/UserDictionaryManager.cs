@@ -249,7 +249,7 @@ namespace Sytato.DigitalLibrary
 							values
 								(@{cWordColumnName}, @{cLanguageColumnName}, @{cSyncIdColumnName}, @{cModifiedDateColumnName}, 1)
 							",
-							cWordColumnName, w.Word, cLanguageColumnName, w.Language, cSyncIdColumnName, SyncId.CreateTruncatedSyncId(w.Language, w.Word).Render(), cModifiedDateColumnName, now);
+							cWordColumnName, w.Word, cLanguageColumnName, w.Language, cSyncIdColumnName, SyncId.CreateTruncatedSyncId(w.Language, UrlEncoding.Encode(w.Word, new UrlEncodingSettings {EncodedBytePrefixChar = '_'})).Render(), cModifiedDateColumnName, now);
 					}
 
 					// The old tables are dropped and the copy is renamed in the same transaction,
@@ -615,12 +615,13 @@ namespace Sytato.DigitalLibrary
 
 					var info = GetSyncInfoDbEntities(conn, item.RenderedSyncId, tableSchema);
 					if (info == null || CanOverwriteItem(info.SyncState, info.UploadId, uploadId))
+					{
 						tableSchema.DeleteItemWithId(conn, item.RenderedSyncId);
 
-					// This runs even when the delete was refused, so a locally Modified or
-					// SubmitError row is still set to Synced and its LastUploadId is cleared after
-					// a server delete arrives.
-					ClearUploadIdAndSetSyncStateToSynced(conn, tableSchema, item.RenderedSyncId);
+						// This runs only when the delete was allowed, so a locally Modified or
+						// SubmitError row keeps its state and is still uploaded.
+						ClearUploadIdAndSetSyncStateToSynced(conn, tableSchema, item.RenderedSyncId);
+					}
 					conn.CommitTransaction();
 				}
 			}
