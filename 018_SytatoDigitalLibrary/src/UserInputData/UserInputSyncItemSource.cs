@@ -96,8 +96,8 @@ namespace Sytato.DigitalLibrary.UserInputData
             Match match = Regex.Match(strSyncId, "^(?<docId>[0-9]+):(?<inputId>.+)?$");
             if(!match.Success)
             {
-                // Ids that don't match yield doc 0 and an empty input id instead of throwing.
-                return TupleStruct.Create(0, string.Empty);
+                // Ids that don't match are rejected.
+                throw new ArgumentException("Argument strSyncId is not a valid user input sync id.", "strSyncId");
             }
 
             return TupleStruct.Create(
@@ -137,9 +137,9 @@ namespace Sytato.DigitalLibrary.UserInputData
 
                 // The connector and transaction stay open for the entity's whole life and are
                 // committed only in Dispose.
+                TupleStruct<int, string> parsedId = ParseSyncId(strSyncId);
                 m_connector = connectorProvider.CreateConnector();
                 m_transaction = m_connector.BeginTransaction();
-                TupleStruct<int, string> parsedId = ParseSyncId(strSyncId);
                 using (IDataReader reader = m_connector.ExecuteReader(c_strSqlGetItemById, "DocId", parsedId.First, "InputId", parsedId.Second))
                 {
                     if (reader.Read())
