@@ -307,9 +307,9 @@ insert into Info (Version) values (@Version);
 
 			public static VisualMarkupCustomStyle GetCustomStyleByPaletteNameAndStyleTitle(IConnector conn, string paletteName, string styleTitle)
 			{
-				// Deleted rows are not filtered out. A soft-deleted style with the same palette
-				// and title can therefore be returned.
-				using (var reader = conn.ExecuteReader("select Id, ImportVersion, ResourceMarkup from CustomStyle where PaletteName = @PaletteName and Title = @Title", "PaletteName", paletteName, "Title", styleTitle))
+				// Deleted rows are filtered out, so a soft-deleted style with the same palette
+				// and title is never returned.
+				using (var reader = conn.ExecuteReader("select Id, ImportVersion, ResourceMarkup from CustomStyle where PaletteName = @PaletteName and Title = @Title and IsDeleted = 0", "PaletteName", paletteName, "Title", styleTitle))
 				{
 					if (!reader.Read())
 						return null;
@@ -396,9 +396,9 @@ insert into Info (Version) values (@Version);
 			{
 				string resourceMarkupText = resourceMarkup.SaveToXmlString();
 				string importVersionIso8601 = dtImportVersion.HasValue ? DateTimeUtility.ToIso8601(dtImportVersion.Value) : null;
-				connector.ExecuteNonQuery(@"update CustomStyle set ResourceMarkup = @ResourceMarkup, SyncState = @SyncState, ImportVersion = @ImportVersion, ModifiedDate = @ModifiedDate
+				connector.ExecuteNonQuery(@"update CustomStyle set Title = @Title, ResourceMarkup = @ResourceMarkup, SyncState = @SyncState, ImportVersion = @ImportVersion, ModifiedDate = @ModifiedDate
 					where Id = @Id;",
-					"Id", strId, "ResourceMarkup", resourceMarkupText, "ImportVersion", importVersionIso8601, "SyncState", SyncClientItemState.ModifiedLocally,
+					"Id", strId, "Title", strTitle, "ResourceMarkup", resourceMarkupText, "ImportVersion", importVersionIso8601, "SyncState", SyncClientItemState.ModifiedLocally,
 					"ModifiedDate", DateTimeOffsetUtility.ToIso8601(DateTimeOffset.Now)
 				);
 			}
@@ -1317,7 +1317,7 @@ insert into Info (Version) values (@Version);
 									Connector.ExecuteNonQuery(
 										@"update CustomStyle set Extra = @Extra where Id= @Id",
 										"Id", item.Id,
-										"Extra", item.Extra == null ? null : item.Extra.ToJson());
+										"Extra", item.Extra == null ? null : item.Extra.ToCompressedJson());
 								}
 							}
 
@@ -1913,8 +1913,8 @@ UPDATE Info set Version = 14;
 				// Add Extra column to CustomStyle
 				using (conn.BeginTransaction())
 				{
-					// The Extra column holds the compressed JSON written by sync and the raw JSON
-					// written by UpgradeToV2. It is null when neither has supplied one.
+					// The Extra column holds the compressed JSON written by sync and by
+					// UpgradeToV2. It is null when neither has supplied one.
 					conn.ExecuteNonQuery("alter table CustomStyle add Extra blob null; UPDATE Info set Version = 15;");
 					conn.CommitTransaction();
 					return true;
