@@ -629,7 +629,7 @@ bool bInlinesOnly = InlinesOnly;
 // The removal filter is added only when at least one exclusion applies or InlinesOnly is set. With
 // InlinesOnly alone, every exclude flag is false, so only the anchor test in the callback can
 // remove an element.
-if (bExcludeMilestones || bExcludeFields || bExcludeLinks || bExcludeData || bExcludeAlternateText || bInlinesOnly)
+if (bExcludeAnchors || bExcludeMilestones || bExcludeFields || bExcludeLinks || bExcludeData || bExcludeAlternateText || bInlinesOnly)
 filter.Filters.Add(new Sytato.RichText.Filters.RichTextRemoveElementsFilter { RemoveElementCallback = delegate(Sytato.RichText.RichTextElement elem) { if (bExcludeAnchors && elem is Sytato.DigitalLibrary.RichText.RichTextResourceAnchor)
 return true;
 
