@@ -72,8 +72,8 @@ namespace Sytato.DigitalLibrary.Controls
             get { return (ResourceInfoModel)GetValue(ModelProperty); }
         }
 
-        public static readonly DependencyProperty CitationFormatNameProperty = DependencyPropertyUtility<CatalogInfoView>.Register(
-            view => view.CitationFormatName);
+        public static readonly DependencyProperty CitationFormatNameProperty = DependencyPropertyUtility.Register<string, CatalogInfoView>(
+            "CitationFormatName", null, instance => (format, oldFormat) => instance.CoerceValue(ModelProperty));
 
         public string CitationFormatName
         {
@@ -108,15 +108,15 @@ namespace Sytato.DigitalLibrary.Controls
         }
 
         /// <summary>
-        /// The incoming value is ignored and a new model is built on every coercion. UnsetValue
-        /// leaves Model at its null default, so the panel hides whenever the record id, catalog or
+        /// The incoming value is ignored and a new model is built on every coercion. Returning null
+        /// clears Model, so the panel hides whenever the record id, catalog or
         /// resource manager is missing.
         /// </summary>
         private object CoerceModel(ResourceInfoModel value)
         {
             if (RecordId == null || Catalog == null || DeviceResourceManager == null)
             {
-                return DependencyProperty.UnsetValue; 
+                return null; 
             }
             return new ResourceInfoModel(Catalog, DeviceResourceManager, Catalog.GetResourceInfo(RecordId.Value));
         }
