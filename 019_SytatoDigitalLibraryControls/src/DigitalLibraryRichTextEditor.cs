@@ -137,13 +137,13 @@ namespace Sytato.DigitalLibrary.Controls
         #region Initialization
 
         /// <summary>
-        /// The handler is registered on the base RichTextEditor type and also receives key events
+        /// The handler is registered on the DigitalLibraryRichTextEditor type and also receives key events
         /// that were already marked handled, so it runs for every keystroke.
         /// </summary>
         static DigitalLibraryRichTextEditor()
         {
             // register for key events
-            EventManager.RegisterClassHandler(typeof(RichTextEditor), KeyDownEvent, new KeyEventHandler(DigitalLibraryRichTextEditor_KeyDown), true);
+            EventManager.RegisterClassHandler(typeof(DigitalLibraryRichTextEditor), KeyDownEvent, new KeyEventHandler(DigitalLibraryRichTextEditor_KeyDown), true);
         }
 
         #endregion
@@ -240,7 +240,7 @@ namespace Sytato.DigitalLibrary.Controls
                     // below.
                     m_hyperlinkSelected.NavigateUri = null;
                     // uninit hyperlink
-                    if(RichTextEditorSettings.DeleteHyperlinkAppCommands != null)
+                    if(RichTextEditorSettings != null && RichTextEditorSettings.DeleteHyperlinkAppCommands != null)
                     {
                         RichTextEditorSettings.DeleteHyperlinkAppCommands(m_hyperlinkSelected);
                     }
@@ -253,7 +253,7 @@ namespace Sytato.DigitalLibrary.Controls
                         m_hyperlinkSelected.NavigateUri = dataTypeReference == null ? RichTextEditorUtility.TryCreateRichTextUri(targetNew) : new LorvinixRefUri(dataTypeReference).Uri;
                         
                         // init hyperlink
-                        if(RichTextEditorSettings.HyperlinkConverter != null)
+                        if(RichTextEditorSettings != null && RichTextEditorSettings.HyperlinkConverter != null)
                         {
                             RichTextEditorSettings.HyperlinkConverter(m_hyperlinkSelected);
                         }
@@ -348,7 +348,7 @@ namespace Sytato.DigitalLibrary.Controls
             m_pastedUri = null;
             
             // settings
-            var convertResourcePositionToUri = RichTextEditorSettings.ConvertResourcePositionToUri;
+            var convertResourcePositionToUri = RichTextEditorSettings == null ? null : RichTextEditorSettings.ConvertResourcePositionToUri;
             if(convertResourcePositionToUri == null)
             {
                 return;
