@@ -577,9 +577,9 @@ namespace Sytato.DigitalLibrary.Controls
 
 		private void SortDetailsView(LibraryCatalogColumnHeader columnHeader)
 		{
-			LibraryCatalogViewSortDescription primarySort = m_asortDescriptions.First();
+			LibraryCatalogViewSortDescription primarySort = m_asortDescriptions.FirstOrDefault();
 			m_bPreferRankSortInDetailsView = false;
-			if (primarySort.Field == columnHeader.ResourceField && primarySort.FieldAdditional == columnHeader.AdditionalField &&
+			if (primarySort != null && primarySort.Field == columnHeader.ResourceField && primarySort.FieldAdditional == columnHeader.AdditionalField &&
 				primarySort.FieldAdditional != LibraryCatalogAdditionalField.Rank)
 			{
 				// The description is a shared object, so this toggles the array element in place.
