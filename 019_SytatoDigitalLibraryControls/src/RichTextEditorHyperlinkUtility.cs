@@ -375,7 +375,7 @@ namespace Sytato.DigitalLibrary.Controls
             {
                 get
                 {
-                    return (m_bIntersectsHyperlink ?? (m_bIntersectsHyperlink = m_runInfoCollection.IntersectsHyperlink(m_nStartOffset, m_nEndOffset))).Value;
+                    return (m_bIntersectsHyperlink ?? (m_bIntersectsHyperlink = m_runInfoCollection.IntersectsHyperlink(m_segment.Offset, m_segment.Offset + m_segment.Length))).Value;
                 }
             }
 
