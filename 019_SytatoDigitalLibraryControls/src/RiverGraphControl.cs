@@ -368,6 +368,11 @@ namespace Sytato.DigitalLibrary.Controls {
 	            // so they can only be created here.
 	            CreateGridHitboxes();
 	        }
+	        else {
+	            m_collLabelViews = ListUtility.CreateReadOnlyCollection<LabelView>();
+	            m_collPlots = ListUtility.CreateReadOnlyCollection<Geometry>();
+	            m_collBrushes = ListUtility.CreateReadOnlyCollection<Brush>();
+	        }
 	    }
 	    #endregion
 
