@@ -286,9 +286,16 @@ namespace Sytato.DigitalLibrary.Controls
 		#region WordCollectionChanged
 		private void WordCollectionChanged(ReadOnlyCollection<WeightedWord> collOld, ReadOnlyCollection<WeightedWord> collNew)
 		{
-			// A null or empty new collection is ignored, so the previous cloud stays on screen.
+			// A null or empty new collection clears the previous cloud.
 			if (collNew != null && collNew.Count > 0)
 				RefreshCloudLinks();
+			else
+			{
+				Cancel();
+				mainTextBlock.Inlines.Clear();
+				mainCanvas.Children.Clear();
+				IsWorking = false;
+			}
 		}
 		#endregion
 		#endregion
