@@ -61,6 +61,8 @@ namespace Sytato.DigitalLibrary.Controls
         public void ClearGraph()
         {
             m_drawingGroup.Children.Clear();
+            m_canvas.Children.Clear();
+            m_geometryLabelPairs = null;
         }
 
         public override void UpdateGraph()
@@ -87,6 +89,11 @@ namespace Sytato.DigitalLibrary.Controls
             if (arrDistancesDimension > c_nDimensions)
             {
                 positions = FastMap.Compute(c_nDimensions, arrDistances);
+            }
+            else if (arrDistancesDimension == 0)
+            {
+                m_geometryLabelPairs = null;
+                return;
             }
             else if (arrDistancesDimension < c_nDimensions)
             {
@@ -243,8 +250,13 @@ namespace Sytato.DigitalLibrary.Controls
             cpNewPresenter.MaxWidth = c_nMaxLabelWidth;
             cpNewPresenter.MaxHeight = c_nMaxLabelHeight;
             cpNewPresenter.Content = newID;
+            cpNewPresenter.MouseLeftButtonDown += ContentPresenter_MouseLeftButtonDown;
             cpNewPresenter.RenderTransform = new TranslateTransform(newTransform.X + c_nPaddingOffsetX, newTransform.Y + c_nPaddingOffsetY);
             m_canvas.Children.Add(cpNewPresenter);
+
+            m_padding = s_rectDefault;
+            m_canvas.Width = m_padding.Width;
+            m_canvas.Height = m_padding.Height;
 
             //Background
             m_drawingGroup.Children.Add(new GeometryDrawing(Brushes.Transparent, null, new RectangleGeometry(s_rectDefault)));
