@@ -165,7 +165,9 @@ namespace Sytato.DigitalLibrary.Controls {
     /// Clears the graph.
     /// </summary>
     public void ClearGraph() {
+      StopPairCycling();
       m_listPairs = null;
+      m_collPresenters = null;
       m_clockRotation = null;
       m_clockOpacity = null;
       m_nPairIndex = 0;
@@ -393,6 +395,8 @@ namespace Sytato.DigitalLibrary.Controls {
     /// Expects the template to have supplied PART_InformationPanel.
     /// </summary>
     void StartPairCycling() {
+      if (m_cpInformationPanel == null)
+        return;
       m_cpInformationPanel.Visibility = ShowInformationPanel ? Visibility.Visible : Visibility.Hidden;
       
       FindNextPair();
@@ -467,7 +471,7 @@ namespace Sytato.DigitalLibrary.Controls {
 
       var ptCamera = m_camera.Position;
       var vec = endPoint - startPoint;
-      var ptMidpoint = new Point3D(vec.X / 2.0f, vec.Y / 2.0f, vec.Z / 2.0f);
+      var ptMidpoint = new Point3D(startPoint.X + vec.X / 2.0f, startPoint.Y + vec.Y / 2.0f, startPoint.Z + vec.Z / 2.0f);
 
       var vecFrom = ptMidpoint - ptCamera;
       // A zero cross product means the two vectors are parallel and there is no rotation axis. In
@@ -613,12 +617,13 @@ namespace Sytato.DigitalLibrary.Controls {
       // Built in the same outer/inner order as m_listPairs, so m_nPairIndex selects this pair's
       // projected endpoints.
       var coll2DPairs = new List<TupleStruct<Point, Point>>();
-      foreach (var p1 in coll2DPoints) {
-        foreach (var p2 in coll2DPoints) {
-          if (p1 == p2)
+      var list2DPoints = coll2DPoints.ToList();
+      for (var i = 0; i < list2DPoints.Count; i++) {
+        for (var j = 0; j < list2DPoints.Count; j++) {
+          if (i == j)
             continue;
 
-          coll2DPairs.Add(new TupleStruct<Point, Point>(p1, p2));
+          coll2DPairs.Add(new TupleStruct<Point, Point>(list2DPoints[i], list2DPoints[j]));
         }
       }
 
