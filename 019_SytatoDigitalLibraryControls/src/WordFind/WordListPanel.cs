@@ -129,7 +129,7 @@ namespace Sytato.DigitalLibrary.Controls.WordFind
                     horizontalOffset = Math.Max(0, fWidth - element.DesiredSize.Width);
                 }
 
-                element.Arrange(new Rect(nColumn * fWidth + horizontalOffset, nRow * dictHeights[nRow],
+                element.Arrange(new Rect(nColumn * fWidth + horizontalOffset, Enumerable.Range(0, nRow).Sum(r => dictHeights[r]),
                     fWidth - horizontalOffset, dictHeights[nRow]));
             }
 
