@@ -105,6 +105,9 @@ namespace Sytato.DigitalLibrary.Documents.Bibliography {
             m_bibliographyItems.Insert(nIndex, bibliographyItem);
 
             if (SetPropertyField(BibliographyItemsProperty, m_bibliographyItems.AsReadOnly(), ref m_collBibliographyItems)) {
+                if (!bibliographyItem.IsNew) {
+                    m_pendingDeletes.RemoveWhere(x => x.RowId == bibliographyItem.RowId);
+                }
                 UpdateReferencesForItems(bibliographyItem.Enumerate());
                 SetModified();
             }
@@ -154,10 +157,18 @@ namespace Sytato.DigitalLibrary.Documents.Bibliography {
         public void ClearBibliography() {
             VerifyNotDisposed();
 
+            foreach (var item in m_bibliographyItems) {
+                item.PropertyChanged -= BibliographyItem_PropertyChanged;
+                if (!item.IsNew) {
+                    m_pendingDeletes.Add(item);
+                }
+            }
             m_bibliographyItems.Clear();
-            // The read-only view is set to null with no change notification, so BibliographyItems
-            // returns null until a load or other change replaces it.
-            m_collBibliographyItems = null;
+            // The read-only view is replaced with an empty one and change is notified.
+            if (SetPropertyField(BibliographyItemsProperty, m_bibliographyItems.AsReadOnly(), ref m_collBibliographyItems)) {
+                UpdateReferences();
+                SetModified();
+            }
         }
 
         /// <summary>
@@ -175,10 +186,16 @@ namespace Sytato.DigitalLibrary.Documents.Bibliography {
                 .Except(bibliographyItems.Where(item => !item.IsNew), bibliographyItemComparer)
                 .ToList();
             m_pendingDeletes.AddRange(delete);
-            // Items in the new list get no PropertyChanged handler here and references are not
-            // recomputed.
+            // Old items are unsubscribed, new items subscribed, and references recomputed.
+            foreach (var item in m_bibliographyItems) {
+                item.PropertyChanged -= BibliographyItem_PropertyChanged;
+            }
             m_bibliographyItems = bibliographyItems.ToList();
+            foreach (var item in m_bibliographyItems) {
+                item.PropertyChanged += BibliographyItem_PropertyChanged;
+            }
             if (SetPropertyField(BibliographyItemsProperty, m_bibliographyItems.AsReadOnly(), ref m_collBibliographyItems)) {
+                UpdateReferences();
                 SetModified();
             }
         }
