@@ -292,6 +292,7 @@ namespace Sytato.DigitalLibrary.Documents.Clippings
             // Nothing is committed if an exception occurs before this point; the saver is disposed
             // either way.
             saver.Commit();
+            this.m_listPendingDeletes.Clear();
          }
       }
 
