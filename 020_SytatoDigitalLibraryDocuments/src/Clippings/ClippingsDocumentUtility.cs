@@ -177,7 +177,7 @@ namespace Sytato.DigitalLibrary.Documents.Clippings
             FileInfo fileInfo;
 
             // Strip illegal file chars from the title
-            Regex regEx = new Regex("[" + StringUtility.Join(Path.GetInvalidFileNameChars().ToStrings()) + "]");
+            Regex regEx = new Regex("[" + Regex.Escape(StringUtility.Join(Path.GetInvalidFileNameChars().ToStrings())) + "]");
             string strTitle = regEx.Replace(doc.Title, "_");
 
             // Exports always go to the user's Personal (Documents) folder.
