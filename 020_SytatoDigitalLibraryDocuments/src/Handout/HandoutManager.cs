@@ -337,7 +337,7 @@ namespace Sytato.DigitalLibrary.Documents.Handout
 
 					// Listeners are notified once for the whole batch, including deletions, and
 					// only after every change has been applied.
-					m_manager.m_documentManager.RaiseDocumentsChanged(changes.Select(x => ConvertStringItemIdToDocumentId(x.ItemId)));
+					m_manager.GuardAgainstDisposal(() => m_manager.m_documentManager.RaiseDocumentsChanged(changes.Select(x => ConvertStringItemIdToDocumentId(x.ItemId))));
 				}
 			}
 
