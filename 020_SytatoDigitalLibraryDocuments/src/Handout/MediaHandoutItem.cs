@@ -81,7 +81,7 @@ namespace Sytato.DigitalLibrary.Documents.Handout
 		public override void Save(XmlWriter writer)
 		{
 			base.Save(writer);
-			// When there is no resource data, the image element is left out entirely.
+			// When there is no resource data, the image element is written empty.
 			if (m_resourceImageData != null)
 			{
 				using (XmlWriterUtility.WriteScopedElement(writer, "image"))
@@ -89,6 +89,11 @@ namespace Sytato.DigitalLibrary.Documents.Handout
 					XmlWriterUtility.WriteElement(writer, "resourceId", m_resourceImageData.ResourceId);
 					XmlWriterUtility.WriteElement(writer, "name", m_resourceImageData.ImageName);
 				}
+			}
+			else
+			{
+				writer.WriteStartElement("image");
+				writer.WriteEndElement();
 			}
 		}
 
