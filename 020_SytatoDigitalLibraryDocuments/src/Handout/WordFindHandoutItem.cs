@@ -57,15 +57,15 @@ namespace Sytato.DigitalLibrary.Documents.Handout
 
 						if (!subReader.IsEmptyElement)
 						{
-							reader.ReadToFollowing("isrevealed");
+							subReader.ReadToFollowing("isrevealed");
                             bool bIsRevealed;
                             // If the text is missing or not a boolean, TryParse leaves the flag
                             // false, so the puzzle loads unrevealed.
-                            bool.TryParse(reader.ReadString(), out bIsRevealed);
-							reader.ReadToFollowing("word-find-data");
+                            bool.TryParse(subReader.ReadString(), out bIsRevealed);
+							subReader.ReadToFollowing("word-find-data");
 							// No data type references are supplied, so the puzzle data is read
 							// with an empty reference list.
-							var wordFindData = WordFindSerializationUtility.DeserializeWordFindData(reader, "", Enumerable.Empty<DataTypeReference>());
+							var wordFindData = WordFindSerializationUtility.DeserializeWordFindData(subReader, "", Enumerable.Empty<DataTypeReference>());
                             wordFindImageData = new WordFindImageData(wordFindData, bIsRevealed);
                         }
 				}
@@ -83,7 +83,7 @@ namespace Sytato.DigitalLibrary.Documents.Handout
 		{
 			base.Save(writer);
 			// Unlike the other items, the puzzle is saved under a wordfind element. Without puzzle
-			// data nothing is written after the four text fields.
+			// data an empty wordfind element is written after the four text fields.
 			if (m_wordFindImageData != null)
 			{
 				using (XmlWriterUtility.WriteScopedElement(writer, "wordfind"))
@@ -93,6 +93,11 @@ namespace Sytato.DigitalLibrary.Documents.Handout
 					XmlWriterUtility.WriteElement(writer, "isrevealed", m_wordFindImageData.IsRevealed.ToString());
 					WordFindSerializationUtility.SerializeWordFindData(writer, m_wordFindImageData.WordFindData);
 				}
+			}
+			else
+			{
+				writer.WriteStartElement("wordfind");
+				writer.WriteEndElement();
 			}
 		}
 
