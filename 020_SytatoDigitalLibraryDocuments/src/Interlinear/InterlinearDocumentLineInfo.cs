@@ -63,7 +63,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 		{
 			// Handle empty string.  This makes the UI much easier since we don't need to inflate everything within
 			// <see cref="DataTypeUtility.TryLoadReference"/>
-			return !string.IsNullOrEmpty(value) && (DataType == null || DataTypeUtility.TryLoadReference(DataType, value) != null);
+			return value != null && (value.Length == 0 || DataType == null || DataTypeUtility.TryLoadReference(DataType, value) != null);
 		}
 
 		/// <summary>
