@@ -166,7 +166,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 				return;
 			// All notes in the group are serialized and then merged into a single note row for the
 			// segment and line.
-			ReadOnlyCollection<string> noteValues = notes.Select(note => s_richTextSerializer.WriteRichTextToXml(note.Note)).ToReadOnlyCollection();
+			ReadOnlyCollection<string> noteValues = notes.Select(note => SerializeNote(note.Note)).ToReadOnlyCollection();
 			string mergedNoteValue = MergeNoteValues(noteValues);
 			InterlinearManager.DatabaseActions.InsertNote(conn, segmentId.Value, lineId, mergedNoteValue);
 		}
