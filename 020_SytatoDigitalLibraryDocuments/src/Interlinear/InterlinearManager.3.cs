@@ -85,7 +85,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 
 							if (title.Length > DocumentHeadingSyncItem.MaxTitleLength)
 							{
-								return null;
+								continue;
 							}
 
 							// Rows already in Submitting (they appear only when the state clause
