@@ -194,7 +194,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear {
                         version = DataReaderUtility.GetValue<long?>(reader, 2);
                         epoch = DataReaderUtility.GetValue<int?>(reader, 3);
                         modifiedDateString = reader.GetString(4);
-                        extraPropertiesJson = reader.GetString(5);
+                        extraPropertiesJson = DataReaderUtility.GetValue<string>(reader, 5);
                     }
 
                     var modifiedDate = DateTimeOffsetUtility.ParseIso8601(modifiedDateString);
