@@ -74,6 +74,10 @@ namespace Sytato.DigitalLibrary.Documents.MemorizationUtility
 		public void RemoveItem(TMemorizationItem item)
 		{
 			m_items.Remove(item);
+			if (m_currentItemIndex >= m_items.Count)
+			{
+				m_currentItemIndex = m_items.Count - 1;
+			}
 		}
 
 		public void ChooseNextItem()
