@@ -49,7 +49,7 @@ namespace Sytato.DigitalLibrary.Documents.Metadata
                     catch (OperationCanceledException) when (token.IsCancellationRequested)
                     {
                     }
-                });
+                }).ToList();
             // Cancelling CTS also cancels every polling source and attached link, because they are
             // all linked to it.
             CTS.Cancel();
@@ -413,7 +413,7 @@ namespace Sytato.DigitalLibrary.Documents.Metadata
                 var (documentId, itemsToAdd) = (kvp.Key, kvp.Value);
                 // The update replaces the whole item set, so the existing tags, description and
                 // language have to be sent back unless this update replaces or deletes them.
-                var (tags, description, language) = existingMetadata.Where(x => x.data.DocumentId == documentId).Select(x => (x.data.Tags, x.data.Description, x.data.Language)).First();
+                var (tags, description, language) = existingMetadata.Where(x => x.data?.DocumentId == documentId).Select(x => (x.data.Tags, x.data.Description, x.data.Language)).FirstOrDefault();
                 var response = await Client.UpdateDocumentMetadataAsync(
                     Guid.Parse(documentId),
                     new CollectionChangeSetDto<DocumentMetadataItemDto>()
