@@ -175,6 +175,10 @@ namespace Sytato.DigitalLibrary.Documents
             // Walk the tree by pushing siblings onto the stack and visiting each with recursion
             while (siblings.Count > 0)
             {
+                // Leave the language context of each container whose children have all been visited
+                while (siblings.Count <= stack.Peek().SiblingsAfter)
+                    stack.Pop();
+
                 RichTextElement element = siblings[0];
 
                 siblings.RemoveAt(0);
@@ -218,10 +222,10 @@ namespace Sytato.DigitalLibrary.Documents
                             IndexWords(text, elementLanguage, fields, ref characterOffset, ref wordOffset);
                     }
 
-                    // Every string at the front of a run of string siblings except the last is
-                    // removed unindexed. For example, after X with [A, B, C, LB] pending, A and B
-                    // are dropped and C and LB remain.
-                    while (siblings.Count > 1 && siblings[0] is RichTextString && siblings[1] is RichTextString)
+                    // Empty strings at the front of a run of string siblings, except the last, are
+                    // removed unindexed. For example, after X with ["", "", C, LB] pending, the two
+                    // empty strings are dropped and C and LB remain.
+                    while (siblings.Count > 1 && siblings[0] is RichTextString && siblings[1] is RichTextString && string.IsNullOrEmpty(((RichTextString)siblings[0]).GetText()))
                     {
                         siblings.RemoveAt(0); // remove the empty string that breaks chain of string elements
                     }
@@ -233,7 +237,7 @@ namespace Sytato.DigitalLibrary.Documents
 
                     // an empty string in the middle, e.g. [ "...e.", "LB", "", "This means..."), may break restoring phrase searches, quotes, etc.
                     if (characterOffset > 0 && DocumentIndexer.GetRecommendedRangeEnd(characterOffset) == ReferenceOffset.Invalid
-                        && text.Length == 0 && siblings.Count > 1 && !(siblings[0] is LineBreakElement) && !(siblings[0] is ParagraphBreakElement) && !(siblings[0] is PictureElement))
+                        && text != null && text.Length == 0 && siblings.Count > 1 && !(siblings[0] is LineBreakElement) && !(siblings[0] is ParagraphBreakElement) && !(siblings[0] is PictureElement))
                     {
                         if (includePreviewData)
                             AddPreviewBreak();
@@ -316,15 +320,16 @@ namespace Sytato.DigitalLibrary.Documents
                     children.Add(rich);
                 }
 
-                // This entry becomes the language context that later Neutral elements inherit.
+                // This entry becomes the language context that the Neutral children inherit.
                 stack.Push(new ElementInfo
                 {
                     Element = element,
                     IndexedOffset = characterOffset,
                     WordOffset = wordOffset,
-                    Language = elementLanguage
+                    Language = elementLanguage,
+                    SiblingsAfter = siblings.Count
                 });
-                siblings.AddRange(children);
+                siblings.InsertRange(0, children);
             }
         }
 
@@ -334,6 +339,7 @@ namespace Sytato.DigitalLibrary.Documents
             public int WordOffset { get; set; }
             public RichTextElement Element { get; set; }
             public LanguageName Language { get; set; }
+            public int SiblingsAfter { get; set; }
         }
 
         private class ElementInfoStack
@@ -368,6 +374,11 @@ namespace Sytato.DigitalLibrary.Documents
             public ElementInfo Pop()
             {
                 return m_stack.Pop();
+            }
+
+            public ElementInfo Peek()
+            {
+                return m_stack.Peek();
             }
         }
 
