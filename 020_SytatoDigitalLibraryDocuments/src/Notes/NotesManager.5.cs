@@ -745,7 +745,10 @@ update Info set Version = 1024;");
 							wrongIds = reader.ReadToEnd(r => r.GetValue<long>(0));
 
 						foreach (long wrongId in wrongIds)
+						{
+							conn.ExecuteNonQuery("update Notes set NotesDocumentId = @GoodId where NotesDocumentId = @WrongId", "GoodId", goodId, "WrongId", wrongId);
 							conn.ExecuteNonQuery("delete from NotesDocuments where Id = @WrongId", "WrongId", wrongId);
+						}
 					}
 
 					// The unique index can only be created after the duplicates are removed.
