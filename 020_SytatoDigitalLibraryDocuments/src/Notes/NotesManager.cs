@@ -59,7 +59,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 // Documents and their items are loaded on demand from the notes database for the
                 // sync repository. Each document comes with all of its items.
                 var repository = new DirectSqliteSyncClientRepository(db,
-                    "select MinimumSyncRevision from NotesDocuments",
+                    "select null",
                     (conn, id) =>
                     {
                         NotesDocument notesDocument = new NotesDocument(m_notesManager.GetDocumentInfo(conn, id));
