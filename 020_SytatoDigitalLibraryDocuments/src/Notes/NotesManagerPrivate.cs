@@ -169,9 +169,8 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 }
 
                 List<NotesItemRevisionData> serverNotesItems = new List<NotesItemRevisionData>();
-                // Only server items that the client also holds are fetched. Server-only items
-                // therefore never reach the else branch below.
-                var serverNoteItemIds = ((NotesDocumentSyncItem)serverItemDocument).Items.Where(clientNotesItems.ContainsKey);
+                // All server items are fetched, so server-only items reach the else branch below.
+                var serverNoteItemIds = ((NotesDocumentSyncItem)serverItemDocument).Items;
                 GetServerNotesItems(ids, serverNoteItemIds, state, (notesItems, notesState) => serverNotesItems.AddRange(notesItems));
                 foreach (var serverNotesItem in serverNotesItems)
                 {
