@@ -22,10 +22,10 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 			{
 				if (element.IsStart)
 				{
-					// The cast assumes every start element is rich text content; otherwise the
-					// helper receives null and reports a normal font.
+					// A start element that is not rich text content passes null, and the
+					// helper reports a normal font.
 					var state = new FilterState() { IsLink = Sytato.RichText.RichTextUtility.IsLink(element), InLink = Sytato.RichText.RichTextUtility.IsLink(element) || stackState.
-						Peek().InLink, InNonNormal = GetFontVariantIsNonNormal((RichTextContent) element)};
+						Peek().InLink, InNonNormal = GetFontVariantIsNonNormal(element as RichTextContent)};
 					// An unset font variant inherits the enclosing state's value.
 					if (state.InNonNormal == null) state.InNonNormal = stackState.Peek().InNonNormal;
 					stackState.Push(state);
