@@ -281,7 +281,6 @@ namespace Sytato.DigitalLibrary.Documents.Notes
             {
                 DocumentIndexerUtility.IndexReference(docIndex, EffectiveReference, "references", ref nCharacterOffset, ref nWordOffset);
             }
-            m_textRange = null;
         }
 
         protected override RichTextContainer GetUserTitleCore()
@@ -478,7 +477,21 @@ namespace Sytato.DigitalLibrary.Documents.Notes
             }
             // Records what was written, so the next ShouldUpdateDataValue check compares against
             // it.
-            m_savedTextRange = dataSaved.SavedTextRange;
+            var locked = false ;
+            var _locked = m_lock ;
+            try
+            {
+                Monitor.Enter(_locked, ref locked) ;
+                m_savedTextRange = dataSaved.SavedTextRange;
+                m_shouldUpdateDataValue = null;
+            }
+            finally
+            {
+                if ((locked))
+                {
+                    Monitor.Exit(_locked) ;
+                }
+            }
         }
 
         private static IEnumerable<RichTextElement> CreateTitle(string resourceId, ResourceTextRange textRange, DataTypeReference dataTypeReference)
