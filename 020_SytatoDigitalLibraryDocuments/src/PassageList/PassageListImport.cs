@@ -95,6 +95,10 @@ namespace Sytato.DigitalLibrary.Documents.PassageList
 				{
 					Log.Error("Unable to import {0}: {1}", strFilePath, excp);
 				}
+				catch (XmlException excp)
+				{
+					Log.Error("Unable to import {0}: {1}", strFilePath, excp);
+				}
 			}
 		}
 
