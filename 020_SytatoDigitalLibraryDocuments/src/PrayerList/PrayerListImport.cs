@@ -87,6 +87,10 @@ namespace Sytato.DigitalLibrary.Documents.PrayerList
 				{
 					Log.Error("Unable to import {0}: {1}", strFilePath, excp);
 				}
+				catch (XmlException excp)
+				{
+					Log.Error("Unable to import {0}: {1}", strFilePath, excp);
+				}
 			}
 		}
 
