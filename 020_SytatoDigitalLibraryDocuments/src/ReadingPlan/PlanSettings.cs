@@ -258,9 +258,9 @@ namespace Sytato.DigitalLibrary.Documents.ReadingPlan
 
         private ReadingPlanRange SaveScheduleRange()
         {
-            // No references saves as a null range, which LoadScheduleRange reads back as the
-            // entire resource.
-            if (m_rangeReferences == null)
+            // The entire resource, or no references, saves as a null range, which
+            // LoadScheduleRange reads back as the entire resource.
+            if (m_isEntireResource || m_rangeReferences == null)
             {
                 return null;
             }
