@@ -278,10 +278,10 @@ namespace Sytato.DigitalLibrary.Documents.ReadingPlan
 					LoadReadSessions(statusItem.ReadSessions);
 				}
 
-				// Loading a document that exists marks it as not new and flags it as user
+				// Loading a document that exists marks it as not new and flags it as not user
 				// modified.
 				IsNew = false;
-				UserModified = true;
+				UserModified = false;
 			}
 		}
 
