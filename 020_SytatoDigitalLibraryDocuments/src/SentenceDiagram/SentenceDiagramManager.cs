@@ -379,7 +379,8 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram
                         }
                     }
 
-                    m_manager.m_documentManager.RaiseDocumentsChanged(changes.Select(x => ConvertStringItemIdToDocumentId(x.ItemId)));
+                    m_manager.GuardAgainstDisposal(() =>
+                        m_manager.m_documentManager.RaiseDocumentsChanged(changes.Select(x => ConvertStringItemIdToDocumentId(x.ItemId))));
                 }
             }
 
