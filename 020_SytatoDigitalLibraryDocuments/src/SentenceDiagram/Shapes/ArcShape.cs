@@ -561,10 +561,10 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
         private void UpdatePartsVertical()
         {
             // The width radius is the absolute bulge, so Left arcs with negative X still get a
-            // positive radius. The height radius assumes End lies below Start, which the
-            // constructor sets up.
+            // positive radius. The height radius is likewise taken as absolute, whichever side of
+            // Start the End lies on.
             double fEllipseWidthRadius = Math.Abs(m_resizePointMiddle.CurrentLocation.X);
-            double fEllipseHeightRadius = m_resizePointEnd.CurrentLocation.Y / 2;
+            double fEllipseHeightRadius = Math.Abs(m_resizePointEnd.CurrentLocation.Y) / 2;
 
             m_partEllipse = new Parts.HalfEllipsePart(PartPurpose.Content, HalfEllipseKind.Vertical, fEllipseWidthRadius, fEllipseHeightRadius, IsClockwise);
             if (m_mode != ArcShapeMode.Ellipse)
@@ -827,6 +827,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
             {
                 Point ptStartOriginal = listPoints[0].ToPoint();
                 Point ptEndOriginal = listPoints[listPoints.Count - 1].ToPoint();
+                vectOriginalOffset = (Vector)ptStartOriginal;
 
                 // For an open arc, the chord runs from the stroke's first point to its last. The
                 // bulge is then pushed to the bounding-box side that matches the mode.
