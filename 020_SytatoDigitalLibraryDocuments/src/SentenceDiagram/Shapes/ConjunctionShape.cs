@@ -49,6 +49,9 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
                 m_resizePointTopEnd.MoveTo( new Point( fWidth, fHeight ) );
                 m_resizePointTopCorner.MoveTo( new Point( fFrontsize, fHeight ) );
             }
+
+            m_fCornerRatio = Math.Abs( m_resizePointTopCorner.CurrentLocation.X/m_resizePointTopCorner.CurrentLocation.Y );
+            UpdateParts();
         }
 
         internal ConjunctionShape( ConjunctionShapeSnapshot snapshot ) : base( snapshot )
@@ -160,7 +163,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
 
         protected override void SetWidthCore( double fWidth )
         {
-            if ( m_direction == ShapeDirection.Left ) fWidth *= -1;
+            if ( m_direction == ShapeDirection.Right ) fWidth *= -1;
             Resize( m_resizePointTopEnd.Id, new Vector( fWidth - m_resizePointTopEnd.CurrentLocation.X, 0 ) );
         }
         protected override void SetHeightCore( double fHeight ) { Resize( m_resizePointTopEnd.Id, new Vector( 0, -fHeight - m_resizePointTopEnd.CurrentLocation.Y ) ); }
