@@ -180,10 +180,10 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
 
                 double fNewY = vectOffset.Y + m_resizePointTopArc.CurrentLocation.Y;
                 // Keeps the top arc's Y at least 10 from the top and from half the bottom handle's
-                // height. If the bottom handle's Y is below 40, the upper limit falls under the
+                // height. If the bottom handle's Y is below 40, the upper limit is raised to the
                 // lower one.
                 fNewY = MathUtility.Clamp(fNewY, c_fMinimumDistance,
-                    m_resizePointBottom.CurrentLocation.Y / 2 - c_fMinimumDistance);
+                    Math.Max(c_fMinimumDistance, m_resizePointBottom.CurrentLocation.Y / 2 - c_fMinimumDistance));
 
                 m_fTopRadiusX = Math.Abs(fNewX);
 
