@@ -47,11 +47,11 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
                 if (partBaseline != null)
                 {
                     parts.Remove(partBaseline);
-                    // Each other line must rest its bottom on the baseline. Otherwise there must
-                    // be a single line whose middle is on the baseline, which is a separator that
-                    // crosses it. Anything else cannot compose into this shape.
+                    // Each other line must rest its bottom on the baseline. Otherwise every other
+                    // line must have its middle on the baseline, making separators that cross
+                    // it. Anything else cannot compose into this shape.
                     if (parts.All(part => ShapeCompositionUtility.IsPointOnHorizontalLine(part.Bottom, partBaseline)) ||
-                        parts.Count == 1 && ShapeCompositionUtility.IsPointOnHorizontalLine(parts[0].Middle, partBaseline))
+                        parts.All(part => ShapeCompositionUtility.IsPointOnHorizontalLine(part.Middle, partBaseline)))
                     {
                         LineAndSeparatorKind? kindResult = null;
                         // Right-to-left mirrors the angle windows by 90 degrees. Left-to-right, an
