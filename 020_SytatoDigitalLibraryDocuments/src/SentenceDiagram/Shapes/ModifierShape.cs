@@ -264,11 +264,18 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes {
 				result = ResizeBaseline(vectOffset, true);
 			} else if (m_resizePointSeparator != null && nResizeHandleId == m_resizePointSeparator.Id) {
 				// The separator is clamped so it stays at least c_fSeparatorHeight from both the
-				// corner and the baseline end. This clamp assumes left-to-right x ordering.
-				double fMinX = GetCorner(m_resizePoint.CurrentLocation.Y) + c_fSeparatorHeight;
+				// corner and the baseline end, in either reading direction.
+				double fCorner = GetCorner(m_resizePoint.CurrentLocation.Y);
 				var resizePointSeparatorLocation = m_resizePointSeparator.CurrentLocation;
-				double x = Math.Max(resizePointSeparatorLocation.X + vectOffset.X, fMinX);
-				x = Math.Min(x, m_resizePoint.CurrentLocation.X - c_fSeparatorHeight);
+				double x = resizePointSeparatorLocation.X + vectOffset.X;
+				if (!IsRightToLeft) {
+					x = Math.Max(x, fCorner + c_fSeparatorHeight);
+					x = Math.Min(x, m_resizePoint.CurrentLocation.X - c_fSeparatorHeight);
+				}
+				else {
+					x = Math.Min(x, fCorner - c_fSeparatorHeight);
+					x = Math.Max(x, m_resizePoint.CurrentLocation.X + c_fSeparatorHeight);
+				}
 				result = m_resizePointSeparator.MoveTo(new Point(x, m_resizePoint.CurrentLocation.Y));
 			}
 
@@ -327,6 +334,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes {
 		internal ModifierShape(ModifierShapeSnapshot snapshot) : base(snapshot) {
 			m_attachment = snapshot.Attachment.CreateAttachment();
 			m_fAngle = snapshot.Angle;
+			m_kind = (IsRightToLeft ? s_dictKindAnglesRightToLeft : s_dictKindAngles).FirstOrDefault(pair => pair.Value == m_fAngle).Key;
 			m_mode = snapshot.Mode;
 			m_resizePoint = snapshot.ResizePoint.IfNotNull(x => x.CreateResizePoint());
 			m_resizePointCorner = snapshot.ResizePointCorner.IfNotNull(x => x.CreateResizePoint());
@@ -438,7 +446,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes {
 			return fAngle - 180;
 		}
 
-		private static double ComputeAngleSideAngle(double fAngleB, double fSideA, double fAngleC) { return fSideA * Math.Sin(MathUtility.DegreesToRadians(fAngleB)) / MathUtility.DegreesToRadians(180 - (fAngleC + fAngleB)); }
+		private static double ComputeAngleSideAngle(double fAngleB, double fSideA, double fAngleC) { return fSideA * Math.Sin(MathUtility.DegreesToRadians(fAngleB)) / Math.Sin(MathUtility.DegreesToRadians(180 - (fAngleC + fAngleB))); }
 
 	} // ModifierShape
 } // namespace
