@@ -276,7 +276,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
                      if (line.IsVertical && line.Top.AreDrawingClose(bracketTop.Left) && line.Bottom.AreDrawingClose(bracketBottom.Left))
                      {
                         resultRectangleShape = CreateComposedShape(style, settingsDisplay, RectangleShapeMode.Box, bracketTop.Right.X - bracketTop.Left.X, bracketStem.Bottom.Y - bracketStem.Top.Y);
-                        pointResultOffsetFromNewShapeOrigin = bracketStem.Top;
+                        pointResultOffsetFromNewShapeOrigin = bracketTop.Left;
                      }
                      else if (line.IsHorizontal && 
                               line.Left.X.AreEquivalent(bracketStem.Top.X) && 
