@@ -451,7 +451,9 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
 				this.ShiftOrigin(vectDelta);
 
 				Verify.IsTrue(this.m_rectBackground.HasValue);
-				this.m_rectBackground.Value.Offset(-vectDelta);
+				Rect rectBackgroundShifted = this.m_rectBackground.Value;
+				rectBackgroundShifted.Offset(-vectDelta);
+				this.m_rectBackground = rectBackgroundShifted;
 
 				// The measurement is cleared so the parts and attachment points are rebuilt around
 				// the new anchor even though the text itself is unchanged.
