@@ -452,7 +452,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
         {
             if (IsRightToLeft)
             {
-                return fShiftX < c_fHorizontalPadding;
+                return fShiftX < -c_fHorizontalPadding;
             }
 
             return fShiftX > c_fHorizontalPadding;
