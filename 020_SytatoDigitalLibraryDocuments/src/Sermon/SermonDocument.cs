@@ -116,9 +116,9 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 			// the user edits the document.
 			m_initiallyLoadedContent = SermonDtoUtility.CloneAndClearGeneratedFields(dto); // Keep an internal copy as the live document will be edited by the user
 			Title = dto.Title;
-			// Loading passes false for suppressSetModified, so the document is marked modified
+			// Loading passes true for suppressSetModified, so the document is not marked modified
 			// right after load.
-			SetContent(dto.Content, suppressSetModified: false);
+			SetContent(dto.Content, suppressSetModified: true);
 		}
 
 		/// <inheritdoc/>
