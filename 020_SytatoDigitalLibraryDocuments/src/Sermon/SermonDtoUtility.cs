@@ -138,10 +138,10 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 
         public static void ClearGeneratedFields(this SermonBlockDto dto)
         {
-            if (dto.Passage != null) dto.Passage.Reference.Text = null;
+            if (dto.Passage?.Reference != null) dto.Passage.Reference.Text = null;
             // Clipping slide text is treated as generated and dropped along with reference text.
             if (dto.Clipping != null) dto.Clipping.SlideText = null;
-            if (dto.EditablePassage != null) dto.EditablePassage.Reference.Text = null;
+            if (dto.EditablePassage?.Reference != null) dto.EditablePassage.Reference.Text = null;
         }
 
         public static SermonBlockDto CloneAndClearGeneratedFields(this SermonBlockDto dto)
