@@ -311,8 +311,8 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 		/// <summary>
 		/// Compares a sermon's details field by field, with nested values compared as JSON strings.
 		/// Exports is compared here but is never written by the document update. A change to
-		/// Exports alone still rewrites the row. Date is written but not compared, so a change to
-		/// Date alone is not saved. Both infos are dereferenced directly, so neither may be null.
+		/// Exports alone still rewrites the row. Both infos are dereferenced directly, so neither
+		/// may be null.
 		/// </summary>
 		private bool AreSermonInfosEqual(string currentTitle, bool currentImport, SermonInfoDto currentInfo, SermonMetadataJsonContainer currentInfoJson, string initiallyLoadedTitle, bool initialImport, SermonInfoDto initialInfo, SermonMetadataJsonContainer initialInfoJson)
 		{
@@ -322,6 +322,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 				&& currentInfo.Church?.GroupId == initialInfo.Church?.GroupId
 				&& currentInfo.Church?.Title == initialInfo.Church?.Title
 				&& currentInfo.Series == initialInfo.Series
+				&& currentInfo.Date == initialInfo.Date
 				&& currentInfoJson.Tags == initialInfoJson.Tags
 				&& currentInfoJson.Audience == initialInfoJson.Audience
 				&& currentInfoJson.Notes == initialInfoJson.Notes
