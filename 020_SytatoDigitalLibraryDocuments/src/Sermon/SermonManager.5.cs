@@ -232,7 +232,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 							// The return value is ignored on purpose. A failed parse leaves
 							// parsedDate at default(DateTime), and the next steps treat that as no
 							// date.
-							DateTime.TryParseExact(dateText, "yyyy'-'MM'-'dd", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out DateTime parsedDate);
+							DateTime.TryParseExact(dateText, "yyyy'-'MM'-'dd", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out DateTime parsedDate);
 							// Rows already in Submitting are sent again but are not written back,
 							// so a retry of a stalled upload does not rewrite their state.
 							if (syncState != Lorvinix.Sync.V3.SyncItemState.Submitting)
