@@ -54,23 +54,23 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 						ExtraPropertiesJson = @ExtraPropertiesJson,
 						isDeleted = 0
 					where Id = @Id
-						AND (Version != @Version OR Epoch != @Epoch OR
-						Kind != @Kind OR
-						Question != @Question OR
-						Handout != @Handout OR
-						Indent != @Indent OR
-						Content != @Content OR
-						PassageJson != @PassageJson OR
-						ClippingJson != @ClippingJson OR
-						EditablePassageJson != @EditablePassageJson OR
-						EditableClippingJson != @EditableClippingJson OR
-						Style != @Style OR
-						Rank != @Rank OR
-						SlideGroupsJson != @SlideGroupsJson OR
-						NeedsSlides != @NeedsSlides OR
-						UiVersion != @UiVersion OR
-						ExtraPropertiesJson != @ExtraPropertiesJson OR
-						isDeleted != 0);
+						AND (Version IS NOT @Version OR Epoch IS NOT @Epoch OR
+						Kind IS NOT @Kind OR
+						Question IS NOT @Question OR
+						Handout IS NOT @Handout OR
+						Indent IS NOT @Indent OR
+						Content IS NOT @Content OR
+						PassageJson IS NOT @PassageJson OR
+						ClippingJson IS NOT @ClippingJson OR
+						EditablePassageJson IS NOT @EditablePassageJson OR
+						EditableClippingJson IS NOT @EditableClippingJson OR
+						Style IS NOT @Style OR
+						Rank IS NOT @Rank OR
+						SlideGroupsJson IS NOT @SlideGroupsJson OR
+						NeedsSlides IS NOT @NeedsSlides OR
+						UiVersion IS NOT @UiVersion OR
+						ExtraPropertiesJson IS NOT @ExtraPropertiesJson OR
+						isDeleted IS NOT 0);
 					",
 	                    "Id", blockId,
 	                    "Version", version,
