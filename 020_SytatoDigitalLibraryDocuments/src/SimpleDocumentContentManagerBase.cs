@@ -272,8 +272,11 @@ insert into Info (Version) values (@Version);
 					DocumentInfo docInfo = m_documentManager.GetDocumentInfo(strDocumentIdToCopy);
 					var kind = m_documentManager.DocumentKinds[DocumentKind.Name];
 					m_documentManager.CreateOrUpdate(kind, strNewDocumentId, strNewTitle,
-						docInfo.IfNotNull(x => x.References), docInfo.OwnerId);
-					m_documentManager.DeleteDocument(docInfo);
+						docInfo.IfNotNull(x => x.References), docInfo.IfNotNull(x => x.OwnerId));
+					if (docInfo != null)
+					{
+						m_documentManager.DeleteDocument(docInfo);
+					}
 				});
 		}
 
