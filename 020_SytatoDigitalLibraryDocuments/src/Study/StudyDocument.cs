@@ -246,9 +246,14 @@ namespace Sytato.DigitalLibrary.Documents.Study
 												{
 													var strWord = word.GetAttribute("word");
 													// The "note" attribute written by SaveCore is not
-													// read; the note is always taken from child nodes,
-													// and an empty note comes back as an empty list.
-													ReadOnlyCollection<RichTextElement> richTextNote = DigitalLibraryRichText.Serializer.ReadRichTextFromXmlChildNodes(word);
+													// read; the note is always taken from the child note
+													// element, and an empty note comes back as an empty list.
+													ReadOnlyCollection<RichTextElement> richTextNote = null;
+													XmlUtility.ForEachChildNode(word, readerWordChild =>
+													{
+														if (readerWordChild.LocalName == "note")
+															richTextNote = DigitalLibraryRichText.Serializer.ReadRichTextFromXmlChildNodes(readerWordChild);
+													});
 													listImportantWords.Add(new ImportantWordItemData(strWord, richTextNote));
 												});
 												itemData.StudyImportantWordsContainerData = new StudyImportantWordsContainerData(strType, listImportantWords);
