@@ -929,7 +929,8 @@ namespace Sytato.DigitalLibrary.Documents.SyntaxSearch
                     }
 
                     // A single notification covers every change, of all kinds, after the loop.
-                    m_manager.m_documentManager.RaiseDocumentsChanged(changes.Select(x => ConvertStringItemIdToDocumentId(x.ItemId)));
+                    m_manager.GuardAgainstDisposal(
+                        () => m_manager.m_documentManager.RaiseDocumentsChanged(changes.Select(x => ConvertStringItemIdToDocumentId(x.ItemId))));
                 }
             }
 
