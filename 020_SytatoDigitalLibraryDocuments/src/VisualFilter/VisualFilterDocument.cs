@@ -577,14 +577,15 @@ namespace Sytato.DigitalLibrary.Documents.VisualFilter
                 return null;
             }
 
-            // Every saved reference string is loaded. A null list gives an empty range that still
-            // keeps its title and its user-defined flag.
+            // Every saved reference string that loads is kept, and one that does not is skipped.
+            // A null list gives an empty range that still keeps its title and its user-defined flag.
             var references = ListUtility
                 .EmptyIfNull(range.References)
                 .Select(s =>
                 {
                     return DataTypeManager.Instance.LoadReference(s);
                 })
+                .WhereNotNull()
                 .ToList()
                 .AsReadOnly();
 
