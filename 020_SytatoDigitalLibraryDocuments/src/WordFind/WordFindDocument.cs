@@ -420,6 +420,7 @@ namespace Sytato.DigitalLibrary.Documents.WordFind
                                References.Count != 0 &&
                                m_data.AvailableWords.Count != 0 &&
                                m_data.Passage != null &&
+                               m_data.GridCharacters != null &&
                                m_data.GridCharacters.Count != 0 &&
                                m_data.GridCharacters[0].Count != 0;
 
@@ -478,9 +479,12 @@ namespace Sytato.DigitalLibrary.Documents.WordFind
             // The try/finally makes sure base.Dispose still runs if unhooking the words throws.
             try
             {
-                foreach (Word word in m_data.Words)
+                if (m_data != null && m_data.Words != null)
                 {
-                    word.PropertyChanged -= OnWordPropertyChanged;
+                    foreach (Word word in m_data.Words)
+                    {
+                        word.PropertyChanged -= OnWordPropertyChanged;
+                    }
                 }
                 // m_data is cleared after the handlers are detached, because the loop above reads
                 // its word list.
