@@ -653,9 +653,9 @@ namespace Sytato.DigitalLibrary.Documents.WordFind
 						}
 					}
 
-					// This line is not guarded, so m_documentManager is used here even if disposal
-					// began during the loop.
-					this.m_manager.m_documentManager.RaiseDocumentsChanged(changes.Select(x => this.ConvertStringItemIdToDocumentId(x.ItemId)));
+					// Guarded like the calls above, so it is skipped if disposal began during the
+					// loop.
+					this.m_manager.GuardAgainstDisposal(() => this.m_manager.m_documentManager.RaiseDocumentsChanged(changes.Select(x => this.ConvertStringItemIdToDocumentId(x.ItemId))));
 				}
 			}
 
