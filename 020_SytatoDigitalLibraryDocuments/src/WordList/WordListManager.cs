@@ -1514,13 +1514,13 @@ namespace Sytato.DigitalLibrary.Documents.WordList
 			}
 
 			/// <summary>
-			/// Adds one to EntriesDrilled and records the last entry drilled. EndDate is left as
-			/// stored.
+			/// Adds one to EntriesDrilled and records the last entry drilled. EndDate moves to the
+			/// modified date.
 			/// </summary>
 			public static SqlQuery UpdateSession(long sessionId, Guid? entryId, SyncClientItemState syncState, string modifiedDate)
 			{
 				return new SqlQuery(@"update WordListMemorySessions
-					set ModifiedDate = @ModifiedDate, LastDrilledEntryId = @EntryId, EntriesDrilled = EntriesDrilled + 1, SyncState = @SyncState
+					set ModifiedDate = @ModifiedDate, EndDate = @ModifiedDate, LastDrilledEntryId = @EntryId, EntriesDrilled = EntriesDrilled + 1, SyncState = @SyncState
 					where Id = @SessionId;", "SessionId", sessionId, "ModifiedDate", modifiedDate, "EntryId", entryId, "SyncState", syncState);
 			}
 
