@@ -176,12 +176,13 @@ namespace Sytato.DigitalLibrary.Guides.Sections
         }
 
         /// <summary>
-        /// Only Events is reset here, and ConceptRelatedEvents and EventsIntersectingKeyPassages
-        /// keep their earlier values.
+        /// Events, ConceptRelatedEvents and EventsIntersectingKeyPassages are all reset here.
         /// </summary>
         protected override void Clear()
         {
             Events = null;
+            ConceptRelatedEvents = null;
+            EventsIntersectingKeyPassages = null;
         }
 
         /// <summary>
