@@ -39,6 +39,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		private AsyncWorkToken m_workTokenAdditional;
 		private ReadOnlyCollection<BiblicalEntityModel> m_collPrimaryItems;
 		private ReadOnlyCollection<BiblicalEntityModel> m_collAdditionalItems;
+		private ReadOnlyCollection<BiblicalEntityModel> m_collAdditionalToLoad;
 
 		/// <summary>
 		/// Thumbnails are requested at print size (500px) rather than the 160px screen size, so the
@@ -177,13 +178,14 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		}
 		/// <summary>
 		/// Starts loading the additional items before they are merged, while m_collAdditionalItems
-		/// still holds them. LoadAdditionalWork reads the field after switching to the sync
-		/// context, which happens after this method has finished and cleared AdditionalItems.
+		/// still holds them. They are kept in m_collAdditionalToLoad, because LoadAdditionalWork
+		/// reads them after switching to the sync context, when this method has cleared AdditionalItems.
 		/// </summary>
 		private void ShowAll()
 		{
 			if(CanShowAll())
 			{
+				m_collAdditionalToLoad = m_collAdditionalItems;
 				StartAdditionalWork();
 
 				this.PrimaryItems = m_collPrimaryItems.Concat(m_collAdditionalItems).ToReadOnlyCollection();
@@ -507,7 +509,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
 				// Read on the sync context; by this point ShowAll has already merged these items
 				// into PrimaryItems.
-				var listItems = section.m_collAdditionalItems;
+				var listItems = section.m_collAdditionalToLoad;
 
 				var resourceLists = section.GuideServices.ResourceLists;
 
