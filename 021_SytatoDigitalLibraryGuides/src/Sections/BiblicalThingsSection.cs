@@ -149,11 +149,11 @@ namespace Sytato.DigitalLibrary.Guides.Sections
         {
             if (CanShowAll())
             {
+                m_collAdditionalToLoad = m_collAdditionalItems;
                 StartAdditionalWork();
-                // Runs before the merge so that the load work copies the additional list while it
-                // is still set; AdditionalItems is cleared afterwards, but the work reads
-                // m_collAdditionalItems on the dispatcher only after the first switch, so the load
-                // must start before the setter nulls it.
+                // The additional list is handed to the load work through m_collAdditionalToLoad,
+                // because the work reads it on the dispatcher only after the first switch, when
+                // the setter below has already nulled AdditionalItems.
                 PrimaryItems = m_collPrimaryItems.Concat(m_collAdditionalItems).ToReadOnlyCollection();
 
                 // Remove additional items, we are showing all
@@ -167,6 +167,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
         #region Private Methods
 
         private AsyncWorkToken m_workTokenAdditional;
+
+        private ReadOnlyCollection<BiblicalEntityModel> m_collAdditionalToLoad;
 
         private void StartAdditionalWork()
         {
@@ -184,9 +186,9 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
                 yield return AsyncActions.SwitchToSyncContext;
 
-                // Captured on the sync context; ShowAll nulls this field right after starting the
-                // work, and the list read here is the only reference the thread-pool steps keep.
-                ReadOnlyCollection<BiblicalEntityModel> listItems = section.m_collAdditionalItems;
+                // Captured on the sync context; ShowAll sets this field before starting the work,
+                // and the list read here is the only reference the thread-pool steps keep.
+                ReadOnlyCollection<BiblicalEntityModel> listItems = section.m_collAdditionalToLoad;
                 ResourceLists resourceLists = section.GuideServices.ResourceLists;
 
                 yield return AsyncActions.SwitchToThreadPool;
