@@ -120,6 +120,12 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 			// Advances by one page before checking the total, so the count can run past the total;
 			// with 12 results and 10 shown it reaches 15 and is then set back to 12 below.
 			m_displayedProductCount += 5;
+			//if the number of 'priority' products is smaller than a page length make up the difference with additional products
+			if (m_cachedPriorityProducts.Count < c_itemDisplayCount)
+			{
+				m_cachedPriorityProducts.AddRange(m_cachedAdditionalProducts);
+				m_cachedAdditionalProducts.Clear();
+			}
 			if (m_displayedProductCount >= m_totalResultCount)
 			{
 				//if the number of displayed products is the same as the total result count
