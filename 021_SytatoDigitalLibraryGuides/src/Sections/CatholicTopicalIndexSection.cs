@@ -123,7 +123,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
 		public override IEnumerable<AsyncAction> GetReferenceGroups()
 		{
-			var referenceGroups = Results.Select(x => x.GetReferenceGroup()).ToReadOnlyCollection();
+			var referenceGroups = (Results ?? Enumerable.Empty<CatholicTopicalIndexResult>()).Select(x => x.GetReferenceGroup()).ToReadOnlyCollection();
 			yield return AsyncActions.Return(referenceGroups);
 		}
 
