@@ -444,7 +444,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 					var hitPosition = resource.CreatePositionFromIndexedOffset(searchResult.Hits[0].Offset);
 					var contentsEntry = hitPosition.ContentsEntry;
 					var hitContentsPosition = contentsEntry.Position;
-					var contentsName = hitPosition.DisplayArticle.Title;
+					var contentsName = contentsEntry.Title;
 
 					// Only the first YearMonthDay milestone index that has a milestone at the hit
 					// is used, and only its first reference, so a hit covering several days is
