@@ -85,8 +85,11 @@ namespace Sytato.DigitalLibrary.Guides.Sections
             {
                 lock (m_objLockUsedMedia)
                 {
-                    var setUsedMedia = Parent.MediaManager.UnsafeGetUsedMediaSet();
-                    setUsedMedia.UnionWith(m_listUsedMedia);
+                    if (m_listUsedMedia != null)
+                    {
+                        var setUsedMedia = Parent.MediaManager.UnsafeGetUsedMediaSet();
+                        setUsedMedia.UnionWith(m_listUsedMedia);
+                    }
                 }
             }
             else
