@@ -242,8 +242,10 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 				// on the sync context.
 				yield return AsyncActions.SwitchToThreadPool;
 
+				int nModelIndex = -1;
 				foreach (MediaReferenceInfo referenceInfo in itemsToLoad)
 				{
+					nModelIndex++;
 					var resourceMediaReference = (ResourceMediaReference)referenceInfo.Reference;
 
 					MediaItem mediaItem;
@@ -255,8 +257,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 						yield return AsyncActions.SwitchToSyncContext;
 
 						// Loading walks itemsToLoad in the same order the models were built, and
-						// it fills the first model that is not yet loaded.
-						MediaItemModel mediaModel = mediaItems.First(mediaUnloaded => !mediaUnloaded.IsLoaded);
+						// it fills the model at the same position.
+						MediaItemModel mediaModel = mediaItems[nModelIndex];
 						mediaModel.SetMediaItem(mediaItem);
 						mediaModel.SetLoaded();
 
