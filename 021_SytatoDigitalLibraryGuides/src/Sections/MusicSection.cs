@@ -399,8 +399,10 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                         AsyncAction action; yield return (action = AsyncActions.SwitchToThreadPool);
                     }
 
+                    int nItemIndex = 0;
                     foreach (var info in listMediaInfo)
                     {
+                        var mediaItem = listMediaItem[nItemIndex++];
                         var reference = (ResourceMediaReference)info.Reference;
 
                         MediaItem item;
@@ -416,11 +418,9 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                             }
 
                             // Thumbnails load in the same order as listMediaItem was built from
-                            // listMediaInfo, so the first item not yet loaded belongs to this
-                            // info. When GetResourceMediaThumbnailItem returns null, no item is
-                            // marked loaded, and each later thumbnail then lands on the wrong
-                            // model.
-                            var mediaItem = listMediaItem.First(mediaUnloaded => !mediaUnloaded.IsLoaded);
+                            // listMediaInfo, so the item at the same index belongs to this info.
+                            // When GetResourceMediaThumbnailItem returns null, that model simply
+                            // stays unloaded.
                             mediaItem.SetMediaItem(item);
                             mediaItem.SetLoaded();
 
