@@ -93,7 +93,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 				let start = (string)elemLink.Attribute(c_strStart)
 				let end = (string)elemLink.Attribute(c_strEnd)
 				let strRating = (string)elemLink.Attribute(c_strRating)
-				let rating = strRating.Length > 0 && bool.Parse(strRating)
+				let rating = !string.IsNullOrEmpty(strRating) && bool.Parse(strRating)
 				select new RatedRange(resourceId, start, end, rating);
 
 			return seqLinks.ToList().AsReadOnly();
