@@ -285,8 +285,9 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 			ExecuteUndoableAction( () =>
 				{
 					m_collItems.Move( nOldIndex, nNewIndex );
+					var nSwap = nOldIndex;
 					nOldIndex = nNewIndex;
-					nNewIndex = nOldIndex;
+					nNewIndex = nSwap;
 				} );
 		}
 
