@@ -107,8 +107,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
             }
 
             // In tag and cloud modes the export adds a blank paragraph, then the selected word
-            // with its links. This assumes SelectedResourceWordTitle is a key in ResourceWords;
-            // the indexer throws if it is null or missing.
+            // with its links. When a word is selected, this assumes SelectedResourceWordTitle is
+            // a key in ResourceWords; the indexer throws if it is missing.
             if (m_viewMode == ResourceWordsSectionViewMode.Cloud || m_viewMode == ResourceWordsSectionViewMode.Tags)
             {
                 using (output.AddScopedElement(new RichTextParagraph()))
@@ -118,7 +118,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                 using (output.AddScopedElement(new RichTextParagraph()))
                     output.Add(new RichTextRun { Text = SelectedResourceWordTitle, FontFamily = FontFamily.Source });
 
-                output.AddRange(GenerateLinksAndSourcesRichText(ResourceWords[SelectedResourceWordTitle].Items, sourceColor));
+                if (SelectedResourceWordTitle != null)
+                    output.AddRange(GenerateLinksAndSourcesRichText(ResourceWords[SelectedResourceWordTitle].Items, sourceColor));
             }
             else
             {
@@ -166,8 +167,9 @@ namespace Sytato.DigitalLibrary.Guides.Sections
         /// </summary>
         protected override void Clear()
         {
-            // Clearing TreeViewWords is not done here, so a tree view that was already built
-            // blocks a rebuild through UpdateTreeViewWords.
+            // TreeViewWords is cleared too, so UpdateTreeViewWords can rebuild the tree view for
+            // newly loaded words.
+            TreeViewWords = null;
             ResourceWords = null;
             Words = null;
             SelectedResourceWordTitle = null;
