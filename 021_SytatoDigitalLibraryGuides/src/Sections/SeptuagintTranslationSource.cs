@@ -589,9 +589,9 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
 				if (run != null)
 				{
-					int documentPosition;
+					int documentPosition = 0;
 
-					var hitStart = dictTagsToDocumentPositions.TryGetValue(run.Tag, out documentPosition);
+					var hitStart = run.Tag != null && dictTagsToDocumentPositions.TryGetValue(run.Tag, out documentPosition);
 
 					// The tag is read before cleaning, because CleanTextRun clears it.
 					CleanTextRun(run, defaultLanguage);
