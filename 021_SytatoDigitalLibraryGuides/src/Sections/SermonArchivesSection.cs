@@ -268,10 +268,10 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                 var rawDates = EnumerableUtility.ToReadOnlyCollection(dateProperty.Value.OfType<DateReference>());
                 sermonArchivesTimeSpanDate = EnumerableUtility.ToReadOnlyCollection(ListUtility.EmptyIfNull(rawDates).RenderRichTextCurrentCulture(DataTypeRenderStyle.Reference));
 
-                // The rendered date text is parsed back with the invariant culture; if it fails,
+                // The rendered date text is parsed back with the current culture; if it fails,
                 // the article falls back to s_lastSortDate instead of DateTime.MinValue, which
                 // would move it to the front.
-                date = DateTime.TryParse(RichTextToPlainText.Convert(sermonArchivesTimeSpanDate), Culture.Invariant.FormatCultureInfo, DateTimeStyles.None, out date)
+                date = DateTime.TryParse(RichTextToPlainText.Convert(sermonArchivesTimeSpanDate), Culture.Current.FormatCultureInfo, DateTimeStyles.None, out date)
                      ? date
                      : s_lastSortDate;
             }
