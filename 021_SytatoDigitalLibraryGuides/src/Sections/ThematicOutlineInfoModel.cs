@@ -275,7 +275,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
       // These yields are the points where a cancelled copy stops before doing further work.
       yield return AsyncActions.AllowCancel;
 
-      string preferredBibleResource = libraryCatalog.GetAlternateResourceIdForUri(preferredBibleResources.First().ResourceId);
+      string preferredBibleResource = preferredBibleResources.Count == 0 ? null : libraryCatalog.GetAlternateResourceIdForUri(preferredBibleResources.First().ResourceId);
 
       ThematicOutlineDetail outlineDetail = outlinesResource.GetOutlineDetail(outlineInfo.Id);
       using (RichTextUtility.AddScopedElement(richTextElements, new RichTextParagraph { NamedStyle = "Title" }))
@@ -560,7 +560,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
     }
 
     /// <summary>
-    /// Only link references that carry a reference get a URL. Every other element maps to null.
+    /// Only link references that carry a reference get a URL, and only when a preferred Bible is
+    /// given. Every other element maps to null.
     /// </summary>
     private static Func<RichTextData, Uri> RichTextDataToUriConverter(string preferredBibleName)
     {
@@ -569,7 +570,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
         Uri uri = null;
 
         RichTextReference refereneData = data as RichTextReference;
-        if (refereneData != null && 
+        if (preferredBibleName != null &&
+          refereneData != null && 
           RichTextUtility.IsLink(refereneData) && 
           refereneData.Reference != null)
         {
