@@ -493,7 +493,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 									++cochConcept.Count;
 
 								// We found a KeyReference
-								if (concept.KeyReferences.Any(dtr => dtr.IntersectsWithConversion(reference)))
+								if (concept.KeyReferences.Any(dtr => dtr.IntersectsWithConversion(referenceCurrent)))
 									++cochConcept.Count;
 							}
 
@@ -827,7 +827,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
 			// The remaining positions are sorted by resource title with a leading article ignored,
 			// so a title beginning with "The" sorts under its next word.
-			listSortedPositions.AddRange(listPositions.OrderBy(p => RemoveInsignificantStartingWords(collResourceInfos.First(info => info.ResourceId == p.Resource.ResourceId).Title, language.Language)));
+			listSortedPositions.AddRange(listPositions.OrderBy(p => RemoveInsignificantStartingWords(collResourceInfos.Where(info => info.ResourceId == p.Resource.ResourceId).Select(info => info.Title).FirstOrDefault() ?? "", language.Language)));
 
 			return listSortedPositions;
 		}
