@@ -278,7 +278,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                 // only the graphs are exported with no concordance.
                 if (SelectedDataPoint != null)
                 {
-                    ExportSegmentToRichText(SelectedSegmentConcordance, listRichText);
+                    if (SelectedSegmentConcordance != null)
+                        ExportSegmentToRichText(SelectedSegmentConcordance, listRichText);
                 }
                 else if (IsCenterSelected)
                 {
