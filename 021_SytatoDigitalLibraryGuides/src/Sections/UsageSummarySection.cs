@@ -486,7 +486,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections {
 							// Render all the words leading up to the boundary
 							
 							//This first render is only applicable if we actually found a lemma
-							preRichText = leftBoundaryDelta > 0 ? recordTranslatedTuples.Take( leftBoundaryDelta ).GetTranslatedSummaryRichTextForReference( marks, highlights, normalRenderer, centralRenderer, noLemmaRenderer ) : recordTranslatedTuples.GetTranslatedSummaryRichTextForReference( marks, highlights, normalRenderer, centralRenderer, noLemmaRenderer );
+							preRichText = leftBoundaryDelta > 0 ? recordTranslatedTuples.Take( leftBoundaryDelta ).GetTranslatedSummaryRichTextForReference( marks, highlights, normalRenderer, centralRenderer, noLemmaRenderer ) : new RichTextElement[] { };
 							if ( leftBoundaryDelta >= 0 ) {
 								// Render all the words after the boundary up to the number of tokens that we wish
 								centerRichText = recordTranslatedTuples.Skip( leftBoundaryDelta ).Take( centralBoundaryDelta ).GetTranslatedSummaryRichTextForReference( marks, highlights, normalRenderer, renderer, noLemmaRenderer );
