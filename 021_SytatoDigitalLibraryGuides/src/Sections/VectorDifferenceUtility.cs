@@ -190,8 +190,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 						// Counts occurrences in the end source of every stem that also appears in
 						// the start source, not the minimum of the two counts. Example: start has
 						// 10 words, and the end has 15 occurrences of shared stems, giving 1.5. A
-						// start with no words gives a zero denominator.
-						fPercentMatched = ((double) nWordsMatchedInEnd / (double) nTotalWords);
+						// start with no words matches nothing.
+						fPercentMatched = nTotalWords == 0 ? 0.0 : ((double) nWordsMatchedInEnd / (double) nTotalWords);
 
 						// It is possible that our percentage is larger than 1.0 if the ending version has a bunch of words in it that
 						// are not accounted for in our starting source.  We want to compute how much larger than one the percentage is,
@@ -201,7 +201,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 							// With 1.5, this step gives 0.5 and the denominator becomes 15.
 							double		fAmountOver = fPercentMatched - 1.0;
 							nTotalWords = nWordsMatchedInEnd;
-							fPercentMatched = (1.0 - fAmountOver);
+							fPercentMatched = Math.Max(0.0, 1.0 - fAmountOver);
 						}
 
 						listRiverDistance.Add(new TupleStruct<double,int>(fPercentMatched, nTotalWords));
