@@ -616,6 +616,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 								result.Add(new RichTextEndElement());
 							}
 							result.Add(new RichTextEndElement());
+							nPowerPointsCount = 0;
 						}
 						nTableDepth = -1;
 					}
