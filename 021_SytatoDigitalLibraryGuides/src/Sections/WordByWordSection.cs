@@ -150,10 +150,10 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 				VerifyAccess();
 
 				// The saved id tracks each new selection, so a later rebuild in DoWork restores
-				// it. This assumes a non-null value whenever it changes.
+				// it. A null selection clears the saved id.
 				if (SetPropertyField(SelectedResourceProperty, value, ref m_selectedResource))
 				{
-					m_strSavedSelectedResourceId = SelectedResource.ResourceId;
+					m_strSavedSelectedResourceId = SelectedResource.IfNotNull(x => x.ResourceId);
 					UpdateText();
 				}
 			}
@@ -830,8 +830,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 				var elemSettings = element.Element(c_strSettings);
 				if (elemSettings != null)
 				{
-					ShowAllWords = (bool)elemSettings.Attribute(ShowAllWordsProperty);
 					LemmaOccurrenceCountThreshold = (int)elemSettings.Attribute(LemmaOccurrenceCountThresholdProperty);
+					ShowAllWords = (bool)elemSettings.Attribute(ShowAllWordsProperty);
 					ShowAllPartsOfSpeech = (bool)elemSettings.Attribute(ShowAllPartsOfSpeechProperty);
 					m_strSavedSelectedResourceId = (string)elemSettings.Attribute(SelectedResourceProperty);
 
