@@ -639,10 +639,9 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                     if (bCreateComposite && !bShowAllWords && (GetOccurrenceCount(contentWord.Lemma, dictLemmaOccurrenceCounts) > nLemmaOccurrenceCountThreshold))
                         bIsExpanded = false;
 
-                    // Unlike ContainsPartOfSpeech, this line reads Morphology.PartOfSpeech
-                    // directly, so a part with null morphology throws here when this filter
-                    // applies.
-                    if (bCreateComposite && !bShowAllPartsOfSpeech && !setSpecificPartsOfSpeech.Contains(contentWord.Morphology.PartOfSpeech))
+                    // A part with null morphology never matches the part-of-speech filter, so
+                    // it is collapsed when this filter applies.
+                    if (bCreateComposite && !bShowAllPartsOfSpeech && !ContainsPartOfSpeech(contentWord.Morphology, setSpecificPartsOfSpeech))
                         bIsExpanded = false;
 
                     // Saved per-part expansion and notes override the filter-based collapse.
