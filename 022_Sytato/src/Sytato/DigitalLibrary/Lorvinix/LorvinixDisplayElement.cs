@@ -571,7 +571,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
             }
             else
             {
-                base.ScrollContentToTop();
+                base.ScrollContentToBottom();
             }
         }
         #endregion
