@@ -54,11 +54,12 @@ namespace Sytato.DigitalLibrary.Resources.ClauseSearch
 		}
 
 		/// <summary>
-		/// Prefixes glob metacharacters with a backslash. For example, "a*" becomes "a\*".
+		/// Wraps glob metacharacters in brackets, since SQLite's GLOB has no escape character. For
+		/// example, "a*" becomes "a[*]".
 		/// </summary>
 		public static string GlobEscape(string strEscape)
 		{
-			return strEscape.Replace("*", "\\*").Replace("?", "\\?").Replace("[", "\\[").Replace("\\", "\\\\");
+			return strEscape.Replace("[", "[[]").Replace("*", "[*]").Replace("?", "[?]");
 		}
 
 		/// <summary>
