@@ -117,7 +117,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
 				if (VisualTreeUtility.FindAncestorOrSelf<GraphVisualization>(e.OriginalSource as DependencyObject) == null)
 				{
 					var seqGraphVisualization =
-						VisualTreeUtility.FindDescendants<GraphVisualization>(e.OriginalSource as DependencyObject)
+						VisualTreeUtility.FindDescendants<GraphVisualization>(GraphItemsControl)
 						;
 					foreach (var graphControl in seqGraphVisualization)
 					{
