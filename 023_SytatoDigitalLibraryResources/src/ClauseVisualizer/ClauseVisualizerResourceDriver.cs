@@ -147,6 +147,9 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
                   // The id and version are read from the volume's metadata stream; the reader
                   // closes the stream when it is disposed.
                   efs.TryOpenStream( "this.metadata.xml", out var stream );
+                  if( stream is null ) {
+                     return null;
+                  }
 
                   using var reader = XmlReader.Create( stream, new XmlReaderSettings { CloseInput = true } );
 
