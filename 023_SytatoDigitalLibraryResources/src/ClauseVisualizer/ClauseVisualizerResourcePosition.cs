@@ -87,8 +87,9 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
 
         public Boolean Equals(ClauseVisualizerResourcePosition other)
         {
-            // Equality goes through CompareTo. Null gives false because CompareTo returns 1, but a
-            // position from another resource throws ArgumentException rather than returning false.
+            // Null, or a position from another resource, gives false. Otherwise equality goes
+            // through CompareTo.
+            if ((Object)other == null || m_resource != other.m_resource) return false;
             return CompareTo(other) == 0;
         }
 
