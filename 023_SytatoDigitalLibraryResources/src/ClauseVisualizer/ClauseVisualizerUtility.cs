@@ -130,8 +130,9 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
 						}
 					}
 				}
-				// Read inside the using block, after the document and root scopes have closed, so
-				// the written elements are complete.
+				// Read inside the using block, after the document and root scopes have closed and
+				// the writer is flushed, so the written elements are complete.
+				xmlWriter.Flush();
 				strXml = stringWriter.ToString();
 			}
 			return strXml;
