@@ -165,9 +165,9 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
         public double ParseOrDefault(string strValue, double fDefault)
         {
             double fValue;
-            // Unlike GraphStyle, this parse uses the current culture, so a style value such as
-            // "1.5" may fail or read differently under a comma-decimal locale.
-            return double.TryParse(strValue, out fValue) ? fValue : fDefault;
+            // Like GraphStyle, this parse uses the invariant culture, so a style value such as
+            // "1.5" reads the same under every user locale.
+            return double.TryParse(strValue, NumberStyles.Float, CultureInfo.InvariantCulture, out fValue) ? fValue : fDefault;
         }
 
         public System.Windows.Media.Color GetColorValueOrDefault(string strProperty, IEnumerable<string> seqClasses, System.Windows.Media.Color crDefault)
