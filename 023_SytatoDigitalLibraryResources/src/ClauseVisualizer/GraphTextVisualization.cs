@@ -261,7 +261,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
 				var szTextSize = GetTextSize();
 
 				var fHorizContent = thickPadding.Left + thickPadding.Right + szTextSize.Width;
-				var fVert = szTextSize.Height + thickPadding.Top + thickPadding.Bottom + thickMargins.Top + thickMargins.Bottom;
+				var fVert = szTextSize.Height + thickPadding.Top + thickPadding.Bottom;
 
 				double fSrcX;
 				switch (m_textFormatted.TextAlignment)
@@ -269,7 +269,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
 					case TextAlignment.Left: fSrcX = rectContainer.X + thickMargins.Left; break;
 					case TextAlignment.Right: fSrcX = rectContainer.Right - thickMargins.Right - fHorizContent; break;
 					// Centres the padded content inside the container less its horizontal margins.
-					default: fSrcX = rectContainer.X + (rectContainer.Width - fHorizContent - thickMargins.Left - thickMargins.Right) / 2; break;
+					default: fSrcX = rectContainer.X + thickMargins.Left + (rectContainer.Width - fHorizContent - thickMargins.Left - thickMargins.Right) / 2; break;
 				}
 
 				rectResult = new Rect(
