@@ -114,9 +114,9 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
 		public int GetRowFromOffset(double fOffset)
 		{
 			var fRowEnd = 0.0;
-			// Stops before the row whose key equals RowCount, so an offset inside the last row
+			// Includes the row whose key equals RowCount; an offset past the last row
 			// falls through and returns 0.
-			for (var i = 0; i < RowCount; i++)
+			for (var i = 0; i <= RowCount; i++)
 			{
 				fRowEnd += GetRowHeight(i);
 				if (fRowEnd > fOffset) return i;
