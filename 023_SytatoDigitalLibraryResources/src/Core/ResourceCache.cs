@@ -36,6 +36,8 @@ namespace Sytato.DigitalLibrary.Resources.Core
 			// Explicit Enter/Exit instead of lock because the cache lock is released while the
 			// core is created and taken again afterwards.
 			Monitor.Enter(m_objCacheLock);
+			if (m_dictCache == null)
+				Monitor.Exit(m_objCacheLock);
 			VerifyNotDisposed();
 			// Unused cores are freed on every open, before the lookup, so a freed location gets a
 			// fresh core.
@@ -72,6 +74,14 @@ namespace Sytato.DigitalLibrary.Resources.Core
 				}
 
 				Monitor.Enter(m_objCacheLock);
+
+				if (m_dictCache == null)
+				{
+					Monitor.Exit(m_objCacheLock);
+					if (bCreated && rc != null)
+						rc.Dispose();
+					VerifyNotDisposed();
+				}
 
 				if (bCreated)
 				{
