@@ -308,7 +308,7 @@ namespace Sytato.DigitalLibrary.Resources.GrammaticalRelationships
 										// get the (first) grammatical case of this constituent cell
 										string strCaseText = constituent.Where(c => string.Compare(c.LabelText, "substantive", StringComparison.OrdinalIgnoreCase) == 0)
 																		.Select(c => c.CaseText)
-																		.SingleOrDefault() ?? "Other";
+																		.FirstOrDefault() ?? "Other";
 										
 										// check if it satisfies the required case for this preposition
 										if (regex.IsMatch(strCaseText))
