@@ -83,9 +83,10 @@ namespace Sytato.DigitalLibrary.Resources.LorvinixControlledVocabulary
 				m_listTerms = DisposableUtility.DisposeAfter(conn.ExecuteReader(c_strSqlGetTermsForLanguage, "RecordId", nRecordId, "UserLanguage", metadata.FallbackLanguage), rdr => rdr.ReadToEnd(r => new Term(r.GetString(0), r.GetString(1), r.GetBoolean(2), r.GetBoolean(3))));
 			}
 
-			// RelatedConcepts and RelatedBk filter on SemanticDataId but are passed the record Id,
-			// unlike the other per-concept queries.
-			m_listRelatedConcepts = DisposableUtility.DisposeAfter(conn.ExecuteReader(c_strSqlGetRelatedConcepts, "RecordId", nRecordId), rdr => rdr.ReadToEnd(r => r.GetString(0)));
+			// RelatedConcepts and RelatedBk filter on SemanticDataId, so they are passed the
+			// semantic data Id, unlike the other per-concept queries.
+			long nSemanticDataId = conn.ExecuteScalar<long>(c_strSqlGetSemanticDataId, "RecordId", nRecordId);
+			m_listRelatedConcepts = DisposableUtility.DisposeAfter(conn.ExecuteReader(c_strSqlGetRelatedConcepts, "RecordId", nSemanticDataId), rdr => rdr.ReadToEnd(r => r.GetString(0)));
 
 			// Broader and narrower lists return SemanticDataKey strings, not record Ids, despite
 			// the property names.
@@ -95,7 +96,7 @@ namespace Sytato.DigitalLibrary.Resources.LorvinixControlledVocabulary
 
 			m_listSynsets = DisposableUtility.DisposeAfter(conn.ExecuteReader(c_strSqlGetSynsets, "RecordId", nRecordId), rdr => rdr.ReadToEnd(r => new Synset(r.GetString(0), r.GetString(1))));
 
-			m_listRelatedBk = DisposableUtility.DisposeAfter(conn.ExecuteReader(c_strSqlGetRelatedBks, "RecordId", nRecordId), rdr => rdr.ReadToEnd(r => r.GetString(0)));
+			m_listRelatedBk = DisposableUtility.DisposeAfter(conn.ExecuteReader(c_strSqlGetRelatedBks, "RecordId", nSemanticDataId), rdr => rdr.ReadToEnd(r => r.GetString(0)));
 		}
 
 		public ConceptKind Kind
