@@ -50,9 +50,9 @@ namespace Sytato.DigitalLibrary.Resources.LorvinixControlledVocabulary
 		{
 			// A concept without auto references yields an empty collection rather than null.
 			var references = concept.AutoReferences == null ? ListUtility.CreateReadOnlyCollection<DataTypeReference>() : concept.AutoReferences.References.Select(x => x.Reference);
-			// Only Bible references are kept; they are converted, sorted and merged so that
+			// References are converted to Bible where possible; only Bible references are kept, sorted and merged so that
 			// overlapping ranges come back as one.
-			var sortedReferences = DataTypeUtility.SortAndMergeMixed(DataTypeUtility.ConvertIfNeeded(CommonDataTypes.Bible, references.OfType<BibleReference>()));
+			var sortedReferences = DataTypeUtility.SortAndMergeMixed(DataTypeUtility.ConvertIfNeeded(CommonDataTypes.Bible, references).OfType<BibleReference>());
 			return sortedReferences.Cast<BibleReference>().ToReadOnlyCollection();
 		}
 	}
