@@ -81,7 +81,7 @@ namespace Sytato.DigitalLibrary.Resources.LorvinixControlledVocabulary
 				// The LIKE pattern is spliced into both the Labels and Terms joins; the text
 				// itself is bound as a parameter and escaped for LIKE with backslash, matching the
 				// "escape '\'" clause.
-				return GetQueryResults(CreateConnector, conn => GetEntityIdsByName(conn, c_strSqlGetEntityIdsByNameWithMatchingTextFormat.FormatInvariant(strTextMatchFormat), SQLiteUtility.EscapeLikeParameter(strQueryText), c_nMatchingTextColumns, strLanguage, query.MaxResults, state), fnCreateResultFromId, state);
+				return GetQueryResults(CreateConnector, conn => GetEntityIdsByName(conn, c_strSqlGetEntityIdsByNameWithMatchingTextFormat.FormatInvariant(strTextMatchFormat), strQueryText, c_nMatchingTextColumns, strLanguage, query.MaxResults, state), fnCreateResultFromId, state);
 			}
 
 			if (query.Reference != null)
@@ -102,9 +102,9 @@ namespace Sytato.DigitalLibrary.Resources.LorvinixControlledVocabulary
 
 		private static IEnumerable<long> GetEntityIdsByName(IConnector conn, string strSqlGetEntityIdsByNameWithMatchingText, string strName, int nMatchingTextColumns, string strLanguage, int? nMaxResults, IWorkState state)
 		{
-			// The same name is bound once as the LIKE text and passed again for ranking, and only
-			// the concept ids are kept.
-			IEnumerable<TupleStruct<long, string>> seqGetEntityIdsByNameWithMatchingText = GetEntityIdsByNameWithMatchingText(conn, strSqlGetEntityIdsByNameWithMatchingText, strName, nMatchingTextColumns, nMaxResults, state, "@Language", strLanguage, c_strSqlExactMatchFormat, strName);
+			// The name is bound, escaped for LIKE, as the LIKE text and passed unescaped for
+			// ranking, and only the concept ids are kept.
+			IEnumerable<TupleStruct<long, string>> seqGetEntityIdsByNameWithMatchingText = GetEntityIdsByNameWithMatchingText(conn, strSqlGetEntityIdsByNameWithMatchingText, strName, nMatchingTextColumns, nMaxResults, state, "@Language", strLanguage, c_strSqlExactMatchFormat, SQLiteUtility.EscapeLikeParameter(strName));
 			return seqGetEntityIdsByNameWithMatchingText.Select(x => x.First);
 		}
 
