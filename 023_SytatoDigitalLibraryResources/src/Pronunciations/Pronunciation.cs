@@ -96,7 +96,7 @@ namespace Sytato.DigitalLibrary.Resources.Pronunciations {
             using (var stream = pronunciationsResource.GetPronunciationStream(pronunciation)) {
                 // The position is saved so the stream can be rewound if MP3 conversion fails
                 // partway.
-                var startingPosition = stream.Position;
+                var startingPosition = stream.CanSeek ? stream.Position : 0L;
                 byte[] wavData;
                 // The format is chosen only by file extension; every name not ending in .mp3 is
                 // treated as WAV data.
@@ -110,8 +110,7 @@ namespace Sytato.DigitalLibrary.Resources.Pronunciations {
                         if (stream.CanSeek) {
                             stream.Position = startingPosition;
                         } else {
-                            if (stream.Position != startingPosition)
-                                Log.Warn("Couldn't convert audio to WAV and stream wasn't seekable. May not play from beginning.");
+                            Log.Warn("Couldn't convert audio to WAV and stream wasn't seekable. May not play from beginning.");
                         }
                         var success = SimpleAudioPlayer.PlayStream(stream, StreamingMediaFormat.Mp3);
 
