@@ -124,20 +124,23 @@ namespace Sytato.DigitalLibrary.Resources.ReverseInterlinear
 
 					reader.GetValues(out nMappingEntityId, out strWordNumberKey, out strFormKey);
 
-					listWordNumberKeys.Add(strWordNumberKey);
-					var tempOrigWord = new ReverseInterlinearOriginalWordData(strFormKey);
+					// Will contain a mapping to an existing instance if the current word number
+					// doesn't start a new word (because a previous one with the same number did).
+					ReverseInterlinearOriginalWordData tempOrigWord;
+					if (!dictOriginalWords.TryGetValue(strWordNumberKey, out tempOrigWord))
+					{
+						listWordNumberKeys.Add(strWordNumberKey);
+						tempOrigWord = new ReverseInterlinearOriginalWordData(strFormKey);
+						dictOriginalWords.Add(strWordNumberKey, tempOrigWord);
+					}
 					// Each mapping ID in this result came from the list of primary words built
 					// above, so the lookup finds an entry.
 					dictTranslationWords[nMappingEntityId].AddOriginalWord(tempOrigWord);
-
-					// Will contain a mapping to an existing instance if the current word number
-					// doesn't start a new word (because a previous one with the same number did).
-					dictOriginalWords[strWordNumberKey] = tempOrigWord;
 				}
 			}
 
-			// Properties are read for every word-number key collected, including repeated keys.
-			// Data goes to the original-word object stored last under each key.
+			// Properties are read once for every distinct word-number key collected.
+			// Data goes to the original-word object stored under each key.
 			ReverseInterlinearUtility.ReadWordNumberProperties(m_connWordNumber, listWordNumberKeys, (strWordNumber, nPropertyId, abyData) =>
 			{
 				// Properties whose loader returns null are skipped, so only Morph, Lemma, Strongs
