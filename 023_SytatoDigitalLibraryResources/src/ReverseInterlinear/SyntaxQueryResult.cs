@@ -224,11 +224,11 @@ namespace Sytato.DigitalLibrary.Resources.ReverseInterlinear
 			string strValueRichTextNew = null;
 
 			// Rich text is built only when one side already has it; the plain side is then wrapped
-			// in a Run element so the two can be joined. The plain value is inserted without
-			// escaping.
+			// in a Run element so the two can be joined. The plain value is escaped before it is
+			// inserted.
 			if (m_strValueRichText != null || strValueRichText != null)
 			{
-				strValueRichTextNew = (m_strValueRichText ?? ("<Run Text=\"" + m_strValue + "\" />")) + (strValueRichText ?? ("<Run Text=\"" + strValue + "\" />"));
+				strValueRichTextNew = (m_strValueRichText ?? ("<Run Text=\"" + System.Security.SecurityElement.Escape(m_strValue) + "\" />")) + (strValueRichText ?? ("<Run Text=\"" + System.Security.SecurityElement.Escape(strValue) + "\" />"));
 			}
 
 			int indexedLengthNew = (indexedOffset + indexedLength) - IndexedOffset;
