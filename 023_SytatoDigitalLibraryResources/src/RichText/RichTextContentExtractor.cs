@@ -263,7 +263,10 @@ namespace Sytato.DigitalLibrary.Resources.RichText
 					ConvertSubtree();
 				}
 				else
-					IgnoreSubtree();
+				{
+					while (!m_reader.Current.IsEnd)
+						MoveNext();
+				}
 				return MoveNext();
 			}
 
@@ -873,13 +876,16 @@ namespace Sytato.DigitalLibrary.Resources.RichText
 			public bool Visit(RichTextEndElement end)
 			{
 				// Closing an interlinear run emits a single NonWord unit from the gathered
-				// ancestry, then resets all interlinear state for the next run.
-				if (Ancestry.Peek() is RichTextInterlinearRun && m_listInterlinearAncestry.Count != 0)
+				// ancestry, if any, then resets all interlinear state for the next run.
+				if (Ancestry.Peek() is RichTextInterlinearRun)
 				{
-					var runLast = m_listInterlinearAncestry.Last() as RichTextRun;
-					// The unit text is the last element's run text, or empty when that element is
-					// not a run or has no text.
-					Units.AddLast(RichTextContentUnit.Create(RichTextContentUnitKind.NonWord, m_listInterlinearAncestry.ToList().AsReadOnly(), runLast == null ? String.Empty : (runLast.Text ?? String.Empty)));
+					if (m_listInterlinearAncestry.Count != 0)
+					{
+						var runLast = m_listInterlinearAncestry.Last() as RichTextRun;
+						// The unit text is the last element's run text, or empty when that element is
+						// not a run or has no text.
+						Units.AddLast(RichTextContentUnit.Create(RichTextContentUnitKind.NonWord, m_listInterlinearAncestry.ToList().AsReadOnly(), runLast == null ? String.Empty : (runLast.Text ?? String.Empty)));
+					}
 
 					m_bInInterlinearRun = false;
 					m_listInterlinearAncestry.Clear();
