@@ -199,7 +199,7 @@ namespace Sytato.DigitalLibrary.Resources.SemanticDataResources
 
 				var listValidReferences = GetReferencesForQuery(metadata, reference);
 				if (listValidReferences.Count == 0)
-					return new ReadOnlyDictionary<string, int>(new Dictionary<string, int>());
+					continue;
 
 				var tblReferences = GetQueryPartsForReferences(listValidReferences);
 
