@@ -137,7 +137,7 @@ namespace Sytato.DigitalLibrary.Resources.Timelines.DisplayControl
             return (double)obj.GetValue(AdditionalStretchProperty);
         }
 
-        public static void SetAdditionalStretch(DependencyObject obj, OffsetPriority value)
+        public static void SetAdditionalStretch(DependencyObject obj, double value)
         {
             obj.SetValue(AdditionalStretchProperty, value);
         }
@@ -433,10 +433,12 @@ namespace Sytato.DigitalLibrary.Resources.Timelines.DisplayControl
             {
                 if (GetPriority(child) == OffsetPriority.High && !HighPriorityChildren.Contains(child))
                 {
+                    NormalPriorityChildren.Remove(child);
                     HighPriorityChildren.Add(child);
                 }
                 else if (GetPriority(child) == OffsetPriority.Normal && !NormalPriorityChildren.Contains(child))
                 {
+                    HighPriorityChildren.Remove(child);
                     NormalPriorityChildren.Add(child);
                 }
             }
