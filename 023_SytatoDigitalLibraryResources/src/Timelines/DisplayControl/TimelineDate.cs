@@ -401,14 +401,26 @@ namespace Sytato.DigitalLibrary.Resources.Timelines.DisplayControl
             if (pdtPartials.LessMonth)
             {
                 pdtPartials.Months = pdtPartials.Months - 1;
+                if (pdtPartials.Months < 0)
+                {
+                    pdtPartials.Months = 12 + pdtPartials.Months;
+                }
             }
             if (pdtPartials.LessDay)
             {
                 pdtPartials.Day = pdtPartials.Day - 1;
+                if (pdtPartials.Day < 0)
+                {
+                    pdtPartials.Day = BiblicalDate.GetLastDayOfMonth(m_bdtStartDate.Month) + pdtPartials.Day;
+                }
             }
             if (pdtPartials.LessHour)
             {
                 pdtPartials.Hour = pdtPartials.Hour - 1;
+                if (pdtPartials.Hour < 0)
+                {
+                    pdtPartials.Hour = 24 + pdtPartials.Hour;
+                }
             }
 
             return pdtPartials;
@@ -495,8 +507,8 @@ namespace Sytato.DigitalLibrary.Resources.Timelines.DisplayControl
 
             if (other == null)
             {
-                // A null or non-TimelineDate argument throws ArgumentException.
-                throw new ArgumentException();
+                // A null or non-TimelineDate argument is never equal.
+                return false;
             }
             return this.Equals(other);
         }
