@@ -38,6 +38,9 @@ namespace Sytato.DigitalLibrary.Resources.UniversalTimeline {
 
 			// An offset of zero is left out. The query type's setter rejects negative values.
 			if (query.Offset > 0) {
+				if (query.Limit == null) {
+					baseComponentQuery += "\nlimit -1";
+				}
 				baseComponentQuery += string.Format(CultureInfo.InvariantCulture, "\noffset {0}", query.Offset);
 			}
 
@@ -232,7 +235,7 @@ inner join BkReferences br on br.Id = ebe.EntityReferenceId");
 					break;
 				case UniversalTimelineEventQueryType.BeforeDateStart:
 				case UniversalTimelineEventQueryType.BeforeDateEnd:
-					constraint = string.Format(CultureInfo.InvariantCulture, @"e.DatePastEndSortKey < x'{0}'", dateStartSortKey);
+					constraint = string.Format(CultureInfo.InvariantCulture, @"e.DatePastEndSortKey <= x'{0}'", dateStartSortKey);
 					break;
 				case UniversalTimelineEventQueryType.IntersectingDates:
 					// This is a half-open overlap test: the event starts before the date ends and
