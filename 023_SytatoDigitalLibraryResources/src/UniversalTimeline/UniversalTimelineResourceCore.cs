@@ -537,16 +537,21 @@ namespace Sytato.DigitalLibrary.Resources.UniversalTimeline
 					return m_foundDocumentIds;
 				}
 
-				m_cachedFilterAndFindText = cacheKey;
-
 				using (var searcher = CreateSearcher())
 				{
 					ExecuteQueryResult queryResults = searcher.ExecuteQuery(
 						state,
 						filterQueryNode,
 						new QueryOptions { DocumentComparer = StringComparer.Ordinal });
-					m_foundDocumentIds = queryResults.Results.Select(x => x.DocumentId).ToSet();
+					var foundDocumentIds = queryResults.Results.Select(x => x.DocumentId).ToSet();
+					if (state.Canceled)
+					{
+						return null;
+					}
+					m_foundDocumentIds = foundDocumentIds;
 				}
+
+				m_cachedFilterAndFindText = cacheKey;
 
 				return m_foundDocumentIds;
 			}
