@@ -47,8 +47,9 @@ namespace Sytato.DigitalLibrary.Resources.VisualBookmarks
          else
          {
             // The scrollbar is already loaded, so Loaded will not fire again; the adorner is
-            // created here but is not added to an adorner layer.
+            // created and added to the adorner layer here.
             ScrollBar_CreateAdornerAndAttachListeners();
+            ScrollBar_Loaded(m_scrollbar, null);
          }
       }
 
