@@ -209,7 +209,8 @@ namespace Sytato.DigitalLibrary.Resources.WordSenses
 						inner join OccurrenceWordNumbers own on own.OccurrenceId = o.OccurrenceId
 						inner join WordNumbers wn on wn.WordNumberId = own.WordNumberId
 					where wn.Reference in ({0})
-					order by s.Importance desc";
+					order by s.Importance desc
+					limit @Limit";
 
 			// Each word number is written into the query text as a formatted byte literal and
 			// joined with commas to fill the IN list.
@@ -220,7 +221,7 @@ namespace Sytato.DigitalLibrary.Resources.WordSenses
 			{
 				using (conn.OpenConnection())
 				{
-					var resultOccurrences = conn.ExecuteReader(query.FormatInvariant(wordNumbersString))
+					var resultOccurrences = conn.ExecuteReader(query.FormatInvariant(wordNumbersString), "Limit", limit ?? -1)
 						.DisposeAfter(reader => reader.ReadToEnd(state, r => new
 						{
 							Sense = r.GetValue<string>(0),
