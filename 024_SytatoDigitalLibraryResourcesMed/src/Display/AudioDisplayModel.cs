@@ -235,6 +235,13 @@ namespace Sytato.DigitalLibrary.Resources.Media.Display
 
                     if (canStreamAudio)//we are going to try streaming the media
                     {
+                        if (mediaStream == null)
+                        {
+                            Log.Error("No stream returned for audio [{0}] in resource [{1}]", metadata.Name, resource.ResourceId);
+                            model.ErrorMessage = OurResources.MediaCouldNotBeLoaded;
+                            model.SupportLink = OurResources.MediaPlayerSupportLink;
+                            yield break;
+                        }
                         model.PlayerView = new AudioVideoPlayerView(mediaStream, thumbnail, height, width, startingPosition, endPosition, mediaDownloadPercentageProvider);
                     }
                     else
