@@ -40,6 +40,7 @@ namespace Sytato.DigitalLibrary.Resources.Media.Display
 		/// </summary>
 		private const double c_fAccelleration = -0.005; // MUST BE NEGATIVE TO WORK
 		private static bool s_bIsObservingDrag;
+		private static VirtualIndexedItemsControl s_panelObserving;
 
 		public static bool GetSupportsDragNavigation(DependencyObject dependencyObject)
 		{
@@ -75,9 +76,14 @@ namespace Sytato.DigitalLibrary.Resources.Media.Display
 
 		private static void MarkDragStart(VirtualIndexedItemsControl panelNavigating)
 		{
+			if (s_bIsObservingDrag && s_panelObserving != null)
+			{
+				StopObservingDrag(s_panelObserving);
+			}
 			var info = GetDragNavigationInfo(panelNavigating);
 			if (info != null)
 			{
+				CancelMousePositionUpdates(info);
 				var mediaResourceControl = (MediaResourceControl)panelNavigating.DataContext;
 				// Starting an animation with a null BeginTime stops whatever slide a previous drag
 				// began, so a new press catches the view where it is.
@@ -125,6 +131,7 @@ namespace Sytato.DigitalLibrary.Resources.Media.Display
 			if (s_bIsObservingDrag == false)
 			{
 				s_bIsObservingDrag = true;
+				s_panelObserving = panelNavigating;
 				panelNavigating.MouseLeftButtonDown += Panel_MouseLeftButtonDown;
 				panelNavigating.PreviewMouseMove += Panel_PreviewMouseMove;
 				panelNavigating.PreviewMouseLeftButtonUp += Panel_PreviewMouseLeftButtonUp;
@@ -136,6 +143,7 @@ namespace Sytato.DigitalLibrary.Resources.Media.Display
 			if (s_bIsObservingDrag)
 			{
 				s_bIsObservingDrag = false;
+				s_panelObserving = null;
 				panelNavigating.MouseLeftButtonDown -= Panel_MouseLeftButtonDown;
 				panelNavigating.PreviewMouseMove -= Panel_PreviewMouseMove;
 				panelNavigating.PreviewMouseLeftButtonUp -= Panel_PreviewMouseLeftButtonUp;
