@@ -275,6 +275,10 @@ namespace Sytato.DigitalLibrary.Resources.Media.Display
         {
             var scrollViewer = (ScrollViewer)sender;
             var info = (MediaItemDisplayModel)scrollViewer.DataContext;
+            if (info == null)
+            {
+                return;
+            }
             Point mousePos = e.GetPosition(scrollViewer);
             // Any delta that is not positive, including 0, counts as zoom out.
             if (e.Delta > 0)
