@@ -185,10 +185,10 @@ namespace Sytato.DigitalLibrary.Resources.Media.Display
                                                               type,
                                                               m_workGroup,
                                                               TimeSpan.FromSeconds(metadata.VideoLength),
-                                                              StringUtility.Join( metadata.Titles.SelectMany(x => x)
+                                                              StringUtility.Join( metadata.Titles.EmptyIfNull().SelectMany(x => x)
                                                                                           .OfType<RichTextRun>()
                                                                                           .Select(run => run.Text), " "),
-                                                              StringUtility.Join( metadata.Descriptions.SelectMany(x => x)
+                                                              StringUtility.Join( metadata.Descriptions.EmptyIfNull().SelectMany(x => x)
                                                                                           .OfType<RichTextRun>()
                                                                                           .Select(run => run.Text), " ")
                                                             );
