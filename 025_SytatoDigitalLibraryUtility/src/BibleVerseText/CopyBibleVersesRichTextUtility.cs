@@ -236,6 +236,15 @@ namespace Sytato.DigitalLibrary.Utility.BibleVerseText
 						break;
 					}
 				}
+
+				if (splitter.HasElements())
+				{
+					yield return new ReferenceRichTextTuple
+					{
+						RichText = splitter.EndSegment(),
+						Reference = refCurrentReference
+					};
+				}
 			}
 		}
 
