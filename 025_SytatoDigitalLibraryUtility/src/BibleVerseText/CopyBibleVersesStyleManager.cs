@@ -200,6 +200,9 @@ namespace Sytato.DigitalLibrary.Utility.BibleVerseText
             if (String.IsNullOrEmpty(strFormatSpecification))
                 throw new ArgumentException("The format cannot be null or empty.", "strFormatSpecification");
 
+            if (strTitle.Length > StyleSyncItem.MaximumTitleLength)
+                strTitle = strTitle.Substring(0, StyleSyncItem.MaximumTitleLength);
+
             using (var conn = m_db.CreateConnector())
             using (conn.OpenConnection())
             using (conn.BeginTransaction())
