@@ -153,7 +153,7 @@ namespace Sytato.DigitalLibrary.Utility.DataTypeNavigator
 					}
 				}
 			}
-			else if (!parameters.PericopesOnly)
+			else if (!parameters.PericopesOnly && (bibleReference == null || ((parameters.Parameters.AllowSingleVerseResults || bibleReference.FirstVerse != bibleReference) && (parameters.Parameters.AllowFullBookResults || (bibleReference.FirstBook != bibleReference && bibleReference.FirstBook == bibleReference.LastBook)))))
 			{
 				parameters.Parameters.AddResult(new DataTypeNavigatorItem(
 					parameters.Services,
