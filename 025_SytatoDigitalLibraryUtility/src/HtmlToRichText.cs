@@ -1117,7 +1117,11 @@ namespace Sytato.DigitalLibrary.Utility
 				{
 					string strNumber = strValue.Substring( 0, strValue.Length - 2 );
 					string strUnits = strValue.Substring( strValue.Length - 2 );
-					double number = InvariantConvert.ParseDouble( strNumber );
+					double number;
+					if ( !double.TryParse( strNumber, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number ) )
+					{
+						strUnits = null;
+					}
 					switch ( strUnits )
 					{
 						case "pt":
