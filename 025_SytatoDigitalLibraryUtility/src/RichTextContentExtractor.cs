@@ -542,13 +542,14 @@ namespace Sytato.DigitalLibrary.Utility
 			/// <returns>True to continue.</returns>
 			public bool Visit( RichTextEndElement end ) {
 				// The ancestry has not been popped yet at this point, so its top is the element
-				// being closed. Closing an interlinear run emits one translation unit whose text
-				// is the last collected run's text, or empty if that entry is not a run. Then all
-				// interlinear state is reset.
-				if ( this.Ancestry.Peek() is RichTextInterlinearRun && m_listInterlinearAncestry.Count > 0 ) {
-					RichTextRun rt = m_listInterlinearAncestry.Last() as RichTextRun;
+				// being closed. Closing an interlinear run that collected an ancestry emits one
+				// translation unit whose text is the last collected run's text, or empty if that
+				// entry is not a run. Then all interlinear state is reset.
+				if ( this.Ancestry.Peek() is RichTextInterlinearRun ) {
+					RichTextRun rt = m_listInterlinearAncestry.LastOrDefault() as RichTextRun;
 
-					Units.AddLast( RichTextContentUnit.Create( RichTextContentUnitKind.ReverseInterlinearTranslation, m_listInterlinearAncestry.ToList().AsReadOnly(), rt != null ? rt.Text ?? string.Empty : string.Empty ) );
+					if ( m_listInterlinearAncestry.Count > 0 )
+						Units.AddLast( RichTextContentUnit.Create( RichTextContentUnitKind.ReverseInterlinearTranslation, m_listInterlinearAncestry.ToList().AsReadOnly(), rt != null ? rt.Text ?? string.Empty : string.Empty ) );
 
 					m_bInInterlinearRun = false;
 					m_listInterlinearAncestry.Clear();
@@ -1031,8 +1032,23 @@ namespace Sytato.DigitalLibrary.Utility
 					// A line counts as visible unless IsVisible is explicitly false.
 					m_bIsInterlinearLineVisible = !line.IsVisible.HasValue || line.IsVisible.Value;
 					ConvertSubtree();
+				} else {
+					SkipSubtree();
 				}
 				return MoveNext();
+			}
+
+			private void SkipSubtree() {
+				int nDepth = 0;
+				while ( nDepth > 0 || !m_reader.Current.IsEnd ) {
+					RichTextElement elem = m_reader.Current;
+					if ( elem.IsStart && !elem.IsEnd )
+						nDepth++;
+					else if ( elem.IsEnd && !elem.IsStart )
+						nDepth--;
+					if ( !MoveNext() )
+						return;
+				}
 			}
 
 			public bool Visit( RichTextInterlinearColumnSeparator separator ) {
