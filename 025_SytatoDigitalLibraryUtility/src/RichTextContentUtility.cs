@@ -24,7 +24,7 @@ namespace Sytato.DigitalLibrary.Utility {
 
             foreach (var reference in seqReferences) {
                 if (!reference.Text.IsNullOrEmpty()) {
-                    if (reference.Fields.Contains("form")) {
+                    if (reference.Fields != null && reference.Fields.Contains("form")) {
                         if (reference.Language != TransliterationManager.TransliterationLanguage) {
                             lastUntransliteratedLineType = RichTextContentLineSubKind.Manuscript;
                             dictLines.GetOrAddValue(RichTextContentLineKind.Create(RichTextContentLineSubKind.Manuscript)).Add(reference);
@@ -44,13 +44,13 @@ namespace Sytato.DigitalLibrary.Utility {
                         else
                             dictLines.GetOrAddValue(CreateTransliterationLine(lastUntransliteratedLineType.Value, languageLemma)).Add(reference);
                     }
-                    else if (reference.Fields.Contains("gloss")) {
+                    else if (reference.Fields != null && reference.Fields.Contains("gloss")) {
                         dictLines.GetOrAddValue(RichTextContentLineKind.Create(RichTextContentLineSubKind.Gloss, reference.Language)).Add(reference);
                     }
-                    else if (reference.Fields.Contains("lexval")) {
+                    else if (reference.Fields != null && reference.Fields.Contains("lexval")) {
                         dictLines.GetOrAddValue(RichTextContentLineKind.Create(RichTextContentLineSubKind.LexicalValue)).Add(reference);
                     }
-                    else if (reference.Fields.Contains("literal")) {
+                    else if (reference.Fields != null && reference.Fields.Contains("literal")) {
                         dictLines.GetOrAddValue(RichTextContentLineKind.Create(RichTextContentLineSubKind.LiteralTranslation)).Add(reference);
                     }
                 }
