@@ -119,6 +119,17 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.Contains(elements.OfType<RichTextContent>(), e => e.FontBold == true);
 		}
 
+		// Empty block tags end where they start, so the blocks after them keep their place; a header cell is a cell.
+		[Theory]
+		[InlineData("<div><hr/><p>A</p></div><p>B</p>", "Section Paragraph End Paragraph Run End End Paragraph Run End")]
+		[InlineData("<div><ul/><p>A</p></div><p>B</p>", "Section Section End Paragraph Run End End Paragraph Run End")]
+		[InlineData("<table><tr><th colspan=\"2\">A</th></tr></table>", "Table TableRow TableCell Paragraph Run End End End End")]
+		public void Ldls3XhtmlKeepsBlockStructure(string strXhtml, string strExpected)
+		{
+			var elements = Ldls3XhtmlToRichText.Convert(strXhtml);
+			Assert.Equal(strExpected, string.Join(" ", elements.Select(e => e.IsEnd ? "End" : e.GetType().Name.Substring("RichText".Length))));
+		}
+
 		[Fact]
 		public void VisualMarkupKeepsLabelTemplatesByStylePath()
 		{

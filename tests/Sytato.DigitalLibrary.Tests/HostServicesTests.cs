@@ -94,7 +94,7 @@ namespace Sytato.DigitalLibrary.Tests
 					Assert.Equal((note.Id, note.Id), (uploaded.Id, uploaded.SubmittedId));
 
 					var downloaded = second.GetItems(DateTime.MinValue, DateTime.MinValue, null, true).Single();
-					Assert.Equal((note.Id, "Note", "Creation", uploaded.SyncDate), (downloaded.Id, downloaded.ItemType, downloaded.Title, downloaded.SyncDate));
+					Assert.Equal((note.Id, "Note", "Creation", uploaded.SyncDate, "42"), (downloaded.Id, downloaded.ItemType, downloaded.Title, downloaded.SyncDate, downloaded.OwnerId));
 					Assert.Empty(second.GetItems(uploaded.SyncDate, DateTime.MinValue, null, true));
 
 					// An edit made from the item's old sync date conflicts: kept beside the stored one under a new id.
