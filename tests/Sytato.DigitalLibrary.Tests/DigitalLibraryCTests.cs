@@ -103,6 +103,17 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.True(text.Length <= 11);
 		}
 
+		// A link split in two is joined into one, and the link that ends the text keeps its end.
+		[Fact]
+		public void MergeReferenceAndLinkFilterJoinsALinkAndKeepsItsEnd()
+		{
+			var uri = new Uri("http://x/a");
+			var elements = new RichTextElement[] { new RichTextUriLink { Uri = uri }, new RichTextRun { Text = "a" }, RichTextEndElement.Instance,
+				new RichTextUriLink { Uri = uri }, new RichTextRun { Text = "b" }, RichTextEndElement.Instance };
+			var merged = new Sytato.RichText.Filters.RichTextMergeReferenceAndLinkFilter().Execute(elements);
+			Assert.Equal(new[] { "link", "a", "b", "end" }, merged.Select(x => x.IsEnd ? "end" : x is RichTextRun run ? run.Text : "link"));
+		}
+
 		[Fact]
 		public void SytatoDlsUriParsesOnlyItsScheme()
 		{
@@ -152,6 +163,37 @@ namespace Sytato.DigitalLibrary.Tests
 					Assert.Null(manager.GetTemplateForStylePath("Mine/Green"));
 
 					Assert.Throws<ArgumentException>(() => manager.SaveLabelTemplate(new LabelTemplate(null, "Mine/Green")));
+				}
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+
+		// A custom style saved again under a new title is found by its new path; a deleted style gives way to the new one
+		// of the same path.
+		[Fact]
+		public void VisualMarkupFindsCustomStylesByTheirCurrentPath()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "dlC-styles-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				User user;
+				using (var users = new UserManager(Directory.CreateDirectory(Path.Combine(folder, "users")).FullName))
+					user = users.CreateNewUser("lx-1", "local");
+				using (var manager = new VisualMarkupManager(user, folder))
+				{
+					var markup = new TextEffectResourceMarkup { TextEffect = TextEffect.Highlight };
+					manager.CreateOrUpdateCustomStyle(new VisualMarkupCustomStyle("s1", "Mine", "Yellow", null, markup));
+					var gold = new VisualMarkupCustomStyle("s1", "Mine", "Gold", null, markup);
+					manager.CreateOrUpdateCustomStyle(gold);
+					Assert.Equal("s1", manager.GetStyleByStylePath(gold.GetStylePath()).Name);
+
+					manager.DeleteCustomStyle(gold);
+					manager.CreateOrUpdateCustomStyle(new VisualMarkupCustomStyle("s2", "Mine", "Gold", null, markup));
+					Assert.Equal("s2", manager.GetStyleByStylePath(gold.GetStylePath()).Name);
 				}
 			}
 			finally

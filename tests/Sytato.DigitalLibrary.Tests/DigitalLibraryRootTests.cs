@@ -158,14 +158,16 @@ namespace Sytato.DigitalLibrary.Tests
 		public void ResourceMarkupRoundTripsThroughXml()
 		{
 			var border = new BorderResourceMarkup { BorderStyle = BorderStyle.Dash, LineOptions = LineOptions.Bottom, LineCount = 2, Color = Color32.FromArgb(255, 1, 2, 3) };
-			var group = new ResourceMarkupGroup { Items = new ResourceMarkup[] { border }.ToList().AsReadOnly() };
+			var group = new ResourceMarkupGroup { Items = new ResourceMarkup[] { border, new TextEffectResourceMarkup { TextEffect = TextEffect.Highlight } }.ToList().AsReadOnly() };
 
 			var loaded = (ResourceMarkupGroup) ResourceMarkup.Create(XElement.Parse(group.SaveToXmlString()));
-			var loadedBorder = (BorderResourceMarkup) loaded.Items.Single();
+			var loadedBorder = (BorderResourceMarkup) loaded.Items[0];
 			Assert.Equal(BorderStyle.Dash, loadedBorder.BorderStyle);
 			Assert.Equal(LineOptions.Bottom, loadedBorder.LineOptions);
 			Assert.Equal(2, loadedBorder.LineCount);
 			Assert.Equal(border.Color.ToArgb(), loadedBorder.Color.ToArgb());
+			// A text effect with no color has none after loading (not transparent black).
+			Assert.Null(((TextEffectResourceMarkup) loaded.Items[1]).Color);
 			Assert.Throws<NotSupportedException>(() => ResourceMarkup.Create(new XElement("UnknownMarkup")));
 		}
 

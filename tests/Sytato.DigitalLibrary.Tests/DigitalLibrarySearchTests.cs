@@ -127,5 +127,24 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.StartsWith("SELECT ALL OBJECTS", mql);
 			Assert.Contains("[word AS w1 ((lemma <> God))]", mql);
 		}
+
+		// Syntax query nodes keep parent and children in step: children given at construction are attached, a child added
+		// again moves to the end, removing or clearing children detaches them, and a node cannot go under its descendant.
+		[Fact]
+		public void SyntaxTreeNodesKeepParentsAndChildrenInStep()
+		{
+			var child = new TreeNode<string>();
+			var other = new TreeNode<string>();
+			var root = new TreeNode<string>(new[] { child, other });
+			Assert.Same(root, child.Parent);
+
+			root.AddChild(child);
+			Assert.Equal(new[] { other, child }, root.Children);
+			Assert.True(root.RemoveChild(other));
+			Assert.Throws<InvalidOperationException>(() => child.AddChild(root));
+
+			root.ClearChildren();
+			Assert.Null(child.Parent);
+		}
 	}
 }

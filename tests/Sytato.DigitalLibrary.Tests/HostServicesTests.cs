@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Xml.Linq;
 using ServiceStandIns;
 using Sytato.DigitalLibrary.Freebase;
@@ -107,6 +109,68 @@ namespace Sytato.DigitalLibrary.Tests
 			{
 				if (Directory.Exists(folder))
 					Directory.Delete(folder, true);
+			}
+		}
+
+		// The sync manager's worker goes on after its first download: the change waiting on this computer is uploaded.
+		[Fact]
+		public void SyncManagerUploadsAfterItsFirstDownload()
+		{
+			string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "dl-syncmgr-" + Guid.NewGuid().ToString("N"))).FullName;
+			try
+			{
+				using (var host = new ServiceHost(c_port))
+				using (var preferences = new PreferencesManager(folder))
+				{
+					host.Register("sync", new AtomSyncHandler());
+					var user = new User(null, new UserData(Path.Combine(folder, "Users"), "u1") { LorvinixId = "42" });
+					var source = new OneBookmarkSource();
+					using (SyncManager manager = SyncManager.CreateSyncManager(user, preferences, new Func<ISyncItemSource>[] { () => source }, null))
+					{
+						manager.Start(true);
+						manager.SyncNow();
+						Assert.True(source.Uploaded.Wait(TimeSpan.FromSeconds(30)));
+					}
+				}
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+
+		/// <summary>
+		/// An item source holding one bookmark changed here and not yet uploaded.
+		/// </summary>
+		private sealed class OneBookmarkSource : ISyncItemSource
+		{
+			public readonly ManualResetEventSlim Uploaded = new ManualResetEventSlim();
+			ISyncItem m_item = CreateItem();
+
+			public SyncItemMetadata Metadata { get; } = new BookmarkMetadata();
+			public ISyncItem GetItemToUpload() { return Interlocked.Exchange(ref m_item, null); }
+			public DateTime? GetOldestSyncDate() { return null; }
+			public IEnumerable<string> GetIdentifiersToNotify(ISyncItem syncItem) { return new string[0]; }
+			public void ItemUploaded(string strSyncId, DateTime dtSyncDate) { Uploaded.Set(); }
+			public void ItemUploadedWithConflict(string strOldSyncId, string strNewSyncId, string strNewTitle, DateTime dtSyncDate) { Uploaded.Set(); }
+			public void ItemUploadedInvalid(string strId) { }
+			public void ItemDownloaded(ISyncItem item, ISyncDownloadContext context) { }
+			public void ResetPendingRequests() { }
+			public void Flush() { }
+			public void RaiseUpdatesReady(IEnumerable<string> seqInternalIds) { }
+			public void RaiseUpdatesApplied(IEnumerable<string> seqInternalIds) { }
+			public event EventHandler Changed { add { } remove { } }
+			public event EventHandler<GenericEventArgs<IEnumerable<string>>> UpdatesReady { add { } remove { } }
+			public event EventHandler<GenericEventArgs<IEnumerable<string>>> UpdatesApplied { add { } remove { } }
+
+			static ISyncItem CreateItem()
+			{
+				ISyncItem item = SyncItem.CreateRequest(Encoding.UTF8.GetBytes("<bookmark/>"));
+				item.Id = "bookmark:1";
+				item.ItemType = new BookmarkMetadata().ItemType;
+				item.Title = "Genesis";
+				item.SyncDate = new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+				return item;
 			}
 		}
 
