@@ -271,6 +271,7 @@ namespace Sytato.DigitalLibrary.Documents.Bibliography {
                 // Nothing is persisted unless Commit runs; an exception earlier leaves the saver
                 // to be disposed without committing.
                 saver.Commit();
+                m_pendingDeletes.Clear();
             }
         }
 
