@@ -492,7 +492,7 @@ namespace Sytato.DigitalLibrary.Documents.VisualFilter
 						}
 					}
 
-					m_manager.m_documentManager.RaiseDocumentsChanged(changes.Select(x => m_manager.ConvertGuidItemIdToDocumentId((Guid)ConvertItemIdToDatabaseId(x.ItemId))));
+					m_manager.GuardAgainstDisposal(() => m_manager.m_documentManager.RaiseDocumentsChanged(changes.Select(x => m_manager.ConvertGuidItemIdToDocumentId((Guid)ConvertItemIdToDatabaseId(x.ItemId)))));
 				}
 			}
 		}
