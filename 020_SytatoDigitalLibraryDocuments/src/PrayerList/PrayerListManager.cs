@@ -723,7 +723,7 @@ namespace Sytato.DigitalLibrary.Documents.PrayerList
 
 			protected override void ReportChangedItems(ReadOnlyCollection<string> changedItemIds)
 			{
-				m_manager.m_documentManager.RaiseDocumentsChanged(changedItemIds.Select(GetDocumentIdFromDocumentSyncId));
+				m_manager.GuardAgainstDisposal(() => m_manager.m_documentManager.RaiseDocumentsChanged(changedItemIds.Select(GetDocumentIdFromDocumentSyncId)));
 			}
 
 			protected override string ConvertDatabaseIdToItemId(object databaseId)
@@ -793,7 +793,7 @@ namespace Sytato.DigitalLibrary.Documents.PrayerList
 
 			protected override void ReportChangedItems(ReadOnlyCollection<string> changedItemIds)
 			{
-				m_manager.m_documentManager.RaiseDocumentsChanged(GetDocumentIdsFromStatusIds(changedItemIds));
+				m_manager.GuardAgainstDisposal(() => m_manager.m_documentManager.RaiseDocumentsChanged(GetDocumentIdsFromStatusIds(changedItemIds)));
 			}
 
 			/// <summary>
