@@ -879,7 +879,7 @@ namespace Sytato.DigitalLibrary.Documents.Clippings {
 				// Tokens are reset before listeners are told of the changes, so a reload picks up
 				// the new revision numbers.
 				m_manager.m_tokenSource.ResetTokens(changes.Select(x => ConvertStringItemIdToDocumentId(x.ItemId)));
-				m_manager.RaiseDocumentsChanged(changes.Select(x => ConvertStringItemIdToDocumentId(x.ItemId)));
+				m_manager.GuardAgainstDisposal(() => m_manager.RaiseDocumentsChanged(changes.Select(x => ConvertStringItemIdToDocumentId(x.ItemId))));
 			}
 
 			protected override void ResetAllItemsForNewServer() {
