@@ -640,10 +640,9 @@ namespace Sytato.DigitalLibrary.Documents.Clippings {
 				}
 
 				serverClippingsItems = new List<ClippingsItemRevisionData>();
-				// Only revisions the client also has are downloaded, so the "server only" branch
-				// below fires only for items the server returned without being asked.
-				serverClippingItemIdsToDownload = ((ClippingsSyncItem)serverItemDocument).Items.EmptyIfNull()
-						.Where(clientClippingItemsRevisionsToSync.ContainsKey);
+				// All server revisions are downloaded, so server-only items reach the "server only"
+				// branch below.
+				serverClippingItemIdsToDownload = ((ClippingsSyncItem)serverItemDocument).Items.EmptyIfNull();
 
 				GetServerClippingsItems(clippingsSyncClientIds, serverClippingItemIdsToDownload, state,
 						(items, s) => serverClippingsItems.AddRange(items));
