@@ -68,14 +68,18 @@ namespace Sytato.DigitalLibrary.Documents.Handout
 		public override void Save(XmlWriter writer)
 		{
 			base.Save(writer);
-			// Without map data no image element is written. Create still expects a fifth child, so
-			// the document that contains the item must supply one.
+			// Without map data the image element is written empty, the fifth child Create expects.
 			if (m_mapImageData != null)
 			{
 				using (XmlWriterUtility.WriteScopedElement(writer, "image"))
 				{
 					XmlWriterUtility.WriteElement(writer, "mapId", m_mapImageData.MapId);
 				}
+			}
+			else
+			{
+				writer.WriteStartElement("image");
+				writer.WriteEndElement();
 			}
 		}
 
