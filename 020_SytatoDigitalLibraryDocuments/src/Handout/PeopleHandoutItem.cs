@@ -78,14 +78,19 @@ namespace Sytato.DigitalLibrary.Documents.Handout
 		public override void Save(XmlWriter writer)
 		{
 			base.Save(writer);
-			// The image element is written only when diagram data exists, which is the case Create
-			// handles as non-empty.
+			// Without diagram data the image element is written empty, which Create reads as no
+			// data.
 			if (m_peopleImageData != null)
 			{
 				using (XmlWriterUtility.WriteScopedElement(writer, "image"))
 				{
 					XmlWriterUtility.WriteElement(writer, "diagramName", m_peopleImageData.DiagramName);
 				}
+			}
+			else
+			{
+				writer.WriteStartElement("image");
+				writer.WriteEndElement();
 			}
 		}
 
