@@ -131,6 +131,10 @@ namespace Sytato.DigitalLibrary.Documents.SyntaxSearch
                     {
                         Log.Error("Unable to import {0}: {1}", path, e);
                     }
+                    catch (XmlException e)
+                    {
+                        Log.Error("Unable to import {0}: {1}", path, e);
+                    }
                 }
             }
         }
