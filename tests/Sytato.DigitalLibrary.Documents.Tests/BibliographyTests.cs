@@ -33,5 +33,27 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 				Assert.False(reopened.IsModified);
 			}
 		}
+
+		// A stored item deleted and inserted again before the save is kept; clearing the list deletes every stored item.
+		[Fact]
+		public void BibliographyKeepsAReinsertedItemAndClears()
+		{
+			var document = (BibliographyDocument) m_manager.CreateNewDocument(BibliographyDocument.DocumentKind);
+			document.AddBibliographyItems(new[] { new BibliographyItem("LLS:A"), new BibliographyItem("LLS:B") });
+			document.Save();
+			BibliographyItem item = document.BibliographyItems[1];
+			document.DeleteBibliographyItem(item);
+			document.InsertBibliographyItem(1, item);
+			document.Save();
+			string documentId = document.Info.DocumentId;
+			using (var reopened = m_manager.TryOpenDocument<BibliographyDocument>(documentId))
+				Assert.Equal(new[] { "LLS:A", "LLS:B" }, reopened.BibliographyItems.Select(x => x.ResourceId));
+
+			document.ClearBibliography();
+			document.Save();
+			document.Dispose();
+			using (var reopened = m_manager.TryOpenDocument<BibliographyDocument>(documentId))
+				Assert.Empty(reopened.BibliographyItems);
+		}
 	}
 }

@@ -39,6 +39,30 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			}
 		}
 
+		// Image items saved without their image data are read back without it, followed by the next item.
+		[Fact]
+		public void HandoutImageItemsWithoutDataLoad()
+		{
+			var document = (HandoutDocument) m_manager.CreateNewDocument(HandoutDocument.DocumentKind);
+			document.AddItem(new MediaHandoutItem(Run("a"), Run("b"), Run("c"), Run("d"), null));
+			document.AddItem(new MapHandoutItem(Run("a"), Run("b"), Run("c"), Run("d"), null));
+			document.AddItem(new PeopleHandoutItem(Run("a"), Run("b"), Run("c"), Run("d"), null));
+			document.AddItem(new WordFindHandoutItem(Run("a"), Run("b"), Run("c"), Run("d"), null));
+			document.AddItem(new TextExcerptHandoutItem(Run("Psalm 23"), Run("The Lord is my shepherd"), Run("KJV")));
+			document.Save();
+			string documentId = document.Info.DocumentId;
+			document.Dispose();
+
+			using (var reopened = m_manager.TryOpenDocument<HandoutDocument>(documentId))
+			{
+				Assert.Null(Assert.IsType<MediaHandoutItem>(reopened.HandoutItems[0]).ImageData);
+				Assert.Null(Assert.IsType<MapHandoutItem>(reopened.HandoutItems[1]).ImageData);
+				Assert.Null(Assert.IsType<PeopleHandoutItem>(reopened.HandoutItems[2]).ImageData);
+				Assert.Null(Assert.IsType<WordFindHandoutItem>(reopened.HandoutItems[3]).ImageData);
+				Assert.IsType<TextExcerptHandoutItem>(reopened.HandoutItems[4]);
+			}
+		}
+
 		// Removing an absent item leaves the same data; replacing an absent item throws.
 		[Fact]
 		public void HandoutDataRejectsAbsentItems()

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Sytato.DigitalLibrary.Documents.Notes;
 using Sytato.RichText;
+using Sytato.SearchEngine;
 using Sytato.Utility;
 using Sytato.Utility.Data;
 using Sytato.Utility.Threading;
@@ -45,6 +46,20 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			finally
 			{
 				Directory.Delete(folder, true);
+			}
+		}
+
+		// Indexing a notes document leaves its notes their text ranges.
+		[Fact]
+		public void IndexingKeepsTheNotesTextRanges()
+		{
+			using (var document = (NotesDocument) m_manager.CreateNewDocument(NotesDocument.DocumentKind))
+			{
+				document.InsertNote(0, Note.Create(new FakeTextRange(new FakeResource(), 50)));
+				using (var info = new FileSystemIndexInfo(m_folder, "notes-index"))
+				using (var indexer = new Indexer(info))
+					document.Index(indexer, WorkState.None);
+				Assert.Equal(50, ((TextRangeNote) document.Notes.Single()).TextRange.IndexedOffset);
 			}
 		}
 

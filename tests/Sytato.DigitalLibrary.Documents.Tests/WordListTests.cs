@@ -78,6 +78,20 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			Assert.Same(fresh, leitner.CurrentItem);
 		}
 
+		// Removing the last card while it is shown makes the one before it current.
+		[Fact]
+		public void SequentialKeepsACurrentCardAfterRemovingTheLast()
+		{
+			var sequential = new SequentialMemorizationAlgorithm<WordListMemorizationStatus>();
+			var first = new WordListMemorizationStatus(new WordListEntry());
+			var last = new WordListMemorizationStatus(new WordListEntry());
+			sequential.AddItems(new[] { first, last });
+			sequential.ChooseNextItem();
+			sequential.ChooseNextItem();
+			sequential.RemoveItem(last);
+			Assert.Same(first, sequential.CurrentItem);
+		}
+
 		// Merging a duplicate entry adds the counts and appends the new glosses (lower-cased); a missing gloss throws.
 		[Fact]
 		public void WordListEntryMerges()
