@@ -616,34 +616,34 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 						LectionarySeason = @LectionarySeason,
 						LectionaryYear = @LectionaryYear
 					where Id = @Id 
-					AND (ExternalId != @ExternalId OR IsDeleted != 0 OR Version != @Version OR Epoch != @Epoch OR GroupId != @GroupId OR Title != @Title OR
-						AuthorName != @AuthorName OR
-						AuthorUserId != @AuthorUserId OR
-						ChurchTitle != @ChurchTitle OR
-						ChurchGroupId != @ChurchGroupId OR
-						Series != @Series OR
-						Date != @Date OR
-						TagsJson != @TagsJson OR
-						AudienceJson != @AudienceJson OR
-						Notes != @Notes OR
-						Description != @Description OR
-						SlideGroupJson != @SlideGroupJson OR
-						NotebookId != @NotebookId OR
-						IsTemplate != @IsTemplate OR
-						ExportsJson != @ExportsJson OR
-						OccasionsJson != @OccasionsJson OR
-						UiVersion != @UiVersion OR
-						ExtraPropertiesJson != @ExtraPropertiesJson OR
-						AutoPublishDate != @AutoPublishDate OR
-						AutoPublishAuthorId != @AutoPublishAuthorId OR
-						AutoPublishAuthorName != @AutoPublishAuthorName OR
-						AutoPublishActive != @AutoPublishActive OR
-						Language != @Language OR
-						LectionaryResourceId != @LectionaryResourceId OR
-						LectionaryReference != @LectionaryReference OR
-						LectionaryDay != @LectionaryDay OR
-						LectionarySeason != @LectionarySeason OR
-						LectionaryYear != @LectionaryYear);
+					AND (ExternalId IS NOT @ExternalId OR IsDeleted IS NOT 0 OR Version IS NOT @Version OR Epoch IS NOT @Epoch OR GroupId IS NOT @GroupId OR Title IS NOT @Title OR
+						AuthorName IS NOT @AuthorName OR
+						AuthorUserId IS NOT @AuthorUserId OR
+						ChurchTitle IS NOT @ChurchTitle OR
+						ChurchGroupId IS NOT @ChurchGroupId OR
+						Series IS NOT @Series OR
+						Date IS NOT @Date OR
+						TagsJson IS NOT @TagsJson OR
+						AudienceJson IS NOT @AudienceJson OR
+						Notes IS NOT @Notes OR
+						Description IS NOT @Description OR
+						SlideGroupJson IS NOT @SlideGroupJson OR
+						NotebookId IS NOT @NotebookId OR
+						IsTemplate IS NOT @IsTemplate OR
+						ExportsJson IS NOT @ExportsJson OR
+						OccasionsJson IS NOT @OccasionsJson OR
+						UiVersion IS NOT @UiVersion OR
+						ExtraPropertiesJson IS NOT @ExtraPropertiesJson OR
+						AutoPublishDate IS NOT @AutoPublishDate OR
+						AutoPublishAuthorId IS NOT @AutoPublishAuthorId OR
+						AutoPublishAuthorName IS NOT @AutoPublishAuthorName OR
+						AutoPublishActive IS NOT @AutoPublishActive OR
+						Language IS NOT @Language OR
+						LectionaryResourceId IS NOT @LectionaryResourceId OR
+						LectionaryReference IS NOT @LectionaryReference OR
+						LectionaryDay IS NOT @LectionaryDay OR
+						LectionarySeason IS NOT @LectionarySeason OR
+						LectionaryYear IS NOT @LectionaryYear);
 					",
                         "ExternalId", externalId,
                         "Version", version,
