@@ -108,7 +108,8 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			}
 		}
 
-		// A sermon's content (its information and blocks) is stored by the sermon manager and read back.
+		// A sermon's content (its information and blocks) is stored by the sermon manager and read back; a later change of
+		// the date alone is stored too.
 		[Fact]
 		public void SermonKeepsItsBlocks()
 		{
@@ -129,7 +130,12 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 				Assert.Equal("Grace", reopened.Title);
 				Assert.Equal("Romans", content.Info.Series);
 				Assert.Equal(new[] { "Saved by grace", "Through faith" }, content.Blocks.Select(x => x.Content.Single().Text));
+				content.Info.Date = "2024-03-12";
+				reopened.SetContent(content);
+				reopened.Save();
 			}
+			using (var reopened = m_manager.TryOpenDocument<SermonDocument>(documentId))
+				Assert.Equal("2024-03-12", reopened.GetContent().Info.Date);
 		}
 
 		// A code document's script is stored (line breaks kept) under its title.
