@@ -3,6 +3,7 @@ using Sytato.DataTypes;
 using Sytato.DigitalLibrary.Documents.MemorizationUtility;
 using Sytato.DigitalLibrary.Documents.PassageList;
 using Sytato.DigitalLibrary.Documents.Study;
+using Sytato.RichText;
 using Xunit;
 
 namespace Sytato.DigitalLibrary.Documents.Tests
@@ -46,7 +47,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			Assert.Equal(equivalent, manager.AreEquivalentResourceLists(first, second));
 		}
 
-		// A study document keeps its template, key and expanded items in its kind's content row.
+		// A study document keeps its template, key, expanded items and the notes of its important words in its kind's content row.
 		[Fact]
 		public void StudyDocumentSavesAndLoads()
 		{
@@ -54,6 +55,10 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			document.Key = "bible.64.3.16";
 			document.StudyTemplateResourceId = "LLS:STUDYTEMPLATE";
 			document.SetExpandedItems(new[] { "overview" });
+			var item = new StudyItemData("words");
+			item.StudyImportantWordsContainerData = new StudyImportantWordsContainerData("greek",
+				new[] { new ImportantWordItemData("logos", new RichTextElement[] { new RichTextRun { Text = "word" } }) });
+			document.AddStudyItemData(item);
 			document.Save();
 			string documentId = document.Info.DocumentId;
 			document.Dispose();
@@ -62,6 +67,8 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 				Assert.Equal("bible.64.3.16", reopened.Key);
 				Assert.Equal("LLS:STUDYTEMPLATE", reopened.StudyTemplateResourceId);
 				Assert.Equal(new[] { "overview" }, reopened.ExpandedItems);
+				ImportantWordItemData word = reopened.StudyItemData.Single().StudyImportantWordsContainerData.Data.Single();
+				Assert.Equal("word", Assert.IsType<RichTextRun>(Assert.Single(word.RichTextNote)).Text);
 			}
 		}
 
