@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using Sytato.DigitalLibrary.Documents.MemorizationUtility;
 using Sytato.DigitalLibrary.Documents.WordList;
 using Xunit;
@@ -9,7 +10,8 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 	public sealed partial class DocumentsTests
 	{
 		// A vocabulary list's entries are stored by its manager; a card memorized with the Leitner algorithm is saved as
-		// memorized and counted in the list's statistics; a removed entry is gone after the next save.
+		// memorized and counted in the list's statistics; a removed entry is gone after the next save; drilling extends
+		// the current session.
 		[Fact]
 		public void WordListStoresEntriesAndMemorization()
 		{
@@ -40,6 +42,14 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 				WordListMemoryStatistics statistics = reopened.WordListManager.GetWordListMemoryStatistics(documentId);
 				Assert.Equal(2, statistics.EntryCount);
 				Assert.Equal(1, statistics.EntriesMemorized);
+
+				// Drilling an entry soon after a session began carries that session's end along.
+				reopened.WordListManager.ResetMemoryStatistics(documentId);
+				Thread.Sleep(20);
+				reopened.WordListManager.UpdateStatistics(documentId, dog.EntryId);
+				statistics = reopened.WordListManager.GetWordListMemoryStatistics(documentId);
+				Assert.Equal(1, statistics.SessionCount);
+				Assert.True(statistics.TotalSessionTime > TimeSpan.Zero);
 			}
 		}
 
