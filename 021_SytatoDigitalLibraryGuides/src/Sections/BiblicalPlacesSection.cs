@@ -129,14 +129,14 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
     /// <summary>
     /// Moves the hidden places into the visible list and starts their media loading.
-    /// StartAdditionalWork is called before AdditionalItems is cleared because LoadAdditionalWork
-    /// reads m_collAdditionalItems once it reaches the UI thread; the later null assignment does
-    /// not affect the list it has already captured.
+    /// The hidden places are kept in m_collAdditionalToLoad, because LoadAdditionalWork reads them
+    /// once it reaches the UI thread, after AdditionalItems has been cleared here.
     /// </summary>
     void ShowAll()
     {
       if (CanShowAll())
       {
+        m_collAdditionalToLoad = m_collAdditionalItems;
         StartAdditionalWork();
         PrimaryItems = m_collPrimaryItems.Concat(m_collAdditionalItems).ToReadOnlyCollection();
         AdditionalItems = null;
@@ -189,7 +189,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
         yield return AsyncActions.SwitchToSyncContext;
 
         // Reads the list on the UI thread so the later thread-pool steps work on a fixed snapshot.
-        var listItems = section.m_collAdditionalItems;
+        var listItems = section.m_collAdditionalToLoad;
 
         var resourceLists = section.GuideServices.ResourceLists;
 
@@ -324,6 +324,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
     ReadOnlyCollection<BiblicalEntityModel> m_collPrimaryItems;
     ReadOnlyCollection<BiblicalEntityModel> m_collAdditionalItems;
+    ReadOnlyCollection<BiblicalEntityModel> m_collAdditionalToLoad;
     AsyncWorkToken m_workTokenAdditional;
 
     const int c_nMaxMediaPerPlace = 9;
