@@ -36,5 +36,19 @@ namespace Sytato.DigitalLibrary.Guides.Tests
 			Assert.Equal(new[] { 0.5, 0.25 }, pairs.Select(x => x.First));
 			Assert.Equal(new[] { 3, 4 }, pairs.Select(x => x.Second));
 		}
+
+		// "lord" against "lord lord lord" gives 3, more than twice over, and a version without words in the passage
+		// matches nothing: neither goes below no match at all.
+		[Fact]
+		public void PairPercentagesStayAtOrAboveNoMatch()
+		{
+			var start = new Dictionary<string, int> { { "lord", 1 } };
+			var end = new Dictionary<string, int> { { "lord", 3 } };
+			var empty = new Dictionary<string, int>();
+
+			var pairs = VectorDifferenceUtility.GetPairPercentages(new List<IDictionary<string, int>> { start, end, empty });
+
+			Assert.Equal(new[] { 0.0, 0.0, 1.0 / 3, 0.0, 0.0, 0.0 }, pairs.Select(x => x.First));
+		}
 	}
 }
