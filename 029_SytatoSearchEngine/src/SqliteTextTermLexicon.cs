@@ -1346,7 +1346,7 @@ namespace Sytato.SearchEngine
 
 		static string GlobEscape(string strEscape)
 		{
-			return strEscape.Replace("*", "\\*").Replace("?", "\\?").Replace("[", "\\[").Replace("\\", "\\\\");
+			return strEscape.Replace("[", "[[]").Replace("*", "[*]").Replace("?", "[?]");
 		}
 	}
 }
