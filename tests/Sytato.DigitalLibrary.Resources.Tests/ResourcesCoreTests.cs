@@ -78,6 +78,17 @@ namespace Sytato.DigitalLibrary.Resources.Tests
 			}
 		}
 
+		[Fact]
+		public void CacheOpenedAfterDisposeThrowsAndLeavesItsLockFree()
+		{
+			var cache = new ResourceCache((location, id, version) => new TestCore(id));
+			cache.Dispose();
+
+			Assert.Throws<ObjectDisposedException>(() => cache.OpenResource("a.lbxlls", "LLS:A", "1"));
+			// Another thread can still take the cache lock.
+			Assert.True(System.Threading.Tasks.Task.Run(() => cache.Dispose()).Wait(5000));
+		}
+
 		private sealed class TestCore : ResourceCore
 		{
 			public TestCore(string id) { m_id = id; }
