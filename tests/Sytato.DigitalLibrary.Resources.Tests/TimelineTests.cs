@@ -19,6 +19,16 @@ namespace Sytato.DigitalLibrary.Resources.Tests
 		}
 
 		[Fact]
+		public void SpanEndingOnAnEarlierDayOfTheSameMonthCountsElevenMonthsAndEqualsNothingElse()
+		{
+			var date = new TimelineDate("1/15/2000 - 1/5/2001");
+
+			Assert.Equal(11, date.GetNumMonths(date.GetPartialDates()));
+			Assert.False(date.Equals((object) null));
+			Assert.False(date.Equals("1/15/2000"));
+		}
+
+		[Fact]
 		public void CircaPointAndTheJulianDateOfAKnownDay()
 		{
 			var point = new TimelineDate("c. 1446 BC");
