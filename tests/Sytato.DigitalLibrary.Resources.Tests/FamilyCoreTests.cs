@@ -169,6 +169,32 @@ namespace Sytato.DigitalLibrary.Resources.Tests
 		}
 
 		[Fact]
+		public void RunsAfterAnInterlinearRunWhoseFirstLineHasNoRunStillGiveUnits()
+		{
+			var text = new ReadOnlyCollection<RichTextElement>(new RichTextElement[]
+			{
+				new RichTextInterlinearRun(), new RichTextInterlinearLine(), new RichTextTab(), new RichTextEndElement(),
+				new RichTextInterlinearLine(), new RichTextRun { Text = "logos" }, new RichTextEndElement(), new RichTextEndElement(),
+				new RichTextRun { Text = "Word" },
+			});
+			var source = RichTextContentSource.FromRichText(text, new ReadOnlyCollection<Sytato.DigitalLibrary.ResourceMilestoneRange>(new Sytato.DigitalLibrary.ResourceMilestoneRange[0]));
+			var settings = new RichTextContentExtractorSettings { ExcludeAutomaticPeoplePlacesThings = true, ExcludeAutomaticSenses = true, ExcludeReverseInterlinears = true };
+
+			var units = new RichTextContentExtractor(null, null, null, null, null).ExtractUnits(source, WorkState.None, settings).ToList();
+
+			Assert.Contains(units, x => x.Text == "Word");
+		}
+
+		[Fact]
+		public void TranslationWordAppendedAsPlainTextKeepsItsQuotationMark()
+		{
+			var word = new Sytato.DigitalLibrary.Resources.ReverseInterlinear.TextAlignmentTranslationWord("said,", "<Run Text=\"said,\" />", false, 0, 5)
+				.AppendText(" \"Let", null, 6, 4);
+
+			Assert.Equal(new[] { "said,", " \"Let" }, word.ValueRichText.OfType<RichTextRun>().Select(x => x.Text).ToArray());
+		}
+
+		[Fact]
 		public void PreachingThemesAreFoundByKeyVersesAndByReference()
 		{
 			int quality;
