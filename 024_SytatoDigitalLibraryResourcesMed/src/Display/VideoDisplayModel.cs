@@ -189,6 +189,13 @@ namespace Sytato.DigitalLibrary.Resources.Media.Display
 
 					if (shouldUseNet4Video)
 					{
+						if (stream == null)
+						{
+							Log.Error("No stream returned for video [{0}] in resource [{1}]", model.m_metadata.Name, resource.ResourceId);
+							model.ErrorMessage = OurResources.MediaCouldNotBeLoaded;
+							model.SupportLink = OurResources.MediaPlayerSupportLink;
+							yield break;
+						}
 						model.PlayerView = new AudioVideoPlayerView(
 							stream,
 							thumbnail,
