@@ -255,10 +255,14 @@ namespace Sytato.DigitalLibrary.RichText
                 throw new ArgumentNullException("strTitle");
             }
 
-            // CreateStyle, unlike EditStyle, stores the title without truncating it.
             if (string.IsNullOrEmpty(strFormatSpecification))
             {
                 throw new ArgumentException("The format cannot be null or empty.", "strFormatSpecification");
+            }
+
+            if (strTitle.Length > StyleSyncItem.MaximumTitleLength)
+            {
+                strTitle = strTitle.Substring(0, StyleSyncItem.MaximumTitleLength);
             }
 
             Guid id;
