@@ -32,6 +32,22 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 			Assert.Equal(spec, format.FormatSpecification);
 		}
 
+		// A new style's title is cut to the length its sync item allows, as an edited one's is.
+		[Fact]
+		public void CreatedStyleTitleIsCutToTheSyncLimit()
+		{
+			string strFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dl-cbvstyles-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				using (var manager = new CopyBibleVersesStyleManager(System.IO.Directory.CreateDirectory(strFolder).FullName))
+					Assert.Equal(global::Lorvinix.Documents.Contracts.CbvStyles.StyleSyncItem.MaximumTitleLength, manager.CreateStyle(new string('t', 300), "=ForEachVerse {text}").Title.Length);
+			}
+			finally
+			{
+				try { System.IO.Directory.Delete(strFolder, true); } catch (System.IO.IOException) { }
+			}
+		}
+
 		[Fact]
 		public void RenderingNeedsAResourceAndReferences()
 		{

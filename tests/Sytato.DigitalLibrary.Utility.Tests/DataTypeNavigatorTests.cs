@@ -34,9 +34,12 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 			Assert.Equal(strTrimmed, new TextNavigatorParameters(strInput, new List<TextNavigatorItem>()).TrimmedInput);
 		}
 
-		// Typed Bible text becomes the reference offered, through the Bible parser of the user's data-type lists.
-		[Fact]
-		public void TypedBibleTextIsOfferedAsItsReference()
+		// Typed Bible text becomes the reference offered, through the Bible parser of the user's data-type lists; a single
+		// verse is not offered where single-verse results are not allowed.
+		[Theory]
+		[InlineData(true, new[] { "bible.64.3.16" })]
+		[InlineData(false, new string[0])]
+		public void TypedBibleTextIsOfferedAsItsReference(bool bAllowSingleVerse, string[] astrOffered)
 		{
 			User user;
 			using (var users = new UserManager(Directory.CreateDirectory(Path.Combine(m_strFolder, "users")).FullName))
@@ -44,11 +47,11 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 
 			using (var services = new DigitalLibraryServices(user))
 			{
-				var text = new TextNavigatorParameters("(John 3:16).", new List<TextNavigatorItem>());
+				var text = new TextNavigatorParameters("(John 3:16).", new List<TextNavigatorItem>()) { AllowSingleVerseResults = bAllowSingleVerse };
 				var groups = ListUtility.CreateReadOnlyCollection(ListUtility.CreateReadOnlyCollection(DataTypeManager.Instance.DataTypes["bible"]));
 				DataTypeNavigatorItemUtility.GetBibleNavigatorItems(new BibleNavigatorParameters(text, groups, services, (dtr, str) => { }), WorkState.None);
 
-				Assert.Equal(new[] { "bible.64.3.16" }, text.Results.Cast<DataTypeNavigatorItem>().Select(x => x.Reference.SaveToString()));
+				Assert.Equal(astrOffered, text.Results.Cast<DataTypeNavigatorItem>().Select(x => x.Reference.SaveToString()));
 			}
 		}
 

@@ -31,6 +31,7 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 		[InlineData("2em", 24)]
 		[InlineData("1pc", 12)]
 		[InlineData("120", 0)]
+		[InlineData("inherit", 0)]
 		public void DistancesBecomePoints(string distance, double points)
 		{
 			var elements = HtmlToRichText.Convert("<p style=\"text-indent:" + distance + "\">abc</p>");
