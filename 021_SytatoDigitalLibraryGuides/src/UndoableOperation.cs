@@ -21,14 +21,14 @@ namespace Sytato.DigitalLibrary.Guides
 	}
 
 	/// <summary>
-	/// An <see cref="UndoableOperation"/> made of two actions; without an undo action it cannot be
-	/// undone.
+	/// An <see cref="UndoableOperation"/> made of two actions; without an undo action, the do action
+	/// undoes itself (a toggle).
 	/// </summary>
 	[ObjectiveCVisible]
 	public sealed class UndoableAction : UndoableOperation
 	{
 		public UndoableAction(Action fnDo)
-			: this(fnDo, null)
+			: this(fnDo, fnDo)
 		{
 		}
 
