@@ -86,11 +86,13 @@ namespace BRIVIVEX.Indexer.Tests
 		{
 			using (var program = new WindowsIndexerProgram(new[] { "/user:" + m_userId, "/lang:en" }))
 			{
-				typeof(IndexerProgram).GetProperty("SynchronizationContext").SetValue(program, new SynchronizationContext());
+				// As in the program, the tray is changed on one thread only: what the indexer posts runs here, as this
+				// thread pumps its messages (a tooltip set on a timer thread while a click sets the icon crashes GDI+).
+				typeof(IndexerProgram).GetProperty("SynchronizationContext").SetValue(program, new System.Windows.Forms.WindowsFormsSynchronizationContext());
 				// Paused before the indexes are built (a start with /commands:6): the tray shows the paused tooltip (as
 				// far as it holds) and the indexer can be resumed from the tray.
 				program.PauseIndexing();
-				Assert.True(WaitFor(() => Icon(program).ToolTipText.StartsWith("Indexing " + program.LongApplicationTitle + " Search Resources - Paused")));
+				Assert.True(WaitFor(() => { System.Windows.Forms.Application.DoEvents(); return Icon(program).ToolTipText.StartsWith("Indexing " + program.LongApplicationTitle + " Search Resources - Paused"); }));
 				Assert.Equal(new[] { "Resume Indexing" }, VisibleItems(program));
 				Click(program, "Resume Indexing");
 				Assert.False(program.IndexingPaused);
