@@ -25,7 +25,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			try
 			{
 				var resource = new FakeResource();
-				using (var manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => true, new OneResourceManager(resource), s_kinds, null))
+				using (var manager = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => true, new TestResourceManager(resource), s_kinds, null))
 				{
 					var document = (NotesDocument) manager.CreateNewDocument(NotesDocument.DocumentKind);
 					document.InsertNote(0, Note.Create(new FakeTextRange(resource, 50)));
@@ -61,27 +61,6 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 					document.Index(indexer, WorkState.None);
 				Assert.Equal(50, ((TextRangeNote) document.Notes.Single()).TextRange.IndexedOffset);
 			}
-		}
-
-		sealed class OneResourceManager : ResourceManager
-		{
-			public OneResourceManager(Resource resource) => m_resource = resource;
-			protected override void UpdateHiddenResourceCore(string strResourceId, string strTitle, bool bIsHidden) => throw new NotSupportedException();
-			protected override string GetResourceManagerIdCore() => "test";
-			protected override ReadOnlyCollection<ResourceManagerRevision> GetRevisionsCore(long nOldestKnownRevision, int nMaxRevisions) => throw new NotSupportedException();
-			protected override long GetLatestRevisionNumberCore() => 0;
-			protected override Scope OpenResourceCore(string strResourceId, bool bScoped, out Resource resource)
-			{
-				resource = strResourceId == m_resource.ResourceId ? m_resource : null;
-				return Scope.Empty;
-			}
-			protected override HashSet<string> GetHiddenResourceIdsCore(IWorkState state) => new HashSet<string>();
-			protected override ReadOnlyCollection<HiddenResourceInfo> GetHiddenResourcesCore(IWorkState state) => new ReadOnlyCollection<HiddenResourceInfo>(new HiddenResourceInfo[0]);
-			protected override bool IsResourceHiddenCore(string strResourceId) => false;
-			protected override ReadOnlyCollection<string> GetDiscoveryPathsCore() => new ReadOnlyCollection<string>(new string[0]);
-			protected override DirectoryInfo GetCacheFolderForDriverCore(ResourceDriver driver) => throw new NotSupportedException();
-
-			readonly Resource m_resource;
 		}
 
 		sealed class FakeResource : Resource
