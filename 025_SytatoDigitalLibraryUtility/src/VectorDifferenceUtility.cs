@@ -280,6 +280,7 @@ namespace Sytato.DigitalLibrary.Utility
                         }
 
                         double fPairPercentage = ((double) nCount2) / nWordCount;
+                        int nPairWordCount = nWordCount;
 
                         // A ratio above 1 is reflected below 1, and the count is replaced by the
                         // shared count. For example, 5 shared words over 4 gives 1.25, which
@@ -288,11 +289,11 @@ namespace Sytato.DigitalLibrary.Utility
                         {
                             double fExtraPercentage = fPairPercentage - 1;
 
-                            nWordCount = nCount2;
+                            nPairWordCount = nCount2;
                             fPairPercentage = (1 - fExtraPercentage);
                         }
 
-                        listPairPercentages.Add(new TupleStruct<double, int>(fPairPercentage, nWordCount));
+                        listPairPercentages.Add(new TupleStruct<double, int>(fPairPercentage, nPairWordCount));
                     }
                 }
             }
