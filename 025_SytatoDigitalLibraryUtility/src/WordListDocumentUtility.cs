@@ -172,6 +172,10 @@ namespace Sytato.DigitalLibrary.Utility
                 // This returns a list that has already been merged with the document, and MergeAll
                 // below runs over it again.
                 wordListEntries = GetEntriesFromTextRanges(document, interlinearTextRanges, contentExtractor, resourceLists, libraryCatalog, state);
+                if (wordListEntries == null)
+                {
+                    return null;
+                }
             }
             else
             {
