@@ -43,8 +43,10 @@ namespace Sytato.DigitalLibrary.ViewModels
 				if (fDistance == 0.0)
 				{
 					// When the furthest pair is at distance zero, all remaining distances are zero
-					// and every coordinate is reset to 0, including earlier columns.
-					afCoordinates = new double[afCoordinates.GetLength(0),afCoordinates.GetLength(1)];
+					// and the remaining coordinate columns are set to 0; earlier columns are kept.
+					for (int nRow = 0; nRow < afCoordinates.GetLength(0); nRow++)
+						for (int nCol = m_nColumn; nCol < afCoordinates.GetLength(1); nCol++)
+							afCoordinates[nRow, nCol] = 0d;
 					return;
 				}
 
