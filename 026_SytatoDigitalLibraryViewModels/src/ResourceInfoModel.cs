@@ -826,7 +826,8 @@ namespace Sytato.DigitalLibrary.ViewModels
 				BoundKindleAccount = email;
 
 				// A send that started before the account was known is polled once the account
-				// arrives, using the task id stored when the Sending state was reported.
+				// arrives, using the task id stored when the task was created or the Sending state
+				// was reported.
 				if (IsSendingResourceToKindle && m_isWorkingOnline)
 					m_sendToKindleManager.PollTask(m_currentTaskId, OnSendToKindleTaskCompleted, OnSendToKindleFailure);
 			}
@@ -853,10 +854,11 @@ namespace Sytato.DigitalLibrary.ViewModels
 			ResetSendToKindleStatesIfNecessary();
 			if (taskId != null)
 			{
+				m_currentTaskId = taskId;
 				IsSendingResourceToKindle = true;
 				// Without a known account, the account lookup runs first and its callback starts
-				// polling. In that case, polling uses m_currentTaskId, which this method does not
-				// set.
+				// polling. In that case, polling uses m_currentTaskId, which this method sets
+				// above.
 				if (StringUtility.IsNullOrEmpty(BoundKindleAccount))
 					UpdateBoundKindleAccount();
 				else if (m_isWorkingOnline)
