@@ -131,8 +131,7 @@ namespace Sytato.DigitalLibrary.ViewModels.ResourceList
         ///</summary>
         public bool Equals(ResourceListGroupProvider other)
         {
-            // Equality compares only the title, while the hash is built from the ids; two equal
-            // groups with different ids can therefore hash differently.
+            // Equality compares only the title, and the hash is built from the title as well.
             return other != null && other.Title == Title;
         }
 
@@ -143,7 +142,7 @@ namespace Sytato.DigitalLibrary.ViewModels.ResourceList
         {
             return HashCodeUtility.CombineHashCodes
                    (
-                       m_collResourceIds.Select(ObjectUtility.GetHashCode).ToArray());
+                       new[] { ObjectUtility.GetHashCode(Title) });
         }
 
         /// <summary>
