@@ -251,7 +251,7 @@ namespace Sytato.DigitalLibrary.ViewModels
 						if (fAxisOffset <= 0.0625) // = 0.25^2
 						{
 							// The centre node may sit at exactly zero distance, giving an infinite
-							// weight; placement scoring discards infinite scores.
+							// weight; placement scoring ranks infinite scores highest.
 							m_boardGrid.AttractorWeights[nOffset] = 100.0 / fAxisOffset;
 						}
 						else if (fAxisOffset <= 0.25)
@@ -583,8 +583,8 @@ namespace Sytato.DigitalLibrary.ViewModels
 								double score = ScorePositionForWord(footprint, nFootprintVariation, nGridStripX, nGridStripY, bIsHorizontal);
 
 								// Strict greater-than keeps the first of equal scores; infinite
-								// scores from zero-distance attractor nodes are ignored.
-								if (!Double.IsInfinity(score) && score > fBestPlacementScore)
+								// scores from zero-distance attractor nodes rank above all others.
+								if (score > fBestPlacementScore)
 								{
 									fBestPlacementScore = score;
 									nBestStripX = nGridStripX;
