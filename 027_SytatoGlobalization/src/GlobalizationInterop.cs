@@ -125,8 +125,8 @@ namespace Sytato.Globalization
         }
 
         /// <summary>
-        /// Returns each following break offset, then the string length once when the iterator
-        /// reports -1, then -1 on every later call. For "ab cd" with a word iterator the sequence
+        /// Returns each following break offset up to the string length, reporting the length once
+        /// (even if the iterator reports -1 first), then -1 on every later call. For "ab cd" with a word iterator the sequence
         /// ends 5, then -1.
         /// </summary>
         public override int Next()
@@ -135,7 +135,11 @@ namespace Sytato.Globalization
                 return -1;
             int nResult = m_iterator.Next();
             if (nResult != -1)
+            {
+                if (nResult == m_length)
+                    m_afterLast = true;
                 return nResult;
+            }
             // Set before returning the length so the end offset is reported only once.
             m_afterLast = true;
             return m_length;
