@@ -133,7 +133,8 @@ namespace Sytato.RichText.Conversions
 			{
 				Verify.IsTrue(MoveNext());
 				// The attachment number is taken from the table count before this table's subtree
-				// is converted. The table is added to m_listTables only afterwards.
+				// is converted. The table is added to m_listTables before its subtree, so a nested
+				// table gets the next number.
 				StringBuilderUtility.AppendFormatInvariant(CurrentStringBuilder(),
 					"<sf:p sf:style=\"paragraph-style-32\"><sf:br/><sf:attachment-ref sfa:IDREF=\"SFTTableAttachment-{0}\" sf:kind=\"tabular-attachment\"/><sf:br/></sf:p>",
 					m_listTables.Count + 1);
@@ -141,8 +142,8 @@ namespace Sytato.RichText.Conversions
 				// cell does not replace the outer table's row list.
 				RichTextTableInfo tempTableInfo = m_currentTable;
 				m_currentTable = new RichTextTableInfo(table);
-				ConvertSubtree();
 				m_listTables.Add(m_currentTable);
+				ConvertSubtree();
 				m_currentTable = tempTableInfo;
 				return MoveNext();
 			}
@@ -296,10 +297,10 @@ namespace Sytato.RichText.Conversions
 					if (m_reader.Current.IsEnd) nDepth--;
 				}
 
-				string strFootnoteMark = sbFootnoteMark.ToString();
+				string strFootnoteMark = sbFootnoteMark.ToString().Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;");
 
 				// An empty mark or a citation gets an automatic number. Any other mark is written
-				// as given, unescaped. The same test decides both the reference in the body and
+				// as given, escaped for the attribute. The same test decides both the reference in the body and
 				// the mark in the footnote text, so the two always agree.
 				if(footnote.IsCitation == true || string.IsNullOrEmpty(strFootnoteMark) == true)
 				{
