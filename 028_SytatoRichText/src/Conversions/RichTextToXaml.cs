@@ -37,7 +37,8 @@ namespace Sytato.RichText.Conversions
 					// A block-level target cannot start with loose inline content, so those
 					// inlines go inside one preserving Paragraph. The namespace declaration goes
 					// on the wrapper, which is why the visitor below is told not to emit it again.
-					if (settings.TopLevel == RichTextTopLevel.Block && reader.Current.IsInline)
+					if ((settings.TopLevel == RichTextTopLevel.Block || settings.TopLevel == RichTextTopLevel.Document) &&
+						reader.Current.IsInline)
 					{
 						using (writer.WriteScopedElement("Paragraph",
 							GetXamlAttributes(new RichTextParagraph(), settings.EmitXmlnsDeclaration, settings.TopLevel,
@@ -335,8 +336,10 @@ namespace Sytato.RichText.Conversions
 
 			public Boolean Visit(RichTextTable table)
 			{
-				using (m_writer.WriteScopedElement("Table"))
+				using (m_writer.WriteScopedElement("Table", m_bNeedsXmlnsDeclaration ?
+					new[] { "xmlns", @"http://schemas.microsoft.com/winfx/2006/xaml/presentation" } : new string[0]))
 				{
+					m_bNeedsXmlnsDeclaration = false;
 					if (!table.Columns.IsNullOrEmpty())
 					{
 						using (m_writer.WriteScopedElement("Table.Columns"))
@@ -473,6 +476,7 @@ namespace Sytato.RichText.Conversions
 				RichTextToXamlDataSpan dataSpan = (m_settings.RichTextToXamlDataConverter == null) ?
 					RichTextToXamlSettings.CreateDefaultDataSpan(data, m_bInHyperlink) :
 					m_settings.RichTextToXamlDataConverter(data, m_bInHyperlink);
+				Boolean bWasInHyperlink = m_bInHyperlink;
 				m_bInHyperlink |= dataSpan.IsHyperlink;
 				// Converter attributes go before the formatting attributes. If both are empty, no
 				// element is written and the children appear inline.
@@ -484,9 +488,9 @@ namespace Sytato.RichText.Conversions
 				{
 					Verify.IsTrue(MoveNext());
 					WriteSubtree();
-					// The flag is cleared once the data element's children are written, including
-					// when that element was not itself the hyperlink.
-					m_bInHyperlink = false;
+					// The flag is restored to its earlier value once the data element's children
+					// are written.
+					m_bInHyperlink = bWasInHyperlink;
 					return MoveNext();
 				}
 			}
