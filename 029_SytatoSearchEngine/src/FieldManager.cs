@@ -94,7 +94,10 @@ namespace Sytato.SearchEngine {
         /// <returns>The field codes assigned to the document, or an empty collection if none were found.</returns>
         public ReadOnlyCollection<int> GetFieldCodesForDocument(int nDocumentId) {
             if (m_dictDocumentFieldCodes != null) {
-                return m_dictDocumentFieldCodes[nDocumentId].ToList().AsReadOnly();
+                HashSet<int> setCodes;
+                if (m_dictDocumentFieldCodes.TryGetValue(nDocumentId, out setCodes))
+                    return setCodes.ToList().AsReadOnly();
+                return ListUtility.CreateReadOnlyCollection<int>();
             }
 
             // Without a loaded map, each call scans the document section from its start until a
@@ -137,7 +140,9 @@ namespace Sytato.SearchEngine {
             ICollection<int> setAccessors = new HashSet<int>();
             if (m_dictDocumentFieldCodes != null) {
                 foreach (int nDocumentId in setDocumentIds) {
-                    setAccessors.AddRange(m_dictDocumentFieldCodes[nDocumentId]);
+                    HashSet<int> setCodes;
+                    if (m_dictDocumentFieldCodes.TryGetValue(nDocumentId, out setCodes))
+                        setAccessors.AddRange(setCodes);
                 }
             }
 
