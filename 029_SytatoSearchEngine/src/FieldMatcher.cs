@@ -132,6 +132,9 @@ namespace Sytato.SearchEngine {
         public MultiFieldMatcher(FieldManager fieldManager, IEnumerable<QueryTermFields> collFields) {
             foreach(QueryTermFields fields in collFields) {
                 HashSet<int> setCurrentFieldCodes = DetermineFieldCodes(fieldManager, fields);
+                if(setCurrentFieldCodes == null) {
+                    continue;
+                }
                 switch(fields.Match) {
                     case QueryTermFieldMatch.RequireAll:
                         if(m_setRequiredFieldCodes == null) {
