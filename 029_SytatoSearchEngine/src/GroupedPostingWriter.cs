@@ -15,9 +15,9 @@ namespace Sytato.SearchEngine
 		{
 			m_stream = stream;
 			m_callback = callback;
-			// Offset bounds are looked up per document when a term is flushed, so they must not
+			// Offset bounds are looked up per document when a term is flushed, so they must
 			// already be filled in here.
-			Verify.IsFalse(documentManager.HasMinimumDocumentOffsetValues);
+			Verify.IsTrue(documentManager.HasMinimumDocumentOffsetValues);
 			m_documentManager = documentManager;
 			m_fieldManager = fieldManager;
 
@@ -113,7 +113,8 @@ namespace Sytato.SearchEngine
 			// term twice.
 			if (!m_bCanceled)
 			{
-				CloseTermDocuments();
+				if (m_nLastTermId != -1)
+					CloseTermDocuments();
 				m_nLastTermId = -1;
 				m_bCanceled = true;
 			}
