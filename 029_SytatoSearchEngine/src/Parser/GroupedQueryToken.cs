@@ -73,13 +73,14 @@ namespace Sytato.SearchEngine.Parser {
               // Now we take the group of tokens and replace them in the main list with this grouped query token.
               m_listTokens.RemoveRange (i + 1, m_listTokens.Count - 1 - i);
               m_listTokens.Add (groupTokens);
+              groupTokens.GroupQueryTokensWithFields (fields);
             }
 
             // This query tokenDOES have an implied ending because it was terminated by one of our custom fields.
             m_hasImpliedEnd = true;
             fQueryChanged = true;
             // Only the first custom-field colon at this level is handled. Everything after it now
-            // sits inside the new group, so the scan can stop.
+            // sits inside the new group, which is scanned on its own, so the scan can stop.
             break;
           }
         }
