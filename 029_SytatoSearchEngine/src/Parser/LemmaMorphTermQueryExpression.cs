@@ -42,7 +42,7 @@ namespace Sytato.SearchEngine.Parser
             {
                 // With a single configured scheme the parse is not required to succeed; a lemma
                 // that fails to resolve falls back to plain text rather than yielding null.
-                return TryParseLemmaMorph(settings, settings.Morphology, false);
+                return TryParseLemmaMorph(settings, settings.Morphology, false) ?? ConvertToQueryTermAsText(settings);
             }
             else
             {
