@@ -267,6 +267,8 @@ namespace Sytato.SearchEngine.Parser
                 return null;
             }
 
+            ReadWhiteSpace();
+
             // The existence form applies only when the property is the last token; "a AND b" with
             // no operator on "a" fails because And is not an operator.
             if (Accept(Symbol.EndOfInput))
