@@ -903,7 +903,7 @@ namespace Sytato.SearchEngine
         {
             // Explicit positive ids must be unique across distinct nodes. Registering the same
             // node object again instead returns its existing index below.
-            if (node.TermId > 0 && m_dictTermData.Values.Any(td => td.Id == node.TermId))
+            if (node.TermId > 0 && !m_dictTermData.ContainsKey(node) && m_dictTermData.Values.Any(td => td.Id == node.TermId))
             {
                 throw new ArgumentException(
                     "TermQueryNode.TermId must be unique (the value {0} was reused).".FormatInvariant(node.TermId), "nodeQueryRoot");
