@@ -85,6 +85,8 @@ namespace Sytato.SearchEngine
 						s_batchCount++;
 					}
 
+					try
+					{
 					if (enumerator.MoveNext())
 					{
 						ReadOnlyCollection<SearchResultReader> readerBatch = enumerator.Current;
@@ -123,11 +125,14 @@ namespace Sytato.SearchEngine
 					}
 					else
 						moveNext = false;
-
-					lock (s_lock)
+					}
+					finally
 					{
-						s_batchCount--;
-						Monitor.Pulse(s_lock);
+						lock (s_lock)
+						{
+							s_batchCount--;
+							Monitor.Pulse(s_lock);
+						}
 					}
 				}
 			}
