@@ -82,7 +82,10 @@ namespace Sytato.SearchEngine
 			try
 			{
 				using (info.TryLockRead(out bool isLocked))
-					info.UnsafeCacheDocumentMetadata();
+				{
+					if (isLocked)
+						info.UnsafeCacheDocumentMetadata();
+				}
 			}
 			catch (CorruptIndexException exception)
 			{
