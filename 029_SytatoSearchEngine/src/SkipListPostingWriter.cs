@@ -423,7 +423,8 @@ namespace Sytato.SearchEngine
             {
                 // Flushes the last term. This is the only place the final term is written, since
                 // Write closes a term only when a different term arrives.
-                CloseTermDocuments();
+                if (m_lastTermId != -1)
+                    CloseTermDocuments();
                 // With -1 here, a later Write would start a new term without closing one again.
                 m_lastTermId = -1;
                 m_hasFinishedWriting = true;
