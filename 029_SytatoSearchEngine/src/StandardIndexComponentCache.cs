@@ -31,15 +31,20 @@ namespace Sytato.SearchEngine
 			if (!foundData)
 			{
 				m_lock.EnterWriteLock();
+				try
+				{
 				// it might have been added while we waited for the lock
 				if (!m_cache.TryGetValue(key, out data))
 				{
-					// If the factory throws, the write lock is left held, since no finally
-					// releases it.
+					// If the factory throws, the finally below still releases the write lock.
 					data = dataFactory(key);
 					m_cache.Add(key, data);
 				}
-				m_lock.ExitWriteLock();
+				}
+				finally
+				{
+					m_lock.ExitWriteLock();
+				}
 			}
 
 			return data;
