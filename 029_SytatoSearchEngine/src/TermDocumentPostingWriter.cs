@@ -221,7 +221,7 @@ namespace Sytato.SearchEngine
             // offsets 10 then 25 give gaps 10 and 15, written as 11 and 16.
             int nGap = posting.Offset - m_nPreviousOffset;
             BitUtility.WriteSkewedGolomb(m_bitWriter, m_nMedianOffsetGap, nGap + 1);
-            if (!m_bHasCommonLength)
+            if (!m_bHasCommonLength || m_nCount <= 1)
                 BitUtility.WriteRice(m_bitWriter, 1, PostingUtility.EncodeLength(posting.Length));
 
             // A word offset of 0 means none and is written as 1. Otherwise the value written is
