@@ -220,7 +220,9 @@ namespace Sytato.Utility.Numerals
         public static string ToLowerCaseString(int n)
         {
             // Lowercases the whole result, Greek included, under invariant culture rules.
-            return ToUpperCaseString(n).ToLowerInvariant();
+            // The unassigned slot U+03A2 used for a count of 19 has no lowercase form, so it maps
+            // to final sigma, which sits in the same place in the lowercase block.
+            return ToUpperCaseString(n).ToLowerInvariant().Replace('\u03A2', '\u03C2');
         }
 
         /// <summary>
