@@ -37,7 +37,8 @@ namespace Sytato.Utility.Threading
 		public override IAwaiter<T> GetAwaiter()
 		{
 			// Begin starts only when awaited, so building the awaitable alone does no work.
-			m_begin(this.Callback, null);
+			if ( Thread.VolatileRead( ref m_state ) != c_stateCanceled )
+				m_begin(this.Callback, null);
 			return new TaskCompletionSourceWrapperAwaiter<T>(m_tcs);
 		}
 
