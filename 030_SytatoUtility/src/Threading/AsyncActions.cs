@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Sytato.Utility.Net;
@@ -271,6 +272,7 @@ namespace Sytato.Utility.Threading
             public IAsyncResult BeginGet(AsyncCallback callback, object state)
             {
                 AsyncResult<T> asyncResult = new AsyncResult<T>(callback, state);
+                bool runInline = Thread.CurrentThread.IsThreadPoolThread;
                 // Starting the request can block while DNS resolves or a connection opens, so it
                 // runs only on a thread-pool thread.
                 WaitCallback startGet = delegate (object _)
@@ -285,21 +287,29 @@ namespace Sytato.Utility.Threading
                                     {
                                         // The response stream is read inside the completion
                                         // callback, so a slow reader holds an I/O thread.
-                                        T result = HttpWebRequestUtility.ReadResponseStream(m_request, ar, m_readResponseStream);
-                                        asyncResult.Finish(result, ar.CompletedSynchronously);
+                                        T result = default(T);
+                                        try
+                                        {
+                                            result = HttpWebRequestUtility.ReadResponseStream(m_request, ar, m_readResponseStream);
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                            m_exception = ExceptionDispatchInfo.Capture(ex);
+                                        }
+                                        asyncResult.Finish(result, ar.CompletedSynchronously && runInline);
                                     }), null);
                         }
                         catch (WebException)
                         {
                             // A WebException thrown while starting finishes the result with a
-                            // default value instead of an exception, and is reported as completed
-                            // synchronously.
-                            asyncResult.Finish(default(T), true);
+                            // default value, as one thrown while reading the response does, and is
+                            // reported as completed synchronously only when started inline.
+                            asyncResult.Finish(default(T), runInline);
                         }
                     };
 
                 // A pool thread can start the request directly, which saves a queue hop.
-                if (Thread.CurrentThread.IsThreadPoolThread)
+                if (runInline)
                 {
                     startGet(null);
                 }
@@ -313,7 +323,12 @@ namespace Sytato.Utility.Threading
             public T EndGet(IAsyncResult asyncResult)
             {
                 // Throws InvalidCastException for any IAsyncResult not created by BeginGet.
-                return ((AsyncResult<T>)asyncResult).EndInvoke();
+                T result = ((AsyncResult<T>)asyncResult).EndInvoke();
+                if (m_exception != null)
+                {
+                    m_exception.Throw();
+                }
+                return result;
             }
 
             public void Abort()
@@ -323,6 +338,7 @@ namespace Sytato.Utility.Threading
 
             private readonly HttpWebRequest m_request;
             private readonly Func<Stream, T> m_readResponseStream;
+            private volatile ExceptionDispatchInfo m_exception;
         }
         
         /// <summary>
