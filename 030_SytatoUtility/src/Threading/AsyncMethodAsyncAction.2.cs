@@ -88,6 +88,10 @@ namespace Sytato.Utility.Threading
             // Registers after begin so a token that is already canceled runs OnCanceled on this
             // thread; this needs AsyncWorkItem.Current to be non-null.
             m_cancellationRegistration = AsyncWorkItem.Current.CancellationToken.Register(OnCanceled);
+            if (Interlocked.CompareExchange(ref m_state, c_stateRunning, c_stateRunning) != c_stateRunning)
+            {
+                m_cancellationRegistration.Dispose();
+            }
         }
 
         /// <inheritdoc/>
