@@ -59,12 +59,15 @@ namespace Sytato.Utility.Threading
 		{
 			// GetAwaiter().GetResult() rethrows the task's original exception rather than an
 			// AggregateException, and throws TaskCanceledException if the task was canceled.
-			this.Task.GetAwaiter().GetResult();
+			m_task.GetAwaiter().GetResult();
 		}
+
+		private readonly Task m_task;
 
 		internal TaskAsyncAction(Task task)
 			: base(task)
 		{
+			m_task = task;
 		}
 	}
 
@@ -80,15 +83,17 @@ namespace Sytato.Utility.Threading
 		{
 			get
 			{
-				// The cast always holds because the only constructor accepts a Task<T>; reading
-				// this before completion blocks the calling thread.
-				return ((Task<T>)this.Task).GetAwaiter().GetResult();
+				// Reading this before completion blocks the calling thread.
+				return m_task.GetAwaiter().GetResult();
 			}
 		}
+
+		private readonly Task<T> m_task;
 
 		internal TaskAsyncAction(Task<T> task)
 			: base(task)
 		{
+			m_task = task;
 		}
 	}
 }
