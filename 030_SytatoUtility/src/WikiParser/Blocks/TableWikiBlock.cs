@@ -122,7 +122,12 @@ namespace Sytato.Utility.WikiParser.Blocks
 
 		public override void Close()
 		{
+			if (!m_bInTable)
+				return;
+			Context.Output.EndTableCell();
+			Context.Output.EndTableRow();
 			Context.Output.EndTable();
+			m_bInTable = false;
 		}
 
 		private static TableRowStyle DoGetTableRowStyle(TableWikiLine line)
