@@ -10,8 +10,8 @@ namespace Sytato.Utility.WikiParser.Data
 			var writer = context.Output;
 			writer.StartCodeBlock();
 			var firstCell = true;
-			// Captions and values are written as they are, with no quoting, so commas in data
-			// split fields.
+			// Captions and values holding commas, quotes or line breaks are quoted, so each
+			// stays one field.
 			foreach (var column in table.Columns.Cast<DataColumn>())
 			{
 				if (column.IsHidden())
@@ -19,7 +19,7 @@ namespace Sytato.Utility.WikiParser.Data
 				if (!firstCell)
 					writer.WriteText(",");
 				firstCell = false;
-				writer.WriteText(column.Caption);
+				writer.WriteText(Quote(column.Caption));
 			}
 			writer.WriteText("\n");
 			foreach (var row in table.Rows.Cast<DataRow>())
@@ -35,11 +35,18 @@ namespace Sytato.Utility.WikiParser.Data
 					var data = row[column];
 					// Cells without a value still keep their comma, so columns stay aligned.
 					if (HasValue(data))
-						writer.WriteText(data.ToString());
+						writer.WriteText(Quote(data.ToString()));
 				}
 				writer.WriteText("\n");
 			}
 			writer.EndCodeBlock();
+		}
+
+		private static string Quote(string text)
+		{
+			if (text == null || text.IndexOfAny(new[] { ',', '"', '\n', '\r' }) < 0)
+				return text;
+			return "\"" + text.Replace("\"", "\"\"") + "\"";
 		}
 	}
 }
