@@ -118,7 +118,7 @@ namespace Sytato.Utility.WikiParser.Runs
         /// Right to left, this picks the last trailing "(alt)" group, which must be preceded by
         /// whitespace.
         /// </summary>
-        static readonly Regex s_reImageAltText = new Regex(@"\s+\((?<alt>.*)\)\s*$", RegexOptions.ExplicitCapture | RegexOptions.IgnorePatternWhitespace | RegexOptions.RightToLeft | RegexOptions.CultureInvariant);
+        static readonly Regex s_reImageAltText = new Regex(@"\s+\((?<alt>.*?)\)\s*$", RegexOptions.ExplicitCapture | RegexOptions.IgnorePatternWhitespace | RegexOptions.RightToLeft | RegexOptions.CultureInvariant);
         public override void Write(WikiPageParserContext context)
         {
             if ((m_flags & SegmentWikiRunFlags.Image) != 0)
