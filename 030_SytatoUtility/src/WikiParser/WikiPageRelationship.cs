@@ -136,9 +136,8 @@ namespace Sytato.Utility.WikiParser
             {
                 int result = base.GetHashCode();
                 result = (result * 397) ^ m_complexRelationshipType.GetHashCode();
-                // The id hashes with its case kept while Equals ignores case, so ids differing
-                // only by case can produce different hashes.
-                result = (result * 397) ^ (m_strComplexId != null ? m_strComplexId.GetHashCode() : 0);
+                // The id hashes with case ignored, so that it agrees with Equals.
+                result = (result * 397) ^ (m_strComplexId != null ? StringComparer.OrdinalIgnoreCase.GetHashCode(m_strComplexId) : 0);
                 return result;
             }
         }
