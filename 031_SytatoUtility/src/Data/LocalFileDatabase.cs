@@ -510,9 +510,8 @@ namespace Sytato.Utility.Data
             var check2 = list.Any(x => x.Equals("journal mode=memory", StringComparison.OrdinalIgnoreCase));
             var check3 = list.Any(x => x.Equals("read only=true", StringComparison.OrdinalIgnoreCase));
 
-            // Accepted only with truncate journal mode, or with memory journal mode combined with
-            // read-only; memory mode alone is rejected.
-            if (!check1 && (!check2 || !check3))
+            // Accepted with truncate journal mode, memory journal mode, or a read-only connection.
+            if (!check1 && !check2 && !check3)
                 throw new InvalidOperationException("LocalFileDatabase requires 'journal mode=truncate'.");
         }
 
