@@ -58,6 +58,7 @@ namespace Sytato.Utility.ViewModels
 				view.SetTooltipOffset(new Point(pt.X + 16, pt.Y + 16));
 
 				if (pt.Y >= 0 && pt.Y <= view.RenderSize.Height &&
+					view.Model.Densities.Count > 0 &&
 					pt.X >= view.DensityGraphLeftEdge && pt.X <= view.DensityGraphLeftEdge + c_fBarWidth * view.Model.Densities.Count)
 				{
 					// Each bar is c_fBarWidth wide, so x = left edge + 9 gives index 2.
@@ -127,7 +128,7 @@ namespace Sytato.Utility.ViewModels
 						}
 
 						// Calculate rendering.
-						var fDensityFraction = dens.Density / fMaxDensity;
+						var fDensityFraction = fMaxDensity > 0 ? dens.Density / fMaxDensity : 0;
 						double fVisibleHeight = Math.Ceiling((view.RenderSize.Height - 2) * fDensityFraction);
 						// Bars grow upward from 1 unit above the bottom border.
 						Rect rectDensityRect = new Rect(fLeft, view.RenderSize.Height - fVisibleHeight - 1, c_fBarWidth, fVisibleHeight);
