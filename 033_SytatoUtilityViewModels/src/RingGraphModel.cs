@@ -143,6 +143,7 @@ namespace Sytato.Utility.ViewModels
       return eventArgs.Bitmap;
     }
 
+    [field: NonSerialized]
     public event EventHandler<NeedsBitmapEventArgs> NeedsBitmap;
     #endregion
   }
