@@ -169,11 +169,11 @@ namespace Sytato.Utility.Windows.Animations
         private void AddCursorBlink(int nBlinksPerSecond, TimeSpan tsBlinkDuration)
         {
             // calculate the number of blinks we want in our duration
-            int numBlinks = (int) (tsBlinkDuration.TotalSeconds*nBlinksPerSecond);
+            int numBlinks = Math.Max(1, (int) (tsBlinkDuration.TotalSeconds*nBlinksPerSecond));
             // Each blink lasts tsBlink seconds: the cursor shows for the first half and is hidden
             // for the second. For example, 2 s at 3 blinks per second gives 6 blinks of about
             // 0.333 s, with the cursor on at 0 and off at about 0.167 s. The blink count is
-            // truncated, so 1.5 s at 1 per second gives a single 1.5 s blink.
+            // truncated but kept at one or more, so 1.5 s at 1 per second gives a single 1.5 s blink.
             double tsBlink = tsBlinkDuration.TotalSeconds/numBlinks;
 
             string text = String.Empty;
