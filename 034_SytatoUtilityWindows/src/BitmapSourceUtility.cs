@@ -1093,12 +1093,24 @@ namespace Sytato.Utility.Windows
             using (Bitmap bitmap = icon.ToBitmap())
             {
                // Int32Rect.Empty with empty options converts the whole HBITMAP at its own size.
-               return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+               IntPtr hBitmap = bitmap.GetHbitmap();
+               try
+               {
+                  return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+               }
+               finally
+               {
+                  DeleteObject(hBitmap);
+               }
             }
          }
 
          return null;
       }
+
+      [DllImport("gdi32.dll")]
+      [return: MarshalAs(UnmanagedType.Bool)]
+      private static extern bool DeleteObject(IntPtr hObject);
 
       [CanBeNull]
       private static BitmapSource CreateThreadSafeCopyWithDpi([NotNull]BitmapSource bitmap, double fDpiX, double fDpiY)
