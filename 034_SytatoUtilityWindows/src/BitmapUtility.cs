@@ -45,10 +45,9 @@ namespace Sytato.Utility.Windows
 		{
 			if (data == null)
 				throw new ArgumentNullException("data");
-			// The stream is opened read-only over the caller's array. It is disposed as soon as
-			// the constructor returns, so the caller gets a Bitmap that no longer has a live
-			// stream behind it.
-			using (Stream stream = new MemoryStream(data, false))
+			// The stream is opened read-only over the caller's array. It is left open because
+			// the Bitmap needs a live stream behind it for its whole life.
+			Stream stream = new MemoryStream(data, false);
 				try
 				{
 					exception = null;
