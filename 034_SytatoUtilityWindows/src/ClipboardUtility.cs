@@ -40,9 +40,9 @@ namespace Sytato.Utility.Windows
 			int iFragEnd = strInputHtml.LastIndexOf("<!--EndFragment-->");
 
 			// if tags not found, set indexes to default
-			bool foundStartFragment = iFragEnd >= 0 && iFragStart >= 0;
-			// IndexOf returning -1 plus the marker length never gives a negative start, so in
-			// practice only the end marker decides whether the input is used as is or wrapped in a
+			bool foundStartFragment = iFragEnd >= 0 && iFragStart >= "<!--StartFragment-->".Length;
+			// IndexOf returning -1 plus the marker length falls short of the marker length, so the
+			// input is used as is only when both markers are present; otherwise it is wrapped in a
 			// default document.
 			var beginFragment = foundStartFragment ? strInputHtml.Substring(0, iFragStart) : "<HTML>\r\n<BODY>\r\n<P><!--StartFragment-->";
 			var endFragment = foundStartFragment ? strInputHtml.Substring(iFragEnd) : "<!--EndFragment--></P>\r\n</BODY>\r\n</HTML>";
@@ -127,7 +127,14 @@ namespace Sytato.Utility.Windows
 	    /// <returns></returns>
 	    public static bool TryGetData<T>(string strDataFormat, out T data)
         {
-            return DoTryClipboardMethod(() => (T) Clipboard.GetData(strDataFormat), out data);
+            object objData;
+            if (DoTryClipboardMethod(() => Clipboard.GetData(strDataFormat), out objData) && objData is T)
+            {
+                data = (T) objData;
+                return true;
+            }
+            data = default(T);
+            return false;
         }
 
 	    /// <summary>
@@ -210,13 +217,14 @@ namespace Sytato.Utility.Windows
         {
             try
             {
-                // Out-of-memory errors are swallowed and still reported as success; only
-                // ExternalException, which includes COMException, returns false.
+                // Out-of-memory errors and ExternalException, which includes COMException,
+                // return false.
                 action();
             }
             catch (OutOfMemoryException)
             {
                 // ignore exception due to data size.
+                return false;
             }
             catch (ExternalException)
             {
