@@ -52,7 +52,7 @@ namespace Sytato.Utility.Windows
             else
             {
                 // Check if the command can execute
-                if (cmd.CanExecute(objParameter))
+                if (cmd != null && cmd.CanExecute(objParameter))
                 {
                     // Run the command
                     cmd.Execute(objParameter);
