@@ -17,7 +17,7 @@ internal sealed class BehaviorBindingConverter : IMultiValueConverter
         {
             // A pair with a null command or a value that is not an IBehavior is skipped instead of
             // failing the whole binding list.
-            var command = (ICommand)values[i * 2];
+            var command = values[i * 2] as ICommand;
             if (command != null)
             {
                 var behavior = values[i * 2 + 1] as IBehavior;
