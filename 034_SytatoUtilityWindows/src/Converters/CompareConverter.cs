@@ -18,8 +18,10 @@ namespace Sytato.Utility.Windows.Converters
          if (icomp == null)
             return DependencyProperty.UnsetValue;
 
-         // The parameter must be of a type the value can compare to; XAML parameters often arrive
+         // The parameter is converted to the value's type; XAML parameters often arrive
          // as strings.
+         if (parameter != null && parameter.GetType() != value.GetType() && parameter is IConvertible)
+            parameter = System.Convert.ChangeType(parameter, value.GetType(), CultureInfo.InvariantCulture);
          int r = icomp.CompareTo(parameter);
          if (r < 0)
             r = -1;
