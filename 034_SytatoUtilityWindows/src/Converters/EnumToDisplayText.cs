@@ -51,7 +51,7 @@ namespace Sytato.Utility.Windows.Converters
 
             // Resources are optional here; without a ResourceManager the enum name itself is
             // shown.
-            var resources = ResourcesType.InvokeMember("ResourceManager",
+            var resources = ResourcesType == null ? null : ResourcesType.InvokeMember("ResourceManager",
                                                       BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.GetProperty,
                                                       null,
                                                       null,
