@@ -24,7 +24,7 @@ namespace Sytato.Utility.Windows.Converters
 				return listInputBindings.ToArray();
 
 			// Just clone the first one...
-			var inputBinding = (InputBinding)values[0];
+			var inputBinding = values[0] as InputBinding;
 			if (inputBinding != null)
 			{
 				// Set up the first one.
