@@ -106,13 +106,13 @@ namespace Sytato.Utility.Windows
 		}
 
 		/// <summary>
-		/// After unsubscribing, the update still runs. The decorator is no longer loaded, so the
-		/// original child is restored.
+		/// After unsubscribing, the original child is restored, even when the policy detaches or
+		/// reloads while the decorator is still loaded.
 		/// </summary>
 		private static void ChildWhenVisibleDecorator_Unloaded(Decorator decorator)
 		{
 			decorator.IsVisibleChanged -= ChildWhenVisibleDecorator_IsVisibleChanged;
-			UpdateChildWhenVisibleDecorator(decorator);
+			RestoreChildWhenVisibleDecorator(decorator);
 		}
 
 		private static void ChildWhenVisibleDecorator_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
@@ -123,7 +123,6 @@ namespace Sytato.Utility.Windows
 		private static void UpdateChildWhenVisibleDecorator(Decorator decorator)
 		{
 			var childNew = (UIElement) decorator.GetValue(ChildWhenVisibleProperty);
-			var childOld = (UIElement)decorator.GetValue(ChildWhenCollapsedProperty);
 
 			// A swap happens only when the decorator is both loaded and visible.
 			if (decorator.IsLoaded && decorator.IsVisible)
@@ -133,6 +132,7 @@ namespace Sytato.Utility.Windows
 				if (decorator.Child != childNew)
 				{
 					decorator.SetValue(ChildWhenCollapsedProperty, decorator.Child);
+					decorator.SetValue(ChildWhenVisibleShownProperty, childNew);
 					decorator.Child = childNew;
 					if (childNew != null)
 					{
@@ -142,16 +142,24 @@ namespace Sytato.Utility.Windows
 			}
 			else
 			{
-				// The original is restored only while the swapped-in child is still shown.
-				// Otherwise Child was changed elsewhere and is left alone.
-				if (decorator.Child == childNew)
+				RestoreChildWhenVisibleDecorator(decorator);
+			}
+		}
+
+		private static void RestoreChildWhenVisibleDecorator(Decorator decorator)
+		{
+			var childOld = (UIElement)decorator.GetValue(ChildWhenCollapsedProperty);
+
+			// The original is restored only while the swapped-in child is still shown.
+			// Otherwise Child was changed elsewhere and is left alone.
+			if (decorator.Child == (UIElement)decorator.GetValue(ChildWhenVisibleShownProperty))
+			{
+				decorator.ClearValue(ChildWhenCollapsedProperty);
+				decorator.ClearValue(ChildWhenVisibleShownProperty);
+				decorator.Child = childOld;
+				if (childOld != null)
 				{
-					decorator.ClearValue(ChildWhenCollapsedProperty);
-					decorator.Child = childOld;
-					if (childOld != null)
-					{
-						childOld.UpdateLayout();
-					}
+					childOld.UpdateLayout();
 				}
 			}
 		}
@@ -177,6 +185,9 @@ namespace Sytato.Utility.Windows
 
 		private static readonly DependencyProperty ChildWhenCollapsedProperty = DependencyPropertyUtility.RegisterAttached<UIElement, Decorator>(
 			typeof(DecoratorUtility), "ChildWhenCollapsed", null);
+
+		private static readonly DependencyProperty ChildWhenVisibleShownProperty = DependencyPropertyUtility.RegisterAttached<UIElement, Decorator>(
+			typeof(DecoratorUtility), "ChildWhenVisibleShown", null);
 
 		private static readonly LoadedElementPolicy<Decorator> ChildWhenVisibleDecoratorPolicy = new LoadedElementPolicy<Decorator>(
 			ChildWhenVisibleDecorator_Loaded, ChildWhenVisibleDecorator_Unloaded);
