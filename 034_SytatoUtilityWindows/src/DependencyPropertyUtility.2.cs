@@ -314,7 +314,7 @@ namespace Sytato.Utility.Windows
             {
                 // The returned object is what WPF stores, so the coercer may hand back a value of
                 // a different shape only if it still fits the registered type.
-                return (d, value) => fnCoerceValue.Invoke((TOwner)d).Invoke((TProperty)value);
+                return (d, value) => (d is TOwner) ? fnCoerceValue.Invoke((TOwner)d).Invoke((TProperty)value) : value;
             }
             return null;
         }
