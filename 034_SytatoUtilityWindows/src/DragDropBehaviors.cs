@@ -64,6 +64,7 @@ namespace Sytato.Utility.Windows {
 		    // distance. DoDragDrop blocks until the drop completes.
 		    if (s_bClicked) {
 				FrameworkElement feSource = (FrameworkElement)sender;
+				s_bClicked = false;
 				DragDropSource.DoDragDrop(feSource, GetDragSource(feSource), DragDropEffects.All);
 			}
 		}
