@@ -506,11 +506,11 @@ public static class ElementUtility
             var element = (FrameworkElement)d;
             if (element.ContextMenu != null)
             {
-                // Counting down keeps the remaining indexes valid as items are removed; each item
-                // is cast to MenuItem, so any other kind of entry in the menu throws.
+                // Counting down keeps the remaining indexes valid as items are removed; only
+                // MenuItem entries are checked, so any other kind of entry is left in place.
                 for (int i = element.ContextMenu.Items.Count - 1; i >= 0; --i)
                 {
-                    if ((bool)((MenuItem)element.ContextMenu.Items[i]).GetValue(PerformsSaveImageAsProperty))
+                    if (element.ContextMenu.Items[i] is MenuItem && (bool)((MenuItem)element.ContextMenu.Items[i]).GetValue(PerformsSaveImageAsProperty))
                     {
                         element.ContextMenu.Items.RemoveAt(i);
                     }
@@ -590,7 +590,7 @@ public static class ElementUtility
             {
                 for (int i = element.ContextMenu.Items.Count - 1; i >= 0; --i)
                 {
-                    if ((bool)((MenuItem)element.ContextMenu.Items[i]).GetValue(PerformsCopyToClipboardProperty))
+                    if (element.ContextMenu.Items[i] is MenuItem && (bool)((MenuItem)element.ContextMenu.Items[i]).GetValue(PerformsCopyToClipboardProperty))
                     {
                         element.ContextMenu.Items.RemoveAt(i);
                     }
