@@ -109,7 +109,7 @@ namespace Sytato.Utility.Windows
 			// Notify the other thread that everything is in place
 			resetEvent.Set();
 
-			// The loop has no main form, so it runs until Application.Exit is called on this
+			// The loop has no main form, so it runs until Application.ExitThread is called on this
 			// thread.
 			System.Windows.Forms.Application.Run();
 		}
@@ -210,7 +210,7 @@ namespace Sytato.Utility.Windows
 				base.OnClosed(e);
 				// Ends the message loop started on this thread, letting the background thread
 				// finish.
-				System.Windows.Forms.Application.Exit();
+				System.Windows.Forms.Application.ExitThread();
 			}
 
 			#endregion
