@@ -58,12 +58,12 @@ namespace Sytato.Utility.Windows
                 if (ScaleToBounds)
                 {
                     // Fits the stroked bounds to the element. A rendered width of 110 in a
-                    // 100-wide element gives a ScaleX of about 0.91 and an OffsetX of about 9.
+                    // 100-wide element gives a ScaleX of about 0.91 and an OffsetX of about 4.5.
                     double ScaleX = ActualWidth / path.GetRenderBounds(pen).Width;
                     double ScaleY = ActualHeight / path.GetRenderBounds(pen).Height;
 
-                    double OffsetX = ActualWidth * (1 - ScaleX);
-                    double OffsetY = ActualHeight * (1 - ScaleY);
+                    double OffsetX = ActualWidth * (1 - ScaleX) / 2;
+                    double OffsetY = ActualHeight * (1 - ScaleY) / 2;
 
                     TransformGroup transformGroup = new TransformGroup();
                     transformGroup.Children.Add(new ScaleTransform(ScaleX, ScaleY));
@@ -134,8 +134,8 @@ namespace Sytato.Utility.Windows
                     ScaleY = ActualHeight / rect.Height;
                 }
 
-                double OffsetScaleX = ActualWidth * (1 - ScaleX);
-                double OffsetScaleY = ActualHeight * (1 - ScaleY);
+                double OffsetScaleX = ActualWidth * (1 - ScaleX) / 2;
+                double OffsetScaleY = ActualHeight * (1 - ScaleY) / 2;
 
                 TransformGroup transformGroup = new TransformGroup();
                 transformGroup.Children.Add(new ScaleTransform(ScaleX, ScaleY));
