@@ -216,7 +216,7 @@ namespace Sytato.Utility.Windows
 
 		private static void FocusItemWhenSelectedChanged_Selected(object sender, RoutedEventArgs e)
 		{
-			ListBoxItem item = (ListBoxItem)e.OriginalSource;
+			ListBoxItem item = e.OriginalSource as ListBoxItem;
 			if (item != null)
 			{
 				ListBox box = (ListBox)sender;
