@@ -13,9 +13,8 @@ namespace Sytato.Utility.Windows.Panels
 	{
 		#region Attached Properties
 		/// <summary>
-		/// The default is 0, so unless ItemsPerLine is set, the break test in MeasureOverride is
-		/// true for every child. Only MeasureOverride reads it; ArrangeOverride breaks lines by
-		/// length alone.
+		/// The default is 0, which sets no limit, so lines break by length alone. MeasureOverride
+		/// and ArrangeOverride both read it.
 		/// </summary>
 		public static readonly DependencyProperty ItemsPerLineProperty = DependencyProperty.Register(
 			"ItemsPerLine",
@@ -84,7 +83,7 @@ namespace Sytato.Utility.Windows.Panels
 
 				// When a line breaks, the child that caused the break becomes the first item of
 				// the new line.
-				if(nItemsThisLine >= this.ItemsPerLine || lineSize.U + sz.U > bounds.U) //need to switch to another line
+				if((this.ItemsPerLine > 0 && nItemsThisLine >= this.ItemsPerLine) || lineSize.U + sz.U > bounds.U) //need to switch to another line
 				{
 					m_listLineLength.Add(nItemsThisLine);
 					nItemsThisLine = 0;
@@ -100,6 +99,7 @@ namespace Sytato.Utility.Windows.Panels
 						panelSize.U = Math.Max(sz.U, panelSize.U);
 						panelSize.V += sz.V;
 						lineSize = new OrientedSize(this.Orientation);
+						continue;
 					}
 				}
 				else //continue to accumulate a line
@@ -132,9 +132,10 @@ namespace Sytato.Utility.Windows.Panels
 				UIElement child = children[nIndex];
 				OrientedSize sz = new OrientedSize(this.Orientation, child.DesiredSize);
 
-				if(currentLineSize.U + sz.U > arrangeSize.U) // need to switch to another line
+				if((this.ItemsPerLine > 0 && nIndex - firstInLine >= this.ItemsPerLine) || currentLineSize.U + sz.U > arrangeSize.U) // need to switch to another line
 				{
 					ArrangeLine(accumulatedV, currentLineSize.V, firstInLine, nIndex);
+					firstInLine = nIndex;
 
 					accumulatedV += currentLineSize.V;
 					currentLineSize = sz;
@@ -143,11 +144,11 @@ namespace Sytato.Utility.Windows.Panels
 					if (sz.U > arrangeSize.U)
 					{
 						// start a new line with a new element
-						ArrangeLine(accumulatedV, sz.V, nIndex, ++nIndex);
+						ArrangeLine(accumulatedV, sz.V, nIndex, nIndex + 1);
 						accumulatedV += sz.V;
 						currentLineSize = new OrientedSize(this.Orientation);
+						firstInLine = nIndex + 1;
 					}
-					firstInLine = nIndex;
 				}
 				else // continue to accumulate a line
 				{
