@@ -103,7 +103,7 @@ namespace Sytato.Utility.Windows
 					// Walks backwards so that RemoveAt does not shift indexes still to be visited.
 					for (int i = element.ContextMenu.Items.Count - 1; i >= 0; i--)
 					{
-						if ((bool)((MenuItem)element.ContextMenu.Items[i]).GetValue(CreatesPrintPhotoWizardProperty))
+						if (element.ContextMenu.Items[i] is MenuItem && (bool)((MenuItem)element.ContextMenu.Items[i]).GetValue(CreatesPrintPhotoWizardProperty))
 						{
 							element.ContextMenu.Items.RemoveAt(i);
 						}
