@@ -159,8 +159,9 @@ namespace Sytato.Utility.Windows.Printing
 
                 yield return AsyncActions.SwitchToSyncContext;
                 AsyncResult asyncResult = null;
+                PrintSystemException writeException = null;
 
-                yield return AsyncActions.WaitForAsyncMethod(
+                var waitForWrite = AsyncActions.WaitForAsyncMethod(
                     (callback, state) =>
                     {
                         asyncResult = new AsyncResult(callback, state);
@@ -207,6 +208,7 @@ namespace Sytato.Utility.Windows.Printing
                         catch (PrintSystemException ex)
                         {
                             PrintPreview.Log.Error("Save as XPS failed: {0}", ex.Message);
+                            writeException = ex;
                             // A synchronous failure from WriteAsync finishes the result here with
                             // true as the first argument, unlike the event handlers, which pass
                             // false; the lock keeps it from racing a writer event.
@@ -229,7 +231,12 @@ namespace Sytato.Utility.Windows.Printing
                         Verify.AreSame(result, asyncResult);
 
                         asyncResult.EndInvoke();
+
+                        if (writeException != null)
+                            throw writeException;
                     });
+                yield return waitForWrite;
+                waitForWrite.Verify();
 
                 // Only the file path is returned; the document, the package and the PackageStore
                 // entry are released by the cleanup scope once the enumeration ends.
