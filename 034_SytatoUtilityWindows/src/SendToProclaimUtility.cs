@@ -180,11 +180,11 @@ namespace Sytato.Utility.Windows
                 if (element.ContextMenu != null)
                 {
                     // Walks backwards so RemoveAt does not shift the indexes still to be visited.
-                    // Every item is cast to MenuItem, so a separator or other item type here
-                    // throws.
+                    // Items that are not dependency objects cannot carry the mark and are skipped.
                     for (int i = element.ContextMenu.Items.Count - 1; i >= 0; i--)
                     {
-                        if ((bool)((MenuItem)element.ContextMenu.Items[i]).GetValue(PerformsSendToProclaimProperty))
+                        var menuEntry = element.ContextMenu.Items[i] as DependencyObject;
+                        if (menuEntry != null && (bool)menuEntry.GetValue(PerformsSendToProclaimProperty))
                             element.ContextMenu.Items.RemoveAt(i);
                     }
 
