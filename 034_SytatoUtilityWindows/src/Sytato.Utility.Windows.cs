@@ -191,14 +191,13 @@ namespace Sytato.Utility.Windows
             int cWindows = listWindowHandlesZOrder.Count;
             if (cWindows > 0)
             {
-                // Starting at 1, each window is placed directly behind the one above it, so the
-                // original order from top to bottom is kept; the top-most window itself is not
-                // moved.
-                for (int i = 1; i < cWindows; i++)
+                // The top-most window is placed at the top of the z-order, and each later window
+                // directly behind the one above it, so the original order from top to bottom is kept.
+                for (int i = 0; i < cWindows; i++)
                 {
                     // SWP_NOACTIVATE keeps focus unchanged and the size and move flags keep each
                     // window's bounds; only the stacking order changes.
-                    UnsafeNativeMethods.SetWindowPos(listWindowHandlesZOrder[i], listWindowHandlesZOrder[i - 1], 0, 0, 0, 0,
+                    UnsafeNativeMethods.SetWindowPos(listWindowHandlesZOrder[i], i == 0 ? IntPtr.Zero : listWindowHandlesZOrder[i - 1], 0, 0, 0, 0,
                         SetWindowPosFlags.SWP_NOSIZE | SetWindowPosFlags.SWP_NOMOVE | SetWindowPosFlags.SWP_NOREDRAW | SetWindowPosFlags.SWP_NOACTIVATE);
                 }
             }
