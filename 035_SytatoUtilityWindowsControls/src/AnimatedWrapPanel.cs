@@ -101,7 +101,7 @@ namespace Sytato.Utility.Windows.Controls
             // If this child was too big for the entire row, put it on its own row
             if (GreaterThan(sizeTest.Width, sizeAvailable.Width))
             {
-              ArrangeRow(fTotalHeight, sizeTest.Height, nChildNum, ++nChildNum); // arrange the row
+              ArrangeRow(fTotalHeight, sizeTest.Height, nChildNum, nChildNum + 1); // arrange the row
 
               fTotalHeight += sizeTest.Height;
               sizeRow = new Size();
@@ -109,7 +109,7 @@ namespace Sytato.Utility.Windows.Controls
 
             // The next row begins at the current child, or past the oversized child that took a
             // row to itself.
-            nStartSequence = nChildNum;
+            nStartSequence = GreaterThan(sizeTest.Width, sizeAvailable.Width) ? nChildNum + 1 : nChildNum;
           }
 
           else // otherwise just continue this row
