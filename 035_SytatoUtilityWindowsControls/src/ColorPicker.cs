@@ -461,7 +461,7 @@ namespace Sytato.Utility.Windows.Controls {
             } else {
 
                 UpdateColorMarkerRenderTransform();
-                m_colorSlider.Value = m_colorHue;
+                if (m_colorSlider != null) { m_colorSlider.Value = m_colorHue; }
             }
         }
 
