@@ -464,6 +464,8 @@ namespace Sytato.Utility.Windows.Controls
 						rect.right - rect.left, rect.bottom - rect.top);
 
 					NativeMethods.CombineRgn(rgnTarget, rgnRect, rgnRoundRect, NativeMethods.COMBINERGN.OR);
+					DeleteObject(rgnRect);
+					DeleteObject(rgnRoundRect);
 
 					NativeMethods.SetWindowRgn(hwnd, rgnTarget, NativeMethods.IsWindowVisible(hwnd));
 				}
@@ -1013,16 +1015,20 @@ namespace Sytato.Utility.Windows.Controls
 							NativeMethods.EnableMenuItem(hmenu, NativeMethods.SC.MAXIMIZE, bCanMaximize ? NativeMethods.MF.ENABLED : NativeMethods.MF.GRAYED | NativeMethods.MF.DISABLED);
 							break;
 					}
+				}
 
-					if (bVisible)
-					{
-						Log.Debug("UpdateSystemMenu: showing window");
-						NativeMethods.ModifyStyle(hwnd,
-							NativeMethods.WS.OVERLAPPED, NativeMethods.WS.VISIBLE);
-					}
+				if (bVisible)
+				{
+					Log.Debug("UpdateSystemMenu: showing window");
+					NativeMethods.ModifyStyle(hwnd,
+						NativeMethods.WS.OVERLAPPED, NativeMethods.WS.VISIBLE);
 				}
 			}
 		}
+
+		[DllImport("gdi32.dll")]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		private static extern bool DeleteObject(IntPtr hObject);
 
 		private static WindowState GetNativeWindowState(IntPtr hwnd)
 		{
