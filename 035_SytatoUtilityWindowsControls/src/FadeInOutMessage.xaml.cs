@@ -106,6 +106,10 @@ namespace Sytato.Utility.Windows.Controls
             fadeOutStoryboard.Remove(this);
 
             TransferNewMessageToCurrent();
+
+            // Setting the same message raises no change, so the full animation is started here.
+            if (m_messageState == MessageState.QuickFadeOutPlaying)
+                DisplayedRichTextPropertyChanged(null, DisplayedRichText);
         }
 
         private void FadeInWaitFadeOutCompleted(object sender, EventArgs e)
