@@ -220,7 +220,7 @@ namespace Sytato.Utility.Windows.Controls
     	
 		private void GradientAngle_PropertyChanged(double oldAngle, double newAngle)
 		{
-			if (m_suppressStartEndPointUpdate.Value)
+			if (m_suppressStartEndPointUpdate.Value || (LinearGradientBrush == null))
 			{
 				return;
 			}
@@ -497,12 +497,12 @@ namespace Sytato.Utility.Windows.Controls
 					CurrentMidpointLocation = (int)midpointInfo.Percentage;
 				}
 
+				SetSelectedGradientStopThumb(null);
 				if (ColorPicker != null)
 				{
 					ColorPicker.IsEnabled = false;
 					ColorPicker.SelectedColor = midpointInfo.GradientStop.Color;
 				}
-				SetSelectedGradientStopThumb(null);
 			}
 		}
 
@@ -805,7 +805,7 @@ namespace Sytato.Utility.Windows.Controls
 				degrees = MathUtility.RadiansToDegrees(Math.Atan(ratio));
 				if ((x1 <= x2) && (y1 > y2) && (xDelta < yDelta))
 				{
-					degrees += 45;
+					degrees = 90 - degrees;
 				}
 				else if ((x1 >= x2) && (y1 > y2) && (xDelta <= yDelta))
 				{
@@ -813,7 +813,7 @@ namespace Sytato.Utility.Windows.Controls
 				}
 				else if ((x1 > x2) && (y1 >= y2) && (xDelta > yDelta))
 				{
-					degrees += 135;
+					degrees = 180 - degrees;
 				}
 				else if ((x1 > x2) && (y1 <= y2) && (xDelta >= yDelta))
 				{
@@ -821,7 +821,7 @@ namespace Sytato.Utility.Windows.Controls
 				}
 				else if ((x1 >= x2) && (y1 < y2) && (xDelta <= yDelta))
 				{
-					degrees += 225;
+					degrees = 270 - degrees;
 				}
 				else if ((x1 <= x2) && (y1 < y2) && (xDelta <= yDelta))
 				{
@@ -829,7 +829,7 @@ namespace Sytato.Utility.Windows.Controls
 				}
 				else if ((x1 < x2) && (y1 <= y2) && (xDelta > yDelta))
 				{
-					degrees += 315;
+					degrees = 360 - degrees;
 				}
 			}
 			// Without the suppression, the angle handler would recompute the start and end points
