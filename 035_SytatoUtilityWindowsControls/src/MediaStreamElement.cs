@@ -155,7 +155,7 @@ namespace Sytato.Utility.Windows.Controls
         /// </summary>
         private long[] GetChapterPoints()
         {
-            if (m_chapterPoints != null)
+            if (m_chapterPoints != null && m_chapterPoints[m_chapterPoints.Length - 1] == this.MediaDuration - 1)
                 return m_chapterPoints;
 
             if (!StreamIsValid())
