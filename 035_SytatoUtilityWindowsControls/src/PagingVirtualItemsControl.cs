@@ -111,6 +111,13 @@ namespace Sytato.Utility.Windows.Controls
 			{
 				CreatePages(newItemsSource, GetDesiredTopItemIndex(), GetAbsoluteItemIndex(BottomItemIndex));
 			}
+			else
+			{
+				m_topItems = null;
+				m_items = null;
+				m_bottomItems = null;
+				base.ItemsSource = null;
+			}
 		}
 
 		private void VirtualItemsControl_PositionChanged(object sender, EventArgs e)
