@@ -13,7 +13,7 @@ namespace Sytato.Utility.Windows.Controls
 		static Rating()
 		{
 			CommunityRatingProperty = DependencyProperty.Register(
-				"CommunityRating", typeof(double?), typeof(Rating), new PropertyMetadata(null, null, CoerceRating));
+				"CommunityRating", typeof(double?), typeof(Rating), new PropertyMetadata(null, CommunityRatingChanged, CoerceRating));
 
 			UserRatingProperty = DependencyProperty.Register(
 				"UserRating", typeof(double?), typeof(Rating),
@@ -25,7 +25,7 @@ namespace Sytato.Utility.Windows.Controls
 			// EffectiveRating can only be set through the private key, so outside code can read it
 			// but not write it.
 			EffectiveRatingPropertyKey = DependencyProperty.RegisterReadOnly(
-				"EffectiveRating", typeof(double?), typeof(Rating), new PropertyMetadata(null, null));
+				"EffectiveRating", typeof(double?), typeof(Rating), new PropertyMetadata(null, null, CoerceEffectiveRating));
 
 			EffectiveRatingProperty = EffectiveRatingPropertyKey.DependencyProperty;
 
@@ -115,8 +115,14 @@ namespace Sytato.Utility.Windows.Controls
 			obj.CoerceValue(UserRatingProperty);
 		}
 
+		private static void CommunityRatingChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
+		{
+			obj.CoerceValue(EffectiveRatingProperty);
+		}
+
 		private static void UserRatingChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
 		{
+			obj.CoerceValue(EffectiveRatingProperty);
 			Rating r = obj as Rating;
 
 			if(r != null)
