@@ -37,7 +37,7 @@ namespace Sytato.Utility.Windows.Controls
 				"CommunityRating",
 				typeof(double?),
 				typeof(Rating),
-				new PropertyMetadata(null, null, CoerceRating));
+				new PropertyMetadata(null, (o, e) => o.CoerceValue(EffectiveRatingProperty), CoerceRating));
 
 			CommunityRatingCountProperty = DependencyProperty.Register(
 				"CommunityRatingCount",
@@ -103,7 +103,7 @@ namespace Sytato.Utility.Windows.Controls
 			"EffectiveRating",
 			typeof (double?),
 			typeof (Rating),
-			new PropertyMetadata(null));
+			new PropertyMetadata(null, null, CoerceEffectiveRating));
 
 		public double? EffectiveRating
 		{
@@ -239,6 +239,7 @@ namespace Sytato.Utility.Windows.Controls
 			var rating = obj as Rating;
 			if (rating != null)
 			{
+				rating.CoerceValue(EffectiveRatingProperty);
 				var newEventArgs = new RoutedEventArgs(RatingChangeEvent, rating);
 				rating.RaiseEvent(newEventArgs);
 			}
