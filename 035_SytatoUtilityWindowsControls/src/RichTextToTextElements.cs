@@ -869,7 +869,7 @@ namespace Sytato.Utility.Windows.Controls
             if (rte.FontVariant != null && te.ReadLocalValue(Typography.VariantsProperty) == DependencyProperty.UnsetValue)
             {
                 te.BaselineAlignment = rte.FontVariant.Value == RichTextFontVariant.Superscript ? BaselineAlignment.Superscript :
-                    (rte.FontVariant.Value == RichTextFontVariant.Subscript ? BaselineAlignment.Baseline : BaselineAlignment.Baseline);
+                    (rte.FontVariant.Value == RichTextFontVariant.Subscript ? BaselineAlignment.Subscript : BaselineAlignment.Baseline);
                 if (rte.FontVariant.Value != RichTextFontVariant.Normal)
                 {
                     // Scales whatever FontSize the element reports at this point; it has not been
