@@ -221,10 +221,13 @@ namespace Sytato.Utility.Windows.Controls
 
 		private void ShowTypeWiggle()
 		{
-			// Wiggle is only rebuilt when both crop dimensions are non-zero.
-			if ( Image != null && CropWidth != 0 && CropHeight != 0 )
+			// The crop is only applied when both crop dimensions are non-zero.
+			if ( Image != null )
 			{
-				Crop();
+				if ( CropWidth != 0 && CropHeight != 0 )
+				{
+					Crop();
+				}
 				UpdateWiggle();
 			}
 		}
