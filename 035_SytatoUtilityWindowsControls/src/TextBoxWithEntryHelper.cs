@@ -257,6 +257,7 @@ namespace Sytato.Utility.Windows.Controls
 
 		private PopupDecorator m_popupDecorator = null;
 		private FilterableListBox m_entryHelperListBox = null;
+		private CommandBinding m_selectItemCommandBinding = null;
 
 		public override void OnApplyTemplate()
 		{
@@ -279,12 +280,15 @@ namespace Sytato.Utility.Windows.Controls
 
 			if (m_entryHelperListBox != null)
 			{
-				// Clicks on list items run this command, and the class binding routes them to
+				// Clicks on list items run this command, and the command binding routes them to
 				// ListBoxItem_ExecuteOnLeftClick.
 				RoutedCommand executeOnLeftClickSelectItemCommand = new RoutedCommand("SelectItemCommand", typeof(TextBoxWithEntryHelper));
-				CommandManager.RegisterClassCommandBinding(
-					typeof(TextBoxWithEntryHelper),
-					new CommandBinding(executeOnLeftClickSelectItemCommand, ListBoxItem_ExecuteOnLeftClick));
+				if (m_selectItemCommandBinding != null)
+				{
+					CommandBindings.Remove(m_selectItemCommandBinding);
+				}
+				m_selectItemCommandBinding = new CommandBinding(executeOnLeftClickSelectItemCommand, ListBoxItem_ExecuteOnLeftClick);
+				CommandBindings.Add(m_selectItemCommandBinding);
 
 				// With no FilteredItemContainerStyle, the implicit ListBoxItem style is used.
 				// FindResource throws if that style is absent too.
