@@ -14,15 +14,15 @@ sealed class GripAlignmentConverter : IValueConverter {
 		var d = ( ResizeDirection ) value;
 		switch ( o ) {
 		case Orientation.Horizontal:
-			// None shares SouthEast's horizontal alignment; every other direction goes Left.
-			if ( d == ResizeDirection.None || d == ResizeDirection.SouthEast ) {
+			// None shares SouthEast's and NorthEast's horizontal alignment; every other direction goes Left.
+			if ( d == ResizeDirection.None || d == ResizeDirection.SouthEast || d == ResizeDirection.NorthEast ) {
 				return HorizontalAlignment.Right;
 			}
 			else {
 				return HorizontalAlignment.Left;
 			}
 		case Orientation.Vertical:
-			if ( d == ResizeDirection.None || d == ResizeDirection.NorthWest ) {
+			if ( d == ResizeDirection.None || d == ResizeDirection.NorthWest || d == ResizeDirection.NorthEast ) {
 				return VerticalAlignment.Top;
 			}
 			else {
