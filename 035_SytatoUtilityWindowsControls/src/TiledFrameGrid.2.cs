@@ -464,6 +464,9 @@ namespace Sytato.Utility.Windows.Controls
 
 		protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
 		{
+			if (m_calc == null)
+				return;
+
 			Point ptCursor = e.GetPosition(this);
 
 			TiledFrameLayoutTile tileWest;
