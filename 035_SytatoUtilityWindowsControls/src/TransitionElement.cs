@@ -169,6 +169,9 @@ namespace Sytato.Utility.Windows.Controls
 			else if (m_transition != null)
 			{
 				m_transition.Progress = 1;
+				m_child.LayoutUpdated -= ChildLayoutUpdated;
+				m_child.Content = newValue;
+				return;
 			}
 			
 			m_child.Content = newValue;
@@ -215,8 +218,8 @@ namespace Sytato.Utility.Windows.Controls
 		protected override Size MeasureOverride(Size availableSize)
 		{
 			var size = availableSize;
-			m_child.Height = size.Height;
-			m_child.Width = size.Width;
+			m_child.Height = double.IsInfinity(size.Height) ? double.NaN : size.Height;
+			m_child.Width = double.IsInfinity(size.Width) ? double.NaN : size.Width;
 			m_child.Measure(availableSize);
 			return m_child.DesiredSize;
 		}
