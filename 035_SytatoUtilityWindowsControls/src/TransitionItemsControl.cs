@@ -80,7 +80,7 @@ namespace Sytato.Utility.Windows.Controls
 
         public static readonly DependencyProperty TransitionKindProperty
             = DependencyPropertyUtility.Register<TransitionEffectKind, TransitionItemsControl>(
-                "Transitions",
+                "TransitionKind",
                 TransitionEffectKind.None,
                 x => x.TransitionKindPropertyChanged);
 
@@ -145,6 +145,9 @@ namespace Sytato.Utility.Windows.Controls
         /// </summary>
         private object GetItemAtIndex(int index)
         {
+            if (index < 0)
+                return null;
+
             var it = ItemsSource.GetEnumerator();
 
             for (int i = 0; i <= index; ++i)
