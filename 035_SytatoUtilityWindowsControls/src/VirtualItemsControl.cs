@@ -895,11 +895,11 @@ namespace Sytato.Utility.Windows.Controls
                         {
                             int cItemsTotal = GetEnumerableCount(ItemsSource);
                             // The top index moves only when the insertion is at or before the top
-                            // item and the list holds more than one item afterward. Example: top
+                            // item and the list held items before the add. Example: top
                             // index 10, three items inserted at index 4, so the view resets to
-                            // index 13 with the same offset. A list that holds a single item after
+                            // index 13 with the same offset. A list that was empty before
                             // the add keeps the current top index.
-                            if (cItemsTotal > 1 && e.NewStartingIndex <= TopItemIndex)
+                            if (cItemsTotal > cItemsAdded && e.NewStartingIndex <= TopItemIndex)
                             {
                                 ResetPresenter(TopItemIndex + cItemsAdded, TopItemOffset);
                             }
