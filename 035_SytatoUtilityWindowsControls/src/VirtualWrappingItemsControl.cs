@@ -114,6 +114,10 @@ namespace Sytato.Utility.Windows.Controls
                 m_oldItemsPerRow = m_itemsPerRow;
                 UpdateInternalItemsSource();
             }
+            else
+            {
+                base.ItemsSource = null;
+            }
         }
 
         private void UpdateInternalItemsSource()
