@@ -87,7 +87,7 @@ namespace Sytato.Utility.Windows.Controls
                 // changes through its CollectionChanged event.
                 Verify.IsTrue(value is ObservableCollection<UIElement>);
 
-                RemoveChildren(m_collChildren);
+                RemoveChildren(new List<UIElement>(m_collChildren));
 
                 ((INotifyCollectionChanged)m_collChildren).CollectionChanged -= new NotifyCollectionChangedEventHandler(Children_CollectionChanged);
                 this.AddChildren(value);
@@ -608,7 +608,7 @@ namespace Sytato.Utility.Windows.Controls
                 this.InvalidateMeasure();
                 this.InvalidateArrange();
 
-                if (Math.Abs(Zoom - fFitValue) > c_fEpsilon)
+                if (Math.Abs(fTargetValue - fFitValue) > c_fEpsilon)
                 {
                     FinishZoom(m_collChildren[0], rectChild, fCurrentValue, BleedLeft + sizeAvailable.Width / 2, BleedTop + sizeAvailable.Height / 2);
                 }
