@@ -117,9 +117,11 @@ namespace Lorvinix.Documents.Contracts.NotesDocs.V1
 		/// </summary>
 		public override void ClearContent()
 		{
-			// Only the note list is dropped; Title stays, because ValidateCore requires a non-null
-			// title on a full item.
+			// Only the note list and the patch state are dropped; Title stays, because ValidateCore
+			// requires a non-null title on a full item.
 			Items = null;
+			Patch = null;
+			PatchCheck = null;
 		}
 
 		/// <summary>
