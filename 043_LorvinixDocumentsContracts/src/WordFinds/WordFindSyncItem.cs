@@ -13,8 +13,8 @@ using Newtonsoft.Json;
 
 namespace Lorvinix.Documents.Contracts.WordFinds {
     /// <summary>
-    /// Synced word-search puzzle; Title, Culture, Display, Size, Grid, Passage and Words are
-    /// required by ValidateCore.
+    /// Synced word-search puzzle; Title, Culture, Display, Size, Grid, Passage, References and
+    /// Words are required by ValidateCore.
     /// </summary>
     public sealed class WordFindSyncItem : SyncItem {
         public const string ServiceName = "WordFinds";
@@ -155,8 +155,9 @@ namespace Lorvinix.Documents.Contracts.WordFinds {
             if (Passage == null) {
                 throw new SyncItemException("Word Finds must have a passage");
             }
-            // References is dereferenced here without a null check, so validation expects it to be
-            // non-null.
+            if (References == null) {
+                throw new SyncItemException("Word Finds has to have references");
+            }
             if (References.Any(item => item == null)) {
                 throw new SyncItemException("Word Finds cannot have empty reference");
             }
