@@ -285,19 +285,19 @@ namespace Lorvinix.Documents.ReadingPlans.Client
 			if (refInclude != null)
 			{
 				// The flags value's ToString gives names such as "Title, Verse", which is
-				// lower-cased and stripped of spaces to "title,verse". The space after '=' stays
-				// in the emitted query.
-				includeFieldsQueryString += "&refInclude= " + refInclude.ToString().ToLower().Replace(" ", "");
+				// lower-cased and stripped of spaces to "title,verse". Nothing separates '=' from
+				// the value in the emitted query.
+				includeFieldsQueryString += "&refInclude=" + refInclude.ToString().ToLower().Replace(" ", "");
 			}
 
 			if (contentsEntryInclude != null)
 			{
-				includeFieldsQueryString += "&contentsEntryInclude= " + contentsEntryInclude.ToString().ToLower().Replace(" ", "");
+				includeFieldsQueryString += "&contentsEntryInclude=" + contentsEntryInclude.ToString().ToLower().Replace(" ", "");
 			}
 
 			if (displayArticleInclude != null)
 			{
-				includeFieldsQueryString += "&displayArticleInclude= " + displayArticleInclude.ToString().ToLower().Replace(" ", "");
+				includeFieldsQueryString += "&displayArticleInclude=" + displayArticleInclude.ToString().ToLower().Replace(" ", "");
 			}
 
 			// Each piece starts with '&', so the first one is trimmed before '?' is added; with no
