@@ -89,7 +89,11 @@ namespace Lorvinix.Fogbugz
 			if(document == null || document.Root == null)
 				return null;
 
-			return LoadProject(document.Root.Element("project"));
+			XElement elemProject = document.Root.Element("project");
+			if(elemProject == null)
+				return null;
+
+			return LoadProject(elemProject);
 		}
 
 		public ReadOnlyCollection<FogbugzArea> GetAreas( FogbugzProject project )
@@ -421,9 +425,8 @@ namespace Lorvinix.Fogbugz
 
 		private XDocument GetFormWithPngResponse(string boundary, string form, byte[] screenshot)
 		{
-			// The form text is encoded as ASCII, so any non-ASCII characters in a title or case
-			// content become '?'. Only the PNG part header is encoded as UTF-8.
-			byte[] formBytes = Encoding.ASCII.GetBytes(form);
+			// The form text is encoded as UTF-8, as is the PNG part header.
+			byte[] formBytes = Encoding.UTF8.GetBytes(form);
 
 			// Upload the PNG screenshot.
 			Stream strm;
