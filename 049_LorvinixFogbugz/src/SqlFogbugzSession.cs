@@ -220,7 +220,7 @@ namespace Lorvinix.Fogbugz
 		public int GetUnestimatedCaseCount(string email)
 		{
 			// A missing key means the user had no matching rows, which is reported as zero.
-			int? count = GetUnestimatedCaseCount(new[] { email }).GetNullableValue(email);
+			int? count = GetUnestimatedCaseCount(new[] { email }).GetNullableValue(email.ToLowerInvariant());
 
 			if (count == null)
 			{
@@ -495,7 +495,7 @@ namespace Lorvinix.Fogbugz
 			// Only the "overdue" key is filled, with cases older than the cutoff listed earliest
 			// milestone first.
 			dictionary["overdue"] = cases
-				.Where(c => c.MilestoneDate < (DateTime.Today - new TimeSpan(3)))
+				.Where(c => c.MilestoneDate < (DateTime.Today - TimeSpan.FromDays(3)))
 				.OrderBy(c => c.MilestoneDate)
 				.ToReadOnlyCollection();
 
