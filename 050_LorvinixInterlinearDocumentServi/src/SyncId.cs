@@ -47,9 +47,9 @@ namespace Lorvinix.InterlinearDocumentServices
             if (syncId.IsNullOrWhiteSpace())
                 return null;
 
-            // "doc/fragments/hebrew/1-1" splits into four parts and is rejected below, so
-            // secondary ids can never contain a slash.
-            String[] parts = syncId.Split('/');
+            // At most three parts are taken, so in "doc/fragments/hebrew/1-1" the secondary id
+            // "hebrew/1-1" keeps its slash.
+            String[] parts = syncId.Split(new[] { '/' }, 3);
 
             String docId = parts[0];
 
