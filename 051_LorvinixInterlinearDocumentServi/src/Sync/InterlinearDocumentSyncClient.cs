@@ -213,13 +213,6 @@ namespace Lorvinix.InterlinearDocumentServices.Client.Sync
 							{
 								doDownload = false;
 							}
-							else
-							{
-								// This is written before the download, so a failed download leaves
-								// the new revision stored and the next sync may skip the download.
-								// It is written again below only on success.
-								repository.SetServerRevision(serverRevision);
-							}
 						}
 
 						if (doDownload)
@@ -441,6 +434,10 @@ namespace Lorvinix.InterlinearDocumentServices.Client.Sync
 						// upload errors are deliberately not returned from GetItemsToSubmit
 						// as of now, resulting in an infinite loop during a "repair" sync.
 						itemsToSkip.AddRange(submittedItemIds);
+					}
+					else
+					{
+						return responseErrs;
 					}
 				}
 
