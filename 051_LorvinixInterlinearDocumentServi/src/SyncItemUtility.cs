@@ -151,7 +151,7 @@ namespace Lorvinix.InterlinearDocumentServices.Client {
                     ModifiedDate = heading.ModifiedDate,
                     Heading = new DocumentHeadingDto {
                         Title = heading.Title,
-                        GroupId = heading.GroupId,
+                        GroupId = isUpload ? null : heading.GroupId,
                         ResourceId = isUpload ? null : heading.ResourceId,
                         References = isUpload ? null : heading.References,
                         ExternalId = isUpload
@@ -883,6 +883,7 @@ namespace Lorvinix.InterlinearDocumentServices.Client {
                         }
                         break;
                     case "Multiple":
+                    case "Single":
                         if (resourceList.Title != null) {
                             yield return StringUtility.FormatInvariant("Title must not be set for {0} resource list.", resourceList.Kind);
                         }
