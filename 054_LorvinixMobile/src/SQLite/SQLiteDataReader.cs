@@ -26,7 +26,7 @@ namespace Lorvinix.Mobile.SQLite
             m_db = null;
             // Only the current statement is disposed here; statements not yet reached by
             // NextResult are left as they are.
-            m_statements.Current.Dispose();
+            m_statements?.Current.Dispose();
             m_statements = null;
             m_parameterNamesAndValues = null;
         }
