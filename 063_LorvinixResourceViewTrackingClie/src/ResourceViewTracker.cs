@@ -313,6 +313,10 @@ namespace Lorvinix.ResourceViewTracking.Client
 					// memory.
 					shouldSubmit = isStopping || m_shouldSubmitTimer.TimedOut;
 					shouldSave = shouldSubmit || m_shouldSaveTimer.TimedOut;
+					if (shouldSave)
+						m_shouldSaveTimer.Reset(Timeout.Infinite);
+					if (shouldSubmit)
+						m_shouldSubmitTimer.Reset(Timeout.Infinite);
 				}
 
 				if (shouldSave)
@@ -323,13 +327,11 @@ namespace Lorvinix.ResourceViewTracking.Client
 
 					Log.Debug("Background save pending records {0}.", keepDate.HasValue ? "since " + keepDate : "before stopping");
 					SavePendingRecords(keepDate);
-					m_shouldSaveTimer.Reset(Timeout.Infinite);
 
 					if (shouldSubmit)
 					{
 						Log.Debug("Background submit saved records.");
 						SubmitSavedRecords();
-						m_shouldSubmitTimer.Reset(Timeout.Infinite);
 					}
 				}
 
@@ -340,6 +342,8 @@ namespace Lorvinix.ResourceViewTracking.Client
 				{
 					if (m_isCanceled)
 						break;
+					if (m_status == OurStatus.Stopping)
+						continue;
 					// Waits until the earlier timer runs out; with both idle the wait lasts until
 					// a pulse.
 					var waitTimeSpan = new[] { m_shouldSaveTimer.RemainingTimeSpan, m_shouldSubmitTimer.RemainingTimeSpan }.Min();
