@@ -21,10 +21,10 @@ namespace Lorvinix.TouchPoints.Models.Telemetry
         public DateTimeOffset Time { get; set; }
 
         /// <summary>
-        /// The "elapsed" key must be present, though its value may be null. A null value is left
+        /// The "elapsed" key may be absent, and its value may be null. A null value is left
         /// out on write.
         /// </summary>
-        [JsonProperty("elapsed", Required = Required.AllowNull, NullValueHandling = NullValueHandling.Ignore)]
+        [JsonProperty("elapsed", Required = Required.Default, NullValueHandling = NullValueHandling.Ignore)]
         public long? ElapsedMilliseconds { get; set; }
 
         // Attributes tightly attached to this data point
