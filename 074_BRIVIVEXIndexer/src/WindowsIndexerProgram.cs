@@ -730,6 +730,8 @@ namespace BRIVIVEX.Indexer
         /// </summary>
         protected override void StartNewDownloadJobs_ShowLowStorageMessage()
         {
+            lock (DataLockObject)
+                m_bDisplayingMessage = true;
             BeginInvoke(() =>
             {
                 string caption = OurResources.LowStorageDownloadingBalloonTip;
