@@ -96,16 +96,38 @@ namespace FenteRo
 
             // Start up ETW sampling .NET events.
             if (!RunCommand("xperf.exe", StringUtility.FormatInvariant("-start ClrSession -on e13c0d23-ccbc-4e12-931b-d9cc2eee27e4:0x98:5 -f \"{0}\"", m_clrFile)))
+            {
+                StopPartialSessions();
                 return;
+            }
 
             // The rundown session writes to its own file so it does not mix with the main CLR
-            // trace; if it fails, ClrSession stays running and IsProfiling stays false.
+            // trace; if it fails, the sessions already started are stopped and IsProfiling stays false.
             if (!RunCommand("xperf.exe", StringUtility.FormatInvariant("-start ClrRundownSession -on e13c0d23-ccbc-4e12-931b-d9cc2eee27e4:0x118:5+a669021c-c450-4609-a035-5af59af4df18:0x118:5 -f \"{0}\"", m_clrRundownFile)))
+            {
+                StopPartialSessions();
                 return;
+            }
 
             // Set only after all three xperf commands succeed, so StopSampling does nothing after
             // a partial start.
             IsProfiling = true;
+        }
+
+        private void StopPartialSessions()
+        {
+            string tempPath = StringUtility.FormatInvariant("{0}.tmp", m_clrFile);
+            RunCommand("xperf.exe", StringUtility.FormatInvariant("-stop ClrSession ClrRundownSession -stop -d \"{0}\"", tempPath));
+            try
+            {
+                File.Delete(tempPath);
+                File.Delete(m_clrFile);
+                File.Delete(m_clrRundownFile);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Failed to remove temporary ETL sampling log file.", ex.Message);
+            }
         }
 
         private void OnStopClicked(object sender, RoutedEventArgs args)
