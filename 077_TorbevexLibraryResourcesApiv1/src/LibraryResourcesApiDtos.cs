@@ -741,7 +741,7 @@ namespace Torbevex.LibraryResourcesApi.v1
 
 		public static global::Facility.Core.ServiceErrorDto CreateNotFoundResourceVersion(string id, string version)
 		{
-			return global::Facility.Core.ServiceErrors.CreateConflict("Resource with ID '" + id + "' does not have version '" + version + "'.");
+			return global::Facility.Core.ServiceErrors.CreateNotFound("Resource with ID '" + id + "' does not have version '" + version + "'.");
 		}
 
 		public static global::Facility.Core.ServiceErrorDto CreateNotAuthorizedResourceById(string id)

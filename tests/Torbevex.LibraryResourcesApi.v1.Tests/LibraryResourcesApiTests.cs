@@ -51,7 +51,7 @@ namespace Torbevex.LibraryResourcesApi.v1.Tests
 			// A batch answers each item on its own: the unknown resource and version fail, the others succeed.
 			var resources = (await m_api.GetResourceBatchAsync(new GetResourceBatchRequestDto { Items = new[] { res, new ResourceIdDto { Id = "LLS:NONE" }, new ResourceIdDto { Id = "LLS:ONE", Version = "v9" } } }, none)).Value.Results;
 			Assert.Equal("v2", resources[0].Value.Version);
-			Assert.Equal(new[] { "NotFound", "Conflict" }, resources.Skip(1).Select(x => x.Error.Code));
+			Assert.Equal(new[] { "NotFound", "NotFound" }, resources.Skip(1).Select(x => x.Error.Code));
 			Assert.Contains("v9", resources[2].Error.Message);
 			Assert.Equal("A2", (await m_api.GetArticleBatchAsync(new GetArticleBatchRequestDto { Resource = res, Items = new[] { new ArticleIdDto { Name = "a2" } } }, none)).Value.Results.Single().Value.Title);
 			var nearbyArticles = (await m_api.GetNearbyArticlesAsync(new GetNearbyArticlesRequestDto { Item = new ArticleIdDto { Resource = res, Name = "a2" }, PreviousLimit = 5, NextLimit = 0 }, none)).Value;
