@@ -36,7 +36,7 @@ namespace Torbevex.NotesApi.ClientData
 					select " + s_noteColumnsSql + @", null, " + s_syncItemColumnsSql + @"
 					from Notes n
 					left outer join SyncItems s on n.NoteId = s.NoteId and s.Kind = @Kind
-					where n.NoteId = @NoteId;", ("NoteId", docId), ("Kind", itemKind));
+					where n.NoteId = @NoteId;", ("NoteId", docId), ("Kind", SyncItemKindMapper.Map(itemKind)));
 
 				NoteRecord dbNote = record.Item1;
 				SyncItemRecord dbItem = record.Item2;
