@@ -71,7 +71,7 @@ namespace Torbevex.NotesApi.ClientData
 							n.AnchorInputIdId is null{filterNotesSql};",
               ("ResourceVersionId", resourceVersionId),
               ("IndexedPastEnd", range.StartIndex + range.Length),
-              ("IndexedOffset", range.StartIndex)).Select(t => (t.Item2, t.Item3, t.Item1, true, true)));
+              ("IndexedOffset", range.StartIndex)).Select(t => (t.Item2, t.Item3 - t.Item2, t.Item1, true, true)));
           }
 
           // Cancellation is checked between sources, so a cancelled request stops before the
