@@ -359,7 +359,7 @@ namespace Torbevex.NotesApi.ClientData
 			await m_bibleDataTypeNamesSemaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
 			using var scope = Scope.Create(() => m_bibleDataTypeNamesSemaphore.Release());
 
-			if (m_dataTypePreferences != null)
+			if (m_dataTypePreferences != null && m_bibleBookOrderSql != null)
 				return;
 
 			m_dataTypePreferences = await m_digitalLibraryService.GetDataTypePreferencesAsync(cancellationToken).ConfigureAwait(false);
