@@ -40,7 +40,7 @@ namespace Torbevex.NotesApi.ClientData
 					connector.ExecuteNoCache(
 						@"
 						update Notes set Kind = 0 where Kind is null;
-						update SyncItems set CreatedUtc = null;
+						update SyncItems set Kind = 0 where Kind is null;
 						");
 
 					// proactively set the revision tokens on notes and notebooks so upgraded clients who haven't downloaded
