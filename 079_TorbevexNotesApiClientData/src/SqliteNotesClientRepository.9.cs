@@ -278,7 +278,7 @@ namespace Torbevex.NotesApi.ClientData
 					left outer join SyncItems s on n.NoteId = s.NoteId and s.Kind = @Kind
 					where n.NoteId = @NoteId;",
 					("NoteId", noteId),
-					("Kind", kind)
+					("Kind", SyncItemKindMapper.Map(kind))
 				);
 				// Because the join is a left outer join, a note without a sync item of this kind
 				// returns a null Item but still sets DocRole.
