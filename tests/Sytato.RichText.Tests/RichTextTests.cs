@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 using Sytato.RichText;
 using Sytato.RichText.Conversions;
@@ -102,6 +103,42 @@ namespace Sytato.RichText.Tests
 		public void R5_ToApxl()
 		{
 			Assert.Contains("Hi", RichTextToApxl.Convert(BoldParagraph("Hi")));
+		}
+
+		// XAML that WPF can parse: a table first carries the namespace itself, loose inlines under the Document level go in
+		// a Paragraph, and a link after a plain data span inside a link stays a Span (no nested Hyperlink).
+		[Fact]
+		public void ToXamlWritesParsableTablesInlinesAndLinks()
+		{
+			var end = RichTextEndElement.Instance;
+			var table = new RichTextElement[] { new RichTextTable(), new RichTextTableRow(), new RichTextTableCell() }.Concat(BoldParagraph("Hi")).Concat(new[] { end, end, end });
+			Assert.StartsWith("<Table xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\">", ToXaml(table, new RichTextToXamlSettings { EmitXmlnsDeclaration = true }));
+			Assert.StartsWith("<Paragraph", ToXaml(new RichTextElement[] { new RichTextRun { Text = "Hi" } }, new RichTextToXamlSettings { TopLevel = RichTextTopLevel.Document }));
+			var links = new RichTextElement[] { new RichTextUriLink { Uri = new Uri("http://a.example/") }, new RichTextData(), new RichTextRun { Text = "a" }, end,
+				new RichTextUriLink { Uri = new Uri("http://b.example/") }, new RichTextRun { Text = "b" }, end, end };
+			Assert.Single(Regex.Matches(ToXaml(links, new RichTextToXamlSettings()), "<Hyperlink"));
+		}
+
+		static string ToXaml(IEnumerable<RichTextElement> elements, RichTextToXamlSettings settings)
+		{
+			var sb = new StringBuilder();
+			using (var writer = XmlWriter.Create(sb, new XmlWriterSettings { ConformanceLevel = ConformanceLevel.Fragment }))
+				RichTextToXaml.Convert(elements, writer, WorkState.None, settings);
+			return sb.ToString();
+		}
+
+		// Apxl: a table nested in a cell gets its own attachment number, and a footnote's own mark is escaped in its attribute.
+		[Fact]
+		public void ToApxlNumbersNestedTablesAndEscapesFootnoteMarks()
+		{
+			var end = RichTextEndElement.Instance;
+			var cell = new RichTextElement[] { new RichTextTable(), new RichTextTableRow(), new RichTextTableCell() };
+			string strTables = RichTextToApxl.Convert(cell.Concat(cell).Concat(BoldParagraph("Hi")).Concat(Enumerable.Repeat(end, 6)));
+			Assert.Contains("sfa:IDREF=\"SFTTableAttachment-1\"", strTables);
+			Assert.Contains("sfa:IDREF=\"SFTTableAttachment-2\"", strTables);
+			var footnote = new RichTextFootnote { RichText = BoldParagraph("Note").ToList().AsReadOnly() };
+			string strFootnote = RichTextToApxl.Convert(new RichTextElement[] { new RichTextParagraph(), footnote, new RichTextRun { Text = "a&b" }, end, end });
+			Assert.Contains("sf:mark=\"a&amp;b\"", strFootnote);
 		}
 
 		[Fact]
