@@ -188,6 +188,16 @@ namespace Sytato.DigitalLibrary.ViewModels.Tests
 			}
 		}
 
+		// FastMap: three points on a line, asked for two dimensions, keep their first coordinates (the line's length 2)
+		// when nothing is left for the second.
+		[Fact]
+		public void FastMapKeepsTheCoordinatesOfCollinearPoints()
+		{
+			double[,] coordinates = FastMap.Compute(2, new double[,] { { 0, 1, 2 }, { 1, 0, 1 }, { 2, 1, 0 } });
+
+			Assert.Equal(2.0, Math.Abs(coordinates[2, 0] - coordinates[0, 0]), 9);
+		}
+
 		// Runs this thread's dispatcher (the view models' thread) until the condition holds, at most ten seconds.
 		private static void RunDispatcherUntil(Func<bool> fnCondition)
 		{
