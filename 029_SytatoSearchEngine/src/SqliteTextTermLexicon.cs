@@ -1085,6 +1085,7 @@ namespace Sytato.SearchEngine
 				DisposableUtility.Dispose(ref m_trans);
 			}
 
+			bool bAttached = false;
 			if (!state.Canceled)
 			{
 				using (IDbCommand cmdAttach = ConnectionUtility.CreateCommand(m_conn,
@@ -1092,6 +1093,7 @@ namespace Sytato.SearchEngine
 					"File", strFile))
 				{
 					cmdAttach.ExecuteNonQuery();
+					bAttached = true;
 				}
 			}
 
@@ -1114,13 +1116,18 @@ namespace Sytato.SearchEngine
 				throw new CorruptIndexException(
 					StringUtility.FormatInvariant("SQLiteException thrown when checking for inconsistency with '{0}'.", strFile), e);
 			}
-
-			// Detach runs even after a cancel. If the attach was skipped because of that cancel,
-			// this detach fails.
-			using (IDbCommand cmdDetach = ConnectionUtility.CreateCommand(m_conn,
-				"detach database source"))
+			finally
 			{
-				cmdDetach.ExecuteNonQuery();
+				// Detach runs even after a cancel or a failed query, but only when the attach
+				// actually happened.
+				if (bAttached)
+				{
+					using (IDbCommand cmdDetach = ConnectionUtility.CreateCommand(m_conn,
+						"detach database source"))
+					{
+						cmdDetach.ExecuteNonQuery();
+					}
+				}
 			}
 
 			return bRetval;
