@@ -222,6 +222,20 @@ namespace Sytato.SearchEngine.Tests
 		}
 
 		[Fact]
+		public void LexiconComparisonDetachesOnlyWhatItAttached()
+		{
+			var info = BuildIndex("a", ("doc1", "In the beginning God created"));
+			// An empty file attaches as an empty database, so the comparison query fails.
+			File.WriteAllBytes(Path.Combine(m_folder, "empty.lxn"), new byte[0]);
+			using (var lexicon = new SqliteTextTermLexicon(IndexParameters.OpenReadOnly(info)))
+			{
+				Assert.False(lexicon.IsInconsistentWith(info, WorkState.FromCancellationToken(new System.Threading.CancellationToken(true))));
+				Assert.Throws<CorruptIndexException>(() => lexicon.IsInconsistentWith(new FileSystemIndexInfo(m_folder, "empty"), WorkState.None));
+				Assert.False(lexicon.IsInconsistentWith(info, WorkState.None));
+			}
+		}
+
+		[Fact]
 		public void ResourceFieldsAndPageMediaReadBack()
 		{
 			var info = new FileSystemIndexInfo(m_folder, "fields");
