@@ -236,6 +236,14 @@ namespace Sytato.SearchEngine.Tests
 		}
 
 		[Fact]
+		public void ComponentCacheIsUsableAfterAFactoryThrows()
+		{
+			var cache = new StandardIndexComponentCache<string>();
+			Assert.Throws<InvalidOperationException>(() => cache.GetOrAdd("k", key => throw new InvalidOperationException()));
+			Assert.Equal("v", cache.GetOrAdd("k", key => "v"));
+		}
+
+		[Fact]
 		public void ResourceFieldsAndPageMediaReadBack()
 		{
 			var info = new FileSystemIndexInfo(m_folder, "fields");
