@@ -74,6 +74,14 @@ namespace Sytato.SearchEngine.Tests
 		}
 
 		[Fact]
+		public void LabelPatternTakesSpaceAfterAnyPropertyStar()
+		{
+			var english = QueryParserSettings.Default;
+			english.Culture = Culture.EnglishUS;
+			Assert.Equal(2, LabelPatternParser.ParseConstraints("note WHERE * = red", english).Count);
+		}
+
+		[Fact]
 		public void S12_TextMatchFoldsMarksAndCase()
 		{
 			var greek = new LanguageInfo(new Utility.LanguageName("el"));
