@@ -20,6 +20,7 @@ namespace Sytato.Utility.Threading
 		public IAsyncResult BeginGet( AsyncCallback callback, Object state )
 		{
 			var asyncResult = new AsyncResult<T>( callback, state );
+			bool runInline = Thread.CurrentThread.IsThreadPoolThread;
 
 			// A WebException thrown by BeginGetResponse, such as after Abort, finishes with the
 			// default value rather than an error.
@@ -32,23 +33,23 @@ namespace Sytato.Utility.Threading
 						try
 						{
 							var item = HttpWebRequestUtility.ReadResponseStream(m_request, ar, m_readResponseAndStream);
-							asyncResult.Finish(item, ar.CompletedSynchronously);
+							asyncResult.Finish(item, ar.CompletedSynchronously && runInline);
 						}
 						catch ( Exception exception)
 						{
-							asyncResult.Finish( exception, ar.CompletedSynchronously);
+							asyncResult.Finish( exception, ar.CompletedSynchronously && runInline);
 						}
 					}, null);
 				}
 				catch ( WebException )
 				{
-					asyncResult.Finish( default(T), true );
+					asyncResult.Finish( default(T), runInline );
 				}
 			};
 
 			// BeginGetResponse is kept off a non-pool thread by queueing; on a pool thread it
 			// starts directly.
-			if (Thread.CurrentThread.IsThreadPoolThread)
+			if (runInline)
 			{
 				start(null);
 			}
