@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -137,6 +138,24 @@ namespace Sytato.Utility.Tests
 				var ex = Assert.Throws<WebServiceException>(() => new SystemWebServiceRequest(server.Uri).GetResponse(WorkState.FromCancellationToken(source.Token)));
 				Assert.Equal(WebExceptionStatus.RequestCanceled, ((WebException) ex.InnerException).Status);
 				released.Set();
+			}
+		}
+
+		static IEnumerable<AsyncAction> GetWithFailingReader(Uri uri)
+		{
+			var get = AsyncActions.WaitForHttpGet<string>(new StandardHttpWebRequestFactory(null, null), uri, stream => { throw new InvalidDataException("unreadable"); });
+			yield return get;
+			yield return AsyncActions.Return(get.Result);
+		}
+
+		[Fact]
+		public void WaitForHttpGet_ReaderFailureReachesTheCaller()
+		{
+			using (var server = new LoopbackServer(c => Respond(c, 200, "text/plain", "body")))
+			{
+				IAsyncResult asyncResult = ApmAsyncWorker.BeginExecute<string>(new AsyncWorkGroup(), GetWithFailingReader(server.Uri), null, null);
+				Assert.True(asyncResult.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(10)));
+				Assert.Equal("unreadable", Assert.Throws<InvalidDataException>(() => ApmAsyncWorker.EndExecute<string>(asyncResult)).Message);
 			}
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using System.Threading.Tasks;
 using Sytato.Utility.Threading;
 using Xunit;
 
@@ -245,6 +246,20 @@ namespace Sytato.Utility.Tests
 
 			Assert.True(state.Canceled);
 			Assert.True(state.CancellationToken.IsCancellationRequested);
+		}
+
+		[Fact]
+		public void TaskActionsWaitForAnUnfinishedTask()
+		{
+			var first = new TaskCompletionSource<int>();
+			var second = new TaskCompletionSource<int>();
+			TaskAsyncAction<int> resultAction = AsyncActions.WaitForTask(first.Task);
+			TaskAsyncAction action = AsyncActions.WaitForTask((Task) second.Task);
+			ThreadPool.QueueUserWorkItem(x => { Thread.Sleep(100); first.SetResult(7); Thread.Sleep(100); second.SetResult(0); });
+
+			Assert.Equal(7, resultAction.Result);
+			action.Verify();
+			Assert.True(second.Task.IsCompleted);
 		}
 
 		static void WaitUntilBlocked(Thread thread)
