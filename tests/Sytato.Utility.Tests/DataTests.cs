@@ -54,6 +54,14 @@ namespace Sytato.Utility.Tests
 		}
 
 		[Fact]
+		public void LocalFileDatabaseIsCreatedWithMemoryJournalMode()
+		{
+			string path = Path.Combine(m_folder, "memory.db");
+			using (new LocalFileDatabase(path, p => new SQLiteConnection("Data Source=" + p + ";Journal Mode=Memory"), c => true, c => { }))
+				Assert.True(File.Exists(path));
+		}
+
+		[Fact]
 		public void ConnectionUtilityBuildsConnectionStringsAndCommands()
 		{
 			Assert.Equal("Data Source=a.db;Version=3", ConnectionUtility.CreateConnectionString("Data Source", "a.db", "Version", 3));
