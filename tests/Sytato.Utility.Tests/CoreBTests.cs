@@ -30,6 +30,13 @@ namespace Sytato.Utility.Tests
 		}
 
 		[Fact]
+		public void ExtendedGreekLowerCaseReadsBack()
+		{
+			// 500 holds nineteen 26s, the count whose capital falls in the Greek block's gap.
+			Assert.Equal(500, AlphabeticExtendedGreekNumerals.ToInteger(AlphabeticExtendedGreekNumerals.ToLowerCaseString(500)));
+		}
+
+		[Fact]
 		public void NumeralsRejectMalformedText()
 		{
 			Assert.Equal(0, RomanNumerals.ToInteger("IIII"));

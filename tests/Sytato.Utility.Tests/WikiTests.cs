@@ -128,6 +128,30 @@ namespace Sytato.Utility.Tests
 		}
 
 		[Fact]
+		public void Table_OpenAtPageEndEndsItsLastRow()
+		{
+			var writer = Parse(new SemanticRelationshipWikiPageWriter(), "|||| |||* ||\nName\n||\nType\n||| ||\nauthor\n||\nString");
+
+			var type = writer.RelationshipTypes.Single();
+			Assert.Equal("author", type.Name);
+			Assert.Equal(WikiRelationshipValueType.String, type.ValueType);
+		}
+
+		[Fact]
+		public void CsvRenderer_QuotesFieldsHoldingCommasOrQuotes()
+		{
+			var table = new DataTable();
+			table.Columns.Add("a,b");
+			table.Columns.Add("c");
+			table.Rows.Add("1", "say \"hi\"");
+
+			var sw = new StringWriter();
+			using (var context = WikiStandardTypes.CreatePageParser().CreateContext(new TextOnlyWikiPageWriter(sw), null))
+				new DataTableCsvRenderer().Render(table, context);
+			Assert.Equal("\"a,b\",c\n1,\"say \"\"hi\"\"\"\n", sw.ToString());
+		}
+
+		[Fact]
 		public void LineParser_WithoutFallbackTypeThrows()
 		{
 			Assert.Throws<InvalidOperationException>(() => new WikiLineParser(new WikiLineType[0]).ParseText(new StringSegment("x")));
