@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Windows;
 using System.Windows.Threading;
 using Sytato.Utility;
 using Sytato.Utility.Windows;
@@ -93,6 +94,16 @@ namespace Sytato.Utility.Windows.Tests
 			Assert.IsType<InvalidOperationException>(createError);
 		}
 
+		[Fact]
+		public void CoercionSkipsObjectsOfAnotherType()
+		{
+			// WPF calls an attached property's coercer for every object the property is set on.
+			var coerce = DependencyPropertyUtility.GenerateCoerceValueCallback<CoercedTarget, int>(target => value => value * 2);
+
+			Assert.Equal(3, coerce(new DependencyObject(), 3));
+			Assert.Equal(6, coerce(new CoercedTarget(), 3));
+		}
+
 		private static void OnOtherThread(Action action)
 		{
 			var thread = new System.Threading.Thread(() => action());
@@ -105,6 +116,10 @@ namespace Sytato.Utility.Windows.Tests
 			var frame = new DispatcherFrame();
 			dispatcher.BeginInvoke(DispatcherPriority.Background, new DispatcherOperationCallback(f => ((DispatcherFrame) f).Continue = false), frame);
 			Dispatcher.PushFrame(frame);
+		}
+
+		private sealed class CoercedTarget : DependencyObject
+		{
 		}
 
 		private sealed class WorkModel : DataModel
