@@ -172,10 +172,10 @@ namespace Sytato.Utility.Windows
 					if (fe.ContextMenu != null)
 					{
 						// Walks backwards so that RemoveAt does not shift indices still to be
-						// visited. Every item must be a MenuItem, or the cast throws.
+						// visited. Entries that are not MenuItems are left in place.
 						for (int nItem = fe.ContextMenu.Items.Count - 1; nItem >= 0; --nItem)
 						{
-							if ((bool) ((MenuItem) fe.ContextMenu.Items[nItem])
+							if (fe.ContextMenu.Items[nItem] is MenuItem && (bool) ((MenuItem) fe.ContextMenu.Items[nItem])
 													  .GetValue(MicrosoftOfficeUtility.PerformsSendToPowerPointProperty))
 							{
 								fe.ContextMenu.Items.RemoveAt(nItem);
