@@ -25,8 +25,8 @@ namespace Sytato.Utility.Windows
                     double ScaleX = ActualWidth / path.GetRenderBounds(pen).Width;
                     double ScaleY = ActualHeight / path.GetRenderBounds(pen).Height;
 
-                    double OffsetX = ActualWidth * (1 - ScaleX);
-                    double OffsetY = ActualHeight * (1 - ScaleY);
+                    double OffsetX = ActualWidth * (1 - ScaleX) / 2;
+                    double OffsetY = ActualHeight * (1 - ScaleY) / 2;
 
                     TransformGroup transformGroup = new TransformGroup();
                     transformGroup.Children.Add(new ScaleTransform(ScaleX, ScaleY));
@@ -97,8 +97,8 @@ namespace Sytato.Utility.Windows
                     ScaleY = ActualHeight / rect.Height;
                 }
 
-                double OffsetScaleX = ActualWidth * (1 - ScaleX);
-                double OffsetScaleY = ActualHeight * (1 - ScaleY);
+                double OffsetScaleX = ActualWidth * (1 - ScaleX) / 2;
+                double OffsetScaleY = ActualHeight * (1 - ScaleY) / 2;
 
                 TransformGroup transformGroup = new TransformGroup();
                 transformGroup.Children.Add(new ScaleTransform(ScaleX, ScaleY));
