@@ -62,6 +62,8 @@ namespace Lorvinix.Documents.Contracts.NotesDocs.V4
         public override void ClearContent()
         {
             Items = null;
+            Patch = null;
+            PatchCheck = null;
         }
 
         protected override bool IsEquivalentToCore(SyncItem other)
