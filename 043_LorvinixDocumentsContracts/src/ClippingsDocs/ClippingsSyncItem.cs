@@ -43,12 +43,14 @@ namespace Lorvinix.Documents.Contracts.ClippingsDocs
 		}
 
 		/// <summary>
-		/// Drops the references and clippings; the title stays, as a full item needs one.
+		/// Drops the references, clippings and patch state; the title stays, as a full item needs one.
 		/// </summary>
 		public override void ClearContent()
 		{
 			References = null;
 			Items = null;
+			Patch = null;
+			PatchCheck = null;
 		}
 
 		protected override bool IsEquivalentToCore(SyncItem other)
