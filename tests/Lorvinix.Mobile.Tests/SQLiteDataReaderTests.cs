@@ -59,6 +59,13 @@ namespace Lorvinix.Mobile.Tests
 			}
 		}
 
+		[Fact]
+		public void ClosedReaderCanBeDisposed()
+		{
+			using (var reader = m_connector.ExecuteReader("SELECT Id FROM Notes"))
+				reader.Close();
+		}
+
 		static object[] ReadValues(System.Data.IDataReader reader)
 		{
 			var values = new object[reader.FieldCount];
