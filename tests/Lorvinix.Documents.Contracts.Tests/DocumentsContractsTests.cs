@@ -187,5 +187,27 @@ namespace Lorvinix.Documents.Contracts.Tests
 			copy.Id = DocumentSyncUtility.ConvertGuidToDocumentId("Notes", id);
 			Assert.Throws<Lorvinix.Sync.SyncItemException>(() => copy.Validate());
 		}
+
+		[Fact]
+		public void ClearedNotesDocumentKeepsNoPatch()
+		{
+			var item = new NotesDocumentSyncItem { Id = NotesDocumentSyncItem.ConvertIdToString(Guid.NewGuid()), Title = "Old" };
+			var original = item.Clone();
+			item.Title = "New";
+			item.CreatePatch(original);
+			item.ClearContent();
+			Assert.False(item.IsPatch());
+			Assert.Null(item.PatchCheck);
+			item.Validate();
+		}
+
+		[Fact]
+		public void WordFindWithoutReferencesFailsValidation()
+		{
+			var item = new Lorvinix.Documents.Contracts.WordFinds.WordFindSyncItem { Id = "w1", Title = "W", Culture = "en", Display = Lorvinix.Documents.Contracts.WordFinds.WordFindDisplay.WordList,
+				Size = Lorvinix.Documents.Contracts.WordFinds.WordFindSize.Small, Grid = new[] { "ab" }.ToReadOnlyCollection(), Passage = "Ge 1:1",
+				Words = new Dictionary<string, Lorvinix.Documents.Contracts.WordFinds.Word>().AsReadOnly() };
+			Assert.Throws<Lorvinix.Sync.SyncItemException>(() => item.Validate());
+		}
 	}
 }
