@@ -50,6 +50,26 @@ namespace Lorvinix.InterlinearDocumentServices.Client.Tests
 			Assert.Equal(SyncItemState.Synced, first.Items.Values.Single().Value);
 		}
 
+		[Fact]
+		public void HeadingWithGroupIsUploadedAgainAfterAnEdit()
+		{
+			var repository = new MemorySyncClientRepository();
+			repository.NewDocuments.Add(1, Tuple.Create(new CreateDocumentRequestItem(1, Guid.NewGuid(), "LLS:1", new[] { "Ge 1" }.ToReadOnlyCollection()), "Genesis notes"));
+			Assert.Equal(SyncResult.Success, Sync(repository));
+			var heading = (DocumentHeadingSyncItem) repository.Items.Values.Single().Key;
+			repository.Set(new DocumentHeadingSyncItem(heading.SyncId, false, heading.Version, heading.Epoch, DateTimeOffset.UtcNow, "Exodus notes", 3, heading.ResourceId, heading.References, heading.ExternalId, null), SyncItemState.Modified);
+			Assert.Equal(SyncResult.Success, Sync(repository));
+			Assert.Equal(SyncItemState.Synced, repository.Items.Values.Single().Value);
+		}
+
+		[Fact]
+		public void FragmentIdKeepsTheSlashOfItsReference()
+		{
+			SyncId id = SyncId.Parse("d1/fragments/hebrew/1-1");
+			Assert.Equal("hebrew/1-1", id.FragmentId);
+			Assert.Equal("d1/fragments/hebrew/1-1", id.Render());
+		}
+
 		SyncResult Sync(MemorySyncClientRepository repository)
 		{
 			return new InterlinearDocumentSyncClient(() => repository, m_client, null, new NoUserEvents()).SyncAsync(SyncPurpose.Normal, WorkState.None).Result;
