@@ -164,6 +164,13 @@ namespace Lorvinix.TouchPoints.Tests
 		}
 
 		[Fact]
+		public void DataPointWithoutElapsedTimeIsReadBack()
+		{
+			string json = JsonUtility.ToJson(new TelemetryDataPointDto { SequenceNumber = 4, Attributes = new JObject() });
+			Assert.Null(JsonUtility.FromJson<TelemetryDataPointDto>(json).ElapsedMilliseconds);
+		}
+
+		[Fact]
 		public void TheLogClientPostsEachKindOfEventAndAsksForTheConfiguration()
 		{
 			var client = new TouchPointsLogV2Client(m_events, new WebServiceRequestSettings());
