@@ -32,6 +32,23 @@ namespace Torbevex.Notes.Tests
 		}
 
 		[Fact]
+		public void UpgradeFromVersion2GivesSyncItemsWithoutKindTheNoteKind()
+		{
+			using (var connector = Torbevex.Data.DbConnector.Create(new System.Data.SQLite.SQLiteConnection("Data Source=:memory:"), new Torbevex.Data.DbConnectorSettings { AutoOpen = true }))
+			{
+				connector.Execute(@"create table Info (Version int not null); insert into Info values (2);
+					create table Notes (NoteId integer primary key, Kind int, RevisionToken text);
+					create table Notebooks (NotebookId integer primary key, RevisionToken text);
+					create table SyncItems (SyncItemId integer primary key, NoteId integer, Kind int, ModifiedUtc text);
+					insert into Notes (Kind) values (null);
+					insert into SyncItems (NoteId, Kind, ModifiedUtc) values (1, null, '2018-01-02');");
+				Assert.True(SqliteNotesClientRepository.UpgradeDatabase(connector, 2, new TestLibrary()));
+				Assert.Equal((0L, "2018-01-02"), connector.QueryFirst<(long, string)>("select Kind, ModifiedUtc from SyncItems;"));
+				Assert.Equal(3, SqliteNotesClientRepository.GetCurrentDatabaseVersion(connector));
+			}
+		}
+
+		[Fact]
 		public async Task FindPagesThroughNotesAndCountsTagFacets()
 		{
 			var (repository, _) = TestLibrary.CreateRepository();
