@@ -39,6 +39,12 @@ namespace Lorvinix.Clients.Tests
 		}
 
 		[Fact]
+		public void AnUnknownProjectIsNull()
+		{
+			Assert.Null(m_session.GetProject(99));
+		}
+
+		[Fact]
 		public void StartedWorkIsTheCaseWorkedOnUntilStopped()
 		{
 			FogbugzCase worked = m_session.GetCase(1);
