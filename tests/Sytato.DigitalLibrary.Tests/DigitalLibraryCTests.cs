@@ -142,7 +142,7 @@ namespace Sytato.DigitalLibrary.Tests
 		}
 
 		[Fact]
-		public void VisualMarkupKeepsLabelTemplatesByStylePath()
+		public void VisualMarkupFindsLabelTemplatesAndCustomStylesByStylePath()
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "dlC-markup-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
@@ -163,28 +163,9 @@ namespace Sytato.DigitalLibrary.Tests
 					Assert.Null(manager.GetTemplateForStylePath("Mine/Green"));
 
 					Assert.Throws<ArgumentException>(() => manager.SaveLabelTemplate(new LabelTemplate(null, "Mine/Green")));
-				}
-			}
-			finally
-			{
-				Directory.Delete(folder, true);
-			}
-		}
 
-		// A custom style saved again under a new title is found by its new path; a deleted style gives way to the new one
-		// of the same path.
-		[Fact]
-		public void VisualMarkupFindsCustomStylesByTheirCurrentPath()
-		{
-			string folder = Path.Combine(Path.GetTempPath(), "dlC-styles-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(folder);
-			try
-			{
-				User user;
-				using (var users = new UserManager(Directory.CreateDirectory(Path.Combine(folder, "users")).FullName))
-					user = users.CreateNewUser("lx-1", "local");
-				using (var manager = new VisualMarkupManager(user, folder))
-				{
+					// A custom style saved again under a new title is found by its new path; a deleted style gives way to the new
+					// one of the same path.
 					var markup = new TextEffectResourceMarkup { TextEffect = TextEffect.Highlight };
 					manager.CreateOrUpdateCustomStyle(new VisualMarkupCustomStyle("s1", "Mine", "Yellow", null, markup));
 					var gold = new VisualMarkupCustomStyle("s1", "Mine", "Gold", null, markup);
