@@ -1100,17 +1100,13 @@ namespace Sytato.Utility.Windows
                }
                finally
                {
-                  DeleteObject(hBitmap);
+                  UnsafeNativeMethods.DeleteObject(hBitmap);
                }
             }
          }
 
          return null;
       }
-
-      [DllImport("gdi32.dll")]
-      [return: MarshalAs(UnmanagedType.Bool)]
-      private static extern bool DeleteObject(IntPtr hObject);
 
       [CanBeNull]
       private static BitmapSource CreateThreadSafeCopyWithDpi([NotNull]BitmapSource bitmap, double fDpiX, double fDpiY)

@@ -464,8 +464,8 @@ namespace Sytato.Utility.Windows.Controls
 						rect.right - rect.left, rect.bottom - rect.top);
 
 					NativeMethods.CombineRgn(rgnTarget, rgnRect, rgnRoundRect, NativeMethods.COMBINERGN.OR);
-					DeleteObject(rgnRect);
-					DeleteObject(rgnRoundRect);
+					NativeMethods.DeleteObject(rgnRect);
+					NativeMethods.DeleteObject(rgnRoundRect);
 
 					NativeMethods.SetWindowRgn(hwnd, rgnTarget, NativeMethods.IsWindowVisible(hwnd));
 				}
@@ -1025,10 +1025,6 @@ namespace Sytato.Utility.Windows.Controls
 				}
 			}
 		}
-
-		[DllImport("gdi32.dll")]
-		[return: MarshalAs(UnmanagedType.Bool)]
-		private static extern bool DeleteObject(IntPtr hObject);
 
 		private static WindowState GetNativeWindowState(IntPtr hwnd)
 		{

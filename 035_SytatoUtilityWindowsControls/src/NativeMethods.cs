@@ -324,6 +324,10 @@ namespace Sytato.Utility.Windows.Controls
 		[DllImport("gdi32.dll")]
 		public static extern int CombineRgn(IntPtr hrgnDest, IntPtr hrgnSrc1, IntPtr hrgnSrc2, COMBINERGN fnCombineMode);
 
+		[DllImport("gdi32.dll")]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool DeleteObject(IntPtr hObject);
+
 		[DllImport("dwmapi.dll")]
 		public static extern int DwmExtendFrameIntoClientArea(IntPtr hWnd, ref MARGINS pMarInset);
 
