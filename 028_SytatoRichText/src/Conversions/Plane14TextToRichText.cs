@@ -77,14 +77,14 @@ namespace Sytato.RichText.Conversions
 			}
 
 			// Handle the substring after the last language-containing match.
-			int nLength2 = strText.Length;
-			if (nMatchBoundary < nLength2)
+			int nTextLength = strText.Length;
+			if (nMatchBoundary < nTextLength)
 			{
-				RichTextRun run2 = new RichTextRun {
+				RichTextRun runTail = new RichTextRun {
 					Language = ToLanguageName(strLanguage),
-					Text = strText.Substring(nMatchBoundary, nLength2 - nMatchBoundary)
+					Text = strText.Substring(nMatchBoundary, nTextLength - nMatchBoundary)
 				};
-				yield return run2;
+				yield return runTail;
 			}
 		}
 
