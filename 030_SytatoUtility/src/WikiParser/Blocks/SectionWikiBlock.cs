@@ -169,8 +169,8 @@ namespace Sytato.Utility.WikiParser.Blocks
 				{
 					// Inner blocks are closed from innermost outward, then the matched section,
 					// and parsing resumes at that section's parent.
-					for (var block2 = Parent; block2 != blockFound; block2 = block2.Parent)
-						block2.Close();
+					for (var blockInner = Parent; blockInner != blockFound; blockInner = blockInner.Parent)
+						blockInner.Close();
 					blockFound.Close();
 					return blockFound.Parent;
 				}

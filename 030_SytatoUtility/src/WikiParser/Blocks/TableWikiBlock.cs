@@ -92,8 +92,8 @@ namespace Sytato.Utility.WikiParser.Blocks
 				// Close all blocks up until the parent table
 				if (ancestor != null)
 				{
-					for (var block2 = Parent; block2 != ancestor; block2 = block2.Parent)
-						block2.Close();
+					for (var blockInner = Parent; blockInner != ancestor; blockInner = blockInner.Parent)
+						blockInner.Close();
 					// Handle the table row in the parent table
 					return ancestor.HandleLine(line);
 				}
