@@ -16,11 +16,11 @@ namespace Sytato.Utility.ViewModels
         /// <summary>
         /// Delegated when zoom in is requested 
         /// </summary>
-        public event EventHandler ZoomInRequested = (param0, param1) => { };
+        public event EventHandler ZoomInRequested = (sender, e) => { };
         /// <summary>
         /// Delegated when zoom out is requested
         /// </summary>
-        public event EventHandler ZoomOutRequested = (param0, param1) => { };
+        public event EventHandler ZoomOutRequested = (sender, e) => { };
 
         /// <summary>
         ///  Method to signal zoom in requested event.
