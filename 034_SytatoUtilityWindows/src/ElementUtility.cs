@@ -492,7 +492,7 @@ public static class ElementUtility
             MenuItem mi = new MenuItem();
             mi.Header = strMenuText;
             mi.SetValue(PerformsSaveImageAsProperty, true);
-            mi.Click += (param0, param1) => { TrySaveAsImage(target); };
+            mi.Click += (sender, e) => { TrySaveAsImage(target); };
             // d must be a FrameworkElement, or this cast throws InvalidCastException.
             var element = (FrameworkElement)d;
             if (element.ContextMenu == null)
@@ -574,7 +574,7 @@ public static class ElementUtility
             mi.SetValue(PerformsCopyToClipboardProperty, true);
             // If the clipboard copy fails, the user is offered a save instead, so the command
             // still gives a result.
-            mi.Click += (param0, param1) => 
+            mi.Click += (sender, e) => 
                 { if (!ClipboardUtility.TrySetUIElementAsImage(target)) TrySaveAsImage(target); };
             var element = (FrameworkElement)d;
             if (element.ContextMenu == null)

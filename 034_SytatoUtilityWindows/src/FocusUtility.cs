@@ -84,7 +84,7 @@ namespace Sytato.Utility.Windows
 			Log.Debug("Adding handler to {0}", element);
 			// The handler closes over the element, so it must be removed on unload to avoid
 			// keeping unloaded elements alive through the notifier.
-			EventHandler<NotifyEventArgs> handler = (param0, param1) => FocusNotifier_FocusRequested(element);
+			EventHandler<NotifyEventArgs> handler = (sender, e) => FocusNotifier_FocusRequested(element);
 			FocusNotifier notifier = GetFocusNotifier(element);
 			notifier.Notify += handler;
 			// The Scope holds the unsubscribe action, kept on the element so unload or replacement

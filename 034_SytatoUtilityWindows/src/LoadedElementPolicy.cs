@@ -28,8 +28,8 @@ namespace Sytato.Utility.Windows
         {
             // Null callbacks are replaced with empty actions, so ElementLoaded and ElementUnloaded
             // never need a null check.
-            m_fnLoaded = fnLoaded ?? (param0 => {});
-            m_fnUnloaded = fnUnloaded ?? (param0 => {});
+            m_fnLoaded = fnLoaded ?? (element => {});
+            m_fnUnloaded = fnUnloaded ?? (element => {});
         }
 
         /// <summary>

@@ -159,7 +159,7 @@ namespace Sytato.Utility.Windows
 					mi.SetValue(MicrosoftOfficeUtility.PerformsSendToPowerPointProperty, true);
 					// The handler captures target, so the click sends the element as it looks at
 					// click time rather than when the menu was built.
-					mi.Click += (param0, param1) => CopyPasteUIElementToPowerPoint(target);
+					mi.Click += (sender, e) => CopyPasteUIElementToPowerPoint(target);
 
 					FrameworkElement fe = (FrameworkElement) d;
 					if (null == fe.ContextMenu)

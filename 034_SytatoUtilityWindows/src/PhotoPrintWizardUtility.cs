@@ -76,7 +76,7 @@ namespace Sytato.Utility.Windows
 					Header = strMenuText,
 				};
 				item.SetValue(CreatesPrintPhotoWizardProperty, true);
-				item.Click += (param0, param1) =>
+				item.Click += (sender, e) =>
 				{
 					BitmapSource source;
 					// Uses the existing layout when the control has been measured; otherwise the

@@ -84,17 +84,17 @@ namespace Sytato.Utility.Windows
             Int32 nWidth = bitmap.PixelWidth;
             Int32 nHeight = bitmap.PixelHeight;
 
-            var source2 = new FormatConvertedBitmap();
-            source2.BeginInit();
-            source2.Source = bitmap;
-            source2.DestinationFormat = format;
-            source2.EndInit();
+            var rgbBitmap = new FormatConvertedBitmap();
+            rgbBitmap.BeginInit();
+            rgbBitmap.Source = bitmap;
+            rgbBitmap.DestinationFormat = format;
+            rgbBitmap.EndInit();
 
-            var nStride = BitmapSourceUtility.GetStride(source2);
+            var nStride = BitmapSourceUtility.GetStride(rgbBitmap);
             var abyNewImage = new Byte[nStride * nHeight];
             var abyOldImage = new Byte[nStride * nHeight];
 
-            source2.CopyPixels(abyOldImage, nStride, 0);
+            rgbBitmap.CopyPixels(abyOldImage, nStride, 0);
 
             // Padding bytes at row ends are also processed, which is harmless since they are not
             // displayed.

@@ -309,9 +309,9 @@ namespace Sytato.Utility.Windows
 		{
 			if (bIncludeSelf)
 			{
-				T t0 = obj as T;
-				if (t0 != null && (fnTest == null || fnTest(t0)))
-					yield return t0;
+				T tSelf = obj as T;
+				if (tSelf != null && (fnTest == null || fnTest(tSelf)))
+					yield return tSelf;
 			}
 			foreach (DependencyObject dChild in GetChildren(obj))
 			{
@@ -324,9 +324,9 @@ namespace Sytato.Utility.Windows
 		{
 			if (bIncludeSelf)
 			{
-				T t0 = obj as T;
-				if (t0 != null && (fnTest == null || fnTest(t0)))
-					yield return t0;
+				T tSelf = obj as T;
+				if (tSelf != null && (fnTest == null || fnTest(tSelf)))
+					yield return tSelf;
 			}
 
 			Queue<DependencyObject> queueBreadthSearch = new Queue<DependencyObject>();

@@ -30,12 +30,12 @@ namespace Sytato.Utility.Windows.Printing
 		{
 			// Maps this paginator's 0-based page number onto the inner one. For example, PageFrom
 			// 3 and page 0 give inner page 2.
-			int num = this.m_range.PageFrom + pageNumber - 1;
-			if (num >= this.m_paginator.PageCount)
+			int innerPageNumber = this.m_range.PageFrom + pageNumber - 1;
+			if (innerPageNumber >= this.m_paginator.PageCount)
 			{
 				return null;
 			}
-			return this.m_paginator.GetPage(num);
+			return this.m_paginator.GetPage(innerPageNumber);
 		}
 
 		public override bool IsPageCountValid
