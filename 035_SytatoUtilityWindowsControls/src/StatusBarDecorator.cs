@@ -231,13 +231,13 @@ namespace Sytato.Utility.Windows.Controls
 					}
 					break;
 				case UpdateStatusTextReason.CursorOver:
-					var inputElement2 = dSource as IInputElement;
+					var mouseOverElement = dSource as IInputElement;
 					// Text is shown only while the mouse is still over the element; leaving it
 					// clears the text.
-					if (inputElement2 != null && inputElement2.IsMouseOver)
+					if (mouseOverElement != null && mouseOverElement.IsMouseOver)
 					{
 						SetStatusText(strStatusText);
-						MouseEventHandler mouseHandler = (param0, param1) => SetStatusText(string.Empty);
+						MouseEventHandler mouseHandler = (s, e) => SetStatusText(string.Empty);
 						ElementUtility.AddHandler(dSource, Mouse.MouseLeaveEvent, mouseHandler);
 						m_scopeWatching = Scope.Create(() => ElementUtility.RemoveHandler(dSource, Mouse.MouseLeaveEvent, mouseHandler));
 					}

@@ -335,9 +335,9 @@ namespace Sytato.Utility.Windows.Controls
 			{
 				foreach (ListItem item in list.ListItems)
 				{
-					foreach (RichTextElement item2 in ConvertListItem(item, converterSettings))
+					foreach (RichTextElement convertedItem in ConvertListItem(item, converterSettings))
 					{
-						yield return item2;
+						yield return convertedItem;
 					}
 				}
 			}
@@ -566,9 +566,9 @@ namespace Sytato.Utility.Windows.Controls
 			{
 				foreach (Block block in item.Blocks)
 				{
-					foreach (RichTextElement item2 in ConvertBlock(block, converterSettings))
+					foreach (RichTextElement convertedItem in ConvertBlock(block, converterSettings))
 					{
-						yield return item2;
+						yield return convertedItem;
 					}
 				}
 			}

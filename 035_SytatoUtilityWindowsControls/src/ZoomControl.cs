@@ -347,22 +347,22 @@ namespace Sytato.Utility.Windows.Controls
                 // 0.333, 1, 1.333 and 2.
                 var first = dblCollection[ 0 ];
                 var last = dblCollection[ dblCollection.Count - 1 ];
-                var enumerator2 = dblCollection.GetEnumerator();
-                while( enumerator2.MoveNext() )
+                var levelValueEnumerator = dblCollection.GetEnumerator();
+                while( levelValueEnumerator.MoveNext() )
                 {
-                    if( enumerator2.Current < 1 )
+                    if( levelValueEnumerator.Current < 1 )
                     {
                         // If the smallest level is 1 or higher this branch is never reached, so
                         // the division by 1 - first only runs when first is below 1.
-                        Ticks.Add( ( enumerator2.Current - first ) / ( 1 - first ) );
+                        Ticks.Add( ( levelValueEnumerator.Current - first ) / ( 1 - first ) );
                     }
-                    else if( enumerator2.Current > 1 )
+                    else if( levelValueEnumerator.Current > 1 )
                     {
-                        Ticks.Add( ( enumerator2.Current - 1 ) / ( last - 1 ) + 1 );
+                        Ticks.Add( ( levelValueEnumerator.Current - 1 ) / ( last - 1 ) + 1 );
                     }
                     else
                     {
-                        Ticks.Add( enumerator2.Current );
+                        Ticks.Add( levelValueEnumerator.Current );
                     }
                 }
 
