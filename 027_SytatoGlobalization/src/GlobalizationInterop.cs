@@ -300,7 +300,7 @@ namespace Sytato.Globalization
                         return TextScript.Universal;
                 }
 
-                TextScript script2 = GetTextScript(s, nIndex);
+                TextScript charScript = GetTextScript(s, nIndex);
 
                 // The very quick three cases below:
                 // 1) if it is a character with no script (diacriticals, punctuation marks, accents),
@@ -308,25 +308,25 @@ namespace Sytato.Globalization
                 // 3) if the script is the one we are already on,
                 // just move on.
 
-                if (script2 <= TextScript.Common || script == script2)
+                if (charScript <= TextScript.Common || script == charScript)
                     continue;
 
 				// The first character with a real script sets the script for the rest of the
 				// string.
 				if (script == TextScript.Common)
 				{
-					script = script2;
+					script = charScript;
 					continue;
 				}
 
                 // Latin is considered a wild card -- it adopts the other script of the text.
 
-                if (script2 == TextScript.Latin)
+                if (charScript == TextScript.Latin)
                     continue;
                 // Latin seen first is replaced by a later non-Latin script, so "abc αβγ" yields
                 // Greek, not Universal.
                 if (script == TextScript.Latin)
-                    script = script2;
+                    script = charScript;
                 else
                     return TextScript.Universal;
             }
