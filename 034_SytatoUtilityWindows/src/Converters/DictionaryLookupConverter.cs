@@ -87,15 +87,15 @@ namespace Sytato.Utility.Windows.Converters
 			if (value == null)
 				return null;
 
-			object value2;
+			object mappedValue;
 			// A found key wins even when its stored value is null; only a missing key falls
 			// through to DefaultKey.
-			if (m_dict.TryGetValue(value, out value2))
-				return value2;
+			if (m_dict.TryGetValue(value, out mappedValue))
+				return mappedValue;
 
 			if (m_objDefaultKey != null)
-				if (m_dict.TryGetValue(m_objDefaultKey, out value2))
-					return value2;
+				if (m_dict.TryGetValue(m_objDefaultKey, out mappedValue))
+					return mappedValue;
 
 			return null;
 		}
