@@ -215,9 +215,9 @@ namespace Sytato.Utility.Windows.Controls
       // For 100 vs 100.00000000000003 the delta is about 4.7e-14, so the two count as close.
       double delta = (Math.Abs(f1) + Math.Abs(f2) + 10.0) * 2.2204460492503131E-16;
 
-      double delta2 = Math.Abs(f1 - f2);
+      double difference = Math.Abs(f1 - f2);
 
-      bool bResult = delta2 < delta;
+      bool bResult = difference < delta;
 
       return bResult;
     }

@@ -1168,9 +1168,9 @@ namespace Sytato.Utility.Windows.Controls
 			}
 
 			// Must be +1, or caption won't be visible.
-			double fHeight2 = SystemParameters.CaptionHeight + 1;
-			Log.Debug("CaptionHeight coerced to default {0}", fHeight2);
-			return fHeight2;
+			double fDefaultHeight = SystemParameters.CaptionHeight + 1;
+			Log.Debug("CaptionHeight coerced to default {0}", fDefaultHeight);
+			return fDefaultHeight;
 		}
 
 		private void ExtraGlassThicknessChanged(Thickness thicknessOld, Thickness thicknessNew)

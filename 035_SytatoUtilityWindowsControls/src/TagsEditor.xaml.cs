@@ -167,7 +167,7 @@ namespace Sytato.Utility.Windows.Controls
         if (!string.IsNullOrEmpty(run.Text))
         {
           string[] strArray = run.Text.Split(new string[] { OurResources.TagsEditorSeparator }, StringSplitOptions.RemoveEmptyEntries);
-          var tags = from s in strArray select s.Trim() into s2 where !string.IsNullOrEmpty(s2) select s2;
+          var tags = from s in strArray select s.Trim() into strTag where !string.IsNullOrEmpty(strTag) select strTag;
           listTags.AddRange(tags);
         }
       }

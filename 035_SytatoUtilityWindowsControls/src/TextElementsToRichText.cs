@@ -158,10 +158,10 @@ namespace Sytato.Utility.Windows.Controls
 				{
 					// element.Language is the effective value, so a language inherited from an
 					// ancestor also produces the wrapper.
-					XmlLanguage language2 = element.Language;
-					if (language2 != null)
+					XmlLanguage xmlLanguage = element.Language;
+					if (xmlLanguage != null)
 					{
-						explicitLanguage = new LanguageName(language2.IetfLanguageTag);
+						explicitLanguage = new LanguageName(xmlLanguage.IetfLanguageTag);
 						isExplicitLanguageDefinition = true;
 					}
 				}
@@ -637,10 +637,10 @@ namespace Sytato.Utility.Windows.Controls
 			}
 			else
 			{
-				XmlLanguage language2 = DependencyObjectUtility.CastLocalValue<XmlLanguage>(element, FrameworkElement.LanguageProperty);
-				if (language2 != null)
+				XmlLanguage xmlLanguage = DependencyObjectUtility.CastLocalValue<XmlLanguage>(element, FrameworkElement.LanguageProperty);
+				if (xmlLanguage != null)
 				{
-					content.Language = new LanguageName(language2.IetfLanguageTag);
+					content.Language = new LanguageName(xmlLanguage.IetfLanguageTag);
 				}
 			}
 
