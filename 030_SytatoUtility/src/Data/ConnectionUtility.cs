@@ -113,8 +113,7 @@ namespace Sytato.Utility.Data
             // The command is disposed once the count of affected rows is returned.
             using (IDbCommand cmd = CreateCommand(conn, strText, aobjParameterNamesAndValues))
             {
-                int result = cmd.ExecuteNonQuery();
-                return result;
+                return cmd.ExecuteNonQuery();
             }
         }
 
@@ -146,8 +145,7 @@ namespace Sytato.Utility.Data
             // and must dispose it.
             using (IDbCommand cmd = CreateCommand(conn, strText, aobjParameterNamesAndValues))
             {
-                IDataReader result = cmd.ExecuteReader();
-                return result;
+                return cmd.ExecuteReader();
             }
         }
 
@@ -159,8 +157,7 @@ namespace Sytato.Utility.Data
                 object value = cmd.ExecuteScalar();
                 // The raw scalar, which may be null or DBNull, is converted by
                 // DataReaderUtility.CastValue.
-                T result = DataReaderUtility.CastValue<T>(value);
-                return result;
+                return DataReaderUtility.CastValue<T>(value);
             }
         }
 
