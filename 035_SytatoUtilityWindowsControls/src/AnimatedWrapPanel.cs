@@ -217,9 +217,7 @@ namespace Sytato.Utility.Windows.Controls
 
       double difference = Math.Abs(f1 - f2);
 
-      bool bResult = difference < delta;
-
-      return bResult;
+      return difference < delta;
     }
 
     void CompositionTarget_Rendering(object sender, EventArgs e)

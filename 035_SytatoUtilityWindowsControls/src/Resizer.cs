@@ -174,8 +174,7 @@ namespace Sytato.Utility.Windows.Controls
 		{
 			// Returns null unless the logical parent of this visual root is a Popup.
 			var elemParent = VisualTreeUtility.GetRoot(this);
-			Popup popup = LogicalTreeHelper.GetParent(elemParent) as Popup;
-			return popup;
+			return LogicalTreeHelper.GetParent(elemParent) as Popup;
 		}
 
 		private static void IsPopupResizer_Changed(object sender, DependencyPropertyChangedEventArgs e)

@@ -483,8 +483,7 @@ namespace Sytato.Utility.Windows.Controls
                 // once, in ascending order of value.
                 var sortedZoomLevels = Algorithms.Sort( ZoomLevels );
                 var collSortedLevelsNoDups = Algorithms.RemoveDuplicates( sortedZoomLevels );
-                var enumerator = collSortedLevelsNoDups.GetEnumerator();
-                return enumerator;
+                return collSortedLevelsNoDups.GetEnumerator();
             }
             return null;
         }
