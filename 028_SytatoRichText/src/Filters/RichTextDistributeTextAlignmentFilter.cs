@@ -45,7 +45,7 @@ namespace Sytato.RichText.Filters
                             textAlignment = (sub ?? block).TextAlignment;
 
                             // Don't worry about sections that have no text alignment since by default there is no propogation behavior for text alignment
-                            (sub ?? (sub = (RichTextBlock)block.Clone())).TextAlignment = null;
+                            (sub ?? (sub = block.Clone())).TextAlignment = null;
                         }
                         
                         // Pushed for every start element, so the end element's pop stays balanced.

@@ -61,7 +61,7 @@ namespace Sytato.RichText.Filters
 					// was.
 					if (elemParent != null)
 					{
-						elemRich = (RichTextElement) elemRich.Clone();
+						elemRich = elemRich.Clone();
 						elemRich.InheritFrom(elemParent);
 					}
 
