@@ -142,12 +142,12 @@ namespace Sytato.Utility.Windows
 		public static T FindAncestor<T>(this DependencyObject obj) where T : DependencyObject
 		{
 			// The walk starts at the parent, so obj itself never matches; a null obj gives null.
-			return (T)FindAncestorOrSelf<T>(GetParent(obj));
+			return FindAncestorOrSelf<T>(GetParent(obj));
 		}
 
 		public static T FindAncestor<T>(this DependencyObject obj, Predicate<T> fnTest) where T : DependencyObject
 		{
-			return (T)FindAncestorOrSelf<T>(GetParent(obj), fnTest);
+			return FindAncestorOrSelf<T>(GetParent(obj), fnTest);
 		}
 
 		public static T FindDescendantOrSelf<T>(this DependencyObject obj, TreeTraversal treeTraversal) where T : DependencyObject

@@ -20,7 +20,7 @@ namespace Sytato.Utility.Windows.Panels
 			"ItemsPerLine",
 			typeof(int),
 			typeof(WrapGrid),
-			new UIPropertyMetadata((int)0));
+			new UIPropertyMetadata(0));
 
 		public static readonly DependencyProperty OrientationProperty = DependencyProperty.Register(
 			"Orientation",

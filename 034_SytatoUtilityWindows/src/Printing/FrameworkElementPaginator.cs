@@ -175,7 +175,7 @@ namespace Sytato.Utility.Windows.Printing
 					// remaining page is used.
 					var fGoodPageBreakPointEndingHere =
 						(from fValue in (element.Visual as FrameworkElement == null ? new List<double>() :
-										 ((FrameworkElement)element.Visual).FindDescendants<FrameworkElement>(TreeTraversal.ParentFirst, GetAllowPageBreak).Select(child => child.TransformToAncestor((Visual)element.Visual).Transform(new Point())).Select(pos => IsVertical ? pos.Y + ((FrameworkElement)element.Visual).Margin.Top : pos.X + ((FrameworkElement)element.Visual).Margin.Left).Append(fElementLength).Distinct().Order().ToList())
+										 ((FrameworkElement)element.Visual).FindDescendants<FrameworkElement>(TreeTraversal.ParentFirst, GetAllowPageBreak).Select(child => child.TransformToAncestor(element.Visual).Transform(new Point())).Select(pos => IsVertical ? pos.Y + ((FrameworkElement)element.Visual).Margin.Top : pos.X + ((FrameworkElement)element.Visual).Margin.Left).Append(fElementLength).Distinct().Order().ToList())
 						 where fValue >= (fOurOffsetCopyForLambda + minimumWidowSize) && fValue <= (fOurOffsetCopyForLambda + fPageLengthRemainingCopyForLambda)
 						 select (double?)fValue).LastOrDefault();
 
