@@ -108,15 +108,15 @@ namespace Sytato.Utility.Windows.Controls
 		}
 
 		public object NextResultButtonToolTip {
-			get { return (object)GetValue(NextResultButtonToolTipProperty); }
+			get { return GetValue(NextResultButtonToolTipProperty); }
 			set { SetValue(NextResultButtonToolTipProperty, value); }
 		}
 		public object PreviousResultButtonToolTip {
-			get { return (object)GetValue(PreviousResultButtonToolTipProperty); }
+			get { return GetValue(PreviousResultButtonToolTipProperty); }
 			set { SetValue(PreviousResultButtonToolTipProperty, value); }
 		}
 		public object ClearTextButtonToolTip {
-			get { return (object)GetValue(ClearTextButtonToolTipProperty); }
+			get { return GetValue(ClearTextButtonToolTipProperty); }
 			set { SetValue(ClearTextButtonToolTipProperty, value); }
 		}
 
