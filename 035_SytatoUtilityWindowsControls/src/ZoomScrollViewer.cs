@@ -1275,7 +1275,7 @@ namespace Sytato.Utility.Windows.Controls
             Rect rectChild = GetChildRect(m_sizeViewport, child);
 
             // Clamp to a fit of full size if near that threshold (but not crossing it).
-            if (1 - fCurrentValue > c_fEpsilon && 1 - fTargetValue < -.001)
+            if (1 - fCurrentValue > c_fEpsilon && 1 - fTargetValue < -c_fEpsilon)
             {
                 fTargetValue = 1;
             }
