@@ -413,7 +413,7 @@ namespace Torbevex.NotesApi.Core
 			// committed note.
 			if (updateAnchors)
 			{
-				// update the anchors immediately in Desktop because it doesn't support retries (issue #473)
+				// update the anchors immediately in Desktop because it doesn't support retries
 				var queryResultSetTimeout = m_apiKind == NotesApiKind.Desktop ? CancellationToken.None : cancellationToken;
 				await UpdateAnchorsAsync(new UpdateAnchorsSettings { NoteIds = new[] { externalId } }, queryResultSetTimeout).ConfigureAwait(false);
 			}
