@@ -414,8 +414,8 @@ namespace Torbevex.NotesApi.Core
 			if (updateAnchors)
 			{
 				// update the anchors immediately in Desktop because it doesn't support retries
-				var queryResultSetTimeout = m_apiKind == NotesApiKind.Desktop ? CancellationToken.None : cancellationToken;
-				await UpdateAnchorsAsync(new UpdateAnchorsSettings { NoteIds = new[] { externalId } }, queryResultSetTimeout).ConfigureAwait(false);
+				var updateAnchorsCancellationToken = m_apiKind == NotesApiKind.Desktop ? CancellationToken.None : cancellationToken;
+				await UpdateAnchorsAsync(new UpdateAnchorsSettings { NoteIds = new[] { externalId } }, updateAnchorsCancellationToken).ConfigureAwait(false);
 			}
 
 			if (note != null)
@@ -866,9 +866,9 @@ namespace Torbevex.NotesApi.Core
 				foreach (var noteId in notesWithStyle.NoteIds)
 				{
 					// includeHidden lets the change reach notes that normal lookups hide.
-					var request2 = await CreateOrEditNoteAsync(noteId, editNotesRequest, Array.Empty<NoteField>(), NoteAnchorSettings.None, true, cancellationToken).ConfigureAwait(false);
-					if (request2.IsFailure)
-						Log.Warn("Note style change failed on note {0}. old={1} new={2} error={3}", noteId, change.Old, change.New, request2.Error);
+					var editResult = await CreateOrEditNoteAsync(noteId, editNotesRequest, Array.Empty<NoteField>(), NoteAnchorSettings.None, true, cancellationToken).ConfigureAwait(false);
+					if (editResult.IsFailure)
+						Log.Warn("Note style change failed on note {0}. old={1} new={2} error={3}", noteId, change.Old, change.New, editResult.Error);
 				}
 			}
 
