@@ -77,8 +77,7 @@ namespace Torbevex.NotesApi.Core
 			var findNotesRequest = parseResult.Value;
 
 			var response = await m_repository.FindNotesAsync(findNotesRequest, cancellationToken).ConfigureAwait(false);
-			var findNotesResponse = await NotesCoreUtility.MapFindNotesResponseAsync(response, findNotesRequest.Locale, cancellationToken).ConfigureAwait(false);
-			return findNotesResponse;
+			return await NotesCoreUtility.MapFindNotesResponseAsync(response, findNotesRequest.Locale, cancellationToken).ConfigureAwait(false);
 		}
 
 		public async Task<ServiceResult<CreateNotesResponseDto>> CreateNotesAsync(CreateNotesRequestDto request, CancellationToken cancellationToken)
