@@ -129,11 +129,11 @@ namespace Torbevex.NotesApi.ClientData
 
 			// last_insert_rowid() now refers to the SyncItems row, so the notebook record must be
 			// read before this insert.
-			var record2 = context.QueryFirstOrDefault<SyncItemRecord>(@"
+			var syncItemRecord = context.QueryFirstOrDefault<SyncItemRecord>(@"
 					select " + s_syncItemColumnsSql + @"
 					from SyncItems s
 					where SyncItemId = last_insert_rowid();")!;
-			var syncItem = await NotesDataUtility.MapToSyncItemAsync(record2, record, m_userId, CreateNotesDataMapper(context), cancellationToken).ConfigureAwait(false);
+			var syncItem = await NotesDataUtility.MapToSyncItemAsync(syncItemRecord, record, m_userId, CreateNotesDataMapper(context), cancellationToken).ConfigureAwait(false);
 
 			// Both inserts become visible together; if mapping throws before this, the transaction
 			// is not committed.
