@@ -979,7 +979,7 @@ namespace Torbevex.NotesApi.ClientData
 
 							// Reuse an existing NoteIndicators row with this name. Otherwise
 							// insert one and use its rowid.
-							noteIndicatorId = noteIndicatorId is not null ? (int)noteIndicatorId.GetValueOrDefault() : (int)connector.QueryFirstNoCache<long>(
+							noteIndicatorId = noteIndicatorId is not null ? noteIndicatorId.GetValueOrDefault() : (int)connector.QueryFirstNoCache<long>(
 								@"insert into NoteIndicators (Name) values (@Name); select last_insert_rowid();",
 								("Name", indicator));
 

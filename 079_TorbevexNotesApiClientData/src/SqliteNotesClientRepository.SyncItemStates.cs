@@ -76,9 +76,9 @@ namespace Torbevex.NotesApi.ClientData
 							@"
 							update SyncItems set SyncState = @SyncStateSubmitError
 							where LastUploadId = @UploadId and SyncState in (@SyncStateSubmitting, @SyncStateSubmitted) and SyncDocId = @SyncDocId and Kind = @Kind;",
-							("SyncStateSubmitError", (int) SyncState.SubmitError),
-							("SyncStateSubmitting", (int) SyncState.Submitting),
-							("SyncStateSubmitted", (int) SyncState.Submitted),
+							("SyncStateSubmitError", SyncState.SubmitError),
+							("SyncStateSubmitting", SyncState.Submitting),
+							("SyncStateSubmitted", SyncState.Submitted),
 							("UploadId", uploadId),
 							("SyncDocId", syncId.DocId),
 							("Kind", syncId.Kind));
@@ -101,9 +101,9 @@ namespace Torbevex.NotesApi.ClientData
 				update SyncItems set SyncState = @SyncStateModified
 				where " + (epoch == null ? "" : "Epoch > @Epoch and") + @" (SyncState = @SyncStateSubmitted or SyncState = @SyncStateSynced);",
 						("Epoch", epoch),
-						("SyncStateModified", (int) SyncState.Modified),
-						("SyncStateSubmitted", (int) SyncState.Submitted),
-						("SyncStateSynced", (int) SyncState.Synced));
+						("SyncStateModified", SyncState.Modified),
+						("SyncStateSubmitted", SyncState.Submitted),
+						("SyncStateSynced", SyncState.Synced));
 				}
 			}
 
@@ -120,7 +120,7 @@ namespace Torbevex.NotesApi.ClientData
 				where SyncState = @SyncState
 				limit 1;
 				",
-						("SyncState", (int) SyncState.SubmitError)) != null;
+						("SyncState", SyncState.SubmitError)) != null;
 				}
 			}
 
@@ -135,7 +135,7 @@ namespace Torbevex.NotesApi.ClientData
 				where SyncState = @SyncState
 				limit 1;
 				",
-						("SyncState", (int) SyncState.DownloadError)) != null;
+						("SyncState", SyncState.DownloadError)) != null;
 				}
 			}
 
