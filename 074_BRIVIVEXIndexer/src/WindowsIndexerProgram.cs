@@ -652,7 +652,7 @@ namespace BRIVIVEX.Indexer
         /// </summary>
         protected override void ClearIndexingNotificationIconToolTip()
         {
-            SetIndexingNotificationIconToolTip((string)null);
+            SetIndexingNotificationIconToolTip(null);
         }
 
         /// <summary>
@@ -835,7 +835,7 @@ namespace BRIVIVEX.Indexer
         /// </summary>
         protected override void ClearDownloadingNotificationIconToolTip()
         {
-            SetDownloadingNotificationIconToolTip((string)null);
+            SetDownloadingNotificationIconToolTip(null);
         }
 
         /// <summary>
