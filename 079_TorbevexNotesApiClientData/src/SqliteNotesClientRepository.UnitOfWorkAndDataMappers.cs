@@ -75,7 +75,7 @@ namespace Torbevex.NotesApi.ClientData
 				// Both the update and insert paths store these values, so a row written here
 				// always ends with a null LastEditorId and SyncState 1.
 				dbItem.LastEditorId = null;
-				dbItem.SyncState = 1;
+				dbItem.SyncState = SyncState.Modified;
 
 				// A record built above has the default SyncItemId of 0, so only rows found by the
 				// join take the update path.
