@@ -607,12 +607,12 @@ namespace Lorvinix.WebBrowser
 
 		private void InjectMouseButton(Point point, CefMouseButtonType button, bool mouseUp, int clickCount)
 		{
-			CefEventFlags flag = button == CefMouseButtonType.Left ? CefEventFlags.LeftMouseButton :
+			CefEventFlags buttonFlag = button == CefMouseButtonType.Left ? CefEventFlags.LeftMouseButton :
 				button == CefMouseButtonType.Middle ? CefEventFlags.MiddleMouseButton : CefEventFlags.RightMouseButton;
 			if (mouseUp)
-				m_mouseButtons &= ~flag;
+				m_mouseButtons &= ~buttonFlag;
 			else
-				m_mouseButtons |= flag;
+				m_mouseButtons |= buttonFlag;
 
 			CefBrowserHost host = GetHost();
 			if (host != null)

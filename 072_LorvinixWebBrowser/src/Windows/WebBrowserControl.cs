@@ -451,17 +451,17 @@ namespace Lorvinix.WebBrowser.Windows
         /// </summary>
         private bool UpdatePixelOffset()
         {
-            var just = new Point();
+            var snappedOffset = new Point();
             if (UsesDevicePixels)
             {
-                just = TransformToDevice(just);
-                just.X = Math.Round(just.X);
-                just.Y = Math.Round(just.Y);
-                just = TransformFromDevice(just);
+                snappedOffset = TransformToDevice(snappedOffset);
+                snappedOffset.X = Math.Round(snappedOffset.X);
+                snappedOffset.Y = Math.Round(snappedOffset.Y);
+                snappedOffset = TransformFromDevice(snappedOffset);
             }
-            if (!AreClose(just, m_pixelOffset))
+            if (!AreClose(snappedOffset, m_pixelOffset))
             {
-                m_pixelOffset = just;
+                m_pixelOffset = snappedOffset;
                 return true;
             }
             return false;
@@ -547,9 +547,9 @@ namespace Lorvinix.WebBrowser.Windows
             // Exact equality first so equal infinities count as close.
             if (value1 == value2)
                 return true;
-            var num1 = value1 - value2;
+            var difference = value1 - value2;
             // Tolerance is small enough that any real change of offset still triggers a redraw.
-            return -1.53E-06 < num1 && num1 < 1.53E-06;
+            return -1.53E-06 < difference && difference < 1.53E-06;
         }
 
         private void OnLayoutUpdated(object sender, EventArgs e)
