@@ -50,7 +50,7 @@ namespace Lorvinix.TouchPoints
 		public void SendEventAsync(string eventType, string payloadKey, object payload)
 		{
 			var eventDto = CreateEvent(eventType);
-			((Dictionary<string, object>) eventDto.Data).Add(payloadKey, payload);
+			eventDto.Data.Add(payloadKey, payload);
 			SendAsync(eventDto);
 		}
 

@@ -234,7 +234,7 @@ namespace Lorvinix.WebBrowser
 				m_response = new TaskCompletionSource<JToken>();
 				// The registration is disposed on completion, so a token that fires later does not
 				// call SetCanceled on an already completed source.
-				m_cancellationRegistration = (IDisposable)cancellationToken.Register(m_response.SetCanceled);
+				m_cancellationRegistration = cancellationToken.Register(m_response.SetCanceled);
 			}
 
 			public void SetResult(JToken data)

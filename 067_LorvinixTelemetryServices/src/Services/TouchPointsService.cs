@@ -107,7 +107,7 @@ namespace Lorvinix.TelemetryServices.Services
                                                               Data = new Dictionary<string, object>()
                 };
 
-			((Dictionary<string, object>) dataPointCollectionDto.Data).Add("Operations",
+			dataPointCollectionDto.Data.Add("Operations",
 			                                from dataPoint in dataPoints
 			                                select dataPoint.ToTelemetryDataPointDto());
 

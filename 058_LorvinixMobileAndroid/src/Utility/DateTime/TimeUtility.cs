@@ -49,18 +49,18 @@ namespace Lorvinix.Mobile.Android.Utility.DateTime
 
 		public static double MillisecondsToMinutes(long milliseconds)
 		{
-			return MillisecondsToSeconds (milliseconds) / (double)c_secondsPerMinute;
+			return MillisecondsToSeconds (milliseconds) / c_secondsPerMinute;
 		}
 
 		public static double MillisecondsToHours(long milliseconds)
 		{
-			return MillisecondsToMinutes (milliseconds) / (double)c_minutesPerHour;
+			return MillisecondsToMinutes (milliseconds) / c_minutesPerHour;
 		}
 
 		public static double MillisecondsToDays(long milliseconds)
 		{
 			// Days are fixed 24-hour units; 86,400,000 ms gives 1.0.
-			return MillisecondsToHours (milliseconds) / (double)24;
+			return MillisecondsToHours (milliseconds) / 24;
 		}
     }
 }
