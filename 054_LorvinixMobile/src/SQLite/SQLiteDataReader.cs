@@ -103,13 +103,13 @@ namespace Lorvinix.Mobile.SQLite
 
             // Picks the result type from the value's stored storage class, not the declared column
             // type, so one column can yield long in one row and string in another.
-            var t = type == raw.SQLITE_INTEGER ? typeof(long) :
+            var resultType = type == raw.SQLITE_INTEGER ? typeof(long) :
                     type == raw.SQLITE_FLOAT ? typeof(double) :
                     type == raw.SQLITE_TEXT ? typeof(string) :
                     type == raw.SQLITE_BLOB ? typeof(byte[]) :
                     null;
 
-            return SQLiteConnectorUtility.GetColumn(m_statements.Current, i, t);
+            return SQLiteConnectorUtility.GetColumn(m_statements.Current, i, resultType);
         }
 
         public bool IsDBNull(int i) => raw.sqlite3_column_type(m_statements.Current, i) == raw.SQLITE_NULL;
