@@ -101,7 +101,7 @@ namespace Lorvinix.Mobile.Android {
 		/// </summary>
 		LengthConverter() {
 			m_density = 1f;
-			m_densitDpi = (int) DisplayMetricsDensity.Medium;
+			m_densityDpi = (int) DisplayMetricsDensity.Medium;
 			var windowManager = Application.Context.GetSystemService( Context.WindowService ).JavaCast<IWindowManager>();
 			var display = windowManager.DefaultDisplay;
 			Verify.IsNotNull( display );
@@ -109,7 +109,7 @@ namespace Lorvinix.Mobile.Android {
 			display.GetMetrics( metrics );
 			m_density = metrics.Density;
 			m_scaledDensity = metrics.ScaledDensity;
-			m_densitDpi = (int) metrics.DensityDpi;
+			m_densityDpi = (int) metrics.DensityDpi;
 		}
 
 		public static LengthConverter Instance {
@@ -132,7 +132,7 @@ namespace Lorvinix.Mobile.Android {
 		public int InchesToPixels( double inches ) {
 			// Adding 0.5 before truncation rounds to nearest for positive values, e.g. 0.5 inch at
 			// 320 dpi gives 160.5, stored as 160.
-			return (int) ( inches * m_densitDpi + 0.5f );
+			return (int) ( inches * m_densityDpi + 0.5f );
 		}
 
 		/// <summary>
@@ -156,7 +156,7 @@ namespace Lorvinix.Mobile.Android {
 		}
 
 		public int GetDeviceDensityDpi() {
-			return m_densitDpi;
+			return m_densityDpi;
 		}
 
 		public float GetDeviceDensity() {
@@ -196,7 +196,7 @@ namespace Lorvinix.Mobile.Android {
 		static LengthConverter s_instance;
 		readonly float m_density;
 		readonly float m_scaledDensity;
-		readonly int m_densitDpi;
+		readonly int m_densityDpi;
 	}
 
 
