@@ -103,7 +103,7 @@ namespace Lorvinix.TelemetryServices.Services
                                                           {
                                                               EventType = "Telemetry",
                                                               RegistrationId = deviceRegistrationId,
-                                                              UserId = anonymizeUser ? -99 : (int?) null,
+                                                              UserId = anonymizeUser ? TelemetryConstants.AnonymizeEventUser : (int?) null,
                                                               Data = new Dictionary<string, object>()
                 };
 
