@@ -54,12 +54,12 @@ namespace Lorvinix.Mobile.Android.Views {
 				var serializedFragments = savedInstanceState.GetStringArrayList( c_fragmentStackKey );
 				// The saved list runs oldest first, so pushing in order restores the newest
 				// fragment on top.
-				foreach ( var keyAndValue in serializedFragments ) {
-					var fragment = ChildFragmentManager.FindFragmentByTag( keyAndValue );
+				foreach ( var key in serializedFragments ) {
+					var fragment = ChildFragmentManager.FindFragmentByTag( key );
 					if ( fragment != null ) {
-						m_fragments.Push( Tuple.Create( keyAndValue, fragment ) );
+						m_fragments.Push( Tuple.Create( key, fragment ) );
 					} else {
-						Log.Error( "Couldn't find fragment for tag {0}", keyAndValue );
+						Log.Error( "Couldn't find fragment for tag {0}", key );
 					}
 				}
 
