@@ -30,8 +30,7 @@ namespace Lorvinix.UserEvents.Client
             // haven't changed.
             var request = CreateRequest<GetEventsResponse>("events")
               .WithIfNoneMatch(eTag);
-            var response = request.GetResponse();
-            return response;
+            return request.GetResponse();
         }
 
         public RaiseEventsResponse RaiseEvents(UserEventsToRaiseDto userEventsToRaise)
@@ -39,8 +38,7 @@ namespace Lorvinix.UserEvents.Client
             var request = CreateRequest<RaiseEventsResponse>("raise")
               .WithPostMethod()
               .WithJsonContent(userEventsToRaise, m_jsonOutputSettings);
-            var response = request.GetResponse();
-            return response;
+            return request.GetResponse();
         }
 
         /// <summary>
