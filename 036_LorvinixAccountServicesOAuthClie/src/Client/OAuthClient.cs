@@ -532,15 +532,13 @@ namespace Lorvinix.AccountServices.OAuth.Client.Client
             // signature that no longer matches.
             httpHeaders["Authorization"] = CreateAuthorizationHeader(uri, method, signatureKind);
 
-            var request = new AutoWebServiceRequest<TResponse>(uri)
+            return new AutoWebServiceRequest<TResponse>(uri)
             {
                 Settings = m_requestSettings,
                 JsonInputSettings = m_jsonInputSettings,
                 AdditionalHeaders = httpHeaders,
                 Method = method
             };
-
-            return request;
         }
 
         // Maps the signature kind enum to the appropriate function to create an authorization header and create it
