@@ -36,7 +36,7 @@ namespace Lorvinix.AccountServices.V1.Client
 			// The object array lists name/value pairs in order: name, value, name, value. A name
 			// that appears in braces in the path template fills that path segment. Keep the pairs
 			// even, because one missing value shifts every later name onto the wrong value.
-			var request = CreateRequest<GetMembershipAccountIdsResponse>(
+			return CreateRequest<GetMembershipAccountIdsResponse>(
 				HttpMethod.Get,
 				"admin/accounts/{accountId}/memberships/accountids",
 				new object[]
@@ -46,7 +46,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"offset", offset,
 					"limit", limit,
 				});
-			return request;
 		}
 
 		/// <summary>
@@ -86,7 +85,7 @@ namespace Lorvinix.AccountServices.V1.Client
 			int? count = null,
 			string membershipKind = null)
 		{
-			var request = CreateRequest<GetUserMembershipsAsAdminResponse>(
+			return CreateRequest<GetUserMembershipsAsAdminResponse>(
 				HttpMethod.Get,
 				"admin/users/{userId}/memberships",
 				new object[]
@@ -96,7 +95,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"start", start,
 					"count", count,
 				});
-			return request;
 		}
 
 		/// <summary>
@@ -123,7 +121,7 @@ namespace Lorvinix.AccountServices.V1.Client
 			int groupId,
 			int membershipId)
 		{
-			var request = CreateRequest<DeleteMembershipAsAdminResponse>(
+			return CreateRequest<DeleteMembershipAsAdminResponse>(
 				HttpMethod.Delete,
 				"admin/groups/{groupId}/memberships/{membershipId}",
 				new object[]
@@ -131,7 +129,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"groupId", groupId,
 					"membershipId", membershipId,
 				});
-			return request;
 		}
 
 		/// <summary>
@@ -157,7 +154,7 @@ namespace Lorvinix.AccountServices.V1.Client
 			int eventId,
 			int membershipId)
 		{
-			var request = CreateRequest<DeleteMembershipAsAdminResponse>(
+			return CreateRequest<DeleteMembershipAsAdminResponse>(
 				HttpMethod.Delete,
 				"admin/events/{eventId}/memberships/{membershipId}",
 				new object[]
@@ -165,7 +162,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"eventId", eventId,
 					"membershipId", membershipId,
 				});
-			return request;
 		}
 
         #endregion
@@ -200,7 +196,7 @@ namespace Lorvinix.AccountServices.V1.Client
 			int? count = null,
 			string requestKind = null)
 		{
-			var request = CreateRequest<GetRequestsForUserAsAdminResponse>(
+			return CreateRequest<GetRequestsForUserAsAdminResponse>(
 				HttpMethod.Get,
 				"admin/users/{userId}/requests",
 				new object[]
@@ -210,7 +206,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"count", count,
 					"requestKind", requestKind,
 				});
-			return request;
 		}
 
 		/// <summary>
@@ -238,7 +233,7 @@ namespace Lorvinix.AccountServices.V1.Client
 			int? start = null,
 			int? count = null)
 		{
-			var request = CreateRequest<GetRequestsForGroupAsAdminResponse>(
+			return CreateRequest<GetRequestsForGroupAsAdminResponse>(
 				HttpMethod.Get,
 				"admin/groups/{groupId}/requests",
 				new object[]
@@ -247,7 +242,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"start", start,
 					"count", count,
 				});
-			return request;
 		}
 
 		public GetRequestsForEventAsAdminResponse GetRequestsForEventAsAdmin(
@@ -272,7 +266,7 @@ namespace Lorvinix.AccountServices.V1.Client
 			int? start = null,
 			int? count = null)
 		{
-			var request = CreateRequest<GetRequestsForEventAsAdminResponse>(
+			return CreateRequest<GetRequestsForEventAsAdminResponse>(
 				HttpMethod.Get,
 				"admin/events/{eventId}/requests",
 				new object[]
@@ -281,7 +275,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"start", start,
 					"count", count,
 				});
-			return request;
 		}
 
 		/// <summary>
@@ -305,7 +298,7 @@ namespace Lorvinix.AccountServices.V1.Client
 			int groupId,
 			int requestId)
 		{
-			var request = CreateRequest<ApproveRequestAsAdminResponse>(
+			return CreateRequest<ApproveRequestAsAdminResponse>(
 				HttpMethod.Post,
 				"admin/groups/{groupId}/requests/{requestId}/approve",
 				new object[]
@@ -313,7 +306,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"groupId", groupId,
 					"requestId", requestId,
 				});
-			return request;
 		}
 
 		/// <summary>
@@ -337,7 +329,7 @@ namespace Lorvinix.AccountServices.V1.Client
 			int eventId,
 			int requestId)
 		{
-			var request = CreateRequest<ApproveRequestAsAdminResponse>(
+			return CreateRequest<ApproveRequestAsAdminResponse>(
 				HttpMethod.Post,
 				"admin/events/{eventId}/requests/{requestId}/approve",
 				new object[]
@@ -345,7 +337,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"eventId", eventId,
 					"requestId", requestId,
 				});
-			return request;
 		}
 
 		/// <summary>
@@ -367,7 +358,7 @@ namespace Lorvinix.AccountServices.V1.Client
 
 		AutoWebServiceRequest<DeleteRequestAsAdminResponse> DoDeleteRequestAsAdmin(int groupId, int requestId)
 		{
-			var request = CreateRequest<DeleteRequestAsAdminResponse>(
+			return CreateRequest<DeleteRequestAsAdminResponse>(
 				HttpMethod.Delete,
 				"admin/groups/{groupId}/requests/{requestId}",
 				new object[]
@@ -375,7 +366,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"groupId", groupId,
 					"requestId", requestId,
 				});
-			return request;
 		}
 
 		public DeleteRequestAsAdminResponse DeleteRequestForEventAsAdmin(int eventId, int requestId)
@@ -393,7 +383,7 @@ namespace Lorvinix.AccountServices.V1.Client
 
 		AutoWebServiceRequest<DeleteRequestAsAdminResponse> DoDeleteRequestForEventAsAdmin(int eventId, int requestId)
 		{
-			var request = CreateRequest<DeleteRequestAsAdminResponse>(
+			return CreateRequest<DeleteRequestAsAdminResponse>(
 				HttpMethod.Delete,
 				"admin/events/{eventId}/requests/{requestId}",
 				new object[]
@@ -401,7 +391,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"eventId", eventId,
 					"requestId", requestId,
 				});
-			return request;
 		}
 
         #endregion
@@ -436,7 +425,7 @@ namespace Lorvinix.AccountServices.V1.Client
 			int userId,
 			int addressId)
 		{
-			var request = CreateRequest<GetUserAddressResponse>(
+			return CreateRequest<GetUserAddressResponse>(
 				HttpMethod.Get,
 				"users/{userId}/addresses/{addressId}",
 				new object[]
@@ -444,7 +433,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"userId", userId,
 					"addressId", addressId,
 				});
-			return request;
 		}
 		
 		public GetUserAddressResponse GetUserAddressAsAdmin(
@@ -466,7 +454,7 @@ namespace Lorvinix.AccountServices.V1.Client
 			int userId,
 			int addressId)
 		{
-			var request = CreateRequest<GetUserAddressResponse>(
+			return CreateRequest<GetUserAddressResponse>(
 				HttpMethod.Get,
 				"admin/users/{userId}/addresses/{addressId}",
 				new object[]
@@ -474,7 +462,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"userId", userId,
 					"addressId", addressId,
 				});
-			return request;
 		}
 
 		/// <summary>
@@ -495,14 +482,13 @@ namespace Lorvinix.AccountServices.V1.Client
 
 		AutoWebServiceRequest<GetUserAddressResponse> DoGetDefaultUserAddress(int userId)
 		{
-			var request = CreateRequest<GetUserAddressResponse>(
+			return CreateRequest<GetUserAddressResponse>(
 				HttpMethod.Get,
 				"users/{userId}/addresses/default",
 				new object[]
 				{
 					"userId", userId,
 				});
-			return request;
 		}
 		
 		/// <summary>
@@ -524,7 +510,7 @@ namespace Lorvinix.AccountServices.V1.Client
 		AutoWebServiceRequest<GetUserAddressesResponse> DoGetUserAddresses(
 			int userId, int? offset = null, int? limit = null)
 		{
-			var request = CreateRequest<GetUserAddressesResponse>(
+			return CreateRequest<GetUserAddressesResponse>(
 				HttpMethod.Get,
 				"users/{userId}/addresses",
 				new object[]
@@ -533,7 +519,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"offset", offset,
 					"limit", limit,
 				});
-			return request;
 		}
 
 		public GetUserAddressesResponse GetUserAddressesAsAdmin(
@@ -552,7 +537,7 @@ namespace Lorvinix.AccountServices.V1.Client
 		AutoWebServiceRequest<GetUserAddressesResponse> DoGetUserAddressesAsAdmin(
 			int userId, int? offset = null, int? limit = null)
 		{
-			var request = CreateRequest<GetUserAddressesResponse>(
+			return CreateRequest<GetUserAddressesResponse>(
 				HttpMethod.Get,
 				"admin/users/{userId}/addresses",
 				new object[]
@@ -561,7 +546,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"offset", offset,
 					"limit", limit,
 				});
-			return request;
 		}
 
 		public CreateUserAddressResponse CreateUserAddress(
@@ -711,7 +695,7 @@ namespace Lorvinix.AccountServices.V1.Client
 		AutoWebServiceRequest<DeleteUserAddressResponse> DoDeleteUserAddress(
 			int userId, int addressId)
 		{
-			var request = CreateRequest<DeleteUserAddressResponse>(
+			return CreateRequest<DeleteUserAddressResponse>(
 				HttpMethod.Delete,
 				"users/{userId}/addresses/{addressId}",
 				new object[]
@@ -719,7 +703,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"userId", userId,
 					"addressId", addressId,
 				});
-			return request;
 		}
 		
 		public DeleteUserAddressResponse DeleteUserAddressAsAdmin(
@@ -738,7 +721,7 @@ namespace Lorvinix.AccountServices.V1.Client
 		AutoWebServiceRequest<DeleteUserAddressResponse> DoDeleteUserAddressAsAdmin(
 			int userId, int addressId)
 		{
-			var request = CreateRequest<DeleteUserAddressResponse>(
+			return CreateRequest<DeleteUserAddressResponse>(
 				HttpMethod.Delete,
 				"admin/users/{userId}/addresses/{addressId}",
 				new object[]
@@ -746,7 +729,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"userId", userId,
 					"addressId", addressId,
 				});
-			return request;
 		}
 
         #endregion
@@ -772,7 +754,7 @@ namespace Lorvinix.AccountServices.V1.Client
 			int userId,
 			int phoneNumberId)
 		{
-			var request = CreateRequest<GetUserPhoneNumberResponse>(
+			return CreateRequest<GetUserPhoneNumberResponse>(
 				HttpMethod.Get,
 				"users/{userId}/phoneNumbers/{phoneNumberId}",
 				new object[]
@@ -780,7 +762,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"userId", userId,
 					"phoneNumberId", phoneNumberId,
 				});
-			return request;
 		}
 		
 		public GetUserPhoneNumberResponse GetUserPhoneNumberAsAdmin(
@@ -802,7 +783,7 @@ namespace Lorvinix.AccountServices.V1.Client
 			int userId,
 			int phoneNumberId)
 		{
-			var request = CreateRequest<GetUserPhoneNumberResponse>(
+			return CreateRequest<GetUserPhoneNumberResponse>(
 				HttpMethod.Get,
 				"admin/users/{userId}/phoneNumbers/{phoneNumberId}",
 				new object[]
@@ -810,7 +791,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"userId", userId,
 					"phoneNumberId", phoneNumberId,
 				});
-			return request;
 		}
 		
 		/// <summary>
@@ -839,7 +819,7 @@ namespace Lorvinix.AccountServices.V1.Client
 		AutoWebServiceRequest<GetUserPhoneNumbersResponse> DoGetUserPhoneNumbers(
 			int userId, string phoneNumber = null, int? offset = null, int? limit = null)
 		{
-			var request = CreateRequest<GetUserPhoneNumbersResponse>(
+			return CreateRequest<GetUserPhoneNumbersResponse>(
 				HttpMethod.Get,
 				"users/{userId}/phoneNumbers",
 				new object[]
@@ -849,7 +829,6 @@ namespace Lorvinix.AccountServices.V1.Client
 					"limit", limit,
 					"phoneNumber", phoneNumber,
 				});
-			return request;
 		}
 
 		/// <summary>

@@ -71,10 +71,9 @@ namespace Lorvinix.AccountServices.V1.Client {
             // name. The claim itself travels as the JSON body, serialized with the shared output
             // settings. Renaming the member without changing the template would leave the
             // placeholder unmatched.
-            AutoWebServiceRequest<CreateClaimGroupRequestResponse> request = CreateRequest<CreateClaimGroupRequestResponse>(HttpMethod.Post, "groups/{groupId}/claim", new {
+            return CreateRequest<CreateClaimGroupRequestResponse>(HttpMethod.Post, "groups/{groupId}/claim", new {
                 groupId
             }).WithJsonContent(claim, m_jsonOutputSettings);
-            return request;
         }
 
         /// <summary>
@@ -116,7 +115,7 @@ namespace Lorvinix.AccountServices.V1.Client {
             // status is flattened into one string the same way, then sent under its original name
             // "status".
             string statusParam = CreateArrayParameterString(status);
-            AutoWebServiceRequest<GetClaimGroupRequestsResponse> request = CreateRequest<GetClaimGroupRequestsResponse>(HttpMethod.Get, "claims", new {
+            return CreateRequest<GetClaimGroupRequestsResponse>(HttpMethod.Get, "claims", new {
                 userId,
                 groupId,
                 status = statusParam,
@@ -124,7 +123,6 @@ namespace Lorvinix.AccountServices.V1.Client {
                 offset,
                 limit,
             });
-            return request;
         }
 
         /// <summary>
@@ -152,10 +150,9 @@ namespace Lorvinix.AccountServices.V1.Client {
         AutoWebServiceRequest<AcceptClaimGroupRequestResponse> DoAcceptClaimGroupRequest(long claimId) {
             // Accepting has no body. The claim is identified only by the {claimId} route segment,
             // and claimId is a long, unlike the int ids used elsewhere.
-            AutoWebServiceRequest<AcceptClaimGroupRequestResponse> request = CreateRequest<AcceptClaimGroupRequestResponse>(HttpMethod.Post, "claims/{claimId}/accept", new {
+            return CreateRequest<AcceptClaimGroupRequestResponse>(HttpMethod.Post, "claims/{claimId}/accept", new {
                 claimId
             });
-            return request;
         }
 
         /// <summary>
@@ -181,10 +178,9 @@ namespace Lorvinix.AccountServices.V1.Client {
 
         AutoWebServiceRequest<RejectClaimGroupRequestResponse> DoRejectClaimGroupRequest(long claimId) {
             // Rejecting mirrors accepting, with a POST to the reject sub-resource and no body.
-            AutoWebServiceRequest<RejectClaimGroupRequestResponse> request = CreateRequest<RejectClaimGroupRequestResponse>(HttpMethod.Post, "claims/{claimId}/reject", new {
+            return CreateRequest<RejectClaimGroupRequestResponse>(HttpMethod.Post, "claims/{claimId}/reject", new {
                 claimId
             });
-            return request;
         }
 
         #endregion
@@ -221,12 +217,10 @@ namespace Lorvinix.AccountServices.V1.Client {
         /// storefront value.
         /// </summary>
         AutoWebServiceRequest<CreateAccountMetadataResponse> DoCreateAccountMetadata(int accountId, MetadataItemDto metadata){
-            AutoWebServiceRequest<CreateAccountMetadataResponse> creationRequest = CreateRequest<CreateAccountMetadataResponse>(HttpMethod.Post, "accounts/{accountId}/metadata", new {
+            return CreateRequest<CreateAccountMetadataResponse>(HttpMethod.Post, "accounts/{accountId}/metadata", new {
                 accountId,
                 storefront = m_storefront, // pass in as a form param when required
             }).WithJsonContent(metadata, m_jsonOutputSettings);
-
-            return creationRequest;
         }
 
         /// <summary>
@@ -258,13 +252,11 @@ namespace Lorvinix.AccountServices.V1.Client {
             // This uses PUT on the item path with both ids in the route. The body replaces the
             // item identified by metadataId under accountId, and storefront is sent the same way
             // as on create.
-            AutoWebServiceRequest<UpdateAccountMetadataResponse> creationRequest = CreateRequest<UpdateAccountMetadataResponse>(HttpMethod.Put, "accounts/{accountId}/metadata/{metadataId}", new {
+            return CreateRequest<UpdateAccountMetadataResponse>(HttpMethod.Put, "accounts/{accountId}/metadata/{metadataId}", new {
                 accountId,
                 metadataId,
                 storefront = m_storefront, // pass in as a form param when required
             }).WithJsonContent(metadata, m_jsonOutputSettings);
-
-            return creationRequest;
         }
 
         /// <summary>
@@ -294,12 +286,11 @@ namespace Lorvinix.AccountServices.V1.Client {
         {
             // Both ids fill route segments. No storefront value is sent for reads, unlike create,
             // update and delete.
-            AutoWebServiceRequest<GetAccountMetadataItemByIdResponse> request = CreateRequest<GetAccountMetadataItemByIdResponse>(HttpMethod.Get, "accounts/{accountId}/metadata/{metadataItemId}", new
+            return CreateRequest<GetAccountMetadataItemByIdResponse>(HttpMethod.Get, "accounts/{accountId}/metadata/{metadataItemId}", new
             {
                 accountId,
                 metadataItemId
             });
-            return request;
         }
 
         /// <summary>
@@ -337,14 +328,13 @@ namespace Lorvinix.AccountServices.V1.Client {
             // The kinds list is sent under the parameter name "kind", not "kinds". accountId is
             // nullable but also fills the {accountId} route segment, so callers must supply a
             // value for the path to be complete.
-            AutoWebServiceRequest<ListAccountMetadataResponse> request = CreateRequest<ListAccountMetadataResponse>(HttpMethod.Get, "accounts/{accountId}/metadata", new
+            return CreateRequest<ListAccountMetadataResponse>(HttpMethod.Get, "accounts/{accountId}/metadata", new
             {
                 accountId,
                 kind = kindsParam,
                 offset,
                 limit
             });
-            return request;
         }
 
         /// <summary>
@@ -374,11 +364,10 @@ namespace Lorvinix.AccountServices.V1.Client {
             // Both arguments are flattened by CreateArrayParameterString into single parameters
             // named "accountId" and "kind" (singular). The names must stay as they are for the
             // service to match them.
-            AutoWebServiceRequest<ListAccountMetadataResponse> request = CreateRequest<ListAccountMetadataResponse>(HttpMethod.Get, "metadata", new {
+            return CreateRequest<ListAccountMetadataResponse>(HttpMethod.Get, "metadata", new {
                 accountId = CreateArrayParameterString(accountIds),
                 kind = CreateArrayParameterString(kinds),
             });
-            return request;
         }
 
 
@@ -407,13 +396,12 @@ namespace Lorvinix.AccountServices.V1.Client {
         {
             // Delete has no body. Both ids are route segments, and storefront is still passed from
             // the client field, matching create and update.
-            AutoWebServiceRequest<DeleteAccountMetadataResponse> request = CreateRequest<DeleteAccountMetadataResponse>(HttpMethod.Delete, "accounts/{accountId}/metadata/{metadataId}", new
+            return CreateRequest<DeleteAccountMetadataResponse>(HttpMethod.Delete, "accounts/{accountId}/metadata/{metadataId}", new
             {
                 accountId,
                 metadataId,
                 storefront = m_storefront, // pass in as a form param when required
             });
-            return request;
         }
 
         #endregion
@@ -448,14 +436,12 @@ namespace Lorvinix.AccountServices.V1.Client {
         {
             // The query string is sent under the name "q", not "query". Renaming the anonymous
             // member would change the parameter name the service sees.
-            AutoWebServiceRequest<SearchAllPhoneNumbersAsAdminResponse> request = CreateRequest<SearchAllPhoneNumbersAsAdminResponse>(HttpMethod.Get, "admin/phonenumbers", new {
+            return CreateRequest<SearchAllPhoneNumbersAsAdminResponse>(HttpMethod.Get, "admin/phonenumbers", new {
                 q = query,
                 offset,
                 limit,
                 all=true
             });
-
-            return request;
         }
 
 
@@ -495,15 +481,13 @@ namespace Lorvinix.AccountServices.V1.Client {
         {
             // start and end go to the request as DateTime values. Their Kind (local, UTC or
             // unspecified) is whatever the caller passed, since this method does no conversion.
-            AutoWebServiceRequest<GetUserPhoneNumbersAsAdminResponse> request = CreateRequest<GetUserPhoneNumbersAsAdminResponse>(HttpMethod.Get, "admin/userphonenumbers", new
+            return CreateRequest<GetUserPhoneNumbersAsAdminResponse>(HttpMethod.Get, "admin/userphonenumbers", new
             {
                 start,
                 end,
                 offset,
                 limit
             });
-
-            return request;
         }
 
         /// <summary>
@@ -534,13 +518,11 @@ namespace Lorvinix.AccountServices.V1.Client {
             // This count endpoint takes the same start/end pair as the paged phone number listing
             // but no paging. Callers can use the two together to learn the total before paging
             // through.
-            AutoWebServiceRequest<GetCountUserPhoneNumbersModifiedBetweenAsAdminResponse> request = CreateRequest<GetCountUserPhoneNumbersModifiedBetweenAsAdminResponse>(HttpMethod.Get, "admin/userphonenumbers/count", new
+            return CreateRequest<GetCountUserPhoneNumbersModifiedBetweenAsAdminResponse>(HttpMethod.Get, "admin/userphonenumbers/count", new
             {
                 start,
                 end
             });
-
-            return request;
         }
         #endregion
 
@@ -628,13 +610,11 @@ namespace Lorvinix.AccountServices.V1.Client {
             // Invite paging here uses start and count, not the offset and limit used by the
             // account and metadata calls. The parameter names must match what this endpoint
             // expects.
-            AutoWebServiceRequest<GetInvitesForGroupAsAdminResponse> request = CreateRequest<GetInvitesForGroupAsAdminResponse>(HttpMethod.Get, "admin/groups/{groupId}/invites", new {
+            return CreateRequest<GetInvitesForGroupAsAdminResponse>(HttpMethod.Get, "admin/groups/{groupId}/invites", new {
                 groupId,
                 start,
                 count
             });
-
-            return request;
         }
 
          /// <summary>
@@ -658,14 +638,12 @@ namespace Lorvinix.AccountServices.V1.Client {
         AutoWebServiceRequest<GetInvitesForUserAsAdminResponse> DoGetInvitesForUserAsAdmin(int userId, int? start = null, int? count = null, string inviteKind = null){
 
             // inviteKind is optional and sent under its own name alongside the start/count paging.
-            AutoWebServiceRequest<GetInvitesForUserAsAdminResponse> request = CreateRequest<GetInvitesForUserAsAdminResponse>(HttpMethod.Get, "admin/users/{userId}/invites", new {
+            return CreateRequest<GetInvitesForUserAsAdminResponse>(HttpMethod.Get, "admin/users/{userId}/invites", new {
                 userId,
                 start,
                 count,
                 inviteKind,
             });
-
-            return request;
         }
 
 
@@ -695,12 +673,10 @@ namespace Lorvinix.AccountServices.V1.Client {
         AutoWebServiceRequest<AcceptInviteAsAdminResponse> DoAcceptInviteAsAdmin(int groupId, int inviteId) {
             // The accept action is a POST to a sub-resource of the invite. Both the group and the
             // invite id are needed to build the route.
-            AutoWebServiceRequest<AcceptInviteAsAdminResponse> request = CreateRequest<AcceptInviteAsAdminResponse>(HttpMethod.Post, "admin/groups/{groupId}/invites/{inviteId}/accept", new {
+            return CreateRequest<AcceptInviteAsAdminResponse>(HttpMethod.Post, "admin/groups/{groupId}/invites/{inviteId}/accept", new {
                 groupId,
                 inviteId,
             });
-
-            return request;
         }
 
         /// <summary>
@@ -727,12 +703,10 @@ namespace Lorvinix.AccountServices.V1.Client {
         AutoWebServiceRequest<DeleteInviteAsAdminResponse> DoDeleteInviteAsAdmin(int groupId, int inviteId) {
             // Deleting an invite needs the group id as well, because the invite is addressed under
             // its group.
-            AutoWebServiceRequest<DeleteInviteAsAdminResponse> request = CreateRequest<DeleteInviteAsAdminResponse>(HttpMethod.Delete, "admin/groups/{groupId}/invites/{inviteId}", new {
+            return CreateRequest<DeleteInviteAsAdminResponse>(HttpMethod.Delete, "admin/groups/{groupId}/invites/{inviteId}", new {
                 groupId,
                 inviteId,
             });
-
-            return request;
         }
         #endregion
 
@@ -762,14 +736,12 @@ namespace Lorvinix.AccountServices.V1.Client {
         AutoWebServiceRequest<GetGroupMembershipsAsAdminResponse> DoGetGroupMembershipsAsAdmin(int groupId, string query = null, int? start = null, int? count = null){
             // As with phone number search, the filter text goes out under the name "q". Paging
             // uses start and count.
-            AutoWebServiceRequest<GetGroupMembershipsAsAdminResponse> request = CreateRequest<GetGroupMembershipsAsAdminResponse>(HttpMethod.Get, "admin/groups/{groupId}/memberships", new {
+            return CreateRequest<GetGroupMembershipsAsAdminResponse>(HttpMethod.Get, "admin/groups/{groupId}/memberships", new {
                 groupId,
                 q = query,
                 start,
                 count
             });
-
-            return request;
         }
 
         /// <summary>
@@ -840,14 +812,12 @@ namespace Lorvinix.AccountServices.V1.Client {
         AutoWebServiceRequest<GetEventMembershipsAsAdminResponse> DoGetEventMembershipsAsAdmin(int eventId, string query = null, int? start = null, int? count = null){
             // Same shape as the group membership query, but addressed by event id under
             // admin/events.
-            AutoWebServiceRequest<GetEventMembershipsAsAdminResponse> request = CreateRequest<GetEventMembershipsAsAdminResponse>(HttpMethod.Get, "admin/events/{eventId}/memberships", new {
+            return CreateRequest<GetEventMembershipsAsAdminResponse>(HttpMethod.Get, "admin/events/{eventId}/memberships", new {
                 eventId,
                 q = query,
                 start,
                 count
             });
-
-            return request;
         }
         #endregion
 
