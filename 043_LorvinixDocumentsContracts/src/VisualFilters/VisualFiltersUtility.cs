@@ -108,12 +108,11 @@ namespace Lorvinix.Documents.Contracts.VisualFilters
 				// results are stored as null to satisfy query validation.
 				var queriesElements = queries.Elements().Select(delegate(XElement queryElement)
 				{
-					var visualFilterQuery = new VisualFilterQuery
+					return new VisualFilterQuery
 					{
 						Style = getStylePathFromName(GetRequiredAttributeValue(queryElement, "formatting-style")).NullIfEmpty(),
 						Text = GetRequiredElementValue(queryElement, "text").NullIfEmpty()
 					};
-					return visualFilterQuery;
 				}).ToList();
 
 				visualFilter.Queries = queriesElements.AsReadOnly();

@@ -35,8 +35,7 @@ namespace Lorvinix.Documents.Contracts.Highlighting.V1
         {
             var bytes = styleId.ToByteArray();
             var value = BitConverter.ToUInt32(bytes, 0) ^ BitConverter.ToUInt32(bytes, 4) ^ BitConverter.ToUInt32(bytes, 8) ^ BitConverter.ToUInt32(bytes, 12);
-            string styleIdSuffix = (value % 1000000000UL).ToString("d9");
-            return styleIdSuffix;
+            return (value % 1000000000UL).ToString("d9");
         }
     }
 

@@ -33,8 +33,7 @@ namespace Lorvinix.Documents.Contracts.NotesDocs.V4
                 .WithPostMethod()
                 .WithJsonContent(getItemsRequest);
 
-            var response = request.GetResponse(state);
-            return response;
+            return request.GetResponse(state);
         }
 
         public CreateNotesItemsResponse CreateNotesItems(CreateNotesItemsRequest createNotesItemsRequest,
@@ -47,8 +46,7 @@ namespace Lorvinix.Documents.Contracts.NotesDocs.V4
                 .WithContentCompression()
                 .WithJsonContent(createNotesItemsRequest);
 
-            var response = request.GetResponse(state);
-            return response;
+            return request.GetResponse(state);
         }
 
         public GetUpgradeDataResponse GetUpgradeData(string milestone, IWorkState state)
@@ -58,8 +56,7 @@ namespace Lorvinix.Documents.Contracts.NotesDocs.V4
             var request = CreateRequest<GetUpgradeDataResponse>("docs/sync/upgradedata",
                 new { milestone });
 
-            var response = request.GetResponse(state);
-            return response;
+            return request.GetResponse(state);
         }
 
         /// <summary>
