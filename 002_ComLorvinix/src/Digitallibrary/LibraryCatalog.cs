@@ -174,13 +174,13 @@ namespace Com.Lorvinix.Digitallibrary
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.lorvinix.digitallibrary']/class[@name='LibraryCatalog']/field[@name='ACTION_RESOURCE_DOWNLOAD_STATE_CHANGED']"
 		[global::Android.Runtime.Register ("ACTION_RESOURCE_DOWNLOAD_STATE_CHANGED")]
-		public const string ActionResourceDownloadStateChanged = (string) "LibraryCatalog.ACTION_RESOURCE_DOWNLOAD_STATE_CHANGED";
+		public const string ActionResourceDownloadStateChanged = "LibraryCatalog.ACTION_RESOURCE_DOWNLOAD_STATE_CHANGED";
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.lorvinix.digitallibrary']/class[@name='LibraryCatalog']/field[@name='EXTRA_DOWNLOAD_STATE']"
 		[global::Android.Runtime.Register ("EXTRA_DOWNLOAD_STATE")]
-		public const string ExtraDownloadState = (string) "LibraryCatalog.EXTRA_DOWNLOAD_STATE";
+		public const string ExtraDownloadState = "LibraryCatalog.EXTRA_DOWNLOAD_STATE";
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.lorvinix.digitallibrary']/class[@name='LibraryCatalog']/field[@name='EXTRA_RESOURCE_ID']"
 		[global::Android.Runtime.Register ("EXTRA_RESOURCE_ID")]
-		public const string ExtraResourceId = (string) "LibraryCatalog.EXTRA_RESOURCE_ID";
+		public const string ExtraResourceId = "LibraryCatalog.EXTRA_RESOURCE_ID";
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.lorvinix.digitallibrary']/class[@name='LibraryCatalog']/method[@name='createResourceInfoFromRecord' and count(parameter)=2 and parameter[1][@type='android.database.Cursor'] and parameter[2][@type='com.lorvinix.digitallibrary.ResourceFieldSet']]"
 		[global::Android.Runtime.Register ("createResourceInfoFromRecord", "(Landroid/database/Cursor;Lcom/lorvinix/digitallibrary/ResourceFieldSet;)Lcom/lorvinix/digitallibrary/ResourceInfo;", "")]

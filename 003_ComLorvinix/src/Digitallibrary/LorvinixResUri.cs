@@ -8,7 +8,7 @@ namespace Com.Lorvinix.Digitallibrary {
 	public sealed class LorvinixResUri : global::Java.Lang.Object {
 		// Metadata.xml XPath field reference: path="/api/package[@name='com.lorvinix.digitallibrary']/class[@name='LorvinixResUri']/field[@name='SCHEME']"
 		[Register ("SCHEME")]
-		public const string Scheme = (string) "logosres";
+		public const string Scheme = "logosres";
 
 		/// <summary>
 		/// Resolved through _members on each read; this class keeps no class handle of its own.

@@ -89,7 +89,7 @@ namespace Com.Lorvinix.Digitallibrary.Custommetadata {
 
 		// Metadata.xml XPath field reference: path="/api/package[@name='com.lorvinix.digitallibrary.custommetadata']/class[@name='CustomMetadataManager']/field[@name='TAGS_DELIMITER']"
 		[Register ("TAGS_DELIMITER")]
-		public const string TagsDelimiter = (string) ";";
+		public const string TagsDelimiter = ";";
 
 	}
 }
