@@ -188,7 +188,7 @@ namespace Lorvinix.Flashcards
             // set before the view model moves back.
             m_viewModel.FrontIsShowing = true;
             UpdateNextCardViews();
-            ((TutorialViewModel)m_viewModel).PreviousCard();
+            m_viewModel.PreviousCard();
 
             AndroidNextCardAnimation animation = new AndroidNextCardAnimation(true, true);
             animation.AnimationEnd += delegate
