@@ -95,17 +95,17 @@ namespace Lorvinix.Documents.Contracts.PassageLists
                         };
                 case "GroupedText":
                     // Split on commas keeps empty entries, so an empty value gives one empty id.
-                    var resourceIds1 = new ReadOnlyCollection<string>(dictionary["ResourceIds"].Split(','));
+                    var groupedTextResourceIds = new ReadOnlyCollection<string>(dictionary["ResourceIds"].Split(','));
                     return new GroupedTextResourceList
                         {
                             Title = dictionary["Title"],
-                            ResourceIds = resourceIds1
+                            ResourceIds = groupedTextResourceIds
                         };
                 case "Multiple":
-                    var resourceIds2 = new ReadOnlyCollection<string>(dictionary["ResourceIds"].Split(','));
+                    var multipleResourceIds = new ReadOnlyCollection<string>(dictionary["ResourceIds"].Split(','));
                     return new MultipleResourceList
                         {
-                            ResourceIds = resourceIds2
+                            ResourceIds = multipleResourceIds
                         };
                 case "MyContent":
                     return new MyContentResourceList

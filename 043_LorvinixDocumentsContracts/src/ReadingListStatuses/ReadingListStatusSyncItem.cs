@@ -66,30 +66,30 @@ namespace Lorvinix.Documents.Contracts.ReadingListStatuses
 			// a null entry after the branches below.
 			foreach (string key in mergeTriple.MergeSet(x => x.Items.IfNotNull(y => y.Keys)))
 			{
-				ReadingListItem valueOrDefault1 = mergeTriple.Older.Items.GetValueOrDefault(key);
-				ReadingListItem valueOrDefault2 = mergeTriple.Newer.Items.GetValueOrDefault(key);
+				ReadingListItem olderItem = mergeTriple.Older.Items.GetValueOrDefault(key);
+				ReadingListItem newerItem = mergeTriple.Newer.Items.GetValueOrDefault(key);
 				ReadingListItem readingListItem;
 				// An item present on only one side is taken as is; only when both sides hold it,
 				// or neither does, is a field-level merge run.
-				if (valueOrDefault1 != null && valueOrDefault2 == null)
+				if (olderItem != null && newerItem == null)
 				{
-					readingListItem = valueOrDefault1;
+					readingListItem = olderItem;
 				}
-				else if (valueOrDefault1 == null && valueOrDefault2 != null)
+				else if (olderItem == null && newerItem != null)
 				{
-					readingListItem = valueOrDefault2;
+					readingListItem = newerItem;
 				}
 				else
 				{
 					// A missing original item becomes an empty ReadingListItem, so both sides'
 					// values count as changes against it.
-					MergeTriple<ReadingListItem> mergeTriple1 = new MergeTriple<ReadingListItem>
+					MergeTriple<ReadingListItem> itemMergeTriple = new MergeTriple<ReadingListItem>
 					{
 						Original = mergeTriple.Original.Items.IfNotNull(x => x.GetValueOrDefault(key)) ?? new ReadingListItem(),
-						Older = valueOrDefault1,
-						Newer = valueOrDefault2
+						Older = olderItem,
+						Newer = newerItem
 					};
-					readingListItem = ReadingListItem.MergeChanges(mergeTriple1);
+					readingListItem = ReadingListItem.MergeChanges(itemMergeTriple);
 				}
 				dictionary.Add(key, readingListItem);
 			}
