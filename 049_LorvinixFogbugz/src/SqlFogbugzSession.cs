@@ -60,10 +60,10 @@ namespace Lorvinix.Fogbugz
 						result.Add(email, new List<FogbugzCaseInterval>());
 					}
 
-					DateTime start2 = GetDatabaseDateTime(x.dtStart);
-					DateTime? end2 = GetDatabaseNullableDateTime(x.dtEnd);
+					DateTime intervalStart = GetDatabaseDateTime(x.dtStart);
+					DateTime? intervalEnd = GetDatabaseNullableDateTime(x.dtEnd);
 
-					result[email].Add(new FogbugzCaseInterval(summary, x.ixPerson, start2, end2));
+					result[email].Add(new FogbugzCaseInterval(summary, x.ixPerson, intervalStart, intervalEnd));
 				}
 
 				return new ReadOnlyDictionary<string, ReadOnlyCollection<FogbugzCaseInterval>>(result.ToDictionary(
@@ -315,13 +315,13 @@ namespace Lorvinix.Fogbugz
 
 					cmd += " b.ixProject = @Project AND b.fOpen = 1 AND b.ixBugParent IN @Parents";
 
-					IEnumerable<dynamic> query2 = conn.Query(cmd, new { Project = projectId, Areas = areas, Parents = remaining });
+					IEnumerable<dynamic> subcaseQuery = conn.Query(cmd, new { Project = projectId, Areas = areas, Parents = remaining });
 					// Clear before refilling, because the next round queries only the cases found
 					// in this one.
 					remaining.Clear();
 
 					// add the children of the cases in remaining to remaining
-					foreach (dynamic x in query2.Where(x => !children.ContainsKey(x.ixBug)))
+					foreach (dynamic x in subcaseQuery.Where(x => !children.ContainsKey(x.ixBug)))
 					{
 						children[x.ixBugParent].Add(x.ixBug);
 						children.Add(x.ixBug, new List<int>());
