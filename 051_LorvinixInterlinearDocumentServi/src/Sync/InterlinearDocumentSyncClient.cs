@@ -770,15 +770,15 @@ namespace Lorvinix.InterlinearDocumentServices.Client.Sync
 						return SyncStatus.ClientError;
 					}
 
-					InterlinearDocumentClient.SubmitItemsResponse response1 = await
+					InterlinearDocumentClient.SubmitItemsResponse submitResponse = await
 						m_client.SubmitItemsAsync(
 							serverId,
 							repository.GetClientId(),
 							new SubmitItemsRequestDto { Items = itemDtos }).ConfigureAwait(false);
 
-					if (response1.Accepted == null)
+					if (submitResponse.Accepted == null)
 					{
-						return await HandleResponseErrorsAsync(repository, response1).ConfigureAwait(false);
+						return await HandleResponseErrorsAsync(repository, submitResponse).ConfigureAwait(false);
 					}
 				}
 
