@@ -125,11 +125,11 @@ namespace Lorvinix.Fogbugz
 			if(document == null || document.Root == null)
 				return null;
 
-			XElement cateogry = document.Root.Element("category");
-			if(cateogry == null)
+			XElement category = document.Root.Element("category");
+			if(category == null)
 				return null;
 
-			return LoadCategory( cateogry );
+			return LoadCategory( category );
 		}
 
 		public ReadOnlyCollection<FogbugzCategory> GetCategories()
@@ -189,8 +189,8 @@ namespace Lorvinix.Fogbugz
 
 			if(category == null)
 			{
-				int catgoryId = (int)status.Element( "ixCategory" );
-				category = GetCategory( catgoryId );
+				int categoryId = (int)status.Element( "ixCategory" );
+				category = GetCategory( categoryId );
 			}
 
 			return LoadStatus( status, category );
@@ -844,10 +844,10 @@ namespace Lorvinix.Fogbugz
 			return new FogbugzStatus(id, name, isResolved, isDuplicate, category);
 		}
 
-		private static FogbugzCategory LoadCategory(XElement cateogry)
+		private static FogbugzCategory LoadCategory(XElement category)
 		{
-			int id = (int)cateogry.Element("ixCategory");
-			string name = (string)cateogry.Element("sCategory");
+			int id = (int)category.Element("ixCategory");
+			string name = (string)category.Element("sCategory");
 
 			return new FogbugzCategory( id, name );
 		}
