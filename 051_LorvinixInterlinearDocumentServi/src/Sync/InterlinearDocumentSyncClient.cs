@@ -545,7 +545,7 @@ namespace Lorvinix.InterlinearDocumentServices.Client.Sync
 						return SyncStatus.ServerError;
 					}
 
-					var downloadSuccesssItemErrors = new List<SuccessfulItem>();
+					var itemsToDownload = new List<SuccessfulItem>();
 
 					ReadOnlyCollection<SyncItemState> acceptedSyncItemState = new[]
 						{
@@ -557,16 +557,16 @@ namespace Lorvinix.InterlinearDocumentServices.Client.Sync
 					foreach (SuccessfulItem successfulItem in successfulItems)
 					{
 						// Items whose resulting state is Synced, Deleted or PendingDeletion are
-						// fetched again from the server and integrated, despite the list name.
+						// fetched again from the server and integrated.
 						SyncItemState itemState = repository.SetItemAsSynced(successfulItem.SyncId, successfulItem.Version,
 							successfulItem.Epoch, uploadResult.Id);
 						if (acceptedSyncItemState.Contains(itemState))
 						{
-							downloadSuccesssItemErrors.Add(successfulItem);
+							itemsToDownload.Add(successfulItem);
 						}
 					}
 
-					foreach (SuccessfulItem item in downloadSuccesssItemErrors)
+					foreach (SuccessfulItem item in itemsToDownload)
 					{
 						// check whether this request has been cancelled
 						if (workState.Canceled)
@@ -921,8 +921,8 @@ namespace Lorvinix.InterlinearDocumentServices.Client.Sync
 		/// </summary>
 		private static SyncStatus MergeStatus(SyncStatus original, SyncStatus newer)
 		{
-			var orignalArray = new[] { SyncStatus.ClientError, SyncStatus.ServerError, SyncStatus.FatalError, SyncStatus.ServerUnavailable };
-			bool useOriginal = orignalArray.Contains(original);
+			var errorStatuses = new[] { SyncStatus.ClientError, SyncStatus.ServerError, SyncStatus.FatalError, SyncStatus.ServerUnavailable };
+			bool useOriginal = errorStatuses.Contains(original);
 
 			return useOriginal ? original : newer;
 		}
