@@ -64,7 +64,7 @@ namespace Com.Lorvinix.Digitallibrary {
 
 	[Register ("com/lorvinix/digitallibrary/UserInputDataSource", "", "Com.Lorvinix.Digitallibrary.IUserInputDataSourceInvoker")]
 	public interface IUserInputDataSource : IJavaObject {
-		string GetInputValue (string p0);
-		void SetInputValue (string p0, string p1);
+		string GetInputValue (string id);
+		void SetInputValue (string id, string value);
 	}
 }

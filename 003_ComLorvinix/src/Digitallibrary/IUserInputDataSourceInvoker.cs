@@ -84,26 +84,26 @@ namespace Com.Lorvinix.Digitallibrary {
 		/// Entry point for calls from Java. The incoming handles are borrowed (DoNotTransfer), and
 		/// the new string returned is handed to Java, so nothing is deleted here.
 		/// </summary>
-		static IntPtr n_GetInputValue_Ljava_lang_String_ (IntPtr jnienv, IntPtr native__this, IntPtr native_p0)
+		static IntPtr n_GetInputValue_Ljava_lang_String_ (IntPtr jnienv, IntPtr native__this, IntPtr native_id)
 		{
 			IUserInputDataSource __this = global::Java.Lang.Object.GetObject<IUserInputDataSource> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			string p0 = JNIEnv.GetString (native_p0, JniHandleOwnership.DoNotTransfer);
-			return JNIEnv.NewString (__this.GetInputValue (p0));
+			string id = JNIEnv.GetString (native_id, JniHandleOwnership.DoNotTransfer);
+			return JNIEnv.NewString (__this.GetInputValue (id));
 		}
 
 		IntPtr id_getInputValue_Ljava_lang_String_;
-		public unsafe string GetInputValue (string p0)
+		public unsafe string GetInputValue (string id)
 		{
 			// Resolved on first call and cached per instance, because class_ref can differ between
 			// instances.
 			if (id_getInputValue_Ljava_lang_String_ == IntPtr.Zero)
 				id_getInputValue_Ljava_lang_String_ = JNIEnv.GetMethodID (class_ref, "getInputValue", "(Ljava/lang/String;)Ljava/lang/String;");
-			IntPtr native_p0 = JNIEnv.NewString (p0);
-			IntPtr __ret = JNIEnv.CallObjectMethod (((global::Java.Lang.Object) this).Handle, id_getInputValue_Ljava_lang_String_, new JValue (native_p0));
+			IntPtr native_id = JNIEnv.NewString (id);
+			IntPtr __ret = JNIEnv.CallObjectMethod (((global::Java.Lang.Object) this).Handle, id_getInputValue_Ljava_lang_String_, new JValue (native_id));
 			// TransferLocalRef lets GetString release the returned reference. Only the argument
 			// string is deleted by hand.
 			var __rsval = JNIEnv.GetString (__ret, JniHandleOwnership.TransferLocalRef);
-			JNIEnv.DeleteLocalRef (native_p0);
+			JNIEnv.DeleteLocalRef (native_id);
 			return __rsval;
 		}
 
@@ -117,24 +117,24 @@ namespace Com.Lorvinix.Digitallibrary {
 		}
 #pragma warning restore 0169
 
-		static void n_SetInputValue_Ljava_lang_String_Ljava_lang_String_ (IntPtr jnienv, IntPtr native__this, IntPtr native_p0, IntPtr native_p1)
+		static void n_SetInputValue_Ljava_lang_String_Ljava_lang_String_ (IntPtr jnienv, IntPtr native__this, IntPtr native_id, IntPtr native_value)
 		{
 			IUserInputDataSource __this = global::Java.Lang.Object.GetObject<IUserInputDataSource> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			string p0 = JNIEnv.GetString (native_p0, JniHandleOwnership.DoNotTransfer);
-			string p1 = JNIEnv.GetString (native_p1, JniHandleOwnership.DoNotTransfer);
-			__this.SetInputValue (p0, p1);
+			string id = JNIEnv.GetString (native_id, JniHandleOwnership.DoNotTransfer);
+			string value = JNIEnv.GetString (native_value, JniHandleOwnership.DoNotTransfer);
+			__this.SetInputValue (id, value);
 		}
 
 		IntPtr id_setInputValue_Ljava_lang_String_Ljava_lang_String_;
-		public unsafe void SetInputValue (string p0, string p1)
+		public unsafe void SetInputValue (string id, string value)
 		{
 			if (id_setInputValue_Ljava_lang_String_Ljava_lang_String_ == IntPtr.Zero)
 				id_setInputValue_Ljava_lang_String_Ljava_lang_String_ = JNIEnv.GetMethodID (class_ref, "setInputValue", "(Ljava/lang/String;Ljava/lang/String;)V");
-			IntPtr native_p0 = JNIEnv.NewString (p0);
-			IntPtr native_p1 = JNIEnv.NewString (p1);
-			JNIEnv.CallVoidMethod (((global::Java.Lang.Object) this).Handle, id_setInputValue_Ljava_lang_String_Ljava_lang_String_, new JValue (native_p0), new JValue (native_p1));
-			JNIEnv.DeleteLocalRef (native_p0);
-			JNIEnv.DeleteLocalRef (native_p1);
+			IntPtr native_id = JNIEnv.NewString (id);
+			IntPtr native_value = JNIEnv.NewString (value);
+			JNIEnv.CallVoidMethod (((global::Java.Lang.Object) this).Handle, id_setInputValue_Ljava_lang_String_Ljava_lang_String_, new JValue (native_id), new JValue (native_value));
+			JNIEnv.DeleteLocalRef (native_id);
+			JNIEnv.DeleteLocalRef (native_value);
 		}
 	}
 }
