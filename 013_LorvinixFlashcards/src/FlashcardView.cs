@@ -495,18 +495,18 @@ namespace Lorvinix.Flashcards
 			var deltaY = startPosition.GetY() - endPosition.GetY();
 			var isSwipeHorizontal = (deltaY == 0) || (Math.Abs(deltaX / deltaY) > 2);
 
-			if (deltaX >= m_swipeMinDistance & isSwipeHorizontal && deltaX > deltaY && !m_flashcardIsAnimating)
+			if (deltaX >= c_swipeMinDistance & isSwipeHorizontal && deltaX > deltaY && !m_flashcardIsAnimating)
 			{
 				FlipCardAround(AndroidFlipAnimation.FlipDirection.Right_Left);
 				return true;
 			}
-			if (deltaX <= -m_swipeMinDistance & isSwipeHorizontal && deltaX < deltaY && !m_flashcardIsAnimating)
+			if (deltaX <= -c_swipeMinDistance & isSwipeHorizontal && deltaX < deltaY && !m_flashcardIsAnimating)
 			{
 				FlipCardAround(AndroidFlipAnimation.FlipDirection.Left_Right);
 				return true;
 			}
 			// A downward swipe goes back a card, or shakes the card when there is no previous one.
-			if (deltaY <= -m_swipeMinDistance)
+			if (deltaY <= -c_swipeMinDistance)
 			{
 				if (m_viewModel.HasPreviousItem && !m_flashcardIsAnimating)
 				{
@@ -519,7 +519,7 @@ namespace Lorvinix.Flashcards
 				return true;
 			}
 			// An upward swipe skips the card; the view model then raises the next-card animation.
-			if (deltaY >= m_swipeMinDistance && !m_flashcardIsAnimating)
+			if (deltaY >= c_swipeMinDistance && !m_flashcardIsAnimating)
 			{
                 m_viewModel.SkipCard();
 				return true;
@@ -569,7 +569,7 @@ namespace Lorvinix.Flashcards
 
 		private FrameLayout m_rootLayout;
 
-		private const int m_swipeMinDistance = 100;
+		private const int c_swipeMinDistance = 100;
 
 		private GestureDetectorCompat m_gestureDetector;
 
