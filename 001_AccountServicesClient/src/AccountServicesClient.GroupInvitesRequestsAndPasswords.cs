@@ -297,9 +297,9 @@ namespace AccountServices.Client
         /// <summary>
         /// Server route events/name/validate. The response type is the shared ValidateNameResponse.
         /// </summary>
-        public ValidateNameResponse ValidateEventName(NameValidationDto NameValidation)
+        public ValidateNameResponse ValidateEventName(NameValidationDto nameValidation)
         {
-            var createRequest = this.CreateRequest<ValidateNameResponse>("events/name/validate").WithPostMethod().WithJsonContent(NameValidation, m_jsonOutputSettings);
+            var createRequest = this.CreateRequest<ValidateNameResponse>("events/name/validate").WithPostMethod().WithJsonContent(nameValidation, m_jsonOutputSettings);
 
             return createRequest.GetResponse();
         }
