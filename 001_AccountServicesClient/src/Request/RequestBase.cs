@@ -56,12 +56,12 @@ namespace AccountServices.Client.Request
         {
             // A fixed settings object wins; the creator is called only when none is set, once per
             // request, so each request can get fresh settings. With neither, null is passed.
-            var ws = m_requestSettings ?? (m_requestSettingsCreator != null ? m_requestSettingsCreator() : null);
+            var settings = m_requestSettings ?? (m_requestSettingsCreator != null ? m_requestSettingsCreator() : null);
             return new AutoWebServiceRequest<TResponse>(uri)
             {
                 JsonInputSettings = m_jsonInputSettings,
                 AdditionalHeaders = m_webHeaders
-            }.WithSettings(ws);
+            }.WithSettings(settings);
         }
 
         protected Uri BaseUri
