@@ -685,8 +685,8 @@ public sealed partial class AccountServicesClient
 
         // Either kind list may be null, since both are optional. The call receives null as passed,
         // so its handling of null decides what "kinds" and "groupKinds" carry.
-        string i = CreateArrayParameterString(accountKinds);
-        string j = CreateArrayParameterString(groupKinds);
+        string accountKindsString = CreateArrayParameterString(accountKinds);
+        string groupKindsString = CreateArrayParameterString(groupKinds);
         // The searchRadiusInMiles argument goes out under the name "distance", and query goes out
         // as "q". Rename the wire names only together with the service. The doc comment does not
         // cover the two search-kind strings.
@@ -701,8 +701,8 @@ public sealed partial class AccountServicesClient
             "latitude", latitude,
             "longitude", longitude,
             "distance", searchRadiusInMiles,
-            "kinds", i,
-            "groupKinds", j);
+            "kinds", accountKindsString,
+            "groupKinds", groupKindsString);
     }
 
     // GetAccountsByReferralCode
