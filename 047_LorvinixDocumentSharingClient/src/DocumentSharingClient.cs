@@ -196,17 +196,17 @@ namespace Lorvinix.DocumentSharing.Client
         /// </summary>
         public DuplicateDocumentResponse Duplicate(Guid documentId, string title = null)
         {
-            var ar = CreateRequest<DuplicateDocumentResponse>("documents/{documentId}/duplicate",
+            var request = CreateRequest<DuplicateDocumentResponse>("documents/{documentId}/duplicate",
                 new { documentId = documentId.ToLowerNoDashString() });
 
             // With no title, the POST carries no body at all, not a change set with a null Title.
             if (title != null)
             {
-                ar = ar.WithJsonContent(new DocumentChangeSetDto { Title = title });
+                request = request.WithJsonContent(new DocumentChangeSetDto { Title = title });
             }
 
             return
-                ar
+                request
                     .WithPostMethod()
                     .GetResponse();
         }
