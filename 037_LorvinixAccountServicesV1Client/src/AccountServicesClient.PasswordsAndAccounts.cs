@@ -647,11 +647,11 @@ public sealed partial class AccountServicesClient
 
         // An empty sequence still produces a string. What that string sends for "ids" depends on
         // CreateArrayParameterString.
-        string i = CreateArrayParameterString(ids);
+        string idsString = CreateArrayParameterString(ids);
         return CreateRequest<GetAccountsResponse>(
             HttpMethod.Get,
             "accounts",
-            "ids", i);
+            "ids", idsString);
     }
 
     // GetAccounts
