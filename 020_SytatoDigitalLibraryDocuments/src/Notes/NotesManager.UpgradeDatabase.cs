@@ -691,7 +691,7 @@ update Info set Version = 1024;");
 			{
 				using (var t = conn.BeginTransaction())
 				{
-					// TFS 15833 - we're going to mess around with your notes and mark them as being changed, so we'll take this time to force a sync
+					// We're going to mess around with your notes and mark them as being changed, so we'll take this time to force a sync
 					// of all the notes, not just the ones we make changes to
 					ReadOnlyCollection<long> affectedDocuments;
 					// The affected documents must be read before the update below, because that
