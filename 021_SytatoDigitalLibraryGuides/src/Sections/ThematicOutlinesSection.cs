@@ -312,7 +312,6 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                         // outlines are merged and then ordered by title.
                         var bibleRefs = EnumerableUtility.ToReadOnlyCollection(DataTypeUtility.ConvertIfNeeded(CommonDataTypes.Bible, new[] { (BibleReference)guideKey.Reference }));
                         // load results into an array(so it is not lazy) here so it doesn't lazy load on enumeration outside of this thread
-                        // bug #94379
                         outlineItemInfos = EnumerableUtility.ToReadOnlyCollection(
                             bibleRefs.SelectMany(bibleRef => thematicOutlines.GetOutlinesForReference(bibleRef, AsyncWorkItem.Current))
                                 .OrderBy(x => x.TitleSortKey));
