@@ -22,26 +22,26 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 
         public static void UpdateGeneratedFields(this SermonBlockContentItemDto dto, SermonDocumentFieldServices services)
         {
-            var obj = dto.Reference;
-            if (obj == null) return;
-            UpdateGeneratedFields(obj, services);
+            var reference = dto.Reference;
+            if (reference == null) return;
+            UpdateGeneratedFields(reference, services);
         }
 
         public static void UpdateGeneratedFields(this SermonPassageDto dto, SermonDocumentFieldServices services)
         {
-            var obj = dto.Reference;
-            if (obj == null) { }
-            else UpdateGeneratedFields(obj, services);
-            var obj1 = dto.Resource;
-            if (obj1 == null) return;
-            UpdateGeneratedFields(obj1, services);
+            var reference = dto.Reference;
+            if (reference == null) { }
+            else UpdateGeneratedFields(reference, services);
+            var resource = dto.Resource;
+            if (resource == null) return;
+            UpdateGeneratedFields(resource, services);
         }
 
         public static void UpdateGeneratedFields(this SermonClippingDto dto, SermonDocumentFieldServices services)
         {
-            var obj = dto.Resource;
-            if (obj == null) return;
-            UpdateGeneratedFields(obj, services);
+            var resource = dto.Resource;
+            if (resource == null) return;
+            UpdateGeneratedFields(resource, services);
         }
 
         public static void UpdateGeneratedFields(this SermonBlockDto dto, SermonDocumentFieldServices services)
@@ -51,12 +51,12 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
             foreach (var v in dto.Content.EmptyIfNull())
                 UpdateGeneratedFields(v, services);
 
-            var obj = dto.Passage;
-            if (obj == null) { }
-            else UpdateGeneratedFields(obj, services);
-            var obj1 = dto.Clipping;
-            if (obj1 == null) return;
-            UpdateGeneratedFields(obj1, services);
+            var passage = dto.Passage;
+            if (passage == null) { }
+            else UpdateGeneratedFields(passage, services);
+            var clipping = dto.Clipping;
+            if (clipping == null) return;
+            UpdateGeneratedFields(clipping, services);
         }
 
         public static void UpdateGeneratedFields(this SermonTagsInfoDto dto, SermonDocumentFieldServices services)
@@ -69,9 +69,9 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 
         public static void UpdateGeneratedFields(this SermonInfoDto dto, SermonDocumentFieldServices services)
         {
-            var obj = dto.TagsInfo;
-            if (obj == null) { }
-            else UpdateGeneratedFields(obj, services);
+            var tagsInfo = dto.TagsInfo;
+            if (tagsInfo == null) { }
+            else UpdateGeneratedFields(tagsInfo, services);
 
             foreach (var v in dto.Notes.EmptyIfNull())
                 UpdateGeneratedFields(v, services);
@@ -82,9 +82,9 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 
         public static void UpdateGeneratedFields(this SermonContentDto dto, SermonDocumentFieldServices services)
         {
-            var obj = dto.Info;
-            if (obj == null) { }
-            else UpdateGeneratedFields(obj, services);
+            var info = dto.Info;
+            if (info == null) { }
+            else UpdateGeneratedFields(info, services);
 
             foreach (var v in dto.Blocks.EmptyIfNull())
                 UpdateGeneratedFields(v, services);
@@ -95,9 +95,9 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
         /// </summary>
         public static void UpdateGeneratedFields(this SermonDocumentDto dto, SermonDocumentFieldServices services)
         {
-            var obj = dto.Content;
-            if (obj == null) return;
-            UpdateGeneratedFields(obj, services);
+            var content = dto.Content;
+            if (content == null) return;
+            UpdateGeneratedFields(content, services);
         }
 
         /// <summary>
