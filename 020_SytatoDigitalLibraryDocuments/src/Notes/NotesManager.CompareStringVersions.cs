@@ -15,7 +15,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 		/// it clears the stored headword sort keys and then writes fresh version records, so no
 		/// sort key outlives its unrecorded version.
 		/// </summary>
-		IEnumerable<AsyncAction> m_VerifyCompareStringVersions()
+		IEnumerable<AsyncAction> VerifyCompareStringVersions()
 		{
 			yield return AsyncActions.SwitchToThreadPool;
 
@@ -57,7 +57,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 		}
 
 		/// <summary>Writes the current compare string versions to the database, if needed.</summary>
-		IEnumerable<AsyncAction> m_WriteCompareStringVersionsIfChanged()
+		IEnumerable<AsyncAction> WriteCompareStringVersionsIfChanged()
 		{
 			lock (m_lock)
 			{

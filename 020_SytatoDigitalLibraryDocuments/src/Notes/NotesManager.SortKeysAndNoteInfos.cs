@@ -581,7 +581,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 			return joinedBytes;
 		}
 
-		private EventHandler asz;
+		private EventHandler m_syncRequested;
 
 		private event EventHandler SyncRequested
 		{
@@ -590,27 +590,27 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 				EventHandler original;
 				// The lock-free add and remove retry the compare-exchange until no other thread
 				// has changed the delegate in between.
-				EventHandler current = asz;
+				EventHandler current = m_syncRequested;
 				do
 				{
 					original = current;
-					current = Interlocked.CompareExchange(ref asz, (EventHandler)Delegate.Combine(original, value), original);
+					current = Interlocked.CompareExchange(ref m_syncRequested, (EventHandler)Delegate.Combine(original, value), original);
 				}
 				while (current != original);
 			}
 			remove
 			{
 				EventHandler original;
-				EventHandler current = asz;
+				EventHandler current = m_syncRequested;
 				do
 				{
 					original = current;
-					current = Interlocked.CompareExchange(ref asz, (EventHandler)Delegate.Remove(original, value), original);
+					current = Interlocked.CompareExchange(ref m_syncRequested, (EventHandler)Delegate.Remove(original, value), original);
 				}
 				while (current != original);
 			}
 		}
 
-		private void RaiseSyncRequested() => EventHandlerUtility.Raise(asz, this);
+		private void RaiseSyncRequested() => EventHandlerUtility.Raise(m_syncRequested, this);
 	}
 }

@@ -242,11 +242,11 @@ insert into Info (Version) values (1033);
 
             // The LoadCompareStringVersionsWork verifies that we have versioned information
             // on all the comparers that are represented in our notes.
-            m_loadCompareStringVersionsWorkItemController = AsyncWorker.Start(m_workGroup, m_VerifyCompareStringVersions());
+            m_loadCompareStringVersionsWorkItemController = AsyncWorker.Start(m_workGroup, VerifyCompareStringVersions());
 
             // After loading the comparer versions, verify that sort keys are all up to date.
             m_loadCompareStringVersionsWorkItemController.AsyncWorkItem.ContinueWith(
-                x => AsyncWorker.Start(m_workGroup, m_WriteCompareStringVersionsIfChanged()));
+                x => AsyncWorker.Start(m_workGroup, WriteCompareStringVersionsIfChanged()));
 
 
         }
