@@ -661,20 +661,20 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                 if (listWordDisplaySingles.Count == 0)
                     yield break;
 
-                ResourcePosition position2 = GetResourcePosition(resource, resourcePrimary, contentUnit.Tag);
-                ReverseInterlinearReference rifi2 = GetReverseInterlinearReference(resource, resourcePrimary, reference, dictReverseInterlinearTagData, contentUnit.Tag);
-                string strText2 = GetTextForRun(contentUnit.RichTextRun);
-                ReadOnlyCollection<RichTextElement> transliteration2 = transliterationManager.Transliterate(strText2, originalLanguage);
+                ResourcePosition seriesPosition = GetResourcePosition(resource, resourcePrimary, contentUnit.Tag);
+                ReverseInterlinearReference seriesRifi = GetReverseInterlinearReference(resource, resourcePrimary, reference, dictReverseInterlinearTagData, contentUnit.Tag);
+                string strSeriesText = GetTextForRun(contentUnit.RichTextRun);
+                ReadOnlyCollection<RichTextElement> seriesTransliteration = transliterationManager.Transliterate(strSeriesText, originalLanguage);
 
                 // Back to sync context for view creation with now verified data.
                 yield return AsyncActions.SwitchToSyncContext;
-                bool bIsExpanded2 = true;
+                bool bIsSeriesExpanded = true;
                 // The series uses its own saved expansion, keyed by the unit's tag rather than a
                 // part's tag.
                 if (dictWordSettings.TryGetValue(contentUnit.Tag, out verseWordSettings))
-                    bIsExpanded2 = verseWordSettings.IsExpanded;
+                    bIsSeriesExpanded = verseWordSettings.IsExpanded;
 
-                wordDisplay = new WordDisplaySeries(strText2, originalLanguage, position2, rifi2, transliteration2, contentUnit, new ReadOnlyCollection<WordDisplaySingle>(listWordDisplaySingles), bIsExpanded2);
+                wordDisplay = new WordDisplaySeries(strSeriesText, originalLanguage, seriesPosition, seriesRifi, seriesTransliteration, contentUnit, new ReadOnlyCollection<WordDisplaySingle>(listWordDisplaySingles), bIsSeriesExpanded);
                 AddNewWordDisplay(verseModel, verseModel.HiddenWords, contentUnit, wordDisplay, nIndex, bAddingBySelection);
             }
 
