@@ -819,8 +819,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 			// once.
 			foreach (var strResourceId in listStarredResourceIds)
 			{
-				var strResourceId1 = strResourceId;
-				var listFound = listPositions.Where(p => p.Resource.ResourceId == strResourceId1).ToList();
+				var listFound = listPositions.Where(p => p.Resource.ResourceId == strResourceId).ToList();
 				listFound.ForEach(p => listPositions.Remove(p));
 				listSortedPositions.AddRange(listFound);
 			}
