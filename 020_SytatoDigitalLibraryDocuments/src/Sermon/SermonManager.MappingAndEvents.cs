@@ -22,12 +22,12 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 			// Null tag lists stay null rather than becoming empty, so "no tags sent" can still be
 			// told apart from "an empty list". Null references inside a list come through as null
 			// strings.
-			return tagsInfo == null ? (Lorvinix.SermonWriterApi.DocumentTagsInfo)(null) : new Lorvinix.SermonWriterApi.DocumentTagsInfo((IEnumerable<string>)tagsInfo.ReferenceTags?.Select<Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto, string>(new Func<Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto, string>(SermonManager.MapReference)), (IEnumerable<string>)tagsInfo.TopicTags?.Select<Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto, string>(new Func<Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto, string>(SermonManager.MapReference)));
+			return tagsInfo == null ? null : new Lorvinix.SermonWriterApi.DocumentTagsInfo(tagsInfo.ReferenceTags?.Select<Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto, string>(new Func<Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto, string>(SermonManager.MapReference)), tagsInfo.TopicTags?.Select<Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto, string>(new Func<Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto, string>(SermonManager.MapReference)));
 		}
 
 		private static Lorvinix.SermonWriterApi.Client.Dtos.SermonTagsInfoDto MapTagInfo(Lorvinix.SermonWriterApi.DocumentTagsInfo tags)
 		{
-			return tags == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SermonTagsInfoDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.SermonTagsInfoDto()
+			return tags == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.SermonTagsInfoDto()
 			{
 				ReferenceTags = tags.ReferenceTags?.Select<string, Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto>(new Func<string, Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto>(SermonManager.MapReference)).ToReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto>(),
 				TopicTags = tags.TopicTags?.Select<string, Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto>(new Func<string, Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto>(SermonManager.MapReference)).ToReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto>()
@@ -36,15 +36,15 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 
 		private static Lorvinix.SermonWriterApi.Passage MapPassage(Lorvinix.SermonWriterApi.Client.Dtos.SermonPassageDto passage)
 		{
-			return passage == null ? (Lorvinix.SermonWriterApi.Passage)(null) : new Lorvinix.SermonWriterApi.Passage(SermonManager.MapResource(passage.Resource), SermonManager.MapReference(passage.Reference), SermonManager.MapPassageOptions(passage.Options));
+			return passage == null ? null : new Lorvinix.SermonWriterApi.Passage(SermonManager.MapResource(passage.Resource), SermonManager.MapReference(passage.Reference), SermonManager.MapPassageOptions(passage.Options));
 		}
 
 		private static Lorvinix.SermonWriterApi.Client.Dtos.SermonPassageDto MapPassage(Lorvinix.SermonWriterApi.Passage passage)
 		{
-			return passage == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SermonPassageDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.SermonPassageDto()
+			return passage == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.SermonPassageDto()
 			{
 				Resource = SermonManager.MapResource(passage.Resource),
-				Reference = passage.Reference == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto()
+				Reference = passage.Reference == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto()
 				{
 					Raw = passage.Reference
 				},
@@ -54,12 +54,12 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 
 		private static Lorvinix.SermonWriterApi.PassageOptions MapPassageOptions(Lorvinix.SermonWriterApi.Client.Dtos.SermonPassageOptionsDto options)
 		{
-			return options == null ? (Lorvinix.SermonWriterApi.PassageOptions)(null) : new Lorvinix.SermonWriterApi.PassageOptions(options.StyleName, options.VerseNumbers, options.SectionHeadings, options.WordsOfChristInRed);
+			return options == null ? null : new Lorvinix.SermonWriterApi.PassageOptions(options.StyleName, options.VerseNumbers, options.SectionHeadings, options.WordsOfChristInRed);
 		}
 
 		private static Lorvinix.SermonWriterApi.Client.Dtos.SermonPassageOptionsDto MapPassageOptions(Lorvinix.SermonWriterApi.PassageOptions options)
 		{
-			return options == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SermonPassageOptionsDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.SermonPassageOptionsDto()
+			return options == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.SermonPassageOptionsDto()
 			{
 				StyleName = options.StyleName,
 				SectionHeadings = options.SectionHeadings,
@@ -72,15 +72,15 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 		{
 			// Title and resource are mapped even when there is no text range. Saved and Position
 			// are both null in that case.
-			return clipping == null ? (Lorvinix.SermonWriterApi.Clipping)(null) : new Lorvinix.SermonWriterApi.Clipping(SermonManager.MapResource(clipping.Resource), clipping.TextRange?.Saved, clipping.TextRange?.Position, clipping.Title);
+			return clipping == null ? null : new Lorvinix.SermonWriterApi.Clipping(SermonManager.MapResource(clipping.Resource), clipping.TextRange?.Saved, clipping.TextRange?.Position, clipping.Title);
 		}
 
 		private static Lorvinix.SermonWriterApi.Client.Dtos.SermonClippingDto MapClipping(Lorvinix.SermonWriterApi.Clipping clipping)
 		{
-			return clipping == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SermonClippingDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.SermonClippingDto()
+			return clipping == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.SermonClippingDto()
 			{
 				Resource = SermonManager.MapResource(clipping.Resource),
-				TextRange = clipping.TextRange == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SermonTextRangeDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.SermonTextRangeDto()
+				TextRange = clipping.TextRange == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.SermonTextRangeDto()
 				{
 					Saved = clipping.TextRange,
 					Position = clipping.Position
@@ -91,15 +91,15 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 
 		private static Lorvinix.SermonWriterApi.EditablePassage MapEditablePassage(Lorvinix.SermonWriterApi.Client.Dtos.SermonEditablePassageDto editablePassage)
 		{
-			return editablePassage == null ? (Lorvinix.SermonWriterApi.EditablePassage)(null) : new Lorvinix.SermonWriterApi.EditablePassage(SermonManager.MapResource(editablePassage.Resource), SermonManager.MapReference(editablePassage.Reference), editablePassage.IsLabelBlock, editablePassage.GroupId, editablePassage.OneVersePerSlide);
+			return editablePassage == null ? null : new Lorvinix.SermonWriterApi.EditablePassage(SermonManager.MapResource(editablePassage.Resource), SermonManager.MapReference(editablePassage.Reference), editablePassage.IsLabelBlock, editablePassage.GroupId, editablePassage.OneVersePerSlide);
 		}
 
 		private static Lorvinix.SermonWriterApi.Client.Dtos.SermonEditablePassageDto MapEditablePassage(Lorvinix.SermonWriterApi.EditablePassage editablePassage)
 		{
-			return editablePassage == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SermonEditablePassageDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.SermonEditablePassageDto()
+			return editablePassage == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.SermonEditablePassageDto()
 			{
 				Resource = SermonManager.MapResource(editablePassage.Resource),
-				Reference = editablePassage.Reference == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto()
+				Reference = editablePassage.Reference == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto()
 				{
 					Raw = editablePassage.Reference
 				},
@@ -111,15 +111,15 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 
 		private static Lorvinix.SermonWriterApi.EditableClipping MapEditableClipping(Lorvinix.SermonWriterApi.Client.Dtos.SermonEditableClippingDto editableClipping)
 		{
-			return editableClipping == null ? (Lorvinix.SermonWriterApi.EditableClipping)(null) : new Lorvinix.SermonWriterApi.EditableClipping(SermonManager.MapResource(editableClipping.Resource), editableClipping.TextRange?.Saved, editableClipping.TextRange?.Position, editableClipping.Title, editableClipping.IsLabelBlock, editableClipping.GroupId);
+			return editableClipping == null ? null : new Lorvinix.SermonWriterApi.EditableClipping(SermonManager.MapResource(editableClipping.Resource), editableClipping.TextRange?.Saved, editableClipping.TextRange?.Position, editableClipping.Title, editableClipping.IsLabelBlock, editableClipping.GroupId);
 		}
 
 		private static Lorvinix.SermonWriterApi.Client.Dtos.SermonEditableClippingDto MapEditableClipping(Lorvinix.SermonWriterApi.EditableClipping editableClipping)
 		{
-			return editableClipping == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SermonEditableClippingDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.SermonEditableClippingDto()
+			return editableClipping == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.SermonEditableClippingDto()
 			{
 				Resource = SermonManager.MapResource(editableClipping.Resource),
-				TextRange = editableClipping.TextRange == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SermonTextRangeDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.SermonTextRangeDto()
+				TextRange = editableClipping.TextRange == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.SermonTextRangeDto()
 				{
 					Saved = editableClipping.TextRange,
 					Position = editableClipping.Position
@@ -132,12 +132,12 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 
 		private static Lorvinix.SermonWriterApi.ResourceInfo MapResource(Lorvinix.SermonWriterApi.Client.Dtos.SermonResourceDto resource)
 		{
-			return resource == null ? (Lorvinix.SermonWriterApi.ResourceInfo)(null) : new Lorvinix.SermonWriterApi.ResourceInfo(resource.Id, resource.Version, resource.Title, resource.AbbreviatedTitle);
+			return resource == null ? null : new Lorvinix.SermonWriterApi.ResourceInfo(resource.Id, resource.Version, resource.Title, resource.AbbreviatedTitle);
 		}
 
 		private static Lorvinix.SermonWriterApi.Client.Dtos.SermonResourceDto MapResource(Lorvinix.SermonWriterApi.ResourceInfo resource)
 		{
-			return resource == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SermonResourceDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.SermonResourceDto()
+			return resource == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.SermonResourceDto()
 			{
 				Id = resource.Id,
 				Version = resource.Version,
@@ -148,12 +148,12 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 
 		private static string MapReference(Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto reference)
 		{
-			return reference == null ? (string)null : reference.Raw;
+			return reference == null ? null : reference.Raw;
 		}
 
 		private static Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto MapReference(string reference)
 		{
-			return reference == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto()
+			return reference == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.SermonReferenceDto()
 			{
 				Raw = reference
 			};
@@ -161,7 +161,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 
 		private static string ConvertSlideGroupToJson(Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto slideGroup)
 		{
-			return slideGroup == null ? (string)null : JsonUtility.ToJson((object)slideGroup);
+			return slideGroup == null ? null : JsonUtility.ToJson(slideGroup);
 		}
 
 		private static Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto ConvertJsonToSlideGroup(string json)
@@ -169,24 +169,24 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 			// Both JSON readers and writers are paired by type: each one reads back only what its
 			// matching ToJson method wrote, and they all use the shared input settings. A null
 			// string maps to null, but an empty or malformed string goes on to the JSON parser.
-			return json == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto)(null) : JsonUtility.FromJson<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto>(json, SermonManager.s_jsonInputSettings);
+			return json == null ? null : JsonUtility.FromJson<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto>(json, SermonManager.s_jsonInputSettings);
 		}
 
 		private static string ConvertSlideGroupsToJson(IEnumerable<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto> slideGroups)
 		{
-			return slideGroups == null ? (string)null : JsonUtility.ToJson((object)slideGroups);
+			return slideGroups == null ? null : JsonUtility.ToJson(slideGroups);
 		}
 
 		private static ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto> ConvertJsonToSlideGroups(string json)
 		{
 			// Stored slide groups come back as a read-only collection, which is the same type that
 			// MapSlideGroups produces.
-			return json == null ? (ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto>)(null) : JsonUtility.FromJson<ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto>>(json, SermonManager.s_jsonInputSettings);
+			return json == null ? null : JsonUtility.FromJson<ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto>>(json, SermonManager.s_jsonInputSettings);
 		}
 
 		private static string ConvertExportsToJson(IEnumerable<Lorvinix.SermonWriterApi.Client.Dtos.ExportDto> exports)
 		{
-			return exports == null ? (string)null : JsonUtility.ToJson((object)exports);
+			return exports == null ? null : JsonUtility.ToJson(exports);
 		}
 
 		private static IEnumerable<Lorvinix.SermonWriterApi.Client.Dtos.ExportDto> ConvertSyncExportsToExports(IEnumerable<Lorvinix.SermonWriterApi.Client.Sync.Dtos.ExportInfoDto> exports)
@@ -194,44 +194,44 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 			// The projection is lazy: each ExportInfoDto is read only when the result is
 			// enumerated. The sync date is never null here, so every mapped export carries its
 			// date.
-			return exports?.Select<Lorvinix.SermonWriterApi.Client.Sync.Dtos.ExportInfoDto, Lorvinix.SermonWriterApi.Client.Dtos.ExportDto>((Func<Lorvinix.SermonWriterApi.Client.Sync.Dtos.ExportInfoDto, Lorvinix.SermonWriterApi.Client.Dtos.ExportDto>)(x => new Lorvinix.SermonWriterApi.Client.Dtos.ExportDto()
+			return exports?.Select<Lorvinix.SermonWriterApi.Client.Sync.Dtos.ExportInfoDto, Lorvinix.SermonWriterApi.Client.Dtos.ExportDto>(x => new Lorvinix.SermonWriterApi.Client.Dtos.ExportDto()
 			{
 				Date = new DateTime?(x.Date),
 				Id = x.Id,
 				Kind = x.Kind,
 				ProclaimServiceItemMapping = x.ProclaimServiceItemMapping
-			}));
+			});
 		}
 
 		private static ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.ExportDto> ConvertJsonToExports(string json)
 		{
 			// Exports stored by ConvertExportsToJson come back through here. Keep ExportDto's
 			// member names stable, or exports that were already saved will no longer load.
-			return json == null ? (ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.ExportDto>)(null) : JsonUtility.FromJson<ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.ExportDto>>(json, SermonManager.s_jsonInputSettings);
+			return json == null ? null : JsonUtility.FromJson<ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.ExportDto>>(json, SermonManager.s_jsonInputSettings);
 		}
 
 		private static string ConvertOccasionsToJson(IEnumerable<Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto> occasions)
 		{
-			return occasions == null ? (string)null : JsonUtility.ToJson((object)occasions);
+			return occasions == null ? null : JsonUtility.ToJson(occasions);
 		}
 
 		private static ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto> ConvertJsonToOccasions(string json)
 		{
 			// Occasions are stored as the sync transfer objects, not as OccasionInfo, so changing
 			// OccasionInfoDto changes the stored format.
-			return json == null ? (ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto>)(null) : JsonUtility.FromJson<ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto>>(json, SermonManager.s_jsonInputSettings);
+			return json == null ? null : JsonUtility.FromJson<ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto>>(json, SermonManager.s_jsonInputSettings);
 		}
 
 		private static ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto> MapSlideGroups(IEnumerable<Lorvinix.SermonWriterApi.SlideGroupInfo> slideGroups)
 		{
-			return slideGroups == null ? (ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto>)(null) : slideGroups.Select<Lorvinix.SermonWriterApi.SlideGroupInfo, Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto>(new Func<Lorvinix.SermonWriterApi.SlideGroupInfo, Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto>(SermonManager.MapSlideGroup)).ToReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto>();
+			return slideGroups == null ? null : slideGroups.Select<Lorvinix.SermonWriterApi.SlideGroupInfo, Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto>(new Func<Lorvinix.SermonWriterApi.SlideGroupInfo, Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto>(SermonManager.MapSlideGroup)).ToReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto>();
 		}
 
 		private static Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto MapSlideGroup(Lorvinix.SermonWriterApi.SlideGroupInfo slideGroup)
 		{
 			// A slide group without media is mapped to null, not to a group with empty media. The
 			// list overloads keep these nulls as entries, so the result can hold null items.
-			return slideGroup?.Media == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto()
+			return slideGroup?.Media == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto()
 			{
 				Media = SermonManager.MapSlideGroupMedia(slideGroup.Media),
 				UserEdited = slideGroup.UserEdited,
@@ -241,24 +241,24 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 
 		private static Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupMediaDto MapSlideGroupMedia(Lorvinix.SermonWriterApi.MediaInfo media)
 		{
-			return media == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupMediaDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupMediaDto()
+			return media == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupMediaDto()
 			{
 				Id = media.Id,
 				Kind = media.Kind,
-				Data = (JToken)media.Data
+				Data = media.Data
 			};
 		}
 
 		private static ReadOnlyCollection<Lorvinix.SermonWriterApi.SlideGroupInfo> MapSlideGroups(IEnumerable<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto> slideGroups)
 		{
-			return slideGroups == null ? (ReadOnlyCollection<Lorvinix.SermonWriterApi.SlideGroupInfo>)(null) : slideGroups.Select<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto, Lorvinix.SermonWriterApi.SlideGroupInfo>(new Func<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto, Lorvinix.SermonWriterApi.SlideGroupInfo>(SermonManager.MapSlideGroup)).ToReadOnlyCollection<Lorvinix.SermonWriterApi.SlideGroupInfo>();
+			return slideGroups == null ? null : slideGroups.Select<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto, Lorvinix.SermonWriterApi.SlideGroupInfo>(new Func<Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto, Lorvinix.SermonWriterApi.SlideGroupInfo>(SermonManager.MapSlideGroup)).ToReadOnlyCollection<Lorvinix.SermonWriterApi.SlideGroupInfo>();
 		}
 
 		private static Lorvinix.SermonWriterApi.SlideGroupInfo MapSlideGroup(Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto slideGroup)
 		{
 			// Mirrors the other direction: a transfer object with no media becomes a null entry,
 			// and its additional block ids and user-edited flag are dropped with it.
-			return slideGroup?.Media == null ? (Lorvinix.SermonWriterApi.SlideGroupInfo)(null) : new Lorvinix.SermonWriterApi.SlideGroupInfo(SermonManager.MapSlideGroupMedia(slideGroup.Media), (IEnumerable<string>)slideGroup.AdditionalBlockIds, slideGroup.UserEdited);
+			return slideGroup?.Media == null ? null : new Lorvinix.SermonWriterApi.SlideGroupInfo(SermonManager.MapSlideGroupMedia(slideGroup.Media), slideGroup.AdditionalBlockIds, slideGroup.UserEdited);
 		}
 
 		private static Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto MapHeadingSlideGroup(Lorvinix.SermonWriterApi.HeadingSlideGroupInfo slideGroup)
@@ -266,7 +266,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 			// A heading slide group carries only media and the user-edited flag, and
 			// AdditionalBlockIds stays unset on the transfer object. Heading groups share
 			// SlideGroupDto with ordinary groups, so they can be stored in the same JSON shape.
-			return slideGroup?.Media == null ? (Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto()
+			return slideGroup?.Media == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto()
 			{
 				Media = SermonManager.MapSlideGroupMedia(slideGroup.Media),
 				UserEdited = slideGroup.UserEdited
@@ -275,14 +275,14 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 
 		private static Lorvinix.SermonWriterApi.HeadingSlideGroupInfo MapHeadingSlideGroup(Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupDto slideGroup)
 		{
-			return slideGroup?.Media == null ? (Lorvinix.SermonWriterApi.HeadingSlideGroupInfo)(null) : new Lorvinix.SermonWriterApi.HeadingSlideGroupInfo(SermonManager.MapSlideGroupMedia(slideGroup.Media), slideGroup.UserEdited);
+			return slideGroup?.Media == null ? null : new Lorvinix.SermonWriterApi.HeadingSlideGroupInfo(SermonManager.MapSlideGroupMedia(slideGroup.Media), slideGroup.UserEdited);
 		}
 
 		private static Lorvinix.SermonWriterApi.MediaInfo MapSlideGroupMedia(Lorvinix.SermonWriterApi.Client.Dtos.SlideGroupMediaDto media)
 		{
 			// Only a JSON object survives as media data. An array or a primitive token in Data
 			// becomes null through the as cast, not an exception.
-			return media == null ? (Lorvinix.SermonWriterApi.MediaInfo)(null) : new Lorvinix.SermonWriterApi.MediaInfo(media.Id, media.Kind, media.Data as JObject);
+			return media == null ? null : new Lorvinix.SermonWriterApi.MediaInfo(media.Id, media.Kind, media.Data as JObject);
 		}
 
 		/// <summary>
@@ -290,22 +290,22 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 		/// </summary>
 		private static ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.ExportDto> MapExports(IEnumerable<Lorvinix.SermonWriterApi.ExportInfo> slideGroups)
 		{
-			return slideGroups == null ? (ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.ExportDto>)(null) : slideGroups.Select<Lorvinix.SermonWriterApi.ExportInfo, Lorvinix.SermonWriterApi.Client.Dtos.ExportDto>(new Func<Lorvinix.SermonWriterApi.ExportInfo, Lorvinix.SermonWriterApi.Client.Dtos.ExportDto>(SermonManager.MapExport)).ToReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.ExportDto>();
+			return slideGroups == null ? null : slideGroups.Select<Lorvinix.SermonWriterApi.ExportInfo, Lorvinix.SermonWriterApi.Client.Dtos.ExportDto>(new Func<Lorvinix.SermonWriterApi.ExportInfo, Lorvinix.SermonWriterApi.Client.Dtos.ExportDto>(SermonManager.MapExport)).ToReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Dtos.ExportDto>();
 		}
 
 		private static ReadOnlyCollection<Lorvinix.SermonWriterApi.ExportInfo> MapExports(IEnumerable<Lorvinix.SermonWriterApi.Client.Dtos.ExportDto> slideGroups)
 		{
-			return slideGroups == null ? (ReadOnlyCollection<Lorvinix.SermonWriterApi.ExportInfo>)(null) : slideGroups.Select<Lorvinix.SermonWriterApi.Client.Dtos.ExportDto, Lorvinix.SermonWriterApi.ExportInfo>(new Func<Lorvinix.SermonWriterApi.Client.Dtos.ExportDto, Lorvinix.SermonWriterApi.ExportInfo>(SermonManager.MapExport)).ToReadOnlyCollection<Lorvinix.SermonWriterApi.ExportInfo>();
+			return slideGroups == null ? null : slideGroups.Select<Lorvinix.SermonWriterApi.Client.Dtos.ExportDto, Lorvinix.SermonWriterApi.ExportInfo>(new Func<Lorvinix.SermonWriterApi.Client.Dtos.ExportDto, Lorvinix.SermonWriterApi.ExportInfo>(SermonManager.MapExport)).ToReadOnlyCollection<Lorvinix.SermonWriterApi.ExportInfo>();
 		}
 
 		private static ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto> MapOccasions(IEnumerable<Lorvinix.SermonWriterApi.OccasionInfo> occasions)
 		{
-			return occasions == null ? (ReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto>)(null) : occasions.Select<Lorvinix.SermonWriterApi.OccasionInfo, Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto>(new Func<Lorvinix.SermonWriterApi.OccasionInfo, Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto>(SermonManager.MapOccasion)).ToReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto>();
+			return occasions == null ? null : occasions.Select<Lorvinix.SermonWriterApi.OccasionInfo, Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto>(new Func<Lorvinix.SermonWriterApi.OccasionInfo, Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto>(SermonManager.MapOccasion)).ToReadOnlyCollection<Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto>();
 		}
 
 		private static ReadOnlyCollection<Lorvinix.SermonWriterApi.OccasionInfo> MapOccasions(IEnumerable<Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto> occasions)
 		{
-			return occasions == null ? (ReadOnlyCollection<Lorvinix.SermonWriterApi.OccasionInfo>)(null) : occasions.Select<Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto, Lorvinix.SermonWriterApi.OccasionInfo>(new Func<Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto, Lorvinix.SermonWriterApi.OccasionInfo>(SermonManager.MapOccasion)).ToReadOnlyCollection<Lorvinix.SermonWriterApi.OccasionInfo>();
+			return occasions == null ? null : occasions.Select<Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto, Lorvinix.SermonWriterApi.OccasionInfo>(new Func<Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto, Lorvinix.SermonWriterApi.OccasionInfo>(SermonManager.MapOccasion)).ToReadOnlyCollection<Lorvinix.SermonWriterApi.OccasionInfo>();
 		}
 
 		private static Lorvinix.SermonWriterApi.AutoPublishInfo MapAutoPublishInfo(string autoPublishDate, int? autoPublishAuthorId, string autoPublishAuthorName, bool active)
@@ -315,7 +315,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 			// yyyy-MM-dd and is read as UTC midnight, so "2024-03-05" becomes 2024-03-05T00:00:00Z
 			// and ToUniversalTime leaves it unchanged. A string in any other form makes ParseExact
 			// throw a FormatException.
-			return !StringUtility.IsNullOrEmpty(autoPublishDate) && autoPublishAuthorId.HasValue ? new Lorvinix.SermonWriterApi.AutoPublishInfo(DateTime.ParseExact(autoPublishDate, "yyyy'-'MM'-'dd", (IFormatProvider)CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal).ToUniversalTime(), autoPublishAuthorId.Value, autoPublishAuthorName, active) : (Lorvinix.SermonWriterApi.AutoPublishInfo)(null);
+			return !StringUtility.IsNullOrEmpty(autoPublishDate) && autoPublishAuthorId.HasValue ? new Lorvinix.SermonWriterApi.AutoPublishInfo(DateTime.ParseExact(autoPublishDate, "yyyy'-'MM'-'dd", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal).ToUniversalTime(), autoPublishAuthorId.Value, autoPublishAuthorName, active) : null;
 		}
 
 		private static Lorvinix.SermonWriterApi.Client.Dtos.AutoPublishInfoDto MapAutoPublishInfoDto(string autoPublishDate, int? autoPublishAuthorId, string autoPublishAuthorName, bool active)
@@ -326,11 +326,11 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 			// will stop reading back.
 			return !StringUtility.IsNullOrEmpty(autoPublishDate) && autoPublishAuthorId.HasValue ? new Lorvinix.SermonWriterApi.Client.Dtos.AutoPublishInfoDto()
 			{
-				Date = new DateTime?(DateTime.ParseExact(autoPublishDate, "yyyy'-'MM'-'dd", (IFormatProvider)CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal).ToUniversalTime()),
+				Date = new DateTime?(DateTime.ParseExact(autoPublishDate, "yyyy'-'MM'-'dd", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal).ToUniversalTime()),
 				AuthorId = new int?(autoPublishAuthorId.Value),
 				AuthorName = autoPublishAuthorName,
 				Active = new bool?(active)
-			} : (Lorvinix.SermonWriterApi.Client.Dtos.AutoPublishInfoDto)(null);
+			} : null;
 		}
 
 		private static string ConvertAutoPublishDateToString(DateTime? date)
@@ -338,12 +338,12 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 			// Writes only the date part with the invariant culture, so the time of day is dropped
 			// and a round trip through the store lands on midnight UTC. The string does not depend
 			// on the user's calendar or digit settings.
-			return !date.HasValue ? (string)null : date.GetValueOrDefault().ToString("yyyy'-'MM'-'dd", (IFormatProvider)CultureInfo.InvariantCulture);
+			return !date.HasValue ? null : date.GetValueOrDefault().ToString("yyyy'-'MM'-'dd", CultureInfo.InvariantCulture);
 		}
 
 		private static Lorvinix.SermonWriterApi.Client.Dtos.ExportDto MapExport(Lorvinix.SermonWriterApi.ExportInfo export)
 		{
-			return export == null ? (Lorvinix.SermonWriterApi.Client.Dtos.ExportDto)(null) : new Lorvinix.SermonWriterApi.Client.Dtos.ExportDto()
+			return export == null ? null : new Lorvinix.SermonWriterApi.Client.Dtos.ExportDto()
 			{
 				Kind = Lorvinix.SermonWriterApi.SermonWriterExportKindMapper.Map(export.Kind),
 				Id = export.Id,
@@ -356,19 +356,19 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 		{
 			// An export with no date gets DateTime.MinValue, because ExportInfo needs a value.
 			// Going back through MapExport then sends that value as a real date.
-			return export == null ? (Lorvinix.SermonWriterApi.ExportInfo)(null) : new Lorvinix.SermonWriterApi.ExportInfo(Lorvinix.SermonWriterApi.SermonWriterExportKindMapper.Map(export.Kind), export.Id, export.Date.GetValueOrDefault(), export.ProclaimServiceItemMapping);
+			return export == null ? null : new Lorvinix.SermonWriterApi.ExportInfo(Lorvinix.SermonWriterApi.SermonWriterExportKindMapper.Map(export.Kind), export.Id, export.Date.GetValueOrDefault(), export.ProclaimServiceItemMapping);
 		}
 
 		private static Lorvinix.SermonWriterApi.OccasionInfo MapOccasion(Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto occasion)
 		{
 			// A missing occasion date turns into DateTime.MinValue wrapped in a nullable, so after
 			// this mapping the date always has a value even when the transfer object had none.
-			return occasion == null ? (Lorvinix.SermonWriterApi.OccasionInfo)(null) : new Lorvinix.SermonWriterApi.OccasionInfo(new DateTime?(occasion.Date.GetValueOrDefault()), occasion.Venue, occasion.Service);
+			return occasion == null ? null : new Lorvinix.SermonWriterApi.OccasionInfo(new DateTime?(occasion.Date.GetValueOrDefault()), occasion.Venue, occasion.Service);
 		}
 
 		private static Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto MapOccasion(Lorvinix.SermonWriterApi.OccasionInfo occasion)
 		{
-			return occasion == null ? (Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto)(null) : new Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto()
+			return occasion == null ? null : new Lorvinix.SermonWriterApi.Client.Sync.Dtos.OccasionInfoDto()
 			{
 				Date = occasion.Date,
 				Venue = occasion.Venue,
@@ -391,12 +391,12 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 					// Handlers are removed only while the document manager is not itself
 					// disposing. Clearing the field afterwards stops any later callback from
 					// reaching a manager that has been released.
-					this.InvokeIfDocumentManagerIsNotDisposing((Action<DocumentManager>) (documentManager =>
+					this.InvokeIfDocumentManagerIsNotDisposing(documentManager =>
 					{
 						documentManager.Disposing -= new System.EventHandler(this.DocumentManager_Disposing);
 						documentManager.DocumentChanged -= new System.EventHandler<DocumentChangedEventArgs>(this.DocumentManager_DocumentChanged);
-					}));
-					this.m_documentManager = (DocumentManager) null;
+					});
+					this.m_documentManager = null;
 				}
 			}
 			finally
@@ -407,13 +407,13 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 
 		private void RaiseSyncRequested()
 		{
-			EventHandlerUtility.Raise(this.SyncRequested, (object) this);
+			EventHandlerUtility.Raise(this.SyncRequested, this);
 		}
 
 		private void RaiseSyncIdSet(long internalId)
 		{
 			// Subscribers receive the internal id of the document whose sync id was set.
-			EventHandlerUtility.Raise<GenericEventArgs<long>>(this.SyncIdSet, (object) this, new GenericEventArgs<long>(internalId));
+			EventHandlerUtility.Raise<GenericEventArgs<long>>(this.SyncIdSet, this, new GenericEventArgs<long>(internalId));
 		}
 
 		private static string CreateExternalDocumentId(string externalId)
@@ -421,7 +421,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 			// Placeholder ids and empty ids give no document id, so they are never turned into a
 			// document id. Any other id must be a GUID written as lowercase hex with no dashes,
 			// because GuidUtility.FromLowerNoDashString parses it in that form.
-			return SermonManager.IsPlaceholderId(externalId) ? (string)null : DocumentSyncUtility.ConvertGuidToDocumentId(SermonDocument.DocumentKind.Name, GuidUtility.FromLowerNoDashString(externalId));
+			return SermonManager.IsPlaceholderId(externalId) ? null : DocumentSyncUtility.ConvertGuidToDocumentId(SermonDocument.DocumentKind.Name, GuidUtility.FromLowerNoDashString(externalId));
 		}
 
 		private static bool IsPlaceholderId(string externalId)

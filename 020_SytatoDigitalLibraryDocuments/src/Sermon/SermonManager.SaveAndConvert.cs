@@ -75,7 +75,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 					// A block is skipped only if its content and its rank both match. A block
 					// whose content is unchanged is still rewritten when its computed rank differs
 					// from the stored rank, or when it has no stored rank.
-					if (initialBlock != null && AreSermonContentBlocksEqual(trimmedBlock, blockJson, initialBlock, initialBlockJson, newRank, hasOldRank ? (long?)oldRankInDb : null))
+					if (initialBlock != null && AreSermonContentBlocksEqual(trimmedBlock, blockJson, initialBlock, initialBlockJson, newRank, hasOldRank ? oldRankInDb : null))
 					{
 						// Removing the id marks the block as still present, so the deletion pass
 						// below leaves it alone.

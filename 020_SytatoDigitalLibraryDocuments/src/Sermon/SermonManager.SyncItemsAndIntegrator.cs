@@ -121,7 +121,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 									? new ChurchInfo(churchTitle, churchGroupId)
 									: null,
 								series,
-								date != null ? (DateTime?)DateTime.ParseExact(date, "yyyy'-'MM'-'dd", System.Globalization.CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal) : null,
+								date != null ? DateTime.ParseExact(date, "yyyy'-'MM'-'dd", System.Globalization.CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal) : null,
 								MapTagInfo(ConvertJsonToTagInfo(tagsJson)),
 								ConvertJsonToAudiences(audiencesJson),
 								notes,
