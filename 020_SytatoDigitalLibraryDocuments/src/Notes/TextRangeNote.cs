@@ -59,11 +59,11 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                     // from the saved string on first access, and the manager is then cleared so
                     // later reads return the cached range, or null if the resource could not be
                     // opened.
-                    if ((m_resourceManager) != ((ResourceManager )null))
+                    if ((m_resourceManager) != null)
                     {
-                        Verify.IsNull((object )m_textRange) ;
+                        Verify.IsNull(m_textRange) ;
                         var resource = m_resourceManager.OpenResource(m_resourceId);
-                        if ((resource) != ((Resource )null))
+                        if ((resource) != null)
                         {
                             m_textRange = ResourceUtility.TryLoadTextRange(resource, m_savedTextRange);
                             // Clearing the cached flag forces ShouldUpdateDataValue to compare the
@@ -103,7 +103,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                     Monitor.Enter(_locked, ref locked) ;
                     // Computed once and cached; SetTextRange replaces the cached value when the
                     // range changes.
-                    if ((m_effectiveReference) == ((DataTypeReference )null))
+                    if ((m_effectiveReference) == null)
                     {
                         m_effectiveReference = ComputeEffectiveReference(TextRange);
                     }
@@ -130,7 +130,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                     Monitor.Enter(_locked, ref locked) ;
                     // Built once from the lazily loaded range and reference; TextRange and
                     // EffectiveReference reenter the same lock, which Monitor allows.
-                    if ((m_title) == ((RichTextContainer )null))
+                    if ((m_title) == null)
                     {
                         m_title = DigitalLibraryRichText.CreateContainer(CreateTitle(m_resourceId, TextRange, EffectiveReference).ToReadOnlyCollection());
                     }
@@ -155,7 +155,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
         {
             // Both the resource id and the saved position come from the range, so the stored data
             // always names the range's own resource.
-            if ((textRange == (ResourceTextRange )null))
+            if ((textRange == null))
             {
                 throw new ArgumentNullException("textRange");
             }
@@ -185,7 +185,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
         /// </summary>
         public static DataTypeReference ComputeEffectiveReference(ResourceTextRange textRange)
         {
-            if ((textRange == (ResourceTextRange )null))
+            if ((textRange == null))
             {
                 return null;
             }
@@ -198,7 +198,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 .Select(mi => mi.GetMilestonesInTextRange(textRange))
                 .WhereNotNull()
                 .FirstOrDefault();
-            if ((range) == ((ResourceMilestoneRange )null))
+            if ((range) == null)
             {
                 return null;
             }
@@ -215,7 +215,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 
         public void SetTextRange(ResourceTextRange newTextRange)
         {
-            if ((newTextRange == (ResourceTextRange )null))
+            if ((newTextRange == null))
             {
                 throw new ArgumentNullException("newTextRange");
             }
@@ -277,7 +277,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
         {
             // Only the effective reference is indexed, under the "references" field; a note with
             // no reference adds nothing.
-            if ((EffectiveReference) != ((DataTypeReference )null))
+            if ((EffectiveReference) != null)
             {
                 DocumentIndexerUtility.IndexReference(docIndex, EffectiveReference, "references", ref nCharacterOffset, ref nWordOffset);
             }
@@ -310,7 +310,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 }
                 else
                 {
-                    if ((m_generatedUserTitle) == ((RichTextContainer )null))
+                    if ((m_generatedUserTitle) == null)
                     {
                         m_generatedUserTitle = DigitalLibraryRichText.CreateContainer(CreateUserTitleFromTextRange(TextRange));
                     }
@@ -362,11 +362,11 @@ namespace Sytato.DigitalLibrary.Documents.Notes
         internal TextRangeNote(long? nId, NoteProperties noteProperties, string resourceId, string savedTextRange, ResourceTextRange optionalTextRange, ResourceManager optionalResourceManager)
             : base(NoteKind.TextRange, nId, noteProperties)
         {
-            if ((resourceId) == ((string )null))
+            if ((resourceId) == null)
             {
                 throw new ArgumentNullException("resourceId");
             }
-            if ((savedTextRange) == ((string )null))
+            if ((savedTextRange) == null)
             {
                 throw new ArgumentNullException("savedTextRange");
             }
@@ -376,7 +376,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
             this.m_resourceManager = optionalResourceManager;
             // A supplied range must belong to the same resource as resourceId, since the title
             // link and saved data both use resourceId.
-            Verify.IsTrue((optionalTextRange == (ResourceTextRange )null) || (m_resourceId == optionalTextRange.Resource.ResourceId));
+            Verify.IsTrue((optionalTextRange == null) || (m_resourceId == optionalTextRange.Resource.ResourceId));
             this.m_textRange = optionalTextRange;
         }
 
@@ -389,7 +389,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 Monitor.Enter(_locked, ref locked) ;
                 // When no range has been loaded, the saved string is returned unchanged so an
                 // unopened resource never loses its stored position.
-                if ((m_textRange) != ((ResourceTextRange )null))
+                if ((m_textRange) != null)
                 {
                     return TextRangeNote.GetDataValue(m_textRange);
                 }
@@ -436,14 +436,14 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 // lock itself; the result is then cached under a second lock so later reads skip
                 // the version comparison.
                 var dataValue = GetDataValue();
-                if ((dataValue.SavedTextRange) == ((string )null))
+                if ((dataValue.SavedTextRange) == null)
                 {
                     throw new InvalidOperationException("SavedTextRange cannot be null.");
                 }
                 var shouldUpdateDataValue = false;
                 if ((dataValue.SavedTextRange) != (m_savedTextRange))
                 {
-                    Verify.IsNotNull((object )(m_textRange));
+                    Verify.IsNotNull(m_textRange);
                     var resource = m_textRange.Resource;
                     var resourceVersionFromSavedTextRange = resource.GetResourceVersionFromSavedTextRange(m_savedTextRange);
                     // Update only when the version held in the current range's saved string sorts
@@ -471,7 +471,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 
         internal override void SetUpdatedDataValue(NoteData dataSaved)
         {
-            if ((dataSaved.SavedTextRange) == ((string )null))
+            if ((dataSaved.SavedTextRange) == null)
             {
                 throw new ArgumentException("SavedTextRange property cannot be null.", "dataSaved");
             }
@@ -501,12 +501,12 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 ResourceId = resourceId
             };
 
-            if ((textRange) != ((ResourceTextRange )null))
+            if ((textRange) != null)
             {
                 rtLink.Position = textRange.Position.SaveToString();
             }
 
-            if ((dataTypeReference) != ((DataTypeReference )null))
+            if ((dataTypeReference) != null)
             {
                 // Any reference element in the rendered text is swapped for the resource link, so
                 // clicking the reference opens this passage rather than a generic lookup.
@@ -521,7 +521,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
             {
                 // With no reference but a loaded range the title is empty; the "unavailable" text
                 // appears only when the range itself could not be loaded.
-                if ((textRange) == ((ResourceTextRange )null))
+                if ((textRange) == null)
                 {
                     yield return rtLink;
 
@@ -537,7 +537,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 
         private static IEnumerable<RichTextElement> CreateUserTitleFromTextRangeImpl(ResourceTextRange tr)
         {
-            if ((tr) == ((ResourceTextRange )null))
+            if ((tr) == null)
             {
                 yield break;
             }
@@ -584,7 +584,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                         }
                         else
                         {
-                            content = startRange.GetRichTextContent(s_richTextSettings, WorkState.None).Append((RichTextElement )new RichTextRun
+                            content = startRange.GetRichTextContent(s_richTextSettings, WorkState.None).Append(new RichTextRun
                             {
                                 Text = "… "
                             }).Concat(endRange.GetRichTextContent(s_richTextSettings, WorkState.None));
@@ -594,7 +594,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
             }
             if (isEmpty)
             {
-                content = content.Append((RichTextElement )new RichTextRun
+                content = content.Append(new RichTextRun
                 {
                     Text = "…"
                 });
@@ -617,7 +617,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
             foreach (var richTextElement in result.Execute(content))
             {
                 var richTextContent = richTextElement as RichTextContent;
-                if ((richTextContent) != ((RichTextContent )null))
+                if ((richTextContent) != null)
                 {
                     var language = richTextContent.Language;
                     // Greek and Hebrew runs are set back to upright, since their script is not
