@@ -315,7 +315,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 						matchQuery != null ? new InterlinearCompletionMatchInfo(completeLineId, completeResourceLineName, matchQuery) : null);
 					bool hasSuggestions = record.GetValue<long?>(4).HasValue || record.GetValue<string>(5) != null;
 					return new InterlinearDocumentLineInfo(record.GetString(1),
-						string.IsNullOrEmpty(language) ? (LanguageName?) null : new LanguageName(language),
+						string.IsNullOrEmpty(language) ? null : new LanguageName(language),
 						dataTypeName == null ? null : DataTypeManager.Instance.DataTypes[dataTypeName],
 						(int) record.GetInt64(0),
 						hasSuggestions ? new InterlinearSuggestionInfo() : null,

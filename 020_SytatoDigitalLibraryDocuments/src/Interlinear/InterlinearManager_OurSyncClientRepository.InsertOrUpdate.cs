@@ -331,7 +331,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 						var rawLineId = SyncId.CreateLineId(lineDefinitionSyncItem.SyncId.DocId, lineDefinitionSyncItem.Suggest.DocumentLine).Render();
 
 						// Get that line ID or create a placeholder line to get it
-						suggestLineId = (long?)GetLineIdOrCreatePlaceholder(conn, documentId, rawLineId);
+						suggestLineId = GetLineIdOrCreatePlaceholder(conn, documentId, rawLineId);
 					}
 
 					// Store the resource line's name
@@ -365,7 +365,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 						if(source.DocumentLine != null)
 						{
 							var rawLineId = SyncId.CreateLineId(lineDefinitionSyncItem.SyncId.DocId, source.DocumentLine).Render();
-							completeLineId = (long?)GetLineIdOrCreatePlaceholder(conn, documentId, rawLineId);
+							completeLineId = GetLineIdOrCreatePlaceholder(conn, documentId, rawLineId);
 						}
 						else if(source.ResourceLine != null)
 							completeResourceLineName = source.ResourceLine;

@@ -34,7 +34,7 @@ namespace Sytato.DigitalLibrary.Documents.MemorizationUtility
 				{
 					return 0;
 				}
-				return (double)this.EntriesMemorized / (double)this.EntryCount;
+				return (double)this.EntriesMemorized / this.EntryCount;
 			}
 		}
 

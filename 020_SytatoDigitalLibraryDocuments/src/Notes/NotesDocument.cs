@@ -354,7 +354,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 				DocumentIndexerUtility.IndexWords(documentIndexer, Title, language, "title", ref order, ref pass);
 
 				// Stops indexing partway through when the work state is canceled.
-				foreach (var note in ((IEnumerable<Note>)Notes).UntilCanceled(state))
+				foreach (var note in Notes.UntilCanceled(state))
 				{
 					note.Index(documentIndexer, ref order, ref pass);
 				}

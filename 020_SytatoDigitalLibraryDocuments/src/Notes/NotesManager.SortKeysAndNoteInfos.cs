@@ -505,7 +505,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 			// so headword notes sort after all reference notes and are grouped by language.
 			List<GetBytesHandler> bytesHandlers = new List<GetBytesHandler>
 			{
-				GetBytesUtility.CreateHandler(new Byte[] { (Byte)0xC0 }),
+				GetBytesUtility.CreateHandler(new Byte[] { 0xC0 }),
 				GetBytesUtility.CreateHandler(Encoding.UTF8.GetBytes(language.ToString())),
 				GetBytesUtility.CreateHandler(new Byte[] { 0 }),
 				GetBytesUtility.CreateHandler(sortKey.KeyData),
@@ -534,7 +534,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 					// Bible references that convert to no common type get lead byte 0x20, so they
 					// sort after every converted Bible reference and are grouped by data type
 					// name.
-					bytesHandlers.Add(GetBytesUtility.CreateHandler(new Byte[] { (Byte)0x20 }));
+					bytesHandlers.Add(GetBytesUtility.CreateHandler(new Byte[] { 0x20 }));
 					bytesHandlers.Add(GetBytesUtility.CreateHandler(Encoding.UTF8.GetBytes(bibleReference.DataType.Name.Substring(6))));
 					// The zero byte ends the name, so a shorter name sorts before a longer name
 					// that starts with it, and the name bytes never run into the start sort key.

@@ -53,7 +53,7 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 			if (element == null) return false;
 
 			// Null means no font variant is set, so the caller inherits from the parent.
-			return element.FontVariant == null ? (bool?)null : element.FontVariant != RichTextFontVariant.Normal;
+			return element.FontVariant == null ? null : element.FontVariant != RichTextFontVariant.Normal;
 		}
 
 		private sealed class FilterState

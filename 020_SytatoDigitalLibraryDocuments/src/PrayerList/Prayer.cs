@@ -71,7 +71,7 @@ namespace Sytato.DigitalLibrary.Documents.PrayerList
 		public IList<string> Tags
 		{
 			get { return m_tags; }
-			set { SetPropertyField(TagsProperty, (IList<string>) (value ?? new List<string>()).ToList(), ref m_tags); }
+			set { SetPropertyField(TagsProperty, (value ?? new List<string>()).ToList(), ref m_tags); }
 		}
 
 		public bool Repeat

@@ -290,7 +290,7 @@ namespace Sytato.DigitalLibrary.Documents.ReadingPlan
             return new ReadingPlanFrequency()
             {
                 Mode = m_frequencyOptions,
-                Days = (m_weekdayOptions == default(ReadingPlanFrequencyDays)) ? null : (ReadingPlanFrequencyDays?)m_weekdayOptions
+                Days = (m_weekdayOptions == default(ReadingPlanFrequencyDays)) ? null : m_weekdayOptions
             };
         }
 
@@ -306,7 +306,7 @@ namespace Sytato.DigitalLibrary.Documents.ReadingPlan
             {
                 Mode = m_timeFrameMode,
                 Number = SaveScheduleTimeframeNumber(),
-                Date = (m_timeFrameMode != ReadingPlanTimeframeMode.FixedEndDate) ? (DateTime?)null : m_endDate
+                Date = (m_timeFrameMode != ReadingPlanTimeframeMode.FixedEndDate) ? null : m_endDate
             };
         }
 

@@ -537,7 +537,7 @@ namespace Sytato.DigitalLibrary.Documents.ReadingPlan
 				// Then maybe there was no plan, so just return out
 				return false;
 			}
-			Resource resource = m_resourceManager.OpenResource((string)m_settings.ResourceId);
+			Resource resource = m_resourceManager.OpenResource(m_settings.ResourceId);
 			if (resource == null)
 			{
 				// If the new resource cannot be opened, the schedule id is cleared. After that,

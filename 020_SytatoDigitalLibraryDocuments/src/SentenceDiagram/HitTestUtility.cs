@@ -288,7 +288,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram
 
             fDistance = CalculateEuclidianDistance(ptLine, pt);
 
-            return (fDistance <= fEpsilon) ? ptLine : (Point?)null;
+            return (fDistance <= fEpsilon) ? ptLine : null;
         }
 
         /// <summary>

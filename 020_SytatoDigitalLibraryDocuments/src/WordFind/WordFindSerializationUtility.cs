@@ -91,7 +91,7 @@ namespace Sytato.DigitalLibrary.Documents.WordFind
             
             return new WordFindData(
                 wordFindSyncItem.Title,
-                new ReadOnlyCollection<DataTypeReference>((IList<DataTypeReference>)refs),
+                new ReadOnlyCollection<DataTypeReference>(refs),
                 Culture.Create(new LanguageName(wordFindSyncItem.Culture)),
                 availableWords,
                 removedWords,

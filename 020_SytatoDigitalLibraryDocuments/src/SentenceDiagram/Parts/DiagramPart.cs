@@ -191,7 +191,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Parts
 
 		public override Point? HitTest(Point pt, HitTestKind kind)
 		{
-			return HitTestUtility.PointIntersectsRect(GetBounds(), pt, kind) ? pt : (Point?) null;
+			return HitTestUtility.PointIntersectsRect(GetBounds(), pt, kind) ? pt : null;
 		}
 
 		protected override DiagramPart ToAbsoluteCoordinatesCore(Func<Point, Point> fnGetAbsolutePoint)
@@ -313,7 +313,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Parts
 
 		public override Point? HitTest(Point pt, HitTestKind kind)
 		{
-			return HitTestUtility.PointIntersectsRect(GetBounds(), pt, kind) ? Point : (Point?) null;
+			return HitTestUtility.PointIntersectsRect(GetBounds(), pt, kind) ? Point : null;
 		}
 	}
 

@@ -12,7 +12,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
         /// <summary>
         /// The separator takes up one unit of width along the baseline.
         /// </summary>
-        public DirectObjectSeparator() : base((double)1)
+        public DirectObjectSeparator() : base(1)
         {
         }
 

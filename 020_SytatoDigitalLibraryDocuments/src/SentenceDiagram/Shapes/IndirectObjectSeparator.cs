@@ -46,7 +46,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
         /// This also sets the width given to the base, so the slant stays inside the separator's
         /// own space.
         /// </summary>
-        const double c_fWidth = (double)10;
+        const double c_fWidth = 10;
         const double c_fSeparatorStart = -25;
     }
 }

@@ -46,12 +46,12 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
             return new InfinitiveSeparatorSnapshot();
         }
 
-        const double c_fLargeHeight = (double)15;
-        const double c_fSmallHeight = (double)10;
+        const double c_fLargeHeight = 15;
+        const double c_fSmallHeight = 10;
         /// <summary>
         /// The spacer doubles as the width given to the base, so the shorter stroke lies on the
         /// separator's far edge.
         /// </summary>
-        const double c_fSpacer = (double)5;
+        const double c_fSpacer = 5;
     }
 }

@@ -143,7 +143,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
 
 		protected override int? GetActiveAttachmentPointIdCore()
 		{
-			return m_attachmentActive.IfNotNull(x => (int?) x.Id, (int?) null);
+			return m_attachmentActive.IfNotNull(x => x.Id, (int?) null);
 		}
 
 		protected override IEnumerable<AttachmentPoint> GetAttachmentPointsCore()
@@ -311,7 +311,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
 		{
 			return new VerticalContinuationShapeSnapshot
 			{
-				ActiveAttachmentId = m_attachmentActive.IfNotNull(x => (int?) x.Id, (int?) null),
+				ActiveAttachmentId = m_attachmentActive.IfNotNull(x => x.Id, (int?) null),
 				AttachmentBottom = m_attachmentBottom.IfNotNull(x => x.CreateSnapshot()),
 				AttachmentTop = m_attachmentTop.IfNotNull(x => x.CreateSnapshot()),
 				HeightRatio = m_fHeightRatio,
