@@ -50,11 +50,11 @@ namespace Sytato.DigitalLibrary.Documents.Notes
             get
             {
                 ResourceTextRange result ;
-                var locked = false ;
-                var _locked = m_lock ;
+                var lockTaken = false ;
+                var lockObject = m_lock ;
                 try
                 {
-                    Monitor.Enter(_locked, ref locked) ;
+                    Monitor.Enter(lockObject, ref lockTaken) ;
                     // A non-null resource manager marks a deferred note: the range is opened once
                     // from the saved string on first access, and the manager is then cleared so
                     // later reads return the cached range, or null if the resource could not be
@@ -76,9 +76,9 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 }
                 finally
                 {
-                    if ((locked))
+                    if ((lockTaken))
                     {
-                        Monitor.Exit(_locked) ;
+                        Monitor.Exit(lockObject) ;
                     }
                 }
                 // Checked after the lock is released because ShouldUpdateDataValue takes the same
@@ -96,11 +96,11 @@ namespace Sytato.DigitalLibrary.Documents.Notes
         {
             get
             {
-                var locked = false ;
-                var _locked = m_lock ;
+                var lockTaken = false ;
+                var lockObject = m_lock ;
                 try
                 {
-                    Monitor.Enter(_locked, ref locked) ;
+                    Monitor.Enter(lockObject, ref lockTaken) ;
                     // Computed once and cached; SetTextRange replaces the cached value when the
                     // range changes.
                     if ((m_effectiveReference) == null)
@@ -111,9 +111,9 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 }
                 finally
                 {
-                    if ((locked))
+                    if ((lockTaken))
                     {
-                        Monitor.Exit(_locked) ;
+                        Monitor.Exit(lockObject) ;
                     }
                 }
             }
@@ -123,11 +123,11 @@ namespace Sytato.DigitalLibrary.Documents.Notes
         {
             get
             {
-                var locked = false ;
-                var _locked = m_lock ;
+                var lockTaken = false ;
+                var lockObject = m_lock ;
                 try
                 {
-                    Monitor.Enter(_locked, ref locked) ;
+                    Monitor.Enter(lockObject, ref lockTaken) ;
                     // Built once from the lazily loaded range and reference; TextRange and
                     // EffectiveReference reenter the same lock, which Monitor allows.
                     if ((m_title) == null)
@@ -138,9 +138,9 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 }
                 finally
                 {
-                    if ((locked))
+                    if ((lockTaken))
                     {
-                        Monitor.Exit(_locked) ;
+                        Monitor.Exit(lockObject) ;
                     }
                 }
             }
@@ -224,11 +224,11 @@ namespace Sytato.DigitalLibrary.Documents.Notes
             {
                 throw new ArgumentException("Cannot set a text range for a different resource.", "newTextRange");
             }
-            var locked = false ;
-            var _locked = m_lock ;
+            var lockTaken = false ;
+            var lockObject = m_lock ;
             try
             {
-                Monitor.Enter(_locked, ref locked) ;
+                Monitor.Enter(lockObject, ref lockTaken) ;
                 m_textRange = newTextRange;
                 m_resourceManager = null;
                 m_shouldUpdateDataValue = null;
@@ -241,9 +241,9 @@ namespace Sytato.DigitalLibrary.Documents.Notes
             }
             finally
             {
-                if ((locked))
+                if ((lockTaken))
                 {
-                    Monitor.Exit(_locked) ;
+                    Monitor.Exit(lockObject) ;
                 }
             }
             // Flags and change notifications are set outside the lock so listeners that read these
@@ -255,20 +255,20 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 
         protected override Note CopyCore(long? nId, NoteProperties noteProperties)
         {
-            var locked = false ;
-            var _locked = m_lock ;
+            var lockTaken = false ;
+            var lockObject = m_lock ;
             try
             {
-                Monitor.Enter(_locked, ref locked) ;
+                Monitor.Enter(lockObject, ref lockTaken) ;
                 // The copy inherits the resource manager too, so a note that has not loaded its
                 // range yet stays deferred in the copy.
                 return new TextRangeNote(nId, noteProperties, m_resourceId, m_savedTextRange, m_textRange, m_resourceManager);
             }
             finally
             {
-                if ((locked))
+                if ((lockTaken))
                 {
-                    Monitor.Exit(_locked) ;
+                    Monitor.Exit(lockObject) ;
                 }
             }
         }
@@ -297,11 +297,11 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                     return userTitle;
                 }
             }
-            var locked = false ;
-            var _locked = m_lock ;
+            var lockTaken = false ;
+            var lockObject = m_lock ;
             try
             {
-                Monitor.Enter(_locked, ref locked) ;
+                Monitor.Enter(lockObject, ref lockTaken) ;
                 // Once the user has set a title, even an empty one is returned as is instead of
                 // being replaced by a generated excerpt.
                 if ((m_isUserSetUserTitle))
@@ -319,27 +319,27 @@ namespace Sytato.DigitalLibrary.Documents.Notes
             }
             finally
             {
-                if ((locked))
+                if ((lockTaken))
                 {
-                    Monitor.Exit(_locked) ;
+                    Monitor.Exit(lockObject) ;
                 }
             }
         }
 
         protected override void OnSetUserTitle()
         {
-            var locked = false ;
-            var _locked = m_lock ;
+            var lockTaken = false ;
+            var lockObject = m_lock ;
             try
             {
-                Monitor.Enter(_locked, ref locked) ;
+                Monitor.Enter(lockObject, ref lockTaken) ;
                 m_isUserSetUserTitle = true;
             }
             finally
             {
-                if ((locked))
+                if ((lockTaken))
                 {
-                    Monitor.Exit(_locked) ;
+                    Monitor.Exit(lockObject) ;
                 }
             }
         }
@@ -382,11 +382,11 @@ namespace Sytato.DigitalLibrary.Documents.Notes
 
         internal override NoteData GetDataValue()
         {
-            var locked = false ;
-            var _locked = m_lock ;
+            var lockTaken = false ;
+            var lockObject = m_lock ;
             try
             {
-                Monitor.Enter(_locked, ref locked) ;
+                Monitor.Enter(lockObject, ref lockTaken) ;
                 // When no range has been loaded, the saved string is returned unchanged so an
                 // unopened resource never loses its stored position.
                 if ((m_textRange) != null)
@@ -404,9 +404,9 @@ namespace Sytato.DigitalLibrary.Documents.Notes
             }
             finally
             {
-                if ((locked))
+                if ((lockTaken))
                 {
-                    Monitor.Exit(_locked) ;
+                    Monitor.Exit(lockObject) ;
                 }
             }
         }
@@ -415,11 +415,11 @@ namespace Sytato.DigitalLibrary.Documents.Notes
         {
             get
             {
-                var locked = false ;
-                var _locked = m_lock ;
+                var lockTaken = false ;
+                var lockObject = m_lock ;
                 try
                 {
-                    Monitor.Enter(_locked, ref locked) ;
+                    Monitor.Enter(lockObject, ref lockTaken) ;
                     if ((m_shouldUpdateDataValue) != (null))
                     {
                         return m_shouldUpdateDataValue.Value;
@@ -427,9 +427,9 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                 }
                 finally
                 {
-                    if ((locked))
+                    if ((lockTaken))
                     {
-                        Monitor.Exit(_locked) ;
+                        Monitor.Exit(lockObject) ;
                     }
                 }
                 // The saved value is worked out outside the lock because GetDataValue takes the
@@ -451,18 +451,18 @@ namespace Sytato.DigitalLibrary.Documents.Notes
                     // older or equal resource version leaves the stored data alone.
                     shouldUpdateDataValue = string.CompareOrdinal(resource.GetResourceVersionFromSavedTextRange(dataValue.SavedTextRange), resourceVersionFromSavedTextRange) > 0;
                 }
-                var locked2 = false ;
-                var _locked2 = m_lock ;
+                var cacheLockTaken = false ;
+                var cacheLockObject = m_lock ;
                 try
                 {
-                    Monitor.Enter(_locked2, ref locked2) ;
+                    Monitor.Enter(cacheLockObject, ref cacheLockTaken) ;
                     m_shouldUpdateDataValue = shouldUpdateDataValue;
                 }
                 finally
                 {
-                    if ((locked2))
+                    if ((cacheLockTaken))
                     {
-                        Monitor.Exit(_locked2) ;
+                        Monitor.Exit(cacheLockObject) ;
                     }
                 }
                 return shouldUpdateDataValue;
@@ -477,19 +477,19 @@ namespace Sytato.DigitalLibrary.Documents.Notes
             }
             // Records what was written, so the next ShouldUpdateDataValue check compares against
             // it.
-            var locked = false ;
-            var _locked = m_lock ;
+            var lockTaken = false ;
+            var lockObject = m_lock ;
             try
             {
-                Monitor.Enter(_locked, ref locked) ;
+                Monitor.Enter(lockObject, ref lockTaken) ;
                 m_savedTextRange = dataSaved.SavedTextRange;
                 m_shouldUpdateDataValue = null;
             }
             finally
             {
-                if ((locked))
+                if ((lockTaken))
                 {
-                    Monitor.Exit(_locked) ;
+                    Monitor.Exit(lockObject) ;
                 }
             }
         }
