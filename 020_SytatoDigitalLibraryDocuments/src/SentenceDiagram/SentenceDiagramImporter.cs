@@ -653,11 +653,11 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram
                 // element is appended for each. This keeps the sequence balanced, including the
                 // opening paragraph.
                 int iOpenCount = 0;
-                foreach (RichTextElement element2 in lstRichText)
+                foreach (RichTextElement richTextElement in lstRichText)
                 {
-                    if (element2.IsStart)
+                    if (richTextElement.IsStart)
                         iOpenCount++;
-                    if (element2.IsEnd)
+                    if (richTextElement.IsEnd)
                         iOpenCount--;
                 }
                 lstRichText.AddRange(Enumerable.Repeat<RichTextElement>(RichTextEndElement.Instance, iOpenCount));
@@ -719,8 +719,8 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram
             RichTextReference referenceResult = null;
             try
             {
-                DataTypeReference reference2 = DataTypeManager.Instance.LoadReference(strReference);
-                referenceResult = new RichTextReference { Reference = reference2 };
+                DataTypeReference reference = DataTypeManager.Instance.LoadReference(strReference);
+                referenceResult = new RichTextReference { Reference = reference };
             }
             catch (FormatException)
             {

@@ -677,15 +677,15 @@ namespace Sytato.DigitalLibrary.Documents.SyntaxSearch
                             // current previous
                             BibleReferencePoint firstVerse = currentRange != null ? currentRange.FirstVerse : currentPoint;
                             BibleReferencePoint lastVerse = currentRange != null ? currentRange.LastVerse : currentPoint;
-                            BibleReferencePoint firstVerse2 = range != null ? range.FirstVerse : point;
-                            BibleReferencePoint lastVerse2 = range != null ? range.LastVerse : point;
+                            BibleReferencePoint nextFirstVerse = range != null ? range.FirstVerse : point;
+                            BibleReferencePoint nextLastVerse = range != null ? range.LastVerse : point;
 
                             // Only strict adjacency is merged. Overlapping or repeated references
                             // are not combined and stay as separate entries.
-                            if (lastVerse.NextVerse == firstVerse2)
+                            if (lastVerse.NextVerse == nextFirstVerse)
                             {
                                 // form a combined range
-                                currentRange = bibleDataType.CreateReferenceRange(firstVerse, lastVerse2);
+                                currentRange = bibleDataType.CreateReferenceRange(firstVerse, nextLastVerse);
                                 currentPoint = null;
                             }
                             else

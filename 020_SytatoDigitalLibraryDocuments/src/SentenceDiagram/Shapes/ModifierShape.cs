@@ -175,16 +175,16 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes {
 					var modifierShape = dictAbsoluteParts.Keys.OfType<ModifierShape>().First();
 					// Geometry comes from the existing shape, converted to absolute coordinates.
 					// The new shape then takes the same kind and position.
-					LinePart line1 = (LinePart)modifierShape.m_partBaseline.ToAbsoluteCoordinates(modifierShape.GetAbsolutePoint);
-					LinePart line2 = (LinePart)modifierShape.m_partToCorner.ToAbsoluteCoordinates(modifierShape.GetAbsolutePoint);
+					LinePart lineBaseline = (LinePart)modifierShape.m_partBaseline.ToAbsoluteCoordinates(modifierShape.GetAbsolutePoint);
+					LinePart lineToCorner = (LinePart)modifierShape.m_partToCorner.ToAbsoluteCoordinates(modifierShape.GetAbsolutePoint);
 					kind = modifierShape.m_kind;
-					ptTop = line2.Top;
-					ptBottom = line2.Bottom;
+					ptTop = lineToCorner.Top;
+					ptBottom = lineToCorner.Bottom;
 					if (!bRightToLeft) {
-						ptLeft = line1.Right;
+						ptLeft = lineBaseline.Right;
 					}
 					else {
-						ptLeft = line1.Left;
+						ptLeft = lineBaseline.Left;
 					}
 					//if the other part is connected to the modifier the user can insert another modifier to the right.
 					partContainingLineAngle = dictAbsoluteParts.FirstOrDefault(pair => pair.Key is LineShape).Value.EmptyIfNull().OfType<LinePart>().FirstOrDefault();
