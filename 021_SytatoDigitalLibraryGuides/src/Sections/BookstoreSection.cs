@@ -119,7 +119,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		{
 			// Advances by one page before checking the total, so the count can run past the total;
 			// with 12 results and 10 shown it reaches 15 and is then set back to 12 below.
-			m_displayedProductCount += 5;
+			m_displayedProductCount += c_itemDisplayCount;
 			//if the number of 'priority' products is smaller than a page length make up the difference with additional products
 			if (m_cachedPriorityProducts.Count < c_itemDisplayCount)
 			{

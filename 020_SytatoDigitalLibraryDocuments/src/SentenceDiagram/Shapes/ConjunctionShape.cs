@@ -298,7 +298,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
 
             if ( m_direction == ShapeDirection.Left )
             {
-                fConstrainedX = Math.Min( -10, fConstrainedX );
+                fConstrainedX = Math.Min( -c_fMinSize, fConstrainedX );
                 fConstrainedX = Math.Max( -c_fMaxTriangleSize, fConstrainedX );
             }
             else
