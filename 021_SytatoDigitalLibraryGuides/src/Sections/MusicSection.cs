@@ -269,7 +269,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                     // The media search and used-media wait run off the UI thread. Properties are
                     // only assigned after switching back to the sync context, because their
                     // setters call VerifyAccess.
-                    AsyncAction action; yield return (action = AsyncActions.SwitchToThreadPool);
+                    yield return AsyncActions.SwitchToThreadPool;
                 }
 
                 {
@@ -310,7 +310,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                         {
                             // This is a cancellation point after the potentially long library
                             // search, before waiting on other sections.
-                            AsyncAction action; yield return (action = AsyncActions.AllowCancel);
+                            yield return AsyncActions.AllowCancel;
                         }
 
                         sw.Stop();
@@ -325,14 +325,14 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                         using (var usedMedia = section.WaitForUsedMedia(usedMediaProvider, out waitAction))
                         {
                             {
-                                AsyncAction action1; yield return (action1 = waitAction);
+                                yield return waitAction;
                             }
 
                             sw.Stop();
                             Log.Debug("swWaitForUsedMedia: {0}ms", sw.ElapsedMilliseconds);
 
                             {
-                                AsyncAction action2; yield return (action2 = AsyncActions.AllowCancel);
+                                yield return AsyncActions.AllowCancel;
                             }
 
                             // Duplicates are removed by reference, media already claimed through
@@ -342,7 +342,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                             listMediaInfo = listMediaInfo.DistinctBy(info => info.Reference).Where(info => !usedMedia.Contains(info.Reference)).OrderByDescending(info => info.Rank).ToList();
 
                             {
-                                AsyncAction action3; yield return (action3 = AsyncActions.AllowCancel);
+                                yield return AsyncActions.AllowCancel;
                             }
 
                             var lstUsed = listMediaInfo.Select(x => x.Reference).ToList();
@@ -350,12 +350,12 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                         }
                     }
 
-                    var sw2 = Stopwatch.StartNew();
+                    var swLoadMedia = Stopwatch.StartNew();
 
                     {
                         // The model objects and the property sets must happen on the dispatcher
                         // thread. VerifyAccess in the setters enforces this.
-                        AsyncAction action; yield return (action = AsyncActions.SwitchToSyncContext);
+                        yield return AsyncActions.SwitchToSyncContext;
                     }
 
                     var filter = new RichTextFilterChain
@@ -396,7 +396,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                     {
                         // Thumbnail decoding returns to the thread pool. Each result switches back
                         // to the sync context only long enough to update its model.
-                        AsyncAction action; yield return (action = AsyncActions.SwitchToThreadPool);
+                        yield return AsyncActions.SwitchToThreadPool;
                     }
 
                     int nItemIndex = 0;
@@ -414,7 +414,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                         if (item != null)
                         {
                             {
-                                AsyncAction action; yield return (action = AsyncActions.SwitchToSyncContext);
+                                yield return AsyncActions.SwitchToSyncContext;
                             }
 
                             // Thumbnails load in the same order as listMediaItem was built from
@@ -425,17 +425,17 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                             mediaItem.SetLoaded();
 
                             {
-                                AsyncAction action; yield return (action = AsyncActions.SwitchToThreadPool);
+                                yield return AsyncActions.SwitchToThreadPool;
                             }
                         }
 
                         {
-                            AsyncAction action; yield return (action = AsyncActions.AllowCancel);
+                            yield return AsyncActions.AllowCancel;
                         }
                     }
 
-                    sw2.Stop();
-                    Log.Debug("swLoadMedia: {0}ms", sw2.ElapsedMilliseconds);
+                    swLoadMedia.Stop();
+                    Log.Debug("swLoadMedia: {0}ms", swLoadMedia.ElapsedMilliseconds);
                 }
             }
         }
