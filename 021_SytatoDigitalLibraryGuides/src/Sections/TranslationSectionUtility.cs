@@ -140,12 +140,11 @@ namespace Sytato.DigitalLibrary.Guides.Sections
             {
                 foreach (BibleReference refBibleBook in Sytato.DataTypes.Bible.BibleReferenceUtility.EnumerateBooks(refBook, refBook).UntilCanceled(state))
                 {
-                    BibleReference refBook2 = refBibleBook;
                     // seqReferences is enumerated once per book, so it should be cheap to
                     // re-enumerate. A reference is counted for every book it intersects.
-                    int nIntersections = seqReferences.Count(r => DataTypeUtility.IntersectsWithConversion(r, refBook2));
-                    int nTotalWords = resource.GetTranslationWordCount(refBook2);
-                    listDensityData.Add(new BibleDensityData(refBook2, nIntersections, nTotalWords, GetColorIndex(refBook2)));
+                    int nIntersections = seqReferences.Count(r => DataTypeUtility.IntersectsWithConversion(r, refBibleBook));
+                    int nTotalWords = resource.GetTranslationWordCount(refBibleBook);
+                    listDensityData.Add(new BibleDensityData(refBibleBook, nIntersections, nTotalWords, GetColorIndex(refBibleBook)));
                 }
             }
 
