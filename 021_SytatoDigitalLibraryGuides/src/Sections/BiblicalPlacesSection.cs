@@ -296,10 +296,10 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
               if (null != metadata)
               {
-                var info2 = new MediaReferenceInfo(mediaReference, metadata, rank);
+                var mediaReferenceInfo = new MediaReferenceInfo(mediaReference, metadata, rank);
 
                 using (LogUtility.TimedDebug(Log, "Loading resource image: ResourceId={0}, Name={1}", infoMediaReference.ResourceId, infoMediaReference.MediaPath))
-                  media = BiblicalSectionsUtility.GetResourceMediaThumbnailItem(section.Dispatcher, resourceManager, info2, s_constraint, AsyncWorkItem.Current);
+                  media = BiblicalSectionsUtility.GetResourceMediaThumbnailItem(section.Dispatcher, resourceManager, mediaReferenceInfo, s_constraint, AsyncWorkItem.Current);
 
                 yield return AsyncActions.AllowCancel;
               }

@@ -478,7 +478,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                                          select x.Reference).Distinct()); 
                 }
 
-                QueryNode query2 = null;
+                QueryNode searchQuery = null;
                 // The search looks for the concept's terms, or for the preaching theme's title and
                 // alternate terms, as phrases.
                 if (key.Kind == GuideKeyKind.Topic && (lcvThemes != null))
@@ -486,7 +486,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                     Concept concept = lcvThemes.GetConcept(((BibleKnowledgebaseReference)reference).Value);
                     if (concept != null)
                     {
-                        query2 = new TermQueryNode(new MultiQueryTerm(concept.Terms.Select(term => CreatePhraseQueryTerm(term.Text, term.Language)).ToReadOnlyCollection()));
+                        searchQuery = new TermQueryNode(new MultiQueryTerm(concept.Terms.Select(term => CreatePhraseQueryTerm(term.Text, term.Language)).ToReadOnlyCollection()));
                     }
                 }
                 else if (key.Kind == GuideKeyKind.SermonTheme && ((SermonThemeGuideKey)key).IsPreachingTheme && preachingThemes != null)
@@ -498,19 +498,19 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                     if (theme != null)
                     {
                         var terms = ListUtility.CreateReadOnlyCollection(theme.Title).Concat(theme.AlternateTerms);
-                        query2 = new TermQueryNode(new MultiQueryTerm(terms.Select(phrase => CreatePhraseQueryTerm(phrase, language)).ToReadOnlyCollection()));
+                        searchQuery = new TermQueryNode(new MultiQueryTerm(terms.Select(phrase => CreatePhraseQueryTerm(phrase, language)).ToReadOnlyCollection()));
                     }
                 }
 
                 // If neither a concept nor a theme supplied terms, the search falls back to the
                 // references themselves, matched in context.
-                if (query2 == null)
+                if (searchQuery == null)
                 {
-                    query2 = new TermQueryNode((QueryTerm.CreateForConvertedReferences(references, DataTypeReferenceMatch.Context)));
+                    searchQuery = new TermQueryNode((QueryTerm.CreateForConvertedReferences(references, DataTypeReferenceMatch.Context)));
                 }
 
                 ReadOnlyCollection<SearchResult> collResults = LibraryRelevanceSearcher.GetSearchResults(AsyncWorkItem.Current, index,
-                                                                                                    collResourceIds, query2,
+                                                                                                    collResourceIds, searchQuery,
                                                                                                     c_nTotalMaxResults);
 
                 yield return AsyncActions.AllowCancel;
@@ -522,7 +522,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                 if (collResults.Count < c_nTotalMaxResults)
                 {
                     var personalResults =
-                        LibraryRelevanceSearcher.GetSearchResults(AsyncWorkItem.Current, bookIndex, collResourceIds, query2,
+                        LibraryRelevanceSearcher.GetSearchResults(AsyncWorkItem.Current, bookIndex, collResourceIds, searchQuery,
                                                                c_nTotalMaxResults - collResults.Count);
                     // Library hits come before personal book hits, and this order carries through
                     // to the displayed links.

@@ -517,7 +517,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                     var key = section.Key;
 
                     // Before we continue, get the current collection info.
-                    var info2 = section.m_collectionInfo;
+                    var collectionInfo = section.m_collectionInfo;
 
                     // With fewer than six links shown and not showing all, ask for one more than
                     // is needed to fill six, so an extra hit can reveal that more exist. Example:
@@ -534,9 +534,9 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                     // type or trait filter then intersects with those ids, or becomes the set on
                     // its own.
                     HashSet<long> setRecordIds = null;
-                    if (info2 != null)
+                    if (collectionInfo != null)
                     {
-                        setRecordIds = info2.GetRecordIds(AsyncWorkItem.Current).ToSet();
+                        setRecordIds = collectionInfo.GetRecordIds(AsyncWorkItem.Current).ToSet();
                     }
 
                     if (info.listResourceTypes.Count != 0 || info.listTraits.Count != 0)
