@@ -17,7 +17,7 @@ namespace Sytato.DigitalLibrary.Guides
 		{
 			GuideTransactions.GuideKey keyStored = ToStoredKey(key);
 			return keyStored == null ? null : guideManager.GetFirstGuideByTemplateAndKey(strTemplateName, keyStored,
-				fnGetAlternateKeys == null ? null : (Func<IEnumerable<GuideTransactions.GuideKey>>) (() => fnGetAlternateKeys().Select(ToStoredKey).WhereNotNull()));
+				fnGetAlternateKeys == null ? null : () => fnGetAlternateKeys().Select(ToStoredKey).WhereNotNull());
 		}
 
 		public static IEnumerable<GuideDocumentData> GetIntersectingGuideLinks(this GuideManager guideManager, IEnumerable<GuideKey> seqKeys)

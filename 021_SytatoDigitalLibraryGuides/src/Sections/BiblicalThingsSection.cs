@@ -267,7 +267,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                 IComparer<DataTypeReference> comparer = ReferenceComparisonUtility.CreateComparer(priorityBibleDataTypes);
                 // The entity id is cast to StringReference, so an entity with any other id type
                 // throws here and fails this work item.
-                ReadOnlyCollection<RichTextElement> listInfo = BiblicalSectionsUtility.GetInfo(((StringReference)thing.Id).Value, thing.Title, key.Reference, refs, comparer, AsyncWorkItem.Current).ToReadOnlyCollection();
+                ReadOnlyCollection<RichTextElement> listInfo = BiblicalSectionsUtility.GetInfo(thing.Id.Value, thing.Title, key.Reference, refs, comparer, AsyncWorkItem.Current).ToReadOnlyCollection();
 
                 yield return AsyncActions.SwitchToSyncContext;
 
@@ -440,7 +440,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
                     // Export uses GetAllInfo rather than the GetInfo used on screen, and runs
                     // under the caller's work state rather than the current async work item.
-                    ReadOnlyCollection<RichTextElement> listInfo = BiblicalSectionsUtility.GetAllInfo(((StringReference)entity.Entity.Id).Value, entity.Entity.Title, Key.Reference, refs, comparer, workState).ToReadOnlyCollection();
+                    ReadOnlyCollection<RichTextElement> listInfo = BiblicalSectionsUtility.GetAllInfo(entity.Entity.Id.Value, entity.Entity.Title, Key.Reference, refs, comparer, workState).ToReadOnlyCollection();
 
                     listElems.AddRange(listInfo);
 

@@ -524,7 +524,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                     // 2 links already shown gives a limit of 6 - 2 + 1 = 5. At six or more, or
                     // when showing all, the query is unlimited.
                     int? nResultCountLimit = bShowAllItems || info.listLinks.Count >= c_nSmallCollectionSize
-                        ? (int?)null : c_nSmallCollectionSize - info.listLinks.Count + 1;
+                        ? null : c_nSmallCollectionSize - info.listLinks.Count + 1;
 
                     // By getting this information on the threadpool, we don't
                     // prevent the UI from initializing.

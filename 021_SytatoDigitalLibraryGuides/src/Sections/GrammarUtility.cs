@@ -46,7 +46,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
             // Sorting puts First() at the earliest reference and Last() at the latest, which bound
             // the merged range.
             listReferences.Sort();
-            return ((StandardRangedDataType<BibleReference, BibleReferencePoint, BibleReferenceRange>) dataType).CreateReferenceRange(listReferences.First().StartPoint, listReferences.Last().EndPoint);
+            return dataType.CreateReferenceRange(listReferences.First().StartPoint, listReferences.Last().EndPoint);
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
             TextScript? textScript = null;
             ReverseInterlinearReference referenceHit = null;
 
-            foreach (BibleReference refCurrent in BibleReferenceUtility.EnumerateVerses((BibleReference) reference.StartPoint, (BibleReference) reference.EndPoint))
+            foreach (BibleReference refCurrent in BibleReferenceUtility.EnumerateVerses(reference.StartPoint, reference.EndPoint))
             {
                 // This copy gives the cache lambda its own variable for each verse.
                 BibleReference refVerse = refCurrent;
@@ -109,7 +109,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                 // position.
                 if (collAlignment.Count > 0)
                 {
-                    listTranslated.AddRange(ConcordanceUtility.GetTranslatedRichTextForReference(collAlignment, seqHits, seqMarks, createHitRun, createMarkRun, (Func<string, RichTextRun>) null));
+                    listTranslated.AddRange(ConcordanceUtility.GetTranslatedRichTextForReference(collAlignment, seqHits, seqMarks, createHitRun, createMarkRun, null));
                     listOriginal.AddRange(ConcordanceUtility.GetOriginalRichTextForReference(collAlignment, seqHits, seqMarks, createHitRun, createMarkRun, null));
                 }
             }

@@ -233,7 +233,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 					// Each hierarchy level indents 32 units, so a level-2 entry gets left padding
 					// of 64.
 					using(RichTextUtility.AddScopedElement(listRichTextElements, new RichTextParagraph
-						{ Padding = new RichTextFrameThickness((double)(entry.Level * 32), 0, 0, 0)}))
+						{ Padding = new RichTextFrameThickness(entry.Level * 32, 0, 0, 0)}))
 					{
 						using(RichTextUtility.AddScopedElement(listRichTextElements, new RichTextResourceLink
 							{ Reference = entry.Reference}))

@@ -200,7 +200,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 				// A short collection (fewer than 3 links so far) asks for at most 4 destinations:
 				// up to 3 to show plus one held back as NextResourceLink. Otherwise the query is
 				// unlimited.
-				queryLinks.ResultLimit = listLinks.Count < c_nSmallCollectionSize ? 4 : (int?)null;
+				queryLinks.ResultLimit = listLinks.Count < c_nSmallCollectionSize ? 4 : null;
 				queryLinks.OverrideReference = dtrReferenceNumber;
 
 				// Destinations whose resource already appears in the collection are skipped, so

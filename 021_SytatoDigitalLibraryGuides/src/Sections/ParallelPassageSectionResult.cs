@@ -122,7 +122,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 					// is left out of the wide view but still kept in the narrow view.
 					for (int columnsIdx = 0; columnsIdx != listColumns.Count; ++columnsIdx)
 					{
-						if (listColumns[columnsIdx] == (DataTypeReference) DataTypeUtility.ConvertIfNeeded((BibleDataType) listColumns[columnsIdx].DataType, passageResult.References.OfType<BibleReference>()).Select(x => x.FirstBook).FirstOrDefault())
+						if (listColumns[columnsIdx] == DataTypeUtility.ConvertIfNeeded((BibleDataType) listColumns[columnsIdx].DataType, passageResult.References.OfType<BibleReference>()).Select(x => x.FirstBook).FirstOrDefault())
 						{
 							columnIndex = columnsIdx;
 							break;

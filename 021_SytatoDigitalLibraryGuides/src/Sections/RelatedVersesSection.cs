@@ -361,7 +361,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                 // Auto references that are also key references are removed, so a verse is listed
                 // only once. The key references are converted to the Bible data type first, so
                 // Except compares values of the same type.
-                var relatedVerses = ((IEnumerable<BibleReference>)concept.GetSortedAutoReferences())
+                var relatedVerses = concept.GetSortedAutoReferences()
                     .Except(DataTypeUtility.ConvertIfNeeded(CommonDataTypes.Bible, concept.KeyReferences.OfType<BibleReference>()))
                     .UntilCanceled()
                     .ToReadOnlyCollection();

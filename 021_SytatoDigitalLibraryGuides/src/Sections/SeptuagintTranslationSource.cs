@@ -170,7 +170,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
 			// A null or empty reference range means the whole Septuagint is searched.
 			IQueryReferenceRange queryReferenceRange = (referenceRange == null || referenceRange.References.Count == 0)
-				? (IQueryReferenceRange)new UnfilteredReferenceRange()
+				? new UnfilteredReferenceRange()
 				: new ReferenceListReferenceRange(libraryCatalog, resourceManager, referenceRange.References)
 				;
 
@@ -424,7 +424,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 			foreach (var book in m_reverseInterlinear.GetReferenceSupersets().UntilCanceled(state).Cast<BibleReference>())
 			{
 				var referencedBook = book.FirstBook;
-				var referencedBookLast = ((BibleReference) book.LastBook).NextBook;
+				var referencedBookLast = book.LastBook.NextBook;
 
 				do
 				{

@@ -190,7 +190,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
         protected override bool OnSupportsKey(Sytato.DigitalLibrary.Guides.WordGuideKey key)
         {
             // Only word keys that carry a lemma are handled; keys with only a word number are not.
-            return key.Lemma != (Sytato.DataTypes.Specific.LemmaReference)null;
+            return key.Lemma != null;
         }
 
         protected override bool OnSupportsKind(Sytato.DigitalLibrary.Guides.GuideKeyKind kind)

@@ -260,7 +260,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
       ResourceRichTextFontMappings fontMappings = infoModel.Section.ResourceRichTextFontMappings;
       PasteTarget pasteTarget = infoModel.Section.SelectedPasteTarget;
       // A null name asks for the default citation format.
-      string citationFormatName = CitationFormatManager.GetFormatOrDefault((string) null).Name;
+      string citationFormatName = CitationFormatManager.GetFormatOrDefault(null).Name;
       List<RichTextElement> richTextElements = new List<RichTextElement>();
 
       yield return AsyncActions.SwitchToThreadPool;

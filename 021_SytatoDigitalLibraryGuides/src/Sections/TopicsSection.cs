@@ -710,7 +710,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		private static BibleReference GetFirstReference(bool bByVerse, BibleReference reference)
 		{
 			// Get the first chapter or verse.
-			return !bByVerse && reference.FirstVerse != reference.FirstChapter.LastVerse ? reference.DataType.CreateReferenceRange(reference.FirstVerse, reference.FirstChapter.LastVerse) : reference.FirstVerse as BibleReference;
+			return !bByVerse && reference.FirstVerse != reference.FirstChapter.LastVerse ? reference.DataType.CreateReferenceRange(reference.FirstVerse, reference.FirstChapter.LastVerse) : reference.FirstVerse;
 		}
 
 		private static BibleReference GetNextReference(BibleReference reference, BibleReference referenceCurrent, bool bByVerse)
@@ -724,7 +724,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                     : reference.DataType.CreateReferenceRange(referenceCurrent.NextChapter.FirstVerse, reference.LastVerse);
 			}
 
-			return referenceCurrent.NextVerse as BibleReference;
+			return referenceCurrent.NextVerse;
 		}
 
 		private class TopicsSectionResult

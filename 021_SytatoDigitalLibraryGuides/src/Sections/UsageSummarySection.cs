@@ -441,7 +441,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections {
 						// Text alignment is cached per merged reference, because several hits in
 						// different contexts often fall in the same verse range. The alignment is
 						// enumerated verse by verse from start to end.
-						ReadOnlyCollection<TextAlignmentColumnBase> alignedWords = mapReferencesToAlignedWords.GetOrAddValue( reference, () => BibleReferenceUtility.EnumerateVerses( (BibleReference) reference.StartPoint, (BibleReference) reference.EndPoint ).SelectMany( dtr => revInterlinearResource.GetTextAlignment( AsyncWorkItem.Current, dtr ) ).ToList().AsReadOnly() );
+						ReadOnlyCollection<TextAlignmentColumnBase> alignedWords = mapReferencesToAlignedWords.GetOrAddValue( reference, () => BibleReferenceUtility.EnumerateVerses( reference.StartPoint, reference.EndPoint ).SelectMany( dtr => revInterlinearResource.GetTextAlignment( AsyncWorkItem.Current, dtr ) ).ToList().AsReadOnly() );
 
 						ReverseInterlinearReference reverseInterlinearReference = null;
 

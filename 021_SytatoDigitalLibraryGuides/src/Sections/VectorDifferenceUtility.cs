@@ -191,7 +191,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 						// the start source, not the minimum of the two counts. Example: start has
 						// 10 words, and the end has 15 occurrences of shared stems, giving 1.5. A
 						// start with no words matches nothing.
-						fPercentMatched = nTotalWords == 0 ? 0.0 : ((double) nWordsMatchedInEnd / (double) nTotalWords);
+						fPercentMatched = nTotalWords == 0 ? 0.0 : ((double) nWordsMatchedInEnd / nTotalWords);
 
 						// It is possible that our percentage is larger than 1.0 if the ending version has a bunch of words in it that
 						// are not accounted for in our starting source.  We want to compute how much larger than one the percentage is,
@@ -271,7 +271,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
 					var cWordsGreater = Math.Max(cWordsThisStart, cWordsThisEnd);
 					// Two sources that both have no words give 0/0, which is NaN.
-					var percentMatched = (double)wordsMatchedInEnd / (double)cWordsGreater;
+					var percentMatched = (double)wordsMatchedInEnd / cWordsGreater;
 
 					result.Add(new TupleStruct<double, int>(percentMatched, cWordsGreater));
 				}

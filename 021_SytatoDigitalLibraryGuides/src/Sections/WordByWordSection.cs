@@ -1289,7 +1289,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 				yield return AsyncActions.SwitchToSyncContext;
 
 				WordByWordVerseModelSavedSettings vmSavedSettings =
-					section.GetVerseSettings(((DataTypeReference)currentPoint).SaveToString(), setSpecificPartsOfSpeech);
+					section.GetVerseSettings(currentPoint.SaveToString(), setSpecificPartsOfSpeech);
 
 				var dictReverseInterlinearTagData = new Dictionary<string, TupleStruct<string, int>>();
 
@@ -1319,7 +1319,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 				yield return AsyncActions.SwitchToThreadPool;
 				// Advancing uses NextVerse, and the loop condition compares against LastVerse
 				// after the switch.
-				currentPoint = ((BibleReference)currentPoint).NextVerse;
+				currentPoint = currentPoint.NextVerse;
 			} while (((BibleReference)currentPoint <= (BibleReference)endPoint) && (listVerseModels.Count < c_nMaxVerseCount));
 
 			yield return AsyncActions.SwitchToSyncContext;
@@ -1453,7 +1453,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
 				yield return AsyncActions.SwitchToSyncContext;
 
-				var vmSavedSettings = section.GetVerseSettings(((DataTypeReference)destinationBibleReference).SaveToString(), setSpecificPartsOfSpeech);
+				var vmSavedSettings = section.GetVerseSettings(destinationBibleReference.SaveToString(), setSpecificPartsOfSpeech);
 
 				var verseModel = new WordByWordVerseModel(
 					 destinationBibleReference,
@@ -1565,7 +1565,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 				WhereNotNull().
 				FirstOrDefault();
 
-			return lemma != null ? (LanguageName?)lemma.Language : null;
+			return lemma != null ? lemma.Language : null;
 		}
 
 		/// <summary>

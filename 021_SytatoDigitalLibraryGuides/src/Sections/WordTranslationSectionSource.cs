@@ -188,8 +188,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
             // In the word branch lemmaKey is keyWord.Lemma, which may be null, and in that case
             // the density source is the typed word rather than a lemma reference.
             m_sourceDensities = lemmaKey != null
-                ? (object)new DensityGraphModelReferenceSource(lemmaKey, m_reverseInterlinear.GetAssociatedResourceId())
-                : (object)new DensityGraphModelStringSource(keyWord.Word, m_reverseInterlinear.GetAssociatedResourceId());
+                ? new DensityGraphModelReferenceSource(lemmaKey, m_reverseInterlinear.GetAssociatedResourceId())
+                : new DensityGraphModelStringSource(keyWord.Word, m_reverseInterlinear.GetAssociatedResourceId());
         }
 
         private static TranslationSectionConcordanceResultBase GetLemmaResultConcordance(
