@@ -903,8 +903,7 @@ namespace Sytato.DigitalLibrary.Documents.Clippings {
 
 			string ConvertStringItemIdToDocumentId(string itemId) {
 				var unconvertedItemId = ConvertItemIdToDatabaseId(itemId);
-				var documentId = DocumentSyncUtility.ConvertGuidToDocumentId(ClippingsDocument.DocumentKind.Name, (Guid) unconvertedItemId);
-				return documentId;
+				return DocumentSyncUtility.ConvertGuidToDocumentId(ClippingsDocument.DocumentKind.Name, (Guid) unconvertedItemId);
 			}
 
 			protected override bool SupportsPatchingCore() {

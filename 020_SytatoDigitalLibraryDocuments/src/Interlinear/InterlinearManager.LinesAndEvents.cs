@@ -329,8 +329,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 		private static string SerializeNote(IEnumerable<RichTextElement> value)
 		{
 			IEnumerable<RichTextElement> source = s_noteFilter.Execute(value);
-			string fullnote = s_richTextSerializer.WriteRichTextToXml(source);
-			return fullnote;
+			return s_richTextSerializer.WriteRichTextToXml(source);
 		}
 
 		private ISyncClient CreateDocumentSyncClient(WebServiceRequestSettings requestSettings, UserEventManager userEventManager)
@@ -403,8 +402,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 				return null;
 
 			Guid guid = GuidUtility.FromLowerNoDashString(externalId);
-			string result = DocumentSyncUtility.ConvertGuidToDocumentId(InterlinearDocument.DocumentKind.Name, guid);
-			return result;
+			return DocumentSyncUtility.ConvertGuidToDocumentId(InterlinearDocument.DocumentKind.Name, guid);
 		}
 	}
 }

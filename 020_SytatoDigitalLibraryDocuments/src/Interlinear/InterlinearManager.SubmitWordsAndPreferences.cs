@@ -96,8 +96,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 						.Where(x => x.Segment.SyncState != SyncItemState.Error)
 						.Select(x => x.Segment.SegmentId);
 					SetSyncStateToSubmitting(conn, "Segments", segmentIds);
-					var result = segmentSyncItems.Select(x => x.WordSyncItem).ToReadOnlyCollection();
-					return result;
+					return segmentSyncItems.Select(x => x.WordSyncItem).ToReadOnlyCollection();
 				}
 
 				/// <summary>

@@ -128,8 +128,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 					// Purging needs both a document row that is deleted and synced and no child
 					// row still waiting to upload. Without the second check, a child change not
 					// yet acknowledged by the server would be lost.
-					bool canDeleteDocumentAndAssociatedData = canDelete && !DocumentHasUnsyncedData(conn, documentId);
-					return canDeleteDocumentAndAssociatedData;
+					return canDelete && !DocumentHasUnsyncedData(conn, documentId);
 				}
 
 				public static bool DocumentHasUnsyncedData(IConnector conn, long documentId)

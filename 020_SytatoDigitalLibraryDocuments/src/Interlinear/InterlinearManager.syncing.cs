@@ -507,8 +507,7 @@ public sealed partial class InterlinearManager
 				// The reader is disposed after all rows are read and parsed.
 				return reader.DisposeAfter(reader2 => reader2.ReadToEnd(record => {
 					string s = record.GetString(0);
-					var syncId = SyncId.Parse(s);
-					return syncId;
+					return SyncId.Parse(s);
 				}));
 			}
 		}

@@ -188,8 +188,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
 
         private static long AddSegment(IConnector conn, long documentId, string wordNumber)
         {
-            long segmentId = DatabaseActions.InsertSegment(conn, documentId, wordNumber, SyncItemState.Modified, DateTimeOffset.Now.ToIso8601());
-            return segmentId;
+            return DatabaseActions.InsertSegment(conn, documentId, wordNumber, SyncItemState.Modified, DateTimeOffset.Now.ToIso8601());
         }
 
         private static void SetSegmentSyncStateToModified(IConnector conn, long segmentId)

@@ -45,8 +45,7 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
             {
                 // Gathering items also moves them to Submitting, so anything edited after this
                 // point is seen as changed again.
-                var syncItems = m_syncItemFactory.CreateSyncItemsAndSetSyncStateToSubmitting(includeErrorItems);
-                return syncItems;
+                return m_syncItemFactory.CreateSyncItemsAndSetSyncStateToSubmitting(includeErrorItems);
             }
 
             protected override ReadOnlyCollection<SyncId> GetDownloadErrorItemIdsCore()
@@ -55,16 +54,14 @@ namespace Sytato.DigitalLibrary.Documents.Interlinear
                 {
                     using (conn.OpenConnection())
                     {
-                        var downloadErrorItemIds = DownloadErrorItemUtility.GetDownloadErrorItemIds(conn);
-                        return downloadErrorItemIds;
+                        return DownloadErrorItemUtility.GetDownloadErrorItemIds(conn);
                     }
                 }
             }
 
             protected override ReadOnlyCollection<SyncItem> GetRequestedItemsCore(IEnumerable<SyncId> syncIds)
             {
-                var syncItems = m_syncItemFactory.CreateSyncItems(syncIds);
-                return syncItems;
+                return m_syncItemFactory.CreateSyncItems(syncIds);
             }
 
             protected override void SetItemsAsSubmitErrorCore(IEnumerable<SyncId> syncIds, string uploadId)

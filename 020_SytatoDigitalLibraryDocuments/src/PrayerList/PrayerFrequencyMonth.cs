@@ -204,8 +204,7 @@ namespace Sytato.DigitalLibrary.Documents.PrayerList
 
             var dateUpToToday = datesInMonth.Where(date => date <= dtToCheck);
 
-            int ordinalDay = dateUpToToday.Count();
-            return ordinalDay;
+            return dateUpToToday.Count();
         }
 
         private bool MonthOptionApplies(DateTime dateToCheck)

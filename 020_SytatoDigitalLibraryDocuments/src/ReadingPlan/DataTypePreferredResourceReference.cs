@@ -41,8 +41,7 @@ namespace Sytato.DigitalLibrary.Documents.ReadingPlan
 		public override ReadingPlanSessionReading SaveToSessionReading()
 		{
 			// No ResourceId is saved, so loading again returns this type.
-			ReadingPlanSessionReading result = new ReadingPlanSessionReading {Reference = m_reference.SaveToString()};
-			return result;
+			return new ReadingPlanSessionReading {Reference = m_reference.SaveToString()};
 		}
 
 		public override string ToString()

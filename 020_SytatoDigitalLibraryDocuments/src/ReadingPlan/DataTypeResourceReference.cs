@@ -86,8 +86,7 @@ namespace Sytato.DigitalLibrary.Documents.ReadingPlan
 		{
 			// Saves both fields, so loading again comes back to this type rather than the
 			// preferred one.
-			ReadingPlanSessionReading result = new ReadingPlanSessionReading {ResourceId = m_resourceId, Reference = m_reference.SaveToString()};
-			return result;
+			return new ReadingPlanSessionReading {ResourceId = m_resourceId, Reference = m_reference.SaveToString()};
 		}
 
 		public override string ToString()

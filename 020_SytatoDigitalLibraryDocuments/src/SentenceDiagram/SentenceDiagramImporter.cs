@@ -795,8 +795,7 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram
                     // through unchanged.
                     strLanguageCode = languageRegExGroup.Value == "x-arc" ? new LanguageName("arc") : new LanguageName(languageRegExGroup.Value);
                 }
-                var result = new RichTextRun { Language = strLanguageCode, Text = word.Value };
-                return result;
+                return new RichTextRun { Language = strLanguageCode, Text = word.Value };
             }
             return null;
         }

@@ -37,8 +37,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
 			DateTime today = DateTimeUtility.SpecifyUtc(DateTime.Today);
 			// DayOfWeek is 0 for Sunday, so a Sunday yields the following Sunday, seven days
 			// later, never today; a Wednesday (3) adds 4 days.
-			DateTime nextSunday = today.AddDays(7 - (int)today.DayOfWeek);
-			return nextSunday;
+			return today.AddDays(7 - (int)today.DayOfWeek);
 		}
 
 		/// <summary>

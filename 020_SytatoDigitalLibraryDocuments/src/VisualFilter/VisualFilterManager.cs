@@ -315,8 +315,7 @@ namespace Sytato.DigitalLibrary.Documents.VisualFilter
 					return supposedStylePath;
 				}
 
-				string stylePath = visualMarkupManager.GetStyleByName(supposedStylePath).IfNotNull(style => style.GetStylePath());
-				return stylePath;
+				return visualMarkupManager.GetStyleByName(supposedStylePath).IfNotNull(style => style.GetStylePath());
 			}
 		}
 

@@ -267,8 +267,7 @@ namespace Sytato.DigitalLibrary.Documents.WordList
 			if (uri.Host.StartsWith("internal.", StringComparison.Ordinal))
 				service.IndentsJson = true;
 
-			var client = new SyncClient(repository, service, new SyncClientSettings { UserEventManager = userEventManager, UserEventName = WordListSyncItem.ServiceName });
-			return client;
+			return new SyncClient(repository, service, new SyncClientSettings { UserEventManager = userEventManager, UserEventName = WordListSyncItem.ServiceName });
 		}
 
 		SyncClient CreateStatusSyncClient(WebServiceRequestSettings requestSettings, UserEventManager userEventManager, IServiceEndpointProvider serviceEndpointProvider)
@@ -280,8 +279,7 @@ namespace Sytato.DigitalLibrary.Documents.WordList
 			if (uri.Host.StartsWith("internal.", StringComparison.Ordinal))
 				service.IndentsJson = true;
 
-			var client = new SyncClient(repository, service, new SyncClientSettings { UserEventManager = userEventManager, UserEventName = EntryMemorizationStatusSyncItem.ServiceName });
-			return client;
+			return new SyncClient(repository, service, new SyncClientSettings { UserEventManager = userEventManager, UserEventName = EntryMemorizationStatusSyncItem.ServiceName });
 		}
 
 		SyncClient CreateSessionSyncClient(WebServiceRequestSettings requestSettings, UserEventManager userEventManager)
@@ -293,8 +291,7 @@ namespace Sytato.DigitalLibrary.Documents.WordList
 			if (uri.Host.StartsWith("internal.", StringComparison.Ordinal))
 				service.IndentsJson = true;
 
-			var client = new SyncClient(repository, service, new SyncClientSettings { UserEventManager = userEventManager, UserEventName = MemorySessionSyncItem.ServiceName });
-			return client;
+			return new SyncClient(repository, service, new SyncClientSettings { UserEventManager = userEventManager, UserEventName = MemorySessionSyncItem.ServiceName });
 		}
 
 		#endregion CreateSyncClient
@@ -484,8 +481,7 @@ namespace Sytato.DigitalLibrary.Documents.WordList
 
 		public bool? GetDocumentDeletionStatus(string documentId, IConnector connector)
 		{
-			bool? isDeleted = connector.ExecuteScalar<bool?>("select IsDeleted from WordListDocuments where DocumentId = @DocumentId", "DocumentId", documentId);
-			return isDeleted;
+			return connector.ExecuteScalar<bool?>("select IsDeleted from WordListDocuments where DocumentId = @DocumentId", "DocumentId", documentId);
 		}
 
 		#region CreateDocument

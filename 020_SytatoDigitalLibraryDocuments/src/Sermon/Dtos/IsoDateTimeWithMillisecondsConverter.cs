@@ -32,8 +32,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon.Dtos
 				// Z is matched as a literal character, so no UTC conversion happens and the result
 				// has Local kind. Output always uses the first format, so milliseconds are not
 				// written back.
-				DateTime dateTime = DateTime.ParseExact(value, new[] {"yyyy'-'MM'-'dd'T'HH':'mm':'ss'Z'", "yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fff'Z'", "yyyy'-'MM'-'dd"}, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal);
-				return dateTime;
+				return DateTime.ParseExact(value, new[] {"yyyy'-'MM'-'dd'T'HH':'mm':'ss'Z'", "yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fff'Z'", "yyyy'-'MM'-'dd"}, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal);
 			}
 			catch(FormatException ex)
 			{
