@@ -17,8 +17,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 				return null;
 
 			var seqTexts = phraseConcordance.GetAllLabels(phraseId).Where(p => p.Language.Language == language.Language).Select(p => p.Text);
-			string strQueryText = QueryUtility.CreateOrQueryFromTerms(seqTexts);
-			return strQueryText;
+			return QueryUtility.CreateOrQueryFromTerms(seqTexts);
 		}
 	}
 }

@@ -70,8 +70,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 
 		protected override List<ResourceListProvider> GetPredefinedResourceListProvidersCore()
 		{
-			var resourceListProviders = new List<ResourceListProvider>();
-			return resourceListProviders;
+			return new List<ResourceListProvider>();
 		}
 
 		protected override IEnumerable<AsyncAction> GenerateResourceListProvidersCore(ResourceListProviderSelectorViewModel model)
