@@ -111,11 +111,11 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
                     if (alt.RichText == null)
                         return true;
 
-                    // Despite its name, strip becomes true once any run has non-null text, which
-                    // means the alternate is kept. found records that at least one run with null
+                    // hasText becomes true once any run has non-null text, which
+                    // means the alternate is kept. foundNullText records that at least one run with null
                     // text was seen.
-                    bool strip = false;
-                    bool found = false;
+                    bool hasText = false;
+                    bool foundNullText = false;
                     var newElems = new List<RichTextElement>(alt.RichText.Count);
                     foreach (var run in alt.RichText)
                     {
@@ -125,10 +125,10 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
                             if (runRun.Text != null)
                             {
                                 newElems.Add(runRun);
-                                strip = true;
+                                hasText = true;
                             }
                             else
-                                found = true;
+                                foundNullText = true;
                         }
                         else
                             newElems.Add(run);
@@ -136,12 +136,12 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
 
                     // The content is rebuilt only when it mixes runs that have text with runs that
                     // have null text. Otherwise the original list stays untouched.
-                    if (found && strip)
+                    if (foundNullText && hasText)
                         alt.RichText = newElems.AsReadOnly();
 
                     // Returns true, meaning strip, only when no run carries text. That includes an
                     // empty content list and lists holding only non-run elements.
-                    return !strip;
+                    return !hasText;
                 }
 
                 return false;
