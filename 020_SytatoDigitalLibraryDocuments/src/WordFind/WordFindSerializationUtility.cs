@@ -229,15 +229,15 @@ namespace Sytato.DigitalLibrary.Documents.WordFind
 
                         break;
                     case "word-grid":
-                        // Despite the variable name, this is the number of rows. Each row's width
+                        // The number of rows. Each row's width
                         // is derived from it in the next lines.
-                        int rowLength = readerChild.GetAttribute("rows").ParseInt32();
+                        int rowCount = readerChild.GetAttribute("rows").ParseInt32();
                         var characters = readerChild.GetAttribute("value").ToCharArray();
                         // A row count of zero yields an empty grid and avoids dividing by zero.
-                        int columnLength = rowLength == 0 ? 0 : characters.Length / rowLength;
+                        int rowLength = rowCount == 0 ? 0 : characters.Length / rowCount;
 
-                        for (int row = 0; row < rowLength; row++)
-                            listGridCharacters.Add(characters.GetVirtualSlice(row * columnLength, columnLength).ToList());
+                        for (int row = 0; row < rowCount; row++)
+                            listGridCharacters.Add(characters.GetVirtualSlice(row * rowLength, rowLength).ToList());
 
                         break;
                     case "available-words":
