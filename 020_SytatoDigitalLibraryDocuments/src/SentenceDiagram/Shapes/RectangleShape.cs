@@ -203,9 +203,9 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
                   {
                      LinePart lineLeftStem = listVerticalParts[0];
                      // Reversed comparison again, so the topmost horizontal is chosen. It is the
-                     // upper arm, despite the name lineRightStem.
-                     LinePart lineRightStem = listHorizontalParts.Max((first, second) => second.Top.Y.CompareTo(first.Top.Y));
-                     listHorizontalParts.Remove(lineRightStem);
+                     // upper arm.
+                     LinePart lineUpperArm = listHorizontalParts.Max((first, second) => second.Top.Y.CompareTo(first.Top.Y));
+                     listHorizontalParts.Remove(lineUpperArm);
                      LinePart lineBottom = listHorizontalParts.Max((first, second) => first.Bottom.Y.CompareTo(second.Bottom.Y));
                      listHorizontalParts.Remove(lineBottom);
                      LinePart lineTop = listHorizontalParts[0];
@@ -215,11 +215,11 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
                      {
                         if (lineTop.Right.X.AreEquivalent(lineLeftStem.Top.X) &&
                             lineTop.Right.Y.IsGreaterThan(lineLeftStem.Top.Y) && lineTop.Right.Y.IsLessThan(lineLeftStem.Bottom.Y) &&
-                            lineRightStem.Left.AreEquivalent(lineLeftStem.Top) && lineBottom.Left.AreEquivalent(lineLeftStem.Bottom))
+                            lineUpperArm.Left.AreEquivalent(lineLeftStem.Top) && lineBottom.Left.AreEquivalent(lineLeftStem.Bottom))
                         {
                            // Height is halved because left and right goalposts are mirrored around
                            // y = 0. A vertical 60 tall gives corners at -30 and 30.
-                           resultRectangleShape = CreateComposedShape(style, settingsDisplay, RectangleShapeMode.LeftGoalpost, lineRightStem.Right.X - lineTop.Left.X, (lineLeftStem.Bottom.Y - lineLeftStem.Top.Y) / 2);
+                           resultRectangleShape = CreateComposedShape(style, settingsDisplay, RectangleShapeMode.LeftGoalpost, lineUpperArm.Right.X - lineTop.Left.X, (lineLeftStem.Bottom.Y - lineLeftStem.Top.Y) / 2);
                            // The top-left X is pushed to the sideways post's length, so the
                            // vertical bar stands that far right of the origin at the post's free
                            // end.
@@ -229,9 +229,9 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
                      }
                      else if (lineTop.Left.X.AreEquivalent(lineLeftStem.Top.X) &&
                               lineTop.Left.Y.IsGreaterThan(lineLeftStem.Top.Y) && lineTop.Left.Y.IsLessThan(lineLeftStem.Bottom.Y) &&
-                              lineRightStem.Right.AreEquivalent(lineLeftStem.Top) && lineBottom.Right.AreEquivalent(lineLeftStem.Bottom))
+                              lineUpperArm.Right.AreEquivalent(lineLeftStem.Top) && lineBottom.Right.AreEquivalent(lineLeftStem.Bottom))
                      {
-                        resultRectangleShape = CreateComposedShape(style, settingsDisplay, RectangleShapeMode.RightGoalpost, lineTop.Right.X - lineRightStem.Left.X, (lineLeftStem.Bottom.Y - lineLeftStem.Top.Y) / 2);
+                        resultRectangleShape = CreateComposedShape(style, settingsDisplay, RectangleShapeMode.RightGoalpost, lineTop.Right.X - lineUpperArm.Left.X, (lineLeftStem.Bottom.Y - lineLeftStem.Top.Y) / 2);
                         // A right goalpost lies left of its origin, so the top-right corner is
                         // moved to the negative post length. A post 25 long puts the bar at x =
                         // -25.
@@ -667,9 +667,9 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
          : base(DiagramShapeCreationOptions.None, style, SupportedShapeStyles.StandardLines, settingsDisplay)
       {
          m_mode = mode;
-         // Despite the name, this is the horizontal extent: 67 for boxes and top goalposts, 27 for
+         // The horizontal extent: 67 for boxes and top goalposts, 27 for
          // all other modes.
-         var fLineHeight = m_mode == RectangleShapeMode.Box || m_mode == RectangleShapeMode.TopGoalpost ? c_fDefaultHeight : c_fDefaultWidth;
+         var fLineWidth = m_mode == RectangleShapeMode.Box || m_mode == RectangleShapeMode.TopGoalpost ? c_fDefaultHeight : c_fDefaultWidth;
          bool bGoalpost = mode == RectangleShapeMode.LeftGoalpost || mode == RectangleShapeMode.RightGoalpost || mode == RectangleShapeMode.TopGoalpost;
          var pointResizeTopLeft = new Point();
 
@@ -677,16 +677,16 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
          // top goalpost's corner is at (-33.5, 25). A left goalpost's corner is at (25, -33.5). A
          // right goalpost's corner is at (-52, -33.5), so its right side lies at -25.
          if (mode == RectangleShapeMode.TopGoalpost)
-            pointResizeTopLeft = new Point(-fLineHeight / 2, c_fDefaultGoalpostLenght);
+            pointResizeTopLeft = new Point(-fLineWidth / 2, c_fDefaultGoalpostLenght);
          else if (mode == RectangleShapeMode.LeftGoalpost)
             pointResizeTopLeft = new Point(c_fDefaultGoalpostLenght, -c_fDefaultHeight / 2);
          else if (mode == RectangleShapeMode.RightGoalpost)
-            pointResizeTopLeft = new Point(-c_fDefaultGoalpostLenght - fLineHeight, -c_fDefaultHeight / 2);
+            pointResizeTopLeft = new Point(-c_fDefaultGoalpostLenght - fLineWidth, -c_fDefaultHeight / 2);
 
          m_resizePointTopLeft = new ResizePoint(pointResizeTopLeft);
-         m_resizePointTopRight = new ResizePoint(new Point(fLineHeight + pointResizeTopLeft.X, pointResizeTopLeft.Y));
+         m_resizePointTopRight = new ResizePoint(new Point(fLineWidth + pointResizeTopLeft.X, pointResizeTopLeft.Y));
          m_resizePointBottomLeft = new ResizePoint(new Point(pointResizeTopLeft.X, c_fDefaultHeight + pointResizeTopLeft.Y));
-         m_resizePointBottomRight = new ResizePoint(new Point(fLineHeight + pointResizeTopLeft.X, c_fDefaultHeight + pointResizeTopLeft.Y));
+         m_resizePointBottomRight = new ResizePoint(new Point(fLineWidth + pointResizeTopLeft.X, c_fDefaultHeight + pointResizeTopLeft.Y));
 
          // A goalpost attaches only at its post's end, and that point is always active. Other
          // modes get corner and side points, and start with none active.
