@@ -198,14 +198,14 @@ namespace Sytato.DigitalLibrary.Guides.Sections
             {
                 using (result.AddScopedElement(new RichTextParagraph()))
                 {
-                    // Despite its name, this flag is false only before the first title. It makes
+                    // This flag is false only before the first title. It makes
                     // the separator go between titles and never before the first one.
-                    bool fFirst = false;
+                    bool fAfterFirst = false;
                     foreach (var mediaItem in AdditionalItems)
                     {
-                        if (fFirst)
+                        if (fAfterFirst)
                             result.Add(new RichTextRun { Text = " , " });
-                        fFirst = true;
+                        fAfterFirst = true;
 
                         var reference = (ResourceMediaReference)mediaItem.Reference;
                         using (result.AddScopedElement(new RichTextResourceLink { ResourceId = reference.ResourceId, Offset = reference.Offset }))
