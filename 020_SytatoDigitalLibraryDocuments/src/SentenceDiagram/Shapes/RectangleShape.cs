@@ -175,28 +175,28 @@ namespace Sytato.DigitalLibrary.Documents.SentenceDiagram.Shapes
                      LinePart lineFirstHorizontal = listHorizontalParts[0];
                      // The comparison is reversed, so this selects by smallest Top.Y. That is the
                      // topmost vertical, i.e. the post standing above the bar.
-                     LinePart lineSecondHorizontal = listVerticalParts.Max((first, second) => second.Top.Y.CompareTo(first.Top.Y));
-                     listVerticalParts.Remove(lineSecondHorizontal);
+                     LinePart linePost = listVerticalParts.Max((first, second) => second.Top.Y.CompareTo(first.Top.Y));
+                     listVerticalParts.Remove(linePost);
                      // Of the two remaining legs, the one furthest right is taken. The leftover
                      // leg becomes lineStem.
-                     LinePart lineThirdHorizontal = listVerticalParts.Max((first, second) => first.Right.X.CompareTo(second.Right.X));
-                     listVerticalParts.Remove(lineThirdHorizontal);
+                     LinePart lineRightLeg = listVerticalParts.Max((first, second) => first.Right.X.CompareTo(second.Right.X));
+                     listVerticalParts.Remove(lineRightLeg);
                      var lineStem = listVerticalParts[0];
                      // The post must end on the bar strictly between its ends. The two legs must
                      // start at the bar's ends.
-                     if (lineSecondHorizontal.Bottom.Y.AreEquivalent(lineFirstHorizontal.Top.Y) &&
-                         (lineSecondHorizontal.Bottom.X.IsGreaterThan(lineFirstHorizontal.Left.X) && lineSecondHorizontal.Bottom.X.IsLessThan(lineFirstHorizontal.Right.X)) &&
-                         lineStem.Top.AreEquivalent(lineFirstHorizontal.Left) && lineThirdHorizontal.Top.AreEquivalent(lineFirstHorizontal.Right))
+                     if (linePost.Bottom.Y.AreEquivalent(lineFirstHorizontal.Top.Y) &&
+                         (linePost.Bottom.X.IsGreaterThan(lineFirstHorizontal.Left.X) && linePost.Bottom.X.IsLessThan(lineFirstHorizontal.Right.X)) &&
+                         lineStem.Top.AreEquivalent(lineFirstHorizontal.Left) && lineRightLeg.Top.AreEquivalent(lineFirstHorizontal.Right))
                      {
                         // Width is halved because a top goalpost is mirrored around x = 0.
                         // SetWidth moves the right edge to x = w, and the left edge follows to -w.
                         // A bar 80 wide therefore gives w = 40, with corners at -40 and 40.
-                        resultRectangleShape = CreateComposedShape(style, settingsDisplay, RectangleShapeMode.TopGoalpost, (lineFirstHorizontal.Right.X - lineFirstHorizontal.Left.X) / 2, lineStem.Bottom.Y - lineSecondHorizontal.Top.Y);
+                        resultRectangleShape = CreateComposedShape(style, settingsDisplay, RectangleShapeMode.TopGoalpost, (lineFirstHorizontal.Right.X - lineFirstHorizontal.Left.X) / 2, lineStem.Bottom.Y - linePost.Top.Y);
                         // The top-left corner is moved vertically so that the bar sits at the
                         // post's length below the origin. The origin is the top of the post, which
                         // matches the offset set on the next line.
-                        resultRectangleShape.Resize(resultRectangleShape.m_resizePointTopLeft.Id, new Vector(0, lineSecondHorizontal.Bottom.Y - lineSecondHorizontal.Top.Y - resultRectangleShape.m_resizePointTopLeft.CurrentLocation.Y));
-                        pointResultOffsetFromNewShapeOrigin = lineSecondHorizontal.Top;
+                        resultRectangleShape.Resize(resultRectangleShape.m_resizePointTopLeft.Id, new Vector(0, linePost.Bottom.Y - linePost.Top.Y - resultRectangleShape.m_resizePointTopLeft.CurrentLocation.Y));
+                        pointResultOffsetFromNewShapeOrigin = linePost.Top;
                      }
                   }
                   else if (listHorizontalParts.Count == 3)
