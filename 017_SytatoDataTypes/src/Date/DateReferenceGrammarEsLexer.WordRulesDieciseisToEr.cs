@@ -14,7 +14,7 @@ namespace Sytato.DataTypes.Date
 #endif
     internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBase
     {
-#if false // DIECINUEVE to DIECIOCHOAVO are built from 012's DateReferenceGrammarEsLexer.3.cs.
+#if false // DIECINUEVE to DIECIOCHOAVO are built from 012's DateReferenceGrammarEsLexer.WordRulesDeToDieciochoavo.cs.
         [GrammarRule("DIECINUEVE")]
         private void mDIECINUEVE()
         {
