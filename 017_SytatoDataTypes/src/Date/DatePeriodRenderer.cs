@@ -22,7 +22,7 @@ namespace Sytato.DataTypes.Date
         /// </summary>
         public static DateYearQualifierRenderStyle GetYearQualifierStyle(DataTypeRenderStyle style)
         {
-            // force use of BC because we can't reliably render AD (see #564850) and there isn't a better option
+            // force use of BC because we can't reliably render AD and there isn't a better option
             return DateYearQualifierRenderStyle.RenderBc;
         }
 
