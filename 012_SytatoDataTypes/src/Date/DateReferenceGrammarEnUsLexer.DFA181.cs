@@ -16,7 +16,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
 			: base(specialStateTransition)
 		{
 			this.recognizer = recognizer;
-			this.decisionNumber = THIRTIES;
+			this.decisionNumber = 181;
 			this.eot = DFA181_eot;
 			this.eof = DFA181_eof;
 			this.min = DFA181_min;

@@ -16,7 +16,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
     private partial class DFA124 : DFA {
         public DFA124(BaseRecognizer recognizer) {
             this.recognizer = recognizer;
-            this.decisionNumber = DateReferenceGrammarEnUsParser.NINETEENTH;
+            this.decisionNumber = 124;
             this.eot = DFA124_eot;
             this.eof = DFA124_eof;
             this.min = DFA124_min;
@@ -96,7 +96,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
 
         public DFA126(BaseRecognizer recognizer) {
             this.recognizer = recognizer;
-            this.decisionNumber = DateReferenceGrammarEnUsParser.NINETIETH;
+            this.decisionNumber = 126;
             this.eot = DFA126_eot;
             this.eof = DFA126_eof;
             this.min = DFA126_min;

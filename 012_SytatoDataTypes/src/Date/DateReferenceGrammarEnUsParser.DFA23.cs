@@ -20,7 +20,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
 			this.recognizer=recognizer;
 			// All seven tables below are parallel arrays indexed by DFA state, so they must all
 			// come from this one decision.
-			this.decisionNumber = DateReferenceGrammarEnUsParser.CA;
+			this.decisionNumber = 23;
 			this.eot = DFA23_eot;
 			this.eof = DFA23_eof;
 			this.min = DFA23_min;

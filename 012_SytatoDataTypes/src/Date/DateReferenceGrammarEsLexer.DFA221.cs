@@ -23,7 +23,7 @@ namespace Sytato.DataTypes.Date
 				: base(specialStateTransition)
 			{
 				this.recognizer = recognizer;
-				this.decisionNumber = TREINTAVO;
+				this.decisionNumber = 221;
 				this.eot = DFA221_eot;
 				this.eof = DFA221_eof;
 				this.min = DFA221_min;
