@@ -91,15 +91,15 @@ namespace Sytato.DataTypes.Specific
 
             // Maps a 1-based value to its code and counts it. A value past the end of the table is
             // skipped and left uncounted, so the final check rejects it.
-            System.Action<string[], int> doe = (array, index) =>
+            System.Action<string[], int> appendFieldCode = (astrCodes, index) =>
             {
                 int nIndex = values[index] - 1;
 
-                if (array.Length > nIndex)
+                if (astrCodes.Length > nIndex)
                 {
                     // Only the first field is written without a leading dot.
                     if (index != 0) { sb.Append('.'); }
-                    sb.Append(array[nIndex]);
+                    sb.Append(astrCodes[nIndex]);
 
                     nRecognizedFields++;
                 }
@@ -109,7 +109,7 @@ namespace Sytato.DataTypes.Specific
             {
                 int nObjectType = values[0];
 
-                doe(s_astrObjectTypes, 0);
+                appendFieldCode(s_astrObjectTypes, 0);
 
                 if (nValues > 1)
                 {
@@ -118,19 +118,19 @@ namespace Sytato.DataTypes.Specific
                     if (nObjectType == 3 || nObjectType == 4)
                     {
                         // For example, values {3, 2, 5} render as "cl.NullQtl.Coor".
-                        doe(s_astrClauseType, 1);
+                        appendFieldCode(s_astrClauseType, 1);
 
-                        if (nValues > 2 && nObjectType == 3) { doe(s_astrClauseConstituentRelation, 2); }
+                        if (nValues > 2 && nObjectType == 3) { appendFieldCode(s_astrClauseConstituentRelation, 2); }
                     }
                     else if (nObjectType == 5 || nObjectType == 6)
                     {
-                        doe(s_astrPhraseType, 1);
+                        appendFieldCode(s_astrPhraseType, 1);
 
-                        if (nValues > 2) { doe(nObjectType == 5 ? s_astrPhraseFunction : s_astrPhraseAtomRelation, 2); }
+                        if (nValues > 2) { appendFieldCode(nObjectType == 5 ? s_astrPhraseFunction : s_astrPhraseAtomRelation, 2); }
                     }
                     else if (nObjectType == 7)
                     {
-                        doe(s_astrSubphraseType, 1);
+                        appendFieldCode(s_astrSubphraseType, 1);
                     }
                 }
             }
@@ -154,15 +154,15 @@ namespace Sytato.DataTypes.Specific
 
             int nRecognizedFields = 0;
 
-            System.Action<string[], int> dof = (array, index) =>
+            System.Action<string[], int> readFieldCode = (astrCodes, index) =>
             {
                 string strItem = listFields[index];
 
                 // Matching is exact and case-sensitive. An unknown first field leaves the object
                 // type at 0, so no later field is read.
-                if (System.Linq.Enumerable.Contains<string>(array, strItem))
+                if (System.Linq.Enumerable.Contains<string>(astrCodes, strItem))
                 {
-                    listValues[index] = Sytato.Utility.ListUtility.FindIndex(array, strOther => strOther == strItem) + 1;
+                    listValues[index] = Sytato.Utility.ListUtility.FindIndex(astrCodes, strOther => strOther == strItem) + 1;
 
                     nRecognizedFields++;
                 }
@@ -170,7 +170,7 @@ namespace Sytato.DataTypes.Specific
 
             if (nFields > 0)
             {
-                dof(s_astrObjectTypes, 0);
+                readFieldCode(s_astrObjectTypes, 0);
 
                 var nObjectType = listValues[0];
 
@@ -178,19 +178,19 @@ namespace Sytato.DataTypes.Specific
                 {
                     if (nObjectType == 3 || nObjectType == 4)
                     {
-                        dof(s_astrClauseType, 1);
+                        readFieldCode(s_astrClauseType, 1);
 
-                        if (nFields > 2 && nObjectType == 3) { dof(s_astrClauseConstituentRelation, 2); }
+                        if (nFields > 2 && nObjectType == 3) { readFieldCode(s_astrClauseConstituentRelation, 2); }
                     }
                     else if (nObjectType == 5 || nObjectType == 6)
                     {
-                        dof(s_astrPhraseType, 1);
+                        readFieldCode(s_astrPhraseType, 1);
 
-                        if (nFields > 2) { dof(nObjectType == 5 ? s_astrPhraseFunction : s_astrPhraseAtomRelation, 2); }
+                        if (nFields > 2) { readFieldCode(nObjectType == 5 ? s_astrPhraseFunction : s_astrPhraseAtomRelation, 2); }
                     }
                     else if (nObjectType == 7)
                     {
-                        dof(s_astrSubphraseType, 1);
+                        readFieldCode(s_astrSubphraseType, 1);
                     }
                 }
             }
