@@ -268,11 +268,11 @@ namespace Sytato.DataTypes.GrammarDriven
         /// <param name="strName">Name of the data type.</param>
         public static DataType Create(DataTypeManager dtm, string strName)
         {
-            BonaventureDataType hdt = new BonaventureDataType(strName);
+            BonaventureDataType dataType = new BonaventureDataType(strName);
             // Create is the only place here that calls Initialize, so instances built with the
             // constructor alone are not initialized.
-            hdt.Initialize();
-            return hdt;
+            dataType.Initialize();
+            return dataType;
         }
         #endregion
     }

@@ -30,10 +30,10 @@ namespace Sytato.DataTypes.GrammarDriven
     protected override string[] EndHierarchy { get { return new string[] { "end-field1", "end-field2" }; } }
     public static DataType Create(DataTypeManager dtm, string strName)
     {
-      RomanCatholicChurchDocumentsDataType dtScripture = new RomanCatholicChurchDocumentsDataType(strName);
-      dtScripture.Initialize();
+      RomanCatholicChurchDocumentsDataType dataType = new RomanCatholicChurchDocumentsDataType(strName);
+      dataType.Initialize();
 
-      return dtScripture;
+      return dataType;
       
     }
 

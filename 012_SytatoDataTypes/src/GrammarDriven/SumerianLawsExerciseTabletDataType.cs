@@ -55,9 +55,9 @@ namespace Sytato.DataTypes.GrammarDriven
 		/// </summary>
 		public static DataType Create(DataTypeManager dtm, string strName)
 		{
-			SumerianLawsExerciseTabletDataType da = new SumerianLawsExerciseTabletDataType(strName);
-			da.Initialize();
-			return da;
+			SumerianLawsExerciseTabletDataType dataType = new SumerianLawsExerciseTabletDataType(strName);
+			dataType.Initialize();
+			return dataType;
 		}
 
 		/// <summary>

@@ -68,11 +68,11 @@ namespace Sytato.DataTypes.GrammarDriven
         /// <returns></returns>
         public static DataType Create(DataTypeManager dtm, string strName)
         {
-            WittgensteinDataType sp = new WittgensteinDataType(strName);
+            WittgensteinDataType dataType = new WittgensteinDataType(strName);
             // Runs after construction has finished, so an instance is never returned from here
             // without being initialized.
-            sp.Initialize();
-            return sp;
+            dataType.Initialize();
+            return dataType;
         }
 
         #endregion
