@@ -24,18 +24,15 @@ namespace Sytato.DataTypes.Morph
         {
             IEnumerable<string>         equivalentNames = s_dictMapping[ genericPartOfSpeech ];
 
-            var madeup = from item in equivalentNames
+            var partsOfSpeech = from item in equivalentNames
                          select dtMorph.FindPartOfSpeechByName( item );
 
-            var x = madeup as IEnumerable<MorphPartOfSpeech>;
-
-            var wa = x.Where((item) => 
+            var definedPartsOfSpeech = partsOfSpeech.Where((item) => 
             {
                 return item != null;
             });
 
-            var result = wa.FirstOrDefault();
-            return result;
+            return definedPartsOfSpeech.FirstOrDefault();
         }
 
 
