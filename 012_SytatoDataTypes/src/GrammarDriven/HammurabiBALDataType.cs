@@ -79,8 +79,7 @@ namespace Sytato.DataTypes.GrammarDriven
             // Zero means "absent", and only trailing zeros are trimmed: "196" gives {196, 0} and
             // then {196}, "0" gives an empty array, and a non-zero letter after law 0 keeps the
             // leading 0.
-            var aValues = anValues.TrimEndWhere(nValue => nValue == 0).ToArray();
-            return aValues;
+            return anValues.TrimEndWhere(nValue => nValue == 0).ToArray();
         }
 
         public HammurabiBALDataType(string strName)

@@ -355,8 +355,7 @@ namespace Sytato.DataTypes.GrammarDriven
             prod = CreateProduction(fnGetElement("parse-none"));
             fnNonTerminal("parse-data-type").AddProduction(prod);
 
-            var rtn = dictElements;
-            return rtn;
+            return dictElements;
         }
     }
 }
