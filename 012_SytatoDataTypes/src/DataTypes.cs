@@ -313,8 +313,8 @@ namespace Sytato.DataTypes
         public GetBytesResult GetSortKey( byte[] aby, int nOffset )
         {
             return GetBytesUtility.JoinBytes( aby, nOffset, null, DataTypeAlgorithms.OneByte, DataTypeAlgorithms.ZeroByte,
-                ( (IStandardRangedReferencePointImpl<TPoint>) m_refStart ).GetSortKeyCore,
-                ( (IStandardRangedReferencePointImpl<TPoint>) m_refEnd ).GetSortKeyCore );
+                m_refStart.GetSortKeyCore,
+                m_refEnd.GetSortKeyCore );
         }
 
         /// <summary>
@@ -323,8 +323,8 @@ namespace Sytato.DataTypes
         public WriteBitsResult GetSortKey( BitWriter writer, ref int nAvailableBits )
         {
             return WriteBitsUtility.JoinBits( writer, ref nAvailableBits, null, null, 0, 0, 1, 1,
-                ( (IStandardRangedReferencePointImpl<TPoint>) m_refStart ).GetSortKeyCore,
-                ( (IStandardRangedReferencePointImpl<TPoint>) m_refEnd ).GetSortKeyCore );
+                m_refStart.GetSortKeyCore,
+                m_refEnd.GetSortKeyCore );
         }
 
         private TPoint m_refStart;

@@ -99,7 +99,7 @@ namespace Sytato.DataTypes
         public int ComparePastEndToPastEnd(NumericHierarchyReference other)
         {
             // A null other is passed on as a null point rather than dereferenced here.
-            return this.PastEnd.CompareTo(other != null ? other.PastEnd : (NumericHierarchyReferencePoint) null);
+            return this.PastEnd.CompareTo(other != null ? other.PastEnd : null);
         }
 
         /// <summary>

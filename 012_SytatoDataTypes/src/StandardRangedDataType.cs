@@ -149,7 +149,7 @@ namespace Sytato.DataTypes
                 {
                     // The merged range keeps the earlier start and takes the next reference's end,
                     // which relies on the next reference coming after the current one.
-                    refCur = (StandardRangedReference)this.CreateMergedReferenceRange(refCur.StartPoint, refNext.EndPoint);
+                    refCur = this.CreateMergedReferenceRange(refCur.StartPoint, refNext.EndPoint);
                     continue;
                 }
 
@@ -175,7 +175,7 @@ namespace Sytato.DataTypes
                     // The start is the earlier of the two starts. The end is the later of the two
                     // ends, compared by their past-the-end positions so that ends of different
                     // extents compare correctly.
-                    refCur = (StandardRangedReference)this.CreateMergedReferenceRange(
+                    refCur = this.CreateMergedReferenceRange(
                       refCur.StartPoint < refNext.StartPoint ? refCur.StartPoint : refNext.StartPoint,
                       refCur.EndPoint.ComparePastEndToPastEnd(refNext.EndPoint) <= 0 ? refNext.EndPoint : refCur.EndPoint);
 
@@ -226,7 +226,7 @@ namespace Sytato.DataTypes
                     segData.Owner));
             }
 
-            return (StandardRangedReference)refRange;
+            return refRange;
         }
 
         /// <summary>
@@ -336,7 +336,7 @@ namespace Sytato.DataTypes
                             // power is 100, the start rounds to 100 and the end becomes 145. The
                             // result is never carried into the next power, so "29-3" becomes 23,
                             // not 33.
-                            int nPowerMagnitude = (int) Math.Pow(10.0, 1.0 + Math.Floor(Math.Log10((double) nToShort)));
+                            int nPowerMagnitude = (int) Math.Pow(10.0, 1.0 + Math.Floor(Math.Log10(nToShort)));
                             int nRounded = nFrom - (nFrom%nPowerMagnitude);
                             results[1] = (nToShort + nRounded).ToString(System.Globalization.CultureInfo.InvariantCulture);
                         }

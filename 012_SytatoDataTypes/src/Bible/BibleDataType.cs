@@ -1825,7 +1825,7 @@ namespace Sytato.DataTypes.Bible
 		{
 			int indexBookCanonical = m_books.IndexOfCanonicalBook ( nCanonicalBook );
 
-			return indexBookCanonical < 0 ? (int?) null : m_books [ indexBookCanonical ].Number;
+			return indexBookCanonical < 0 ? null : m_books [ indexBookCanonical ].Number;
 		}
 
 		/// <summary>

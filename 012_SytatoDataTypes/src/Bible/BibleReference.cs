@@ -201,12 +201,12 @@ namespace Sytato.DataTypes.Bible
         public int ComparePastEndTo(BibleReference other)
         {
             // The cast binds the call to the BibleReference overload, which dispatches on IsRange.
-            return ((BibleReference)PastEnd).CompareTo(other);
+            return PastEnd.CompareTo(other);
         }
 
         public override int ComparePastEndTo(DataTypeReference other)
         {
-            return ((BibleReference)PastEnd).CompareTo(DataType.CastReference(other, "other"));
+            return PastEnd.CompareTo(DataType.CastReference(other, "other"));
         }
 
         public int ComparePastEndToPastEnd(BibleReference other)

@@ -24,7 +24,7 @@ namespace Sytato.DataTypes.Bible
 
             // Step the start forward past verses with no OSIS string. The loop stops before the
             // next verse would reach or overlap the end, so the start never crosses the end.
-            while (((String.IsNullOrEmpty(strStart)) && ((BibleReference)refStart.NextVerse < refEnd) && (!refEnd.Intersects(refStart.NextVerse))))
+            while (((String.IsNullOrEmpty(strStart)) && (refStart.NextVerse < refEnd) && (!refEnd.Intersects(refStart.NextVerse))))
             {
                 refStart = refStart.NextVerse;
                 strStart = refStart.GetOsisString();
@@ -34,7 +34,7 @@ namespace Sytato.DataTypes.Bible
 
             // Mirror of the start loop, stepping the end backward. It is bounded by the start as
             // already adjusted, so the two walks never cross each other.
-            while (((String.IsNullOrEmpty(strEnd)) && ((BibleReference)refEnd.PreviousVerse > refStart) && (!refStart.Intersects(refEnd.PreviousVerse))))
+            while (((String.IsNullOrEmpty(strEnd)) && (refEnd.PreviousVerse > refStart) && (!refStart.Intersects(refEnd.PreviousVerse))))
             {
                 refEnd = refEnd.PreviousVerse;
                 strEnd = refEnd.GetOsisString();

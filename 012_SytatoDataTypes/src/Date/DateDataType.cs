@@ -564,7 +564,7 @@ namespace Sytato.DataTypes.Date
                 // rather than being rejected.
                 reference = start.ComparePastEndTo(end) > 0
                                 ? start
-                                : (DateReference) CreateReferenceRange(start, end);
+                                : CreateReferenceRange(start, end);
             }
             return reference;
         }

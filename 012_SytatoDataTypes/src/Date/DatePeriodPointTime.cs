@@ -165,8 +165,8 @@ namespace Sytato.DataTypes.Date
 
             // Minute is read only at minute or second precision, and second only at second
             // precision.
-            int? minute = (data.PrecisionUnit == DateReferencePrecisionUnit.Minute || data.PrecisionUnit == DateReferencePrecisionUnit.Second) ? (int?) data.Minute : null;
-            int? second = (data.PrecisionUnit == DateReferencePrecisionUnit.Second) ? (int?) data.Second : null;
+            int? minute = (data.PrecisionUnit == DateReferencePrecisionUnit.Minute || data.PrecisionUnit == DateReferencePrecisionUnit.Second) ? data.Minute : null;
+            int? second = (data.PrecisionUnit == DateReferencePrecisionUnit.Second) ? data.Second : null;
 
             return new DatePeriodPointTime(year, data.Month, data.Day, data.Hour, minute, second, qualifier, data.Modifier);
         }

@@ -59,7 +59,7 @@ namespace Sytato.DataTypes.Date
     internal DateReference FixValidState()
     {
       // A range whose ends are the same point stands as that point.
-      return m_data.Start.Equals(m_data.End) ? (DateReference) m_data.Start : this;
+      return m_data.Start.Equals(m_data.End) ? m_data.Start : this;
     }
 
     public override string SaveToString()

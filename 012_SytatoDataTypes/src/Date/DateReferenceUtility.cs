@@ -9,10 +9,10 @@ namespace Sytato.DataTypes.Date
   {
     public static DateReferenceRange TryCreateDateReferenceRange(DateReferencePoint startDate, DateReferencePoint endDate)
     {
-      if ((DataTypeReference)startDate == null)
+      if (startDate == null)
         throw new ArgumentNullException("startDate");
 
-      if ((DataTypeReference)endDate == null)
+      if (endDate == null)
         throw new ArgumentNullException("endDate");
 
       DateReferenceRange range;
@@ -91,7 +91,7 @@ namespace Sytato.DataTypes.Date
         new int[13] { 0, 31, 59, 90, 120, 151, 181, 212, 243, 273, 304, 334, 365 };
 
       // calc month and day
-      int totalDays = (int)(remainingSeconds / 86400);
+      int totalDays = remainingSeconds / 86400;
       remainingSeconds %= 86400;
       int month = monthData.FindIndex(x => x > totalDays);
       // Example: 2023.5 gives 15,768,000 seconds, which is day index 182. The first entry above
@@ -100,9 +100,9 @@ namespace Sytato.DataTypes.Date
       int dayOfMonth = totalDays - monthData[month - 1] + 1;
 
       // calc time
-      int hour = (int)remainingSeconds / 3600;
+      int hour = remainingSeconds / 3600;
       remainingSeconds %= 3600;
-      int minute = (int)remainingSeconds / 60;
+      int minute = remainingSeconds / 60;
       remainingSeconds %= 60;
 
       // handle negative year
@@ -117,7 +117,7 @@ namespace Sytato.DataTypes.Date
         Day = dayOfMonth,
         Hour = hour,
         Minute = minute,
-        Second = (int)remainingSeconds
+        Second = remainingSeconds
       };
 
       return new DateReferencePoint(CommonDataTypes.Date, data);

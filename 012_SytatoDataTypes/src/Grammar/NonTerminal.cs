@@ -594,7 +594,7 @@ namespace Sytato.DataTypes.Grammar
 						}
 						if (nDifference >= 0)
 						{
-							results.Add(result as ParsingResult<TResult>);
+							results.Add(result);
 						}
 					}
 				}

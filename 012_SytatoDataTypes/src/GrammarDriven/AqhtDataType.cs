@@ -169,7 +169,7 @@ namespace Sytato.DataTypes.GrammarDriven {
 				).With((NonTerminal<string, GrammarParsingResult> nonTerminal) => {
 					nonTerminal.AddProduction(
 						new Production<string, GrammarParsingResult>(
-							lst => new GrammarParsingResult(lst.Aggregate((string)"", (str, result) => str + result.Original)) {
+							lst => new GrammarParsingResult(lst.Aggregate("", (str, result) => str + result.Original)) {
 								NumberStyle = NumberStyle.Arabic,
 								NumericValue = lst[0].NumericValue * 1000 + lst[2].NumericValue
 							},

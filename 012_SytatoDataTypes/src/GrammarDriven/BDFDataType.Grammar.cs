@@ -2549,14 +2549,14 @@ fnGetNonTerminal("desc-from-Field2").AddProduction(
             // then simply lacks this alternative. The cast on null only tells the compiler which
             // CreateProduction overload is meant.
             Production<string, GrammarParsingResult> productionDetectSectionWord = CreateProduction(
-                                        parseType, 80, 80, (KeyValuePair<string, int>[]) null,
+                                        parseType, 80, 80, null,
                 fnGetElement ("SectionWord-range"));
             // A null production is skipped, not added.
             if (productionDetectSectionWord != null)
                 fnGetNonTerminal("detect").AddProduction(productionDetectSectionWord);
 
             Production<string, GrammarParsingResult> productionDetectSection = CreateProduction(
-                                        parseType, 80, 80, (KeyValuePair<string, int>[]) null,
+                                        parseType, 80, 80, null,
                 fnGetElement ("Section-range"));
             if (productionDetectSection != null)
                 fnGetNonTerminal("detect").AddProduction(productionDetectSection);

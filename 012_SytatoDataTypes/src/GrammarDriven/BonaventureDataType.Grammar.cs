@@ -63,9 +63,9 @@ namespace Sytato.DataTypes.GrammarDriven {
               NumberStyle = NumberStyle.Arabic,
               NumericValue = list[0].NumericValue * 1000 + list[2].NumericValue
             };
-          }, (Terminal)new Terminal((str) => new GrammarParsingResult(str) { NumberStyle = NumberStyle.Arabic, NumericValue = int.Parse(str) }, (str) => Regex.IsMatch(str, @"[0-9]{1,2}")),
+          }, new Terminal((str) => new GrammarParsingResult(str) { NumberStyle = NumberStyle.Arabic, NumericValue = int.Parse(str) }, (str) => Regex.IsMatch(str, @"[0-9]{1,2}")),
             GrammarDrivenDataTypeBase.MatchString(",", culture, parseType),
-            (Terminal)new Terminal((str) => new GrammarParsingResult(str) { NumberStyle = NumberStyle.Arabic, NumericValue = int.Parse(str) }, (str) => Regex.IsMatch(str, @"[0-9]{3}"))));
+            new Terminal((str) => new GrammarParsingResult(str) { NumberStyle = NumberStyle.Arabic, NumericValue = int.Parse(str) }, (str) => Regex.IsMatch(str, @"[0-9]{3}"))));
         })
       );
       #region Words

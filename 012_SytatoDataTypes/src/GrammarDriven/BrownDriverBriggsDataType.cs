@@ -228,12 +228,12 @@ namespace Sytato.DataTypes.GrammarDriven
 			fnGetNonTermianl("Title-range").AddProduction(CreateProduction(fnGetElement("Title-asc")));
 			// This overload may return null for some parse types. In that case, bare page and
 			// page-word ranges are left out of detection and only title-anchored ranges remain.
-			var detectPageRange = CreateProduction(parseType, (int?) 80, (int?) 80, null, fnGetElement("Page-range"));
+			var detectPageRange = CreateProduction(parseType, 80, 80, null, fnGetElement("Page-range"));
 			if (detectPageRange != null)
 			{
 				fnGetNonTermianl("detect").AddProduction(detectPageRange);
 			}
-			var detectPageWordRange = CreateProduction(parseType, (int?) 80, (int?) 80, null, fnGetElement("PageWord-range"));
+			var detectPageWordRange = CreateProduction(parseType, 80, 80, null, fnGetElement("PageWord-range"));
 			if (detectPageWordRange != null)
 			{
 				fnGetNonTermianl("detect").AddProduction(detectPageWordRange);

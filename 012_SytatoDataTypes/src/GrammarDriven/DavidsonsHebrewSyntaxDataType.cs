@@ -1072,14 +1072,14 @@ namespace Sytato.DataTypes.GrammarDriven
 					if ( coll[1] == 0 )
 						sb.Append( coll[2].ToString( CultureInfo.InvariantCulture ) );
 					else
-						sb.Append( AlphabeticNumerals.ToLowerCaseString( (int)coll[2] ) );
+						sb.Append( AlphabeticNumerals.ToLowerCaseString( coll[2] ) );
 					if ( cValues > 4 )
 					{
 						sb.Append( "." );
 						if ( coll[3] == 0 )
 							sb.Append( coll[4].ToString( CultureInfo.InvariantCulture ) );
 						else
-							sb.Append( AlphabeticNumerals.ToLowerCaseString( (int)coll[4] ) );
+							sb.Append( AlphabeticNumerals.ToLowerCaseString( coll[4] ) );
 					}
 				}
 			}

@@ -856,7 +856,7 @@ namespace Sytato.DataTypes.GrammarDriven
 					// whitespace token, so the text's spacing need not copy the title's. Tokens
 					// must be non-empty for the index-0 test.
 					foreach (string strToken in tokens)
-						symbols.Add(char.IsWhiteSpace(strToken, 0) ? (IProductionElement<string, GrammarParsingResult>)Whitespace :
+						symbols.Add(char.IsWhiteSpace(strToken, 0) ? Whitespace :
 							MatchString(strToken, culture, parseType));
 
 					// Create production

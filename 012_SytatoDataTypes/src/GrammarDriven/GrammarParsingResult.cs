@@ -61,7 +61,7 @@ namespace Sytato.DataTypes.GrammarDriven
                 result2.MaxScore :
                 result2.MaxScore == null ?
                     result1.MaxScore :
-                    ( int? )Math.Min( result1.MaxScore.Value, result2.MaxScore.Value );
+                    Math.Min( result1.MaxScore.Value, result2.MaxScore.Value );
 
             // If result1 has no reference part, result2's start is shifted by result1's text. For
             // example, "  " plus a start of 0 gives 2. If both starts are null, the result is

@@ -282,7 +282,7 @@ public sealed class JerusalemTalmudDataType : GrammarDrivenDataTypeBase {
 		GetNT("start-Chapter-default").AddProduction(prod);
 
 		// end-Tractate-default
-		prod = CreateProduction(parseType, (int?)null, (int?)null, new[] { new KeyValuePair<string, int>("end-field1", 6) }, fnGetElement("toharot-table").Transform(GrammarParsingResult.AsField("end-field2")));
+		prod = CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("end-field1", 6) }, fnGetElement("toharot-table").Transform(GrammarParsingResult.AsField("end-field2")));
 		// A null production means this alternative is left out for the current parse type. Each
 		// tractate table also fixes the division field: toharot 6, nezaqin 4, nashim 3, moed 2,
 		// zeraim 1. DeterminePointRenderCase maps these same numbers back to names, so the two
@@ -290,43 +290,43 @@ public sealed class JerusalemTalmudDataType : GrammarDrivenDataTypeBase {
 		if (prod != null) {
 			GetNT("end-Tractate-default").AddProduction(prod);
 		}
-		prod = CreateProduction(parseType, (int?)null, (int?)null, new[] { new KeyValuePair<string, int>("end-field1", 4) }, fnGetElement("nezaqin-table").Transform(GrammarParsingResult.AsField("end-field2")));
+		prod = CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("end-field1", 4) }, fnGetElement("nezaqin-table").Transform(GrammarParsingResult.AsField("end-field2")));
 		if (prod != null) {
 			GetNT("end-Tractate-default").AddProduction(prod);
 		}
-		prod = CreateProduction(parseType, (int?)null, (int?)null, new[] { new KeyValuePair<string, int>("end-field1", 3) }, fnGetElement("nashim-table").Transform(GrammarParsingResult.AsField("end-field2")));
+		prod = CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("end-field1", 3) }, fnGetElement("nashim-table").Transform(GrammarParsingResult.AsField("end-field2")));
 		if (prod != null) {
 			GetNT("end-Tractate-default").AddProduction(prod);
 		}
-		prod = CreateProduction(parseType, (int?)null, (int?)null, new[] { new KeyValuePair<string, int>("end-field1", 2) }, fnGetElement("moed-table").Transform(GrammarParsingResult.AsField("end-field2")));
+		prod = CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("end-field1", 2) }, fnGetElement("moed-table").Transform(GrammarParsingResult.AsField("end-field2")));
 		if (prod != null) {
 			GetNT("end-Tractate-default").AddProduction(prod);
 		}
-		prod = CreateProduction(parseType, (int?)null, (int?)null, new[] { new KeyValuePair<string, int>("end-field1", 1) }, fnGetElement("zeraim-table").Transform(GrammarParsingResult.AsField("end-field2")));
+		prod = CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("end-field1", 1) }, fnGetElement("zeraim-table").Transform(GrammarParsingResult.AsField("end-field2")));
 		if (prod != null) {
 			GetNT("end-Tractate-default").AddProduction(prod);
 		}
 
 		// start-Tractate-default
-		prod = CreateProduction(parseType, (int?)null, (int?)null, new[] { new KeyValuePair<string, int>("start-field1", 6) }, fnGetElement("toharot-table").Transform(GrammarParsingResult.AsField("start-field2")));
+		prod = CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("start-field1", 6) }, fnGetElement("toharot-table").Transform(GrammarParsingResult.AsField("start-field2")));
 		// This mirrors the end side: a tractate found in a division's table sets the start
 		// division to that division's number.
 		if (prod != null) {
 			GetNT("start-Tractate-default").AddProduction(prod);
 		}
-		prod = CreateProduction(parseType, (int?)null, (int?)null, new[] { new KeyValuePair<string, int>("start-field1", 4) }, fnGetElement("nezaqin-table").Transform(GrammarParsingResult.AsField("start-field2")));
+		prod = CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("start-field1", 4) }, fnGetElement("nezaqin-table").Transform(GrammarParsingResult.AsField("start-field2")));
 		if (prod != null) {
 			GetNT("start-Tractate-default").AddProduction(prod);
 		}
-		prod = CreateProduction(parseType, (int?)null, (int?)null, new[] { new KeyValuePair<string, int>("start-field1", 3) }, fnGetElement("nashim-table").Transform(GrammarParsingResult.AsField("start-field2")));
+		prod = CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("start-field1", 3) }, fnGetElement("nashim-table").Transform(GrammarParsingResult.AsField("start-field2")));
 		if (prod != null) {
 			GetNT("start-Tractate-default").AddProduction(prod);
 		}
-		prod = CreateProduction(parseType, (int?)null, (int?)null, new[] { new KeyValuePair<string, int>("start-field1", 2) }, fnGetElement("moed-table").Transform(GrammarParsingResult.AsField("start-field2")));
+		prod = CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("start-field1", 2) }, fnGetElement("moed-table").Transform(GrammarParsingResult.AsField("start-field2")));
 		if (prod != null) {
 			GetNT("start-Tractate-default").AddProduction(prod);
 		}
-		prod = CreateProduction(parseType, (int?)null, (int?)null, new[] { new KeyValuePair<string, int>("start-field1", 1) }, fnGetElement("zeraim-table").Transform(GrammarParsingResult.AsField("start-field2")));
+		prod = CreateProduction(parseType, null, null, new[] { new KeyValuePair<string, int>("start-field1", 1) }, fnGetElement("zeraim-table").Transform(GrammarParsingResult.AsField("start-field2")));
 		if (prod != null) {
 			GetNT("start-Tractate-default").AddProduction(prod);
 		}

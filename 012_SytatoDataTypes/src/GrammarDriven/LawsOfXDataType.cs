@@ -306,7 +306,7 @@ namespace Sytato.DataTypes.GrammarDriven
             var productionOptionalDetect = CreateProduction(parseType,
                                                             80,
                                                             80,
-                                                            (KeyValuePair<string, int>[]) null,
+                                                            null,
                                                             new[]
                                                                    {
                                                                        fnGetElement("Section-range"),
@@ -320,7 +320,7 @@ namespace Sytato.DataTypes.GrammarDriven
             productionOptionalDetect = CreateProduction(parseType,
                                                         80,
                                                         80,
-                                                        (KeyValuePair<string, int>[]) null,
+                                                        null,
                                                         new[]
                                                                {
                                                                    fnGetElement("SectionWord-range")

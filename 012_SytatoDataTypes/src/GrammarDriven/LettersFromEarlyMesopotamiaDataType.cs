@@ -246,7 +246,7 @@ namespace Sytato.DataTypes.GrammarDriven
 			// silently becomes a new non-terminal with no productions.
 			Func<string, IProductionElement<string, GrammarParsingResult>> fnGetElement = str => dictElements.GetOrAddValue(str, () =>
 			{
-				return (IProductionElement<string, GrammarParsingResult>)new NonTerminal<string, GrammarParsingResult>(str);
+				return new NonTerminal<string, GrammarParsingResult>(str);
 			});
 			// The as-cast gives null for any preset element that is not a NonTerminal. Call this
 			// only for names whose productions are built in this method.

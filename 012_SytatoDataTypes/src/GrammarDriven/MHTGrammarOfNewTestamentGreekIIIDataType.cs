@@ -2011,7 +2011,7 @@ namespace Sytato.DataTypes.GrammarDriven
             // The bare Chapter-range joins detect only when this CreateProduction overload returns
             // a production for the given parse type and arguments. When it returns null, free-text
             // detection finds only references that start with a title.
-            if ((prod = CreateProduction(parseType, 80, 80, (KeyValuePair<string, int>[]) null, fnGetElement("Chapter-range"))) != null)
+            if ((prod = CreateProduction(parseType, 80, 80, null, fnGetElement("Chapter-range"))) != null)
             {
                 fnGetNonTerminal("detect").AddProduction(prod);
             }

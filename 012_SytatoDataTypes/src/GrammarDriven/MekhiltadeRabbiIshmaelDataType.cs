@@ -60,7 +60,7 @@ namespace Sytato.DataTypes.GrammarDriven
 			dictElements.Add("lower-letter", LowerLetterNumber);
 			// The two numeric parts sit at list[0] and list[2] because list[1] is the comma;
 			// "12,345" gives 12 * 1000 + 345 = 12345.
-			dictElements.Add("long-arabic", (IProductionElement<string, GrammarParsingResult>) new NonTerminal<string, GrammarParsingResult>("long-arabic").With(nonTerminal => 
+			dictElements.Add("long-arabic", new NonTerminal<string, GrammarParsingResult>("long-arabic").With(nonTerminal => 
 			{ 
 				nonTerminal.AddProduction(new Production<string, GrammarParsingResult>(
 					list => new GrammarParsingResult(list.Aggregate("", (str, result) => str + result.Original)) { NumberStyle = NumberStyle.Arabic, NumericValue = list[0].NumericValue * 1000 + list[2].NumericValue }
@@ -73,11 +73,11 @@ namespace Sytato.DataTypes.GrammarDriven
 			// Table and terminal names have to be added before any production reaches them through
 			// fnGetElement; otherwise a placeholder non-terminal already holds the key and Add
 			// throws on the duplicate.
-			dictElements.Add("Title-table", (IProductionElement<string, GrammarParsingResult>) ValuesFromTitleTable(culture, parseType, "Title-table", "title"));
-			dictElements.Add("TractateWord-table", (IProductionElement<string, GrammarParsingResult>) ValuesFromTitleTable(culture, parseType, "TractateWord-table", "tractate-word"));
-			dictElements.Add("Tractate-table", (IProductionElement<string, GrammarParsingResult>) ValuesFromTitleTable(culture, parseType, "Tractate-table", "tractate"));
-			dictElements.Add("ChapterWord-table", (IProductionElement<string, GrammarParsingResult>) ValuesFromTitleTable(culture, parseType, "ChapterWord-table", "chapter"));
-			dictElements.Add("LineWord-table", (IProductionElement<string, GrammarParsingResult>) ValuesFromTitleTable(culture, parseType, "LineWord-table", "line"));
+			dictElements.Add("Title-table", ValuesFromTitleTable(culture, parseType, "Title-table", "title"));
+			dictElements.Add("TractateWord-table", ValuesFromTitleTable(culture, parseType, "TractateWord-table", "tractate-word"));
+			dictElements.Add("Tractate-table", ValuesFromTitleTable(culture, parseType, "Tractate-table", "tractate"));
+			dictElements.Add("ChapterWord-table", ValuesFromTitleTable(culture, parseType, "ChapterWord-table", "chapter"));
+			dictElements.Add("LineWord-table", ValuesFromTitleTable(culture, parseType, "LineWord-table", "line"));
 
 			(fnGetNonTerminal("dash")).AddProduction(		CreateProduction(fnGetElement("ws").AsOptional(GrammarParsingResult.Empty), MatchRegex(@"\p{Pd}"), fnGetElement("ws").AsOptional(GrammarParsingResult.Empty)));
 			(fnGetNonTerminal("period")).AddProduction(		CreateProduction(fnGetElement("ws").AsOptional(GrammarParsingResult.Empty), MatchString(".", culture, parseType), fnGetElement("ws").AsOptional(GrammarParsingResult.Empty)));

@@ -83,7 +83,7 @@ namespace Sytato.DataTypes.GrammarDriven
 
             // define a function to get a production element, creating it if necessary
             Func<string, IProductionElement<string, GrammarParsingResult>> fnGetElement =
-                (str) => (IProductionElement<string, GrammarParsingResult>)dictElements.GetOrAddValue(
+                (str) => dictElements.GetOrAddValue(
                 str,
                 () => new Sytato.DataTypes.Grammar.NonTerminal<string, GrammarParsingResult>(str)
                 );

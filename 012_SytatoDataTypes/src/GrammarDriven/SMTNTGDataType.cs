@@ -1178,26 +1178,26 @@ namespace Sytato.DataTypes.GrammarDriven
                 builder.Append(".");
 
                 // Generate the sub-level value
-                int val = (int)values[1];
+                int val = values[1];
                 // Selector 0 is recorded for arabic, upper-roman and lower-roman citations alike
                 // in the grammar. So a part read from a roman numeral is written back here in
                 // arabic digits.
                 if (val == 0)
                 {
                     builder.Append(
-                        ((int)values[2]).ToString(CultureInfo.InvariantCulture));
+                        values[2].ToString(CultureInfo.InvariantCulture));
                 }
                 else if (val == 1)
                 {
                     // Lower-case letters
                     builder.Append(
-                        AlphabeticNumerals.ToLowerCaseString((int)values[2]));
+                        AlphabeticNumerals.ToLowerCaseString(values[2]));
                 }
                 else if (val == 2)
                 {
                     // r = Remark
                     builder.Append(
-                        AlphabeticNumerals.ToLowerCaseString((int)values[2]));
+                        AlphabeticNumerals.ToLowerCaseString(values[2]));
                 }
 
                 // See if another level exists
@@ -1206,25 +1206,25 @@ namespace Sytato.DataTypes.GrammarDriven
                     builder.Append(".");
 
                     // Generate the sub-level value
-                    val = (int)values[3];
+                    val = values[3];
                     // As for the second part, selector 0 here writes digits whatever numeral the
                     // citation used.
                     if (val == 0)
                     {
                         builder.Append(
-                            ((int)values[4]).ToString(CultureInfo.InvariantCulture));
+                            values[4].ToString(CultureInfo.InvariantCulture));
                     }
                     else if (val == 1)
                     {
                         // Lower-case letters
                         builder.Append(
-                            AlphabeticNumerals.ToLowerCaseString((int)values[4]));
+                            AlphabeticNumerals.ToLowerCaseString(values[4]));
                     }
                     else if (val == 2)
                     {
                         // r = Remark
                         builder.Append(
-                            AlphabeticNumerals.ToLowerCaseString((int)values[4]));
+                            AlphabeticNumerals.ToLowerCaseString(values[4]));
                     }
                 }
             }

@@ -1870,7 +1870,7 @@ namespace Sytato.DataTypes.GrammarDriven
       // The result of this overload is cast with "as". If it is null or not a Production, nothing
       // is registered, and PlayOrPoem-ending-cont gets no production from this call.
       // PlayOrPoem-cont below is handled the same way.
-      Production<string, GrammarParsingResult> PlayOrPoem_ending_cont_production = CreateProduction(parseType, null, 0, (KeyValuePair<string, int> [])null, fnGetElement("more-PlayOrPoem-ending").AsOptional(GrammarParsingResult.Empty)) as Production<string, GrammarParsingResult>;
+      Production<string, GrammarParsingResult> PlayOrPoem_ending_cont_production = CreateProduction(parseType, null, 0, null, fnGetElement("more-PlayOrPoem-ending").AsOptional(GrammarParsingResult.Empty));
 
       if(PlayOrPoem_ending_cont_production != null)
       {
@@ -1949,7 +1949,7 @@ namespace Sytato.DataTypes.GrammarDriven
 
       getNonTerminal("more-PlayOrPoem").AddProduction(more_PlayOrPoem_production2);
 
-      Production<string, GrammarParsingResult> PlayOrPoem_cont_production = CreateProduction(parseType, null, 0, (KeyValuePair<string, int> [])null, fnGetElement("more-PlayOrPoem").AsOptional(GrammarParsingResult.Empty)) as Production<string, GrammarParsingResult>;
+      Production<string, GrammarParsingResult> PlayOrPoem_cont_production = CreateProduction(parseType, null, 0, null, fnGetElement("more-PlayOrPoem").AsOptional(GrammarParsingResult.Empty));
 
       if(PlayOrPoem_cont_production != null)
       {

@@ -185,7 +185,7 @@ namespace Sytato.DataTypes.GrammarDriven
             fnGetNonTerminal("Title-range").AddProduction(CreateProduction(fnGetElement("Title-asc")));
 
             // entry points
-            var detectProduction = CreateProduction(parseType, 80, 80, (KeyValuePair<string, int>[]) null, fnGetElement("Column-range"));
+            var detectProduction = CreateProduction(parseType, 80, 80, null, fnGetElement("Column-range"));
             if (detectProduction != null)
                 fnGetNonTerminal("detect").AddProduction(detectProduction);
             fnGetNonTerminal("detect").AddProduction(CreateProduction(fnGetElement("external-anchored-range")));

@@ -97,11 +97,11 @@ namespace Sytato.DataTypes.GrammarDriven
                         NumericValue = list[0].NumericValue * 1000 + list[2].NumericValue
                     };
                 },
-                    new Terminal<string, GrammarParsingResult>( ( Func<string, GrammarParsingResult> )( str => new GrammarParsingResult( str ) { NumberStyle = NumberStyle.Arabic, NumericValue = int.Parse( str ) } ),
-                                      ( Func<string, bool> )( str => Regex.IsMatch( str, "[0-9]{1,2}" ) ) ),
+                    new Terminal<string, GrammarParsingResult>( str => new GrammarParsingResult( str ) { NumberStyle = NumberStyle.Arabic, NumericValue = int.Parse( str ) },
+                                      str => Regex.IsMatch( str, "[0-9]{1,2}" ) ),
                     MatchString( ",", culture, parseType ),
-                    new Terminal<string, GrammarParsingResult>( ( Func<string, GrammarParsingResult> )( str => new GrammarParsingResult( str ) { NumberStyle = NumberStyle.Arabic, NumericValue = int.Parse( str ) } ),
-                                      ( Func<string, bool> )( str => Regex.IsMatch( str, "[0-9]{3}" ) ) )
+                    new Terminal<string, GrammarParsingResult>( str => new GrammarParsingResult( str ) { NumberStyle = NumberStyle.Arabic, NumericValue = int.Parse( str ) },
+                                      str => Regex.IsMatch( str, "[0-9]{3}" ) )
                 ) );
             } ) );
 

@@ -108,7 +108,7 @@ namespace Sytato.DataTypes.Morph
         public override int CompareTo(object obj)
         {
             // An object that is not a DataTypeReference arrives as null.
-            return ((DataTypeReference)this).CompareTo(obj as DataTypeReference);
+            return CompareTo(obj as DataTypeReference);
         }
 
         public sealed override RangeCompare CompareToRange(DataTypeReference other)

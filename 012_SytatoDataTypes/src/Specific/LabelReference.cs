@@ -217,7 +217,7 @@ namespace Sytato.DataTypes.Specific
 
         public override int CompareTo(object obj)
         {
-            return ((DataTypeReference)this).CompareTo(obj as DataTypeReference);
+            return CompareTo(obj as DataTypeReference);
         }
 
         public override RangeCompare CompareToRange(DataTypeReference other)

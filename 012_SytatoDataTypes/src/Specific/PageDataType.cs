@@ -192,7 +192,7 @@ namespace Sytato.DataTypes.Specific
         /// </summary>
         internal static void AppendNumberLetterPointStringData(StringBuilder sb, int nFirstNumberLetterValueIndex, NumericHierarchyReferencePoint point)
         {
-            sb.Append((int) point.Values[nFirstNumberLetterValueIndex]);
+            sb.Append(point.Values[nFirstNumberLetterValueIndex]);
             if (point.Values[nFirstNumberLetterValueIndex + 1] != 0)
             {
                 sb.Append(AlphabeticNumerals.ToLowerCaseString(point.Values[nFirstNumberLetterValueIndex + 1]));

@@ -39,7 +39,7 @@ namespace Sytato.DataTypes.Specific
 			{
 				return null;
 			}
-			return new Ref((WordNumberDataType)this, strValue);
+			return new Ref(this, strValue);
 		}
 
 		/// <summary>
