@@ -51,7 +51,7 @@ namespace Sytato.DataTypes.Date
             // Past December the month wraps, and the year advances through the single-year period,
             // which also supplies the qualifier. Example: December with Double reaches 14, giving
             // February of the next year.
-            if (nextMonth > 12)
+            if (nextMonth > DateReferencePoint.MaxMonth)
             {
                 // account for wrap over, i.e. year period advance
                 nextMonth = nextMonth - 12 - 1 + 1; // the one accounts for yearly period increment, the - 1 is so to wrap nextMonth, the + 1 is to 1-index it

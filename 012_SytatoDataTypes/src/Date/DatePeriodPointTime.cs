@@ -56,7 +56,7 @@ namespace Sytato.DataTypes.Date
             {
                 newSecond = m_second.Value + 1;
 
-                if (newSecond > 59)
+                if (newSecond > DateReferencePoint.MaxSecond)
                 {
                     newSecond = 0;
                     IncrementMinute(ref newMinute, ref newHour, ref dayPeriod);
@@ -175,7 +175,7 @@ namespace Sytato.DataTypes.Date
         {
             // Minute 59 wraps to 0 and carries into the hour.
             minute = minute + 1;
-            if (minute > 59)
+            if (minute > DateReferencePoint.MaxMinute)
             {
                 minute = 0;
                 IncrementHour(ref hour, ref dayPeriod);
@@ -185,7 +185,7 @@ namespace Sytato.DataTypes.Date
         {
             // Hour 23 wraps to 0 and advances the day.
             hour++;
-            if (hour > 23)
+            if (hour > DateReferencePoint.MaxHour)
             {
                 hour = 0;
                 dayPeriod = (DatePeriodPointDay) dayPeriod.GetNextPeriod();

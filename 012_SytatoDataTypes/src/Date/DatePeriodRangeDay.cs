@@ -13,7 +13,7 @@ namespace Sytato.DataTypes.Date
 
     public DatePeriodRangeDay(int startDay, DatePeriodPointDay endDayPeriod)
     {
-      if (startDay < 1 || startDay > 31)
+      if (startDay < DateReferencePoint.MinDay || startDay > DateReferencePoint.MaxDay)
         throw new System.ArgumentException(StringUtility.FormatInvariant("Invalid day: {0}", startDay));
       if (endDayPeriod == null)
         throw new System.ArgumentNullException("endDayPeriod");

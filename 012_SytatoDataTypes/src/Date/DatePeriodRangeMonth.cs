@@ -15,7 +15,7 @@ namespace Sytato.DataTypes.Date
 
     public DatePeriodRangeMonth(DateReferenceModifier startModifier, int startMonth, DatePeriodPointMonth endMonthPeriod)
     {
-      if (startMonth < 1 || startMonth > 12)
+      if (startMonth < DateReferencePoint.MinMonth || startMonth > DateReferencePoint.MaxMonth)
         throw new System.ArgumentException(StringUtility.FormatInvariant("Invalid month:{0}", startMonth));
       if (endMonthPeriod == null)
         throw new System.ArgumentNullException("endMonthPeriod");

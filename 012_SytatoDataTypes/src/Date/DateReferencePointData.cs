@@ -218,7 +218,7 @@ namespace Sytato.DataTypes.Date
                     break;
                 case DateReferencePrecisionUnit.Month:
                     // Example: month 11 plus 3 is 14, which carries one year and leaves month 2.
-                    m_month = AdjustAndCarry(m_month + intValue, 1, 12, v => Add(v, DateReferencePrecisionUnit.Year));
+                    m_month = AdjustAndCarry(m_month + intValue, DateReferencePoint.MinMonth, DateReferencePoint.MaxMonth, v => Add(v, DateReferencePrecisionUnit.Year));
                     break;
                 case DateReferencePrecisionUnit.Day:
                     // Runs only for positive counts. Each pass fills the current month, moves to
@@ -244,13 +244,13 @@ namespace Sytato.DataTypes.Date
                     break;
                 case DateReferencePrecisionUnit.Hour:
                     // Example: hour 22 plus 5 is 27, which carries one day and leaves hour 3.
-                    m_hour = AdjustAndCarry(m_hour + intValue, 0, 23, v => Add(v, DateReferencePrecisionUnit.Day));
+                    m_hour = AdjustAndCarry(m_hour + intValue, DateReferencePoint.MinHour, DateReferencePoint.MaxHour, v => Add(v, DateReferencePrecisionUnit.Day));
                     break;
                 case DateReferencePrecisionUnit.Minute:
-                    m_minute = AdjustAndCarry(m_minute + intValue, 0, 59, v => Add(v, DateReferencePrecisionUnit.Hour));
+                    m_minute = AdjustAndCarry(m_minute + intValue, DateReferencePoint.MinMinute, DateReferencePoint.MaxMinute, v => Add(v, DateReferencePrecisionUnit.Hour));
                     break;
                 case DateReferencePrecisionUnit.Second:
-                    m_second = AdjustAndCarry(m_second + intValue, 0, 59, v => Add(v, DateReferencePrecisionUnit.Minute));
+                    m_second = AdjustAndCarry(m_second + intValue, DateReferencePoint.MinSecond, DateReferencePoint.MaxSecond, v => Add(v, DateReferencePrecisionUnit.Minute));
                     break;
             }
         }
