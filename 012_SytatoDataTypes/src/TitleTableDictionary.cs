@@ -47,7 +47,7 @@ namespace Sytato.DataTypes
 		/// <param name="strTable">The title table to use to render the value.</param>
 		/// <param name="style">The style to render.</param>
 		/// <returns>The rendered value based on the specified parameters.</returns>
-		public string RenderValue2(string strValue, string strTable, DataTypeRenderStyle style)
+		public string RenderValueOrNull(string strValue, string strTable, DataTypeRenderStyle style)
 		{
 			// Same lookup as RenderValue, but a missing title returns null with nothing logged.
 			StandardDataTypeTitles[] arrayTitles = GetTitlesFromTable(strTable);

@@ -256,7 +256,7 @@ namespace Sytato.DataTypes.Morph
             if (style == DataTypeRenderStyle.Display)
             {
                 // Falls back to ", " when the culture defines no field separator.
-                string strFieldSeparator = infoCulture.TitleTables.RenderValue2("field-separator", "formats", style) ?? ", ";
+                string strFieldSeparator = infoCulture.TitleTables.RenderValueOrNull("field-separator", "formats", style) ?? ", ";
                 
                 MorphPartOfSpeech speechCurrent = null;
                 string strSecondarySpeechAfter = null;
@@ -320,7 +320,7 @@ namespace Sytato.DataTypes.Morph
         }
         internal static void GetPartOfSpeechRenderContext(MorphPartOfSpeech speech, StandardDataTypeCultureInfo infoCulture, DataTypeRenderStyle style, out string strBefore, out string strAfter)
         {
-            string strRender = infoCulture.TitleTables.RenderValue2(speech.Name, "formats", style);
+            string strRender = infoCulture.TitleTables.RenderValueOrNull(speech.Name, "formats", style);
             int n;
             // Without "{0}" in the format, the part adds no wrapping text. The offset 3 skips the
             // "{0}" itself.
@@ -353,7 +353,7 @@ namespace Sytato.DataTypes.Morph
             if (val.WildcardKind == MorphFieldWildcardKind.Normal)
             {
                 string str = infoCulture.TitleTables.RenderValue(MakeRenderTableName(val), "names", style);
-                string strRender = infoCulture.TitleTables.RenderValue2(val.FieldKind.Name, "formats", style);
+                string strRender = infoCulture.TitleTables.RenderValueOrNull(val.FieldKind.Name, "formats", style);
                 if (!String.IsNullOrEmpty(strRender))
                 {
                     // The kind's format is applied with String.Format, so it may only use

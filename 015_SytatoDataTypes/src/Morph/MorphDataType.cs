@@ -159,7 +159,7 @@ namespace Sytato.DataTypes.Morph
             if ( style != DataTypeRenderStyle.Display )
                 return fnRenderText( reference.GetCodesForRender() ).ToEnumerable();
 
-            var strFieldSeparator = cultureInfo.TitleTables.RenderValue2( "field-separator", "formats", style ) ?? ", ";
+            var strFieldSeparator = cultureInfo.TitleTables.RenderValueOrNull( "field-separator", "formats", style ) ?? ", ";
 
             MorphPartOfSpeech speechPartLastRendered = null;
             string strPostRender = null;
@@ -229,7 +229,7 @@ namespace Sytato.DataTypes.Morph
         {
             // A "formats" entry for the part of speech, such as "(with {0})", supplies text to put
             // before and after its fields. Without "{0}", both are null.
-            var strPlacement = infoCulture.TitleTables.RenderValue2( speech.Name, "formats", style );
+            var strPlacement = infoCulture.TitleTables.RenderValueOrNull( speech.Name, "formats", style );
 
             if ( strPlacement != null )
             {
@@ -262,7 +262,7 @@ namespace Sytato.DataTypes.Morph
                 var strValue = infoCulture.TitleTables.RenderValue( MakeRenderTableName( val ), "names", style, infoCulture, this );
 
                 // A per-field-kind format, such as "{0} case", wraps the localized value name.
-                var strFormat = infoCulture.TitleTables.RenderValue2( val.FieldKind.Name, "formats", style );
+                var strFormat = infoCulture.TitleTables.RenderValueOrNull( val.FieldKind.Name, "formats", style );
                 if ( !string.IsNullOrEmpty( strFormat ) )
                     strValue = infoCulture.Culture.Format( strFormat, strValue );
 
