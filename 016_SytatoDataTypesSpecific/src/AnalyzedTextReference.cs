@@ -177,9 +177,9 @@ namespace Sytato.DataTypes.Specific
 		/// </summary>
 		public int ComparePastEndTo(AnalyzedTextReference other)
 		{
-			var tempVar = CompareTo(other);
-			if (tempVar != 0)
-				return tempVar;
+			var nCompare = CompareTo(other);
+			if (nCompare != 0)
+				return nCompare;
 
 			return 1;
 		}
