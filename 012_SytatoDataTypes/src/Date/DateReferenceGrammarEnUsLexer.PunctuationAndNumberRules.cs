@@ -15,7 +15,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
     [Antlr.Runtime.GrammarRuleAttribute("APOSTROPHE")]
     private void mAPOSTROPHE()
     {
-        int type = 9; int channel = 0; try {
+        int type = APOSTROPHE; int channel = 0; try {
             // DateReferenceGrammarEnUs.g3:2388:2: ( '\\'' | '\\u02bc' | '\\u2019' | '\\u275c' )
             // DateReferenceGrammarEnUs.g3:
             {

@@ -20,7 +20,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 57;
+                int _type = DIECINUEVE;
                 int _channel = DefaultTokenChannel;
 
                 int alt57 = 3;
@@ -82,7 +82,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 58;
+                int _type = DIECINUEVEAVA;
                 int _channel = DefaultTokenChannel;
 
                 int alt58 = 3;
@@ -144,7 +144,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 59;
+                int _type = DIECINUEVEAVO;
                 int _channel = DefaultTokenChannel;
 
                 int alt59 = 3;
@@ -206,7 +206,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 60;
+                int _type = DIECIOCHO;
                 int _channel = DefaultTokenChannel;
 
                 int alt60 = 3;
@@ -268,7 +268,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 61;
+                int _type = DIECIOCHOAVA;
                 int _channel = DefaultTokenChannel;
 
                 int alt61 = 3;
@@ -330,7 +330,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 62;
+                int _type = DIECIOCHOAVO;
                 int _channel = DefaultTokenChannel;
 
                 int alt62 = 3;
@@ -393,7 +393,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 63;
+                int _type = DIECISEIS;
                 int _channel = DefaultTokenChannel;
 
                 int alt63 = 6;
@@ -668,7 +668,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 64;
+                int _type = DIECISEISAVA;
                 int _channel = DefaultTokenChannel;
 
                 int alt64 = 3;
@@ -730,7 +730,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 65;
+                int _type = DIECISEISAVO;
                 int _channel = DefaultTokenChannel;
 
                 int alt65 = 3;
@@ -792,7 +792,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 66;
+                int _type = DIECISIETE;
                 int _channel = DefaultTokenChannel;
 
                 int alt66 = 3;
@@ -854,7 +854,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 67;
+                int _type = DIECISIETEAVA;
                 int _channel = DefaultTokenChannel;
 
                 int alt67 = 3;
@@ -916,7 +916,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 68;
+                int _type = DIECISIETEAVO;
                 int _channel = DefaultTokenChannel;
 
                 int alt68 = 3;
@@ -978,7 +978,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 69;
+                int _type = DIEZ;
                 int _channel = DefaultTokenChannel;
 
                 int alt69 = 3;
@@ -1040,7 +1040,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 71;
+                int _type = DO;
                 int _channel = DefaultTokenChannel;
 
                 int alt70 = 3;
@@ -1102,7 +1102,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 72;
+                int _type = DOCE;
                 int _channel = DefaultTokenChannel;
 
                 int alt71 = 3;
@@ -1164,7 +1164,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 73;
+                int _type = DOCEAVA;
                 int _channel = DefaultTokenChannel;
 
                 int alt72 = 3;
@@ -1226,7 +1226,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 74;
+                int _type = DOCEAVO;
                 int _channel = DefaultTokenChannel;
 
                 int alt73 = 3;
@@ -1288,7 +1288,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 75;
+                int _type = DOM;
                 int _channel = DefaultTokenChannel;
 
                 int alt74 = 3;
@@ -1350,7 +1350,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 76;
+                int _type = DOMINGO;
                 int _channel = DefaultTokenChannel;
 
                 int alt75 = 3;
@@ -1412,7 +1412,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 77;
+                int _type = DOS;
                 int _channel = DefaultTokenChannel;
 
                 int alt76 = 3;
@@ -1474,7 +1474,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 78;
+                int _type = EL;
                 int _channel = DefaultTokenChannel;
 
                 int alt77 = 3;
@@ -1536,7 +1536,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 79;
+                int _type = EN;
                 int _channel = DefaultTokenChannel;
 
                 int alt78 = 3;
@@ -1598,7 +1598,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 80;
+                int _type = ENE;
                 int _channel = DefaultTokenChannel;
 
                 int alt79 = 3;
@@ -1660,7 +1660,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 81;
+                int _type = ENERO;
                 int _channel = DefaultTokenChannel;
 
                 int alt80 = 3;
@@ -1722,7 +1722,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 82;
+                int _type = ENTRE;
                 int _channel = DefaultTokenChannel;
 
                 int alt81 = 3;
@@ -1784,7 +1784,7 @@ namespace Sytato.DataTypes.Date
         {
             try
             {
-                int _type = 83;
+                int _type = ER;
                 int _channel = DefaultTokenChannel;
 
                 int alt82 = 3;
