@@ -15,7 +15,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
     [Antlr.Runtime.GrammarRuleAttribute("APOSTROPHE")]
     private void mAPOSTROPHE()
     {
-        int type = APOSTROPHE; int channel = 0; try {
+        int type = APOSTROPHE; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:2388:2: ( '\\'' | '\\u02bc' | '\\u2019' | '\\u275c' )
             // DateReferenceGrammarEnUs.g3:
             {
@@ -45,7 +45,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
     [Antlr.Runtime.GrammarRuleAttribute("DASH")]
     private void mDASH()
     {
-        int type = DASH; int channel = 0; try {
+        int type = DASH; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:2448:2: ( '-' | '\\u2010' | '\\u2012' | '\\u2013' | '\\u2014' | '\\u2015' | '\\u2212' )
             // DateReferenceGrammarEnUs.g3:
             {
@@ -78,7 +78,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
         // Channel 0 puts whitespace on the default channel, so the parser receives these tokens
         // rather than having them hidden. A run of several whitespace characters yields a single
         // WS token.
-        int type = WS; int channel = 0; try {
+        int type = WS; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:2585:5: ( ( WHITESPACE )+ )
             // DateReferenceGrammarEnUs.g3:2585:9: ( WHITESPACE )+
             {
@@ -168,7 +168,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
     {
         // Match throws if the next character differs, so state.type is never set for a failed
         // match. The same holds for the other single-character rules below.
-        int type = PERIOD; int channel = 0; try {
+        int type = PERIOD; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:2643:8: ( '.' )
             // DateReferenceGrammarEnUs.g3:2643:10: '.'
             {
@@ -189,7 +189,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
     [Antlr.Runtime.GrammarRuleAttribute("COLON")]
     private void mCOLON()
     {
-        int type = COLON; int channel = 0; try {
+        int type = COLON; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:2647:7: ( ':' )
             // DateReferenceGrammarEnUs.g3:2647:9: ':'
             {
@@ -210,7 +210,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
     [Antlr.Runtime.GrammarRuleAttribute("SLASH")]
     private void mSLASH()
     {
-        int type = SLASH; int channel = 0; try {
+        int type = SLASH; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:2649:7: ( '/' )
             // DateReferenceGrammarEnUs.g3:2649:9: '/'
             {
@@ -231,7 +231,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
     [Antlr.Runtime.GrammarRuleAttribute("COMMA")]
     private void mCOMMA()
     {
-        int type = COMMA; int channel = 0; try {
+        int type = COMMA; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:2651:7: ( ',' )
             // DateReferenceGrammarEnUs.g3:2651:9: ','
             {
@@ -252,7 +252,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
     [Antlr.Runtime.GrammarRuleAttribute("LEFT_PAREN")]
     private void mLEFT_PAREN()
     {
-        int type = LEFT_PAREN; int channel = 0; try {
+        int type = LEFT_PAREN; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:2655:11: ( '(' )
             // DateReferenceGrammarEnUs.g3:2655:13: '('
             {
@@ -273,7 +273,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
     [Antlr.Runtime.GrammarRuleAttribute("RIGHT_PAREN")]
     private void mRIGHT_PAREN()
     {
-        int type = RIGHT_PAREN; int channel = 0; try {
+        int type = RIGHT_PAREN; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:2659:12: ( ')' )
             // DateReferenceGrammarEnUs.g3:2659:14: ')'
             {
@@ -296,7 +296,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
     {
         // Exactly one digit is consumed, and the character after it is not examined. Which number
         // rule handles a run of digits is decided before any of these methods is entered.
-        int type = ONE_DIGIT_NUMBER; int channel = 0; try {
+        int type = ONE_DIGIT_NUMBER; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:2761:2: ( DIGIT )
             // DateReferenceGrammarEnUs.g3:2761:4: DIGIT
             {
@@ -319,7 +319,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
     {
         // Exactly two digits, with no conversion: "07" is consumed as the two characters '0' and
         // '7', and the leading zero stays in the token text.
-        int type = TWO_DIGIT_NUMBER; int channel = 0; try {
+        int type = TWO_DIGIT_NUMBER; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:2765:2: ( DIGIT DIGIT )
             // DateReferenceGrammarEnUs.g3:2765:4: DIGIT DIGIT
             {
@@ -342,7 +342,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
     private void mTHREE_DIGIT_NUMBER()
     {
         // Exactly three digits. A fourth digit, if present, is not consumed here.
-        int type = THREE_DIGIT_NUMBER; int channel = 0; try {
+        int type = THREE_DIGIT_NUMBER; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:2768:2: ( DIGIT DIGIT DIGIT )
             // DateReferenceGrammarEnUs.g3:2768:4: DIGIT DIGIT DIGIT
             {
@@ -369,7 +369,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
         // loop runs once. For "123" with nothing after it, the loop finds no digit and throws
         // EarlyExitException. There is no upper length limit and no numeric conversion, so
         // overflow cannot arise in this method.
-        int type = LONG_NUMBER; int channel = 0; try {
+        int type = LONG_NUMBER; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:2771:2: ( DIGIT DIGIT DIGIT ( DIGIT )+ )
             // DateReferenceGrammarEnUs.g3:2771:4: DIGIT DIGIT DIGIT ( DIGIT )+
             {
@@ -458,7 +458,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
     [Antlr.Runtime.GrammarRuleAttribute("NON_DATE_WORDS_AFTER_NUMBER_WITHOUT_WHITESPACE")]
     private void mNON_DATE_WORDS_AFTER_NUMBER_WITHOUT_WHITESPACE()
     {
-        int type = NON_DATE_WORDS_AFTER_NUMBER_WITHOUT_WHITESPACE; int channel = 0; try {
+        int type = NON_DATE_WORDS_AFTER_NUMBER_WITHOUT_WHITESPACE; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:2885:2: ( '\\u00b0' | '#' | '+' | '*' | '%' | '\\u00bd' | '\\u00bc' | '\\u00be' | 'Bar' | 'Clem' | 'En' | 'fA' | 'fC' | 'fD' | 'ff' | 'fG' | 'fJ' | 'fR' | 'Jonah' | 'Prophecy' | 'QapGen' | 'QD' | 'QFlor' | 'QH' | 'Qisaa' | 'QIsaa' | 'QJera' | 'QJerb' | 'QM' | 'QMelch' | 'QpHab' | 'QpNah' | 'QpPs' | 'QPsa' | 'QS' | 'QSa' | 'QSamabc' | 'QTemple' | 'QTestim' | 'QtgJob' )
             int alt3 = 40;
             int LA3_0 = input.LA(1);
@@ -1110,7 +1110,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
     private void mNON_DATE_WORDS_AFTER_NUMBER_WITH_WHITESPACE()
     {
         // Nothing in this method consumes whitespace; the literal alone forms the token.
-        int type = NON_DATE_WORDS_AFTER_NUMBER_WITH_WHITESPACE; int channel = 0; try {
+        int type = NON_DATE_WORDS_AFTER_NUMBER_WITH_WHITESPACE; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:3007:2: ( '\\u00a7' | 'acre' | 'acres' | 'Aqhat' | 'Aqht' | 'Bar' | 'Baruch' | 'billion' | 'Ch' | 'chapters' | 'Chronicles' | 'Clem' | 'Clement' | 'cm' | 'columns' | 'Cor' | 'Corinthians' | 'cu' | 'cubic' | 'cubit' | 'cubits' | 'day' | 'days' | 'Elul' | 'Enoch' | 'Esd' | 'Esdras' | 'Ezr' | 'Ezra' | 'ft' | 'furlongs' | 'gal' | 'gm' | 'hectares' | 'II' | 'inhabitants' | 'Jn' | 'John' | 'kg' | 'kgs' | 'Kgs' | 'Kings' | 'km' | 'lbs' | 'lines' | 'liters' | 'Macc' | 'Maccabees' | 'mi' | 'million' | 'mm' | 'months' | 'MSS' | 'oz' | 'pages' | 'passim' | 'percent' | 'persons' | 'Pet' | 'Peter' | 'QpHab' | 'qu' | 'Quirinius' | 'Reigns' | 'Sam' | 'Samuel' | 'Satan' | 'shekels' | 'sq' | 'square' | 'stadia' | 'stadium' | 'talents' | 'Tammuz' | 'Th' | 'Thess' | 'Thessalonians' | 'Tim' | 'times' | 'Timothy' | 'Tishri' | 'verses' | 'vol' | 'vols' | 'words' | 'yds' )
             int alt4 = 86;
             // The alternative numbers returned by dfa179.Predict must equal the case labels below,
@@ -1748,7 +1748,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
         // letters, apostrophes and dashes all end the word. For example, "abc1" yields "abc" and
         // leaves "1". The letter test appears twice, in the loop guard and in the consume step,
         // and both copies must stay identical.
-        int type = UNKNOWN_WORD; int channel = 0; try {
+        int type = UNKNOWN_WORD; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:3273:8: ( ( 'A' .. 'Z' | 'a' .. 'z' )+ )
             // DateReferenceGrammarEnUs.g3:3273:12: ( 'A' .. 'Z' | 'a' .. 'z' )+
             {
@@ -1813,7 +1813,7 @@ internal partial class DateReferenceGrammarEnUsLexer : DateReferenceGrammarLexer
     {
         // MatchAny consumes exactly one character whatever its value. Unlike the other rules, this
         // one has no mismatch branch for a character that is present.
-        int type = CATCH_ALL; int channel = 0; try {
+        int type = CATCH_ALL; int channel = DefaultTokenChannel; try {
             // DateReferenceGrammarEnUs.g3:3279:12: ( . )
             // DateReferenceGrammarEnUs.g3:3279:14: .
             {

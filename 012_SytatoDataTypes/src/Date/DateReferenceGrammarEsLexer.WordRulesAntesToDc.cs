@@ -21,7 +21,7 @@ namespace 	Sytato.DataTypes.Date
 			// is set last. All three spellings give the same token type ANTES, so later stages
 			// cannot tell which casing was written.
 			const int _type = ANTES;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			// This starts at 3 but is overwritten on every path that reaches the second switch.
 			// Each failing path throws before it is read.
 			int alt3=3;
@@ -121,7 +121,7 @@ namespace 	Sytato.DataTypes.Date
 			// is read as this token or as APROXIMADAMENTE is not decided in this method; it
 			// assumes it has already been chosen.
 			const int _type = APROX;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt9=3;
 			switch (input.LA(1))
 			{
@@ -203,7 +203,7 @@ namespace 	Sytato.DataTypes.Date
 			// rules cannot be told apart in their first two characters. Only Match, over 15
 			// characters, confirms the longer word.
 			const int _type = APROXIMADAMENTE;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt10=3;
 			switch (input.LA(1))
 			{
@@ -282,7 +282,7 @@ namespace 	Sytato.DataTypes.Date
 			// This is the era marker. It accepts three spellings of a seven-character word and
 			// returns one token type for all of them.
 			const int _type = AUSTRAL;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt13=3;
 			switch (input.LA(1))
 			{
@@ -363,7 +363,7 @@ namespace 	Sytato.DataTypes.Date
 			// This is the shortest rule shown. After the two lookahead characters, Match has
 			// nothing left to confirm, so the decision alone fixes the whole token.
 			const int _type = CA;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt32=3;
 			switch (input.LA(1))
 			{
@@ -444,7 +444,7 @@ namespace 	Sytato.DataTypes.Date
 			// The lookahead is the same as CA. Only Match, over all four characters, tells "casi"
 			// apart from "ca" plus trailing text.
 			const int _type = CASI;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt33=3;
 			switch (input.LA(1))
 			{
@@ -523,7 +523,7 @@ namespace 	Sytato.DataTypes.Date
 			// This is the cardinal number word. CATORCEAVA and CATORCEAVO begin with the same
 			// seven letters, so matching this rule alone does not show that the word ended here.
 			const int _type = CATORCE;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt34=3;
 			switch (input.LA(1))
 			{
@@ -602,7 +602,7 @@ namespace 	Sytato.DataTypes.Date
 			// The feminine ordinal differs from CATORCEAVO only in its tenth character, which only
 			// Match checks.
 			const int _type = CATORCEAVA;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt35=3;
 			switch (input.LA(1))
 			{
@@ -681,7 +681,7 @@ namespace 	Sytato.DataTypes.Date
 			// The masculine ordinal has the same length and lookahead as CATORCEAVA. Only the
 			// final letter separates them.
 			const int _type = CATORCEAVO;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt36=3;
 			switch (input.LA(1))
 			{
@@ -760,7 +760,7 @@ namespace 	Sytato.DataTypes.Date
 			// The second character is compared against LA and DIEZ, unlike the other rules
 			// starting with the same constant.
 			const int _type = CERCA;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt38=3;
 			switch (input.LA(1))
 			{
@@ -839,7 +839,7 @@ namespace 	Sytato.DataTypes.Date
 			// CIEN, CIERRE, CINCO, CINCUENTA, its ordinals and CIRCA all use the same
 			// two-character tests. Their spellings are separated by Match alone.
 			const int _type = CIEN;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt40=3;
 			switch (input.LA(1))
 			{
@@ -919,7 +919,7 @@ namespace 	Sytato.DataTypes.Date
 		{
 			// This is a word for the end of a period. It accepts three spellings of six letters.
 			const int _type = CIERRE;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt41=3;
 			switch (input.LA(1))
 			{
@@ -998,7 +998,7 @@ namespace 	Sytato.DataTypes.Date
 			// CINCO shares its first four letters with CINCUENTA. This rule accepts the word only
 			// when the fifth character completes CINCO.
 			const int _type = CINCO;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt42=3;
 			switch (input.LA(1))
 			{
@@ -1076,7 +1076,7 @@ namespace 	Sytato.DataTypes.Date
 		{
 			// This is the cardinal; CINCUENTAVA and CINCUENTAVO extend it by two letters.
 			const int _type = CINCUENTA;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt43=3;
 			switch (input.LA(1))
 			{
@@ -1155,7 +1155,7 @@ namespace 	Sytato.DataTypes.Date
 			// The feminine ordinal has eleven characters, checked by Match after the two-character
 			// decision.
 			const int _type = CINCUENTAVA;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt44=3;
 			switch (input.LA(1))
 			{
@@ -1234,7 +1234,7 @@ namespace 	Sytato.DataTypes.Date
 			// This is the masculine counterpart of CINCUENTAVA, differing only in the last
 			// character.
 			const int _type = CINCUENTAVO;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt45=3;
 			switch (input.LA(1))
 			{
@@ -1313,7 +1313,7 @@ namespace 	Sytato.DataTypes.Date
 			// This is an "about" word. It has the same lookahead as CIEN and CINCO, so only Match
 			// rejects those words here.
 			const int _type = CIRCA;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt46=3;
 			switch (input.LA(1))
 			{
@@ -1392,7 +1392,7 @@ namespace 	Sytato.DataTypes.Date
 			// This is a word for the start of a period. COMIENZOS is one letter longer and has
 			// identical lookahead.
 			const int _type = COMIENZO;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt47=3;
 			switch (input.LA(1))
 			{
@@ -1473,7 +1473,7 @@ namespace 	Sytato.DataTypes.Date
 			// This is the plural form. It is accepted only when all nine characters match, so
 			// "comienzo" on its own fails in this rule.
 			const int _type = COMIENZOS;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt48=3;
 			switch (input.LA(1))
 			{
@@ -1552,7 +1552,7 @@ namespace 	Sytato.DataTypes.Date
 			// CUARENTA, its ordinals, CUARTA, CUARTO and CUATRO all test LOS and FEBRERO at the
 			// second character.
 			const int _type = CUARENTA;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt49=3;
 			switch (input.LA(1))
 			{
@@ -1630,7 +1630,7 @@ namespace 	Sytato.DataTypes.Date
 		{
 			// The feminine ordinal extends CUARENTA by two letters, checked only by Match.
 			const int _type = CUARENTAVA;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt50=3;
 			switch (input.LA(1))
 			{
@@ -1709,7 +1709,7 @@ namespace 	Sytato.DataTypes.Date
 			// This is the masculine ordinal and differs from CUARENTAVA only in the tenth
 			// character.
 			const int _type = CUARENTAVO;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt51=3;
 			switch (input.LA(1))
 			{
@@ -1788,7 +1788,7 @@ namespace 	Sytato.DataTypes.Date
 			// CUARTA and CUARTO share five letters and all their lookahead, so the final letter
 			// decides which one matches.
 			const int _type = CUARTA;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt52=3;
 			switch (input.LA(1))
 			{
@@ -1866,7 +1866,7 @@ namespace 	Sytato.DataTypes.Date
 		{
 			// This matches only when the sixth character completes CUARTO.
 			const int _type = CUARTO;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt53=3;
 			switch (input.LA(1))
 			{
@@ -1945,7 +1945,7 @@ namespace 	Sytato.DataTypes.Date
 			// This is the number word four. It shares the first three letters with CUARTA, CUARTO
 			// and CUARENTA.
 			const int _type = CUATRO;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt54=3;
 			switch (input.LA(1))
 			{
@@ -2024,7 +2024,7 @@ namespace 	Sytato.DataTypes.Date
 			// This is an era marker, and the first case tests JUNIO rather than JUN. Its two
 			// characters are fully fixed by the decision.
 			const int _type = DA;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt60=3;
 			switch (input.LA(1))
 			{
@@ -2105,7 +2105,7 @@ namespace 	Sytato.DataTypes.Date
 			// This is the other era marker. It has the same first-character tests as DA but a
 			// different second-character test.
 			const int _type = DC;
-			const int _channel = 0;
+			const int _channel = DefaultTokenChannel;
 			int alt61=3;
 			switch (input.LA(1))
 			{

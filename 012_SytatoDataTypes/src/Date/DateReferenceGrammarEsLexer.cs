@@ -289,7 +289,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mLETTER_A()
 	{
 		int type = LETTER_A;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		if ( input.LA(1) == DIECISEISAVO || input.LA(1) == JUL ) {
 			input.Consume();
 		} else {
@@ -307,7 +307,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mLETTER_C()
 	{
 		int type = LETTER_C;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		if ( input.LA(1) == DIECISIETEAVA || input.LA(1) == JUN ) {
 			input.Consume();
 		} else {
@@ -325,7 +325,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mLETTER_D()
 	{
 		int type = LETTER_D;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		if ( input.LA(1) == DIECISIETEAVO || input.LA(1) == JUNIO ) {
 			input.Consume();
 		} else {
@@ -343,7 +343,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mLETTER_J()
 	{
 		int type = LETTER_J;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		if ( input.LA(1) == DOCEAVO || input.LA(1) == LETTER_D ) {
 			input.Consume();
 		} else {
@@ -361,7 +361,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mLETTER_M()
 	{
 		int type = LETTER_M;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		if ( input.LA(1) == DOS || input.LA(1) == LETTER_MARK_O ) {
 			input.Consume();
 		} else {
@@ -379,7 +379,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mLETTER_O()
 	{
 		int type = LETTER_O;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		if ( input.LA(1) == EN || input.LA(1) == LETTER_P ) {
 			input.Consume();
 		} else {
@@ -397,7 +397,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mLETTER_P()
 	{
 		int type = LETTER_P;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		if ( input.LA(1) == ENE || input.LA(1) == LETTER_S ) {
 			input.Consume();
 		} else {
@@ -415,7 +415,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mLETTER_S()
 	{
 		int type = LETTER_S;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		if ( input.LA(1) == ER || input.LA(1) == LO ) {
 			input.Consume();
 		} else {
@@ -433,7 +433,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mLETTER_U()
 	{
 		int type = LETTER_U;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		if ( input.LA(1) == FEBRERO || input.LA(1) == LOS ) {
 			input.Consume();
 		} else {
@@ -451,7 +451,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mLETTER_Y()
 	{
 		int type = LETTER_Y;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		if ( input.LA(1) == FINES || input.LA(1) == MAR ) {
 			input.Consume();
 		} else {
@@ -469,7 +469,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mLETTER_MARK_O()
 	{
 		int type = LETTER_MARK_O;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		if ( input.LA(1) == TEMPRANO || input.LA(1) == VEINTIUNAVO ) {
 			input.Consume();
 		} else {
@@ -487,7 +487,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mABR()
 	{
 		int type = ABR;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		int alt3 = 3;
 		int LA3_0 = input.LA(1);
 		if ((LA3_0 == JUL)) {
@@ -532,7 +532,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mABRIL()
 	{
 		int type = ABRIL;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		int alt4 = 3;
 		int LA4_0 = input.LA(1);
 		if ((LA4_0 == JUL)) {
@@ -577,7 +577,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mAC()
 	{
 		int type = AC;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		int alt5 = 3;
 		int LA5_0 = input.LA(1);
 		if ((LA5_0 == JUL)) {
@@ -622,7 +622,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mAGO()
 	{
 		int type = AGO;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		int alt6 = 3;
 		int LA6_0 = input.LA(1);
 		if ((LA6_0 == JUL)) {
@@ -667,7 +667,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mAGOSTO()
 	{
 		int type = AGOSTO;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		int alt7 = 3;
 		int LA7_0 = input.LA(1);
 		if ((LA7_0 == JUL)) {
@@ -712,7 +712,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mAL()
 	{
 		int type = AL;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		int alt8 = 3;
 		int LA8_0 = input.LA(1);
 		if ((LA8_0 == JUL)) {
@@ -757,7 +757,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mALREDEDOR()
 	{
 		int type = ALREDEDOR;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		int alt9 = 3;
 		int LA9_0 = input.LA(1);
 		if ((LA9_0 == JUL)) {
@@ -802,7 +802,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mALREDEDORES()
 	{
 		int type = ALREDEDORES;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		int alt10 = 3;
 		int LA10_0 = input.LA(1);
 		if ((LA10_0 == JUL)) {
@@ -847,7 +847,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mAM()
 	{
 		int type = AM;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		int alt11 = 3;
 		int LA11_0 = input.LA(1);
 		if ((LA11_0 == JUL)) {
@@ -892,7 +892,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mANO()
 	{
 		int type = ANO;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		int alt12 = 6;
 		int LA12_0 = input.LA(1);
 		if ((LA12_0 == JUL)) {
@@ -962,7 +962,7 @@ internal partial class DateReferenceGrammarEsLexer : DateReferenceGrammarLexerBa
 	private void mANOS()
 	{
 		int type = ANOS;
-		int channel = 0;
+		int channel = DefaultTokenChannel;
 		int alt13 = 6;
 		int LA13_0 = input.LA(1);
 		if ((LA13_0 == JUL)) {
