@@ -883,30 +883,30 @@ using Hashtable                  = System.Collections.Hashtable;
 	    		   	    	int alt22 = 2;
 	    		   	    	switch ( input.LA(1) ) 
 	    		   	    	{
-	    		   	    	case 4:
-	    		   	    	case 6:
-	    		   	    	case 10:
-	    		   	    	case 13:
-	    		   	    	case 14:
-	    		   	    	case 21:
-	    		   	    	case 23:
-	    		   	    	case 30:
-	    		   	    	case 31:
-	    		   	    	case 39:
-	    		   	    	case 49:
-	    		   	    	case 83:
-	    		   	    	case 84:
-	    		   	    	case 108:
-	    		   	    	case 109:
-	    		   	    	case 121:
-	    		   	    	case 192:
-	    		   	    	case 193:
-	    		   	    	case 205:
+	    		   	    	case ABOUT:
+	    		   	    	case AFTER:
+	    		   	    	case APPROXIMATELY:
+	    		   	    	case AROUND:
+	    		   	    	case AT:
+	    		   	    	case BEGINNING:
+	    		   	    	case CA:
+	    		   	    	case CIRCA:
+	    		   	    	case CLOSE:
+	    		   	    	case EARLY:
+	    		   	    	case END:
+	    		   	    	case LATE:
+	    		   	    	case LATER:
+	    		   	    	case MID:
+	    		   	    	case MIDDLE:
+	    		   	    	case NEAR:
+	    		   	    	case TOWARD:
+	    		   	    	case TOWARDS:
+	    		   	    	case VERY:
 	    		   	    		{
 	    		   	    	    alt22 = 1;
 	    		   	    	    }
 	    		   	    	    break;
-	    		   	    	case 90:
+	    		   	    	case LETTER_C:
 	    		   	    		{
 	    		   	    	    int LA22_2 = input.LA(2);
 
@@ -918,7 +918,7 @@ using Hashtable                  = System.Collections.Hashtable;
 	    		   	    	        {
 	    		   	    	            int LA22_18 = input.LA(4);
 
-	    		   	    	            if ( (LA22_18 == 5 ||
+	    		   	    	            if ( (LA22_18 == AD ||
 	    		   	    	                  (LA22_18 >= BC && LA22_18 <= BCE) ||
 	    		   	    	                  LA22_18 == CE ||
 	    		   	    	                  (LA22_18 >= EIGHTEENTH && LA22_18 <= EIGHTH) ||
@@ -932,8 +932,8 @@ using Hashtable                  = System.Collections.Hashtable;
 	    		   	    	                  (LA22_18 >= LONG_NUMBER && LA22_18 <= LST) ||
 	    		   	    	                  LA22_18 == NINETEENTH ||
 	    		   	    	                  (LA22_18 >= NINETIETH && LA22_18 <= NINTH) ||
-	    		   	    	                  LA22_18 == 139 ||
-	    		   	    	                  LA22_18 == 148 ||
+	    		   	    	                  LA22_18 == ONE_DIGIT_NUMBER ||
+	    		   	    	                  LA22_18 == SECOND ||
 	    		   	    	                  (LA22_18 >= SEVENTEENTH && LA22_18 <= SEVENTH) ||
 	    		   	    	                  (LA22_18 >= SEVENTIETH && LA22_18 <= SEVENTY) ||
 	    		   	    	                  (LA22_18 >= SIXTEENTH && LA22_18 <= SIXTH) ||
@@ -942,8 +942,8 @@ using Hashtable                  = System.Collections.Hashtable;
 	    		   	    	                  (LA22_18 >= THE && LA22_18 <= THIRD) ||
 	    		   	    	                  LA22_18 == THIRTEENTH ||
 	    		   	    	                  (LA22_18 >= THIRTIETH && LA22_18 <= THIRTY) ||
-	    		   	    	                  LA22_18 == 187 ||
-	    		   	    	                  LA22_18 == 196 ||
+	    		   	    	                  LA22_18 == THREE_DIGIT_NUMBER ||
+	    		   	    	                  LA22_18 == TWELFTH ||
 	    		   	    	                  (LA22_18 >= TWENTIETH && LA22_18 <= TWENTY) ||
 	    		   	    	                  LA22_18 == TWO_DIGIT_NUMBER) )
 	    		   	    	            {
@@ -957,7 +957,7 @@ using Hashtable                  = System.Collections.Hashtable;
 	    		   	    	    }
 	    		   	    	    }
 	    		   	    	    break;
-	    		   	    	case 177:
+	    		   	    	case THE:
 	    		   	    		{
 	    		   	    	    int LA22_7 = input.LA(2);
 
@@ -965,7 +965,7 @@ using Hashtable                  = System.Collections.Hashtable;
 	    		   	    	    {
 	    		   	    	        int LA22_16 = input.LA(3);
 
-	    		   	    	        if ( (LA22_16 == 21 || LA22_16 == 31 || LA22_16 == 39 || LA22_16 == 49 || (LA22_16 >= LATE && LA22_16 <= LATER) || (LA22_16 >= MID && LA22_16 <= MIDDLE)) )
+	    		   	    	        if ( (LA22_16 == BEGINNING || LA22_16 == CLOSE || LA22_16 == EARLY || LA22_16 == END || (LA22_16 >= LATE && LA22_16 <= LATER) || (LA22_16 >= MID && LA22_16 <= MIDDLE)) )
 	    		   	    	        {
 	    		   	    	            alt22 = 1;
 	    		   	    	        }
@@ -1482,7 +1482,7 @@ using Hashtable                  = System.Collections.Hashtable;
 	    		   	    	int alt32 = 2;
 	    		   	    	switch ( input.LA(1) ) 
 	    		   	    	{
-	    		   	    	case 139:
+	    		   	    	case ONE_DIGIT_NUMBER:
 	    		   	    		{
 	    		   	    	    int LA32_1 = input.LA(2);
 
@@ -1503,7 +1503,7 @@ using Hashtable                  = System.Collections.Hashtable;
 	    		   	    	    }
 	    		   	    	    }
 	    		   	    	    break;
-	    		   	    	case 202:
+	    		   	    	case TWO_DIGIT_NUMBER:
 	    		   	    		{
 	    		   	    	    int LA32_2 = input.LA(2);
 
@@ -1524,7 +1524,7 @@ using Hashtable                  = System.Collections.Hashtable;
 	    		   	    	    }
 	    		   	    	    }
 	    		   	    	    break;
-	    		   	    	case 187:
+	    		   	    	case THREE_DIGIT_NUMBER:
 	    		   	    		{
 	    		   	    	    int LA32_3 = input.LA(2);
 
@@ -1545,7 +1545,7 @@ using Hashtable                  = System.Collections.Hashtable;
 	    		   	    	    }
 	    		   	    	    }
 	    		   	    	    break;
-	    		   	    	case 103:
+	    		   	    	case LONG_NUMBER:
 	    		   	    		{
 	    		   	    	    alt32 = 1;
 	    		   	    	    }
@@ -1600,7 +1600,7 @@ using Hashtable                  = System.Collections.Hashtable;
 	    		   	    	int alt33 = 2;
 	    		   	    	switch ( input.LA(1) ) 
 	    		   	    	{
-	    		   	    	case 139:
+	    		   	    	case ONE_DIGIT_NUMBER:
 	    		   	    		{
 	    		   	    	    int LA33_1 = input.LA(2);
 
@@ -1621,7 +1621,7 @@ using Hashtable                  = System.Collections.Hashtable;
 	    		   	    	    }
 	    		   	    	    }
 	    		   	    	    break;
-	    		   	    	case 202:
+	    		   	    	case TWO_DIGIT_NUMBER:
 	    		   	    		{
 	    		   	    	    int LA33_2 = input.LA(2);
 
@@ -1642,7 +1642,7 @@ using Hashtable                  = System.Collections.Hashtable;
 	    		   	    	    }
 	    		   	    	    }
 	    		   	    	    break;
-	    		   	    	case 187:
+	    		   	    	case THREE_DIGIT_NUMBER:
 	    		   	    		{
 	    		   	    	    int LA33_3 = input.LA(2);
 
@@ -1663,7 +1663,7 @@ using Hashtable                  = System.Collections.Hashtable;
 	    		   	    	    }
 	    		   	    	    }
 	    		   	    	    break;
-	    		   	    	case 103:
+	    		   	    	case LONG_NUMBER:
 	    		   	    		{
 	    		   	    	    alt33 = 1;
 	    		   	    	    }

@@ -958,7 +958,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 alt64 = 4;
                 }
                 break;
-            case 60:
+            case FIVE:
             	{
                 alt64 = 5;
                 }
@@ -1028,7 +1028,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 case 5 :
                     // Options//DateReferenceGrammarEnUs.g:9227:7: FIVE
                     {
-                    	Match(input,60,Follow._FIVE_in_one_digit_cardinal4134); 
+                    	Match(input,FIVE,Follow._FIVE_in_one_digit_cardinal4134); 
                     	value = 5;
                     
                     }

@@ -106,7 +106,7 @@ namespace Sytato.DataTypes.Date
 										m2 = this.full_month();
 										this.PopFollow();
 										this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range213);
-										this.Match(this.input, 8, DateReferenceGrammarEnUsParser.Follow._AND_in_date_range215);
+										this.Match(this.input, AND, DateReferenceGrammarEnUsParser.Follow._AND_in_date_range215);
 										this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range217);
 										this.PushFollow(DateReferenceGrammarEnUsParser.Follow._full_month_in_date_range223);
 										m3 = this.full_month();
@@ -144,7 +144,7 @@ namespace Sytato.DataTypes.Date
 										start = this.date_point();
 										this.PopFollow();
 										this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range253);
-										this.Match(this.input, 8, DateReferenceGrammarEnUsParser.Follow._AND_in_date_range255);
+										this.Match(this.input, AND, DateReferenceGrammarEnUsParser.Follow._AND_in_date_range255);
 										this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range257);
 										this.PushFollow(DateReferenceGrammarEnUsParser.Follow._date_point_in_date_range263);
 										end = this.date_point();
@@ -178,7 +178,7 @@ namespace Sytato.DataTypes.Date
 										d22 = this.ordinal();
 										this.PopFollow();
 										this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range311);
-										this.Match(this.input, 8, DateReferenceGrammarEnUsParser.Follow._AND_in_date_range313);
+										this.Match(this.input, AND, DateReferenceGrammarEnUsParser.Follow._AND_in_date_range313);
 										this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range315);
 										this.PushFollow(DateReferenceGrammarEnUsParser.Follow._qualified_year_in_date_range321);
 										e1 = this.qualified_year();
@@ -202,13 +202,13 @@ namespace Sytato.DataTypes.Date
 												// it is left for the optional plain "the" below.
 												// Taking it here on "the" alone would make
 												// modifier_prefix fail on a phrase like "the 3rd".
-												if (LA5 == 21 || LA5 == 31 || LA5 == 39 || LA5 == 49 || (LA5 >= LATE && LA5 <= LATER) || (LA5 >= MID && LA5 <= MIDDLE))
+												if (LA5 == BEGINNING || LA5 == CLOSE || LA5 == EARLY || LA5 == END || (LA5 >= LATE && LA5 <= LATER) || (LA5 >= MID && LA5 <= MIDDLE))
 												{
 													alt8 = 1;
 												}
 											}
 										}
-										else if (LA3 == 4 || LA3 == 6 || LA3 == 10 || (LA3 >= AROUND && LA3 <= AT) || LA3 == 21 || LA3 == 23 || (LA3 >= CIRCA && LA3 <= CLOSE) || LA3 == 39 || LA3 == 49 || (LA3 >= LATE && LA3 <= LATER) || LA3 == LETTER_C || (LA3 >= MID && LA3 <= MIDDLE) || LA3 == NEAR || (LA3 >= TOWARD && LA3 <= TOWARDS) || LA3 == VERY)
+										else if (LA3 == ABOUT || LA3 == AFTER || LA3 == APPROXIMATELY || (LA3 >= AROUND && LA3 <= AT) || LA3 == BEGINNING || LA3 == CA || (LA3 >= CIRCA && LA3 <= CLOSE) || LA3 == EARLY || LA3 == END || (LA3 >= LATE && LA3 <= LATER) || LA3 == LETTER_C || (LA3 >= MID && LA3 <= MIDDLE) || LA3 == NEAR || (LA3 >= TOWARD && LA3 <= TOWARDS) || LA3 == VERY)
 										{
 											alt8 = 1;
 										}
@@ -292,13 +292,13 @@ namespace Sytato.DataTypes.Date
 											if (LA9 == WS)
 											{
 												int LA5 = this.input.LA(3);
-												if (LA5 == 21 || LA5 == 31 || LA5 == 39 || LA5 == 49 || (LA5 >= LATE && LA5 <= LATER) || (LA5 >= MID && LA5 <= MIDDLE))
+												if (LA5 == BEGINNING || LA5 == CLOSE || LA5 == EARLY || LA5 == END || (LA5 >= LATE && LA5 <= LATER) || (LA5 >= MID && LA5 <= MIDDLE))
 												{
 													alt12 = 1;
 												}
 											}
 										}
-										else if (LA8 == 4 || LA8 == 6 || LA8 == 10 || (LA8 >= AROUND && LA8 <= AT) || LA8 == 21 || LA8 == 23 || (LA8 >= CIRCA && LA8 <= CLOSE) || LA8 == 39 || LA8 == 49 || (LA8 >= LATE && LA8 <= LATER) || LA8 == LETTER_C || (LA8 >= MID && LA8 <= MIDDLE) || LA8 == NEAR || (LA8 >= TOWARD && LA8 <= TOWARDS) || LA8 == VERY)
+										else if (LA8 == ABOUT || LA8 == AFTER || LA8 == APPROXIMATELY || (LA8 >= AROUND && LA8 <= AT) || LA8 == BEGINNING || LA8 == CA || (LA8 >= CIRCA && LA8 <= CLOSE) || LA8 == EARLY || LA8 == END || (LA8 >= LATE && LA8 <= LATER) || LA8 == LETTER_C || (LA8 >= MID && LA8 <= MIDDLE) || LA8 == NEAR || (LA8 >= TOWARD && LA8 <= TOWARDS) || LA8 == VERY)
 										{
 											alt12 = 1;
 										}
@@ -348,11 +348,11 @@ namespace Sytato.DataTypes.Date
 											{
 												alt14 = 2;
 											}
-											else if ((LA13 >= 4 && LA13 <= 6) || LA13 == APPROXIMATELY || (LA13 >= AROUND && LA13 <= AT) || (LA13 >= BC && LA13 <= BEGINNING) || LA13 == 23 || LA13 == 25 ||
+											else if ((LA13 >= ABOUT && LA13 <= AFTER) || LA13 == APPROXIMATELY || (LA13 >= AROUND && LA13 <= AT) || (LA13 >= BC && LA13 <= BEGINNING) || LA13 == CA || LA13 == CE ||
 												(LA13 >= CIRCA && LA13 <= CLOSE) || LA13 == EARLY || (LA13 >= EIGHTEENTH && LA13 <= EIGHTH) || (LA13 >= EIGHTIETH && LA13 <= EIGHTY) || (LA13 >= ELEVENTH && LA13 <= END) ||
 												(LA13 >= FIFTEENTH && LA13 <= FIFTH) || (LA13 >= FIFTIETH && LA13 <= FIRST) || LA13 == FORTY || (LA13 >= FOURTEENTH && LA13 <= FOURTIETH) || (LA13 >= LATE && LA13 <= LATER) ||
-												(LA13 >= LETTER_A && LA13 <= LETTER_C) || (LA13 >= LONG_NUMBER && LA13 <= LST) || (LA13 >= MID && LA13 <= MIDDLE) || LA13 == 121 || LA13 == 124 || (LA13 >= NINETIETH && LA13 <= NINTH) ||
-												LA13 == 139 || LA13 == 148 || (LA13 >= SEVENTEENTH && LA13 <= SEVENTH) || (LA13 >= SEVENTIETH && LA13 <= SEVENTY) || (LA13 >= SIXTEENTH && LA13 <= SIXTH) || (LA13 >= SIXTIETH && LA13 <= SIXTY) ||
+												(LA13 >= LETTER_A && LA13 <= LETTER_C) || (LA13 >= LONG_NUMBER && LA13 <= LST) || (LA13 >= MID && LA13 <= MIDDLE) || LA13 == NEAR || LA13 == NINETEENTH || (LA13 >= NINETIETH && LA13 <= NINTH) ||
+												LA13 == ONE_DIGIT_NUMBER || LA13 == SECOND || (LA13 >= SEVENTEENTH && LA13 <= SEVENTH) || (LA13 >= SEVENTIETH && LA13 <= SEVENTY) || (LA13 >= SIXTEENTH && LA13 <= SIXTH) || (LA13 >= SIXTIETH && LA13 <= SIXTY) ||
 												LA13 == TENTH || (LA13 >= THE && LA13 <= THIRD) || LA13 == THIRTEENTH || (LA13 >= THIRTIETH && LA13 <= THIRTY) || LA13 == THREE_DIGIT_NUMBER || (LA13 >= TOWARD && LA13 <= TOWARDS) ||
 												LA13 == TWELFTH || (LA13 >= TWENTIETH && LA13 <= TWENTY) || LA13 == TWO_DIGIT_NUMBER || LA13 == VERY)
 											{
@@ -367,11 +367,11 @@ namespace Sytato.DataTypes.Date
 												throw nvae;
 											}
 										}
-										else if ((LA12 >= 4 && LA12 <= 6) || LA12 == APPROXIMATELY || (LA12 >= AROUND && LA12 <= AT) || (LA12 >= BC && LA12 <= BEGINNING) || LA12 == 23 || LA12 == 25 ||
+										else if ((LA12 >= ABOUT && LA12 <= AFTER) || LA12 == APPROXIMATELY || (LA12 >= AROUND && LA12 <= AT) || (LA12 >= BC && LA12 <= BEGINNING) || LA12 == CA || LA12 == CE ||
 											(LA12 >= CIRCA && LA12 <= CLOSE) || LA12 == EARLY || (LA12 >= EIGHTEENTH && LA12 <= EIGHTH) || (LA12 >= EIGHTIETH && LA12 <= EIGHTY) || (LA12 >= ELEVENTH && LA12 <= END) ||
 											(LA12 >= FIFTEENTH && LA12 <= FIFTH) || (LA12 >= FIFTIETH && LA12 <= FIRST) || LA12 == FORTY || (LA12 >= FOURTEENTH && LA12 <= FOURTIETH) || (LA12 >= LATE && LA12 <= LATER) ||
-											(LA12 >= LETTER_A && LA12 <= LETTER_C) || (LA12 >= LONG_NUMBER && LA12 <= LST) || (LA12 >= MID && LA12 <= MIDDLE) || LA12 == 121 || LA12 == 124 || (LA12 >= NINETIETH && LA12 <= NINTH) ||
-											LA12 == 139 || LA12 == 148 || (LA12 >= SEVENTEENTH && LA12 <= SEVENTH) || (LA12 >= SEVENTIETH && LA12 <= SEVENTY) || (LA12 >= SIXTEENTH && LA12 <= SIXTH) || (LA12 >= SIXTIETH && LA12 <= SIXTY) ||
+											(LA12 >= LETTER_A && LA12 <= LETTER_C) || (LA12 >= LONG_NUMBER && LA12 <= LST) || (LA12 >= MID && LA12 <= MIDDLE) || LA12 == NEAR || LA12 == NINETEENTH || (LA12 >= NINETIETH && LA12 <= NINTH) ||
+											LA12 == ONE_DIGIT_NUMBER || LA12 == SECOND || (LA12 >= SEVENTEENTH && LA12 <= SEVENTH) || (LA12 >= SEVENTIETH && LA12 <= SEVENTY) || (LA12 >= SIXTEENTH && LA12 <= SIXTH) || (LA12 >= SIXTIETH && LA12 <= SIXTY) ||
 											LA12 == TENTH || (LA12 >= THE && LA12 <= THIRD) || LA12 == THIRTEENTH || (LA12 >= THIRTIETH && LA12 <= THIRTY) || LA12 == THREE_DIGIT_NUMBER || (LA12 >= TOWARD && LA12 <= TOWARDS) ||
 											LA12 == TWELFTH || (LA12 >= TWENTIETH && LA12 <= TWENTY) || LA12 == TWO_DIGIT_NUMBER || LA12 == VERY)
 										{
@@ -410,37 +410,37 @@ namespace Sytato.DataTypes.Date
 										break;
 									}
 									// This is the optional modifier before the closing year. Most
-									// tokens decide it at once. Token 90 and token 177 each need
+									// tokens decide it at once. LETTER_C and THE each need
 									// more lookahead before they count as a prefix, so a year or
 									// day that starts with the same token is not taken as one.
 									int alt15 = 2;
 									int LA14 = this.input.LA(1);
 									switch (LA14)
 									{
-									case 4:
-									case 6:
-									case 10:
-									case 13:
-									case 14:
-									case 21:
-									case 23:
-									case 30:
-									case 31:
-									case 39:
-									case 49:
-									case 83:
-									case 84:
-									case 108:
-									case 109:
-									case 121:
-									case 192:
-									case 193:
-									case 205:
+									case ABOUT:
+									case AFTER:
+									case APPROXIMATELY:
+									case AROUND:
+									case AT:
+									case BEGINNING:
+									case CA:
+									case CIRCA:
+									case CLOSE:
+									case EARLY:
+									case END:
+									case LATE:
+									case LATER:
+									case MID:
+									case MIDDLE:
+									case NEAR:
+									case TOWARD:
+									case TOWARDS:
+									case VERY:
 										alt15 = 1;
 										break;
-									case 90:
+									case LETTER_C:
 									{
-										// Token 90 is a prefix only when it is followed by a
+										// LETTER_C is a prefix only when it is followed by a
 										// period, a space and a date-starting token, or directly
 										// by a space. If not, it stays for qualified_year.
 										int LA15 = this.input.LA(2);
@@ -450,11 +450,11 @@ namespace Sytato.DataTypes.Date
 											if (LA16 == WS)
 											{
 												int LA17 = this.input.LA(4);
-												if (LA17 == 5 || (LA17 >= BC && LA17 <= BCE) || LA17 == CE || (LA17 >= EIGHTEENTH && LA17 <= EIGHTH) || (LA17 >= EIGHTIETH && LA17 <= EIGHTY) || LA17 == ELEVENTH ||
+												if (LA17 == AD || (LA17 >= BC && LA17 <= BCE) || LA17 == CE || (LA17 >= EIGHTEENTH && LA17 <= EIGHTH) || (LA17 >= EIGHTIETH && LA17 <= EIGHTY) || LA17 == ELEVENTH ||
 													(LA17 >= FIFTEENTH && LA17 <= FIFTH) || (LA17 >= FIFTIETH && LA17 <= FIRST) || LA17 == FORTY || (LA17 >= FOURTEENTH && LA17 <= FOURTIETH) || (LA17 >= LETTER_A && LA17 <= LETTER_C) ||
-													(LA17 >= LONG_NUMBER && LA17 <= LST) || LA17 == NINETEENTH || (LA17 >= NINETIETH && LA17 <= NINTH) || LA17 == 139 || LA17 == 148 || (LA17 >= SEVENTEENTH && LA17 <= SEVENTH) ||
+													(LA17 >= LONG_NUMBER && LA17 <= LST) || LA17 == NINETEENTH || (LA17 >= NINETIETH && LA17 <= NINTH) || LA17 == ONE_DIGIT_NUMBER || LA17 == SECOND || (LA17 >= SEVENTEENTH && LA17 <= SEVENTH) ||
 													(LA17 >= SEVENTIETH && LA17 <= SEVENTY) || (LA17 >= SIXTEENTH && LA17 <= SIXTH) || (LA17 >= SIXTIETH && LA17 <= SIXTY) || LA17 == TENTH || (LA17 >= THE && LA17 <= THIRD) ||
-													LA17 == THIRTEENTH || (LA17 >= THIRTIETH && LA17 <= THIRTY) || LA17 == 187 || LA17 == 196 || (LA17 >= TWENTIETH && LA17 <= TWENTY) || LA17 == TWO_DIGIT_NUMBER)
+													LA17 == THIRTEENTH || (LA17 >= THIRTIETH && LA17 <= THIRTY) || LA17 == THREE_DIGIT_NUMBER || LA17 == TWELFTH || (LA17 >= TWENTIETH && LA17 <= TWENTY) || LA17 == TWO_DIGIT_NUMBER)
 												{
 													alt15 = 1;
 												}
@@ -466,16 +466,16 @@ namespace Sytato.DataTypes.Date
 										}
 										break;
 									}
-									case 177:
+									case THE:
 									{
-										// Token 177 is a prefix only when a space and one of the
+										// THE is a prefix only when a space and one of the
 										// listed tokens follow. This is the same test used for
 										// "the" before the first ordinal.
 										int LA18 = this.input.LA(2);
 										if (LA18 == WS)
 										{
 											int LA19 = this.input.LA(3);
-											if (LA19 == 21 || LA19 == 31 || LA19 == 39 || LA19 == 49 || (LA19 >= LATE && LA19 <= LATER) || (LA19 >= MID && LA19 <= MIDDLE))
+											if (LA19 == BEGINNING || LA19 == CLOSE || LA19 == EARLY || LA19 == END || (LA19 >= LATE && LA19 <= LATER) || (LA19 >= MID && LA19 <= MIDDLE))
 											{
 												alt15 = 1;
 											}
@@ -511,13 +511,13 @@ namespace Sytato.DataTypes.Date
 										if (LA21 == WS)
 										{
 											int LA21v = this.input.LA(3);
-											if (LA21v == 21 || LA21v == 31 || LA21v == 39 || LA21v == 49 || (LA21v >= LATE && LA21v <= LATER) || (LA21v >= MID && LA21v <= MIDDLE))
+											if (LA21v == BEGINNING || LA21v == CLOSE || LA21v == EARLY || LA21v == END || (LA21v >= LATE && LA21v <= LATER) || (LA21v >= MID && LA21v <= MIDDLE))
 											{
 												alt16 = 1;
 											}
 										}
 									}
-									else if (LA20 == 4 || LA20 == 6 || LA20 == 10 || (LA20 >= AROUND && LA20 <= AT) || LA20 == 21 || LA20 == 23 || (LA20 >= CIRCA && LA20 <= CLOSE) || LA20 == 39 || LA20 == 49 || (LA20 >= LATE && LA20 <= LATER) || LA20 == LETTER_C || (LA20 >= MID && LA20 <= MIDDLE) || LA20 == NEAR || (LA20 >= TOWARD && LA20 <= TOWARDS) || LA20 == VERY)
+									else if (LA20 == ABOUT || LA20 == AFTER || LA20 == APPROXIMATELY || (LA20 >= AROUND && LA20 <= AT) || LA20 == BEGINNING || LA20 == CA || (LA20 >= CIRCA && LA20 <= CLOSE) || LA20 == EARLY || LA20 == END || (LA20 >= LATE && LA20 <= LATER) || LA20 == LETTER_C || (LA20 >= MID && LA20 <= MIDDLE) || LA20 == NEAR || (LA20 >= TOWARD && LA20 <= TOWARDS) || LA20 == VERY)
 									{
 										alt16 = 1;
 									}
@@ -546,7 +546,7 @@ namespace Sytato.DataTypes.Date
 									d22 = this.ordinal();
 									this.PopFollow();
 									this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range466);
-									this.Match(this.input, 8, DateReferenceGrammarEnUsParser.Follow._AND_in_date_range468);
+									this.Match(this.input, AND, DateReferenceGrammarEnUsParser.Follow._AND_in_date_range468);
 									this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range470);
 									int alt18 = 2;
 									int LA23 = this.input.LA(1);
@@ -554,28 +554,28 @@ namespace Sytato.DataTypes.Date
 									// in alternative 7.
 									switch (LA23)
 									{
-									case 4:
-									case 6:
-									case 10:
-									case 13:
-									case 14:
-									case 21:
-									case 23:
-									case 30:
-									case 31:
-									case 39:
-									case 49:
-									case 83:
-									case 84:
-									case 108:
-									case 109:
-									case 121:
-									case 192:
-									case 193:
-									case 205:
+									case ABOUT:
+									case AFTER:
+									case APPROXIMATELY:
+									case AROUND:
+									case AT:
+									case BEGINNING:
+									case CA:
+									case CIRCA:
+									case CLOSE:
+									case EARLY:
+									case END:
+									case LATE:
+									case LATER:
+									case MID:
+									case MIDDLE:
+									case NEAR:
+									case TOWARD:
+									case TOWARDS:
+									case VERY:
 										alt18 = 1;
 										break;
-									case 90:
+									case LETTER_C:
 									{
 										int LA24 = this.input.LA(2);
 										if (LA24 == PERIOD)
@@ -584,11 +584,11 @@ namespace Sytato.DataTypes.Date
 											if (LA25 == WS)
 											{
 												int LA26 = this.input.LA(4);
-												if (LA26 == 5 || (LA26 >= BC && LA26 <= BCE) || LA26 == CE || (LA26 >= EIGHTEENTH && LA26 <= EIGHTH) || (LA26 >= EIGHTIETH && LA26 <= EIGHTY) || LA26 == ELEVENTH ||
+												if (LA26 == AD || (LA26 >= BC && LA26 <= BCE) || LA26 == CE || (LA26 >= EIGHTEENTH && LA26 <= EIGHTH) || (LA26 >= EIGHTIETH && LA26 <= EIGHTY) || LA26 == ELEVENTH ||
 													(LA26 >= FIFTEENTH && LA26 <= FIFTH) || (LA26 >= FIFTIETH && LA26 <= FIRST) || LA26 == FORTY || (LA26 >= FOURTEENTH && LA26 <= FOURTIETH) || (LA26 >= LETTER_A && LA26 <= LETTER_C) ||
-													(LA26 >= LONG_NUMBER && LA26 <= LST) || LA26 == NINETEENTH || (LA26 >= NINETIETH && LA26 <= NINTH) || LA26 == 139 || LA26 == 148 || (LA26 >= SEVENTEENTH && LA26 <= SEVENTH) ||
+													(LA26 >= LONG_NUMBER && LA26 <= LST) || LA26 == NINETEENTH || (LA26 >= NINETIETH && LA26 <= NINTH) || LA26 == ONE_DIGIT_NUMBER || LA26 == SECOND || (LA26 >= SEVENTEENTH && LA26 <= SEVENTH) ||
 													(LA26 >= SEVENTIETH && LA26 <= SEVENTY) || (LA26 >= SIXTEENTH && LA26 <= SIXTH) || (LA26 >= SIXTIETH && LA26 <= SIXTY) || LA26 == TENTH || (LA26 >= THE && LA26 <= THIRD) ||
-													LA26 == THIRTEENTH || (LA26 >= THIRTIETH && LA26 <= THIRTY) || LA26 == 187 || LA26 == 196 || (LA26 >= TWENTIETH && LA26 <= TWENTY) || LA26 == TWO_DIGIT_NUMBER)
+													LA26 == THIRTEENTH || (LA26 >= THIRTIETH && LA26 <= THIRTY) || LA26 == THREE_DIGIT_NUMBER || LA26 == TWELFTH || (LA26 >= TWENTIETH && LA26 <= TWENTY) || LA26 == TWO_DIGIT_NUMBER)
 												{
 													alt18 = 1;
 												}
@@ -600,13 +600,13 @@ namespace Sytato.DataTypes.Date
 										}
 										break;
 									}
-									case 177:
+									case THE:
 									{
 										int LA27 = this.input.LA(2);
 										if (LA27 == WS)
 										{
 											int LA27v = this.input.LA(3);
-											if (LA27v == 21 || LA27v == 31 || LA27v == 39 || LA27v == 49 || (LA27v >= LATE && LA27v <= LATER) || (LA27v >= MID && LA27v <= MIDDLE))
+											if (LA27v == BEGINNING || LA27v == CLOSE || LA27v == EARLY || LA27v == END || (LA27v >= LATE && LA27v <= LATER) || (LA27v >= MID && LA27v <= MIDDLE))
 											{
 												alt18 = 1;
 											}
@@ -638,13 +638,13 @@ namespace Sytato.DataTypes.Date
 										if (LA29 == WS)
 										{
 											int LA29v = this.input.LA(3);
-											if (LA29v == 21 || LA29v == 31 || LA29v == 39 || LA29v == 49 || (LA29v >= LATE && LA29v <= LATER) || (LA29v >= MID && LA29v <= MIDDLE))
+											if (LA29v == BEGINNING || LA29v == CLOSE || LA29v == EARLY || LA29v == END || (LA29v >= LATE && LA29v <= LATER) || (LA29v >= MID && LA29v <= MIDDLE))
 											{
 												alt19 = 1;
 											}
 										}
 									}
-									else if (LA28 == 4 || LA28 == 6 || LA28 == 10 || (LA28 >= AROUND && LA28 <= AT) || LA28 == 21 || LA28 == 23 || (LA28 >= CIRCA && LA28 <= CLOSE) || LA28 == 39 || LA28 == 49 || (LA28 >= LATE && LA28 <= LATER) || LA28 == LETTER_C || (LA28 >= MID && LA28 <= MIDDLE) || LA28 == NEAR || (LA28 >= TOWARD && LA28 <= TOWARDS) || LA28 == VERY)
+									else if (LA28 == ABOUT || LA28 == AFTER || LA28 == APPROXIMATELY || (LA28 >= AROUND && LA28 <= AT) || LA28 == BEGINNING || LA28 == CA || (LA28 >= CIRCA && LA28 <= CLOSE) || LA28 == EARLY || LA28 == END || (LA28 >= LATE && LA28 <= LATER) || LA28 == LETTER_C || (LA28 >= MID && LA28 <= MIDDLE) || LA28 == NEAR || (LA28 >= TOWARD && LA28 <= TOWARDS) || LA28 == VERY)
 									{
 										alt19 = 1;
 									}
@@ -673,7 +673,7 @@ namespace Sytato.DataTypes.Date
 									d23 = this.ordinal();
 									this.PopFollow();
 									this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range512);
-									this.Match(this.input, 8, DateReferenceGrammarEnUsParser.Follow._AND_in_date_range514);
+									this.Match(this.input, AND, DateReferenceGrammarEnUsParser.Follow._AND_in_date_range514);
 									this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range516);
 									this.PushFollow(DateReferenceGrammarEnUsParser.Follow._ordinal_in_date_range522);
 									d32 = this.ordinal();
@@ -693,7 +693,7 @@ namespace Sytato.DataTypes.Date
 									int LA31 = this.input.LA(1);
 									// The prefix check here looks at the first token only. No
 									// longer lookahead is used to settle it.
-									if (LA31 == 4 || LA31 == 6 || LA31 == 10 || (LA31 >= AROUND && LA31 <= AT) || LA31 == 21 || LA31 == 23 || (LA31 >= CIRCA && LA31 <= CLOSE) || LA31 == 39 || LA31 == 49 || (LA31 >= LATE && LA31 <= LATER) || LA31 == LETTER_C || (LA31 >= MID && LA31 <= MIDDLE) || LA31 == 121 || LA31 == 177 || (LA31 >= TOWARD && LA31 <= TOWARDS) || LA31 == VERY)
+									if (LA31 == ABOUT || LA31 == AFTER || LA31 == APPROXIMATELY || (LA31 >= AROUND && LA31 <= AT) || LA31 == BEGINNING || LA31 == CA || (LA31 >= CIRCA && LA31 <= CLOSE) || LA31 == EARLY || LA31 == END || (LA31 >= LATE && LA31 <= LATER) || LA31 == LETTER_C || (LA31 >= MID && LA31 <= MIDDLE) || LA31 == NEAR || LA31 == THE || (LA31 >= TOWARD && LA31 <= TOWARDS) || LA31 == VERY)
 									{
 										alt21 = 1;
 									}
@@ -790,7 +790,7 @@ namespace Sytato.DataTypes.Date
 									m6 = this.day_of_month();
 									this.PopFollow();
 									this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range635);
-									this.Match(this.input, 8, DateReferenceGrammarEnUsParser.Follow._AND_in_date_range637);
+									this.Match(this.input, AND, DateReferenceGrammarEnUsParser.Follow._AND_in_date_range637);
 									this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range639);
 									this.PushFollow(DateReferenceGrammarEnUsParser.Follow._day_of_month_in_date_range645);
 									m7 = this.day_of_month();
@@ -897,7 +897,7 @@ namespace Sytato.DataTypes.Date
 									b1 = this.qualified_year();
 									this.PopFollow();
 									this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range722);
-									this.Match(this.input, 8, DateReferenceGrammarEnUsParser.Follow._AND_in_date_range724);
+									this.Match(this.input, AND, DateReferenceGrammarEnUsParser.Follow._AND_in_date_range724);
 									this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range726);
 									this.PushFollow(DateReferenceGrammarEnUsParser.Follow._qualified_year_in_date_range732);
 									e1 = this.qualified_year();

@@ -27,9 +27,9 @@ namespace Sytato.DataTypes.Date {
                     case DASH:
                         alt2=1;
                         break;
-                    case 120:
-                    case 144:
-                    case 169:
+                    case ND:
+                    case RD:
+                    case ST:
                     case TH:
                         alt2=2;
                         break;
@@ -43,50 +43,50 @@ namespace Sytato.DataTypes.Date {
                     break;
                 // These first tokens can only start an ordinal, so one token of lookahead settles
                 // the choice.
-                case 42:
-                case 43:
-                case 45:
-                case 46:
-                case 48:
-                case 54:
-                case 55:
-                case 57:
-                case 58:
-                case 59:
-                case 62:
-                case 65:
+                case EIGHTEENTH:
+                case EIGHTH:
+                case EIGHTIETH:
+                case EIGHTY:
+                case ELEVENTH:
+                case FIFTEENTH:
+                case FIFTH:
+                case FIFTIETH:
+                case FIFTY:
+                case FIRST:
+                case FORTY:
+                case FOURTEENTH:
                 case FOURTH:
                 case FOURTIETH:
                 case LST:
-                case 124:
-                case 126:
-                case 127:
-                case 128:
-                case 129:
-                case 148:
-                case 154:
-                case 155:
-                case 157:
-                case 158:
-                case 161:
-                case 162:
-                case 164:
-                case 165:
-                case 175:
-                case 178:
-                case 180:
-                case 182:
-                case 183:
-                case 196:
-                case 199:
-                case 200:
+                case NINETEENTH:
+                case NINETIETH:
+                case NINETY:
+                case NINTEENTH:
+                case NINTH:
+                case SECOND:
+                case SEVENTEENTH:
+                case SEVENTH:
+                case SEVENTIETH:
+                case SEVENTY:
+                case SIXTEENTH:
+                case SIXTH:
+                case SIXTIETH:
+                case SIXTY:
+                case TENTH:
+                case THIRD:
+                case THIRTEENTH:
+                case THIRTIETH:
+                case THIRTY:
+                case TWELFTH:
+                case TWENTIETH:
+                case TWENTY:
                     {
                     alt2=2;
                     }
                     break;
                 // These three first tokens get the same two-token test as ONE_DIGIT_NUMBER, with a
                 // different state number in the exception.
-                case 202:
+                case TWO_DIGIT_NUMBER:
                     {
                     int cnt2 =
                         ((Antlr.Runtime.IIntStream)input).LA(2);
@@ -97,9 +97,9 @@ namespace Sytato.DataTypes.Date {
                     case DASH:
                         alt2=1;
                         break;
-                    case 120:
-                    case 144:
-                    case 169:
+                    case ND:
+                    case RD:
+                    case ST:
                     case TH:
                         alt2=2;
                         break;
@@ -111,7 +111,7 @@ namespace Sytato.DataTypes.Date {
                     }
                     }
                     break;
-                case 187:
+                case THREE_DIGIT_NUMBER:
                     {
                     int cnt3 =
                         ((Antlr.Runtime.IIntStream)input).LA(2);
@@ -122,9 +122,9 @@ namespace Sytato.DataTypes.Date {
                     case DASH:
                         alt2=1;
                         break;
-                    case 120:
-                    case 144:
-                    case 169:
+                    case ND:
+                    case RD:
+                    case ST:
                     case TH:
                         alt2=2;
                         break;
@@ -136,7 +136,7 @@ namespace Sytato.DataTypes.Date {
                     }
                     }
                     break;
-                case 103:
+                case LONG_NUMBER:
                     {
                     int cnt4 =
                         ((Antlr.Runtime.IIntStream)input).LA(2);
@@ -147,9 +147,9 @@ namespace Sytato.DataTypes.Date {
                     case DASH:
                         alt2=1;
                         break;
-                    case 120:
-                    case 144:
-                    case 169:
+                    case ND:
+                    case RD:
+                    case ST:
                     case TH:
                         alt2=2;
                         break;
@@ -213,25 +213,25 @@ namespace Sytato.DataTypes.Date {
             try {
                 int alt4=2;
                 switch (((Antlr.Runtime.IIntStream)input).LA(1)) {
-                case 4:
-                case 6:
-                case 10:
-                case 13:
-                case 14:
-                case 21:
+                case ABOUT:
+                case AFTER:
+                case APPROXIMATELY:
+                case AROUND:
+                case AT:
+                case BEGINNING:
                 case CA:
-                case 30:
-                case 31:
-                case 39:
+                case CIRCA:
+                case CLOSE:
+                case EARLY:
                 case END:
                 case LATE:
                 case LATER:
-                case 90:
+                case LETTER_C:
                 case MIDDLE:
-                case 121:
-                case 192:
-                case 193:
-                case 205:
+                case NEAR:
+                case TOWARD:
+                case TOWARDS:
+                case VERY:
                     {
                     alt4=2;
                     }
@@ -249,9 +249,9 @@ namespace Sytato.DataTypes.Date {
                         // After "the " only this subset of the bare modifier tokens is accepted.
                         // CA and the other tokens listed for the bare case fail here.
                         switch (cnt456) {
-                        case 21:
-                        case 31:
-                        case 39:
+                        case BEGINNING:
+                        case CLOSE:
+                        case EARLY:
                         case END:
                         case LATE:
                         case LATER:

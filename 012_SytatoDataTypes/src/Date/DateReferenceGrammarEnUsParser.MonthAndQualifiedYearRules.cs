@@ -104,7 +104,7 @@ namespace Sytato.DataTypes.Date {
     	        }
     	        break;
     	    case JUNE:
-    	    case 80:
+    	    case JUN:
     	    	{
     	        alt100 = 6;
     	        }
@@ -403,7 +403,7 @@ namespace Sytato.DataTypes.Date {
     	            	{
     	            	    alt86 = 1;
     	            	}
-    	            	else if ( (LA86_0 == 80) )
+    	            	else if ( (LA86_0 == JUN) )
     	            	{
     	            	    alt86 = 2;
     	            	}
@@ -424,7 +424,7 @@ namespace Sytato.DataTypes.Date {
     	            	        break;
     	            	    case 2 :
     	            	        {
-    	            	        	Match(input,80,Follow._JUN_in_full_month2309); 
+    	            	        	Match(input,JUN,Follow._JUN_in_full_month2309); 
     	            	        	int alt22 = 2;
     	            	        	int LA22_0 = input.LA(1);
 

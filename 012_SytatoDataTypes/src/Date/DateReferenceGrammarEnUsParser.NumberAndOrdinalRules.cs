@@ -43,39 +43,39 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 alt5 = 1;
                 }
                 break;
-            case 43:
-            case 55:
-            case 59:
-            case 66:
+            case EIGHTH:
+            case FIFTH:
+            case FIRST:
+            case FOURTH:
             case LST:
-            case 129:
-            case 148:
-            case 155:
-            case 162:
-            case 178:
+            case NINTH:
+            case SECOND:
+            case SEVENTH:
+            case SIXTH:
+            case THIRD:
             	{
                 alt5 = 2;
                 }
                 break;
-            case 42:
-            case 45:
-            case 48:
-            case 54:
-            case 57:
-            case 65:
-            case 67:
-            case 124:
-            case 126:
-            case 128:
-            case 154:
-            case 157:
-            case 161:
-            case 164:
-            case 175:
-            case 180:
-            case 182:
-            case 196:
-            case 199:
+            case EIGHTEENTH:
+            case EIGHTIETH:
+            case ELEVENTH:
+            case FIFTEENTH:
+            case FIFTIETH:
+            case FOURTEENTH:
+            case FOURTIETH:
+            case NINETEENTH:
+            case NINETIETH:
+            case NINTEENTH:
+            case SEVENTEENTH:
+            case SEVENTIETH:
+            case SIXTEENTH:
+            case SIXTIETH:
+            case TENTH:
+            case THIRTEENTH:
+            case THIRTIETH:
+            case TWELFTH:
+            case TWENTIETH:
             	{
                 alt5 = 3;
                 }
@@ -83,7 +83,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
             // These token types begin a decile. Only the second token tells the spaced form
             // (alternative 4) apart from the hyphenated form (alternative 5). Any other second
             // token is a parse error.
-            case 200:
+            case TWENTY:
             	{
                 int LA5_4 = input.LA(2);
 
@@ -104,7 +104,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 }
                 }
                 break;
-            case 183:
+            case THIRTY:
             	{
                 int LA5_5 = input.LA(2);
 
@@ -125,7 +125,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 }
                 }
                 break;
-            case 62:
+            case FORTY:
             	{
                 int LA5_6 = input.LA(2);
 
@@ -146,7 +146,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 }
                 }
                 break;
-            case 58:
+            case FIFTY:
             	{
                 int LA5_7 = input.LA(2);
 
@@ -167,7 +167,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 }
                 }
                 break;
-            case 165:
+            case SIXTY:
             	{
                 int LA5_8 = input.LA(2);
 
@@ -188,7 +188,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 }
                 }
                 break;
-            case 158:
+            case SEVENTY:
             	{
                 int LA5_9 = input.LA(2);
 
@@ -209,7 +209,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 }
                 }
                 break;
-            case 46:
+            case EIGHTY:
             	{
                 int LA5_10 = input.LA(2);
 
@@ -230,7 +230,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 }
                 }
                 break;
-            case 127:
+            case NINETY:
             	{
                 int LA5_11 = input.LA(2);
 
@@ -550,13 +550,13 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     	int LA8_0 = input.LA(1);
 
                     	// This looks two tokens ahead, so the optional pair is taken only when WS
-                    	// is followed by token 8. A WS followed by anything else is left for the
+                    	// is followed by AND. A WS followed by anything else is left for the
                     	// WS that must be matched before the second group.
                     	if ( (LA8_0 == WS) )
                     	{
                         	int LA8_1 = input.LA(2);
 
-                        	if ( (LA8_1 == 8) )
+                        	if ( (LA8_1 == AND) )
                         	{
                             	alt8 = 1;
                         	}
@@ -566,7 +566,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                         	case 1 :
                             	{
                             		Match(input,WS,Follow._WS_in_four_digit_cardinal3374); 
-                            		Match(input,8,Follow._AND_in_four_digit_cardinal3376); 
+                            		Match(input,AND,Follow._AND_in_four_digit_cardinal3376); 
                             	}
                             	break;
 

@@ -29,33 +29,33 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
             {
                 // Each of these first tokens begins the about rule, taking one token. The second
                 // argument is only the state passed to NoViableAltException on failure.
-                case 4:
+                case ABOUT:
                     alt3 = PredictAboutAlternative(2, 2);
                     break;
-                case 6:
+                case AFTER:
                     alt3 = PredictAboutAlternative(2, 3);
                     break;
-                case 10:
+                case APPROXIMATELY:
                     alt3 = PredictAboutAlternative(2, 4);
                     break;
-                case 13:
+                case AROUND:
                     alt3 = PredictAboutAlternative(2, 1);
                     break;
-                case 30:
+                case CIRCA:
                     alt3 = PredictAboutAlternative(2, 5);
                     break;
-                case 121:
+                case NEAR:
                     alt3 = PredictAboutAlternative(2, 8);
                     break;
-                case 192:
+                case TOWARD:
                     alt3 = PredictAboutAlternative(2, 9);
                     break;
-                case 193:
+                case TOWARDS:
                     alt3 = PredictAboutAlternative(2, 10);
                     break;
                 // When a period follows this token, the about form spans two tokens. The
                 // whitespace after it is then at position 3, not 2.
-                case 23:
+                case CA:
                     if (input.LA(2) == PERIOD)
                         alt3 = PredictAboutAlternative(3, BEGINNING);
                     else
@@ -63,7 +63,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     break;
                 // Same as above: a following period moves the whitespace lookahead from position 2
                 // to 3.
-                case 90:
+                case LETTER_C:
                     if (input.LA(2) == PERIOD)
                         alt3 = PredictAboutAlternative(3, BETWEEN);
                     else
@@ -118,10 +118,10 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                         throw new NoViableAltException("", IN, CE, input, 3);
                     }
                     break;
-                // Tokens 83 and 84 start the late rule. The third token separates "late in" (11)
+                // LATE and LATER start the late rule. The third token separates "late in" (11)
                 // from plain "late" (10).
-                case 83:
-                case 84:
+                case LATE:
+                case LATER:
                     {
                     if (input.LA(2) != WS)
                         throw new NoViableAltException("", IN, AUTUMN, input, 2);
@@ -159,8 +159,8 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                         case MID:
                             alt3 = 9;
                             break;
-                        case 83:
-                        case 84:
+                        case LATE:
+                        case LATER:
                             alt3 = 10;
                             break;
                         // With "the " in front, MIDDLE sits at position 3. The OF that decides 8

@@ -26,16 +26,16 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
             // The four cases are the token types that can begin a number, since both alternatives
             // start with number(). Their nested decisions are identical, so a change to one case
             // must be copied into the other three.
-            case 139:
+            case ONE_DIGIT_NUMBER:
             	{
                 switch ( input.LA(2) ) 
                 {
                 // A colon, or an a.m./p.m. token right after the number, means a full time.
                 // twelve_hour_period shows that 7 and LETTER_A start am, and 100 and PM start pm.
-                case 7:
+                case AM:
                 case COLON:
                 case LETTER_A:
-                case 100:
+                case LETTER_P:
                 case PM:
                     {
                     alt2 = 1;
@@ -43,7 +43,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     break;
                 // End of input (-1 in the ANTLR runtime) or a dash right after the number leaves
                 // it as a bare hour.
-                case -1:
+                case EOF:
                 case DASH:
                     {
                     alt2 = 2;
@@ -59,11 +59,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     // The TILL..TO test accepts every token type whose number lies between the
                     // two. Renumbering the lexer's tokens therefore changes which words may follow
                     // a bare hour.
-                    if ( (LA2_5 == 8 || LA2_5 == DASH || LA2_5 == 137 || (LA2_5 >= TILL && LA2_5 <= TO) || LA2_5 == UNTIL) ) 
+                    if ( (LA2_5 == AND || LA2_5 == DASH || LA2_5 == ON || (LA2_5 >= TILL && LA2_5 <= TO) || LA2_5 == UNTIL) ) 
                     {
                         alt2 = 2;
                     }
-                    else if ( (LA2_5 == 7 || LA2_5 == LETTER_A || LA2_5 == 100 || LA2_5 == PM) ) 
+                    else if ( (LA2_5 == AM || LA2_5 == LETTER_A || LA2_5 == LETTER_P || LA2_5 == PM) ) 
                     {
                         alt2 = 1;
                     }
@@ -87,20 +87,20 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 
                 }
                 break;
-            case 202:
+            case TWO_DIGIT_NUMBER:
             	{
                 switch ( input.LA(2) ) 
                 {
-                case 7:
+                case AM:
                 case COLON:
                 case LETTER_A:
-                case 100:
+                case LETTER_P:
                 case PM:
                     {
                     alt2 = 1;
                     }
                     break;
-                case -1:
+                case EOF:
                 case DASH:
                     {
                     alt2 = 2;
@@ -110,11 +110,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 	{
                     int LA2_5 = input.LA(3);
                     
-                    if ( (LA2_5 == 8 || LA2_5 == DASH || LA2_5 == 137 || (LA2_5 >= TILL && LA2_5 <= TO) || LA2_5 == UNTIL) ) 
+                    if ( (LA2_5 == AND || LA2_5 == DASH || LA2_5 == ON || (LA2_5 >= TILL && LA2_5 <= TO) || LA2_5 == UNTIL) ) 
                     {
                         alt2 = 2;
                     }
-                    else if ( (LA2_5 == 7 || LA2_5 == LETTER_A || LA2_5 == 100 || LA2_5 == PM) ) 
+                    else if ( (LA2_5 == AM || LA2_5 == LETTER_A || LA2_5 == LETTER_P || LA2_5 == PM) ) 
                     {
                         alt2 = 1;
                     }
@@ -136,20 +136,20 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 
                 }
                 break;
-            case 187:
+            case THREE_DIGIT_NUMBER:
             	{
                 switch ( input.LA(2) ) 
                 {
-                case 7:
+                case AM:
                 case COLON:
                 case LETTER_A:
-                case 100:
+                case LETTER_P:
                 case PM:
                     {
                     alt2 = 1;
                     }
                     break;
-                case -1:
+                case EOF:
                 case DASH:
                     {
                     alt2 = 2;
@@ -159,11 +159,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 	{
                     int LA2_5 = input.LA(3);
                     
-                    if ( (LA2_5 == 8 || LA2_5 == DASH || LA2_5 == 137 || (LA2_5 >= TILL && LA2_5 <= TO) || LA2_5 == UNTIL) ) 
+                    if ( (LA2_5 == AND || LA2_5 == DASH || LA2_5 == ON || (LA2_5 >= TILL && LA2_5 <= TO) || LA2_5 == UNTIL) ) 
                     {
                         alt2 = 2;
                     }
-                    else if ( (LA2_5 == 7 || LA2_5 == LETTER_A || LA2_5 == 100 || LA2_5 == PM) ) 
+                    else if ( (LA2_5 == AM || LA2_5 == LETTER_A || LA2_5 == LETTER_P || LA2_5 == PM) ) 
                     {
                         alt2 = 1;
                     }
@@ -185,20 +185,20 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 
                 }
                 break;
-            case 103:
+            case LONG_NUMBER:
             	{
                 switch ( input.LA(2) ) 
                 {
-                case 7:
+                case AM:
                 case COLON:
                 case LETTER_A:
-                case 100:
+                case LETTER_P:
                 case PM:
                     {
                     alt2 = 1;
                     }
                     break;
-                case -1:
+                case EOF:
                 case DASH:
                     {
                     alt2 = 2;
@@ -208,11 +208,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 	{
                     int LA2_5 = input.LA(3);
                     
-                    if ( (LA2_5 == 8 || LA2_5 == DASH || LA2_5 == 137 || (LA2_5 >= TILL && LA2_5 <= TO) || LA2_5 == UNTIL) ) 
+                    if ( (LA2_5 == AND || LA2_5 == DASH || LA2_5 == ON || (LA2_5 >= TILL && LA2_5 <= TO) || LA2_5 == UNTIL) ) 
                     {
                         alt2 = 2;
                     }
-                    else if ( (LA2_5 == 7 || LA2_5 == LETTER_A || LA2_5 == 100 || LA2_5 == PM) ) 
+                    else if ( (LA2_5 == AM || LA2_5 == LETTER_A || LA2_5 == LETTER_P || LA2_5 == PM) ) 
                     {
                         alt2 = 1;
                     }
@@ -321,7 +321,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
             // to one case has to be repeated in all four.
             switch ( input.LA(1) ) 
             {
-            case 139:
+            case ONE_DIGIT_NUMBER:
             	{
                 switch ( input.LA(2) ) 
                 {
@@ -329,9 +329,9 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 // the whitespace is not checked here. time() has already checked it when it chose
                 // this rule. On any other path, a non-period there fails inside
                 // twelve_hour_period.
-                case 7:
+                case AM:
                 case LETTER_A:
-                case 100:
+                case LETTER_P:
                 case PM:
                 case WS:
                 	{
@@ -347,14 +347,14 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 	{
                     switch ( input.LA(3) ) 
                     {
-                    case 139:
+                    case ONE_DIGIT_NUMBER:
                     	{
                         int LA7_7 = input.LA(4);
                         
                         // These are the tokens that may end a two-part time: end of input, a dash,
                         // a period or whitespace. Only a further colon turns it into a three-part
                         // time.
-                        if ( (LA7_7 == -1 || LA7_7 == 7 || LA7_7 == DASH || LA7_7 == LETTER_A || LA7_7 == 100 || LA7_7 == PM || LA7_7 == WS) ) 
+                        if ( (LA7_7 == EOF || LA7_7 == AM || LA7_7 == DASH || LA7_7 == LETTER_A || LA7_7 == LETTER_P || LA7_7 == PM || LA7_7 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -371,11 +371,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                         }
                         }
                         break;
-                    case 202:
+                    case TWO_DIGIT_NUMBER:
                     	{
                         int LA7_8 = input.LA(4);
                         
-                        if ( (LA7_8 == -1 || LA7_8 == 7 || LA7_8 == DASH || LA7_8 == LETTER_A || LA7_8 == 100 || LA7_8 == PM || LA7_8 == WS) ) 
+                        if ( (LA7_8 == EOF || LA7_8 == AM || LA7_8 == DASH || LA7_8 == LETTER_A || LA7_8 == LETTER_P || LA7_8 == PM || LA7_8 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -392,11 +392,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                         }
                         }
                         break;
-                    case 187:
+                    case THREE_DIGIT_NUMBER:
                     	{
                         int LA7_9 = input.LA(4);
                         
-                        if ( (LA7_9 == -1 || LA7_9 == 7 || LA7_9 == DASH || LA7_9 == LETTER_A || LA7_9 == 100 || LA7_9 == PM || LA7_9 == WS) ) 
+                        if ( (LA7_9 == EOF || LA7_9 == AM || LA7_9 == DASH || LA7_9 == LETTER_A || LA7_9 == LETTER_P || LA7_9 == PM || LA7_9 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -413,11 +413,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                         }
                         }
                         break;
-                    case 103:
+                    case LONG_NUMBER:
                     	{
                         int LA7_10 = input.LA(4);
                         
-                        if ( (LA7_10 == -1 || LA7_10 == 7 || LA7_10 == DASH || LA7_10 == LETTER_A || LA7_10 == 100 || LA7_10 == PM || LA7_10 == WS) ) 
+                        if ( (LA7_10 == EOF || LA7_10 == AM || LA7_10 == DASH || LA7_10 == LETTER_A || LA7_10 == LETTER_P || LA7_10 == PM || LA7_10 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -452,13 +452,13 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 
                 }
                 break;
-            case 202:
+            case TWO_DIGIT_NUMBER:
             	{
                 switch ( input.LA(2) ) 
                 {
-                case 7:
+                case AM:
                 case LETTER_A:
-                case 100:
+                case LETTER_P:
                 case PM:
                 case WS:
                 	{
@@ -469,11 +469,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 	{
                     switch ( input.LA(3) ) 
                     {
-                    case 139:
+                    case ONE_DIGIT_NUMBER:
                     	{
                         int LA7_7 = input.LA(4);
                         
-                        if ( (LA7_7 == -1 || LA7_7 == 7 || LA7_7 == DASH || LA7_7 == LETTER_A || LA7_7 == 100 || LA7_7 == PM || LA7_7 == WS) ) 
+                        if ( (LA7_7 == EOF || LA7_7 == AM || LA7_7 == DASH || LA7_7 == LETTER_A || LA7_7 == LETTER_P || LA7_7 == PM || LA7_7 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -490,11 +490,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                         }
                         }
                         break;
-                    case 202:
+                    case TWO_DIGIT_NUMBER:
                     	{
                         int LA7_8 = input.LA(4);
                         
-                        if ( (LA7_8 == -1 || LA7_8 == 7 || LA7_8 == DASH || LA7_8 == LETTER_A || LA7_8 == 100 || LA7_8 == PM || LA7_8 == WS) ) 
+                        if ( (LA7_8 == EOF || LA7_8 == AM || LA7_8 == DASH || LA7_8 == LETTER_A || LA7_8 == LETTER_P || LA7_8 == PM || LA7_8 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -511,11 +511,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                         }
                         }
                         break;
-                    case 187:
+                    case THREE_DIGIT_NUMBER:
                     	{
                         int LA7_9 = input.LA(4);
                         
-                        if ( (LA7_9 == -1 || LA7_9 == 7 || LA7_9 == DASH || LA7_9 == LETTER_A || LA7_9 == 100 || LA7_9 == PM || LA7_9 == WS) ) 
+                        if ( (LA7_9 == EOF || LA7_9 == AM || LA7_9 == DASH || LA7_9 == LETTER_A || LA7_9 == LETTER_P || LA7_9 == PM || LA7_9 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -532,11 +532,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                         }
                         }
                         break;
-                    case 103:
+                    case LONG_NUMBER:
                     	{
                         int LA7_10 = input.LA(4);
                         
-                        if ( (LA7_10 == -1 || LA7_10 == 7 || LA7_10 == DASH || LA7_10 == LETTER_A || LA7_10 == 100 || LA7_10 == PM || LA7_10 == WS) ) 
+                        if ( (LA7_10 == EOF || LA7_10 == AM || LA7_10 == DASH || LA7_10 == LETTER_A || LA7_10 == LETTER_P || LA7_10 == PM || LA7_10 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -571,13 +571,13 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 
                 }
                 break;
-            case 187:
+            case THREE_DIGIT_NUMBER:
             	{
                 switch ( input.LA(2) ) 
                 {
-                case 7:
+                case AM:
                 case LETTER_A:
-                case 100:
+                case LETTER_P:
                 case PM:
                 case WS:
                 	{
@@ -588,11 +588,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 	{
                     switch ( input.LA(3) ) 
                     {
-                    case 139:
+                    case ONE_DIGIT_NUMBER:
                     	{
                         int LA7_7 = input.LA(4);
                         
-                        if ( (LA7_7 == -1 || LA7_7 == 7 || LA7_7 == DASH || LA7_7 == LETTER_A || LA7_7 == 100 || LA7_7 == PM || LA7_7 == WS) ) 
+                        if ( (LA7_7 == EOF || LA7_7 == AM || LA7_7 == DASH || LA7_7 == LETTER_A || LA7_7 == LETTER_P || LA7_7 == PM || LA7_7 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -609,11 +609,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                         }
                         }
                         break;
-                    case 202:
+                    case TWO_DIGIT_NUMBER:
                     	{
                         int LA7_8 = input.LA(4);
                         
-                        if ( (LA7_8 == -1 || LA7_8 == 7 || LA7_8 == DASH || LA7_8 == LETTER_A || LA7_8 == 100 || LA7_8 == PM || LA7_8 == WS) ) 
+                        if ( (LA7_8 == EOF || LA7_8 == AM || LA7_8 == DASH || LA7_8 == LETTER_A || LA7_8 == LETTER_P || LA7_8 == PM || LA7_8 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -630,11 +630,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                         }
                         }
                         break;
-                    case 187:
+                    case THREE_DIGIT_NUMBER:
                     	{
                         int LA7_9 = input.LA(4);
                         
-                        if ( (LA7_9 == -1 || LA7_9 == 7 || LA7_9 == DASH || LA7_9 == LETTER_A || LA7_9 == 100 || LA7_9 == PM || LA7_9 == WS) ) 
+                        if ( (LA7_9 == EOF || LA7_9 == AM || LA7_9 == DASH || LA7_9 == LETTER_A || LA7_9 == LETTER_P || LA7_9 == PM || LA7_9 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -651,11 +651,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                         }
                         }
                         break;
-                    case 103:
+                    case LONG_NUMBER:
                     	{
                         int LA7_10 = input.LA(4);
                         
-                        if ( (LA7_10 == -1 || LA7_10 == 7 || LA7_10 == DASH || LA7_10 == LETTER_A || LA7_10 == 100 || LA7_10 == PM || LA7_10 == WS) ) 
+                        if ( (LA7_10 == EOF || LA7_10 == AM || LA7_10 == DASH || LA7_10 == LETTER_A || LA7_10 == LETTER_P || LA7_10 == PM || LA7_10 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -690,13 +690,13 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 
                 }
                 break;
-            case 103:
+            case LONG_NUMBER:
             	{
                 switch ( input.LA(2) ) 
                 {
-                case 7:
+                case AM:
                 case LETTER_A:
-                case 100:
+                case LETTER_P:
                 case PM:
                 case WS:
                 	{
@@ -707,11 +707,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 	{
                     switch ( input.LA(3) ) 
                     {
-                    case 139:
+                    case ONE_DIGIT_NUMBER:
                     	{
                         int LA7_7 = input.LA(4);
                         
-                        if ( (LA7_7 == -1 || LA7_7 == 7 || LA7_7 == DASH || LA7_7 == LETTER_A || LA7_7 == 100 || LA7_7 == PM || LA7_7 == WS) ) 
+                        if ( (LA7_7 == EOF || LA7_7 == AM || LA7_7 == DASH || LA7_7 == LETTER_A || LA7_7 == LETTER_P || LA7_7 == PM || LA7_7 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -728,11 +728,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                         }
                         }
                         break;
-                    case 202:
+                    case TWO_DIGIT_NUMBER:
                     	{
                         int LA7_8 = input.LA(4);
                         
-                        if ( (LA7_8 == -1 || LA7_8 == 7 || LA7_8 == DASH || LA7_8 == LETTER_A || LA7_8 == 100 || LA7_8 == PM || LA7_8 == WS) ) 
+                        if ( (LA7_8 == EOF || LA7_8 == AM || LA7_8 == DASH || LA7_8 == LETTER_A || LA7_8 == LETTER_P || LA7_8 == PM || LA7_8 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -749,11 +749,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                         }
                         }
                         break;
-                    case 187:
+                    case THREE_DIGIT_NUMBER:
                     	{
                         int LA7_9 = input.LA(4);
                         
-                        if ( (LA7_9 == -1 || LA7_9 == 7 || LA7_9 == DASH || LA7_9 == LETTER_A || LA7_9 == 100 || LA7_9 == PM || LA7_9 == WS) ) 
+                        if ( (LA7_9 == EOF || LA7_9 == AM || LA7_9 == DASH || LA7_9 == LETTER_A || LA7_9 == LETTER_P || LA7_9 == PM || LA7_9 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -770,11 +770,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                         }
                         }
                         break;
-                    case 103:
+                    case LONG_NUMBER:
                     	{
                         int LA7_10 = input.LA(4);
                         
-                        if ( (LA7_10 == -1 || LA7_10 == 7 || LA7_10 == DASH || LA7_10 == LETTER_A || LA7_10 == 100 || LA7_10 == PM || LA7_10 == WS) ) 
+                        if ( (LA7_10 == EOF || LA7_10 == AM || LA7_10 == DASH || LA7_10 == LETTER_A || LA7_10 == LETTER_P || LA7_10 == PM || LA7_10 == WS) ) 
                         {
                             alt7 = 2;
                         }
@@ -846,7 +846,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
 
                     	
                     	int LA3_1 = input.LA(1);
-                    	if ( Number3 == 12 && (LA3_1 == 7 || LA3_1 == LETTER_A || LA3_1 == 100 || LA3_1 == PM) )
+                    	if ( Number3 == 12 && (LA3_1 == AM || LA3_1 == LETTER_A || LA3_1 == LETTER_P || LA3_1 == PM) )
                     	{
                     	    Number3 = 0;
                     	}
@@ -886,12 +886,12 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     	{
                     	    int LA4_1 = input.LA(2);
                     	    
-                    	    if ( (LA4_1 == 7 || LA4_1 == LETTER_A || LA4_1 == 100 || LA4_1 == PM) )
+                    	    if ( (LA4_1 == AM || LA4_1 == LETTER_A || LA4_1 == LETTER_P || LA4_1 == PM) )
                     	    {
                     	        alt4 = 1;
                     	    }
                     	}
-                    	else if ( (LA4_0 == 7 || LA4_0 == LETTER_A || LA4_0 == 100 || LA4_0 == PM) )
+                    	else if ( (LA4_0 == AM || LA4_0 == LETTER_A || LA4_0 == LETTER_P || LA4_0 == PM) )
                     	{
                     	    alt4 = 1;
                     	}
@@ -961,12 +961,12 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     	{
                     	    int LA6_1 = input.LA(2);
                     	    
-                    	    if ( (LA6_1 == 7 || LA6_1 == LETTER_A || LA6_1 == 100 || LA6_1 == PM) )
+                    	    if ( (LA6_1 == AM || LA6_1 == LETTER_A || LA6_1 == LETTER_P || LA6_1 == PM) )
                     	    {
                     	        alt6 = 1;
                     	    }
                     	}
-                    	else if ( (LA6_0 == 7 || LA6_0 == LETTER_A || LA6_0 == 100 || LA6_0 == PM) )
+                    	else if ( (LA6_0 == AM || LA6_0 == LETTER_A || LA6_0 == LETTER_P || LA6_0 == PM) )
                     	{
                     	    alt6 = 1;
                     	}
@@ -1039,13 +1039,13 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
             // token is an error, and the offset stays 0.
             switch ( input.LA(1) ) 
             {
-            case 7:
+            case AM:
             case LETTER_A:
             	{
                 alt9 = 1;
                 }
                 break;
-            case 100:
+            case LETTER_P:
             case PM:
             	{
                 alt9 = 2;

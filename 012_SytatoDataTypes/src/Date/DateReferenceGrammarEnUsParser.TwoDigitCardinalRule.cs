@@ -25,42 +25,42 @@ namespace Sytato.DataTypes.Date
 	    	    int state100 = 0;
 	    	    switch ( LA100_0 ) 
 	    	    {
-	    	    case 41:
-	    	    case 47:
-	    	    case 53:
-	    	    case 64:
-	    	    case 123:
-	    	    case 153:
-	    	    case 160:
-	    	    case 173:
-	    	    case 179:
-	    	    case 197:
+	    	    case EIGHTEEN:
+	    	    case ELEVEN:
+	    	    case FIFTEEN:
+	    	    case FOURTEEN:
+	    	    case NINETEEN:
+	    	    case SEVENTEEN:
+	    	    case SIXTEEN:
+	    	    case TEN:
+	    	    case THIRTEEN:
+	    	    case TWELVE:
 	    	    	{
 	    	        alt100 = 1;
 	    	        }
 	    	        break;
-	    	    case 200:
+	    	    case TWENTY:
 	    	        state100 = 2;
 	    	        break;
-	    	    case 183:
+	    	    case THIRTY:
 	    	        state100 = 3;
 	    	        break;
-	    	    case 62:
+	    	    case FORTY:
 	    	        state100 = 4;
 	    	        break;
-	    	    case 58:
+	    	    case FIFTY:
 	    	        state100 = 5;
 	    	        break;
-	    	    case 165:
+	    	    case SIXTY:
 	    	        state100 = 6;
 	    	        break;
-	    	    case 158:
+	    	    case SEVENTY:
 	    	        state100 = 7;
 	    	        break;
-	    	    case 46:
+	    	    case EIGHTY:
 	    	        state100 = 8;
 	    	        break;
-	    	    case 127:
+	    	    case NINETY:
 	    	        state100 = 9;
 	    	        break;
 	    	    default:
@@ -79,11 +79,11 @@ namespace Sytato.DataTypes.Date
 	    	        else if ( LA100_1 == DASH )
 	    	        {
 	    	            int LA100_2 = input.LA(3);
-	    	            if ( LA100_2 == 44 || LA100_2 == 56 || LA100_2 == 61 || LA100_2 == 74 || LA100_2 == 125 || LA100_2 == 156 || LA100_2 == 163 || LA100_2 == 174 || LA100_2 == 181 || LA100_2 == 185 || LA100_2 == TWENTIES )
+	    	            if ( LA100_2 == EIGHTIES || LA100_2 == FIFTIES || LA100_2 == FORTIES || LA100_2 == HUNDREDS || LA100_2 == NINETIES || LA100_2 == SEVENTIES || LA100_2 == SIXTIES || LA100_2 == TENS || LA100_2 == THIRTIES || LA100_2 == THOUSANDS || LA100_2 == TWENTIES )
 	    	            {
 	    	                alt100 = 3;
 	    	            }
-	    	            else if ( LA100_2 == 40 || LA100_2 == 60 || LA100_2 == 63 || LA100_2 == 122 || LA100_2 == 138 || LA100_2 == 152 || LA100_2 == 159 || LA100_2 == 186 || LA100_2 == TWO )
+	    	            else if ( LA100_2 == EIGHT || LA100_2 == FIVE || LA100_2 == FOUR || LA100_2 == NINE || LA100_2 == ONE || LA100_2 == SEVEN || LA100_2 == SIX || LA100_2 == THREE || LA100_2 == TWO )
 	    	            {
 	    	                alt100 = 2;
 	    	            }
@@ -98,9 +98,9 @@ namespace Sytato.DataTypes.Date
 	    	        else if ( LA100_1 == WS )
 	    	        {
 	    	            int LA100_3 = input.LA(3);
-	    	            if ( LA100_3 == 5 || LA100_3 == 25 || LA100_3 == 41 || LA100_3 == 44 || LA100_3 == 53 || LA100_3 == 56 || LA100_3 == 58
-	    	                || LA100_3 == 123 || LA100_3 == 125 || LA100_3 == 127 || LA100_3 == 153 || LA100_3 == 156 || LA100_3 == 158
-	    	                || LA100_3 == 160 || LA100_3 == 163 || LA100_3 == 165 || LA100_3 == 179 || LA100_3 == 181
+	    	            if ( LA100_3 == AD || LA100_3 == CE || LA100_3 == EIGHTEEN || LA100_3 == EIGHTIES || LA100_3 == FIFTEEN || LA100_3 == FIFTIES || LA100_3 == FIFTY
+	    	                || LA100_3 == NINETEEN || LA100_3 == NINETIES || LA100_3 == NINETY || LA100_3 == SEVENTEEN || LA100_3 == SEVENTIES || LA100_3 == SEVENTY
+	    	                || LA100_3 == SIXTEEN || LA100_3 == SIXTIES || LA100_3 == SIXTY || LA100_3 == THIRTEEN || LA100_3 == THIRTIES
 	    	                || (LA100_3 >= BC && LA100_3 <= BCE) || (LA100_3 >= EIGHTY && LA100_3 <= ELEVEN)
 	    	                || (LA100_3 >= FORTIES && LA100_3 <= FORTY) || LA100_3 == FOURTEEN
 	    	                || (LA100_3 >= HUNDRED && LA100_3 <= HUNDREDS) || (LA100_3 >= LETTER_A && LA100_3 <= LETTER_C)
@@ -109,7 +109,7 @@ namespace Sytato.DataTypes.Date
 	    	            {
 	    	                alt100 = 3;
 	    	            }
-	    	            else if ( LA100_3 == 40 || LA100_3 == 60 || LA100_3 == 63 || LA100_3 == 122 || LA100_3 == 138 || LA100_3 == 152 || LA100_3 == 159 || LA100_3 == 186 || LA100_3 == TWO )
+	    	            else if ( LA100_3 == EIGHT || LA100_3 == FIVE || LA100_3 == FOUR || LA100_3 == NINE || LA100_3 == ONE || LA100_3 == SEVEN || LA100_3 == SIX || LA100_3 == THREE || LA100_3 == TWO )
 	    	            {
 	    	                alt100 = 2;
 	    	            }

@@ -83,14 +83,14 @@ namespace Sytato.DataTypes.Date {
 
                         // The apostrophe is optional, so the forms with and without it both reach
                         // LETTER_S.
-                        if ( (LA107_0 == 9) ) {
+                        if ( (LA107_0 == APOSTROPHE) ) {
                             alt107 = 1;
                         }
                         switch (alt107) {
                             case 1 :
                                 // DateReferenceGrammarEnUs.g:238:24: '\\''
                                 {
-                                Match(input,9,Follow._APOSTROPHE_in_year2719); 
+                                Match(input,APOSTROPHE,Follow._APOSTROPHE_in_year2719); 
 
                                 }
                                 break;
@@ -135,14 +135,14 @@ namespace Sytato.DataTypes.Date {
                         int alt109 = 2;
                         int LA109_0 = input.LA(1);
 
-                        if ( (LA109_0 == 9) ) {
+                        if ( (LA109_0 == APOSTROPHE) ) {
                             alt109 = 1;
                         }
                         switch (alt109) {
                             case 1 :
                                 // DateReferenceGrammarEnUs.g:245:24: '\\''
                                 {
-                                Match(input,9,Follow._APOSTROPHE_in_year2748); 
+                                Match(input,APOSTROPHE,Follow._APOSTROPHE_in_year2748); 
 
                                 }
                                 break;
@@ -186,14 +186,14 @@ namespace Sytato.DataTypes.Date {
                         int alt111_0 = 2;
                         int LA111_0 = input.LA(1);
 
-                        if ( (LA111_0 == 9) ) {
+                        if ( (LA111_0 == APOSTROPHE) ) {
                             alt111_0 = 1;
                         }
                         switch (alt111_0) {
                             case 1 :
                                 // DateReferenceGrammarEnUs.g:252:24: '\\''
                                 {
-                                Match(input,9,Follow._APOSTROPHE_in_year2777); 
+                                Match(input,APOSTROPHE,Follow._APOSTROPHE_in_year2777); 
 
                                 }
                                 break;
@@ -370,10 +370,10 @@ namespace Sytato.DataTypes.Date {
                 // The first token alone picks the branch. The first set covers modifier words and
                 // year starts, and the second set covers the tokens that begin specific_time. Any
                 // other token throws, and the rule returns null.
-                if ( ((LA115_0 >= 4 && LA115_0 <= 6) || LA115_0 == APPROXIMATELY || (LA115_0 >= AROUND && LA115_0 <= AT) || LA115_0 == 21 || LA115_0 == CA || LA115_0 == 25 || (LA115_0 >= CIRCA && LA115_0 <= CLOSE) || (LA115_0 >= EARLY && LA115_0 <= EIGHTEEN) || LA115_0 == EIGHTIES || (LA115_0 >= EIGHTY && LA115_0 <= ELEVEN) || LA115_0 == END || LA115_0 == 53 || LA115_0 == 56 || LA115_0 == 58 || (LA115_0 >= 60 && LA115_0 <= FOURTEEN) || LA115_0 == HUNDRED || (LA115_0 >= LATE && LA115_0 <= LATER) || LA115_0 == 88 || LA115_0 == LETTER_C || (LA115_0 >= MID && LA115_0 <= MIDDLE) || (LA115_0 >= NEAR && LA115_0 <= NINETEEN) || LA115_0 == 125 || LA115_0 == 127 || LA115_0 == 138 || (LA115_0 >= SEVEN && LA115_0 <= SEVENTEEN) || LA115_0 == SEVENTIES || (LA115_0 >= SEVENTY && LA115_0 <= SIXTEEN) || LA115_0 == 163 || LA115_0 == 165 || (LA115_0 >= TEN && LA115_0 <= TENS) || LA115_0 == THE || LA115_0 == 179 || LA115_0 == 181 || (LA115_0 >= THIRTY && LA115_0 <= THOUSAND) || LA115_0 == THREE || (LA115_0 >= TOWARD && LA115_0 <= TOWARDS) || (LA115_0 >= TWELVE && LA115_0 <= TWENTIES) || (LA115_0 >= TWENTY && LA115_0 <= TWO) || LA115_0 == VERY) ) {
+                if ( ((LA115_0 >= ABOUT && LA115_0 <= AFTER) || LA115_0 == APPROXIMATELY || (LA115_0 >= AROUND && LA115_0 <= AT) || LA115_0 == BEGINNING || LA115_0 == CA || LA115_0 == CE || (LA115_0 >= CIRCA && LA115_0 <= CLOSE) || (LA115_0 >= EARLY && LA115_0 <= EIGHTEEN) || LA115_0 == EIGHTIES || (LA115_0 >= EIGHTY && LA115_0 <= ELEVEN) || LA115_0 == END || LA115_0 == FIFTEEN || LA115_0 == FIFTIES || LA115_0 == FIFTY || (LA115_0 >= FIVE && LA115_0 <= FOURTEEN) || LA115_0 == HUNDRED || (LA115_0 >= LATE && LA115_0 <= LATER) || LA115_0 == LETTER_A || LA115_0 == LETTER_C || (LA115_0 >= MID && LA115_0 <= MIDDLE) || (LA115_0 >= NEAR && LA115_0 <= NINETEEN) || LA115_0 == NINETIES || LA115_0 == NINETY || LA115_0 == ONE || (LA115_0 >= SEVEN && LA115_0 <= SEVENTEEN) || LA115_0 == SEVENTIES || (LA115_0 >= SEVENTY && LA115_0 <= SIXTEEN) || LA115_0 == SIXTIES || LA115_0 == SIXTY || (LA115_0 >= TEN && LA115_0 <= TENS) || LA115_0 == THE || LA115_0 == THIRTEEN || LA115_0 == THIRTIES || (LA115_0 >= THIRTY && LA115_0 <= THOUSAND) || LA115_0 == THREE || (LA115_0 >= TOWARD && LA115_0 <= TOWARDS) || (LA115_0 >= TWELVE && LA115_0 <= TWENTIES) || (LA115_0 >= TWENTY && LA115_0 <= TWO) || LA115_0 == VERY) ) {
                     alt115 = 1;
                 }
-                else if ( (LA115_0 == 103 || LA115_0 == 139 || LA115_0 == 187 || LA115_0 == TWO_DIGIT_NUMBER) ) {
+                else if ( (LA115_0 == LONG_NUMBER || LA115_0 == ONE_DIGIT_NUMBER || LA115_0 == THREE_DIGIT_NUMBER || LA115_0 == TWO_DIGIT_NUMBER) ) {
                     alt115 = 2;
                 }
                 else {
@@ -390,7 +390,7 @@ namespace Sytato.DataTypes.Date {
                         int alt114_1 = 2;
                         int LA114_1 = input.LA(1);
 
-                        if ( (LA114_1 == 4 || LA114_1 == 6 || LA114_1 == APPROXIMATELY || (LA114_1 >= AROUND && LA114_1 <= AT) || LA114_1 == 21 || LA114_1 == CA || (LA114_1 >= CIRCA && LA114_1 <= CLOSE) || LA114_1 == EARLY || LA114_1 == END || (LA114_1 >= LATE && LA114_1 <= LATER) || (LA114_1 >= MID && LA114_1 <= MIDDLE) || LA114_1 == NEAR || (LA114_1 >= TOWARD && LA114_1 <= TOWARDS) || LA114_1 == VERY) ) {
+                        if ( (LA114_1 == ABOUT || LA114_1 == AFTER || LA114_1 == APPROXIMATELY || (LA114_1 >= AROUND && LA114_1 <= AT) || LA114_1 == BEGINNING || LA114_1 == CA || (LA114_1 >= CIRCA && LA114_1 <= CLOSE) || LA114_1 == EARLY || LA114_1 == END || (LA114_1 >= LATE && LA114_1 <= LATER) || (LA114_1 >= MID && LA114_1 <= MIDDLE) || LA114_1 == NEAR || (LA114_1 >= TOWARD && LA114_1 <= TOWARDS) || LA114_1 == VERY) ) {
                             alt114_1 = 1;
                         }
                         else if ( (LA114_1 == THE) ) {
@@ -403,7 +403,7 @@ namespace Sytato.DataTypes.Date {
                             if ( (LA114_2 == WS) ) {
                                 int LA114_5 = input.LA(3);
 
-                                if ( (LA114_5 == 21 || LA114_5 == CLOSE || LA114_5 == EARLY || LA114_5 == END || (LA114_5 >= LATE && LA114_5 <= LATER) || (LA114_5 >= MID && LA114_5 <= MIDDLE)) ) {
+                                if ( (LA114_5 == BEGINNING || LA114_5 == CLOSE || LA114_5 == EARLY || LA114_5 == END || (LA114_5 >= LATE && LA114_5 <= LATER) || (LA114_5 >= MID && LA114_5 <= MIDDLE)) ) {
                                     alt114_1 = 1;
                                 }
                             }
@@ -422,7 +422,7 @@ namespace Sytato.DataTypes.Date {
                                 if ( (LA114_6 == WS) ) {
                                     int LA114_8 = input.LA(4);
 
-                                    if ( (LA114_8 == AD || LA114_8 == 25 || (LA114_8 >= EIGHT && LA114_8 <= EIGHTEEN) || LA114_8 == EIGHTIES || (LA114_8 >= EIGHTY && LA114_8 <= ELEVEN) || LA114_8 == 53 || LA114_8 == 56 || LA114_8 == 58 || (LA114_8 >= 60 && LA114_8 <= FOURTEEN) || LA114_8 == HUNDRED || LA114_8 == 88 || LA114_8 == LETTER_C || (LA114_8 >= NINE && LA114_8 <= NINETEEN) || LA114_8 == 125 || LA114_8 == 127 || LA114_8 == 138 || (LA114_8 >= SEVEN && LA114_8 <= SEVENTEEN) || LA114_8 == SEVENTIES || (LA114_8 >= SEVENTY && LA114_8 <= SIXTEEN) || LA114_8 == 163 || LA114_8 == 165 || (LA114_8 >= TEN && LA114_8 <= TENS) || LA114_8 == THE || LA114_8 == 179 || LA114_8 == 181 || (LA114_8 >= THIRTY && LA114_8 <= THOUSAND) || LA114_8 == THREE || (LA114_8 >= TWELVE && LA114_8 <= TWENTIES) || (LA114_8 >= TWENTY && LA114_8 <= TWO)) ) {
+                                    if ( (LA114_8 == AD || LA114_8 == CE || (LA114_8 >= EIGHT && LA114_8 <= EIGHTEEN) || LA114_8 == EIGHTIES || (LA114_8 >= EIGHTY && LA114_8 <= ELEVEN) || LA114_8 == FIFTEEN || LA114_8 == FIFTIES || LA114_8 == FIFTY || (LA114_8 >= FIVE && LA114_8 <= FOURTEEN) || LA114_8 == HUNDRED || LA114_8 == LETTER_A || LA114_8 == LETTER_C || (LA114_8 >= NINE && LA114_8 <= NINETEEN) || LA114_8 == NINETIES || LA114_8 == NINETY || LA114_8 == ONE || (LA114_8 >= SEVEN && LA114_8 <= SEVENTEEN) || LA114_8 == SEVENTIES || (LA114_8 >= SEVENTY && LA114_8 <= SIXTEEN) || LA114_8 == SIXTIES || LA114_8 == SIXTY || (LA114_8 >= TEN && LA114_8 <= TENS) || LA114_8 == THE || LA114_8 == THIRTEEN || LA114_8 == THIRTIES || (LA114_8 >= THIRTY && LA114_8 <= THOUSAND) || LA114_8 == THREE || (LA114_8 >= TWELVE && LA114_8 <= TWENTIES) || (LA114_8 >= TWENTY && LA114_8 <= TWO)) ) {
                                         alt114_1 = 1;
                                     }
                                 }
@@ -818,10 +818,10 @@ namespace Sytato.DataTypes.Date {
 
                 // When a decade token comes first there is no leading cardinal, and the value of
                 // tens_decade is returned as it is.
-                if ( (LA123_0 == EIGHTIES || LA123_0 == 56 || LA123_0 == 61 || LA123_0 == 125 || LA123_0 == SEVENTIES || LA123_0 == 163 || LA123_0 == TENS || LA123_0 == 181 || LA123_0 == TWENTIES) ) {
+                if ( (LA123_0 == EIGHTIES || LA123_0 == FIFTIES || LA123_0 == FORTIES || LA123_0 == NINETIES || LA123_0 == SEVENTIES || LA123_0 == SIXTIES || LA123_0 == TENS || LA123_0 == THIRTIES || LA123_0 == TWENTIES) ) {
                     alt123 = 1;
                 }
-                else if ( ((LA123_0 >= EIGHT && LA123_0 <= EIGHTEEN) || (LA123_0 >= EIGHTY && LA123_0 <= ELEVEN) || LA123_0 == 53 || LA123_0 == 58 || LA123_0 == 60 || (LA123_0 >= FORTY && LA123_0 <= FOURTEEN) || (LA123_0 >= NINE && LA123_0 <= NINETEEN) || LA123_0 == 127 || LA123_0 == 138 || (LA123_0 >= SEVEN && LA123_0 <= SEVENTEEN) || (LA123_0 >= SEVENTY && LA123_0 <= SIXTEEN) || LA123_0 == 165 || LA123_0 == TEN || LA123_0 == 179 || LA123_0 == THIRTY || LA123_0 == THREE || LA123_0 == TWELVE || (LA123_0 >= TWENTY && LA123_0 <= TWO)) ) {
+                else if ( ((LA123_0 >= EIGHT && LA123_0 <= EIGHTEEN) || (LA123_0 >= EIGHTY && LA123_0 <= ELEVEN) || LA123_0 == FIFTEEN || LA123_0 == FIFTY || LA123_0 == FIVE || (LA123_0 >= FORTY && LA123_0 <= FOURTEEN) || (LA123_0 >= NINE && LA123_0 <= NINETEEN) || LA123_0 == NINETY || LA123_0 == ONE || (LA123_0 >= SEVEN && LA123_0 <= SEVENTEEN) || (LA123_0 >= SEVENTY && LA123_0 <= SIXTEEN) || LA123_0 == SIXTY || LA123_0 == TEN || LA123_0 == THIRTEEN || LA123_0 == THIRTY || LA123_0 == THREE || LA123_0 == TWELVE || (LA123_0 >= TWENTY && LA123_0 <= TWO)) ) {
                     alt123 = 2;
                 }
                 else {
@@ -861,7 +861,7 @@ namespace Sytato.DataTypes.Date {
                             if ( (LA122_1 == HUNDRED) ) {
                                 alt122 = 3;
                             }
-                            else if ( (LA122_1 == EIGHTIES || LA122_1 == 56 || LA122_1 == 61 || LA122_1 == 125 || LA122_1 == SEVENTIES || LA122_1 == 163 || LA122_1 == TENS || LA122_1 == 181 || LA122_1 == TWENTIES) ) {
+                            else if ( (LA122_1 == EIGHTIES || LA122_1 == FIFTIES || LA122_1 == FORTIES || LA122_1 == NINETIES || LA122_1 == SEVENTIES || LA122_1 == SIXTIES || LA122_1 == TENS || LA122_1 == THIRTIES || LA122_1 == TWENTIES) ) {
                                 alt122 = 1;
                             }
                             else {
