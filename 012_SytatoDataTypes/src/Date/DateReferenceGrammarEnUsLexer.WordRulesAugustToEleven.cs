@@ -6,14 +6,14 @@ namespace Sytato.DataTypes.Date {
 			int type = AUGUST;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt22 = 3;
-			int LA22_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA22_0 = input.LA(1);
 			if ( (LA22_0 == LETTER_L) )
 			{
 				alt22 = 1;
 			}
 			else if ( (LA22_0 == FOURTEENTH) )
 			{
-				var LA22_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA22_2 = input.LA(2);
 				if ( (LA22_2 == ML) )
 				{
 					alt22 = 2;
@@ -63,14 +63,14 @@ namespace Sytato.DataTypes.Date {
 			int type = AUSTRAL;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt23 = 3;
-			int LA23_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA23_0 = input.LA(1);
 			if ( (LA23_0 == LETTER_L) )
 			{
 				alt23 = 1;
 			}
 			else if ( (LA23_0 == FOURTEENTH) )
 			{
-				var LA23_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA23_2 = input.LA(2);
 				if ( (LA23_2 == ML) )
 				{
 					alt23 = 2;
@@ -120,14 +120,14 @@ namespace Sytato.DataTypes.Date {
 			int type = AUTUMN;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt24 = 3;
-			int LA24_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA24_0 = input.LA(1);
 			if ( (LA24_0 == LETTER_L) )
 			{
 				alt24 = 1;
 			}
 			else if ( (LA24_0 == FOURTEENTH) )
 			{
-				var LA24_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA24_2 = input.LA(2);
 				if ( (LA24_2 == ML) )
 				{
 					alt24 = 2;
@@ -177,14 +177,14 @@ namespace Sytato.DataTypes.Date {
 			int type = BC;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt25 = 3;
-			int LA25_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA25_0 = input.LA(1);
 			if ( (LA25_0 == LETTER_M) )
 			{
 				alt25 = 1;
 			}
 			else if ( (LA25_0 == FOURTH) )
 			{
-				var LA25_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA25_2 = input.LA(2);
 				if ( (LA25_2 == LETTER_N) )
 				{
 					alt25 = 2;
@@ -234,14 +234,14 @@ namespace Sytato.DataTypes.Date {
 			int type = BCE;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt26 = 3;
-			int LA26_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA26_0 = input.LA(1);
 			if ( (LA26_0 == LETTER_M) )
 			{
 				alt26 = 1;
 			}
 			else if ( (LA26_0 == FOURTH) )
 			{
-				var LA26_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA26_2 = input.LA(2);
 				if ( (LA26_2 == LETTER_N) )
 				{
 					alt26 = 2;
@@ -291,14 +291,14 @@ namespace Sytato.DataTypes.Date {
 			int type = BEGINNING;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt27 = 3;
-			int LA27_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA27_0 = input.LA(1);
 			if ( (LA27_0 == LETTER_M) )
 			{
 				alt27 = 1;
 			}
 			else if ( (LA27_0 == FOURTH) )
 			{
-				var LA27_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA27_2 = input.LA(2);
 				if ( (LA27_2 == LETTER_Q) )
 				{
 					alt27 = 2;
@@ -348,14 +348,14 @@ namespace Sytato.DataTypes.Date {
 			int type = BETWEEN;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt28 = 3;
-			int LA28_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA28_0 = input.LA(1);
 			if ( (LA28_0 == LETTER_M) )
 			{
 				alt28 = 1;
 			}
 			else if ( (LA28_0 == FOURTH) )
 			{
-				var LA28_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA28_2 = input.LA(2);
 				if ( (LA28_2 == LETTER_Q) )
 				{
 					alt28 = 2;
@@ -405,14 +405,14 @@ namespace Sytato.DataTypes.Date {
 			int type = CA;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt29 = 3;
-			int LA29_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA29_0 = input.LA(1);
 			if ( (LA29_0 == LETTER_N) )
 			{
 				alt29 = 1;
 			}
 			else if ( (LA29_0 == FOURTIETH) )
 			{
-				var LA29_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA29_2 = input.LA(2);
 				if ( (LA29_2 == LETTER_L) )
 				{
 					alt29 = 2;
@@ -462,14 +462,14 @@ namespace Sytato.DataTypes.Date {
 			int type = CE;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt30 = 3;
-			int LA30_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA30_0 = input.LA(1);
 			if ( (LA30_0 == LETTER_N) )
 			{
 				alt30 = 1;
 			}
 			else if ( (LA30_0 == FOURTIETH) )
 			{
-				var LA30_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA30_2 = input.LA(2);
 				if ( (LA30_2 == LETTER_Q) )
 				{
 					alt30 = 2;
@@ -519,14 +519,14 @@ namespace Sytato.DataTypes.Date {
 			int type = CENT;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt31 = 3;
-			int LA31_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA31_0 = input.LA(1);
 			if ( (LA31_0 == LETTER_N) )
 			{
 				alt31 = 1;
 			}
 			else if ( (LA31_0 == FOURTIETH) )
 			{
-				var LA31_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA31_2 = input.LA(2);
 				if ( (LA31_2 == LETTER_Q) )
 				{
 					alt31 = 2;
@@ -576,14 +576,14 @@ namespace Sytato.DataTypes.Date {
 			int type = CENTS;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt32 = 3;
-			int LA32_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA32_0 = input.LA(1);
 			if ( (LA32_0 == LETTER_N) )
 			{
 				alt32 = 1;
 			}
 			else if ( (LA32_0 == FOURTIETH) )
 			{
-				var LA32_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA32_2 = input.LA(2);
 				if ( (LA32_2 == LETTER_Q) )
 				{
 					alt32 = 2;
@@ -633,14 +633,14 @@ namespace Sytato.DataTypes.Date {
 			int type = CENTURIES;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt33 = 3;
-			int LA33_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA33_0 = input.LA(1);
 			if ( (LA33_0 == LETTER_N) )
 			{
 				alt33 = 1;
 			}
 			else if ( (LA33_0 == FOURTIETH) )
 			{
-				var LA33_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA33_2 = input.LA(2);
 				if ( (LA33_2 == LETTER_Q) )
 				{
 					alt33 = 2;
@@ -690,14 +690,14 @@ namespace Sytato.DataTypes.Date {
 			int type = CENTURY;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt34 = 3;
-			int LA34_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA34_0 = input.LA(1);
 			if ( (LA34_0 == LETTER_N) )
 			{
 				alt34 = 1;
 			}
 			else if ( (LA34_0 == FOURTIETH) )
 			{
-				var LA34_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA34_2 = input.LA(2);
 				if ( (LA34_2 == LETTER_Q) )
 				{
 					alt34 = 2;
@@ -747,14 +747,14 @@ namespace Sytato.DataTypes.Date {
 			int type = CIRCA;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt35 = 3;
-			int LA35_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA35_0 = input.LA(1);
 			if ( (LA35_0 == LETTER_N) )
 			{
 				alt35 = 1;
 			}
 			else if ( (LA35_0 == FOURTIETH) )
 			{
-				var LA35_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA35_2 = input.LA(2);
 				if ( (LA35_2 == MAR) )
 				{
 					alt35 = 2;
@@ -804,14 +804,14 @@ namespace Sytato.DataTypes.Date {
 			int type = CLOSE;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt36 = 3;
-			int LA36_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA36_0 = input.LA(1);
 			if ( (LA36_0 == LETTER_N) )
 			{
 				alt36 = 1;
 			}
 			else if ( (LA36_0 == FOURTIETH) )
 			{
-				var LA36_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA36_2 = input.LA(2);
 				if ( (LA36_2 == MID) )
 				{
 					alt36 = 2;
@@ -861,14 +861,14 @@ namespace Sytato.DataTypes.Date {
 			int type = DEC;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt37 = 3;
-			int LA37_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA37_0 = input.LA(1);
 			if ( (LA37_0 == LETTER_P) )
 			{
 				alt37 = 1;
 			}
 			else if ( (LA37_0 == FRI) )
 			{
-				var LA37_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA37_2 = input.LA(2);
 				if ( (LA37_2 == LETTER_Q) )
 				{
 					alt37 = 2;
@@ -918,14 +918,14 @@ namespace Sytato.DataTypes.Date {
 			int type = DECADE;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt38 = 3;
-			int LA38_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA38_0 = input.LA(1);
 			if ( (LA38_0 == LETTER_P) )
 			{
 				alt38 = 1;
 			}
 			else if ( (LA38_0 == FRI) )
 			{
-				var LA38_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA38_2 = input.LA(2);
 				if ( (LA38_2 == LETTER_Q) )
 				{
 					alt38 = 2;
@@ -975,14 +975,14 @@ namespace Sytato.DataTypes.Date {
 			int type = DECEMBER;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt39 = 3;
-			int LA39_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA39_0 = input.LA(1);
 			if ( (LA39_0 == LETTER_P) )
 			{
 				alt39 = 1;
 			}
 			else if ( (LA39_0 == FRI) )
 			{
-				var LA39_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA39_2 = input.LA(2);
 				if ( (LA39_2 == LETTER_Q) )
 				{
 					alt39 = 2;
@@ -1032,14 +1032,14 @@ namespace Sytato.DataTypes.Date {
 			int type = EARLY;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt40 = 3;
-			int LA40_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA40_0 = input.LA(1);
 			if ( (LA40_0 == LETTER_Q) )
 			{
 				alt40 = 1;
 			}
 			else if ( (LA40_0 == FRIDAY) )
 			{
-				var LA40_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA40_2 = input.LA(2);
 				if ( (LA40_2 == LETTER_L) )
 				{
 					alt40 = 2;
@@ -1089,14 +1089,14 @@ namespace Sytato.DataTypes.Date {
 			int type = EIGHT;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt41 = 3;
-			int LA41_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA41_0 = input.LA(1);
 			if ( (LA41_0 == LETTER_Q) )
 			{
 				alt41 = 1;
 			}
 			else if ( (LA41_0 == FRIDAY) )
 			{
-				var LA41_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA41_2 = input.LA(2);
 				if ( (LA41_2 == MAR) )
 				{
 					alt41 = 2;
@@ -1146,14 +1146,14 @@ namespace Sytato.DataTypes.Date {
 			int type = EIGHTEEN;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt42 = 3;
-			int LA42_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA42_0 = input.LA(1);
 			if ( (LA42_0 == LETTER_Q) )
 			{
 				alt42 = 1;
 			}
 			else if ( (LA42_0 == FRIDAY) )
 			{
-				var LA42_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA42_2 = input.LA(2);
 				if ( (LA42_2 == MAR) )
 				{
 					alt42 = 2;
@@ -1203,14 +1203,14 @@ namespace Sytato.DataTypes.Date {
 			int type = EIGHTEENTH;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt43 = 3;
-			int LA43_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA43_0 = input.LA(1);
 			if ( (LA43_0 == LETTER_Q) )
 			{
 				alt43 = 1;
 			}
 			else if ( (LA43_0 == FRIDAY) )
 			{
-				var LA43_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA43_2 = input.LA(2);
 				if ( (LA43_2 == MAR) )
 				{
 					alt43 = 2;
@@ -1260,14 +1260,14 @@ namespace Sytato.DataTypes.Date {
 			int type = EIGHTH;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt44 = 3;
-			int LA44_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA44_0 = input.LA(1);
 			if ( (LA44_0 == LETTER_Q) )
 			{
 				alt44 = 1;
 			}
 			else if ( (LA44_0 == FRIDAY) )
 			{
-				var LA44_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA44_2 = input.LA(2);
 				if ( (LA44_2 == MAR) )
 				{
 					alt44 = 2;
@@ -1317,14 +1317,14 @@ namespace Sytato.DataTypes.Date {
 			int type = EIGHTIES;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt45 = 3;
-			int LA45_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA45_0 = input.LA(1);
 			if ( (LA45_0 == LETTER_Q) )
 			{
 				alt45 = 1;
 			}
 			else if ( (LA45_0 == FRIDAY) )
 			{
-				var LA45_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA45_2 = input.LA(2);
 				if ( (LA45_2 == MAR) )
 				{
 					alt45 = 2;
@@ -1374,14 +1374,14 @@ namespace Sytato.DataTypes.Date {
 			int type = EIGHTIETH;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt46 = 3;
-			int LA46_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA46_0 = input.LA(1);
 			if ( (LA46_0 == LETTER_Q) )
 			{
 				alt46 = 1;
 			}
 			else if ( (LA46_0 == FRIDAY) )
 			{
-				var LA46_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA46_2 = input.LA(2);
 				if ( (LA46_2 == MAR) )
 				{
 					alt46 = 2;
@@ -1431,14 +1431,14 @@ namespace Sytato.DataTypes.Date {
 			int type = EIGHTY;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt47 = 3;
-			int LA47_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA47_0 = input.LA(1);
 			if ( (LA47_0 == LETTER_Q) )
 			{
 				alt47 = 1;
 			}
 			else if ( (LA47_0 == FRIDAY) )
 			{
-				var LA47_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA47_2 = input.LA(2);
 				if ( (LA47_2 == MAR) )
 				{
 					alt47 = 2;
@@ -1488,14 +1488,14 @@ namespace Sytato.DataTypes.Date {
 			int type = ELEVEN;
 			int channel = DEFAULT_TOKEN_CHANNEL;
 			var alt48 = 3;
-			int LA48_0 = ((global::Antlr.Runtime.IIntStream) input).LA(1);
+			int LA48_0 = input.LA(1);
 			if ( (LA48_0 == LETTER_Q) )
 			{
 				alt48 = 1;
 			}
 			else if ( (LA48_0 == FRIDAY) )
 			{
-				var LA48_2 = ((global::Antlr.Runtime.IIntStream) input).LA(2);
+				var LA48_2 = input.LA(2);
 				if ( (LA48_2 == MID) )
 				{
 					alt48 = 2;

@@ -39,7 +39,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
             {
             	// The lookahead token is captured before Consume, because after Consume LT(1)
             	// points at the following token and its text would be lost.
-            	t = (IToken)input.LT(1);
+            	t = input.LT(1);
             	// The leading group may be one, two or three digits. Every group after a comma
             	// must be a THREE_DIGIT_NUMBER token.
             	if (input.LA(1) == ONE_DIGIT_NUMBER || input.LA(1) == THREE_DIGIT_NUMBER || input.LA(1) == TWO_DIGIT_NUMBER) 

@@ -770,7 +770,7 @@ namespace Sytato.DataTypes.Date
 									// Both days are widened from int to long. This matches the
 									// ordinal-based call so one builder covers "June 3-5, 1650"
 									// and "the 3rd to 5th June 1650".
-									result = DateReferenceParserUtility.TryCreateDayRange((long)m6, (long)m7, m5, year, date_stack.Peek().context);
+									result = DateReferenceParserUtility.TryCreateDayRange(m6, m7, m5, year, date_stack.Peek().context);
 									break;
 								case 12:
 									int alt24 = 2;
@@ -805,7 +805,7 @@ namespace Sytato.DataTypes.Date
 									this.PopFollow();
 									// This has the same conversion as alternative 11, here for the
 									// "the 3rd and 5th June 1650" form.
-									result = DateReferenceParserUtility.TryCreateDayRange((long)m6, (long)m7, m5, year, date_stack.Peek().context);
+									result = DateReferenceParserUtility.TryCreateDayRange(m6, m7, m5, year, date_stack.Peek().context);
 									break;
 								case 13:
 								{

@@ -13,13 +13,13 @@ namespace Sytato.DataTypes.Date {
             long n = 0L;
             try {
                 int alt2=2;
-                switch (((Antlr.Runtime.IIntStream)input).LA(1)) {
+                switch (input.LA(1)) {
                 case ONE_DIGIT_NUMBER:
                     {
                     // A numeral alone is ambiguous. Followed by WS, COMMA, SLASH or DASH it is
                     // read as a plain number, as in "4, "; followed by TH or one of the other
                     // listed tokens it is read as an ordinal, as in "4th".
-                    int cnt1 = ((Antlr.Runtime.IIntStream)input).LA(2);
+                    int cnt1 = input.LA(2);
                     switch (cnt1) {
                     case WS:
                     case COMMA:
@@ -35,7 +35,7 @@ namespace Sytato.DataTypes.Date {
                         break;
                     default:
                         Antlr.Runtime.NoViableAltException nvae_d2s1 =
-                            new Antlr.Runtime.NoViableAltException("", 66, 1, (Antlr.Runtime.IIntStream)input, 2);
+                            new Antlr.Runtime.NoViableAltException("", 66, 1, input, 2);
 
                         throw nvae_d2s1;
                     }
@@ -89,7 +89,7 @@ namespace Sytato.DataTypes.Date {
                 case TWO_DIGIT_NUMBER:
                     {
                     int cnt2 =
-                        ((Antlr.Runtime.IIntStream)input).LA(2);
+                        input.LA(2);
                     switch (cnt2) {
                     case WS:
                     case COMMA:
@@ -105,7 +105,7 @@ namespace Sytato.DataTypes.Date {
                         break;
                     default:
                         Antlr.Runtime.NoViableAltException nvae_d2s2 =
-                            new Antlr.Runtime.NoViableAltException("", 66, 2, (Antlr.Runtime.IIntStream)input, 2);
+                            new Antlr.Runtime.NoViableAltException("", 66, 2, input, 2);
 
                         throw nvae_d2s2;
                     }
@@ -114,7 +114,7 @@ namespace Sytato.DataTypes.Date {
                 case THREE_DIGIT_NUMBER:
                     {
                     int cnt3 =
-                        ((Antlr.Runtime.IIntStream)input).LA(2);
+                        input.LA(2);
                     switch (cnt3) {
                     case WS:
                     case COMMA:
@@ -130,7 +130,7 @@ namespace Sytato.DataTypes.Date {
                         break;
                     default:
                         Antlr.Runtime.NoViableAltException nvae_d2s3 =
-                            new Antlr.Runtime.NoViableAltException("", 66, 3, (Antlr.Runtime.IIntStream)input, 2);
+                            new Antlr.Runtime.NoViableAltException("", 66, 3, input, 2);
 
                         throw nvae_d2s3;
                     }
@@ -139,7 +139,7 @@ namespace Sytato.DataTypes.Date {
                 case LONG_NUMBER:
                     {
                     int cnt4 =
-                        ((Antlr.Runtime.IIntStream)input).LA(2);
+                        input.LA(2);
                     switch (cnt4) {
                     case WS:
                     case COMMA:
@@ -155,7 +155,7 @@ namespace Sytato.DataTypes.Date {
                         break;
                     default:
                         Antlr.Runtime.NoViableAltException nvae_d2s4 =
-                            new Antlr.Runtime.NoViableAltException("", 66, 4, (Antlr.Runtime.IIntStream)input, 2);
+                            new Antlr.Runtime.NoViableAltException("", 66, 4, input, 2);
 
                         throw nvae_d2s4;
                     }
@@ -164,7 +164,7 @@ namespace Sytato.DataTypes.Date {
                 // No other first token can start a day of the month.
                 default:
                     Antlr.Runtime.NoViableAltException nvae_d2s0 =
-                        new Antlr.Runtime.NoViableAltException("", 66, 0, (Antlr.Runtime.IIntStream)input, 1);
+                        new Antlr.Runtime.NoViableAltException("", 66, 0, input, 1);
 
                     throw nvae_d2s0;
                 }
@@ -212,7 +212,7 @@ namespace Sytato.DataTypes.Date {
             DateReferenceModifier op2 = DateReferenceModifier.None;
             try {
                 int alt4=2;
-                switch (((Antlr.Runtime.IIntStream)input).LA(1)) {
+                switch (input.LA(1)) {
                 case ABOUT:
                 case AFTER:
                 case APPROXIMATELY:
@@ -241,11 +241,11 @@ namespace Sytato.DataTypes.Date {
                 case THE:
                     {
                     int cnt3 =
-                        ((Antlr.Runtime.IIntStream)input).LA(2);
+                        input.LA(2);
                     // THE must be followed by WS, otherwise no alternative fits.
                     if ( (cnt3==WS) ) {
                         int cnt456 =
-                            ((Antlr.Runtime.IIntStream)input).LA(3);
+                            input.LA(3);
                         // After "the " only this subset of the bare modifier tokens is accepted.
                         // CA and the other tokens listed for the bare case fail here.
                         switch (cnt456) {
@@ -263,7 +263,7 @@ namespace Sytato.DataTypes.Date {
                         case MID:
                             {
                             int cnt4 =
-                                ((Antlr.Runtime.IIntStream)input).LA(4);
+                                input.LA(4);
                             // "the mid-" selects the adjacent form and "the mid " the spaced form.
                             // Anything else after MID is an error.
                             switch (cnt4) {
@@ -279,7 +279,7 @@ namespace Sytato.DataTypes.Date {
                                 break;
                             default:
                                 Antlr.Runtime.NoViableAltException nvae_d4s3 =
-                                    new Antlr.Runtime.NoViableAltException("", 67, 2, (Antlr.Runtime.IIntStream)input, 4);
+                                    new Antlr.Runtime.NoViableAltException("", 67, 2, input, 4);
 
                                 throw nvae_d4s3;
                             }
@@ -287,13 +287,13 @@ namespace Sytato.DataTypes.Date {
                             break;
                         default:
                             Antlr.Runtime.NoViableAltException nvae_d4s4 =
-                                new Antlr.Runtime.NoViableAltException("", 67, 4, (Antlr.Runtime.IIntStream)input, 3);
+                                new Antlr.Runtime.NoViableAltException("", 67, 4, input, 3);
 
                             throw nvae_d4s4;
                         }
                     } else {
                         Antlr.Runtime.NoViableAltException nvae_d4s1 =
-                            new Antlr.Runtime.NoViableAltException("", 67, 1, (Antlr.Runtime.IIntStream)input, 2);
+                            new Antlr.Runtime.NoViableAltException("", 67, 1, input, 2);
 
                         throw nvae_d4s1;
                     }
@@ -302,7 +302,7 @@ namespace Sytato.DataTypes.Date {
                 case MID:
                     {
                     int cnt5 =
-                        ((Antlr.Runtime.IIntStream)input).LA(2);
+                        input.LA(2);
                     // Same DASH versus WS test as above, without the leading THE.
                     switch (cnt5) {
                     case DASH:
@@ -317,7 +317,7 @@ namespace Sytato.DataTypes.Date {
                         break;
                     default:
                         Antlr.Runtime.NoViableAltException nvae_d4s2 =
-                            new Antlr.Runtime.NoViableAltException("", 67, 2, (Antlr.Runtime.IIntStream)input, 2);
+                            new Antlr.Runtime.NoViableAltException("", 67, 2, input, 2);
 
                         throw nvae_d4s2;
                     }
@@ -325,7 +325,7 @@ namespace Sytato.DataTypes.Date {
                     break;
                 default:
                     Antlr.Runtime.NoViableAltException nvae_d4s0 =
-                        new Antlr.Runtime.NoViableAltException("", 67, 0, (Antlr.Runtime.IIntStream)input, 1);
+                        new Antlr.Runtime.NoViableAltException("", 67, 0, input, 1);
 
                     throw nvae_d4s0;
                 }

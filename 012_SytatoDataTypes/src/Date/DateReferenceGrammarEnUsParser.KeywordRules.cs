@@ -159,11 +159,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
     	    
     	    }
     	    
-    	    ((date_scope)date_stack.Peek()).isYearQualified = true;
+    	    date_stack.Peek().isYearQualified = true;
     		// The score field is passed by ref so AdjustScore updates it on the scope object
     		// itself. A date_scope must be on top of date_stack whenever this rule runs, because
     		// the cast and Peek assume one.
-    		AdjustScore(100, ref ((date_scope)date_stack.Peek()).score);
+    		AdjustScore(100, ref date_stack.Peek().score);
     			
         }
         catch (RecognitionException re) 
@@ -475,7 +475,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
     	            	
     	            	// The bonus is applied once after any of the four word forms, including
     	            	// the abbreviations "cent." and "cents.".
-    	            	AdjustScore(80, ref ((date_scope)date_stack.Peek()).score);
+    	            	AdjustScore(80, ref date_stack.Peek().score);
     	            }
     	            break;
     	        // The bare letter branch adds no score. LETTER_C also starts other rules, such as
@@ -571,7 +571,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
     	            	}
     	            	
     	            	
-    	            	AdjustScore(80, ref ((date_scope)date_stack.Peek()).score);
+    	            	AdjustScore(80, ref date_stack.Peek().score);
     	            	
     	            }
     	            break;
@@ -776,7 +776,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
     	    }
     	    
     	    
-    	    AdjustScore(80, ref ((date_scope)date_stack.Peek()).score);
+    	    AdjustScore(80, ref date_stack.Peek().score);
     	    
     	}
         catch (RecognitionException re) 

@@ -212,9 +212,9 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 case 2:
                     // AT WS LEAST
                     {
-                    this.Match((IIntStream)input,AT,Follow._AT_in_spaced_modifier2017); 
-                    this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2019); 
-                    this.Match((IIntStream)input,LEAST,Follow._LEAST_in_spaced_modifier2021); 
+                    this.Match(input,AT,Follow._AT_in_spaced_modifier2017); 
+                    this.Match(input,WS,Follow._WS_in_spaced_modifier2019); 
+                    this.Match(input,LEAST,Follow._LEAST_in_spaced_modifier2021); 
                     // "at least" is consumed but carries no precision, so it yields the same None
                     // as the default.
                     modifier = DateReferenceModifier.None;
@@ -238,8 +238,8 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     {
                         case 1:
                             {
-                            this.Match((IIntStream)input,THE,Follow._THE_in_spaced_modifier2029); 
-                            this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2031); 
+                            this.Match(input,THE,Follow._THE_in_spaced_modifier2029); 
+                            this.Match(input,WS,Follow._WS_in_spaced_modifier2031); 
 
                             }
 
@@ -250,7 +250,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
 
                     // The modifier is set only after the last token matches, so a failed match
                     // leaves None.
-                    this.Match((IIntStream)input,EARLY,Follow._EARLY_in_spaced_modifier2035); 
+                    this.Match(input,EARLY,Follow._EARLY_in_spaced_modifier2035); 
                     modifier = DateReferenceModifier.Early;
 
                     }
@@ -259,9 +259,9 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 case 4:
                     // EARLY WS IN
                     {
-                    this.Match((IIntStream)input,EARLY,Follow._EARLY_in_spaced_modifier2042); 
-                    this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2044); 
-                    this.Match((IIntStream)input,IN,Follow._IN_in_spaced_modifier2046); 
+                    this.Match(input,EARLY,Follow._EARLY_in_spaced_modifier2042); 
+                    this.Match(input,WS,Follow._WS_in_spaced_modifier2044); 
+                    this.Match(input,IN,Follow._IN_in_spaced_modifier2046); 
                     modifier = DateReferenceModifier.Early;
 
                     }
@@ -270,11 +270,11 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                 case 5:
                     // VERY WS EARLY WS IN
                     {
-                    this.Match((IIntStream)input,VERY,Follow._VERY_in_spaced_modifier2053); 
-                    this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2055); 
-                    this.Match((IIntStream)input,EARLY,Follow._EARLY_in_spaced_modifier2057); 
-                    this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2059); 
-                    this.Match((IIntStream)input,IN,Follow._IN_in_spaced_modifier2061); 
+                    this.Match(input,VERY,Follow._VERY_in_spaced_modifier2053); 
+                    this.Match(input,WS,Follow._WS_in_spaced_modifier2055); 
+                    this.Match(input,EARLY,Follow._EARLY_in_spaced_modifier2057); 
+                    this.Match(input,WS,Follow._WS_in_spaced_modifier2059); 
+                    this.Match(input,IN,Follow._IN_in_spaced_modifier2061); 
                     modifier = DateReferenceModifier.Early;
 
                     }
@@ -294,8 +294,8 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     {
                         case 1:
                             {
-                            this.Match((IIntStream)input,THE,Follow._THE_in_spaced_modifier2069); 
-                            this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2071); 
+                            this.Match(input,THE,Follow._THE_in_spaced_modifier2069); 
+                            this.Match(input,WS,Follow._WS_in_spaced_modifier2071); 
 
                             }
 
@@ -304,9 +304,9 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     }
 
 
-                    this.Match((IIntStream)input,BEGINNING,Follow._BEGINNING_in_spaced_modifier2075); 
-                    this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2077); 
-                    this.Match((IIntStream)input,OF,Follow._OF_in_spaced_modifier2079); 
+                    this.Match(input,BEGINNING,Follow._BEGINNING_in_spaced_modifier2075); 
+                    this.Match(input,WS,Follow._WS_in_spaced_modifier2077); 
+                    this.Match(input,OF,Follow._OF_in_spaced_modifier2079); 
                     // "the beginning of" maps to Early, the same as "early".
                     modifier = DateReferenceModifier.Early;
 
@@ -327,8 +327,8 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     {
                         case 1:
                             {
-                            this.Match((IIntStream)input,THE,Follow._THE_in_spaced_modifier2087); 
-                            this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2089); 
+                            this.Match(input,THE,Follow._THE_in_spaced_modifier2087); 
+                            this.Match(input,WS,Follow._WS_in_spaced_modifier2089); 
 
                             }
 
@@ -337,7 +337,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     }
 
 
-                    this.Match((IIntStream)input,MIDDLE,Follow._MIDDLE_in_spaced_modifier2093); 
+                    this.Match(input,MIDDLE,Follow._MIDDLE_in_spaced_modifier2093); 
                     modifier = DateReferenceModifier.Middle;
 
                     }
@@ -357,8 +357,8 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     {
                         case 1:
                             {
-                            this.Match((IIntStream)input,THE,Follow._THE_in_spaced_modifier2101); 
-                            this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2103); 
+                            this.Match(input,THE,Follow._THE_in_spaced_modifier2101); 
+                            this.Match(input,WS,Follow._WS_in_spaced_modifier2103); 
 
                             }
 
@@ -367,9 +367,9 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     }
 
 
-                    this.Match((IIntStream)input,MIDDLE,Follow._MIDDLE_in_spaced_modifier2107); 
-                    this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2109); 
-                    this.Match((IIntStream)input,OF,Follow._OF_in_spaced_modifier2111); 
+                    this.Match(input,MIDDLE,Follow._MIDDLE_in_spaced_modifier2107); 
+                    this.Match(input,WS,Follow._WS_in_spaced_modifier2109); 
+                    this.Match(input,OF,Follow._OF_in_spaced_modifier2111); 
                     modifier = DateReferenceModifier.Middle;
 
                     }
@@ -389,8 +389,8 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     {
                         case 1:
                             {
-                            this.Match((IIntStream)input,THE,Follow._THE_in_spaced_modifier2119); 
-                            this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2121); 
+                            this.Match(input,THE,Follow._THE_in_spaced_modifier2119); 
+                            this.Match(input,WS,Follow._WS_in_spaced_modifier2121); 
 
                             }
 
@@ -400,7 +400,7 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
 
 
                     // "mid", "middle" and "middle of" all map to Middle.
-                    this.Match((IIntStream)input,MID,Follow._MID_in_spaced_modifier2125); 
+                    this.Match(input,MID,Follow._MID_in_spaced_modifier2125); 
                     modifier = DateReferenceModifier.Middle;
 
                     }
@@ -420,8 +420,8 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     {
                         case 1:
                             {
-                            this.Match((IIntStream)input,THE,Follow._THE_in_spaced_modifier2133); 
-                            this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2135); 
+                            this.Match(input,THE,Follow._THE_in_spaced_modifier2133); 
+                            this.Match(input,WS,Follow._WS_in_spaced_modifier2135); 
 
                             }
 
@@ -448,8 +448,8 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     late();
                     PopFollow();
 
-                    this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2148); 
-                    this.Match((IIntStream)input,IN,Follow._IN_in_spaced_modifier2150); 
+                    this.Match(input,WS,Follow._WS_in_spaced_modifier2148); 
+                    this.Match(input,IN,Follow._IN_in_spaced_modifier2150); 
                     modifier = DateReferenceModifier.Late;
 
                     }
@@ -469,8 +469,8 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     {
                         case 1:
                             {
-                            this.Match((IIntStream)input,THE,Follow._THE_in_spaced_modifier2158); 
-                            this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2160); 
+                            this.Match(input,THE,Follow._THE_in_spaced_modifier2158); 
+                            this.Match(input,WS,Follow._WS_in_spaced_modifier2160); 
 
                             }
 
@@ -483,8 +483,8 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     end();
                     PopFollow();
 
-                    this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2166); 
-                    this.Match((IIntStream)input,OF,Follow._OF_in_spaced_modifier2168); 
+                    this.Match(input,WS,Follow._WS_in_spaced_modifier2166); 
+                    this.Match(input,OF,Follow._OF_in_spaced_modifier2168); 
                     modifier = DateReferenceModifier.Late;
 
                     }
@@ -498,15 +498,15 @@ internal partial class DateReferenceGrammarEnUsParser : DateReferenceGrammarPars
                     about();
                     PopFollow();
 
-                    this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2177); 
-                    this.Match((IIntStream)input,THE,Follow._THE_in_spaced_modifier2179); 
-                    this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2181); 
+                    this.Match(input,WS,Follow._WS_in_spaced_modifier2177); 
+                    this.Match(input,THE,Follow._THE_in_spaced_modifier2179); 
+                    this.Match(input,WS,Follow._WS_in_spaced_modifier2181); 
                     PushFollow(Follow._end_in_spaced_modifier2183);
                     end();
                     PopFollow();
 
-                    this.Match((IIntStream)input,WS,Follow._WS_in_spaced_modifier2185); 
-                    this.Match((IIntStream)input,OF,Follow._OF_in_spaced_modifier2187); 
+                    this.Match(input,WS,Follow._WS_in_spaced_modifier2185); 
+                    this.Match(input,OF,Follow._OF_in_spaced_modifier2187); 
                     modifier = DateReferenceModifier.Late;
 
                     }
