@@ -184,8 +184,7 @@ namespace Sytato.DataTypes.Date
                 return minute;
             }
 
-            int second = m_second.CompareTo(other.m_second);
-            return second;
+            return m_second.CompareTo(other.m_second);
         }
 
         internal void Add(long value, DateReferencePrecisionUnit unit)

@@ -117,12 +117,11 @@ namespace Sytato.DataTypes.GrammarDriven
                                      // three-digit group: "12,345" gives 12 * 1000 + 345 = 12345.
                                      // list[1] is the comma and only contributes to Original,
                                      // which keeps the full text including the comma.
-                                     var parsingResult= new GrammarParsingResult(list.Aggregate("", (str, result) => str + result.Original))
+                                     return new GrammarParsingResult(list.Aggregate("", (str, result) => str + result.Original))
                                      {
                                          NumberStyle = NumberStyle.Arabic,
                                          NumericValue = list[0].NumericValue * 1000 + list[2].NumericValue
                                      };
-                                     return parsingResult;
                                  },
                                  new Terminal<string, GrammarParsingResult>(str => new GrammarParsingResult(str) { NumberStyle = NumberStyle.Arabic, NumericValue = int.Parse(str) }, str => Regex.IsMatch(str, @"[0-9]{1,2}")),
                                  MatchString(",", culture, parseType),

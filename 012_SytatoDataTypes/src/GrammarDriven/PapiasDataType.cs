@@ -115,15 +115,13 @@ namespace Sytato.DataTypes.GrammarDriven
                         {
                             // the result collection contains value of each of the elements below in
                             // list[0], .. , list[2]
-                            var grr = new GrammarParsingResult(list.Aggregate("", (str, result) => str + result.Original))
+                            return new GrammarParsingResult(list.Aggregate("", (str, result) => str + result.Original))
                             {
                                 // NOTE that we can set custom properties for the GrammarParsingResult, in this
                                 // case, the number style and numeric value:
                                 NumberStyle = NumberStyle.Arabic,
                                 NumericValue = list[0].NumericValue * 1000 + list[2].NumericValue,
                             };
-
-                            return grr;
                         },
                         // here we are defining a custom tagged numeric form, where each of the terminal
                         // productions handle the semantic action for the tag
