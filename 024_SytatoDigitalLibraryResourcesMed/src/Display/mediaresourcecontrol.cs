@@ -1260,7 +1260,7 @@ namespace Sytato.DigitalLibrary.Resources.Media.Display
 				// Well we may not have zoomed in, but we still need to do some animations.
 				if (fZoomedIn)
 				{
-					// Due to Bug 5210 we're doing more animations as a workaround. This avoids the flash. Ideally we'd use an Opacity mask so we could push our fz ordering a bit farther down the path.
+					// We're doing more animations as a workaround. This avoids the flash. Ideally we'd use an Opacity mask so we could push our fz ordering a bit farther down the path.
 					BeginOpacityAnimation(elemContent, PennerDoubleAnimation.QuadEaseInOut, 1, 670, 330);
 					// The overview fades over the full 1000 ms of the zoom, while the content
 					// fades in only during the last 330 ms (670 + 330 = 1000), so both finish
@@ -1295,7 +1295,7 @@ namespace Sytato.DigitalLibrary.Resources.Media.Display
 				// Media ==> Overview
 			else if (m_nCurrentItemIndex != -1 && nNewItemIndex == -1)
 			{
-				// Due to Bug 5190 we don't want to target the Overview with our animations, otherwise
+				// We don't want to target the Overview with our animations, otherwise
 				// we could throw Internal .NET Framework Data errors when the virtual list attempts to
 				// update its scroll bounds. We're not really targeting the animated list items, but
 				// instead faking it. So after our zoom out, stop the item and set it back to where we
@@ -1326,7 +1326,7 @@ namespace Sytato.DigitalLibrary.Resources.Media.Display
 				// current item shrinks back into the grid.
 				elemOtherContent.Opacity = 0;
 
-				// Due to bug 5220 and 5221 which appear to be a .NET bug and also bug 5210 (HWA optimization), 
+				// Due to what appears to be a .NET bug and also the HWA optimization, 
 				// we lose the opacity when we zoom out for our previous AND our destination zoom items. So reset
 				if (!ReferenceEquals(m_elemOverviewZoomFrom, elemFrom))
 				{
