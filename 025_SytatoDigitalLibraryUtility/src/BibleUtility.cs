@@ -75,7 +75,7 @@ namespace Sytato.DigitalLibrary.Utility
         private static readonly ReadOnlyCollection<string> s_listNonBibles = ListUtility.AsReadOnly(
             new string[]
             {
-                "LLS:THEMEBIBTA" // From bug 30185. This is a translation memory thingy and not a bible.
+                "LLS:THEMEBIBTA" // This is a translation memory thingy and not a bible.
             });
 
         /// <summary>
@@ -192,7 +192,7 @@ namespace Sytato.DigitalLibrary.Utility
         /// or null if no resource was found that contains a match.</returns>
         public static Resource GetPreferredBibleWithRegionIndependentLanguage(IWorkState state, LibraryCatalog libraryCatalog, KeyLinkManager keyLinkManager, DataTypeReference reference, LanguageName language)
         {
-            //  Bug 49402 Original implementation expected only an ISO-639 code (language) but not complete LanguageName (language-region).
+            //  Original implementation expected only an ISO-639 code (language) but not complete LanguageName (language-region).
 
             return GetPreferredBibleWithLanguage(state, libraryCatalog, keyLinkManager, reference, new LanguageName(language.Language));
         }

@@ -660,7 +660,7 @@ namespace Sytato.DigitalLibrary.Utility.BibleVerseText
                 var listForEachVerseTokens = Tokenize(m_format.ForEachVerse).ToList();
 
 
-                // TFS 11868: Ensure that paragraphs and milestones don't straddle the boundary
+                // Ensure that paragraphs and milestones don't straddle the boundary
                 // in the case where we are copying a multi-verse passage containing a footnote.
                 var listUnclosedElementsBuffer = new List<RichTextElement>();
 
@@ -676,7 +676,7 @@ namespace Sytato.DigitalLibrary.Utility.BibleVerseText
                         // Consume the text of intermediate verses not included in the user's verse range
                         // to ensure that milestones don't straddle the verse boundary.
 
-                        // TFS 11898, 11900: Copying overlapping verses results in missing content because of
+                        // Copying overlapping verses results in missing content because of
                         // assumptions made as to whether footnote text is stripped from verses while retaining
                         // stylistic struture (can't conflate the two concerns)
                         foreach (var elem in listEachVerseRichText)
@@ -753,7 +753,7 @@ namespace Sytato.DigitalLibrary.Utility.BibleVerseText
                             // at the beginning (for example: verse numbers keep their style, and not the style of the first run of text,
                             // keep the style of the separator).
 
-                            // TFS 34649: The fix for this issue differentiates between replacement elements
+                            // This differentiates between replacement elements
                             // that are paragraphs and those which aren't. Inline replacement content must
                             // not overlay paragraph content, so we guarantee that at least one non-paragraph
                             // element will be present before inline replacement content.
