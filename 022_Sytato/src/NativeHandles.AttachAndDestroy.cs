@@ -217,7 +217,7 @@ namespace ClrUtil
         /// <summary>
         /// Frees the held native object and empties the handle.
         /// </summary>
-        private unsafe void dxv()
+        private unsafe void Destroy()
         {
             CMarkupFormatList* ptr = this._ptr;
             if (ptr != null)
@@ -281,7 +281,7 @@ namespace ClrUtil
         /// <summary>
         /// Frees the held native object and empties the handle.
         /// </summary>
-        private unsafe void dvk()
+        private unsafe void Destroy()
         {
             global::Sytato.DigitalLibrary.Lorvinix.ImageLoader* ptr = this._ptr;
             if (ptr != null)

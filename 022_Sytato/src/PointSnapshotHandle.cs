@@ -14,14 +14,14 @@ internal class PointSnapshotHandle : IDisposable
     private unsafe void Destroy()
     {
         // Copy first so the field can be cleared even when nothing is held.
-        PointSnapshot* local0 = this._ptr;
-        if (local0 != null)
+        PointSnapshot* ptr = this._ptr;
+        if (ptr != null)
         {
             // The embedded parsed-reference member at byte offset 148 is cleaned up by bfa before
             // the enclosing object is deleted; deleting first would leave that call on freed
             // memory.
-            Module1.bfa((LlsUtil.CParsedReferences*)((byte*)local0 + 148));
-            Module1.delete(local0);
+            Module1.bfa((LlsUtil.CParsedReferences*)((byte*)ptr + 148));
+            Module1.delete(ptr);
         }
         // Cleared so a second Dispose does not free the same object again.
         this._ptr = null;
@@ -53,18 +53,18 @@ internal class PointSnapshotHandle : IDisposable
 
     public unsafe void Attach(PointSnapshot* t)
     {
-        PointSnapshot* local0;
+        PointSnapshot* ptr;
         // Reattaching the current pointer is a no-op; otherwise the object would be freed and then
         // kept as a dangling pointer.
         if (this._ptr != t)
         {
-            local0 = this._ptr;
-            if (local0 != null)
+            ptr = this._ptr;
+            if (ptr != null)
             {
-                PointSnapshot* local1 = local0;
+                PointSnapshot* ptr2 = ptr;
                 // Same teardown order as Destroy: member cleanup, then delete.
-                Module1.bfa((LlsUtil.CParsedReferences*)((byte*)local1 + 148));
-                Module1.delete(local1);
+                Module1.bfa((LlsUtil.CParsedReferences*)((byte*)ptr2 + 148));
+                Module1.delete(ptr2);
             }
             this._ptr = t;
         }

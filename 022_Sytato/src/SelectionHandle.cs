@@ -35,14 +35,14 @@ internal class SelectionHandle : IDisposable
 
     public unsafe void Attach(ParaListDisplayState.Selection* t)
     {
-        ParaListDisplayState.Selection* local0;
+        ParaListDisplayState.Selection* ptr;
         // Skipping when t equals the held pointer keeps Attach from deleting the object it is
         // about to keep.
         if (this._ptr != t)
         {
-            local0 = this._ptr;
+            ptr = this._ptr;
             // The old selection is freed before the new one is stored; only one is ever owned.
-            Module1.delete(local0);
+            Module1.delete(ptr);
             this._ptr = t;
         }
         return;

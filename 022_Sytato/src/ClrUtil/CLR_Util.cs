@@ -73,9 +73,9 @@ namespace ClrUtil
 		/// Frees only when called with true; no finalizer is shown, so a handle never disposed
 		/// keeps its native object.
 		/// </summary>
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				Release();
 			}
@@ -83,7 +83,7 @@ namespace ClrUtil
 
 		public void Dispose()
 		{
-			Dispose(A_0: true);
+			Dispose(disposing: true);
 			GC.SuppressFinalize(this);
 		}
 	}
@@ -131,9 +131,9 @@ namespace ClrUtil
 			_ptr = null;
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				Release();
 			}
@@ -141,7 +141,7 @@ namespace ClrUtil
 
 		public void Dispose()
 		{
-			Dispose(A_0: true);
+			Dispose(disposing: true);
 			GC.SuppressFinalize(this);
 		}
 	}
@@ -165,17 +165,17 @@ namespace ClrUtil
 			return _ptr;
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
-				dxv();
+				Destroy();
 			}
 		}
 
 		public void Dispose()
 		{
-			Dispose(A_0: true);
+			Dispose(disposing: true);
 			GC.SuppressFinalize(this);
 		}
 	}

@@ -308,7 +308,7 @@ namespace ClrUtil
         protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
             if (disposing) {
-                dvk();
+                Destroy();
             }
         }
         public void Dispose()

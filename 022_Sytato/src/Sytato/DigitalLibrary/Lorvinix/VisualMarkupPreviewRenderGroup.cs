@@ -113,9 +113,9 @@ namespace Sytato.DigitalLibrary.Lorvinix
         private double m_additionalLeftSidePadding;
 
         [global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose(global::System.Boolean A_0) {
-			// Native data is released only when A_0 is true; a false call releases nothing.
-			if (A_0) {
+		protected virtual void Dispose(global::System.Boolean disposing) {
+			// Native data is released only when disposing is true; a false call releases nothing.
+			if (disposing) {
 				try {
 					DestroyNativeObjects();
 				}
