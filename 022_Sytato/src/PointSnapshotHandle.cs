@@ -61,10 +61,9 @@ internal class PointSnapshotHandle : IDisposable
             ptr = this._ptr;
             if (ptr != null)
             {
-                PointSnapshot* ptr2 = ptr;
                 // Same teardown order as Destroy: member cleanup, then delete.
-                Module1.bfa((LlsUtil.CParsedReferences*)((byte*)ptr2 + 148));
-                Module1.delete(ptr2);
+                Module1.bfa((LlsUtil.CParsedReferences*)((byte*)ptr + 148));
+                Module1.delete(ptr);
             }
             this._ptr = t;
         }

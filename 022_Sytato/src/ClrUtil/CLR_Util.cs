@@ -48,11 +48,10 @@ namespace ClrUtil
 			// a dangling pointer.
 			if (ptr != t)
 			{
-				CMarkupFormat* ptr2 = ptr;
-				if (ptr2 != null)
+				if (ptr != null)
 				{
-					Module1.bnu(ptr2);
-					Module1.delete(ptr2);
+					Module1.bnu(ptr);
+					Module1.delete(ptr);
 				}
 				_ptr = t;
 			}
