@@ -4,7 +4,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
     using System;
     using System.ComponentModel;
 
-    // The other half of LorvinixDisplayElement (not in the first commit): construction over the renderer's display
+    // The other half of LorvinixDisplayElement: construction over the renderer's display
     // state and title, and the regions, find states and renderer messages the first half and the display model call.
     internal sealed partial class LorvinixDisplayElement
     {

@@ -7,7 +7,7 @@ using Sytato.Utility.Windows;
 
 namespace Sytato.DigitalLibrary.Lorvinix
 {
-    // The other half of VisualMarkupPreviewDisplayElement (not in the first commit): its construction and the members
+    // The other half of VisualMarkupPreviewDisplayElement: its construction and the members
     // the first half calls (the sizes of the render groups, the padding of the border margins, drawing one group).
     public sealed partial class VisualMarkupPreviewDisplayElement
     {
