@@ -46,7 +46,7 @@ namespace msclr
             {
                 if (to_delete != null)
                 {
-                    ((IDisposable)to_delete).Dispose();
+                    to_delete.Dispose();
                 }
                 this.m_handle = _new_ptr;
             }
@@ -68,7 +68,7 @@ namespace msclr
             Sytato.DigitalLibrary.Lorvinix.LorvinixResourceDisplayModel to_delete = this.m_handle;
             if (to_delete != null)
             {
-                ((IDisposable)to_delete).Dispose();
+                to_delete.Dispose();
             }
         }
         private bool valid()

@@ -402,7 +402,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
             if (disposing)
             {
                 m_bIsDisplayDisposed = true;
-                ((IDisposable)m_npDisplayState).Dispose();
+                m_npDisplayState.Dispose();
             }
         }
 

@@ -173,10 +173,10 @@ namespace Sytato.DigitalLibrary.Lorvinix
                     // The nested finally blocks make sure each owned object is disposed even if an
                     // earlier step throws; events are removed first.
                     try {
-                        ((IDisposable) m_npSinaiParent).Dispose();
+                        m_npSinaiParent.Dispose();
                     }
                     finally {
-                        ((IDisposable) m_DisplayElement).Dispose();
+                        m_DisplayElement.Dispose();
                     }
                 }
             }

@@ -306,23 +306,23 @@ namespace Sytato.DigitalLibrary.Lorvinix
 				// throws.
 				try
 				{
-					((IDisposable)m_ctx).Dispose();
+					m_ctx.Dispose();
 				}
 				finally
 				{
 					try
 					{
-						((IDisposable)m_npRefStack).Dispose();
+						m_npRefStack.Dispose();
 					}
 					finally
 					{
 						try
 						{
-							((IDisposable)m_npFormats).Dispose();
+							m_npFormats.Dispose();
 						}
 						finally
 						{
-							((IDisposable)m_npFontTranslation).Dispose();
+							m_npFontTranslation.Dispose();
 						}
 					}
 				}

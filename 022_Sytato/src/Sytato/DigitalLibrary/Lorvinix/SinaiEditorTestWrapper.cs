@@ -40,17 +40,17 @@ namespace Sytato.DigitalLibrary.Lorvinix
 				// Dispose still runs if an earlier one throws.
 				try
 				{
-					((IDisposable)m_npSinaiParent).Dispose();
+					m_npSinaiParent.Dispose();
 				}
 				finally
 				{
 					try
 					{
-						((IDisposable)m_npDC).Dispose();
+						m_npDC.Dispose();
 					}
 					finally
 					{
-						((IDisposable)m_npSinaiEditor).Dispose();
+						m_npSinaiEditor.Dispose();
 					}
 				}
 			}

@@ -42,18 +42,18 @@ namespace Sytato.DigitalLibrary.Lorvinix
             // Each render group is disposed when present. Dictionary values may be null and are
             // skipped.
             if( m_primaryRenderGroup != null )
-                ((IDisposable) m_primaryRenderGroup).Dispose();
+                m_primaryRenderGroup.Dispose();
             var dicRenderGroups = m_dictRenderGroups;
             if( dicRenderGroups != null ) {
                 foreach( var renderGroup in dicRenderGroups.Values ) {
                     if( renderGroup != null )
-                        ((IDisposable) renderGroup).Dispose();
+                        renderGroup.Dispose();
                 }        
             }
             if( m_borderMarginStartRenderGroup != null )
-                ((IDisposable) m_borderMarginStartRenderGroup).Dispose();
+                m_borderMarginStartRenderGroup.Dispose();
             if( m_borderMarginEndRenderGroup != null )
-                ((IDisposable) m_borderMarginEndRenderGroup).Dispose();
+                m_borderMarginEndRenderGroup.Dispose();
             m_npDC.Destroy();
         }
 
@@ -71,9 +71,9 @@ namespace Sytato.DigitalLibrary.Lorvinix
 				finally
 				{
                     try {
-                        ((IDisposable) m_npMarkupFormatList).Dispose();
+                        m_npMarkupFormatList.Dispose();
                     } finally {
-                        ((IDisposable) m_npDC).Dispose();
+                        m_npDC.Dispose();
                     }
 				}
 			}

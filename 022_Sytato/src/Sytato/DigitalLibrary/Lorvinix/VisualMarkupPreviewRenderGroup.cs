@@ -124,11 +124,11 @@ namespace Sytato.DigitalLibrary.Lorvinix
                     // the first Dispose throws.
                     try
                     {
-                        ((global::System.IDisposable)m_npPaddingRect).Dispose();
+                        m_npPaddingRect.Dispose();
                     }
                     finally
                     {
-                        ((global::System.IDisposable)m_npMarkupFormat).Dispose();
+                        m_npMarkupFormat.Dispose();
                     }
 
 				}
