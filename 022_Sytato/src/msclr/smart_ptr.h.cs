@@ -63,7 +63,7 @@ namespace msclr
         /// <summary>
         /// Leaves the field pointing at the disposed model.
         /// </summary>
-        private void dwn()
+        private void Destroy()
         {
             Sytato.DigitalLibrary.Lorvinix.LorvinixResourceDisplayModel to_delete = this.m_handle;
             if (to_delete != null)
@@ -79,7 +79,7 @@ namespace msclr
         {
             if (disposing)
             {
-                this.dwn();
+                this.Destroy();
             }
         }
         public void Dispose()
