@@ -46,8 +46,8 @@ namespace Sytato.DigitalLibrary.Utility
 			{
 				// With no resource the lookup always runs; otherwise the resource needs a
 				// BibleKnowledgebase milestone index.
-				bool flag = resource == null || resource.MilestoneIndexes.Any(mi => mi.DataType == CommonDataTypes.BibleKnowledgebase);
-				if (flag)
+				bool shouldLookUpConcept = resource == null || resource.MilestoneIndexes.Any(mi => mi.DataType == CommonDataTypes.BibleKnowledgebase);
+				if (shouldLookUpConcept)
 				{
 					// The cast to a nullable type makes FirstOrDefault yield null rather than a
 					// default struct when no controlled-vocabulary resource is listed.
