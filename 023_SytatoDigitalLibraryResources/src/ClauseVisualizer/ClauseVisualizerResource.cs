@@ -389,8 +389,7 @@ namespace Sytato.DigitalLibrary.Resources.ClauseVisualizer
 
                     // When the managed-column-count option is absent or unparsable, the graph gets
                     // 0 columns.
-                    GraphDisplayModel graph = new GraphDisplayModel(stylesheet, selection, GetOptionInteger("managed-column-count"), listNodes, listTitles, listSeparators, listEdges);
-                    return graph;
+                    return new GraphDisplayModel(stylesheet, selection, GetOptionInteger("managed-column-count"), listNodes, listTitles, listSeparators, listEdges);
                 }
             }
         }

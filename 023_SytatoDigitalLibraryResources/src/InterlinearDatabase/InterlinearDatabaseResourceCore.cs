@@ -81,8 +81,7 @@ namespace Sytato.DigitalLibrary.Resources.InterlinearDatabase
 				// placeholders, for example "StartSortKey0", key, "PastEndSortKey0", key.
 				namesAndValues = references.SelectMany((reference, index) => EnumerableUtility.Enumerate<object>(StringUtility.FormatInvariant("StartSortKey{0}", index), reference.GetStartSortKey(), StringUtility.FormatInvariant("PastEndSortKey{0}", index), reference.GetPastEndSortKey())).ToArray();
 				var wordNumbers = connector.ExecuteReader(StringUtility.FormatInvariant("select FirstWordNumber from Fragments where ({0}) order by Id;", whereClause), namesAndValues).DisposeAfter(reader => DataReaderUtility.ReadToEnd(reader, record => InterlinearDatabaseUtility.LoadWordNumberReference(DataReaderUtility.GetValue<byte[]>(record, 0))));
-				var result = wordNumbers.AsReadOnly();
-				return result;
+				return wordNumbers.AsReadOnly();
 			}
 		}
 
@@ -140,8 +139,7 @@ namespace Sytato.DigitalLibrary.Resources.InterlinearDatabase
 				// DISTINCT collapses several input words from the same fragment into one first
 				// word number, and the result is ordered by fragment id.
 				var wordNumbers2 = connector.ExecuteReader(StringUtility.FormatInvariant("select distinct FirstWordNumber from Fragments f join Segments s on f.Id = s.FragmentId where s.WordNumber in ({0}) order by f.Id;", whereClause), namesAndValues).DisposeAfter(reader => DataReaderUtility.ReadToEnd(reader, record => InterlinearDatabaseUtility.LoadWordNumberReference(DataReaderUtility.GetValue<byte[]>(record, 0))));
-				var result = wordNumbers2.AsReadOnly();
-				return result;
+				return wordNumbers2.AsReadOnly();
 			}
 		}
 

@@ -1511,8 +1511,7 @@ namespace Sytato.DigitalLibrary.Resources.ReverseInterlinear
                         if (result.Read())
                         {
                             int nAbsoluteCharacterOffset = result.GetValue<int>(0);
-                            ResourcePosition pos = associatedResource.CreatePositionFromIndexedOffset(nAbsoluteCharacterOffset);
-                            return pos;
+                            return associatedResource.CreatePositionFromIndexedOffset(nAbsoluteCharacterOffset);
                         }
                     }
                 }

@@ -27,8 +27,7 @@ namespace Sytato.DigitalLibrary.Resources.UniversalTimeline
 			{
 				// Per the summary, null comes back when the query fails or the work state cancels
 				// it, so callers must check for null.
-				var infos = Core.FindEvents(query, Core.ProcessFindResult, workState);
-				return infos;
+				return Core.FindEvents(query, Core.ProcessFindResult, workState);
 			}
 		}
 
@@ -49,8 +48,7 @@ namespace Sytato.DigitalLibrary.Resources.UniversalTimeline
 			{
 				// Same search as FindEvents, but each match is processed with its position in the
 				// resource.
-				var infos = Core.FindEvents(query, Core.ProcessFindPositionResult, workState);
-				return infos;
+				return Core.FindEvents(query, Core.ProcessFindPositionResult, workState);
 			}
 		}
 

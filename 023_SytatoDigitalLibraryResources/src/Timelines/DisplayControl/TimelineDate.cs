@@ -485,8 +485,7 @@ namespace Sytato.DigitalLibrary.Resources.Timelines.DisplayControl
         {
             int nEndDays = (int)(m_bdtEndDate.JulianDate - m_bdtStartDate.JulianDate);
             // For example, 2 whole days and a partial Hour of 5 give 53.
-            int result = nEndDays * 24 + pdtPartials.Hour;
-            return result;
+            return nEndDays * 24 + pdtPartials.Hour;
         }
 
         public int GetNumMinutes(PartialDate pdtPartials)
@@ -495,8 +494,7 @@ namespace Sytato.DigitalLibrary.Resources.Timelines.DisplayControl
             int nEndHours = (nEndDays * 24) + pdtPartials.Hour;
             // Built on the same truncated day count as GetNumHours, e.g. 53 hours and Minute 20
             // give 3200.
-            int result = nEndHours * 60 + pdtPartials.Minute;
-            return result;
+            return nEndHours * 60 + pdtPartials.Minute;
         }
         #endregion
 
