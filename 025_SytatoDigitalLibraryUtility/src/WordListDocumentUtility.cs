@@ -182,8 +182,7 @@ namespace Sytato.DigitalLibrary.Utility
                 wordListEntries = GetWordListEntriesFromReverseInterlinear(document, reference, reverseInterlinearResource, resourceLists, state);
             }
 
-            var populated = MergeAll(document, wordListEntries);
-            return populated;
+            return MergeAll(document, wordListEntries);
         }
 
         public static WordListEntry GetEntryFromLemmaReference(
