@@ -158,8 +158,7 @@ namespace Sytato.DigitalLibrary.ViewModels.ResourceList
 			string strResourceType = paramsSaved.GetValueOrDefault("ResourceType");
 
 			DataType dt = DataTypeManager.Instance.DataTypes.GetValueOrDefault(strDataType);
-			var provider = new ResourceListTopProvider(strTitle, resourceListServices.KeyLinkManager, resourceListServices.ResourceLists, strResourceType, dt, nResultLimit);
-			return provider;
+			return new ResourceListTopProvider(strTitle, resourceListServices.KeyLinkManager, resourceListServices.ResourceLists, strResourceType, dt, nResultLimit);
 		}
 
 		#endregion Methods
