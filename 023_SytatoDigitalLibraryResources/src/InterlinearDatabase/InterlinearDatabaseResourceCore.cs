@@ -138,8 +138,8 @@ namespace Sytato.DigitalLibrary.Resources.InterlinearDatabase
 				InterlinearDatabaseUtility.GetValueInClauseAndParameters(wordNumbers, "WordNumber", x => x.SaveToBytes(), out whereClause, out namesAndValues);
 				// DISTINCT collapses several input words from the same fragment into one first
 				// word number, and the result is ordered by fragment id.
-				var wordNumbers2 = connector.ExecuteReader(StringUtility.FormatInvariant("select distinct FirstWordNumber from Fragments f join Segments s on f.Id = s.FragmentId where s.WordNumber in ({0}) order by f.Id;", whereClause), namesAndValues).DisposeAfter(reader => DataReaderUtility.ReadToEnd(reader, record => InterlinearDatabaseUtility.LoadWordNumberReference(DataReaderUtility.GetValue<byte[]>(record, 0))));
-				return wordNumbers2.AsReadOnly();
+				var firstWordNumbers = connector.ExecuteReader(StringUtility.FormatInvariant("select distinct FirstWordNumber from Fragments f join Segments s on f.Id = s.FragmentId where s.WordNumber in ({0}) order by f.Id;", whereClause), namesAndValues).DisposeAfter(reader => DataReaderUtility.ReadToEnd(reader, record => InterlinearDatabaseUtility.LoadWordNumberReference(DataReaderUtility.GetValue<byte[]>(record, 0))));
+				return firstWordNumbers.AsReadOnly();
 			}
 		}
 
