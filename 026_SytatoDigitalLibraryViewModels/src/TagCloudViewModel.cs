@@ -118,7 +118,7 @@ namespace Sytato.DigitalLibrary.ViewModels
 			internal WordFootprint(TagCloudElement element, BitGrid gridInitial)
 			{
 				m_element = element;
-				m_aGrids = new BitGrid[8];
+				m_aGrids = new BitGrid[c_nBitsPerStrip];
 
 				// Store the original BitGrid in the array.
 				m_aGrids[0] = gridInitial;
@@ -149,7 +149,7 @@ namespace Sytato.DigitalLibrary.ViewModels
 			private void BuildOffsetBitGrids()
 			{
 				// Index 0 is rebuilt too, as a shift of zero of the original grid.
-				for (int nIndex = 0; nIndex < 8; nIndex++)
+				for (int nIndex = 0; nIndex < c_nBitsPerStrip; nIndex++)
 				{
 					m_aGrids[nIndex] = new BitGrid(m_aGrids [0], nIndex);
 				}
