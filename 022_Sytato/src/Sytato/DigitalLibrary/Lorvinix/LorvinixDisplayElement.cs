@@ -159,7 +159,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
             }
             else if (findState.GetTextRange() == null)
             {
-                return new LorvinixResourceFindResult(false, (LorvinixResourceTextRange)null);
+                return new LorvinixResourceFindResult(false, null);
             }
 
             LorvinixResourceTextRange lorvinixFoundRange;

@@ -152,7 +152,7 @@ namespace ClrUtil
                 if (old != null)
                 {
                     global::Module1.dea(old);
-                    global::Module1.delete((void*)old);
+                    global::Module1.delete(old);
                 }
                 this._ptr = ptr;
             }
@@ -331,7 +331,7 @@ namespace msclr
         {
             global::System.IDisposable disposable;
             global::Sytato.SearchEngine.Resource.TextSegmentIndexManager handle = this.m_handle;
-            if ((object)handle != null)
+            if (handle != null)
             {
                 disposable = handle;
                 if (disposable != null)
@@ -379,16 +379,16 @@ namespace msclr
         [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
         public bool op_LogicalNot()
         {
-            return (object)m_handle == null;
+            return m_handle == null;
         }
         public void reset(global::Sytato.SearchEngine.Resource.TextSegmentIndexManager _new_ptr)
         {
             global::Sytato.SearchEngine.Resource.TextSegmentIndexManager current = this.m_handle;
             // Resetting to the same instance keeps it alive; without this check the manager would
             // be disposed and then still held.
-            if ((object)current != (object)_new_ptr)
+            if (current != _new_ptr)
             {
-                if ((object)current != null)
+                if (current != null)
                 {
                     global::System.IDisposable disposable = current;
                     if (disposable != null)

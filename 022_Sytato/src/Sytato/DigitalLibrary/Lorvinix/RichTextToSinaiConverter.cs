@@ -288,7 +288,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
 				// If construction throws, the raw allocation is freed here; after success it is
 				// not freed.
 				if (!bConstructed)
-					Sinai.delete((void*)pNewPara);
+					Sinai.delete(pNewPara);
 			}
 
 			// HACK: this blocks writing of theme styles
