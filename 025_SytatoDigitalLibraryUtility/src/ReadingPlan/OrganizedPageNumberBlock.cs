@@ -147,16 +147,16 @@ namespace Sytato.DigitalLibrary.Utility.ReadingPlan
                             bool bMismatch = false;
                             for (int v = 0; v < nhrpEnd.Values.Count; ++v)
                             {
-                                int value = nhrpEnd.Values[v];
-                                int value2 = nhrpCur.Values[v];
+                                int nEndValue = nhrpEnd.Values[v];
+                                int nCurrentValue = nhrpCur.Values[v];
 
-                                if (value != value2)
+                                if (nEndValue != nCurrentValue)
                                 {
                                     // Because && binds tighter than ||, a step of +2 is accepted
                                     // even after an earlier mismatch. For example, 3.4 followed by
                                     // 3.6 still joins.
-                                    if (!bMismatch && value + 1 == value2
-                                        || value + 2 == value2)
+                                    if (!bMismatch && nEndValue + 1 == nCurrentValue
+                                        || nEndValue + 2 == nCurrentValue)
                                     {
                                         bMismatch = true;
                                     }
