@@ -1896,10 +1896,10 @@ namespace Sytato.DigitalLibrary.Resources.ReverseInterlinear
                                             originalWord.Roots = originalWord.Roots.Append((RootReference)dataTypeReference).ToList().AsReadOnly();
                                             break;
                                         case "Strongs":
-                                            originalWord.StrongsNumbers = originalWord.StrongsNumbers.Append((DataTypeReference)dataTypeReference).ToList().AsReadOnly();
+                                            originalWord.StrongsNumbers = originalWord.StrongsNumbers.Append(dataTypeReference).ToList().AsReadOnly();
                                             break;
                                         case "LouwNida":
-                                            originalWord.LouwNidaReferences = originalWord.LouwNidaReferences.Append((DataTypeReference)dataTypeReference).ToList().AsReadOnly();
+                                            originalWord.LouwNidaReferences = originalWord.LouwNidaReferences.Append(dataTypeReference).ToList().AsReadOnly();
                                             break;
                                     }
                                 }

@@ -527,7 +527,7 @@ namespace Sytato.DigitalLibrary.Resources.RichText
 									Fields = RichTextContentUnit.GetFieldsFromElements(Ancestry),
 									Language = RichTextContentUnit.GetLanguageFromElements(Ancestry),
 								},
-								(RichTextRun) run.Clone(),
+								run.Clone(),
 								new RichTextEndElement(),
 							};
 							// The alternate is inserted just before the final run; the same list
@@ -536,7 +536,7 @@ namespace Sytato.DigitalLibrary.Resources.RichText
 							m_listInterlinearAncestry.Insert(m_listInterlinearAncestry.Count - 1, new RichTextAlternate { RichText = m_listAlternateRichText.AsReadOnly() });
 						}
 						else
-							m_listAlternateRichText.Insert(m_listAlternateRichText.Count - 1, (RichTextRun) run.Clone());
+							m_listAlternateRichText.Insert(m_listAlternateRichText.Count - 1, run.Clone());
 					}
 					return true;
 				}
