@@ -337,7 +337,7 @@ namespace Sytato.DigitalLibrary.Utility.ReadingPlan
 				var pointPreviousLastVerse = ((BibleReference)refPrevious.EndPoint).NextVerse;
 				if (pointPreviousLastVerse != null && pointPreviousLastVerse != pointStart)
 				{
-					var pointMissingVerse = ((BibleReferencePoint)pointPreviousLastVerse).NextVerse;
+					var pointMissingVerse = pointPreviousLastVerse.NextVerse;
 					if (pointMissingVerse == pointStart)
 					{
 						// There is a verse missing out of Versemap
