@@ -17,10 +17,10 @@ internal class PointSnapshotHandle : IDisposable
         PointSnapshot* ptr = this._ptr;
         if (ptr != null)
         {
-            // The embedded parsed-reference member at byte offset 148 is cleaned up by bfa before
+            // The embedded parsed-reference member at byte offset 148 is cleaned up by DestroyParsedReferences before
             // the enclosing object is deleted; deleting first would leave that call on freed
             // memory.
-            Module1.bfa((LlsUtil.CParsedReferences*)((byte*)ptr + 148));
+            Module1.DestroyParsedReferences((LlsUtil.CParsedReferences*)((byte*)ptr + 148));
             Module1.delete(ptr);
         }
         // Cleared so a second Dispose does not free the same object again.
@@ -62,7 +62,7 @@ internal class PointSnapshotHandle : IDisposable
             if (ptr != null)
             {
                 // Same teardown order as Destroy: member cleanup, then delete.
-                Module1.bfa((LlsUtil.CParsedReferences*)((byte*)ptr + 148));
+                Module1.DestroyParsedReferences((LlsUtil.CParsedReferences*)((byte*)ptr + 148));
                 Module1.delete(ptr);
             }
             this._ptr = t;

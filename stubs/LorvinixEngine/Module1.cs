@@ -36,38 +36,38 @@ public static unsafe class Module1
 	}
 
 	/// <summary>CMarkupFormat destructor: the stand-in's markup format owns nothing.</summary>
-	public static void bnu(CMarkupFormat* p)
+	public static void DestroyMarkupFormat(CMarkupFormat* p)
 	{
 	}
 
 	/// <summary>LorvinixResourceCoreData destructor: the stand-in's core data owns nothing.</summary>
-	public static void dea(LorvinixResourceCoreData* p)
+	public static void DestroyResourceCoreData(LorvinixResourceCoreData* p)
 	{
 	}
 
 	/// <summary>LorvinixResourceCoreData scalar deleting destructor: runs the destructor, and frees when bit 1 of the flags is set.</summary>
-	public static void* bvc(LorvinixResourceCoreData* p, uint flags)
+	public static void* DeleteResourceCoreData(LorvinixResourceCoreData* p, uint flags)
 	{
-		dea(p);
+		DestroyResourceCoreData(p);
 		if ((flags & 1) != 0)
 			delete(p);
 		return p;
 	}
 
 	/// <summary>LlsUtil::CParsedReferences destructor: the stand-in's parsed references own nothing.</summary>
-	public static void bfa(LlsUtil.CParsedReferences* p)
+	public static void DestroyParsedReferences(LlsUtil.CParsedReferences* p)
 	{
 	}
 
 	/// <summary>LorvinixTextRangeEndPoint copy assignment: copies the 12 bytes (total offset, article, offset).</summary>
-	public static void* cnl(void* destination, void* source)
+	public static void* AssignEndPoint(void* destination, void* source)
 	{
 		Buffer.MemoryCopy(source, destination, 12, 12);
 		return destination;
 	}
 
 	/// <summary>LorvinixTextRangeEndPoint constructor: writes total offset, article and offset at bytes 0, 4 and 8.</summary>
-	public static void* cnl(void* endpoint, uint nTotalCharOffset, uint nArticle, uint nOffset)
+	public static void* ConstructEndPoint(void* endpoint, uint nTotalCharOffset, uint nArticle, uint nOffset)
 	{
 		uint* p = (uint*) endpoint;
 		p[0] = nTotalCharOffset;
@@ -77,7 +77,7 @@ public static unsafe class Module1
 	}
 
 	/// <summary>FoundLocation constructor: writes article, offset and length as three 32-bit ints.</summary>
-	public static FoundLocation* cvt(FoundLocation* location, uint nArticle, uint nOffset, uint nLength)
+	public static FoundLocation* ConstructFoundLocation(FoundLocation* location, uint nArticle, uint nOffset, uint nLength)
 	{
 		location->nArticle = (int) nArticle;
 		location->nOffset = (int) nOffset;
@@ -86,13 +86,13 @@ public static unsafe class Module1
 	}
 
 	/// <summary>LorvinixResourceCoreData::GetImageLoader: the image loader the core data holds.</summary>
-	public static ISinaiImageLoader* dgw(LorvinixResourceCoreData* p)
+	public static ISinaiImageLoader* GetImageLoader(LorvinixResourceCoreData* p)
 	{
 		return p == null ? null : p->pImageLoader;
 	}
 
 	/// <summary>LorvinixResourceCoreData::GetDataTypeOptions: the data-type options the core data holds.</summary>
-	public static DataTypeOptions* dgx(LorvinixResourceCoreData* p)
+	public static DataTypeOptions* GetDataTypeOptions(LorvinixResourceCoreData* p)
 	{
 		return p == null ? null : p->pDataTypeOptions;
 	}

@@ -17,9 +17,9 @@ namespace ClrUtil
 			CMarkupFormat* ptr = _ptr;
 			if (ptr != null)
 			{
-				// Module1.bnu runs on the object before Module1.delete frees its memory; this
+				// Module1.DestroyMarkupFormat runs on the object before Module1.delete frees its memory; this
 				// order holds in every release path here.
-				Module1.bnu(ptr);
+				Module1.DestroyMarkupFormat(ptr);
 				Module1.delete(ptr);
 			}
 			// Clearing after freeing makes a second Release or Destroy a no-op rather than a
@@ -50,7 +50,7 @@ namespace ClrUtil
 			{
 				if (ptr != null)
 				{
-					Module1.bnu(ptr);
+					Module1.DestroyMarkupFormat(ptr);
 					Module1.delete(ptr);
 				}
 				_ptr = t;
@@ -62,7 +62,7 @@ namespace ClrUtil
 			CMarkupFormat* ptr = _ptr;
 			if (ptr != null)
 			{
-				Module1.bnu(ptr);
+				Module1.DestroyMarkupFormat(ptr);
 				Module1.delete(ptr);
 			}
 			_ptr = null;

@@ -52,7 +52,7 @@ internal struct LorvinixTextRangeEndPoint
     [global::System.Runtime.CompilerServices.SpecialName]
     public static unsafe void Assign(LorvinixTextRangeEndPoint* destination, LorvinixTextRangeEndPoint* source)
     {
-        global::Module1.cnl(destination, source);
+        global::Module1.AssignEndPoint(destination, source);
     }
 }
 
@@ -73,7 +73,7 @@ namespace ClrUtil
             global::Sytato.DigitalLibrary.Lorvinix.LorvinixResourceCoreData* ptr = this._ptr;
             if (ptr != null)
             {
-                global::Module1.bvc(ptr, 1u);
+                global::Module1.DeleteResourceCoreData(ptr, 1u);
             }
             this._ptr = null;
         }
@@ -151,7 +151,7 @@ namespace ClrUtil
                 old = current;
                 if (old != null)
                 {
-                    global::Module1.dea(old);
+                    global::Module1.DestroyResourceCoreData(old);
                     global::Module1.delete(old);
                 }
                 this._ptr = ptr;

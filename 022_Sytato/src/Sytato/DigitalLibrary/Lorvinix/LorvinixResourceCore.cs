@@ -93,14 +93,14 @@ namespace Sytato.DigitalLibrary.Lorvinix
         /// </summary>
         internal unsafe global::ISinaiImageLoader* GetImageLoader()
         {
-            return global::Module1.dgw(global::ClrUtil.ResourceCoreDataHandle.op_MemberSelection(m_npCoreData));
+            return global::Module1.GetImageLoader(global::ClrUtil.ResourceCoreDataHandle.op_MemberSelection(m_npCoreData));
         }
         /// <summary>
         /// Reads from the full core data, like GetImageLoader.
         /// </summary>
         internal unsafe global::Sytato.DigitalLibrary.Lorvinix.DataTypeOptions* GetDataTypeOptions()
         {
-            return global::Module1.dgx(global::ClrUtil.ResourceCoreDataHandle.op_MemberSelection(m_npCoreData));
+            return global::Module1.GetDataTypeOptions(global::ClrUtil.ResourceCoreDataHandle.op_MemberSelection(m_npCoreData));
         }
         public void DisposeCore()
         {

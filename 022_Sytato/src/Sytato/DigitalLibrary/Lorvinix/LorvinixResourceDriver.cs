@@ -74,7 +74,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
 			LorvinixResourceCoreData* pCoreData = Module1.OpenCoreData( strPath, out strId, out strVersion );
 			if ( pCoreData == null )
 				return null;
-			Module1.bvc( pCoreData, 1u );
+			Module1.DeleteResourceCoreData( pCoreData, 1u );
 			return new ResourceFiles( strId, strVersion, ListUtility.AsReadOnly<string>( new[] { strPath } ) );
 		}
 

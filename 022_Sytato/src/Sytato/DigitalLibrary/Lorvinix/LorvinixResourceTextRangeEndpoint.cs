@@ -32,7 +32,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
 		/// </summary>
 		public unsafe LorvinixTextRangeEndPoint* ToUnmanaged( LorvinixTextRangeEndPoint* d )
 		{
-			Module1.cnl( d, TotalCharacterOffset, Article, Offset );
+			Module1.ConstructEndPoint( d, TotalCharacterOffset, Article, Offset );
 			return d;
 		}
 	}

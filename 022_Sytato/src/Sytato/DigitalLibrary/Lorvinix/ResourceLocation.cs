@@ -26,7 +26,7 @@ namespace Sytato.DigitalLibrary.Lorvinix
         /// </summary>
         public unsafe FoundLocation * ToUnmanaged(FoundLocation * d)
         {
-            Module1.cvt(d, this.nArticle, this.nOffset, this.nLength);
+            Module1.ConstructFoundLocation(d, this.nArticle, this.nOffset, this.nLength);
             return d;
         }
         public uint nArticle;
