@@ -62,7 +62,7 @@ internal sealed class LibraryCatalogIndex : IDisposable
 		{
 			throw new ArgumentOutOfRangeException("resultOrder");
 		}
-		List<string> list = searchFields != null ? searchFields.ToList() : null;
+		List<string> searchFieldList = searchFields != null ? searchFields.ToList() : null;
 		if (query == null)
 		{
 			query = new AllRecordsCustomQueryNode();
@@ -74,7 +74,7 @@ internal sealed class LibraryCatalogIndex : IDisposable
 		}
 		// Asking for all records in rank order with no fields needs no index, so the ids come
 		// straight from the catalog.
-		if (query is AllRecordsCustomQueryNode && (list == null || list.Count == 0) && resultOrder == SearchResultOrder.Rank)
+		if (query is AllRecordsCustomQueryNode && (searchFieldList == null || searchFieldList.Count == 0) && resultOrder == SearchResultOrder.Rank)
 		{
 			return m_catalog.GetAllRecordIds(options);
 		}
@@ -115,10 +115,10 @@ internal sealed class LibraryCatalogIndex : IDisposable
 		QueryNode queryNode = QueryParser.Parse(queryText, GetQueryParserSettings());
 		if (queryNode != null)
 		{
-			List<string> list = searchFields != null ? searchFields.ToList() : null;
-			if (list != null && list.Any())
+			List<string> searchFieldList = searchFields != null ? searchFields.ToList() : null;
+			if (searchFieldList != null && searchFieldList.Any())
 			{
-				queryNode = new FieldApplier(list, matchTermField).Transform(queryNode);
+				queryNode = new FieldApplier(searchFieldList, matchTermField).Transform(queryNode);
 			}
 		}
 		return queryNode;
@@ -176,23 +176,23 @@ internal sealed class LibraryCatalogIndex : IDisposable
 							}
 						}
 					};
-					IList<SearchResult> list = searcher.ExecuteQuery(state, node, queryOptions).Results;
+					IList<SearchResult> results = searcher.ExecuteQuery(state, node, queryOptions).Results;
 					if (!state.Canceled)
 					{
 						// Document ids are record ids written in invariant form when the index was
 						// built.
-						IList<long> list2 = list.Select((SearchResult result) => InvariantConvert.ParseInt64(result.DocumentId)).ToList();
+						IList<long> recordIds = results.Select((SearchResult result) => InvariantConvert.ParseInt64(result.DocumentId)).ToList();
 						stopwatch.Stop();
-						Log.Debug("Found {0} matching records in {1}ms.", list2.Count, stopwatch.ElapsedMilliseconds);
+						Log.Debug("Found {0} matching records in {1}ms.", recordIds.Count, stopwatch.ElapsedMilliseconds);
 						if (!state.Canceled)
 						{
 							// Title reranking runs only for relevance order and only when the hint
 							// is longer than 2 characters.
 							if ((sortingHint?.Length ?? 0) > 2 && resultOrder == SearchResultOrder.Relevance)
 							{
-								RankTopResultsByTitle(list2, sortingHint);
+								RankTopResultsByTitle(recordIds, sortingHint);
 							}
-							return list2;
+							return recordIds;
 						}
 					}
 				}
@@ -286,31 +286,31 @@ internal sealed class LibraryCatalogIndex : IDisposable
 	/// </summary>
 	internal static IEnumerable<string> GetIndexableAuthorNames(string strAuthor)
 	{
-		string[] array = strAuthor.Split(new char[]
+		string[] nameParts = strAuthor.Split(new char[]
 		{
 			','
 		});
-		if (array.Length >= 2)
+		if (nameParts.Length >= 2)
 		{
-			string text = array[0].Trim();
-			if (text.Length != 0)
+			string surname = nameParts[0].Trim();
+			if (surname.Length != 0)
 			{
-				string[] array2 = (from s in WordBreaker.GetWords(array[1], LanguageName.Neutral, WordBreakerOptions.ProhibitSplitHyphenatedWords)
+				string[] givenNames = (from s in WordBreaker.GetWords(nameParts[1], LanguageName.Neutral, WordBreakerOptions.ProhibitSplitHyphenatedWords)
 					select s.ToString()).ToArray<string>();
-				if (array2.Length != 0)
+				if (givenNames.Length != 0)
 				{
-					string text2 = array2[0] + " " + text;
-					if (array2.Length <= 1)
+					string firstGivenNameAndSurname = givenNames[0] + " " + surname;
+					if (givenNames.Length <= 1)
 					{
 						return new string[]
 						{
-							text2
+							firstGivenNameAndSurname
 						};
 					}
 					return new string[]
 					{
-						text2,
-						StringUtility.Join(array2, " ") + " " + text
+						firstGivenNameAndSurname,
+						StringUtility.Join(givenNames, " ") + " " + surname
 					};
 				}
 			}
@@ -342,10 +342,10 @@ internal sealed class LibraryCatalogIndex : IDisposable
 		{
 			return false;
 		}
-		bool flag = false;
+		bool matchesEverything = false;
 		if (textQueryTerm != null)
 		{
-			flag = TermMatchesEverything(textQueryTerm, (ReadOnlyCollection<QueryTermFields> x) => x.IsNullOrEmpty<QueryTermFields>() || MatchesField(x, new string[]
+			matchesEverything = TermMatchesEverything(textQueryTerm, (ReadOnlyCollection<QueryTermFields> x) => x.IsNullOrEmpty<QueryTermFields>() || MatchesField(x, new string[]
 			{
 				"type",
 				"title",
@@ -359,9 +359,9 @@ internal sealed class LibraryCatalogIndex : IDisposable
 		}))
 		{
 			NumberDataType number = CommonCoreDataTypes.Number;
-			flag = (dataTypeReferenceQueryTerm.Match == DataTypeReferenceMatch.EqualTo && numberReference.Equals(number.CreateReference(0.0)) || (dataTypeReferenceQueryTerm.Match == DataTypeReferenceMatch.GreaterThanOrEqualTo && numberReference.CompareTo(number.CreateReference(5.0)) >= 0) || (dataTypeReferenceQueryTerm.Match == DataTypeReferenceMatch.GreaterThan && numberReference.CompareTo(number.CreateReference(5.0)) > 0));
+			matchesEverything = (dataTypeReferenceQueryTerm.Match == DataTypeReferenceMatch.EqualTo && numberReference.Equals(number.CreateReference(0.0)) || (dataTypeReferenceQueryTerm.Match == DataTypeReferenceMatch.GreaterThanOrEqualTo && numberReference.CompareTo(number.CreateReference(5.0)) >= 0) || (dataTypeReferenceQueryTerm.Match == DataTypeReferenceMatch.GreaterThan && numberReference.CompareTo(number.CreateReference(5.0)) > 0));
 		}
-		return flag;
+		return matchesEverything;
 	}
 
 	internal static bool TermMatchesEverything(TextQueryTerm textTerm, IEnumerable<string> allowableFieldNames)
@@ -537,30 +537,30 @@ internal sealed class LibraryCatalogIndex : IDisposable
 								using (IDocumentIndexer indexerDoc = indexer.BeginDocument(InvariantConvert.ToInvariantString(resourceInfo.RecordId)))
 								{
 									LanguageName metadataLanguage = resourceInfo.MetadataLanguage;
-									int num = 0;
-									int num2 = 1;
-									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(resourceInfo.Title), metadataLanguage, "title", ref num, ref num2);
-									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(resourceInfo.AbbreviatedTitle), metadataLanguage, "abbrev", ref num, ref num2);
-									foreach (string strText in resourceInfo.AlternativeTitles)
+									int characterOffset = 0;
+									int wordOffset = 1;
+									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(resourceInfo.Title), metadataLanguage, "title", ref characterOffset, ref wordOffset);
+									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(resourceInfo.AbbreviatedTitle), metadataLanguage, "abbrev", ref characterOffset, ref wordOffset);
+									foreach (string alternativeTitle in resourceInfo.AlternativeTitles)
 									{
-										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(strText), metadataLanguage, "alttitle", ref num, ref num2);
+										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(alternativeTitle), metadataLanguage, "alttitle", ref characterOffset, ref wordOffset);
 									}
-									foreach (string strText2 in resourceInfo.AlternativeAbbreviatedTitles)
+									foreach (string alternativeAbbreviatedTitle in resourceInfo.AlternativeAbbreviatedTitles)
 									{
-										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(strText2), metadataLanguage, "abbrev", ref num, ref num2);
+										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(alternativeAbbreviatedTitle), metadataLanguage, "abbrev", ref characterOffset, ref wordOffset);
 									}
-									foreach (string value in resourceInfo.Authors)
+									foreach (string author in resourceInfo.Authors)
 									{
-										string plainString = NormalizeText(value);
-										LibraryCatalogIndex.IndexWords(indexerDoc, plainString, metadataLanguage, "author", ref num, ref num2);
-										foreach (string strText3 in GetIndexableAuthorNames(plainString))
+										string plainString = NormalizeText(author);
+										LibraryCatalogIndex.IndexWords(indexerDoc, plainString, metadataLanguage, "author", ref characterOffset, ref wordOffset);
+										foreach (string authorName in GetIndexableAuthorNames(plainString))
 										{
-											LibraryCatalogIndex.IndexWords(indexerDoc, strText3, metadataLanguage, "author", ref num, ref num2);
+											LibraryCatalogIndex.IndexWords(indexerDoc, authorName, metadataLanguage, "author", ref characterOffset, ref wordOffset);
 										}
 									}
-									foreach (string strText4 in resourceInfo.Subjects)
+									foreach (string subject in resourceInfo.Subjects)
 									{
-										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(strText4), metadataLanguage, "subject", ref num, ref num2);
+										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(subject), metadataLanguage, "subject", ref characterOffset, ref wordOffset);
 									}
 									// User and community tags are split into three disjoint sets
 									// so each tag is indexed once. A tag present in both sets is
@@ -568,36 +568,36 @@ internal sealed class LibraryCatalogIndex : IDisposable
 									// carry different search weights.
 									List<string> communityTagNames = (from x in resourceInfo.CommunityTags
 										select x.Name).ToList<string>();
-									foreach (string strText5 in resourceInfo.UserTags.Except(communityTagNames))
+									foreach (string userTag in resourceInfo.UserTags.Except(communityTagNames))
 									{
-										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(strText5), metadataLanguage, "tag mytag", ref num, ref num2);
+										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(userTag), metadataLanguage, "tag mytag", ref characterOffset, ref wordOffset);
 									}
-									foreach (string strText6 in resourceInfo.UserTags.Intersect(communityTagNames))
+									foreach (string sharedTag in resourceInfo.UserTags.Intersect(communityTagNames))
 									{
-										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(strText6), metadataLanguage, "tag communitytag mytag", ref num, ref num2);
+										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(sharedTag), metadataLanguage, "tag communitytag mytag", ref characterOffset, ref wordOffset);
 									}
-									foreach (string strText7 in communityTagNames.Except(resourceInfo.UserTags))
+									foreach (string communityTag in communityTagNames.Except(resourceInfo.UserTags))
 									{
-										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(strText7), metadataLanguage, "tag communitytag", ref num, ref num2);
+										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(communityTag), metadataLanguage, "tag communitytag", ref characterOffset, ref wordOffset);
 									}
-									foreach (string strText8 in resourceInfo.Publishers)
+									foreach (string publisher in resourceInfo.Publishers)
 									{
-										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(strText8), metadataLanguage, "publisher", ref num, ref num2);
+										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(publisher), metadataLanguage, "publisher", ref characterOffset, ref wordOffset);
 									}
-									LibraryCatalogIndex.IndexDate(indexerDoc, number, resourceInfo.PublicationDate, metadataLanguage, "pubdate", ref num, ref num2);
-									LibraryCatalogIndex.IndexDate(indexerDoc, number, resourceInfo.ElectronicPublicationDate, metadataLanguage, "epubdate", ref num, ref num2);
-									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(resourceInfo.Series), metadataLanguage, "series", ref num, ref num2);
+									LibraryCatalogIndex.IndexDate(indexerDoc, number, resourceInfo.PublicationDate, metadataLanguage, "pubdate", ref characterOffset, ref wordOffset);
+									LibraryCatalogIndex.IndexDate(indexerDoc, number, resourceInfo.ElectronicPublicationDate, metadataLanguage, "epubdate", ref characterOffset, ref wordOffset);
+									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(resourceInfo.Series), metadataLanguage, "series", ref characterOffset, ref wordOffset);
 									foreach (RichTextRun richTextRun in RichTextUtility.EnumerateRunsWithLanguage(GetDescription(resourceInfo)))
 									{
-										LanguageName lang2 = metadataLanguage;
+										LanguageName runLanguage = metadataLanguage;
 										// A description run with its own non-neutral language is
 										// word-broken in that language. Other runs use the
 										// record's metadata language.
 										if (richTextRun.Language != null && richTextRun.Language.Value != LanguageName.Neutral)
 										{
-											lang2 = richTextRun.Language.Value;
+											runLanguage = richTextRun.Language.Value;
 										}
-										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(richTextRun.Text ?? ""), lang2, "", ref num, ref num2);
+										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(richTextRun.Text ?? ""), runLanguage, "", ref characterOffset, ref wordOffset);
 									}
 									// A record with no languages is indexed as "und", so a
 									// language search still finds it.
@@ -610,38 +610,38 @@ internal sealed class LibraryCatalogIndex : IDisposable
 										// Language, type, edition, license and device text is
 										// indexed in both the current culture and US English, so a
 										// query in either language matches.
-										string strText9 = Culture.Current.GetLanguageTitle(language);
-										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(strText9), Culture.Current.LanguageName, "lang language languages", ref num, ref num2);
-										string strText10 = Culture.EnglishUS.GetLanguageTitle(language);
-										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(strText10), Culture.EnglishUS.LanguageName, "lang language languages", ref num, ref num2);
+										string languageTitle = Culture.Current.GetLanguageTitle(language);
+										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(languageTitle), Culture.Current.LanguageName, "lang language languages", ref characterOffset, ref wordOffset);
+										string englishLanguageTitle = Culture.EnglishUS.GetLanguageTitle(language);
+										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(englishLanguageTitle), Culture.EnglishUS.LanguageName, "lang language languages", ref characterOffset, ref wordOffset);
 									}
 									LanguageName strLangCode = new LanguageName(Culture.Current.ResourceCultureInfo.Name);
-									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(LibraryCatalog.GetResourceTypeDisplayName(resourceInfo.Type)), strLangCode, "type", ref num, ref num2);
-									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(LibraryCatalog.GetResourceTypeDisplayName(resourceInfo.Type, Culture.EnglishUS.ResourceCultureInfo)), Culture.EnglishUS.LanguageName, "type", ref num, ref num2);
-									DocumentIndexerUtility.IndexWord(indexerDoc, resourceInfo.Type, invariantLanguageName, "type", ref num, ref num2);
+									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(LibraryCatalog.GetResourceTypeDisplayName(resourceInfo.Type)), strLangCode, "type", ref characterOffset, ref wordOffset);
+									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(LibraryCatalog.GetResourceTypeDisplayName(resourceInfo.Type, Culture.EnglishUS.ResourceCultureInfo)), Culture.EnglishUS.LanguageName, "type", ref characterOffset, ref wordOffset);
+									DocumentIndexerUtility.IndexWord(indexerDoc, resourceInfo.Type, invariantLanguageName, "type", ref characterOffset, ref wordOffset);
 									// The extra word step keeps the raw type word from being
 									// adjacent to the following edition words.
-									num2++;
-									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(ResourceInfoUtility.GetBookEditionDisplayNameWithoutSuffix(resourceInfo.Edition)), strLangCode, "edition", ref num, ref num2);
-									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(ResourceInfoUtility.GetBookEditionDisplayNameWithoutSuffix(resourceInfo.Edition, Culture.EnglishUS.ResourceCultureInfo)), Culture.EnglishUS.LanguageName, "edition", ref num, ref num2);
+									wordOffset++;
+									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(ResourceInfoUtility.GetBookEditionDisplayNameWithoutSuffix(resourceInfo.Edition)), strLangCode, "edition", ref characterOffset, ref wordOffset);
+									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(ResourceInfoUtility.GetBookEditionDisplayNameWithoutSuffix(resourceInfo.Edition, Culture.EnglishUS.ResourceCultureInfo)), Culture.EnglishUS.LanguageName, "edition", ref characterOffset, ref wordOffset);
 									if (resourceInfo.LastUpdated != null)
 									{
-										DateTimeOffset local = resourceInfo.LastUpdated.Value.ToLocalTime();
-										DateReferencePoint dateValue = DateReferenceUtility.CreateDateReferencePoint(local.Year, local.Month, local.Day);
+										DateTimeOffset lastUpdated = resourceInfo.LastUpdated.Value.ToLocalTime();
+										DateReferencePoint lastUpdatedDate = DateReferenceUtility.CreateDateReferencePoint(lastUpdated.Year, lastUpdated.Month, lastUpdated.Day);
 										// Posting-only values such as dates and ratings take one
 										// unit. Advancing by two leaves the same one-unit gap that
 										// IndexWords leaves.
-										indexerDoc.AddPosting(dateValue, num, 1, num2, 1, "updateddate");
-										num += 2;
-										num2 += 2;
+										indexerDoc.AddPosting(lastUpdatedDate, characterOffset, 1, wordOffset, 1, "updateddate");
+										characterOffset += 2;
+										wordOffset += 2;
 									}
 									if (resourceInfo.Added != null)
 									{
-										DateTimeOffset local2 = resourceInfo.Added.Value.ToLocalTime();
-										DateReferencePoint dateValue2 = DateReferenceUtility.CreateDateReferencePoint(local2.Year, local2.Month, local2.Day);
-										indexerDoc.AddPosting(dateValue2, num, 1, num2, 1, "addeddate");
-										num += 2;
-										num2 += 2;
+										DateTimeOffset added = resourceInfo.Added.Value.ToLocalTime();
+										DateReferencePoint addedDate = DateReferenceUtility.CreateDateReferencePoint(added.Year, added.Month, added.Day);
+										indexerDoc.AddPosting(addedDate, characterOffset, 1, wordOffset, 1, "addeddate");
+										characterOffset += 2;
+										wordOffset += 2;
 									}
 									if (m_deviceResourceManager != null)
 									{
@@ -650,24 +650,24 @@ internal sealed class LibraryCatalogIndex : IDisposable
 										{
 											foreach (DeviceInfo deviceInfo in mobileDevicesForResource)
 											{
-												LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(deviceInfo.DeviceLabel), Culture.Current.LanguageName, "device", ref num, ref num2);
+												LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(deviceInfo.DeviceLabel), Culture.Current.LanguageName, "device", ref characterOffset, ref wordOffset);
 											}
 										}
 									}
-									NumberReference numberReference = number.CreateReference(resourceInfo.UserRating.GetValueOrDefault());
-									indexerDoc.AddPosting(numberReference, num, 1, num2, 1, "myrating");
-									num += 2;
-									num2 += 2;
-									NumberReference numberReference2 = number.CreateReference(resourceInfo.CommunityRating.GetValueOrDefault());
-									indexerDoc.AddPosting(numberReference2, num, 1, num2, 1, "communityrating");
-									num += 2;
-									num2 += 2;
-									NumberReference numberReference3 = number.CreateReference(resourceInfo.EffectiveRating.GetValueOrDefault());
-									indexerDoc.AddPosting(numberReference3, num, 1, num2, 1, "rating");
+									NumberReference userRating = number.CreateReference(resourceInfo.UserRating.GetValueOrDefault());
+									indexerDoc.AddPosting(userRating, characterOffset, 1, wordOffset, 1, "myrating");
+									characterOffset += 2;
+									wordOffset += 2;
+									NumberReference communityRating = number.CreateReference(resourceInfo.CommunityRating.GetValueOrDefault());
+									indexerDoc.AddPosting(communityRating, characterOffset, 1, wordOffset, 1, "communityrating");
+									characterOffset += 2;
+									wordOffset += 2;
+									NumberReference effectiveRating = number.CreateReference(resourceInfo.EffectiveRating.GetValueOrDefault());
+									indexerDoc.AddPosting(effectiveRating, characterOffset, 1, wordOffset, 1, "rating");
 									string displayText = LicenseStatusUtility.GetDisplayText(m_catalog.GetLicenseStatus(resourceInfo));
-									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(displayText), Culture.Current.LanguageName, "license", ref num, ref num2);
+									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(displayText), Culture.Current.LanguageName, "license", ref characterOffset, ref wordOffset);
 									string displayText2 = LicenseStatusUtility.GetDisplayText(m_catalog.GetLicenseStatus(resourceInfo), Culture.EnglishUS.ResourceCultureInfo);
-									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(displayText2), Culture.EnglishUS.LanguageName, "license", ref num, ref num2);
+									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(displayText2), Culture.EnglishUS.LanguageName, "license", ref characterOffset, ref wordOffset);
 								}
 							}
 						}
@@ -732,12 +732,11 @@ internal sealed class LibraryCatalogIndex : IDisposable
 	/// </summary>
 	private static void IndexDate(IDocumentIndexer indexer, NumberDataType dtNumber, string strDate, LanguageName language, string strFields, ref int nCharacterOffset, ref int nWordOffset)
 	{
-		foreach (object obj in LibraryCatalogIndex.s_reDate.Matches(strDate))
+		foreach (Match match in LibraryCatalogIndex.s_reDate.Matches(strDate))
 		{
-			Match match = (Match)obj;
 			Group group = match.Groups["date"];
-			int num = int.Parse(group.Value);
-			NumberReference numberReference = dtNumber.CreateReference(num);
+			int year = int.Parse(group.Value);
+			NumberReference numberReference = dtNumber.CreateReference(year);
 			indexer.AddPosting(numberReference, nCharacterOffset + group.Index, group.Length, nWordOffset, (nWordOffset == 0) ? 0 : 1, strFields);
 		}
 		LibraryCatalogIndex.IndexWords(indexer, strDate, language, strFields, ref nCharacterOffset, ref nWordOffset);
@@ -763,37 +762,37 @@ internal sealed class LibraryCatalogIndex : IDisposable
 			ResourceField.AbbreviatedTitle
 		}));
 		CompareInfo compareInfo = Culture.Current.FormatCultureInfo.CompareInfo;
-		List<LibraryCatalogIndex.RecordIdRank> list = new List<LibraryCatalogIndex.RecordIdRank>(200);
+		List<LibraryCatalogIndex.RecordIdRank> ranks = new List<LibraryCatalogIndex.RecordIdRank>(200);
 		for (int i = 0; i < resourceInfos.Count; i++)
 		{
 			ResourceInfo resourceInfo = resourceInfos[i];
-			int num = 200 - i;
+			int rank = 200 - i;
 			if (compareInfo.Compare(resourceInfo.AbbreviatedTitle, potentialTitle, CompareOptions.IgnoreCase) == 0)
 			{
-				num += 4000;
+				rank += 4000;
 			}
 			else if (compareInfo.IndexOf(resourceInfo.AbbreviatedTitle, potentialTitle, CompareOptions.IgnoreCase) >= 0)
 			{
-				num += 3000 - resourceInfo.AbbreviatedTitle.Length;
+				rank += 3000 - resourceInfo.AbbreviatedTitle.Length;
 			}
 			else if (compareInfo.Compare(resourceInfo.Title, potentialTitle, CompareOptions.IgnoreCase) == 0)
 			{
-				num += 2000;
+				rank += 2000;
 			}
 			else if (compareInfo.IndexOf(resourceInfo.Title, potentialTitle, CompareOptions.IgnoreCase) >= 0)
 			{
-				num += 1000 - resourceInfo.Title.Length;
+				rank += 1000 - resourceInfo.Title.Length;
 			}
-			list.Add(new LibraryCatalogIndex.RecordIdRank(resourceInfo.RecordId, num));
+			ranks.Add(new LibraryCatalogIndex.RecordIdRank(resourceInfo.RecordId, rank));
 		}
 		// Sorts by descending rank. The difference of two ranks cannot overflow because ranks stay
 		// within a few thousand.
-		list.Sort(new GenericComparer<LibraryCatalogIndex.RecordIdRank>((LibraryCatalogIndex.RecordIdRank l, LibraryCatalogIndex.RecordIdRank r) => r.Rank - l.Rank));
+		ranks.Sort(new GenericComparer<LibraryCatalogIndex.RecordIdRank>((LibraryCatalogIndex.RecordIdRank l, LibraryCatalogIndex.RecordIdRank r) => r.Rank - l.Rank));
 		// The list has at most as many entries as were fetched, so ids beyond position 200 keep
 		// their query order.
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < ranks.Count; j++)
 		{
-			listRecordIds[j] = list[j].RecordId;
+			listRecordIds[j] = ranks[j].RecordId;
 		}
 		// Reorders the matched ids by title closeness, and only the first 200 are touched. Each
 		// record starts from 200 minus its position, so records with no title bonus keep their
@@ -802,7 +801,7 @@ internal sealed class LibraryCatalogIndex : IDisposable
 		// ranks higher. An exact title adds 2000, and a title containing the hint adds 1000 minus
 		// its length. Example: at position 3 with a title of length 12 that contains the hint, the
 		// rank is 197 + 988 = 1185.
-		Log.Debug("Re-ranked top {0} matching records in {1}ms.", list.Count, stopwatch.ElapsedMilliseconds);
+		Log.Debug("Re-ranked top {0} matching records in {1}ms.", ranks.Count, stopwatch.ElapsedMilliseconds);
 	}
 
 	private static QueryNode ApplyOptions(QueryNode node, LibraryCatalogRecordOptions options, LibraryCatalog catalog)
