@@ -448,12 +448,12 @@ namespace Sytato.DigitalLibrary
 				int bitflag = (isLargeOffset ? 0x800000 : 0x8000);
 
 				int offset = nLookupTableOffset + header + (childSize * index);
-				int num = ReadInt32(abyLookupTable, offset, childSize);
+				int entry = ReadInt32(abyLookupTable, offset, childSize);
 				// When the high bit is set, the remaining bits give the offset of a child node
 				// counted from this table's start, and the next input byte is matched there.
-				if ((num & bitflag) == bitflag)
+				if ((entry & bitflag) == bitflag)
 				{
-					int size = LookUpMarc(abyLookupTable, nLookupTableOffset + (num & (bitflag - 1)), bytes,
+					int size = LookUpMarc(abyLookupTable, nLookupTableOffset + (entry & (bitflag - 1)), bytes,
 						byteIndex + 1, byteCount - 1, out bytesRead, out isCombining, mask, boffset);
 					if (size != 0)
 					{
@@ -464,13 +464,13 @@ namespace Sytato.DigitalLibrary
 					bytesRead = 0;
 					return 0;
 				}
-				else if (num != 0)
+				else if (entry != 0)
 				{
 					// The low bit of a leaf flags a combining character, and the rest is the code
 					// unit. For example, 0x82 gives 0x41, not combining.
-					isCombining = ((num & 1) == 1);
+					isCombining = ((entry & 1) == 1);
 					bytesRead = 1;
-					return (num >> 1);
+					return (entry >> 1);
 				}
 			}
 			else
