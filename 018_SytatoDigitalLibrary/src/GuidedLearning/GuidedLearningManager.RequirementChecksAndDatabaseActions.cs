@@ -45,27 +45,27 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 
 			private void CheckReferenceRequirements(IGuidedLearningTemplateRequirementChecker checker, IWorkState state)
 			{
-				Func<Tuple<string, string>, bool> hasResourceForLanguageAndReferenceSuperset = delegate(Tuple<string, string> languageAndReference)
+				Func<Tuple<string, string>, bool> isAnyReferenceSupersetUncovered = delegate(Tuple<string, string> languageAndReference)
 				{
 					// A pair counts as unmet when any stored reference fails to parse, or when no
 					// resource covers that reference in the language, so one bad or uncovered
 					// reference is enough to keep the row locked.
 					return AsyncEnumerableUtility.UntilCanceled(Sytato.Utility.Json.JsonUtility.FromJson<string[]>(languageAndReference.Item2).Select(Sytato.DataTypes.DataTypeUtility.TryLoadReference), state).Any((DataTypeReference referenceSuperset) => referenceSuperset == null || !GuidedLearningManager.RequirementsLockedHelper.HasResourceForLanguageAndReferenceSuperset(checker, languageAndReference.Item1, referenceSuperset, state));
 				};
-				foreach (Tuple<string, string> languageAndReference2 in AsyncEnumerableUtility.UntilCanceled(m_lockedLanguageReferencePairToRowIds.Keys, state))
+				foreach (Tuple<string, string> lockedLanguageAndReference in AsyncEnumerableUtility.UntilCanceled(m_lockedLanguageReferencePairToRowIds.Keys, state))
 				{
 					// The delegate answers "some requirement is unmet", so a locked row unlocks
 					// when it returns false and an unlocked row locks when it returns true.
-					if (!hasResourceForLanguageAndReferenceSuperset(languageAndReference2))
+					if (!isAnyReferenceSupersetUncovered(lockedLanguageAndReference))
 					{
-						m_rowsChangedToUnlocked.AddRange(m_lockedLanguageReferencePairToRowIds[languageAndReference2]);
+						m_rowsChangedToUnlocked.AddRange(m_lockedLanguageReferencePairToRowIds[lockedLanguageAndReference]);
 					}
 				}
-				foreach (Tuple<string, string> languageAndReference3 in AsyncEnumerableUtility.UntilCanceled(m_unlockedLanguageReferencePairToRowIds.Keys, state))
+				foreach (Tuple<string, string> unlockedLanguageAndReference in AsyncEnumerableUtility.UntilCanceled(m_unlockedLanguageReferencePairToRowIds.Keys, state))
 				{
-					if (hasResourceForLanguageAndReferenceSuperset(languageAndReference3))
+					if (isAnyReferenceSupersetUncovered(unlockedLanguageAndReference))
 					{
-						m_rowsChangedToLocked.AddRange(m_unlockedLanguageReferencePairToRowIds[languageAndReference3]);
+						m_rowsChangedToLocked.AddRange(m_unlockedLanguageReferencePairToRowIds[unlockedLanguageAndReference]);
 					}
 				}
 			}
@@ -74,8 +74,8 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 			{
 				// A null or empty language is passed on as no language rather than as an empty
 				// language name.
-				LanguageName? language2 = (StringUtility.IsNullOrEmpty(language) ? ((LanguageName?)null) : new LanguageName?(new LanguageName(language)));
-				return checker.HasResourceForLanguageAndReferenceSuperset(language2, referenceSuperset, state);
+				LanguageName? languageName = (StringUtility.IsNullOrEmpty(language) ? ((LanguageName?)null) : new LanguageName?(new LanguageName(language)));
+				return checker.HasResourceForLanguageAndReferenceSuperset(languageName, referenceSuperset, state);
 			}
 
 			private void CheckResourceIdRequirements(IGuidedLearningTemplateRequirementChecker checker, IWorkState state)
@@ -83,16 +83,16 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 				Tuple<ReadOnlyCollection<string>, ReadOnlyCollection<string>> lockedResourceIdsAvailableAndUnavailable = checker.GetAvailableAndUnavailableResourceIds(m_lockedResourceIdToRowIds.Keys, state);
 				// Item1 holds the available ids: locked rows that now have their resource become
 				// unlocked.
-				foreach (string resourceId in lockedResourceIdsAvailableAndUnavailable.Item1)
+				foreach (string availableResourceId in lockedResourceIdsAvailableAndUnavailable.Item1)
 				{
-					m_rowsChangedToUnlocked.AddRange(m_lockedResourceIdToRowIds[resourceId]);
+					m_rowsChangedToUnlocked.AddRange(m_lockedResourceIdToRowIds[availableResourceId]);
 				}
 				Tuple<ReadOnlyCollection<string>, ReadOnlyCollection<string>> unlockedResourceIdsAvailableAndUnavailable = checker.GetAvailableAndUnavailableResourceIds(m_unlockedResourceIdToRowIds.Keys, state);
 				// Item2 holds the unavailable ids: unlocked rows whose resource is no longer
 				// available become locked.
-				foreach (string resourceId2 in unlockedResourceIdsAvailableAndUnavailable.Item2)
+				foreach (string unavailableResourceId in unlockedResourceIdsAvailableAndUnavailable.Item2)
 				{
-					m_rowsChangedToLocked.AddRange(m_unlockedResourceIdToRowIds[resourceId2]);
+					m_rowsChangedToLocked.AddRange(m_unlockedResourceIdToRowIds[unavailableResourceId]);
 				}
 			}
 		}

@@ -79,15 +79,15 @@ public sealed partial class GuidedLearningManager : IGuidedLearningManager, IDis
 			long? planTemplateId;
 			// For a known template, its entries are rebuilt from the DTO rather than merged. The
 			// old rows are cleared first so that entry indexes do not repeat.
-			if (GetPlanTemplateId(connector, template.Token, template.Version) is long value)
+			if (GetPlanTemplateId(connector, template.Token, template.Version) is long existingPlanTemplateId)
 			{
-				DeletePlanTemplateEntries(connector, value);
-				if (!TryInsertTemplateEntries(connector, value, template.Entries.ToReadOnlyCollection()))
+				DeletePlanTemplateEntries(connector, existingPlanTemplateId);
+				if (!TryInsertTemplateEntries(connector, existingPlanTemplateId, template.Entries.ToReadOnlyCollection()))
 				{
 					// Leaves without committing when an entry cannot be stored.
 					return;
 				}
-				planTemplateId = value;
+				planTemplateId = existingPlanTemplateId;
 			}
 			else
 			{
@@ -120,14 +120,14 @@ public sealed partial class GuidedLearningManager : IGuidedLearningManager, IDis
 		/// </summary>
 		private static ReadOnlyDictionary<string, HashSet<string>> GetTemplateVersionsByTokenForStartedPlans(IConnector conn)
 		{
-			Dictionary<string, HashSet<string>> dictionary = new Dictionary<string, HashSet<string>>();
+			Dictionary<string, HashSet<string>> versionsByToken = new Dictionary<string, HashSet<string>>();
 			using IDataReader dataReader = conn.ExecuteReader("\r\n\t\t\t\t\tselect TemplateToken, TemplateVersion\r\n\t\t\t\t\tfrom Plan\r\n\t\t\t\t\twhere not IsDeleted and SyncState != @DownloadError;\r\n\t\t\t\t\t", "DownloadError", SyncItemState.DownloadError);
 			while (dataReader.Read())
 			{
 				dataReader.GetValues(out string token, out string version);
-				dictionary.GetOrAddValue(token).Add(version);
+				versionsByToken.GetOrAddValue(token).Add(version);
 			}
-			return dictionary.AsReadOnly();
+			return versionsByToken.AsReadOnly();
 		}
 
 		/// <summary>
@@ -314,10 +314,10 @@ public sealed partial class GuidedLearningManager : IGuidedLearningManager, IDis
 		{
 			// The thumbnail location is read before the row is deleted, because the file path is
 			// known only from that row.
-			string text = conn.ExecuteScalar<string>("\r\n\t\t\t\t\tselect ThumbnailImageLocation\r\n\t\t\t\t\tfrom PlanTemplate\r\n\t\t\t\t\twhere Id = @PlanTemplateId;\r\n\t\t\t\t\t", "PlanTemplateId", planTemplateId);
-			if (text != null)
+			string thumbnailImageLocation = conn.ExecuteScalar<string>("\r\n\t\t\t\t\tselect ThumbnailImageLocation\r\n\t\t\t\t\tfrom PlanTemplate\r\n\t\t\t\t\twhere Id = @PlanTemplateId;\r\n\t\t\t\t\t", "PlanTemplateId", planTemplateId);
+			if (thumbnailImageLocation != null)
 			{
-				FileUtility.TryDelete(text);
+				FileUtility.TryDelete(thumbnailImageLocation);
 			}
 			// Child rows are removed before the PlanTemplate row they refer to.
 			conn.ExecuteNonQuery("\r\n\t\t\t\t\tdelete from Entry where PlanTemplateId = @PlanTemplateId;\r\n\t\t\t\t\tdelete from PlanTemplateAuthor where PlanTemplateId = @PlanTemplateId;\r\n\t\t\t\t\tdelete from PlanTemplateBibleReference where PlanTemplateId = @PlanTemplateId;\r\n\t\t\t\t\tdelete from PlanTemplateStringReference where PlanTemplateId = @PlanTemplateId;\r\n\t\t\t\t\tdelete from AssociatedResourceId where PlanTemplateId = @PlanTemplateId;\r\n\t\t\t\t\tdelete from Requirement where PlanTemplateId = @PlanTemplateId;\r\n\t\t\t\t\tdelete from PlanTemplate where Id = @PlanTemplateId;\r\n\t\t\t\t\t", "PlanTemplateId", planTemplateId);
@@ -406,13 +406,13 @@ public sealed partial class GuidedLearningManager : IGuidedLearningManager, IDis
 		{
 			// Authors are matched on their exact Name, so each distinct name is stored once and
 			// reused. FoldedName is stored only when a new author is added.
-			long? num = conn.ExecuteScalar<long?>("\r\n\t\t\t\t\tselect Id\r\n\t\t\t\t\tfrom Author\r\n\t\t\t\t\twhere Name = @Name;\r\n\t\t\t\t\t", "Name", name);
-			if (!num.HasValue)
+			long? authorId = conn.ExecuteScalar<long?>("\r\n\t\t\t\t\tselect Id\r\n\t\t\t\t\tfrom Author\r\n\t\t\t\t\twhere Name = @Name;\r\n\t\t\t\t\t", "Name", name);
+			if (!authorId.HasValue)
 			{
-				string value = StringFolder.Index.Fold(name);
-				num = conn.ExecuteScalar<long>("\r\n\t\t\t\t\t\tinsert into Author (Name, FoldedName)\r\n\t\t\t\t\t\tvalues (@Name, @FoldedName);\r\n\t\t\t\t\t\tselect last_insert_rowid();\r\n\t\t\t\t\t\t", "Name", name, "FoldedName", value);
+				string foldedName = StringFolder.Index.Fold(name);
+				authorId = conn.ExecuteScalar<long>("\r\n\t\t\t\t\t\tinsert into Author (Name, FoldedName)\r\n\t\t\t\t\t\tvalues (@Name, @FoldedName);\r\n\t\t\t\t\t\tselect last_insert_rowid();\r\n\t\t\t\t\t\t", "Name", name, "FoldedName", foldedName);
 			}
-			return num.Value;
+			return authorId.Value;
 		}
 
 		private static void InsertPlanTemplateAuthor(IConnector conn, long planTemplateId, long authorId)
