@@ -1092,8 +1092,7 @@ namespace Sytato.DigitalLibrary
 			protected override bool IsItemDeleted(string itemId)
 			{
 				// Any nonzero IsDeleted value counts as deleted.
-				var isItemDeleted = Connector.ExecuteScalar<int>("select IsDeleted from Layouts where SyncId = @SyncId", "SyncId", ConvertItemIdToDatabaseId(itemId)) != 0;
-				return isItemDeleted;
+				return Connector.ExecuteScalar<int>("select IsDeleted from Layouts where SyncId = @SyncId", "SyncId", ConvertItemIdToDatabaseId(itemId)) != 0;
 			}
 
 			protected override string ConvertDatabaseIdToItemId(object databaseId)

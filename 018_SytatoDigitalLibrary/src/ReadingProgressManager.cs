@@ -106,8 +106,7 @@ namespace Sytato.DigitalLibrary
 				using (conn.OpenConnection())
 				{
 					// A missing row comes back as null, distinct from a recorded 0.
-					var value = conn.ExecuteScalar<double?>(@"select PercentageRead from ReadingStatus where ResourceId = @ResourceId", "ResourceId", resourceId);
-					return value;
+					return conn.ExecuteScalar<double?>(@"select PercentageRead from ReadingStatus where ResourceId = @ResourceId", "ResourceId", resourceId);
 				}
 			}
 		}

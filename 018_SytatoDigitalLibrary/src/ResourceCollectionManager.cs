@@ -1208,8 +1208,7 @@ DELETE FROM ExcludedCollections WHERE ExcludedCollectionId=@ResourceCollectionId
 					setRecordIds.Select(n => m_catalog.GetResourceInfo(n)).ToList())
 				.Select(info => info.RecordId).ToArray().AsReadOnly()
 				: ListUtility.CreateReadOnlyCollection<long>());
-			var result = new CollectionRecordIds(seqMatchingRecordIds);
-			return result;
+			return new CollectionRecordIds(seqMatchingRecordIds);
 		}
 
 		/// <summary>

@@ -150,8 +150,7 @@ JSON.stringify(renderedItems[1]);
 
 			// The script returns element 1 of the bibliography result, serialized as a JSON array
 			// of strings.
-			var strings = stringList.FromJson<IEnumerable<string>>();
-			return strings;
+			return stringList.FromJson<IEnumerable<string>>();
 		}
 
 		protected override ReadOnlyCollection<int> GetSortedIndexOrderCore(List<ReadOnlyDictionary<string, string>> citationFieldList)
@@ -231,8 +230,7 @@ JSON.stringify(engine.registry.getSortedIds());
 
 			// One citation with a single item, using the same id for its note index.
 			var citation = new { citationItems = new[] { cslCitationItem }, properties = new { noteIndex = c_itemId } };
-			var object2Json = JsonUtility.ToJson(citation);
-			return object2Json;
+			return JsonUtility.ToJson(citation);
 		}
 		#endregion
 

@@ -29,8 +29,7 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 		{
 			var provider = new TemplateProvider(etag, m_service, state);
 			// Null when the work is canceled or a fetch fails.
-			var result = await provider.GetTemplates(state.CancellationToken).ConfigureAwait(false);
-			return result;
+			return await provider.GetTemplates(state.CancellationToken).ConfigureAwait(false);
 		}
 
 		public async Task<GuidedLearningGetTemplatesResult> GetTemplatesForTokens(IEnumerable<string> tokens,
@@ -39,8 +38,7 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 			// The tokens are copied once so later changes to the caller's sequence do not affect
 			// the paging.
 			var provider = new TemplateProvider(etag, m_service, state, tokens.ToList());
-			var result = await provider.GetTemplates(state.CancellationToken).ConfigureAwait(false);
-			return result;
+			return await provider.GetTemplates(state.CancellationToken).ConfigureAwait(false);
 		}
 
 		public async Task<GuidedLearningTemplateDto> GetTemplate(string token, string version, IWorkState state)
@@ -260,9 +258,8 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 				try
 				{
 					// Uses the work state's token, not the token passed to GetTemplates.
-					var result = await m_service.GetTemplatesAsync(request, m_workState.CancellationToken)
+					return await m_service.GetTemplatesAsync(request, m_workState.CancellationToken)
 						.ConfigureAwait(false);
-					return result;
 				}
 				catch (Exception exception) when (exception is TaskCanceledException
 					|| exception is OperationCanceledException

@@ -112,8 +112,7 @@ namespace Sytato.DigitalLibrary.Searching
             settings.DoNotWordBreakTags = true;
             settings.MatchEquivalentReferences = searchMatchSettings.MatchEquivalentReferences;
             settings.TextMatch = searchMatchSettings.TextMatch;
-            QueryNode inputNode = QueryUtility.Parse(strQueryText, settings);
-            return inputNode;
+            return QueryUtility.Parse(strQueryText, settings);
         }
     }
 }

@@ -326,8 +326,7 @@ namespace Sytato.DigitalLibrary.Synchronization
             {
                 using( HttpWebResponse response = (HttpWebResponse)request.GetResponse() )
                 {
-                    var feed = GetFeed( response );
-                    return feed;
+                    return GetFeed( response );
                 }
             }
             catch( WebException ex )
