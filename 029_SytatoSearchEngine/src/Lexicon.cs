@@ -103,8 +103,7 @@ namespace Sytato.SearchEngine
 			if (CanStem(strLanguage))
 				strStem = Stem(strLanguage, strText);
 			// m_nTermCount goes in by ref so the lexicon can raise it when a new term is added.
-			var term = m_lexText.GetTermId(strText, strLanguage, strStem, ref m_nTermCount);
-			return term;
+			return m_lexText.GetTermId(strText, strLanguage, strStem, ref m_nTermCount);
 		}
 
 		/// <summary>
