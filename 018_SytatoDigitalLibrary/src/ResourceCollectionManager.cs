@@ -761,14 +761,14 @@ DELETE FROM ExcludedCollections WHERE ExcludedCollectionId=@ResourceCollectionId
 				throw new ArgumentNullException("info");
 
 			var guidId = info.CollectionId;
-			int num;
+			int excludeFromParallelResources;
 			if (bExcludeFromParallelResources)
 			{
-				num = 1;
+				excludeFromParallelResources = 1;
 			}
 			else
 			{
-				num = 0;
+				excludeFromParallelResources = 0;
 			}
 
 			using (var conn = m_db.CreateConnector())
@@ -777,7 +777,7 @@ DELETE FROM ExcludedCollections WHERE ExcludedCollectionId=@ResourceCollectionId
 			{
 				conn.ExecuteNonQuery(
 					c_strSqlUpdateExcludeFromParallelResources,
-					"ExcludeFromParallelResources", num,
+					"ExcludeFromParallelResources", excludeFromParallelResources,
 					"SyncState", SyncClientItemState.Modified,
 					"SyncDate", DateTimeOffset.Now.ToIso8601(),
 					"ResourceCollectionId", guidId);
@@ -1190,12 +1190,12 @@ DELETE FROM ExcludedCollections WHERE ExcludedCollectionId=@ResourceCollectionId
 				return s_emptyCollectionRecordIds;
 
 			var filter = GetResourceFilter(info, userTagRecordIds);
-			var result2 = EvaluateResourceFilter(state, filter, dictResultCache, userTagRecordIds);
+			var evaluatedRecordIds = EvaluateResourceFilter(state, filter, dictResultCache, userTagRecordIds);
 			// The placeholder is replaced by the real result only for stored collections; implicit
 			// kinds never got a placeholder.
 			if (info.Exists)
-				dictResultCache[info.CollectionId] = result2;
-			return result2;
+				dictResultCache[info.CollectionId] = evaluatedRecordIds;
+			return evaluatedRecordIds;
 		}
 
 		private CollectionRecordIds EvaluateResourceFilter(IWorkState state, ResourceFilter filter, Dictionary<Guid, CollectionRecordIds> dictResultCache, IReadOnlyDictionary<string, ReadOnlyCollection<long>> userTagRecordIds)
