@@ -107,16 +107,16 @@ namespace Sytato.SearchEngine {
                     using (BinaryReader reader = new BinaryReader(stream)) {
                         int nDocumentCount = reader.ReadInt32();
                         for (int i = 0; i < nDocumentCount; ++i) {
-                            int nDocumentId2 = reader.ReadInt32();
+                            int nReadDocumentId = reader.ReadInt32();
                             int nFieldCodeCount = reader.ReadInt32();
                             // Codes are 4-byte int32 values, so a document with 3 codes is skipped
                             // by seeking 12 bytes.
-                            if (nDocumentId2 == nDocumentId) {
+                            if (nReadDocumentId == nDocumentId) {
                                 // document located - return array
-                                List<int> list = new List<int>(nFieldCodeCount);
+                                List<int> listFieldCodes = new List<int>(nFieldCodeCount);
                                 for (int j = 0; j < nFieldCodeCount; ++j)
-                                    list.Add(reader.ReadInt32());
-                                return list.AsReadOnly();
+                                    listFieldCodes.Add(reader.ReadInt32());
+                                return listFieldCodes.AsReadOnly();
                             }
                             else {
                                 // document not located - skip array

@@ -66,12 +66,12 @@ namespace Sytato.SearchEngine
         /// </summary>
         public static int CalculateDocumentGolombParameter(int nTermDocuments, int nTotalDocuments)
         {
-            double num = ((double) nTermDocuments) / ((double) nTotalDocuments);
+            double fDocumentShare = ((double) nTermDocuments) / ((double) nTotalDocuments);
             if (nTermDocuments == nTotalDocuments)
             {
                 return 1;
             }
-            return (int) Math.Ceiling((double) (-1.0 * (Math.Log(2.0 - num) / Math.Log(1.0 - num))));
+            return (int) Math.Ceiling((double) (-1.0 * (Math.Log(2.0 - fDocumentShare) / Math.Log(1.0 - fDocumentShare))));
         }
     }
 }

@@ -668,11 +668,11 @@ namespace Sytato.SearchEngine
                     fScore += term.InverseDocumentFrequency * fTermHits * 2.2 / ((double)fTermHits + fDocumentRelevance);
 
                     double fProximity = 0;
-                    foreach (var term2 in aTerms)
+                    foreach (var otherTerm in aTerms)
                     {
-                        var nTermIndex2 = term2.Index;
-                        if (nTermIndex != nTermIndex2)
-                            fProximity += term2.InverseDocumentFrequency * resultData.GetTermProximity(nTermIndex, nTermIndex2);
+                        var nOtherTermIndex = otherTerm.Index;
+                        if (nTermIndex != nOtherTermIndex)
+                            fProximity += otherTerm.InverseDocumentFrequency * resultData.GetTermProximity(nTermIndex, nOtherTermIndex);
                     }
 
                     // The proximity bonus uses the same saturation shape as the hit-frequency
@@ -697,20 +697,20 @@ namespace Sytato.SearchEngine
                     var hit = enumerator.Current;
                     while (enumerator.MoveNext())
                     {
-                        var hit2 = enumerator.Current;
+                        var nextHit = enumerator.Current;
                         var combined = false;
                         // Two hits are merged when they belong to the same term and the second
                         // starts before the first ends. When surface text is required, hits with a
                         // sub-length are never merged. The merged hit spans the union of both
                         // ranges and keeps the first hit's word and sub data.
-                        if (hit2.TermId == hit.TermId &&
-                            hit2.Offset < hit.Offset + hit.Length &&
+                        if (nextHit.TermId == hit.TermId &&
+                            nextHit.Offset < hit.Offset + hit.Length &&
                             (!requireSurfaceText || hit.SubLength == 0))
                         {
                             // Exact duplicates are simply absorbed without building a new hit.
-                            if (hit2.Offset != hit.Offset || hit2.Length != hit.Length)
+                            if (nextHit.Offset != hit.Offset || nextHit.Length != hit.Length)
                             {
-                                var length = Math.Max(hit.Offset + hit.Length, hit2.Offset + hit2.Length) - hit.Offset;
+                                var length = Math.Max(hit.Offset + hit.Length, nextHit.Offset + nextHit.Length) - hit.Offset;
                                 hit = new SearchResultHit(hit.TermId, hit.Offset, length,
                                     hit.WordOffset, hit.WordLength, hit.SubOffset, hit.SubLength,
                                     hit.SubWordOffset, hit.SubWordLength, hit.Fields, hit.Field, 0);
@@ -720,7 +720,7 @@ namespace Sytato.SearchEngine
                         if (!combined)
                         {
                             yield return hit;
-                            hit = hit2;
+                            hit = nextHit;
                         }
                     }
                     yield return hit;

@@ -75,16 +75,16 @@ namespace Sytato.SearchEngine.Parser
 			var required = listRequired.Where(node => !(node is AndQueryNode))
 												.Concat(listRequired.Where(node => node is AndQueryNode)
 															 .SelectMany(node => ((AndQueryNode) node).Children)).ToList();
-			QueryNode required2 = required.Count == 0 ? null : new AndQueryNode(required);
+			QueryNode queryNode = required.Count == 0 ? null : new AndQueryNode(required);
 
 			// The required node is inserted first, ahead of the prohibited nodes. If only
 			// prohibited nodes exist, they are discarded and null is returned.
 			if (listProhibited.Count > 0 && required.Count != 0)
 			{
-				listProhibited.Insert(0, required2);
-				required2 = new NotAndQueryNode(listProhibited);
+				listProhibited.Insert(0, queryNode);
+				queryNode = new NotAndQueryNode(listProhibited);
 			}
-			return required2;
+			return queryNode;
 		}
 
 		/// <summary>

@@ -652,12 +652,12 @@ namespace Sytato.SearchEngine.Parser
 
             foreach (string lname in s_languageCodesToSupport)
             {
-                var lname2 = new LanguageName(lname);
-                string title1 = culture.GetLanguageTitle(lname2);
-                string title2 = Culture.EnglishUS.GetLanguageTitle(lname2);
+                var languageName = new LanguageName(lname);
+                string cultureTitle = culture.GetLanguageTitle(languageName);
+                string englishTitle = Culture.EnglishUS.GetLanguageTitle(languageName);
 
-                dict[title1] = lname;
-                dict[title2] = lname;
+                dict[cultureTitle] = lname;
+                dict[englishTitle] = lname;
             }
 
             // Set after the loop, so this alias wins over any title already stored for "translit".
@@ -673,10 +673,10 @@ namespace Sytato.SearchEngine.Parser
 
             foreach (string lname in s_languageCodesToSupport)
             {
-                var lname2 = new LanguageName(lname);
+                var languageName = new LanguageName(lname);
                 // Titles are lower-cased in the culture's format rules so the alias reads like a
                 // typed search word.
-                string title = culture.GetLanguageTitle(lname2).ToLower(culture.FormatCultureInfo);
+                string title = culture.GetLanguageTitle(languageName).ToLower(culture.FormatCultureInfo);
 
                 dict[lname] = title;
             }
