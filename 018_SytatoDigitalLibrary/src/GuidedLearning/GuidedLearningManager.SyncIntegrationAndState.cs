@@ -349,11 +349,11 @@ namespace Sytato.DigitalLibrary.GuidedLearning
                             break;
 
                         case SyncItemKind.Schedule:
-                            GetScheduleOrProgressSyncStateAndUploadId(conn, syncId.DocId, "PlanSchedule", "PlanScheduleId", out syncState, out uploadId);
+                            GetScheduleOrProgressSyncStateAndUploadId(conn, syncId.DocId, TableNames.PlanSchedule, "PlanScheduleId", out syncState, out uploadId);
                             break;
 
                         case SyncItemKind.Progress:
-                            GetScheduleOrProgressSyncStateAndUploadId(conn, syncId.DocId, "PlanProgress", "PlanProgressId", out syncState, out uploadId);
+                            GetScheduleOrProgressSyncStateAndUploadId(conn, syncId.DocId, TableNames.PlanProgress, "PlanProgressId", out syncState, out uploadId);
                             break;
                     }
                 }
@@ -418,8 +418,8 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 
                 public static bool PlanHasUnsyncedData(IConnector conn, long planId)
                 {
-                    return HasUnsyncedData(conn, "PlanSchedule", "PlanScheduleId", planId)
-                        || HasUnsyncedData(conn, "PlanProgress", "PlanProgressId", planId);
+                    return HasUnsyncedData(conn, TableNames.PlanSchedule, "PlanScheduleId", planId)
+                        || HasUnsyncedData(conn, TableNames.PlanProgress, "PlanProgressId", planId);
                 }
 
                 public SyncItemState GetSyncStateAndSetToSyncedIfSubmitted(SyncId syncId, long version, int epoch, string uploadId)
@@ -469,7 +469,7 @@ namespace Sytato.DigitalLibrary.GuidedLearning
                                 // and the new edit is not lost.
                                 if (planId != null && syncState == SyncItemState.Submitted && localUploadId == uploadId)
                                 {
-                                    SetSyncStateToSyncedAndClearLastUploadId(conn, "Plan", planId.Value, version, epoch);
+                                    SetSyncStateToSyncedAndClearLastUploadId(conn, TableNames.Plan, planId.Value, version, epoch);
 
                                     // Confirming the last pending piece of a deleted plan is the
                                     // point at which it becomes removable, so the check runs right
@@ -492,12 +492,12 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 
                 private SyncItemState? GetScheduleSyncStateAndSetToSyncedIfSubmitted(SyncId syncId, long version, int epoch, string uploadId)
                 {
-                    return GetScheduleOrProgressSyncStateAndSetToSyncedIfSubmitted(syncId, "PlanSchedule", "PlanScheduleId", version, epoch, uploadId);
+                    return GetScheduleOrProgressSyncStateAndSetToSyncedIfSubmitted(syncId, TableNames.PlanSchedule, "PlanScheduleId", version, epoch, uploadId);
                 }
 
                 private SyncItemState? GetProgressSyncStateAndSetToSyncedIfSubmitted(SyncId syncId, long version, int epoch, string uploadId)
                 {
-                    return GetScheduleOrProgressSyncStateAndSetToSyncedIfSubmitted(syncId, "PlanProgress", "PlanProgressId", version, epoch, uploadId);
+                    return GetScheduleOrProgressSyncStateAndSetToSyncedIfSubmitted(syncId, TableNames.PlanProgress, "PlanProgressId", version, epoch, uploadId);
                 }
 
                 private SyncItemState? GetScheduleOrProgressSyncStateAndSetToSyncedIfSubmitted(SyncId syncId, string tableName, string idColumnName, long version, int epoch, string uploadId)

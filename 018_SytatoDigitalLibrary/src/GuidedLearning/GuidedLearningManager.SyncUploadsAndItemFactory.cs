@@ -48,21 +48,21 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 					return reader.ReadToEnd(record => record.GetString(0));
 			}
 
-			protected override string? GetServerIdCore() => GetSyncInfoValue("ServerId");
+			protected override string? GetServerIdCore() => GetSyncInfoValue(SyncInfoKeys.ServerId);
 
-			protected override void SetServerIdCore(string? serverId) => SetSyncInfoValue("ServerId", serverId);
+			protected override void SetServerIdCore(string? serverId) => SetSyncInfoValue(SyncInfoKeys.ServerId, serverId);
 
-			protected override string? GetClientIdCore() => GetSyncInfoValue("ClientId");
+			protected override string? GetClientIdCore() => GetSyncInfoValue(SyncInfoKeys.ClientId);
 
-			protected override void SetClientIdCore(string? clientId) => SetSyncInfoValue("ClientId", clientId);
+			protected override void SetClientIdCore(string? clientId) => SetSyncInfoValue(SyncInfoKeys.ClientId, clientId);
 
-			protected override string? GetMilestoneCore() => GetSyncInfoValue("Milestone");
+			protected override string? GetMilestoneCore() => GetSyncInfoValue(SyncInfoKeys.Milestone);
 
-			protected override void SetMilestoneCore(string? milestone) => SetSyncInfoValue("Milestone", milestone);
+			protected override void SetMilestoneCore(string? milestone) => SetSyncInfoValue(SyncInfoKeys.Milestone, milestone);
 
-			protected override string? GetServerRevisionCore() => GetSyncInfoValue("ServerRevision");
+			protected override string? GetServerRevisionCore() => GetSyncInfoValue(SyncInfoKeys.ServerRevision);
 
-			protected override void SetServerRevisionCore(string? serverRevision) => SetSyncInfoValue("ServerRevision", serverRevision);
+			protected override void SetServerRevisionCore(string? serverRevision) => SetSyncInfoValue(SyncInfoKeys.ServerRevision, serverRevision);
 
 			/// <summary>
 			/// Only rows still Submitting are moved to Submitted. A row edited after it was
@@ -300,7 +300,7 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 						}
 					}
 
-					SetSyncStateToSubmitting(conn, "Plan", internalIdsToUpdate);
+					SetSyncStateToSubmitting(conn, TableNames.Plan, internalIdsToUpdate);
 					return headingSyncItems.AsReadOnly();
 				}
 
@@ -356,7 +356,7 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 						}
 					}
 
-					SetSyncStateToSubmitting(conn, "PlanSchedule", internalIdsToUpdate);
+					SetSyncStateToSubmitting(conn, TableNames.PlanSchedule, internalIdsToUpdate);
 					return scheduleSyncItems.AsReadOnly();
 				}
 
@@ -399,7 +399,7 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 						}
 					}
 
-					SetSyncStateToSubmitting(conn, "PlanProgress", internalIdsToUpdate);
+					SetSyncStateToSubmitting(conn, TableNames.PlanProgress, internalIdsToUpdate);
 					return progressSyncItems.AsReadOnly();
 				}
 

@@ -435,11 +435,11 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 								break;
 
 							case SyncItemKind.Schedule:
-								SetSyncStateToSubmitErrorForPlanItems(conn, "PlanSchedule", "PlanScheduleId", grouping, uploadId);
+								SetSyncStateToSubmitErrorForPlanItems(conn, TableNames.PlanSchedule, "PlanScheduleId", grouping, uploadId);
 								break;
 
 							case SyncItemKind.Progress:
-								SetSyncStateToSubmitErrorForPlanItems(conn, "PlanProgress", "PlanProgressId", grouping, uploadId);
+								SetSyncStateToSubmitErrorForPlanItems(conn, TableNames.PlanProgress, "PlanProgressId", grouping, uploadId);
 								break;
 						}
 					}
@@ -468,7 +468,7 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 					var updateSyncCommandText = epoch == null ? "update {0} set SyncId = null;" : "update {0} set SyncId = null where Epoch > @Epoch;";
 					// Only Plan has its SyncId cleared, because the server assigns sync ids only
 					// to plans. The schedule and progress rows are reached through their plan.
-					conn.ExecuteNonQuery(updateSyncCommandText.FormatInvariant("Plan"), parameters);
+					conn.ExecuteNonQuery(updateSyncCommandText.FormatInvariant(TableNames.Plan), parameters);
 
 					var updateStateCommandText = epoch == null ? "update {0} set SyncState = @Modified where SyncState in (@Submitted, @Synced);" : "update {0} set SyncState = @Modified where SyncState in (@Submitted, @Synced) and Epoch > @Epoch;";
 					// Each table with sync columns is updated in the same transaction, so a
@@ -583,11 +583,11 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 								break;
 
 							case SyncItemKind.Schedule:
-								SetLastUploadIdAndSetSyncStateToSubmittedForPlanItems(conn, "PlanSchedule", "PlanScheduleId", uploadId, grouping);
+								SetLastUploadIdAndSetSyncStateToSubmittedForPlanItems(conn, TableNames.PlanSchedule, "PlanScheduleId", uploadId, grouping);
 								break;
 
 							case SyncItemKind.Progress:
-								SetLastUploadIdAndSetSyncStateToSubmittedForPlanItems(conn, "PlanProgress", "PlanProgressId", uploadId, grouping);
+								SetLastUploadIdAndSetSyncStateToSubmittedForPlanItems(conn, TableNames.PlanProgress, "PlanProgressId", uploadId, grouping);
 								break;
 						}
 					}
