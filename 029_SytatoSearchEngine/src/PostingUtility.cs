@@ -71,7 +71,7 @@ namespace Sytato.SearchEngine
             {
                 return 1;
             }
-            return (int) Math.Ceiling((double) (-1.0 * (Math.Log(2.0 - fDocumentShare) / Math.Log(1.0 - fDocumentShare))));
+            return (int) Math.Ceiling(-1.0 * (Math.Log(2.0 - fDocumentShare) / Math.Log(1.0 - fDocumentShare)));
         }
     }
 }
