@@ -615,14 +615,14 @@ internal sealed class LibraryCatalogIndex : IDisposable
 										string englishLanguageTitle = Culture.EnglishUS.GetLanguageTitle(language);
 										LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(englishLanguageTitle), Culture.EnglishUS.LanguageName, "lang language languages", ref characterOffset, ref wordOffset);
 									}
-									LanguageName strLangCode = new LanguageName(Culture.Current.ResourceCultureInfo.Name);
-									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(LibraryCatalog.GetResourceTypeDisplayName(resourceInfo.Type)), strLangCode, "type", ref characterOffset, ref wordOffset);
+									LanguageName currentLanguageName = new LanguageName(Culture.Current.ResourceCultureInfo.Name);
+									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(LibraryCatalog.GetResourceTypeDisplayName(resourceInfo.Type)), currentLanguageName, "type", ref characterOffset, ref wordOffset);
 									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(LibraryCatalog.GetResourceTypeDisplayName(resourceInfo.Type, Culture.EnglishUS.ResourceCultureInfo)), Culture.EnglishUS.LanguageName, "type", ref characterOffset, ref wordOffset);
 									DocumentIndexerUtility.IndexWord(indexerDoc, resourceInfo.Type, invariantLanguageName, "type", ref characterOffset, ref wordOffset);
 									// The extra word step keeps the raw type word from being
 									// adjacent to the following edition words.
 									wordOffset++;
-									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(ResourceInfoUtility.GetBookEditionDisplayNameWithoutSuffix(resourceInfo.Edition)), strLangCode, "edition", ref characterOffset, ref wordOffset);
+									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(ResourceInfoUtility.GetBookEditionDisplayNameWithoutSuffix(resourceInfo.Edition)), currentLanguageName, "edition", ref characterOffset, ref wordOffset);
 									LibraryCatalogIndex.IndexWords(indexerDoc, NormalizeText(ResourceInfoUtility.GetBookEditionDisplayNameWithoutSuffix(resourceInfo.Edition, Culture.EnglishUS.ResourceCultureInfo)), Culture.EnglishUS.LanguageName, "edition", ref characterOffset, ref wordOffset);
 									if (resourceInfo.LastUpdated != null)
 									{

@@ -157,21 +157,21 @@ namespace Sytato.DigitalLibrary.GuidedLearning
                     // Only typed items carry a payload; each kind is cast to its matching
                     // subclass, so a kind paired with the wrong subclass would throw
                     // InvalidCastException.
-                    var gameItem = item as GuidedLearningSyncItem;
-                    if (gameItem != null)
+                    var guidedLearningItem = item as GuidedLearningSyncItem;
+                    if (guidedLearningItem != null)
                     {
-                        switch (gameItem.SyncId.Kind)
+                        switch (guidedLearningItem.SyncId.Kind)
                         {
                             case SyncItemKind.Heading:
-                                InsertOrUpdateHeadingSyncItem((HeadingSyncItem)gameItem, uploadId);
+                                InsertOrUpdateHeadingSyncItem((HeadingSyncItem)guidedLearningItem, uploadId);
                                 break;
 
                             case SyncItemKind.Schedule:
-                                InsertOrUpdateScheduleSyncItem((ScheduleSyncItem)gameItem, uploadId);
+                                InsertOrUpdateScheduleSyncItem((ScheduleSyncItem)guidedLearningItem, uploadId);
                                 break;
 
                             case SyncItemKind.Progress:
-                                InsertOrUpdateProgressSyncItem((ProgressSyncItem)gameItem, uploadId);
+                                InsertOrUpdateProgressSyncItem((ProgressSyncItem)guidedLearningItem, uploadId);
                                 break;
                         }
 
