@@ -89,15 +89,15 @@ namespace Sytato.DigitalLibrary
 				// Then use the more recent of that date and the age limit as the cutoff date.
 				DateTime utcNow = DateTime.UtcNow;
 				string minDate = DateTimeUtility.ToIso8601(utcNow.AddDays(-c_nMaxDaysOld));
-				string minDate2;
+				string cutoffDate;
 				// With no excess rows, only the 90-day age limit applies. Otherwise the later of
 				// the two dates becomes the cutoff, so whichever rule removes more rows wins. For
 				// example, if the 1501st newest visit is 10 days old, everything older than 10
 				// days goes.
 				if (oldestDate == null)
-					minDate2 = minDate;
+					cutoffDate = minDate;
 				else
-					minDate2 = DateTimeUtility.ParseIso8601(oldestDate) > DateTimeUtility.ParseIso8601(minDate) ? oldestDate : minDate;
+					cutoffDate = DateTimeUtility.ParseIso8601(oldestDate) > DateTimeUtility.ParseIso8601(minDate) ? oldestDate : minDate;
 
 				// Delete history items based on these criteria.
 				const string sqlDeleteOldHistoryItems =
@@ -109,7 +109,7 @@ namespace Sytato.DigitalLibrary
 				// every value uses the same format and UTC. Rows the service already knows about
 				// are blanked and flagged deleted so the deletion can sync. Rows in the
 				// SyncedWithService state are removed outright.
-				conn.ExecuteNonQuery(sqlDeleteOldHistoryItems, "MinDate", minDate2, "SyncStateNone", SyncClientItemState.SyncedWithService, "SyncStateModified", SyncClientItemState.Modified);
+				conn.ExecuteNonQuery(sqlDeleteOldHistoryItems, "MinDate", cutoffDate, "SyncStateNone", SyncClientItemState.SyncedWithService, "SyncStateModified", SyncClientItemState.Modified);
 				conn.CommitTransaction();
 			}
 		}

@@ -403,11 +403,11 @@ namespace Sytato.DigitalLibrary.Metadata
                 }
             }
 
-            int nMiddle2;
-            for (nMiddle2 = nMiddle; (nMiddle2 > 0) && (nTag == m_listFields[(nMiddle2 - 1)].Tag); nMiddle2--)
+            int nFirstMatch;
+            for (nFirstMatch = nMiddle; (nFirstMatch > 0) && (nTag == m_listFields[(nFirstMatch - 1)].Tag); nFirstMatch--)
             {
             }
-            return nMiddle2;
+            return nFirstMatch;
         }
 
         /// <summary>
