@@ -227,7 +227,7 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 				// The parameter array holds name/value pairs in placeholder order, for the example
 				// above: "@Id0", v0, "@Id1", v1, "@Id2", v2. An empty input gives an empty clause
 				// and an empty array.
-				valueInClauseParameters = valuesCollection.SelectMany((T1 value, int index) => ((IEnumerable<object>)EnumerableUtility.Enumerate((object)StringUtility.FormatInvariant(parameterNameFormat, index), (object)fnGetParameterValue(value))).AsEnumerable()).ToArray();
+				valueInClauseParameters = valuesCollection.SelectMany((T1 value, int index) => EnumerableUtility.Enumerate((object)StringUtility.FormatInvariant(parameterNameFormat, index), (object)fnGetParameterValue(value)).AsEnumerable()).ToArray();
 			}
 		}
 
