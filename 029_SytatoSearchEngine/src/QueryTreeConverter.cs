@@ -375,7 +375,7 @@ namespace Sytato.SearchEngine
 			State state = this.PopState();
 			// The popped state's readers become the children of the new operator reader, which is
 			// added to the parent state.
-			this.SetOutputReader(fnCreateReader((IList<SearchResultReader>)state.ReaderList));
+			this.SetOutputReader(fnCreateReader(state.ReaderList));
 
             return true;
 		}

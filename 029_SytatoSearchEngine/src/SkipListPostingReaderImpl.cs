@@ -439,7 +439,7 @@ namespace Sytato.SearchEngine
 					readBit = (m_bitReader.ReadBit() != 0);
 					// Field 1 costs two bits; any higher field code is 1 plus a gamma code, so 2
 					// or more.
-					this.Field = (!readBit) ? 1 : checked((Int32)1 + BitUtility.ReadGamma(this.m_bitReader));
+					this.Field = (!readBit) ? 1 : checked(1 + BitUtility.ReadGamma(this.m_bitReader));
 				}
 				else
 				{
@@ -644,7 +644,7 @@ namespace Sytato.SearchEngine
 					if ((ii == this.m_maximumLevel) || (this.m_skipTower[checked(ii + 1)].PostingIndex != checked(this.m_postingIndex + (sizeOfTowerEntryInHits * 2))))
 					{
 						// With 64 hits and p = 0.01 the estimate is 6400 positions.
-						offsetDistanceCodePointNextDecode = checked((Int32)((Double)sizeOfTowerEntryInHits / this.m_termAppearanceProbability));
+						offsetDistanceCodePointNextDecode = checked((Int32)(sizeOfTowerEntryInHits / this.m_termAppearanceProbability));
 					}
 					else
 					{

@@ -51,7 +51,7 @@ namespace Sytato.SearchEngine
             // Example: a maximum offset of 1000 and a median gap of 30 give a reciprocal of 33 and
             // an effective gap of 1000 / 33 = 30. A median gap larger than the maximum offset
             // gives a reciprocal of 1 and an effective gap equal to the maximum offset.
-            m_nReciprocal = Math.Max(1, (int)nMaximumDocumentOffset / nMedianOffsetGap);
+            m_nReciprocal = Math.Max(1, nMaximumDocumentOffset / nMedianOffsetGap);
             // The gap is recomputed from the reciprocal rather than kept as given. A reader that
             // knows the maximum offset and reads the reciprocal then derives the same Golomb
             // parameter. Max keeps it at least 1 when the maximum offset is 0.
