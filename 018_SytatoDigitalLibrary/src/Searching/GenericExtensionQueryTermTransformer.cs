@@ -37,7 +37,7 @@ namespace Sytato.DigitalLibrary.Searching
       {
          // Names not in the list pass through unchanged. Matching uses the default string
          // comparison, which is case-sensitive.
-         if (!m_extensionNames.Contains(((ExtensionQueryTerm)originalTerm).Name))
+         if (!m_extensionNames.Contains(originalTerm.Name))
             return originalTerm;
 
          // When the transform returns null, the original term is kept, so the result is never

@@ -280,7 +280,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 			TextEffectResourceMarkup markup = new TextEffectResourceMarkup();
 
 			// Effect: scribble | natural | solid
-			string strElemStyle = (string)(XAttribute)elemBg.Attribute("style");
+			string strElemStyle = (string)elemBg.Attribute("style");
 			if (strElemStyle != null)
 			{
 				switch (strElemStyle)
@@ -303,7 +303,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 			// style color's alpha component.
 			int iAlpha = 255; // 100% opacity
 
-			string strElemOpacity = (string)(XAttribute)elemBg.Attribute("opacity");
+			string strElemOpacity = (string)elemBg.Attribute("opacity");
 			if (strElemOpacity != null)
 			{
 				int iOpacity;
@@ -321,7 +321,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 			}
 
 			// Color
-			string strElemColor = (string)(XAttribute)elemBg.Attribute("color");
+			string strElemColor = (string)elemBg.Attribute("color");
 			// Default highlight color, used when the color is missing, "auto", or fails to parse.
 			// Its alpha is replaced by iAlpha below.
 			var clrColor = Color32.FromArgb(255, 255, 237, 111); // #FF FF ED 6F
@@ -362,7 +362,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 			TextEffectResourceMarkup markup = new TextEffectResourceMarkup();
 
 			// Effect: shadow | outline | emboss | glow | embed
-			string strElemEffect = (string)(XAttribute)elemFont.Attribute("effect");
+			string strElemEffect = (string)elemFont.Attribute("effect");
 			if (strElemEffect != null)
 			{
 				switch (strElemEffect)
@@ -391,7 +391,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 			// Color
 			markup.Color = Color32.FromArgb(255, 0, 0, 0); // black
 			// ReadColor always returns alpha 255, so the effect color stays opaque.
-			string strElemEffectColor = (string)(XAttribute)elemFont.Attribute("effect-color");
+			string strElemEffectColor = (string)elemFont.Attribute("effect-color");
 			if (strElemEffectColor != null && strElemEffectColor != "auto")
 			{
 				// Note text effect markup always uses opaque colors because the
@@ -423,7 +423,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 			var markup = new FontPropertiesResourceMarkup();
 
 			// Font family
-			string strElemName = (string)(XAttribute)elemFont.Attribute("name");
+			string strElemName = (string)elemFont.Attribute("name");
 			if (strElemName != null)
 			{
 				// The name is copied as given, with no check that the font exists.
@@ -431,7 +431,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 			}
 
 			// Font style
-			string strElemItalic = (string)(XAttribute)elemFont.Attribute("italic");
+			string strElemItalic = (string)elemFont.Attribute("italic");
 			if (strElemItalic != null)
 			{
 				switch (strElemItalic)
@@ -449,7 +449,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 			}
 
 			// Font weight
-			string strElemBold = (string)(XAttribute)elemFont.Attribute("bold");
+			string strElemBold = (string)elemFont.Attribute("bold");
 			if (strElemBold != null)
 			{
 				switch (strElemBold)
@@ -465,7 +465,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 			}
 
 			// Font variant
-			string strElemVariant = (string)(XAttribute)elemFont.Attribute("offset");
+			string strElemVariant = (string)elemFont.Attribute("offset");
 			if (strElemVariant != null)
 			{
 				switch (strElemVariant)
@@ -485,7 +485,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 			}
 
 			// Font case
-			string strElemCase = (string)(XAttribute)elemFont.Attribute("case");
+			string strElemCase = (string)elemFont.Attribute("case");
 			if (strElemCase != null)
 			{
 				switch (strElemCase)
@@ -506,7 +506,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 			}
 
 			// Color
-			string strElemColor = (string)(XAttribute)elemFont.Attribute("color");
+			string strElemColor = (string)elemFont.Attribute("color");
 			if (strElemColor != null)
 			{
 				// Unlike line and effect colors, "auto" is not special-cased here; it fails to
@@ -515,7 +515,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 			}
 
 			// Size
-			string strElemSize = (string)(XAttribute)elemFont.Attribute("size");
+			string strElemSize = (string)elemFont.Attribute("size");
 			if (strElemSize != null)
 			{
 				// A trailing percent sign makes the size relative: "120%" sets RelativeFontSize to
@@ -569,7 +569,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 			var markup = new BorderResourceMarkup();
 
 			// Line options
-			string strElemPos = (string)(XAttribute)elemLine.Attribute("pos");
+			string strElemPos = (string)elemLine.Attribute("pos");
 			if (strElemPos != null)
 			{
 				// The position may list several words; flags are combined, so "top bottom" sets
@@ -617,7 +617,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 			markup.BorderStyle = BorderStyle.None;
 			markup.LineCount = 1;
 
-			string strElemType = (string)(XAttribute)elemLine.Attribute("type");
+			string strElemType = (string)elemLine.Attribute("type");
 			if (strElemType != null)
 			{
 				switch (strElemType)
@@ -731,7 +731,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 
 			// Color
 			markup.Color = Color32.FromArgb(255, 0, 0, 0);
-			string strElemColor = (string)(XAttribute)elemLine.Attribute("color");
+			string strElemColor = (string)elemLine.Attribute("color");
 			if (strElemColor != null && strElemColor != "auto")
 			{
 				markup.Color = ReadColor(strElemColor, elemSource) ?? markup.Color;
@@ -739,7 +739,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 
 			// Width
 			markup.BorderWidth = 1;
-			string strElemWidth = (string)(XAttribute)elemLine.Attribute("width");
+			string strElemWidth = (string)elemLine.Attribute("width");
 			if (strElemWidth != null)
 			{
 				double dblWidth;

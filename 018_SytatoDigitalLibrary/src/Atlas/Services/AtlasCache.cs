@@ -802,7 +802,7 @@ where
 					{
 						// Extended SQLite result codes carry the primary code in the low byte.
 						// Masking with 0xFF maps every extended form of "database full" onto Full.
-						var errorCode = (SQLiteErrorCode)((int)exception.ErrorCode & (int)SQLiteErrorCode.NonExtendedMask);
+						var errorCode = (SQLiteErrorCode)(exception.ErrorCode & (int)SQLiteErrorCode.NonExtendedMask);
 						switch (errorCode)
 						{
 							case SQLiteErrorCode.Full:
