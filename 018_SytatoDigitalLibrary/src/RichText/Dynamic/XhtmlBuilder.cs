@@ -14,7 +14,7 @@ namespace Sytato.DigitalLibrary.RichText.Dynamic
     /// and inputting per-RichTextElement css tag names and css classes.
     /// This class then takes care of combining any parent-child css class names appropriately,
     /// and translating them into the final XML tree.
-    /// XXX HACK: {7F1E83CA-B313-4729-BE46-511DF82BCB77} This class supports not creating
+    /// XXX HACK: This class supports not creating
     /// its own XElement, but rather just passing through it's (presumably-sinlge) child.
     /// This was implemented to support sup-sub in the case that we don't have a true
     /// css style as a <span> element (e.g. SBLGNT v. 1.0). There must be a cleaner way...
