@@ -18,9 +18,9 @@ using Xunit;
 namespace Sytato.DigitalLibrary.Tests
 {
 	/// <summary>
-	/// Jobs of the 018 namespaces RichText, Synchronization, Uris, VisualMarkup and Wikipedia (helper dlC).
+	/// Jobs of the 018 namespaces RichText, Synchronization, Uris, VisualMarkup and Wikipedia.
 	/// </summary>
-	public class DigitalLibraryCTests
+	public class DigitalLibraryMarkupSyncAndUriTests
 	{
 		[Fact]
 		public void ResourceAndDataUrisRoundTrip()
@@ -62,7 +62,7 @@ namespace Sytato.DigitalLibrary.Tests
 		[Fact]
 		public void WikipediaArticlesAreCachedByVersion()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "dlC-wiki-" + Guid.NewGuid().ToString("N"));
+			string folder = Path.Combine(Path.GetTempPath(), "dl-wiki-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			try
 			{
@@ -144,7 +144,7 @@ namespace Sytato.DigitalLibrary.Tests
 		[Fact]
 		public void VisualMarkupFindsLabelTemplatesAndCustomStylesByStylePath()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "dlC-markup-" + Guid.NewGuid().ToString("N"));
+			string folder = Path.Combine(Path.GetTempPath(), "dl-markup-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			try
 			{

@@ -33,7 +33,7 @@ namespace Sytato.DigitalLibrary.Tests
 	/// <summary>
 	/// Jobs of the 018 sub-namespaces Atlas, Bookstore, Export, GuideTransactions, LibApi, NotesTool, ReferenceWordCounts, ResourceTracking, ResourceAudit and UserInputData.
 	/// </summary>
-	public sealed class DigitalLibraryBTests
+	public sealed class DigitalLibrarySubNamespacesTests
 	{
 		[Fact]
 		public void AtlasGeoToPixelToTileAndBack()
@@ -83,7 +83,7 @@ namespace Sytato.DigitalLibrary.Tests
 		[Fact]
 		public void ResourceAuditLogWritesOneLinePerEvent()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "dlB-audit-" + Guid.NewGuid().ToString("N"));
+			string folder = Path.Combine(Path.GetTempPath(), "dl-audit-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			try
 			{
@@ -115,7 +115,7 @@ namespace Sytato.DigitalLibrary.Tests
 		[Fact]
 		public void ReferenceWordCountsAddUpOverlappingReferences()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "dlB-counts-" + Guid.NewGuid().ToString("N"));
+			string folder = Path.Combine(Path.GetTempPath(), "dl-counts-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			try
 			{
@@ -198,7 +198,7 @@ namespace Sytato.DigitalLibrary.Tests
 		[Fact]
 		public void UserInputsAreStoredAndReadBack()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "dlB-inputs-" + Guid.NewGuid().ToString("N"));
+			string folder = Path.Combine(Path.GetTempPath(), "dl-inputs-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			try
 			{
@@ -239,7 +239,7 @@ namespace Sytato.DigitalLibrary.Tests
 		[Fact]
 		public void NotesToolReadsANotesLabelsWithTheirValidValues()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "dlB-notes-" + Guid.NewGuid().ToString("N"));
+			string folder = Path.Combine(Path.GetTempPath(), "dl-notes-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			try
 			{
@@ -267,7 +267,7 @@ namespace Sytato.DigitalLibrary.Tests
 		[Fact]
 		public void GuideTransactionsSavesAWordGuideAndFindsItByItsFoldedKey()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "dlB-guides-" + Guid.NewGuid().ToString("N"));
+			string folder = Path.Combine(Path.GetTempPath(), "dl-guides-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			try
 			{
@@ -291,7 +291,7 @@ namespace Sytato.DigitalLibrary.Tests
 		[Fact]
 		public void ReferenceWordCountsCreditEveryOverlappingReference()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "dlB-counts-" + Guid.NewGuid().ToString("N"));
+			string folder = Path.Combine(Path.GetTempPath(), "dl-counts-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			try
 			{
