@@ -41,7 +41,7 @@ namespace Sytato.Utility.Tests
 		[Fact]
 		public void ReadResponseAsString_FollowsDeclaredCharset()
 		{
-			// U21: the charset of the content headers reaches the base response's CharacterSet.
+			// The charset of the content headers reaches the base response's CharacterSet.
 			using (var server = new LoopbackServer(c => Respond(c, 200, "text/plain; charset=utf-8", "h\u00e9llo w\u00f6rld")))
 			using (HttpWebResponse response = new SystemWebServiceRequest(server.Uri).GetResponse())
 				Assert.Equal("h\u00e9llo w\u00f6rld", response.ReadResponseAsString());

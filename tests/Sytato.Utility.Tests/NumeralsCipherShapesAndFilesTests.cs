@@ -9,9 +9,9 @@ using Xunit;
 
 namespace Sytato.Utility.Tests
 {
-	public class CoreBTests
+	public class NumeralsCipherShapesAndFilesTests
 	{
-		// U10: numerals to and from text
+		// Numerals to and from text
 		[Fact]
 		public void NumeralsConvertBothWays()
 		{
@@ -57,7 +57,7 @@ namespace Sytato.Utility.Tests
 			Assert.Equal("β IV c 500 0", string.Format(provider, "{0:greek} {1:I} {2:abc} {3:greek} {4:N0}", 2, 4, 3, 500, 0.2));
 		}
 
-		// U11: Salsa20/20 keystream; expected bytes from libsodium's crypto_stream_salsa20
+		// Salsa20/20 keystream; expected bytes from libsodium's crypto_stream_salsa20
 		[Fact]
 		public void Salsa20KeystreamMatchesReferenceAtAnyOffset()
 		{
@@ -73,7 +73,7 @@ namespace Sytato.Utility.Tests
 			Assert.Throws<ArgumentException>(() => new Salsa20Cipher(new byte[24], new byte[8]));
 		}
 
-		// U16: hand-drawn shapes and gesture recognition
+		// Hand-drawn shapes and gesture recognition
 		[Fact]
 		public void HandDrawnShapesRepeatForTheSameSeed()
 		{
@@ -107,7 +107,7 @@ namespace Sytato.Utility.Tests
 			Assert.True(other > same * 10);
 		}
 
-		// U19: platform services
+		// Platform services
 		[Fact]
 		public void PlatformServicesCreateUserAgentAndNormalize()
 		{
@@ -120,7 +120,7 @@ namespace Sytato.Utility.Tests
 			Assert.Equal("e\u0301", services.DecomposeString("\u00e9"));
 		}
 
-		// U20: file helpers
+		// File helpers
 		[Fact]
 		public void FileHelpersDeleteReadOnlyFilesAndReportFailures()
 		{

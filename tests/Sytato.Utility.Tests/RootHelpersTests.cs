@@ -12,9 +12,9 @@ using Xunit;
 
 namespace Sytato.Utility.Tests
 {
-	public class CoreATests
+	public class RootHelpersTests
 	{
-		// U18: a Trace logger installed through LogManager writes "<time> <thread> <level> <name> <message>".
+		// A Trace logger installed through LogManager writes "<time> <thread> <level> <name> <message>".
 		[Fact]
 		public void LoggingThroughTraceLogger()
 		{
@@ -23,7 +23,7 @@ namespace Sytato.Utility.Tests
 			Trace.Listeners.Add(listener);
 			try
 			{
-				Logger log = LogManager.GetLogger("CoreATestsU18");
+				Logger log = LogManager.GetLogger("RootHelpersTestsLogger");
 				LogManager.Initialize(name => new TraceLoggerCore(name));
 				log.Info("read {0} items", 3);
 				using (log.TimedInfo("step"))
@@ -37,14 +37,13 @@ namespace Sytato.Utility.Tests
 				Trace.Listeners.Remove(listener);
 			}
 
-			string[] lines = writer.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.None).Where(x => x.Contains("CoreATestsU18")).ToArray();
-			Assert.Matches(@"^\d{4}-\d\d-\d\dT[\d:.]+Z? \d+ Info CoreATestsU18 read 3 items$", lines[0]);
-			Assert.Matches(@" Info CoreATestsU18 step \(.+\)$", lines[1]);
-			Assert.EndsWith(" Error CoreATestsU18 failed x", lines[2]);
+			string[] lines = writer.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.None).Where(x => x.Contains("RootHelpersTestsLogger")).ToArray();
+			Assert.Matches(@"^\d{4}-\d\d-\d\dT[\d:.]+Z? \d+ Info RootHelpersTestsLogger read 3 items$", lines[0]);
+			Assert.Matches(@" Info RootHelpersTestsLogger step \(.+\)$", lines[1]);
+			Assert.EndsWith(" Error RootHelpersTestsLogger failed x", lines[2]);
 			Assert.Contains("boom", writer.ToString());
 		}
 
-		// U12
 		[Fact]
 		public void CitationFieldsToCsl()
 		{
@@ -68,7 +67,6 @@ namespace Sytato.Utility.Tests
 			Assert.Equal("chapter", CslCitationFormatUtility.ConvertCitationFieldsToCslFields(new Dictionary<string, string> { { "bt", "B" }, { "at", "A" } })["type"]);
 		}
 
-		// U13
 		[Fact]
 		public void OAuthOriginHeaderRoundTrip()
 		{
@@ -85,7 +83,6 @@ namespace Sytato.Utility.Tests
 			Assert.Null(method);
 		}
 
-		// U14
 		[Fact]
 		public void VectorDistanceMatrix()
 		{
@@ -102,7 +99,6 @@ namespace Sytato.Utility.Tests
 			Assert.Throws<ArgumentException>(() => DistanceMatrix<string>.ComputeVectors(new[] { "p", "p" }, new IDictionary<string, int>[2]));
 		}
 
-		// U15
 		[Fact]
 		public void ThreeWayMerge()
 		{
@@ -135,7 +131,6 @@ namespace Sytato.Utility.Tests
 			Assert.Equal(new IndexRange(5, 1), diffs[1].Second);
 		}
 
-		// U17
 		[Fact]
 		public void BitGridSetAndShrink()
 		{
@@ -151,7 +146,6 @@ namespace Sytato.Utility.Tests
 			Assert.Throws<ArgumentOutOfRangeException>(() => grid[1, 0]);
 		}
 
-		// U22
 		[Fact]
 		public void DisposeByRefDisposesAndClears()
 		{
