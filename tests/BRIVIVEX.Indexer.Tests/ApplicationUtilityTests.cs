@@ -9,7 +9,7 @@ using Xunit;
 
 namespace BRIVIVEX.Indexer.Tests
 {
-	// J13: Lorvinix4ApplicationUtility's logging switch, version gate and database-upgrade switch (Mono's registry).
+	// Lorvinix4ApplicationUtility's logging switch, version gate and database-upgrade switch (Mono's registry).
 	public class ApplicationUtilityTests
 	{
 		[Fact]
@@ -89,7 +89,7 @@ namespace BRIVIVEX.Indexer.Tests
 		}
 	}
 
-	// J14: UpdateManagerPreferences written and read back.
+	// UpdateManagerPreferences written and read back.
 	public class UpdateManagerPreferencesTests
 	{
 		[Fact]

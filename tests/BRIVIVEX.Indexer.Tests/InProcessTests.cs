@@ -6,7 +6,7 @@ using Xunit;
 
 namespace BRIVIVEX.Indexer.Tests
 {
-	// Jobs of a running indexer driven in this process (J6, driven from another process, is in StartTests).
+	// Jobs of a running indexer driven in this process (the one driven from another process is in StartTests).
 	public class InProcessTests : IDisposable
 	{
 		public InProcessTests()
@@ -23,7 +23,7 @@ namespace BRIVIVEX.Indexer.Tests
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", m_oldDataHome);
 		}
 
-		// J3: a second indexer for the same user exits at once and runs nothing.
+		// A second indexer for the same user exits at once and runs nothing.
 		[Fact]
 		public void SecondInstanceExitsAtOnce()
 		{
@@ -36,7 +36,7 @@ namespace BRIVIVEX.Indexer.Tests
 			}
 		}
 
-		// J4: started with /commands:6, the indexer starts paused and publishes when it resumes.
+		// Started with /commands:6, the indexer starts paused and publishes when it resumes.
 		[Fact]
 		public void StartsPausedWithThePauseCommand()
 		{
@@ -49,7 +49,7 @@ namespace BRIVIVEX.Indexer.Tests
 			}
 		}
 
-		// J8: with the disk full before discovery the indexer publishes the low storage, tells the user and stops.
+		// With the disk full before discovery the indexer publishes the low storage, tells the user and stops.
 		[Fact]
 		public void LowDiskStopsBeforeDiscovery()
 		{
@@ -80,7 +80,7 @@ namespace BRIVIVEX.Indexer.Tests
 			}
 		}
 
-		// J5: the tray menu shows the items the state allows, and its clicks pause, resume, cancel and download now.
+		// The tray menu shows the items the state allows, and its clicks pause, resume, cancel and download now.
 		[Fact]
 		public void TrayMenuFollowsTheState()
 		{

@@ -9,7 +9,7 @@ namespace BRIVIVEX.Indexer.Tests
 {
 	public class ProgressTests
 	{
-		// J7: the progress figures the reporter publishes in the cross-process progress memory.
+		// The progress figures the reporter publishes in the cross-process progress memory.
 		[Fact]
 		public void ReporterPublishesCombinedProgress()
 		{

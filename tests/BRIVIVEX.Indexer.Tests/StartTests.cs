@@ -7,7 +7,7 @@ using Xunit;
 
 namespace BRIVIVEX.Indexer.Tests
 {
-	// J1 and J2: the program started as the README starts it (mono BRIVIVEX.Indexer.exe /user:… /lang:en), with its own
+	// The program started as the README starts it (mono BRIVIVEX.Indexer.exe /user:… /lang:en), with its own
 	// home folder (data folder, log, Mono registry) and logging switched on.
 	public class StartTests
 	{
@@ -57,7 +57,7 @@ namespace BRIVIVEX.Indexer.Tests
 			}
 		}
 
-		// J2 (with J4's start): started paused (/commands:6) the indexer waits before its first index; killed there,
+		// Started paused (/commands:6) the indexer waits before its first index; killed there,
 		// its RunOnce value stays for the next logon, without the commands.
 		[Fact]
 		public void RunOnceSurvivesAKilledRun()
@@ -82,7 +82,7 @@ namespace BRIVIVEX.Indexer.Tests
 			}
 		}
 
-		// J6: another program pauses, resumes and stops the indexer running in its own process through IndexerProcess,
+		// Another program pauses, resumes and stops the indexer running in its own process through IndexerProcess,
 		// reading what it publishes: its status (with its process ID) and the time left before a pause ends.
 		[Fact]
 		public void PausedResumedAndStoppedFromAnotherProcess()

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace BRIVIVEX.Indexer.Tests
 {
-	// J9 and J10: a downloaded application update's installer is found and recorded; old records are cleaned up.
+	// A downloaded application update's installer is found and recorded; old records are cleaned up.
 	// The Windows front end's hooks are called on an instance that was not started (they use only the registry and
 	// the download folder).
 	public class UpdateTests

@@ -82,7 +82,7 @@ namespace Lorvinix.TouchPoints.Tests
 			using (var cache = new LocalSqlCache(m_factory))
 			{
 				var events = Enumerable.Range(0, 3).Select(i => cache.AddEvent(new Models.EventWithRegistrationDto())).ToList();
-				// S11: a second connector lent at once is a new one, whose connection the transaction must open.
+				// A second connector lent at once is a new one, whose connection the transaction must open.
 				var database = (IConnectorProvider) typeof(LocalSqlCache).GetField("m_database", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(cache);
 				using (database.CreateConnector())
 					cache.RemoveEvents(events);

@@ -71,7 +71,7 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 			}
 		}
 
-		// J1's work on a fresh user, in the indexer's order: discovery, the catalog, key links, reverse interlinears,
+		// The indexer's work on a fresh user, in its order: discovery, the catalog, key links, reverse interlinears,
 		// then the Bible, personal-book and library indexes are built; afterwards none needs an update.
 		[Fact]
 		public void EmptyLibraryIsIndexedForTheUser()

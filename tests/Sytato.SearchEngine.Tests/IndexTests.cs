@@ -68,7 +68,7 @@ namespace Sytato.SearchEngine.Tests
 			Assert.Equal("doc1", Assert.Single(Search(info, "God ANDNOT loved").Results).DocumentId);
 			Assert.Equal("doc2", Assert.Single(Search(info, "God NOT BEFORE created").Results).DocumentId);
 
-			// S10: a trailing star looks the prefix up in the lexicon.
+			// A trailing star looks the prefix up in the lexicon.
 			Assert.Equal("doc1", Assert.Single(Search(info, "creat*").Results).DocumentId);
 		}
 
