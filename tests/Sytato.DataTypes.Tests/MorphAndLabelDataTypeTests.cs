@@ -36,6 +36,13 @@ namespace Sytato.DataTypes.Tests
 			Assert.False(none.Intersects(group));
 		}
 
+		// A '*' covers the rest of the base kinds without reading a code for each, so the suffix codes after it are read.
+		[Fact]
+		public void MorphStarThenSuffixCodes()
+		{
+			Assert.Equal(Load("sesb-morph+x-arc.N????1MS"), Load("sesb-morph+x-arc.N*1MS"));
+		}
+
 		// Leading punctuation is removed like any other.
 		[Fact]
 		public void ScoringTextLosesLeadingPunctuation()

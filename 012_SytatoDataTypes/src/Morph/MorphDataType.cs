@@ -515,8 +515,9 @@ namespace Sytato.DataTypes.Morph
                 if (bWildcard)
                 {
                     // A '*' run covers every following kind with the same IsSecondary flag as the
-                    // kind where it appeared. The first kind on the other side of the
-                    // primary/secondary boundary goes back to reading explicit codes.
+                    // kind where it appeared, and reads no codes for them. The first kind on the
+                    // other side of the primary/secondary boundary goes back to reading explicit
+                    // codes.
                     if (bSecondary ^ kind.IsSecondary)
                     {
                         bWildcard = false;
@@ -524,7 +525,6 @@ namespace Sytato.DataTypes.Morph
                     else
                     {
                         listValues.Add(kind.WildcardAny);
-                        nCodeIndex += kind.Values.FirstOrDefault().Code.Length;
                         continue;
                     }
                 }
