@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Sytato.DataTypes.Specific;
 using Sytato.Globalization;
+using Sytato.Utility;
 using Xunit;
 
 namespace Sytato.DataTypes.Tests
@@ -41,6 +42,15 @@ namespace Sytato.DataTypes.Tests
 		public void MorphStarThenSuffixCodes()
 		{
 			Assert.Equal(Load("sesb-morph+x-arc.N????1MS"), Load("sesb-morph+x-arc.N*1MS"));
+		}
+
+		// A root's text is saved with its spaces as underscores, so a text holding an underscore is refused, as a middle dot is.
+		[Fact]
+		public void RootTextWithUnderscoreIsRefused()
+		{
+			var root = (RootDataType) DataTypeManager.Instance.DataTypes["root"];
+			Assert.Equal("root.abc.he.a_b", root.CreateReference("abc", new LanguageName("he"), "a b", null).SaveToString());
+			Assert.Throws<ArgumentException>(() => root.CreateReference("abc", new LanguageName("he"), "a_b", null));
 		}
 
 		// Leading punctuation is removed like any other.

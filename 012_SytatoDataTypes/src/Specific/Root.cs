@@ -47,6 +47,12 @@ namespace Sytato.DataTypes.Specific
             {
                 throw new ArgumentException( "Text must not contain a middle-dot.", "strText" );
             }
+            // ToData writes each space in the text as '_', and FromData turns every '_' back into
+            // a space, so a literal underscore would not survive storage either.
+            if ( strText.IndexOf( '_' ) >= 0 )
+            {
+                throw new ArgumentException( "Text must not contain an underscore.", "strText" );
+            }
             // Parse splits the rendered form at the first colon after the language. A text "a:b"
             // with no homograph would come back as text "a" and homograph "b".
             if ( strText.IndexOf( ':' ) >= 0 ) 
