@@ -36,8 +36,9 @@ namespace Sytato.DataTypes
 
         public override int? ScoreText(string strTextToScore, Culture culture, IDictionary<string, object> dictFields, ScoreTextSettings settings)
         {
+            // Punctuation is kept so a decimal separator reaches the parser and "1.5" is no integer.
             if (strTextToScore != null)
-                strTextToScore = PrepareTextForScoring(strTextToScore); // No separator given
+                strTextToScore = PrepareTextForScoring(strTextToScore, PrepareTextOptions.KeepPunctuation); // No separator given
 
             int iValue;
             if (String.IsNullOrEmpty(strTextToScore) && m_nDefaultValue.HasValue)

@@ -73,6 +73,23 @@ namespace Sytato.DataTypes.Tests
 			Assert.Null(scorer.ScoreText("abc", null, new Dictionary<string, object>(), ScoreTextSettings.None));
 		}
 
+		// An integer scorer keeps the decimal point: "1.5" is no integer, where dropping the point would give 15.
+		[Fact]
+		public void IntegerScoringKeepsDecimalPoint()
+		{
+			TextScorerInteger scorer;
+			using (var reader = XmlReader.Create(new StringReader("<integer field=\"verse\"/>")))
+			{
+				reader.MoveToContent();
+				scorer = TextScorerInteger.Load(reader);
+			}
+
+			var fields = new Dictionary<string, object>();
+			Assert.Equal(100, scorer.ScoreText("12", Sytato.Globalization.Culture.EnglishUS, fields, ScoreTextSettings.None));
+			Assert.Equal(12, fields["verse"]);
+			Assert.Null(scorer.ScoreText("1.5", Sytato.Globalization.Culture.EnglishUS, new Dictionary<string, object>(), ScoreTextSettings.None));
+		}
+
 		// The en-US date grammar behind job 11 (its lexer and parser predictions rebuilt): a day, a circa year BC, a
 		// day range, and words that are no date.
 		[Fact]
