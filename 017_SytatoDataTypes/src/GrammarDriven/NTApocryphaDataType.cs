@@ -250,16 +250,16 @@ namespace Sytato.DataTypes.GrammarDriven
 		/// <inheritdoc />
 		protected override string[] StartHierarchy
 		{
-			// Five start levels are listed although up to six values can be parsed and written.
+			// Six start levels, as up to six values can be parsed and written.
 			get { return new string[] { "start-field1", "start-field2", "start-field3", 
-										  "start-field4", "start-field5"}; }
+										  "start-field4", "start-field5", "start-field6"}; }
 		}
 
 		/// <inheritdoc />
 		protected override string[] EndHierarchy
 		{
 			get { return new string[] { "end-field1", "end-field2", "end-field3", 
-										  "end-field4", "end-field5"}; }
+										  "end-field4", "end-field5", "end-field6"}; }
 		}
 	}
 }
