@@ -50,7 +50,7 @@ namespace Sytato.DataTypes.GrammarDriven
                                     // itself, so "b" and "B" map through the same conversion.
                                     result.Fields.Add(strField, new GrammarParsingResult(strSubToken)
                                         {
-                                            NumberStyle = (strSubToken == strSubToken.ToUpperInvariant() ? NumberStyle.UppercaseRoman : NumberStyle.LowercaseRoman),
+                                            NumberStyle = (strSubToken == strSubToken.ToUpperInvariant() ? NumberStyle.UppercaseAlphabetic : NumberStyle.LowercaseAlphabetic),
                                             NumericValue = AlphabeticNumerals.ToInteger(strSubToken),
                                             ReferenceStart = 0,
                                             ReferenceLength = 1
