@@ -1,13 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Facility.Core.Http;
 using Lorvinix.Sync.Client;
 using ServiceStandIns;
+using Sytato.DataTypes;
 using Sytato.DigitalLibrary.GuidedLearning;
 using Sytato.Globalization;
+using Sytato.Utility;
 using Sytato.Utility.Threading;
 using Torbevex.GuidedLearningApi.v1;
 using Xunit;
@@ -92,6 +96,28 @@ namespace Sytato.DigitalLibrary.Tests
 			}
 		}
 
+		// A requirements check stopped by a template update starts again even when the caller then cancels that
+		// update, so waiting for checked requirements ends.
+		[Fact]
+		public async Task RequirementsCheckResumesAfterACanceledTemplateUpdate()
+		{
+			using (var manager = CreateManager("a"))
+			using (var update = new CancellationTokenSource())
+			using (var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(20)))
+			{
+				var checker = new FirstPassWaitsRequirementChecker(update.Cancel);
+				manager.SetRequirementChecker(checker);
+				var checkedRequirements = manager.DelayUntilHasCheckedRequirements(TimeSpan.FromMilliseconds(10), WorkState.FromCancellationToken(timeout.Token));
+				Assert.True(checker.Started.Wait(TimeSpan.FromSeconds(20)));
+
+				m_service.AddTemplate(new GuidedLearningTemplateDto { Token = "t2", Version = "1", Language = "en", Title = "More", Kind = new GuidedLearningTemplateKind("course") });
+				manager.UpdateTemplates(WorkState.FromCancellationToken(update.Token)).AsyncWorkItem.Wait();
+
+				await checkedRequirements;
+				Assert.False(timeout.IsCancellationRequested);
+			}
+		}
+
 		private GuidedLearningManager CreateManager(string install)
 		{
 			var manager = new GuidedLearningManager(new GuidedLearningManagerSettings { GuidedLearningManagerPath = Path.Combine(m_folder, install), ProductId = "desktop" });
@@ -106,5 +132,40 @@ namespace Sytato.DigitalLibrary.Tests
 		private readonly GuidedLearningHandler m_service;
 		private readonly HttpClientServiceSettings m_settings;
 		private readonly string m_folder;
+
+		// Its first pass waits until the check is cancelled and then calls whenCanceled; later passes end at once.
+		private sealed class FirstPassWaitsRequirementChecker : IGuidedLearningTemplateRequirementChecker
+		{
+			public FirstPassWaitsRequirementChecker(Action whenCanceled)
+			{
+				m_whenCanceled = whenCanceled;
+			}
+
+			public ManualResetEventSlim Started { get; } = new ManualResetEventSlim();
+
+			public async Task<ReadOnlyCollection<Tuple<string, bool>>> CanExecuteCommands(AsyncMethodContext context, IEnumerable<string> commandUrls)
+			{
+				if (Interlocked.Increment(ref m_passes) == 1)
+				{
+					var canceled = new TaskCompletionSource<bool>();
+					context.CancellationToken.Register(() => { m_whenCanceled(); canceled.TrySetResult(true); });
+					Started.Set();
+					await canceled.Task.ConfigureAwait(false);
+				}
+				return commandUrls.Select(x => Tuple.Create(x, true)).ToList().AsReadOnly();
+			}
+
+			public Tuple<ReadOnlyCollection<string>, ReadOnlyCollection<string>> GetAvailableAndUnavailableResourceIds(IEnumerable<string> resourceIds, IWorkState state) =>
+				Tuple.Create(resourceIds.ToList().AsReadOnly(), new List<string>().AsReadOnly());
+
+			public bool HasResourceForLanguageAndReferenceSuperset(LanguageName? language, DataTypeReference referenceSuperset, IWorkState state) => true;
+
+			public void ResetCache() { }
+
+			public GuidedLearningTemplateRequirementCheckerInfo GetInfo() => new GuidedLearningTemplateRequirementCheckerInfo("1", "1", 1);
+
+			private readonly Action m_whenCanceled;
+			private int m_passes;
+		}
 	}
 }

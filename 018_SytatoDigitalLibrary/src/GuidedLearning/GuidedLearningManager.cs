@@ -119,71 +119,76 @@ namespace Sytato.DigitalLibrary.GuidedLearning
 			// nobody waits for.
 			context.ThrowIfCanceled();
 
-			// A null result is only logged; missing templates are still fetched below.
-			if (templatesResult != null)
+			try
 			{
-				if (etag != templatesResult.ETag)
+				// A null result is only logged; missing templates are still fetched below.
+				if (templatesResult != null)
 				{
-					// Template rows are about to be replaced, so any running requirements check is
-					// cancelled first; its results would refer to rows that no longer exist.
-					CancelCheckRequirements();
-					m_database.UpdateTemplates(templatesResult.Templates, templatesResult.ETag, m_productId, context.WorkState);
-
-					context.ThrowIfCanceled();
-
-					lock (m_requirementsCheckLock)
+					if (etag != templatesResult.ETag)
 					{
-						// Clearing the stored checker info means the next
-						// SetRequirementsCheckNeeded comparison cannot match, and the flag is set
-						// directly as well, so the new templates always get checked.
-						m_database.SetRequirementCheckerInfo(new GuidedLearningTemplateRequirementCheckerInfo(null, null, null));
-						m_needsRequirementsCheck = true;
+						// Template rows are about to be replaced, so any running requirements check is
+						// cancelled first; its results would refer to rows that no longer exist.
+						CancelCheckRequirements();
+						m_database.UpdateTemplates(templatesResult.Templates, templatesResult.ETag, m_productId, context.WorkState);
+
+						context.ThrowIfCanceled();
+
+						lock (m_requirementsCheckLock)
+						{
+							// Clearing the stored checker info means the next
+							// SetRequirementsCheckNeeded comparison cannot match, and the flag is set
+							// directly as well, so the new templates always get checked.
+							m_database.SetRequirementCheckerInfo(new GuidedLearningTemplateRequirementCheckerInfo(null, null, null));
+							m_needsRequirementsCheck = true;
+						}
+					}
+					else
+					{
+						Log.Debug("ETag is the same, not updating local templates.");
 					}
 				}
 				else
 				{
-					Log.Debug("ETag is the same, not updating local templates.");
+					Log.Error("Couldn't update templates.");
 				}
-			}
-			else
-			{
-				Log.Error("Couldn't update templates.");
-			}
 
-			// Plans can refer to a template version that is not stored locally; each such version
-			// is downloaded and the plans' entries moved onto it. A failed download is logged and
-			// skipped, so those plans stay unresolved until a later update.
-			var missingTemplateInfos = m_database.GetMissingTemplateInfos(context.WorkState);
-			foreach (var missingTemplateInfo in missingTemplateInfos.UntilCanceled(context.WorkState))
-			{
-				var templateDto = await m_templateClient.GetTemplate(missingTemplateInfo.Token, missingTemplateInfo.Version, context.WorkState).ConfigureAwait(false);
-				if (templateDto != null)
+				// Plans can refer to a template version that is not stored locally; each such version
+				// is downloaded and the plans' entries moved onto it. A failed download is logged and
+				// skipped, so those plans stay unresolved until a later update.
+				var missingTemplateInfos = m_database.GetMissingTemplateInfos(context.WorkState);
+				foreach (var missingTemplateInfo in missingTemplateInfos.UntilCanceled(context.WorkState))
 				{
-					CancelCheckRequirements();
-					m_database.AddTemplateAndMoveEntriesToPlans(templateDto, missingTemplateInfo.PlanExternalIds);
-
-					lock (m_requirementsCheckLock)
+					var templateDto = await m_templateClient.GetTemplate(missingTemplateInfo.Token, missingTemplateInfo.Version, context.WorkState).ConfigureAwait(false);
+					if (templateDto != null)
 					{
-						m_database.SetRequirementCheckerInfo(new GuidedLearningTemplateRequirementCheckerInfo(null, null, null));
-						m_needsRequirementsCheck = true;
+						CancelCheckRequirements();
+						m_database.AddTemplateAndMoveEntriesToPlans(templateDto, missingTemplateInfo.PlanExternalIds);
+
+						lock (m_requirementsCheckLock)
+						{
+							m_database.SetRequirementCheckerInfo(new GuidedLearningTemplateRequirementCheckerInfo(null, null, null));
+							m_needsRequirementsCheck = true;
+						}
+					}
+					else
+					{
+						Log.Error("Couldn't download template (token: '{0}', version '{1}') for plans: '{2}'", missingTemplateInfo.Token, missingTemplateInfo.Version, StringUtility.Join(missingTemplateInfo.PlanExternalIds, "', '"));
 					}
 				}
-				else
-				{
-					Log.Error("Couldn't download template (token: '{0}', version '{1}') for plans: '{2}'", missingTemplateInfo.Token, missingTemplateInfo.Version, StringUtility.Join(missingTemplateInfo.PlanExternalIds, "', '"));
-				}
 			}
-
-			// The flag is read and cleared under the lock so that only one caller restarts the
-			// check after a cancellation.
-			bool shouldResume;
-			lock (m_requirementsCheckLock)
+			finally
 			{
-				shouldResume = m_shouldResumeCheckingRequirements;
-				m_shouldResumeCheckingRequirements = false;
+				// The flag is read and cleared under the lock so that only one caller restarts the
+				// check after a cancellation; this runs even when the update itself is cancelled.
+				bool shouldResume;
+				lock (m_requirementsCheckLock)
+				{
+					shouldResume = m_shouldResumeCheckingRequirements;
+					m_shouldResumeCheckingRequirements = false;
+				}
+				if (shouldResume)
+					CheckRequirementsNow();
 			}
-			if (shouldResume)
-				CheckRequirementsNow();
 		}
 
 		public GuidedLearningPlanData GetPlanData(string planId, Culture culture)
