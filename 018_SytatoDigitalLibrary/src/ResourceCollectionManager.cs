@@ -1108,15 +1108,20 @@ DELETE FROM ExcludedCollections WHERE ExcludedCollectionId=@ResourceCollectionId
 		/// </summary>
 		private void WhenResourceCollectionsChanged(Guid? collectionId = null, TimeSpan? delay = null)
 		{
-			// A single collection's entry is removed when one is named; otherwise the whole cache
-			// is cleared, because a catalog or sync change can affect any collection.
+			// When a collection is named, its entry and those of the user collections (which can
+			// include or exclude it) are removed; otherwise the whole cache is cleared, because a
+			// catalog or sync change can affect any collection.
 			lock (m_lock)
 			{
 				// invalidate
 				if (collectionId == null)
 					m_collectionRecordsCache.Clear();
 				else
+				{
 					m_collectionRecordsCache.Remove(collectionId.Value);
+					foreach (var info in GetUserResourceCollections())
+						m_collectionRecordsCache.Remove(info.CollectionId);
+				}
 
 				// Bumping the version makes any evaluation that started before this point skip
 				// writing its result into the cache.

@@ -126,6 +126,24 @@ namespace Sytato.DigitalLibrary.Tests
 			}
 		}
 
+		// A collection that includes another lists that one's resources as they are after it is modified.
+		[Fact]
+		public void CollectionIncludingAModifiedCollectionListsItsNewResources()
+		{
+			using (var catalog = new LibraryCatalog(Folder("Catalog")))
+			using (var collections = new ResourceCollectionManager(Folder("Collections"), catalog))
+			{
+				long nGen = catalog.SubmitRecord(new LibraryCatalogSubmitRecordInfo { ResourceId = "LLS:GEN", Title = Title("Genesis"), Type = "text.monograph" }, ResourceAvailability.Available);
+				long nExod = catalog.SubmitRecord(new LibraryCatalogSubmitRecordInfo { ResourceId = "LLS:EXOD", Title = Title("Exodus"), Type = "text.monograph" }, ResourceAvailability.Available);
+				var inner = collections.CreateResourceCollection("Inner", new ResourceFilter { IncludeRules = new ResourceFilterRules { RecordIds = new[] { nGen } } });
+				var outer = collections.CreateResourceCollection("Outer", new ResourceFilter { IncludeRules = new ResourceFilterRules { ResourceCollections = new[] { inner } } });
+				Assert.Equal(new[] { nGen }, outer.GetRecordIds(WorkState.None));
+
+				collections.ModifyResourceCollection(inner, "Inner", new ResourceFilter { IncludeRules = new ResourceFilterRules { RecordIds = new[] { nGen, nExod } } });
+				Assert.Equal(new[] { nExod, nGen }, outer.GetRecordIds(WorkState.None));
+			}
+		}
+
 		// A reference's tags are counted by resource; a resource the catalog does not list is left out of the
 		// counts and of their total.
 		[Fact]
