@@ -51,8 +51,7 @@ namespace Sytato.DigitalLibrary
 		}
 
 		/// <summary>
-		/// Returns a shallow copy; every property is copied except PreviewTextAttributes, which
-		/// stays null on the copy.
+		/// Returns a shallow copy; every property is copied.
 		/// </summary>
 		public SyntaxDatabaseSettings Clone()
 		{
@@ -64,7 +63,8 @@ namespace Sytato.DigitalLibrary
 					PreviewUnit = this.PreviewUnit,
 					PreviewText = this.PreviewText,
 					PreviewTextSeparator = this.PreviewTextSeparator,
-					PreviewTextLangs = this.PreviewTextLangs
+					PreviewTextLangs = this.PreviewTextLangs,
+					PreviewTextAttributes = this.PreviewTextAttributes
 				};
 		}
 	}

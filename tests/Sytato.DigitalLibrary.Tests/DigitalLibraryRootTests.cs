@@ -274,6 +274,14 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.Equal(LabelEntry.LabelEntryAttributeType.String, typed.Type);
 		}
 
+		// A clone of syntax database settings keeps the preview attributes.
+		[Fact]
+		public void SyntaxDatabaseSettingsCloneKeepsPreviewAttributes()
+		{
+			var settings = new SyntaxDatabaseSettings { PreviewText = "surface", PreviewTextAttributes = "lemma" };
+			Assert.Equal(("surface", "lemma"), (settings.Clone().PreviewText, settings.Clone().PreviewTextAttributes));
+		}
+
 		private static LibraryCatalogSubmitRecordInfo Record(string strResourceId, string strTitle, string strType)
 		{
 			return new LibraryCatalogSubmitRecordInfo { ResourceId = strResourceId, Title = Sytato.Globalization.SortTitleUtility.CreateSortableTitle(strTitle, new LanguageName("en")), Type = strType, AbbreviatedTitle = strTitle };
