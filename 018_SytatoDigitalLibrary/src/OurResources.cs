@@ -2763,6 +2763,22 @@ namespace Sytato.DigitalLibrary
 			}
 		}
 
+		internal static string StandardPageSizeIndexCard4x6
+		{
+			get
+			{
+				return ResourceManager.GetString("StandardPageSizeIndexCard4x6", resourceCulture);
+			}
+		}
+
+		internal static string StandardPageSizeIndexCardStandard
+		{
+			get
+			{
+				return ResourceManager.GetString("StandardPageSizeIndexCardStandard", resourceCulture);
+			}
+		}
+
 		internal static string StandardPageSizeIsoA4
 		{
 			get

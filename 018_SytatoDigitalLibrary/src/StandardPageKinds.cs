@@ -8,6 +8,8 @@ namespace Sytato.DigitalLibrary
 		NorthAmericaLetter,
 		NorthAmericaTabloid,
 		IsoA4,
+		IndexCardStandard,
+		IndexCard4x6,
 	}
 
 	public enum StandardPageOrientationKind

@@ -45,11 +45,11 @@ namespace Sytato.DigitalLibrary
 		/// <summary>
 		/// Represents the kind of standard page size.
 		/// </summary>
-		public static readonly StandardPageSize IndexCardStandard = new StandardPageSize(StandardPageSizeKind.NorthAmericaTabloid, OurResources.StandardPageSizeNorthAmericaTabloid, LengthUtility.InchesToPixels(3.0), LengthUtility.InchesToPixels(5.0));
+		public static readonly StandardPageSize IndexCardStandard = new StandardPageSize(StandardPageSizeKind.IndexCardStandard, OurResources.StandardPageSizeIndexCardStandard, LengthUtility.InchesToPixels(3.0), LengthUtility.InchesToPixels(5.0));
 		/// <summary>
 		/// Represents the kind of standard page size.
 		/// </summary>
-		public static readonly StandardPageSize IndexCard4x6 = new StandardPageSize(StandardPageSizeKind.NorthAmericaTabloid, OurResources.StandardPageSizeNorthAmericaTabloid, LengthUtility.InchesToPixels(4.0), LengthUtility.InchesToPixels(6.0));
+		public static readonly StandardPageSize IndexCard4x6 = new StandardPageSize(StandardPageSizeKind.IndexCard4x6, OurResources.StandardPageSizeIndexCard4x6, LengthUtility.InchesToPixels(4.0), LengthUtility.InchesToPixels(6.0));
 
 		#endregion
 

@@ -282,6 +282,15 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.Equal(("surface", "lemma"), (settings.Clone().PreviewText, settings.Clone().PreviewTextAttributes));
 		}
 
+		// The index card page sizes have kinds and titles of their own, not the tabloid's.
+		[Fact]
+		public void IndexCardPageSizesAreNotTabloid()
+		{
+			var sizes = new[] { StandardPageSize.NorthAmericaTabloid, StandardPageSize.IndexCardStandard, StandardPageSize.IndexCard4x6 };
+			Assert.Equal(3, sizes.Select(x => x.Kind).Distinct().Count());
+			Assert.Equal(3, sizes.Select(x => x.Title).Distinct().Count());
+		}
+
 		private static LibraryCatalogSubmitRecordInfo Record(string strResourceId, string strTitle, string strType)
 		{
 			return new LibraryCatalogSubmitRecordInfo { ResourceId = strResourceId, Title = Sytato.Globalization.SortTitleUtility.CreateSortableTitle(strTitle, new LanguageName("en")), Type = strType, AbbreviatedTitle = strTitle };
