@@ -182,5 +182,39 @@ namespace Sytato.DigitalLibrary.Tests
 				Directory.Delete(folder, true);
 			}
 		}
+
+		// A style shortcut that sync downloads raises the style-changed event once its entity is done.
+		[Fact]
+		public void DownloadedStyleShortcutRaisesStyleChanged()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "dl-markup-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				User user;
+				using (var users = new UserManager(Directory.CreateDirectory(Path.Combine(folder, "users")).FullName))
+					user = users.CreateNewUser("lx-1", "local");
+				using (var manager = new VisualMarkupManager(user, folder))
+				using (var database = Sytato.Utility.SQLite.SQLiteUtility.CreateLocalFileDatabase(Path.Combine(folder, "visualmarkup.db"), c => true, c => { }))
+				{
+					bool changed = false;
+					manager.VisualMarkupStyleChanged += (s, e) => changed = true;
+					var source = new VisualMarkupStyleShortcutSyncItemSource(manager, database);
+					string syncId = SyncUtility.CreateSyncId("k1", "style-shortcut:");
+					using (var entity = source.GetSynchronizableEntity(syncId))
+					{
+						ISyncItem item = SyncItem.CreateRequest(new byte[0]);
+						item.Id = syncId;
+						item.SyncDate = DateTime.UtcNow;
+						entity.Create(item, new StyleShortcutContent { Key = "k1", StyleId = "s1" });
+					}
+					Assert.True(changed);
+				}
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
 	}
 }

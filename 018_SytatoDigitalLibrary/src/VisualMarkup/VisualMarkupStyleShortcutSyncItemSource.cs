@@ -292,6 +292,7 @@ namespace Sytato.DigitalLibrary.VisualMarkup
 						CommitTransaction();
 						if( m_bRaiseChanged )
 						{
+							m_itemSource.ItemSourceManager.RaiseVisualMarkupStyleChanged( null );
                             m_bRaiseChanged = false;
 						}
 					}
