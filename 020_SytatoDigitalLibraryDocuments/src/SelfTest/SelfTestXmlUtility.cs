@@ -171,9 +171,13 @@ namespace Sytato.DigitalLibrary.Documents.SelfTest
 
                         var eRun = enumerator.Current as RichTextRun;
                         // If the element after the link is not a run, both the link and that
-                        // element are dropped and scanning resumes after them.
+                        // element pass through unchanged and scanning resumes after them.
                         if (eRun == null)
+                        {
+                            yield return eLink;
+                            yield return enumerator.Current;
                             continue;
+                        }
 
                         // The external link stands in for the link start, the run and the end
                         // element, so all three are consumed here.
