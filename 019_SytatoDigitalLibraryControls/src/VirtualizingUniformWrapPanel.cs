@@ -414,11 +414,11 @@ namespace Sytato.DigitalLibrary.Controls
             // see how many elements can fit in the viewport
             //  if there are any columns which
             //  don't fit entirely, then we have less elements
-            //  available
-            m_elementViewportWidth = (int) Math.Floor((ViewportWidth + Spacing.Width) / (ItemSize.Width + Spacing.Width));
+            //  available, but never fewer than one
+            m_elementViewportWidth = Math.Max(1, (int) Math.Floor((ViewportWidth + Spacing.Width) / (ItemSize.Width + Spacing.Width)));
             // n items need n - 1 gaps, hence the added spacing. For example, 500 high with item
             // 100 and spacing 20 gives floor(520 / 120) = 4.
-            m_elementViewportHeight = (int) Math.Floor((ViewportHeight + Spacing.Height) / (ItemSize.Height + Spacing.Height));
+            m_elementViewportHeight = Math.Max(1, (int) Math.Floor((ViewportHeight + Spacing.Height) / (ItemSize.Height + Spacing.Height)));
 
             // Extent counts must be current before cleanup, because FirstRealizedElement and
             // ItemsPerRow read them.
@@ -458,7 +458,7 @@ namespace Sytato.DigitalLibrary.Controls
         /// <param name="e"></param>
         private void OnSizeChanged(object sender, EventArgs e)
         {
-            // A nonzero RealizedElementCount means at least one item fits per row, so the
+            // A nonzero RealizedElementCount means at least one item is counted per row, so the
             // divisions below cannot be by zero.
             if (ViewportWidth != 0.0 && ViewportHeight != 0.0 && RealizedElementCount != 0)
             {
@@ -504,7 +504,7 @@ namespace Sytato.DigitalLibrary.Controls
         /// <summary>
         /// Rounds the item count up to whole rows. For example, 10 items at 4 per row gives (9 / 4)
         /// + 1 = 3 rows, so 3 × 108 = 324 pixels. Zero items still yields one row, because integer
-        /// division truncates toward zero. At least one item must fit across the viewport.
+        /// division truncates toward zero. MeasureOverride counts at least one item across the viewport.
         /// </summary>
         private void UpdateMeasurements()
         {
@@ -594,12 +594,12 @@ namespace Sytato.DigitalLibrary.Controls
                                                       (ViewportWidth -
                                                        ((m_elementViewportWidth*ItemSize.Width) +
                                                         ((m_elementViewportWidth - 1)*Spacing.Width)))/
-                                                      (m_elementViewportWidth - 1)
+                                                      Math.Max(1, m_elementViewportWidth - 1)
                                                     : (double)
                                                       (ViewportHeight -
                                                        ((m_elementViewportHeight*ItemSize.Height) +
                                                         ((m_elementViewportHeight - 1)*Spacing.Height)))/
-                                                      (m_elementViewportHeight - 1);
+                                                      Math.Max(1, m_elementViewportHeight - 1);
 
             // find the position in the items control where we want to
             //  start realizing elements
