@@ -45,7 +45,7 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 		/// Get the localized description for the section.
 		/// </summary>
 		/// <value>The localized description for the section.</value>
-		public override string Description { get { return OurResources.GuidePanelPrepositionUsageSectionDescription; } }
+		public override string Description { get { return OurResources.GuidePanelParallelPassagesSectionDescription; } }
 
 		/// <summary>
 		/// Get the localized title to use for sorting.
