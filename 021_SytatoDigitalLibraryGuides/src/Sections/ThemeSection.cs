@@ -141,8 +141,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
 					else
 					{
 						// Any key that is not a BibleReference is cast here, so a key of another
-						// reference type throws. OnSupportsKind limits the kinds to None and
-						// SermonTheme.
+						// reference type throws. OnSupportsKind limits the kinds to BibleReference
+						// and SermonTheme.
 						var theme = preachingThemes.GetThemeByReference((BibleKnowledgebaseReference) keyReference);
 						if (theme != null)
 						{
