@@ -401,11 +401,8 @@ namespace Sytato.DataTypes.Morph
                 if ( fBeginnningOfFields == true )
                 {
                     // if we've gotten a wildcard, all proceeding values should be wildcards
+                    // (no codes are read for them, so nCodeIndex stays where it is)
                     listFieldValues.Add( fieldKind.WildcardAny );
-
-                    // advance nCodeIndex by the size of the fieldKind codes
-                    // (fieldKinds should always be 1 letter right now)
-                    nCodeIndex += fieldKind.Values.FirstOrDefault().Code.Length;
                     continue;
                 }
 
