@@ -19,7 +19,8 @@ namespace Sytato.DataTypes.Tests
 
 		// A second value of 10 or more (Idioms), a sub-category letter past the seven listed (d), 4.3.0.2 under the
 		// rubrics of 4.3 (Roman Missal), a fourth value of c for inscription 0x10, a section with its letter (Smyth
-		// 12a) and a column before a prime (Letters from Early Mesopotamia 5.12.p).
+		// 12a), a column before a prime (Letters from Early Mesopotamia 5.12.p) and a chapter and paragraph of the first
+		// toharot tractate with no sub-tractate (Tosefta 6.1, chapter 2, paragraph 4).
 		[Theory]
 		[InlineData("idioms", new[] { 1, 12, 3 })]
 		[InlineData("prophets", new[] { 12, 4, 3 })]
@@ -27,6 +28,7 @@ namespace Sytato.DataTypes.Tests
 		[InlineData("semitic", new[] { 16, 0, 3, 3 })]
 		[InlineData("smyth", new[] { 12, 1 })]
 		[InlineData("letters", new[] { 5, 0, 12, 16 })]
+		[InlineData("tosefta", new[] { 6, 1, 0, 2, 4 })]
 		public void StoredPointReadsBack(string strType, int[] values)
 		{
 			NumericHierarchyDataTypeBase dt;
@@ -37,6 +39,7 @@ namespace Sytato.DataTypes.Tests
 				case "missal": dt = new RomanMissalDataType(strType); break;
 				case "semitic": dt = new SemiticInscriptionsDataType(strType); break;
 				case "smyth": dt = new SmythDataType(strType); break;
+				case "tosefta": dt = new ToseftaDataType(strType); break;
 				default: dt = new LettersFromEarlyMesopotamiaDataType(strType); break;
 			}
 			Assert.Equal(values, SaveAndReadBack(dt, values));

@@ -121,7 +121,9 @@ namespace Sytato.DataTypes.GrammarDriven
 
                     if (count > 2)
                     {
-                        if (values[2] != 0)
+                        // Under the first toharot tractate a zero sub-tractate is written when a chapter
+                        // follows, so the chapter is not read back as the sub-tractate.
+                        if (values[2] != 0 || count > 3 && values[0] == 6 && values[1] == 1)
                         {
                             sb.Append(".");
                             sb.Append(values[2].ToString(CultureInfo.InvariantCulture));
@@ -155,7 +157,7 @@ namespace Sytato.DataTypes.GrammarDriven
         }
 
         private static readonly Regex s_reToseftaDataTypeReference =
-            new Regex(@"^(?'segment1'[0-9]+)(\.(?'segment2'[0-9]+)(\.(?'segment3'(?<=6\.1\.)[123]))?(\.(?'segment4'[0-9]+)(\.(?'segment5'[0-9]+)(\.(?'letters'(?'firstletter'[a-z])\k'firstletter'?))?)?)?)?$",
+            new Regex(@"^(?'segment1'[0-9]+)(\.(?'segment2'[0-9]+)(\.(?'segment3'(?<=6\.1\.)[0123]))?(\.(?'segment4'[0-9]+)(\.(?'segment5'[0-9]+)(\.(?'letters'(?'firstletter'[a-z])\k'firstletter'?))?)?)?)?$",
                       RegexOptions.ExplicitCapture | RegexOptions.CultureInvariant);
 
         /// <summary>
