@@ -44,12 +44,16 @@ namespace Sytato.DataTypes.GrammarDriven
                     // A zero sub-point is left out, but the later segments are still written. So
                     // 12, 0, n, 4 becomes 12, the letter form of n and 4, with no empty segment
                     // between them, and 12, 0 is just "12". PointValuesFromStringData reads a
-                    // letter directly after the paragraph back with sub-point 0.
+                    // letter directly after the paragraph back with sub-point 0, except a lone
+                    // i, v, x, l or m, which it reads as the sub-point; before such a lone note
+                    // letter the zero is written, as in "12.0.v".
                     if (pointData[1] != 0)
                     {
                         sb.Append(".");
                         sb.Append(RomanNumerals.ToLowerCaseString(pointData[1]));
                     }
+                    else if (cPoints == 3 && Regex.IsMatch(AlphabeticNumerals.ToLowerCaseString(pointData[2]), @"^[ivxlm]$"))
+                        sb.Append(".0");
                     // The note letter is written whenever a third value exists, whether or not the
                     // sub-point was zero.
                     if (cPoints > 2)
@@ -70,14 +74,14 @@ namespace Sytato.DataTypes.GrammarDriven
 
         /// <summary>
         /// Stored form: an arabic paragraph, then up to three period-separated segments. The second
-        /// segment is roman letters from [ivxlm] or one letter, the third is digits or one letter,
+        /// segment is roman letters from [ivxlm], one letter or 0, the third is digits or one letter,
         /// and the fourth is digits. The lookahead stops digits in the third segment from being
         /// followed by a fourth segment, so "12.b.3" matches but "12.b.3.4" does not match at all.
         /// c and d are outside the roman set, so they match only as single letters, which the code
         /// below reads as note letters. The anchors mean any text before or after the reference
         /// makes the match fail.
         /// </summary>
-        private static readonly Regex s_reDiatessaricaDataTypeReference = new Regex(@"^(?'segment1'\d+)(\.(?'segment2'(?:[ivxlm]+|[a-z]))(\.(?'segment3'(?:\d+(?!\d*\.\d+)|[a-z]))(\.(?'segment4'\d+))?)?)?$", RegexOptions.ExplicitCapture | RegexOptions.CultureInvariant);
+        private static readonly Regex s_reDiatessaricaDataTypeReference = new Regex(@"^(?'segment1'\d+)(\.(?'segment2'(?:[ivxlm]+|[a-z]|0))(\.(?'segment3'(?:\d+(?!\d*\.\d+)|[a-z]))(\.(?'segment4'\d+))?)?)?$", RegexOptions.ExplicitCapture | RegexOptions.CultureInvariant);
 
         /// <summary>
         /// Reads the stored form written by PointToStringData into 1 to 4 values. It throws
@@ -101,14 +105,17 @@ namespace Sytato.DataTypes.GrammarDriven
             {
                 // A single letter in the second segment is ambiguous, because i, v, x, l and m fit
                 // both alternatives of the pattern. It is read as a note letter under sub-point 0
-                // unless a letter follows in the third segment; in that case a roman sub-point is
-                // the only reading left. So "12.v" gives 12, 0 and the letter value of v, while
-                // "12.vi" gives 12 and 6, and "12.v.a" gives 12, 5 and the letter value of a.
+                // when digits follow in the third segment, or when it is not one of i, v, x, l and
+                // m and nothing follows; otherwise a roman sub-point is the only reading left. So
+                // "12.b" gives 12, 0 and the letter value of b, while "12.v" gives 12 and 5,
+                // "12.vi" gives 12 and 6, and "12.v.a" gives 12, 5 and the letter value of a. A
+                // note letter i, v, x, l or m alone under sub-point 0 is written after a 0, as in
+                // "12.0.v".
                 // Roman letters followed by digits, as in "12.iii.4", match the pattern but reach
                 // the throw below. Two letters in a row where the first is not roman, as in
                 // "12.b.c", also reach the throw. A group that did not take part has the empty
                 // string as its Value, so it fails both tests.
-                if (Regex.IsMatch(match.Groups["segment2"].Value, @"^[a-z]$") && !Regex.IsMatch(match.Groups["segment3"].Value, @"^[a-z]$"))
+                if (Regex.IsMatch(match.Groups["segment2"].Value, @"^[a-z]$") && !Regex.IsMatch(match.Groups["segment3"].Value, @"^[a-z]$") && !Regex.IsMatch(match.Groups["segment2"].Value + match.Groups["segment3"].Value, @"^[ivxlm]$"))
                 {
                     // The 0 keeps the note letter at index 2, so the value positions never shift.
                     // "12.b.3" becomes 12, 0, the letter value of b, then 3 from the third segment
@@ -118,6 +125,8 @@ namespace Sytato.DataTypes.GrammarDriven
                 }
                 else if (Regex.IsMatch(match.Groups["segment2"].Value, @"^[ivxlm]+$") && !Regex.IsMatch(match.Groups["segment3"].Value, @"^\d+$"))
                     list.Add(RomanNumerals.ToInteger(match.Groups["segment2"].Value));
+                else if (match.Groups["segment2"].Value == "0" && Regex.IsMatch(match.Groups["segment3"].Value, @"^[a-z]$"))
+                    list.Add(0);
                 else
                     throw new FormatException(StringUtility.FormatInvariant("The string '{0}' has an invalid format.", segData.Owner));
             }
