@@ -19,9 +19,9 @@ namespace Sytato.DataTypes.Tests
 
 		// A second value of 10 or more (Idioms), a sub-category letter past the seven listed (d), 4.3.0.2 under the
 		// rubrics of 4.3 (Roman Missal), a fourth value of c for inscription 0x10, a section with its letter (Smyth
-		// 12a), a column before a prime (Letters from Early Mesopotamia 5.12.p) and a chapter and paragraph of the first
-		// toharot tractate with no sub-tractate (Tosefta 6.1, chapter 2, paragraph 4), and a sub-point v beside a note v
-		// under no sub-point (Diatessarica 12.v).
+		// 12a), a column before a prime (Letters from Early Mesopotamia 5.12.p) and a line with no column (5.0.7), a
+		// chapter and paragraph of the first toharot tractate with no sub-tractate (Tosefta 6.1, chapter 2, paragraph 4),
+		// and a sub-point v beside a note v under no sub-point (Diatessarica 12.v).
 		[Theory]
 		[InlineData("idioms", new[] { 1, 12, 3 })]
 		[InlineData("prophets", new[] { 12, 4, 3 })]
@@ -29,6 +29,7 @@ namespace Sytato.DataTypes.Tests
 		[InlineData("semitic", new[] { 16, 0, 3, 3 })]
 		[InlineData("smyth", new[] { 12, 1 })]
 		[InlineData("letters", new[] { 5, 0, 12, 16 })]
+		[InlineData("letters", new[] { 5, 0, 0, 0, 7 })]
 		[InlineData("tosefta", new[] { 6, 1, 0, 2, 4 })]
 		[InlineData("diatessarica", new[] { 12, 5 })]
 		[InlineData("diatessarica", new[] { 12, 0, 22 })]

@@ -73,12 +73,13 @@ namespace Sytato.DataTypes.GrammarDriven
 							int line = pointValues[3];
 
 							// With all five slots present, column and prime are written only when
-							// non-zero and the line number always closes the string. This is how
-							// the stored form keeps "12.3.5" (slots 2 and 4) apart from "12.p.5"
-							// (slots 3 and 4).
+							// non-zero, save a column of 0 when there is no prime either, and the
+							// line number always closes the string. This is how the stored form
+							// keeps "12.3.5" (slots 2 and 4) apart from "12.p.5" (slots 3 and 4),
+							// and "12.0.5" (slot 4) apart from "12.5" (slot 2).
 							if(count > 4)
 							{
-								if(page != 0)
+								if(page != 0 || line == 0)
 								{
 									sbName.Append('.');
 									sbName.Append(page.ToString());
