@@ -18,12 +18,12 @@ namespace Sytato.DataTypes.GrammarDriven
     public sealed class ToseftaDataType : GrammarDrivenDataTypeBase
     {
         /// <summary>
-        /// The third segment is accepted only as 1, 2 or 3 and only directly after "6.1.", enforced
+        /// The third segment is accepted only as 0, 1, 2 or 3 and only directly after "6.1.", enforced
         /// by the lookbehind. The letter suffix is one letter or the same letter doubled, such as
         /// "a" or "aa", and may only follow the fifth segment.
         /// </summary>
         static readonly Regex s_reToseftaDataTypeReference
-            = new Regex(@"^(?'segment1'[0-9]+)(\.(?'segment2'[0-9]+)(\.(?'segment3'(?<=6\.1\.)[123]))?(\.(?'segment4'[0-9]+)(\.(?'segment5'[0-9]+)(\.(?'letters'(?'firstletter'[a-z])\k'firstletter'?))?)?)?)?$",
+            = new Regex(@"^(?'segment1'[0-9]+)(\.(?'segment2'[0-9]+)(\.(?'segment3'(?<=6\.1\.)[0123]))?(\.(?'segment4'[0-9]+)(\.(?'segment5'[0-9]+)(\.(?'letters'(?'firstletter'[a-z])\k'firstletter'?))?)?)?)?$",
                 RegexOptions.CultureInvariant | RegexOptions.ExplicitCapture);
 
         /// <summary>
@@ -147,8 +147,9 @@ namespace Sytato.DataTypes.GrammarDriven
                 if (nCount > 2)
                 {
                   // Zero marks an absent third segment. It is inserted by the parser so the later
-                  // levels keep fixed positions.
-                  if (values[2] != 0)
+                  // levels keep fixed positions. Under the first toharot tractate the zero is
+                  // written when a chapter follows, so the chapter is not read back as the third segment.
+                  if (values[2] != 0 || nCount > 3 && values[0] == 6 && values[1] == 1)
                   {
                       sb.Append(".");
                       sb.Append(values[2].ToString(CultureInfo.InvariantCulture));
@@ -210,7 +211,7 @@ namespace Sytato.DataTypes.GrammarDriven
             if (m.Groups["segment4"].Success)
             {
               // Keeps the fourth segment at index 3 even when the third is absent;
-              // PointToStringData drops this 0 again.
+              // PointToStringData drops this 0 again, except under "6.1." before a chapter.
               if (!m.Groups["segment3"].Success)
               {
                 values.Add(0);
