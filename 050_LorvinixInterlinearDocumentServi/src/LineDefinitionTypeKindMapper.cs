@@ -10,7 +10,6 @@ namespace Lorvinix.InterlinearDocumentServices
     {
         public static string Map(LineDefinitionTypeKind kind)
         {
-            // Number has no entry, so a number line kind throws here.
             if (!s_mappings.ContainsKey(kind))
                 throw new ArgumentException("kind is not a valid value.", "kind");
 
@@ -20,7 +19,8 @@ namespace Lorvinix.InterlinearDocumentServices
         private static readonly Dictionary<LineDefinitionTypeKind, string> s_mappings = new Dictionary<LineDefinitionTypeKind,string> {
             { LineDefinitionTypeKind.DataType, "dataType" },
             { LineDefinitionTypeKind.List, "list" },
-            { LineDefinitionTypeKind.Text, "text" }
+            { LineDefinitionTypeKind.Text, "text" },
+            { LineDefinitionTypeKind.Number, "number" }
         };
     }
 }

@@ -70,6 +70,12 @@ namespace Lorvinix.InterlinearDocumentServices.Client.Tests
 			Assert.Equal("d1/fragments/hebrew/1-1", id.Render());
 		}
 
+		[Fact]
+		public void MapsANumberLineKindToItsServiceString()
+		{
+			Assert.Equal("number", LineDefinitionTypeKindMapper.Map(LineDefinitionType.CreateNumberLine().Kind));
+		}
+
 		SyncResult Sync(MemorySyncClientRepository repository)
 		{
 			return new InterlinearDocumentSyncClient(() => repository, m_client, null, new NoUserEvents()).SyncAsync(SyncPurpose.Normal, WorkState.None).Result;
