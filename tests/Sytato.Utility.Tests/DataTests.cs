@@ -117,6 +117,19 @@ namespace Sytato.Utility.Tests
 		}
 
 		[Fact]
+		public void PriorityConnectorReleasesMonitorWhenTransactionCannotBegin()
+		{
+			string folder = Path.Combine(m_folder, "later");
+			using (var conn = new PriorityConnector(new Threading.PriorityMonitor(), 0, new Connector(CreateConnection(Path.Combine(folder, "p.db")))))
+			{
+				Assert.ThrowsAny<DbException>(() => conn.BeginTransaction());
+				Directory.CreateDirectory(folder);
+				using (conn.BeginTransaction())
+					conn.ExecuteNonQuery("create table t (x);");
+			}
+		}
+
+		[Fact]
 		public void ObjectPoolReusesReturnedObjectsAndFailsWhenExhausted()
 		{
 			var pool = new ObjectPool<MemoryStream>(new DisposablePoolableObjectFactoryForTest(), new ObjectPoolConfig { MaxActive = 1, MaxIdle = 1, WhenExhaustedAction = WhenExhaustedAction.Fail });

@@ -58,16 +58,24 @@ namespace Sytato.Utility.Data
         {
             // Enter comes before the base transaction starts, so a transaction only runs once the
             // monitor admits this priority. If the base BeginTransaction throws, no scope is
-            // returned and Exit is never called.
+            // returned, so the monitor is released here before the exception goes on.
             m_priorityMonitor.Enter(m_priority);
             Scope baseScope;
-            if (isolationLevel.HasValue == false)
+            try
             {
-                baseScope = m_baseConnector.BeginTransaction();
+                if (isolationLevel.HasValue == false)
+                {
+                    baseScope = m_baseConnector.BeginTransaction();
+                }
+                else
+                {
+                    baseScope = m_baseConnector.BeginTransaction(isolationLevel.Value);
+                }
             }
-            else
+            catch
             {
-                baseScope = m_baseConnector.BeginTransaction(isolationLevel.Value);
+                m_priorityMonitor.Exit();
+                throw;
             }
             // The returned scope ends the base transaction first and then releases the monitor.
             // The next waiter therefore cannot start until this transaction is closed.
