@@ -56,10 +56,13 @@ namespace Sytato.SearchEngine
                     return m_languageInfo.Stem(term.Text).GetHashCode();
                 case TextMatch.Simple:
                 case TextMatch.Exact:
+                    return m_languageInfo.StringFolder.Fold(term.Text, m_caseSensitivity, out _).GetHashCode();
+                // These match a pattern, so terms that match can differ in folded text; only a
+                // hash that every term shares keeps equal terms at equal hashes.
                 case TextMatch.Regex:
                 case TextMatch.Prefix:
                 case TextMatch.Wildcard:
-                    return m_languageInfo.StringFolder.Fold(term.Text, m_caseSensitivity, out _).GetHashCode();
+                    return 0;
                 default:
                     throw new InvalidOperationException();
             }

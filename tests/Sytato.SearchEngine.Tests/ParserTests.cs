@@ -88,6 +88,9 @@ namespace Sytato.SearchEngine.Tests
 			Assert.True(TextMatchUtility.IsMatch("Λόγος", "λογος", greek, TextMatch.Simple, Utility.CaseSensitivity.CaseInsensitive, StringFolder.Default));
 			Assert.False(TextMatchUtility.IsMatch("Λόγος", "λογος", greek, TextMatch.Exact, Utility.CaseSensitivity.CaseSensitive, StringFolder.Default));
 			Assert.True(TextMatchUtility.IsMatch("grace", "gra", greek, TextMatch.Prefix, Utility.CaseSensitivity.CaseInsensitive, StringFolder.Default));
+			var prefix = new TextTermEqualityComparer(new TextMatchSettings(Utility.CaseSensitivity.CaseInsensitive, greek, TextMatch.Prefix));
+			Assert.True(prefix.Equals(new TextTerm("grace", "en"), new TextTerm("gra", "en")));
+			Assert.Equal(prefix.GetHashCode(new TextTerm("grace", "en")), prefix.GetHashCode(new TextTerm("gra", "en")));
 		}
 	}
 }
