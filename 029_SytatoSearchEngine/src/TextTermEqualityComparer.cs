@@ -53,7 +53,9 @@ namespace Sytato.SearchEngine
             switch (m_textMatch)
             {
                 case TextMatch.Stem:
-                    return m_languageInfo.Stem(term.Text).GetHashCode();
+                    // Equals also takes terms that fold alike, so the stem is taken of the folded
+                    // text.
+                    return m_languageInfo.Stem(m_languageInfo.StringFolder.Fold(term.Text, m_caseSensitivity, out _)).GetHashCode();
                 case TextMatch.Simple:
                 case TextMatch.Exact:
                     return m_languageInfo.StringFolder.Fold(term.Text, m_caseSensitivity, out _).GetHashCode();

@@ -91,6 +91,10 @@ namespace Sytato.SearchEngine.Tests
 			var prefix = new TextTermEqualityComparer(new TextMatchSettings(Utility.CaseSensitivity.CaseInsensitive, greek, TextMatch.Prefix));
 			Assert.True(prefix.Equals(new TextTerm("grace", "en"), new TextTerm("gra", "en")));
 			Assert.Equal(prefix.GetHashCode(new TextTerm("grace", "en")), prefix.GetHashCode(new TextTerm("gra", "en")));
+			var english = new LanguageInfo(new Utility.LanguageName("en"));
+			var stem = new TextTermEqualityComparer(new TextMatchSettings(Utility.CaseSensitivity.CaseInsensitive, english, TextMatch.Stem));
+			Assert.True(stem.Equals(new TextTerm("résumé", "en"), new TextTerm("resume", "en")));
+			Assert.Equal(stem.GetHashCode(new TextTerm("résumé", "en")), stem.GetHashCode(new TextTerm("resume", "en")));
 		}
 	}
 }
