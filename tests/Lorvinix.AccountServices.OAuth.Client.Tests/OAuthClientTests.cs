@@ -37,6 +37,7 @@ namespace Lorvinix.AccountServices.OAuth.Client.Tests
 		{
 			Assert.False(string.IsNullOrEmpty(CreateClient(SignatureKind.Plaintext).GetAccessCredentials().Ok.AccessCredentials.Token));
 			Assert.True(CreateClient((SignatureKind) 99).GetCurrentUser().Unauthorized);
+			Assert.True(CreateClient((SignatureKind) 99).CreateIndirectAuthenticationKey().Unauthorized);
 		}
 
 		[Fact]

@@ -1,5 +1,5 @@
 namespace Lorvinix.AccountServices.OAuth.Client.Responses {
-  public sealed class CreateIndirectAuthenticationKeyResponse {
+  public sealed class CreateIndirectAuthenticationKeyResponse : ResponseBase {
 
 
     /// <summary>
