@@ -421,9 +421,10 @@ namespace Lorvinix.AccountServices.V1.Client
 			// Upper-casing gives GET, POST, PUT and DELETE, which is the form both the request and
 			// the HMAC-SHA1 signature need.
 			var httpMethodString = httpMethod.ToString().ToUpperInvariant();
-			// A shared RequestSettings instance takes precedence; otherwise the creator, or a new
-			// default, supplies fresh settings for each request.
-			var requestSettings = m_requestSettings ?? (m_requestSettingsCreator != null ? m_requestSettingsCreator() : new WebServiceRequestSettings());
+			// A shared RequestSettings instance takes precedence, copied so that each request keeps
+			// its own Authorization header; otherwise the creator, or a new default, supplies fresh
+			// settings for each request.
+			var requestSettings = m_requestSettings != null ? m_requestSettings.Clone() : (m_requestSettingsCreator != null ? m_requestSettingsCreator() : new WebServiceRequestSettings());
 
 			// Signing happens once, when the request is built, so the final URI and method must
 			// already be known; any later change to either would invalidate an HMAC signature.

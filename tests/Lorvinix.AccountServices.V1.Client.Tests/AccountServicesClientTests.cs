@@ -116,6 +116,12 @@ namespace Lorvinix.AccountServices.V1.Client.Tests
 		{
 			var settings = new AccountServicesClientSettings { RequestSettings = new WebServiceRequestSettings(), RequestSettingsCreator = () => new WebServiceRequestSettings() };
 			Assert.Throws<ArgumentException>(() => new AccountServicesClient(m_baseUri, settings));
+
+			// a shared settings object is not signed in place, so no request goes out with another's signature
+			var shared = new WebServiceRequestSettings();
+			var client = new AccountServicesClient(m_baseUri, new AccountServicesClientSettings { RequestSettings = shared, SignatureKind = "hmacsha1", ConsumerToken = "ct", ConsumerSecret = "cs" });
+			Assert.NotNull(client.CreateGroup(new GroupDto { Name = "G" }).Created);
+			Assert.Null(shared.AuthorizationHeader);
 		}
 
 		readonly ServiceHost m_host;
