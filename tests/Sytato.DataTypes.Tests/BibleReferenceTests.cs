@@ -24,6 +24,22 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal(2, book.GetChapter(book.FindClosestChapterIndex(BibleReferenceChapter.Number, 3, 0)).Value);
 		}
 
+		// A book whose chapters are stored in order (1, 2, 5): the chapter closest at or before 1 is chapter 1 itself, as it is
+		// when the chapters are stored out of order.
+		[Fact]
+		public void ClosestChapterOfBookStoredInOrderIsItsFirstChapter()
+		{
+			var aChapters = new[]
+			{
+				new BibleChapter(BibleReferenceChapter.Number, 1, 0, null),
+				new BibleChapter(BibleReferenceChapter.Number, 2, 0, null),
+				new BibleChapter(BibleReferenceChapter.Number, 5, 0, null),
+			};
+			var book = new BibleBook(null, 1, 1, false, false, aChapters, BibleBook.SortChapters(aChapters));
+
+			Assert.Equal(0, book.FindClosestChapterIndex(BibleReferenceChapter.Number, 1, 0));
+		}
+
 		// Job 8: a sort key asked into a buffer too small for it fails and reports the size it needs, for a point and a range.
 		[Fact]
 		public void SortKeyIntoTooSmallBuffer()

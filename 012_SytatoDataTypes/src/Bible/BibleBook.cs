@@ -174,8 +174,8 @@ namespace Sytato.DataTypes.Bible
 		}
 
 		/// <summary>
-		/// Finds the index of the nearest chapter at or before the requested one. The array path
-		/// and the sorted-list path each handle a match on the first chapter in their own way.
+		/// Finds the index of the nearest chapter at or before the requested one, or -1 when the
+		/// request precedes every chapter.
 		/// </summary>
 		public int FindClosestChapterIndex(BibleReferenceChapter chapterType, int nChapter, int nChapterLetter)
 		{
@@ -200,12 +200,6 @@ namespace Sytato.DataTypes.Bible
 						nIndex = m_aChapters.Length - 1;
 					else
 						nIndex--;
-				}
-				else
-				{
-					// If first element, return not found
-					if (nIndex == 0)
-						nIndex = -1;
 				}
 			}
 
