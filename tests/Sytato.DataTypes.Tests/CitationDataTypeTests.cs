@@ -21,7 +21,8 @@ namespace Sytato.DataTypes.Tests
 		// rubrics of 4.3 (Roman Missal), a fourth value of c for inscription 0x10, a section with its letter (Smyth
 		// 12a), a column before a prime (Letters from Early Mesopotamia 5.12.p) and a line with no column (5.0.7), a
 		// chapter and paragraph of the first toharot tractate with no sub-tractate (Tosefta 6.1, chapter 2, paragraph 4),
-		// and a sub-point v beside a note v under no sub-point (Diatessarica 12.v).
+		// a sub-point v beside a note v under no sub-point (Diatessarica 12.v), and a variant a under no sub-text
+		// (Pyramid Texts 12.3).
 		[Theory]
 		[InlineData("idioms", new[] { 1, 12, 3 })]
 		[InlineData("prophets", new[] { 12, 4, 3 })]
@@ -33,6 +34,7 @@ namespace Sytato.DataTypes.Tests
 		[InlineData("tosefta", new[] { 6, 1, 0, 2, 4 })]
 		[InlineData("diatessarica", new[] { 12, 5 })]
 		[InlineData("diatessarica", new[] { 12, 0, 22 })]
+		[InlineData("pyramid", new[] { 12, 3, 0, 1 })]
 		public void StoredPointReadsBack(string strType, int[] values)
 		{
 			NumericHierarchyDataTypeBase dt;
@@ -45,6 +47,7 @@ namespace Sytato.DataTypes.Tests
 				case "smyth": dt = new SmythDataType(strType); break;
 				case "tosefta": dt = new ToseftaDataType(strType); break;
 				case "diatessarica": dt = new DiatessaricaDataType(strType); break;
+				case "pyramid": dt = new AncientEgyptianPyramidTextsDataType(strType); break;
 				default: dt = new LettersFromEarlyMesopotamiaDataType(strType); break;
 			}
 			Assert.Equal(values, SaveAndReadBack(dt, values));

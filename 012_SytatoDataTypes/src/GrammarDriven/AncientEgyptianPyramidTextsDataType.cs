@@ -19,11 +19,11 @@ namespace Sytato.DataTypes.GrammarDriven
   {
     /// <summary>
     /// Anchored to the whole string: one or two dot-separated numbers, then up to two single
-    /// letters. IgnoreCase accepts upper-case letters too, and ExplicitCapture keeps the unnamed
-    /// nesting groups from capturing.
+    /// letters, the first of which may be 0 for no sub-text. IgnoreCase accepts upper-case letters
+    /// too, and ExplicitCapture keeps the unnamed nesting groups from capturing.
     /// </summary>
     private static readonly Regex s_reAeptDataTypeReference = new Regex(
-      @"^(?'segment1'[0-9]+)(\.(?'segment2'[0-9]+)(\.(?'segment3'[a-z])(\.(?'segment4'[a-z]))?)?)?$",
+      @"^(?'segment1'[0-9]+)(\.(?'segment2'[0-9]+)(\.(?'segment3'[a-z]|0)(\.(?'segment4'[a-z]))?)?)?$",
       RegexOptions.IgnorePatternWhitespace | RegexOptions.ExplicitCapture | RegexOptions.IgnoreCase | RegexOptions.CultureInvariant
       );
 
@@ -47,12 +47,15 @@ namespace Sytato.DataTypes.GrammarDriven
             int nValue = values[2];
             // A zero sub-text means none, and its dot and letter are left out. So [12, 3, 0, 22]
             // is written as "12.3." followed by the letter for 22, with only the variant letter
-            // after the text number.
+            // after the text number. Before any other variant the zero is written, as in
+            // "12.3.0.a", since a lone letter other than v reads back as the sub-text.
             if (nValue != 0)
             {
               sb.Append(".");
               sb.Append(AlphabeticNumerals.ToLowerCaseString(nValue));
             }
+            else if (count > 3 && values[3] != 22)
+              sb.Append(".0");
             if (count > 3)
             {
               sb.Append(".");
@@ -102,8 +105,8 @@ namespace Sytato.DataTypes.GrammarDriven
 
             // A lone letter whose alphabetic value is 22 is read as a variant rather than a
             // sub-text: field 3 stays zero and the value goes to field 4. This matches
-            // PointToStringData, which omits a zero sub-text and so writes such a point with a
-            // single letter after the text number.
+            // PointToStringData, which omits a zero sub-text before the variant 22 and so writes
+            // such a point with a single letter after the text number. A 0 reads as sub-text 0.
             if (nValue != 22 || match.Groups["segment4"].Success)
             {
               nValues[2] = nValue;
