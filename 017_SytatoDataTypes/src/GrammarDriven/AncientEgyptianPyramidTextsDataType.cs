@@ -14,9 +14,10 @@ namespace Sytato.DataTypes.GrammarDriven
     public sealed class AncientEgyptianPyramidTextsDataType : GrammarDrivenDataTypeBase
     {
         /// <summary>
-        /// Two numeric levels then up to two letter levels, any of a to z, case ignored.
+        /// Two numeric levels then up to two letter levels, any of a to z, case ignored; the first
+        /// letter level may be 0 for no sub-text.
         /// </summary>
-        private static readonly Regex s_reAeptDataTypeReference = new Regex("^(?'segment1'[0-9]+)(\\.(?'segment2'[0-9]+)(\\.(?'segment3'[a-z])(\\.(?'segment4'[a-z]))?)?)?$", RegexOptions.CultureInvariant | RegexOptions.ExplicitCapture | RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
+        private static readonly Regex s_reAeptDataTypeReference = new Regex("^(?'segment1'[0-9]+)(\\.(?'segment2'[0-9]+)(\\.(?'segment3'[a-z]|0)(\\.(?'segment4'[a-z]))?)?)?$", RegexOptions.CultureInvariant | RegexOptions.ExplicitCapture | RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
 
         /// <summary>
         /// Returns a string representation of the specified <see cref="NumericHierarchyReferencePoint" />.
@@ -41,11 +42,15 @@ namespace Sytato.DataTypes.GrammarDriven
                     {
                         int nValue = values[2];
 
+                        // A zero sub-text is left out before the variant 22 and written as 0
+                        // before any other, which a lone letter would read back as the sub-text.
                         if (nValue != 0)
                         {
                             sb.Append(".");
                             sb.Append(AlphabeticNumerals.ToLowerCaseString(nValue));
                         }
+                        else if (count > 3 && values[3] != 22)
+                            sb.Append(".0");
 
                         if (count > 3)
                         {
