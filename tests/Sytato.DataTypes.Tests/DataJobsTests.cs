@@ -25,13 +25,15 @@ namespace Sytato.DataTypes.Tests
 			Assert.Null(DataTypeManager.Instance.FindDataTypeByAlias("nosuch"));
 		}
 
-		// Job 2: a saved reference loads and saves back; an unknown data type or no name is a FormatException.
+		// Job 2: a saved reference loads and saves back (and its sort key fits the length its type gives); an unknown data
+		// type or no name is a FormatException.
 		[Fact]
 		public void LoadAndSaveReference()
 		{
 			var ymd = (Specific.YearMonthDayReference) Load("ymd.2001.3.5");
 			Assert.Equal(new[] { 2001, 3, 5 }, new[] { ymd.Year, ymd.Month, ymd.Day });
 			Assert.Equal("ymd.2001.3.5", ymd.SaveToString());
+			Assert.True(ymd.GetSortKey(new byte[ymd.DataType.MaxSortKeyLength.Value], 0).Success);
 			Assert.Equal("The string 'nosuch.1' has an invalid format.", Assert.Throws<FormatException>(() => Load("nosuch.1")).Message);
 			Assert.Throws<FormatException>(() => Load(".1"));
 		}

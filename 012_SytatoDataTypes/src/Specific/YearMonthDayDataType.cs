@@ -34,7 +34,9 @@ namespace Sytato.DataTypes.Specific
 
 		public override int? MaxSortKeyLength
 		{
-			get { return 4; }
+			// Two bytes of year and one each of month and day, each followed by the marker byte
+			// that GetSortKey joins them with.
+			get { return 7; }
 		}
 
 		protected override YearMonthDayReference LoadReferenceFromStringData( StringSegment segData )
