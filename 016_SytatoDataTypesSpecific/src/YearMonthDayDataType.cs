@@ -40,11 +40,12 @@ namespace Sytato.DataTypes.Specific
 		}
 
 		/// <summary>
-		/// Two bytes of year plus one byte each for month and day.
+		/// Two bytes of year plus one byte each for month and day, each followed by the marker byte
+		/// that GetSortKey joins them with.
 		/// </summary>
 		public override int? MaxSortKeyLength
 		{
-			get { return 4; }
+			get { return 7; }
 		}
 
 		protected override YearMonthDayReference LoadReferenceFromStringData(StringSegment segData)
