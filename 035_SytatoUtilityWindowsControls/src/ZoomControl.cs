@@ -277,7 +277,7 @@ namespace Sytato.Utility.Windows.Controls
         private void OnZoomOutClick( object sender, RoutedEventArgs e )
         {
             // The scan stops at the level equal to Value or at the first level above it, and the
-            // level just before that one is taken.
+            // level just before that one is taken; past the last level, the last level is taken.
             if( CanZoomOut && ZoomLevels.Count > 0 )
             {
                 var enumerator = GetSortedZoomLevels();
@@ -287,7 +287,10 @@ namespace Sytato.Utility.Windows.Controls
                 while( !bFound )
                 {
                     zclLabelValue = enumerator.Current;
-                    enumerator.MoveNext();
+                    if( !enumerator.MoveNext() )
+                    {
+                        break;
+                    }
                     var zclCurrentValue = enumerator.Current;
                     if( !zclCurrentValue.Equals( Value ) )
                     {
