@@ -485,10 +485,11 @@ namespace Sytato.Utility.Windows
 
 			// An unconstrained TextBlock measures the natural single-line width of the text. The
 			// TextBlock does not copy the box's font, so the measurement does not change as
-			// FontSize shrinks.
+			// FontSize shrinks. An unset Height is NaN, which Measure refuses, so it measures
+			// without a height bound.
 			TextBlock textblock = new TextBlock();
 			textblock.Text = textbox.Text;
-			textblock.Measure(new Size(Double.PositiveInfinity, textbox.Height));
+			textblock.Measure(new Size(Double.PositiveInfinity, Double.IsNaN(textbox.Height) ? Double.PositiveInfinity : textbox.Height));
 
 			double fOverhang = textblock.DesiredSize.Width - fTextBoxBounds;
 
