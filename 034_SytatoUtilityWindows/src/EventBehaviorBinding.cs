@@ -90,9 +90,9 @@ namespace Sytato.Utility.Windows
 				// subscribed.
 				if (behavior != null)
 				{
-					// Without an EventArgsConverter the behavior is executed with null, not with
-					// the event args.
-					object eventData = null;
+					// Without an EventArgsConverter the behavior is executed with the event args
+					// as they are.
+					object eventData = e;
 
 					// Run it through a value converter that we're using to allow for transforming the event args
 					IValueConverter evtargsConvertor = obj.GetValue(EventArgsConverterProperty) as IValueConverter;
