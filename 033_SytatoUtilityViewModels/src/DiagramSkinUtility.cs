@@ -34,27 +34,27 @@ namespace Sytato.Utility.ViewModels
 			switch (strClass)
 			{
 				case "Marriage":
-					listPoints = DrawEndCaps(drawingContext, listPoints, fParallelOffset / 2, capStart, capEnd, penSolid);
+					listPoints = DrawEndCaps(drawingContext, listPoints, fParallelOffset / 2, fParallelOffset / 2, capStart, capEnd, penSolid);
 					DrawParallelPolyLine(drawingContext, listPoints, fParallelOffset, penSolid, penSolid);
 					break;
 				case "Illicit":
-					listPoints = DrawEndCaps(drawingContext, listPoints, fParallelOffset / 2, capStart, capEnd, penSolid);
+					listPoints = DrawEndCaps(drawingContext, listPoints, fParallelOffset / 2, fParallelOffset / 2, capStart, capEnd, penSolid);
 					DrawParallelPolyLine(drawingContext, listPoints, fParallelOffset, penDash, penDash);
 					break;
 				case "Concubine":
-					listPoints = DrawEndCaps(drawingContext, listPoints, fParallelOffset / 2, capStart, capEnd, penSolid);
+					listPoints = DrawEndCaps(drawingContext, listPoints, fParallelOffset / 2, fParallelOffset / 2, capStart, capEnd, penSolid);
 					DrawParallelPolyLine(drawingContext, listPoints, fParallelOffset, penDash, penDash);
 					break;
 				case "Servant":
-					listPoints = DrawEndCaps(drawingContext, listPoints, 0.0, capStart, capEnd, penSolid);
+					listPoints = DrawEndCaps(drawingContext, listPoints, 0.0, fParallelOffset / 2, capStart, capEnd, penSolid);
 					DrawPolyLine(drawingContext, listPoints, penDash);
 					break;
 				case "ConcubineWife":
-					listPoints = DrawEndCaps(drawingContext, listPoints, fParallelOffset / 2, capStart, capEnd, penSolid);
+					listPoints = DrawEndCaps(drawingContext, listPoints, fParallelOffset / 2, fParallelOffset / 2, capStart, capEnd, penSolid);
 					DrawParallelPolyLine(drawingContext, listPoints, fParallelOffset, penDash, penSolid);
 					break;
 				case "Broken":
-					listPoints = DrawEndCaps(drawingContext, listPoints, fParallelOffset / 2, capStart, capEnd, penSolid);
+					listPoints = DrawEndCaps(drawingContext, listPoints, fParallelOffset / 2, fParallelOffset / 2, capStart, capEnd, penSolid);
 					DrawBrokenParallelPolyLine(drawingContext, listPoints, fParallelOffset, penSolid, penDash);
 					break;
 				case "Continuation":
@@ -64,7 +64,7 @@ namespace Sytato.Utility.ViewModels
 					DrawArc(drawingContext, listPoints, penDash, fCurveDepth);
 					break;
 				default:
-					listPoints = DrawEndCaps(drawingContext, listPoints, 0.0, capStart, capEnd, penSolid);
+					listPoints = DrawEndCaps(drawingContext, listPoints, 0.0, fParallelOffset / 2, capStart, capEnd, penSolid);
 					DrawPolyLine(drawingContext, listPoints, penSolid);
 					break;
 			}
@@ -236,7 +236,7 @@ namespace Sytato.Utility.ViewModels
 		private static List<Point> DrawEndCaps(
 			IDiagramEdgesDrawingContext drawingContext,
 			IList<Point> listPoints,
-			double fPerpendicularOffset,
+			double fPerpendicularOffset, double fArrowOffset,
 			DiagramEdgeEndCap capStart, DiagramEdgeEndCap capEnd,
 			Pen penEndCap)
 		{
@@ -245,10 +245,10 @@ namespace Sytato.Utility.ViewModels
 			var listPointsOut = listPoints.ToList();
 
 			if (capStart == DiagramEdgeEndCap.Arrow && listPoints.Count > 1)
-				listPointsOut[0] = DrawArrowEndCap(drawingContext, fPerpendicularOffset, listPoints[1], listPoints[0], penEndCap);
+				listPointsOut[0] = DrawArrowEndCap(drawingContext, fPerpendicularOffset, fArrowOffset, listPoints[1], listPoints[0], penEndCap);
 
 			if (capEnd == DiagramEdgeEndCap.Arrow && listPoints.Count > 1)
-				listPointsOut[listPoints.Count - 1] = DrawArrowEndCap(drawingContext, fPerpendicularOffset, listPoints[listPoints.Count - 2], listPoints[listPoints.Count - 1], penEndCap);
+				listPointsOut[listPoints.Count - 1] = DrawArrowEndCap(drawingContext, fPerpendicularOffset, fArrowOffset, listPoints[listPoints.Count - 2], listPoints[listPoints.Count - 1], penEndCap);
 
 			return listPointsOut;
 		}
@@ -257,12 +257,12 @@ namespace Sytato.Utility.ViewModels
 		/// Draws an arrow-style end cap on the given line segment.
 		/// </summary>
 		/// <returns>Point to use for ending line pointing to arrow.</returns>
-		private static Point DrawArrowEndCap(IDiagramEdgesDrawingContext drawingContext, double fOffset, Point ptStart, Point ptEnd, Pen penEndCap)
+		private static Point DrawArrowEndCap(IDiagramEdgesDrawingContext drawingContext, double fOffset, double fArrowOffset, Point ptStart, Point ptEnd, Pen penEndCap)
 		{
-			// The arrow size grows with the offset, four times it. With an offset of zero, as for
-			// single lines, the arrow has zero size.
-			double fArrowLength = fOffset * 4;
-			double fArrowWidth = fOffset * 4;
+			// The arrow size is four times the arrow offset, half the gap width, so single lines,
+			// which have no perpendicular offset, get the same arrow as parallel pairs.
+			double fArrowLength = fArrowOffset * 4;
+			double fArrowWidth = fArrowOffset * 4;
 
 			Vector vLine = ptEnd - ptStart;
 
