@@ -104,11 +104,10 @@ namespace Sytato.DigitalLibrary.Resources.Timelines.DisplayControl
 					rect = CalculateDefaultChildPosition(child, true);
 				else
 				{
-					// Movable children are placed with IgnoreableOffset subtracted. The stored
-					// offset is then restored, so the attached value keeps its original number.
-					SetOffset(child, GetOffset(child) - dIgnoreOffset);
+					// Movable children are placed with IgnoreableOffset subtracted. The rect is
+					// moved instead of the attached value, which keeps its number and any binding.
 					rect = CalculateDefaultChildPosition(child, true);
-					SetOffset(child, GetOffset(child) + dIgnoreOffset);
+					rect.X -= dIgnoreOffset;
 				}
 
 				// Children always lay out vertically here, and earlier children get first claim on
