@@ -44,6 +44,20 @@ namespace Sytato.DigitalLibrary.Utility.Tests
 			Assert.Equal("|Ge 1:1–2 (AB)1 In the beginning. 2 And the earth.", text);
 		}
 
+		// A styled header that opens a paragraph and leaves it open gets its style span inside that paragraph, so no empty
+		// paragraph comes before it.
+		[Fact]
+		public void StyledHeaderOpeningAParagraphStartsNoEmptyOne()
+		{
+			var bible = new TextBible("LLS:A", "In the beginning.");
+			CopyBibleVersesFormat format = CopyBibleVersesFormat.Parse("%NoCitation %HeaderStyle = Bold =Header <p>[ShortPassageRef] =ForEachVerse [VerseText]");
+
+			var richText = format.RenderRichText(WorkState.None, m_catalog, bible, new[] { DataTypeManager.Instance.LoadReference("bible.1.1.1") }, "sbl", null);
+
+			string text = string.Concat(richText.Select(x => x is RichTextRun ? ((RichTextRun) x).Text : x is RichTextParagraph ? "|" : x is RichTextSpan ? "<" + ((RichTextSpan) x).NamedStyle + ">" : x.IsEnd ? "/" : ""));
+			Assert.Equal("|<Bold>Ge 1:1/In the beginning./", text);
+		}
+
 		readonly string m_strFolder;
 		readonly LibraryCatalog m_catalog;
 	}

@@ -77,12 +77,6 @@ namespace Sytato.DigitalLibrary.Utility.BibleVerseText
                     yield return new RichTextEndElement();
                 }
 
-                if (bAddInitialSpan && e == eLastParagraph)
-                {
-                    bAddInitialSpan = false;
-                    yield return new RichTextSpan { NamedStyle = m_strNamedStyle };
-                }
-
                 if (e is RichTextContent)
                 {
                     // Block content is styled only when its start and end are both present, unless
@@ -106,6 +100,12 @@ namespace Sytato.DigitalLibrary.Utility.BibleVerseText
                 }
 
                 yield return e;
+
+                if (bAddInitialSpan && e == eLastParagraph)
+                {
+                    bAddInitialSpan = false;
+                    yield return new RichTextSpan { NamedStyle = m_strNamedStyle };
+                }
             }
 
             if (bAddFinalSpan)
