@@ -77,6 +77,12 @@ namespace Sytato.RichText.Tests
 			Assert.Equal("Paragraph 'ab' /", Describe(edited));
 			Assert.Null(((RichTextParagraph) edited[0]).FontBold);
 			Assert.True(((RichTextRun) edited[1]).FontBold);
+
+			// Forcing margins gives the output paragraph a zero margin and leaves the caller's paragraph as it was.
+			var para = new RichTextParagraph();
+			var forced = (RichTextParagraph) new RichTextForceParagraphMarginsFilter().Execute(new RichTextElement[] { para, RichTextEndElement.Instance }).First();
+			Assert.Equal(0, forced.Margin.Value.Left);
+			Assert.Null(para.Margin);
 		}
 
 		[Fact]

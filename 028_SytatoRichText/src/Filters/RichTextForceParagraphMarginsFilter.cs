@@ -14,8 +14,8 @@ namespace Sytato.RichText.Filters
                 var paragraph = element as RichTextParagraph;
                 if (paragraph != null && paragraph.Margin == null)
                 {
-                    // This changes the incoming paragraph itself rather than a clone, so the
-                    // caller's element changes too.
+                    // A clone is changed, so the caller's paragraph keeps its missing margin.
+                    paragraph = paragraph.Clone();
                     paragraph.Margin = new RichTextFrameThickness(0, 0, 0, 0);
                     yield return paragraph;
                     continue;
