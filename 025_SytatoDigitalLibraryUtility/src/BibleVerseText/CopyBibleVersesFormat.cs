@@ -875,7 +875,7 @@ namespace Sytato.DigitalLibrary.Utility.BibleVerseText
                 if (!m_format.Settings.NoCitation)
                 {
                     filterChain.Filters.Add(new RichTextAppendCitationFilter(
-                                                            m_libcat.GetResourceInfo(m_resource.ResourceId, new ResourceFieldSet(ResourceField.Title)).Value,
+                                                            m_libcat.GetResourceInfo(m_resource.ResourceId, new ResourceFieldSet(ResourceField.CitationFields)).Value,
                                                             m_references,
                                                             m_strCitationFormat)
                                                     );
