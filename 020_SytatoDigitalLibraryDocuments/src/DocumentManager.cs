@@ -350,17 +350,18 @@ namespace Sytato.DigitalLibrary.Documents
 				var info = GetDocumentInfo(conn, documentId);
 				// The creation path commits and returns here, so only an update falls through to
 				// the Modified event. On creation, ownerId is not stored.
+				// Only sync integration calls this, so both events use the Sync origin.
 				if (info == null) {
 				    info = this.Create(documentId, title, /*importId*/ null, documentKind, references, conn);
 				    conn.CommitTransaction();
-					RaiseDocumentChanged(info, DocumentChangedOperation.Created);
+					RaiseDocumentChanged(info, DocumentChangedOperation.Created, true);
 					return;
 				}
 				info = UpdateDocumentInfo(info, title, /*importId*/ null, references, ownerId, conn);
 				Verify.IsNotNull(info);
                 conn.CommitTransaction();
 
-				RaiseDocumentChanged(info, DocumentChangedOperation.Modified);
+				RaiseDocumentChanged(info, DocumentChangedOperation.Modified, true);
 			}
 		}
 
@@ -728,7 +729,7 @@ namespace Sytato.DigitalLibrary.Documents
 
 		internal void RaiseDocumentChanged(DocumentInfo documentInfo, DocumentChangedOperation operation)
 		{
-			RaiseDocumentChanged(documentInfo, operation, true);
+			RaiseDocumentChanged(documentInfo, operation, false);
 		}
 
 		internal void RaiseDocumentsChanged(params string[] documentIds)

@@ -31,12 +31,13 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			Directory.Delete(m_folder, true);
 		}
 
-		// The registry over SQLite: new documents get unique titles, a rename is stored, deletion drops the row.
+		// The registry over SQLite: new documents get unique titles, a rename is stored, deletion drops the row; each change is reported as local.
 		[Fact]
 		public void CreatesListsRenamesAndDeletesDocuments()
 		{
 			var changes = new List<DocumentChangedOperation>();
-			m_manager.DocumentChanged += (s, e) => changes.Add(e.Operation);
+			var origins = new List<DocumentChangedBy>();
+			m_manager.DocumentChanged += (s, e) => { changes.Add(e.Operation); origins.Add(e.ChangedBy); };
 			Document first = m_manager.CreateNewDocument(PrayerListDocument.DocumentKind);
 			Document second = m_manager.CreateNewDocument(PrayerListDocument.DocumentKind);
 			Assert.IsType<PrayerListDocument>(first);
@@ -54,6 +55,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			Assert.Equal(new[] { first.Info.DocumentId }, m_manager.GetDocuments().Select(x => x.DocumentId));
 			Assert.Contains(DocumentChangedOperation.Created, changes);
 			Assert.Equal(DocumentChangedOperation.Deleted, changes.Last());
+			Assert.All(origins, x => Assert.Equal(DocumentChangedBy.Local, x));
 		}
 
 		// A prayer list is stored in its kind's database and read back; its fortnightly Monday/Wednesday prayer recurs on those days.
