@@ -38,5 +38,20 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			Assert.Single(service.GetSermonDocuments(new GetSermonDocumentsRequestDto { Query = "hope", Limit = 1 }, CancellationToken.None).Result.Sermons);
 			Assert.Empty(service.GetSermonDocuments(new GetSermonDocumentsRequestDto { ExcludeNonTemplates = true }, CancellationToken.None).Result.Sermons);
 		}
+
+		// A sermon whose submit the server confirms under the stored upload id is reported Synced.
+		[Fact]
+		public void ConfirmedSermonSubmitReportsSynced()
+		{
+			m_manager.CreateNewDocument(SermonDocument.DocumentKind).Dispose();
+			var sermonManager = (SermonManager) m_manager.GetDocumentKindManager(SermonDocument.DocumentKind);
+			using (var repository = (Lorvinix.Sync.V3.SyncClientRepository) typeof(SermonManager).GetMethod("CreateSyncClient", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(sermonManager, null))
+			{
+				repository.SetSyncIdForItem(1, "doc1", 1);
+				string syncId = repository.GatherItemsToSubmit(false).First().RenderedSyncId;
+				repository.StoreUpload("upload1", new[] { syncId }, System.DateTimeOffset.Now);
+				Assert.Equal(Lorvinix.Sync.V3.SyncItemState.Synced, repository.SetItemAsSynced(syncId, 2, 1, "upload1"));
+			}
+		}
 	}
 }

@@ -118,6 +118,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
                                         // carrying the same uploadId no longer matches. A second
                                         // call is then a no-op.
                                         SetSyncStateToSyncedAndClearLastUploadId(conn, "Documents", id.Value, version, epoch);
+                                        syncState = LorvinixSync.SyncItemState.Synced;
 
                                         // The item is Synced before this check runs, so only other
                                         // unsynced data or the delete flag can keep the document
@@ -154,9 +155,8 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
                                     }
                                 }
 
-                                // This is the state read before the update. A successful
-                                // confirmation still returns Submitted, not Synced, and a missing
-                                // document returns null.
+                                // A successful confirmation returns Synced; otherwise this is the
+                                // state read, and a missing document returns null.
                                 return syncState;
                             }
                         }
@@ -224,6 +224,7 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
                                         // Clearing LastUploadId makes a later confirmation with
                                         // the same uploadId fail the match above and do nothing.
                                         SetSyncStateToSyncedAndClearLastUploadId(conn, tableName, blockId.Value, version, epoch);
+                                        syncState = LorvinixSync.SyncItemState.Synced;
 
                                         // The && short-circuits, so a null docId skips the delete
                                         // check and leaves shouldDeleteBlock false.
@@ -253,8 +254,8 @@ namespace Sytato.DigitalLibrary.Documents.Sermon
                                     }
                                 }
 
-                                // This is the state read before the update. A confirmed block
-                                // still returns Submitted.
+                                // A confirmed block returns Synced; otherwise this is the state
+                                // read.
                                 return syncState;
                             }
                         }
