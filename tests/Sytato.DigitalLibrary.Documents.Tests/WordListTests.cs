@@ -63,6 +63,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 		[InlineData(3, MemorizationResult.Incorrect, 0, 0)]
 		[InlineData(2, MemorizationResult.Skipped, 2, 2)]
 		[InlineData(0, MemorizationResult.Correct, 1, 1)]
+		[InlineData(0, MemorizationResult.AlreadyMemorized, 2, 1)]
 		public void MemorizationAlgorithmsMoveBoxes(int box, MemorizationResult result, int leitnerBox, int sequentialBox)
 		{
 			var leitner = new LeitnerMemorizationAlgorithm<WordListMemorizationStatus>(Enumerable.Repeat(TimeSpan.FromDays(1), 5));

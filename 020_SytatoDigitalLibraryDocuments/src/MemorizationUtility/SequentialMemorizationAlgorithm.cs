@@ -45,7 +45,7 @@ namespace Sytato.DigitalLibrary.Documents.MemorizationUtility
 			MemorizationResult oldMemorization = (item.LearningStatus > 0) ? MemorizationResult.Correct : MemorizationResult.Incorrect;
 			if (memorizationResult != MemorizationResult.Skipped)
 			{
-				if (memorizationResult == MemorizationResult.Correct)
+				if (memorizationResult == MemorizationResult.Correct || memorizationResult == MemorizationResult.AlreadyMemorized)
 				{
 					if (item.LearningStatus == 0)
 					{
