@@ -349,10 +349,9 @@ namespace Sytato.DigitalLibrary.Documents
 				// Perform the metadata update
 				var info = GetDocumentInfo(conn, documentId);
 				// The creation path commits and returns here, so only an update falls through to
-				// the Modified event. On creation, ownerId is not stored.
-				// Only sync integration calls this, so both events use the Sync origin.
+				// the Modified event. Only sync integration calls this, so both events use the Sync origin.
 				if (info == null) {
-				    info = this.Create(documentId, title, /*importId*/ null, documentKind, references, conn);
+				    info = this.Create(documentId, title, /*importId*/ null, documentKind, references, ownerId, conn);
 				    conn.CommitTransaction();
 					RaiseDocumentChanged(info, DocumentChangedOperation.Created, true);
 					return;

@@ -56,6 +56,10 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			Assert.Contains(DocumentChangedOperation.Created, changes);
 			Assert.Equal(DocumentChangedOperation.Deleted, changes.Last());
 			Assert.All(origins, x => Assert.Equal(DocumentChangedBy.Local, x));
+
+			// A document that sync creates keeps its owner.
+			m_manager.CreateOrUpdate(PrayerListDocument.DocumentKind, "Document:PrayerList:shared", "Shared", null, "owner");
+			Assert.Equal("owner", m_manager.GetDocumentInfo("Document:PrayerList:shared").OwnerId);
 		}
 
 		// A prayer list is stored in its kind's database and read back; its fortnightly Monday/Wednesday prayer recurs on those days.
