@@ -103,7 +103,8 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			Assert.Same(first, sequential.CurrentItem);
 		}
 
-		// Merging a duplicate entry adds the counts and appends the new glosses (lower-cased); a missing gloss throws.
+		// Merging a duplicate entry adds the counts and appends the new glosses (lower-cased); a missing gloss or card
+		// front on either side keeps the other's.
 		[Fact]
 		public void WordListEntryMerges()
 		{
@@ -111,7 +112,12 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			entry.Merge(new WordListEntry { Count = 1, Gloss = "bird", CardFront = "a" });
 			Assert.Equal(3, entry.Count);
 			Assert.Equal("dog; cat; bird", entry.Gloss);
-			Assert.Throws<NullReferenceException>(() => entry.Merge(new WordListEntry { CardFront = "a" }));
+			entry.Merge(new WordListEntry { CardFront = "a" });
+			Assert.Equal("dog; cat; bird", entry.Gloss);
+			var word = new WordListEntry { CardFront = "the" };
+			word.Merge(new WordListEntry { CardFront = "the" });
+			word.Merge(new WordListEntry { Gloss = "der" });
+			Assert.Equal(new[] { "the", "der" }, new[] { word.CardFront, word.Gloss });
 		}
 	}
 }

@@ -180,8 +180,13 @@ namespace Sytato.DigitalLibrary.Documents.WordList
     private string MergeDelimitedStrings(string target, string source, string outputSeparator, params char[] inputSeparators)
     {
       // Splits on the input separators, lower-cases and trims each part. A null target or source
-      // throws here, and when values are appended the whole result comes back lower-cased and
-      // trimmed, e.g. "Dog; cat" merged with "bird" gives "dog; cat; bird".
+      // gives the other back unchanged, and when values are appended the whole result comes back
+      // lower-cased and trimmed, e.g. "Dog; cat" merged with "bird" gives "dog; cat; bird".
+      if (target == null || source == null)
+      {
+        return target ?? source;
+      }
+
       var targetValues = target.Split(inputSeparators).Select(o => o.ToLower().Trim()).ToList();
       var sourceValues = source.Split(inputSeparators).Select(o => o.ToLower().Trim()).ToList();
       
