@@ -14,9 +14,10 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 {
 	public sealed partial class DocumentsTests
 	{
-		// A word find, a vocabulary list (with its entries), a sentence diagram and a prayer list saved on one computer reach another
-		// through their kinds' sync clients and the service stand-in (each endpoint under its own name, as the programs' settings give
-		// them: word lists and prayer lists both sync at lists/sync of their own services).
+		// A word find, a vocabulary list (with its entries, their memorization statuses and its study sessions), a sentence diagram
+		// and a prayer list saved on one computer reach another through their kinds' sync clients and the service stand-in (each
+		// endpoint under its own name, as the programs' settings give them: word lists and prayer lists both sync at lists/sync of
+		// their own services; the sessions' base is read from App.config).
 		[Fact]
 		public void DocumentsSyncToAnotherComputer()
 		{
@@ -24,7 +25,7 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 			Directory.CreateDirectory(folder);
 			try
 			{
-				using (var host = new ServiceHost())
+				using (var host = new ServiceHost(5022))
 				using (var other = new DocumentManager(ConnectorProviderFactory.CreateLocalFileDatabaseFactory(folder), "user", x => true, new TestResourceManager(), s_kinds, null))
 				{
 					var endpoints = new Endpoints(host.Register("sync", new SyncServiceHandler()), true);
@@ -41,6 +42,8 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 					list.AddEntries(new[] { entry });
 					list.Save();
 					string listId = list.Info.DocumentId;
+					list.WordListManager.ResetMemoryStatistics(listId);
+					list.WordListManager.SaveStatus(new WordListMemorizationStatus(entry) { LeitnerBox = 2, LastLeitnerVisit = DateTimeOffset.Now });
 					list.Dispose();
 					var diagram = (SentenceDiagram.SentenceDiagramDocument) m_manager.CreateNewDocument(SentenceDiagram.SentenceDiagramDocument.DocumentKind);
 					diagram.Title = "Romans 1:1";
@@ -67,6 +70,8 @@ namespace Sytato.DigitalLibrary.Documents.Tests
 					{
 						Assert.Equal("Greek 1", received.Title);
 						Assert.Equal("word", Assert.Single(received.GetEntries()).Gloss);
+						Assert.True(received.WordListManager.GetMemorizationStatus(listId)[entry.EntryId]);
+						Assert.Equal(1, received.WordListManager.GetWordListMemoryStatistics(listId).SessionCount);
 					}
 					using (var received = other.TryOpenDocument<SentenceDiagram.SentenceDiagramDocument>(diagramId))
 					{

@@ -251,8 +251,10 @@ namespace Sytato.DigitalLibrary.Documents.WordList
 																  UserEventManager userEventManager,
 																  IServiceEndpointProvider serviceEndpointProvider)
 		{
-			// Only the document list client is produced here.
+			// The lists, their entries' memorization statuses and their study sessions each sync through a client of their own.
 			yield return CreateWordListSyncClient(requestSettings, userEventManager, serviceEndpointProvider);
+			yield return CreateStatusSyncClient(requestSettings, userEventManager, serviceEndpointProvider);
+			yield return CreateSessionSyncClient(requestSettings, userEventManager);
 		}
 
 		SyncClient CreateWordListSyncClient(WebServiceRequestSettings requestSettings,
@@ -1224,7 +1226,7 @@ namespace Sytato.DigitalLibrary.Documents.WordList
 
 			protected override MemorySessionSyncItem ReadItem(string itemId)
 			{
-				using (IDataReader reader = this.Connector.ExecuteReader("select StartDate, EndDate, EntriesDrilled, LastDrilledEntryId, DocumentModifiefdDate, ModifiedDate, SyncRevision, IsDeleted, DocumentId from WordListMemorySessions where SyncId = @SyncId",
+				using (IDataReader reader = this.Connector.ExecuteReader("select StartDate, EndDate, EntriesDrilled, LastDrilledEntryId, DocumentModifiedDate, ModifiedDate, SyncRevision, IsDeleted, DocumentId from WordListMemorySessions where SyncId = @SyncId",
 					"SyncId", ConvertItemIdToDatabaseId(itemId)))
 				{
 					if (reader.Read())
@@ -1254,7 +1256,7 @@ namespace Sytato.DigitalLibrary.Documents.WordList
 						StartDate = @StartDate,
 						EndDate = @EndDate,
 						EntriesDrilled =@EntriesDrilled,
-						LastDrilledEntry = @LastDrilledEntry,
+						LastDrilledEntryId = @LastDrilledEntry,
 						DocumentModifiedDate = @DocumentModifiedDate,
 						ModifiedDate = @ModifiedDate,
 						SyncRevision = @SyncRevision,
@@ -1264,7 +1266,7 @@ namespace Sytato.DigitalLibrary.Documents.WordList
 						"DocumentId", item.ListId, "StartDate", DateTimeOffsetUtility.ToIso8601((DateTimeOffset)item.StartDate),
 						"EndDate", DateTimeOffsetUtility.ToIso8601((DateTimeOffset)item.EndDate),
 						"EntriesDrilled", item.DrilledEntryCount, "LastDrilledEntry", item.LastDrilledEntryId,
-						"DocumentModifiedDate", item.ListModifiedDate, "ModifiedDate", item.ModifiedDate,
+						"DocumentModifiedDate", DateTimeOffsetUtility.ToIso8601((DateTimeOffset)item.ListModifiedDate), "ModifiedDate", DateTimeOffsetUtility.ToIso8601((DateTimeOffset)item.ModifiedDate),
 						"SyncRevision", item.RevisionNumber, "SyncState", itemState, "IsDeleted", item.IsDeleted);
 
 				if (rows != 1)
@@ -1290,7 +1292,7 @@ namespace Sytato.DigitalLibrary.Documents.WordList
 				{
 					return new SqliteSyncClientRepositoryItemSchema
 					{
-						TableName = "WordListEntryMemorySessions",
+						TableName = "WordListMemorySessions",
 						IdColumnName = "SyncId",
 						RevisionNumberColumnName = "SyncRevision",
 						IsDeletedColumnName = "IsDeleted",
