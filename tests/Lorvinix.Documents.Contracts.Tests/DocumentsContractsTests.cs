@@ -209,5 +209,15 @@ namespace Lorvinix.Documents.Contracts.Tests
 				Words = new Dictionary<string, Lorvinix.Documents.Contracts.WordFinds.Word>().AsReadOnly() };
 			Assert.Throws<Lorvinix.Sync.SyncItemException>(() => item.Validate());
 		}
+
+		// A word find read from the old XML (which holds no references) clones with no references.
+		[Fact]
+		public void WordFindLoadedFromXmlClones()
+		{
+			var copy = Lorvinix.Documents.Contracts.WordFinds.WordFindsMigrationUtility.LoadFromXml("<wf><word-find-data><settings culture=\"en\" display=\"Grouped\" size=\"Small\" />" +
+				"<word-grid value=\"abcd\" rows=\"2\" /><available-words /><removed-words /><passage value=\"Ge 1:1\" /></word-find-data></wf>").Clone();
+			Assert.Equal(new[] { "ab", "cd" }, copy.Grid);
+			Assert.Empty(copy.References);
+		}
 	}
 }

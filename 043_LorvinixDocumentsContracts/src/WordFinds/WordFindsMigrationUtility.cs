@@ -78,7 +78,8 @@ namespace Lorvinix.Documents.Contracts.WordFinds {
                 AllowBackwards = GetOptionalBooleanAttributeValue(settings, "allow-backwards"),
                 Grid = grid,
                 Words = new ReadOnlyDictionary<string, Word>(words),
-                Passage = passage
+                Passage = passage,
+                References = new ReadOnlyCollection<string>(new List<string>())
             };
         }
 
