@@ -169,9 +169,9 @@ namespace Sytato.Utility.Windows.Controls
 
         private void OnSliderValueChanged( object sender, RoutedPropertyChangedEventArgs<double> e )
         {
-            // Slider positions that do not land exactly on a tick have no dictionary entry and
-            // leave Value unchanged.
-            if( m_dictTickToZoomLevels.Count > 0 && m_dictTickToZoomLevels.ContainsKey( e.NewValue ) )
+            // Slider positions that do not land exactly on a tick, or that come before any
+            // levels exist, have no dictionary entry and leave Value unchanged.
+            if( m_dictTickToZoomLevels != null && m_dictTickToZoomLevels.Count > 0 && m_dictTickToZoomLevels.ContainsKey( e.NewValue ) )
             {
                 // Writing Value only when it differs keeps the slider, combo box and Value
                 // handlers from re-entering each other endlessly.
