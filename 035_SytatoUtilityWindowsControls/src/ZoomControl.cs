@@ -244,9 +244,9 @@ namespace Sytato.Utility.Windows.Controls
 
         private void OnTickValuePropertyChanged( double fTickValueOld, double fTickValueNew )
         {
-            // The dictionary is indexed directly, so TickValue must be one of the generated ticks
-            // or the lookup throws.
-            if( !Value.Equals( m_dictTickToZoomLevels[ fTickValueNew ] ) )
+            // A TickValue that is not one of the generated ticks, or that comes before any levels
+            // exist, leaves Value unchanged.
+            if( m_dictTickToZoomLevels != null && m_dictTickToZoomLevels.ContainsKey( fTickValueNew ) && !Value.Equals( m_dictTickToZoomLevels[ fTickValueNew ] ) )
             {
                 Value = m_dictTickToZoomLevels[ fTickValueNew ];
             }
