@@ -256,14 +256,15 @@ namespace Sytato.Utility.Windows.Controls
         {
             var zclCurrentValue = Value;
 
-            // The loop advances at most Count - 1 times, so when Value is not found, or is already
-            // the highest level, the result is the last sorted level.
+            // The loop stops at the first level above Value, or just past the level equal to
+            // Value, and advances at most Count - 1 times, so when Value is already the highest
+            // level, or above it, the result is the last sorted level.
             var nLoop = ZoomLevels.Count;
             var enumerator = GetSortedZoomLevels();
             enumerator.MoveNext();
             int nIteration = 1;
             bool bFound = true;
-            while( bFound && nIteration < nLoop )
+            while( bFound && nIteration < nLoop && enumerator.Current.CompareTo( zclCurrentValue ) <= 0 )
             {
                 nIteration++;
                 if( zclCurrentValue.Equals( enumerator.Current ) )
