@@ -484,11 +484,15 @@ namespace Sytato.Utility.Windows
 			fTextBoxBounds = (textbox.Width > 0) ? textbox.Width - 16 : textbox.MaxWidth;
 
 			// An unconstrained TextBlock measures the natural single-line width of the text. The
-			// TextBlock does not copy the box's font, so the measurement does not change as
-			// FontSize shrinks. An unset Height is NaN, which Measure refuses, so it measures
-			// without a height bound.
+			// TextBlock takes the box's font, so the measurement shrinks as FontSize shrinks. An
+			// unset Height is NaN, which Measure refuses, so it measures without a height bound.
 			TextBlock textblock = new TextBlock();
 			textblock.Text = textbox.Text;
+			textblock.FontFamily = textbox.FontFamily;
+			textblock.FontSize = textbox.FontSize;
+			textblock.FontStyle = textbox.FontStyle;
+			textblock.FontWeight = textbox.FontWeight;
+			textblock.FontStretch = textbox.FontStretch;
 			textblock.Measure(new Size(Double.PositiveInfinity, Double.IsNaN(textbox.Height) ? Double.PositiveInfinity : textbox.Height));
 
 			double fOverhang = textblock.DesiredSize.Width - fTextBoxBounds;
