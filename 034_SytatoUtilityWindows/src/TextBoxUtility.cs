@@ -498,12 +498,12 @@ namespace Sytato.Utility.Windows
 			double fOverhang = textblock.DesiredSize.Width - fTextBoxBounds;
 
 			// Text at or over the bound shrinks the font by 2, down to no lower than 9 to 10. Text
-			// more than 8 short of the bound does not grow the font. Text under the 8 margin grows
-			// it by 1, up to 12. Each TextChanged moves the font a single step. For example, with
+			// more than 8 short of the bound grows it by 1, up to 12. Text within 8 of the bound
+			// leaves the font alone. Each TextChanged moves the font a single step. For example, with
 			// a bound of 184 and a text width of 190, the overhang is 6, so size 12 drops to 10.
 			if (fOverhang >= 0 && textbox.FontSize > 10)
 				textbox.FontSize -= 2;
-			else if (fOverhang < 8 && textbox.FontSize < 12)
+			else if (fOverhang < -8 && textbox.FontSize < 12)
 				textbox.FontSize += 1;
 		}
 	}
