@@ -432,10 +432,10 @@ namespace Sytato.Utility.Windows
 					TextBox theTextBox = (TextBox)sender;
 					Selector selector = GetUpDownKeySelector(theTextBox);
 					bool bAllowWrap = GetUpDownKeySelectorAllowWrap(theTextBox);
-					// If AllowEmpty is true, deselect is passed as false. Otherwise deselect
-					// follows AllowWrap.
-					bool bAllowDeselect = GetUpDownKeySelectorAllowEmpty(theTextBox) ? false : bAllowWrap;
-					UpDownKeySelectorUtility.UpDownKeySelector_PreviewKeyDown(selector, e, bAllowWrap, bAllowDeselect);
+					// Only when AllowEmpty is false does the search go on past no selection, so the
+					// selection is never cleared; when it is true the search stops at no selection.
+					bool bWrapAround = !GetUpDownKeySelectorAllowEmpty(theTextBox);
+					UpDownKeySelectorUtility.UpDownKeySelector_PreviewKeyDown(selector, e, bAllowWrap, bWrapAround);
 				}
 			}
 		}
