@@ -244,11 +244,14 @@ namespace Sytato.DigitalLibrary.Controls
 
         /// <summary>
         /// Scrolls only along the wrapping axis, by the smallest amount that brings the element's
-        /// edge to the viewport edge. The visual must be a realized child with an arrangement. The
-        /// rectangle is returned unchanged.
+        /// edge to the viewport edge. The visual must be a realized child with an arrangement, or lie
+        /// inside one, which is then brought into view. The rectangle is returned unchanged.
         /// </summary>
         public Rect MakeVisible(Visual visual, Rect rectangle)
         {
+            while (VisualTreeHelper.GetParent(visual) != this)
+                visual = (Visual) VisualTreeHelper.GetParent(visual);
+
             Rect viewportRect = new Rect(this.HorizontalOffset, this.VerticalOffset, this.ViewportWidth, this.ViewportHeight);
             Rect elementRect = m_realizedArrangements[(UIElement) visual];
 
