@@ -253,8 +253,8 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                   .ToList()
                   .AsReadOnly();
 
-              // With no references only the heading paragraph is produced, with no bullet and no
-              // end element for a list.
+              // With no references only the heading paragraph is produced, with no bullet, and
+              // closed all the same.
               if( collReferences.Count > 0 )
               {
                 yield return new RichTextRun()
@@ -306,9 +306,9 @@ namespace Sytato.DigitalLibrary.Guides.Sections
                         yield return el;
                     }
                 }
-
-                yield return new RichTextEndElement();
             }
+
+              yield return new RichTextEndElement();
         }
 
         #endregion // Private methods
