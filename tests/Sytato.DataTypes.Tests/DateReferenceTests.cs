@@ -37,6 +37,13 @@ namespace Sytato.DataTypes.Tests
 			Assert.Equal("date.2001.3.5.12", info.ParseReference(info.RenderReference(Load("date.2001.3.5.12"), DataTypeRenderStyle.Long))?.SaveToString());
 		}
 
+		// Two ordinals joined by "and" after a modifier, then a month and year, make a day range.
+		[Fact]
+		public void ModifiedOrdinalDayRangeParses()
+		{
+			Assert.Equal("date.2001.5.5-2001.5.6", English(CommonDataTypes.Date).ParseReference("about the 5th and 6th May 2001")?.SaveToString());
+		}
+
 		// December plus twelve months is December of the next year.
 		[Fact]
 		public void MonthsCarryIntoYears()

@@ -678,9 +678,11 @@ namespace Sytato.DataTypes.Date
 									this.PushFollow(DateReferenceGrammarEnUsParser.Follow._ordinal_in_date_range522);
 									d32 = this.ordinal();
 									this.PopFollow();
+									this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range362);
 									this.PushFollow(DateReferenceGrammarEnUsParser.Follow._full_month_in_date_range528);
 									m5 = this.full_month();
 									this.PopFollow();
+									this.Match(this.input, WS, DateReferenceGrammarEnUsParser.Follow._WS_in_date_range370);
 									this.PushFollow(DateReferenceGrammarEnUsParser.Follow._qualified_year_in_date_range534);
 									year = this.qualified_year();
 									this.PopFollow();

@@ -1268,10 +1268,12 @@ namespace  Sytato.DataTypes.Date
 					ordinal17 = ordinal();
 					PopFollow();
 
+					Match(input,210,Follow._WS_in_date_range362); 
 					PushFollow(Follow._full_month_in_date_range528);
 					full_month13 = full_month();
 					PopFollow();
 
+					Match(input,210,Follow._WS_in_date_range370); 
 					PushFollow(Follow._qualified_year_in_date_range534);
 					qualified_year7 = qualified_year();
 					PopFollow();
