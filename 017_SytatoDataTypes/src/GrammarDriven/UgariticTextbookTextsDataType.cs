@@ -232,6 +232,9 @@ namespace Sytato.DataTypes.GrammarDriven
                             }
                             if (m.Groups["segment8letter"].Success)
                             {
+                                values.Add(0);
+                                values.Add(0);
+                                values.Add(1);
                                 values.Add(AlphabeticNumerals.ToInteger(m.Groups["segment8letter"].Value));
                             }
 
