@@ -229,6 +229,10 @@ namespace Sytato.DataTypes.GrammarDriven
                             if (m.Groups["segment8cnumber"].Success)
                             {
                                 values.Add(Int32.Parse(m.Groups["segment8cnumber"].Value, CultureInfo.InvariantCulture));
+                                if (m.Groups["segment9"].Success)
+                                {
+                                    values.Add(Int32.Parse(m.Groups["segment9"].Value, CultureInfo.InvariantCulture));
+                                }
                             }
                             if (m.Groups["segment8letter"].Success)
                             {
@@ -236,6 +240,10 @@ namespace Sytato.DataTypes.GrammarDriven
                                 values.Add(0);
                                 values.Add(1);
                                 values.Add(AlphabeticNumerals.ToInteger(m.Groups["segment8letter"].Value));
+                                if (m.Groups["segment9"].Success)
+                                {
+                                    values.Add(Int32.Parse(m.Groups["segment9"].Value, CultureInfo.InvariantCulture));
+                                }
                             }
 
                         }
