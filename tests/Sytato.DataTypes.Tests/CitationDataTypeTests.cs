@@ -52,5 +52,15 @@ namespace Sytato.DataTypes.Tests
 			}
 			Assert.Equal(values, SaveAndReadBack(dt, values));
 		}
+
+		// A mark then two numbers (Letters from Early Mesopotamia 5.p.12.13) keeps the first number as the column, not
+		// overwritten by the line.
+		[Fact]
+		public void NumberBetweenMarkAndLineIsKept()
+		{
+			var dt = new LettersFromEarlyMesopotamiaDataType("letters");
+			MethodInfo read = dt.GetType().GetMethod("PointValuesFromStringData", BindingFlags.Instance | BindingFlags.NonPublic);
+			Assert.Equal(new[] { 5, 0, 12, 16, 13 }, (int[]) read.Invoke(dt, new object[] { new StringSegment("5.p.12.13") }));
+		}
 	}
 }

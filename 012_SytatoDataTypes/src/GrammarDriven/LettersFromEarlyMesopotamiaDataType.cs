@@ -164,11 +164,12 @@ namespace Sytato.DataTypes.GrammarDriven
 				Group gField3Prime = match.Groups["field3Prime"];
 				if(gField3Number.Success)
 				{
-					// A number in the third position is a column only when a document part letter
-					// came before it; otherwise it is the closing line number. "12.o.3" fills
+					// A number in the third position is a column when a document part letter came
+					// before it, or when the column is still free and a fourth-position number
+					// follows as the line; otherwise it is the closing line number. "12.o.3" fills
 					// slots 0, 1 and 2, while "12.p.5" fills slots 0, 3 and 4 and leaves 1 and 2
 					// at zero.
-					if(pointValues[1] != 0)
+					if(pointValues[1] != 0 || (pointValues[2] == 0 && match.Groups["field4Number"].Success))
 					{
 						pointValues[2] = int.Parse(gField3Number.Value);
 					}

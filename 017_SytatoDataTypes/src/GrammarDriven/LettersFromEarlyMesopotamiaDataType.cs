@@ -152,9 +152,9 @@ namespace Sytato.DataTypes.GrammarDriven
 
 				if ( gField3Number.Success )
 				{
-					// A number after a document part is the middle number; with no document part
-					// it is the trailing number, in slot 4.
-					if ( vlValues[ 1 ] != 0 )
+					// A number after a document part, or before a fourth-level number while slot 2
+					// is free, is the middle number; otherwise it is the trailing number, in slot 4.
+					if ( vlValues[ 1 ] != 0 || ( vlValues[ 2 ] == 0 && m.Groups[ "field4Number" ].Success ) )
 					{
 						vlValues[ 2 ] = Int32.Parse( gField3Number.Value );
 					}
