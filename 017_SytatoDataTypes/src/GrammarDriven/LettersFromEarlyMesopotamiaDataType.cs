@@ -62,9 +62,10 @@ namespace Sytato.DataTypes.GrammarDriven
 
 							if ( nCount > 4 )
 							{
-								// With all five slots present, each zero middle slot is skipped
-								// and the trailing number is always printed.
-								if ( nValue1 != 0 )
+								// With all five slots present, each zero middle slot is skipped,
+								// save a zero number with no mark (so 5.0.7 is not read back as
+								// 5.7), and the trailing number is always printed.
+								if ( nValue1 != 0 || nValue2 == 0 )
 								{
 									strb.Append( '.' );
 									strb.Append( nValue1.ToString() );
