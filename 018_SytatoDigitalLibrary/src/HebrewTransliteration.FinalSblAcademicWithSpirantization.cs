@@ -380,7 +380,7 @@ namespace Sytato.DigitalLibrary
 				}
 				else if (Regex.IsMatch(temp_string, "^ָ"))
 				{
-					TranslitCharacter(ref temp_string, ref final_transliteration, "^ָ", "", "o");
+					TranslitCharacter(ref temp_string, ref final_transliteration, "^ָ", "", "ā");
 				}
 				else if (Regex.IsMatch(temp_string, "^ֻ"))
 				{

@@ -221,6 +221,14 @@ namespace Sytato.DigitalLibrary.Tests
 			Assert.Equal("tsohorayim", HebrewTransliteration.TransliterateSpecialHebrew("\u05E6\u05B8\u05D4\u05B3\u05E8\u05B7\u05D9\u05B4\u05DD", HebrewTransliterationFormat.SBLGeneral, HebrewTransliterationOption.Normal));
 		}
 
+		// A plain qamets left for the last SBL academic step with spirantization is the long a, as in the form without it.
+		[Fact]
+		public void TransliteratesAPlainQametsAsLongInTheSpirantizedAcademicForm()
+		{
+			var final = typeof(HebrewTransliteration).GetMethod("FinalTransliterationSBLAcademicWithSpirantization", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			Assert.Equal("m\u0101", final.Invoke(null, new object[] { "\u05DE\u05B8" }));
+		}
+
 		// The upgrade to the Session preferences schema keeps a plain preference beside a "User/x/Name" one, and a second
 		// user's row for the same name does not break the unique index.
 		[Theory]
