@@ -1,4 +1,8 @@
+using System.Data.SQLite;
+using Sytato.DataTypes;
+using Sytato.DataTypes.Date;
 using Sytato.DigitalLibrary.Resources.Timelines.DisplayControl;
+using Sytato.DigitalLibrary.Resources.UniversalTimeline;
 using Xunit;
 
 namespace Sytato.DigitalLibrary.Resources.Tests
@@ -55,6 +59,31 @@ namespace Sytato.DigitalLibrary.Resources.Tests
 			Assert.Equal(1200, date.JulianDate, 6);
 			Assert.Equal(150, converter.ConvertBack(date), 6);
 			Assert.Equal(0, converter.ConvertBack(new BiblicalDate { IsEmpty = true }));
+		}
+
+		// The date range of the events up to a given one breaks a tie on the title, so the range query joins the titles too.
+		[Fact]
+		public void DateRangeUpToAnEventRunsOverItsTitle()
+		{
+			var date = (DateReference) DataTypeManager.Instance.LoadReference("date.2001");
+			var query = new UniversalTimelineEventQuery { SearchType = UniversalTimelineEventQueryType.BeforeEventInclusive, Event = new UniversalTimelineEventInfo(1, "e", "Exodus", null, 5, date, false, false) };
+			EventInfoQueryBuilder.GetDateRangeQueries(query, new Sytato.Utility.LanguageName("en"), null, null, out string earliest, out string latest);
+			using (var connection = new SQLiteConnection("Data Source=:memory:"))
+			{
+				connection.Open();
+				using (var command = connection.CreateCommand())
+				{
+					command.CommandText = "create table Events (Id, DateReference, DateStartSortKey, DatePastEndSortKey, Importance); create table EventTitles (EventId, Language, Title);" +
+						"insert into Events values (1, x'01', @Key, @Key, 5); insert into EventTitles values (1, 'en', 'Exodus');";
+					var key = command.CreateParameter();
+					key.ParameterName = "@Key";
+					key.Value = date.GetStartSortKey();
+					command.Parameters.Add(key);
+					command.ExecuteNonQuery();
+					command.CommandText = latest;
+					Assert.Equal(new byte[] { 1 }, command.ExecuteScalar());
+				}
+			}
 		}
 	}
 }

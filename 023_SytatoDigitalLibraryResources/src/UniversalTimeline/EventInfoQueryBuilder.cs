@@ -70,15 +70,15 @@ namespace Sytato.DigitalLibrary.Resources.UniversalTimeline {
 		/// Builds two single-row queries over the same filter, returning the DateReference of the
 		/// earliest-starting event and of the latest-ending event.
 		/// </summary>
-		public static void GetDateRangeQueries(UniversalTimelineEventQuery query, IEnumerable<string> applicationEnabledSubjectAreas, Func<string,string,IEnumerable<string>> fnGetEventIdsForSearchFilter, out string earliestDateQuery, out string latestDateQuery) {
+		public static void GetDateRangeQueries(UniversalTimelineEventQuery query, LanguageName preferedLanguage, IEnumerable<string> applicationEnabledSubjectAreas, Func<string,string,IEnumerable<string>> fnGetEventIdsForSearchFilter, out string earliestDateQuery, out string latestDateQuery) {
 
-			// This query has no EventTitles join. A before-event or after-event search type
-			// therefore produces a constraint on et.Title that has no matching table here.
+			// The EventTitles join is the find query's, so a before-event or after-event search type
+			// finds et.Title for its constraint and the range covers the events that query returns.
 			var baseComponentQueryRightPart =
 				String.Format(
 					CultureInfo.InvariantCulture,
 					"{0}\n{1}\n{2}",
-					"select e.DateReference from Events as e",
+					string.Format(CultureInfo.InvariantCulture, "select e.DateReference from Events as e join EventTitles as et on et.EventId = e.Id and et.Language = '{0}'", EscapeSqlLiteral(preferedLanguage.Language)),
 					CreateTableJoinString(query, applicationEnabledSubjectAreas),
 					CreateQueryConstraintsString(query, fnGetEventIdsForSearchFilter));
 

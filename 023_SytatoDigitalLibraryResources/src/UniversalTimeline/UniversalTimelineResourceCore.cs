@@ -79,7 +79,7 @@ namespace Sytato.DigitalLibrary.Resources.UniversalTimeline
 			string earliestStartPointCommand;
 			string latestPastEndPointCommand;
 
-			EventInfoQueryBuilder.GetDateRangeQueries(query, s_enabledSubjectAreas,
+			EventInfoQueryBuilder.GetDateRangeQueries(query, m_preferredLanguage, s_enabledSubjectAreas,
 				(queryFilter, findText) => EvaluateSearchFilter(queryFilter, findText, workState),
 				out earliestStartPointCommand, out latestPastEndPointCommand);
 
