@@ -3,7 +3,7 @@ namespace Lorvinix.TouchPoints.V2.Client {
     using Sytato.Utility.Net;
 
     /// <summary>
-    /// Body of the configuration reply; GetConfiguration requests it but does not return it.
+    /// Body of the configuration reply; GetConfiguration returns its value.
     /// </summary>
     public sealed class GetConfigurationResponse {
         public decimal OK { get; set; }

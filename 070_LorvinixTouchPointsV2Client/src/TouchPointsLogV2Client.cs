@@ -53,13 +53,13 @@ namespace Lorvinix.TouchPoints.V2.Client {
         }
 
         /// <summary>
-        /// Sends the application properties as the JSON body; the parsed reply is discarded.
+        /// Sends the application properties as the JSON body and returns the parsed reply.
         /// </summary>
-        public void GetConfiguration(ApplicationPropertiesDto applicationProperties) {
-            CreateRequest<GetConfigurationResponse>("getconfiguration")
+        public decimal GetConfiguration(ApplicationPropertiesDto applicationProperties) {
+            return CreateRequest<GetConfigurationResponse>("getconfiguration")
                 .WithPostMethod()
                 .WithJsonContent(applicationProperties)
-                .GetResponse();
+                .GetResponse().OK;
         }
     }
 }

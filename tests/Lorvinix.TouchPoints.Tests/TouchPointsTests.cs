@@ -179,7 +179,7 @@ namespace Lorvinix.TouchPoints.Tests
 			client.CreateEventsWithRegistration(events);
 			client.CreateBatchedEvents(events);
 			client.CreateFullEvents(new FullEventCollectionDto { Events = new[] { new FullEventDto { EventType = "install", Application = "Reader" } } });
-			client.GetConfiguration(new ApplicationPropertiesDto { RegistrationId = "reg1", EventType = "Telemetry" });
+			Assert.Equal(0.2m, client.GetConfiguration(new ApplicationPropertiesDto { RegistrationId = "reg1", EventType = "Telemetry" }));
 
 			Assert.Equal(2, m_handler.Received("eventswithregistration").Count);
 			var batched = m_handler.Received("batch").Single();
