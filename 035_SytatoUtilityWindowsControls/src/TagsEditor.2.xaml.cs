@@ -28,8 +28,8 @@ namespace Sytato.Utility.Windows.Controls
 			instance => instance.TagsChanged) ;
 
 		/// <summary>
-		/// Set after an edit writes Tags. The next rebuild clears it and moves focus into the
-		/// trailing empty run.
+		/// Set by an edit just before it writes Tags. The rebuild that the write causes clears it
+		/// and moves focus into the trailing empty run.
 		/// </summary>
 		Boolean m_bStealFocus ;
 
@@ -142,9 +142,9 @@ namespace Sytato.Utility.Windows.Controls
 				}
 			}
 
-			Tags = listTags ;
-
 			m_bStealFocus = true ;
+
+			Tags = listTags ;
 		}
 
 		#endregion
